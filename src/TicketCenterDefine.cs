@@ -1,0 +1,7 @@
+/// <summary>
+/// Empty type that only holds a name.
+/// </summary>
+public class TicketCenterDefine
+{
+
+}
