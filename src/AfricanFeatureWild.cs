@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = MyDebug;
 using System;
 using System.Collections;
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = MyDebug;
 using System.Collections.Generic;
 
 public class AirFighter_BonusGameCore : MonoSingleton<AirFighter_BonusGameCore> 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using Debug = MyDebug;
 public class AirFighter_Dashboard : MonoSingleton<AirFighter_Dashboard> 
 {
 	/* Public variable. */

@@ -20,7 +20,7 @@ public class AnnounceCtrl
 
     public AnnounceMsg m_NormalMsg = new AnnounceMsg();
     public AnnounceMsg m_MaintainMsg = new AnnounceMsg();
-    public UpdateStatus m_UpdateStatus;
+    public UpdateAppType m_UpdateStatus;
 
     public string m_sSuggestVersion = string.Empty;
     public string m_sMiniVersion = string.Empty;
@@ -237,11 +237,11 @@ public class AnnounceCtrl
                             // miniRequest 1.3.0 and suggest 1.4.0, the result is ShouldUpdate.
                             if (string.IsNullOrEmpty(m_sMiniVersion) == false && BaseFunc.CompareVersion(sGameVer, m_sMiniVersion) < 0)
                             {
-                                m_UpdateStatus = UpdateStatus.ShouldUpdate;
+                                m_UpdateStatus = UpdateAppType.ShouldUpdate;
                             }
                             else if (string.IsNullOrEmpty(m_sSuggestVersion) == false && BaseFunc.CompareVersion(sGameVer, m_sSuggestVersion) < 0)
                             {
-                                m_UpdateStatus = UpdateStatus.CouldUpdate;
+                                m_UpdateStatus = UpdateAppType.CouldUpdate;
                             }
                             // If neither comparison is below zero, m_UpdateStatus keeps its prior
                             // value (the enum default on first run); it is never reset here.
@@ -583,7 +583,7 @@ public class AnnounceCtrl
             Debug.LogError("string.IsNullOrEmpty(m_sMiniVersion)");
             return false;
         }
-        bool isShould = m_UpdateStatus == UpdateStatus.ShouldUpdate;
+        bool isShould = m_UpdateStatus == UpdateAppType.ShouldUpdate;
 
         return isShould;
     }
@@ -598,7 +598,7 @@ public class AnnounceCtrl
             Debug.LogError("string.IsNullOrEmpty(m_sSuggestVersion)");
             return false;
         }
-        bool isCould = m_UpdateStatus == UpdateStatus.CouldUpdate;
+        bool isCould = m_UpdateStatus == UpdateAppType.CouldUpdate;
 
         return isCould;
     }

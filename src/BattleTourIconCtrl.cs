@@ -85,7 +85,7 @@ public class BattleTourIconCtrl : MonoBehaviour
     {
         switch (status)
         {
-            case Ark.ArkClient.ResultStatus.SUCCESS:
+            case Ark.ArkClient.ResultStatus.Ok:
                 break;
 
             default:

@@ -334,7 +334,7 @@ public class BuyCtrl : MonoBehaviour
 
     void CommitReceiptByUnFinishCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("CommitReceiptByUnFinishCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             bool bFlag = HandleStorageAndUnfinishReceipt();
@@ -814,7 +814,7 @@ public class BuyCtrl : MonoBehaviour
 
     public void LoadStorePageCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("LoadStorePageCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -889,7 +889,7 @@ public class BuyCtrl : MonoBehaviour
     /// </summary>
     public void ProductListCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("ProductListCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -996,7 +996,7 @@ public class BuyCtrl : MonoBehaviour
 
     public void PeriodPassCallBack(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("PeriodPassCallBack callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -1448,7 +1448,7 @@ public class BuyCtrl : MonoBehaviour
 
     void CommitByStorageCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("CommitByStorageCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             bool bFlag = HandleStorageAndUnfinishReceipt();
@@ -1586,7 +1586,7 @@ public class BuyCtrl : MonoBehaviour
 
     void CommitCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("sendCmd callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 
@@ -2158,7 +2158,7 @@ public class BuyCtrl : MonoBehaviour
 
     private void WebReceiveCmdCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("WebReceiveCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -2356,7 +2356,7 @@ public class BuyCtrl : MonoBehaviour
     public void GetFlashSaleCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[GetFlashSaleCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("GetFlashSaleCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -2467,7 +2467,7 @@ public class BuyCtrl : MonoBehaviour
     public void AskFlashSaleLeftNumCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[AskFlashSaleLeftNumCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("AskFlashSaleLeftNumCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -2576,7 +2576,7 @@ public class BuyCtrl : MonoBehaviour
     public void GetSpecialSaleGiftCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[GetSpecialSaleGiftCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData.serialized), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("GetSpecialSaleGiftCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -2910,7 +2910,7 @@ public class BuyCtrl : MonoBehaviour
     public void GetReSaleCoinCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[GetReSaleCoinCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData.serialized), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("GetReSaleCoinCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -3003,7 +3003,7 @@ public class BuyCtrl : MonoBehaviour
     public void GetReSaleGemCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[GetReSaleGemCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData.serialized), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("GetReSaleGemCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -3110,7 +3110,7 @@ public class BuyCtrl : MonoBehaviour
     public void GetTacoSaleCallback(string sArkType, ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
         Debug.Log(string.Format("[GetTacoSaleCallback]  sArkType:{0}, status:{1}, cmdData:{2}, sSN:{3}, www:{4}, extraLocalData:{5}", sArkType, status, cmdData.serialized, sSN, www, extraLocalData.serialized), Debug.PrintLevel.all);
-        if (status != ResultStatus.Success)
+        if (status != ResultStatus.Ok)
         {
             Debug.LogError("GetFlashSaleCallback callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;

@@ -801,7 +801,7 @@ public class ContestNet
 
         // Transport failures and a null payload are only logged; any non-positive status id counts
         // as success.
-        if (status != ArkClient.ResultStatus.E_SUCCEEDED)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogWarning("[" + MethodName + "] sendCmd callback: sArkType=" + sArkType + " arkStatus=" + status.ToString());
             return false;

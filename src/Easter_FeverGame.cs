@@ -227,7 +227,7 @@ public class Easter_FeverGame : FeverGameBase {
                 {
                     return;
                 }
-                if (m_WheelControl.m_WheelAry[cons_nFeverWheel - 1].Status == Wheel.WheelStatus.STATUS_READY)
+                if (m_WheelControl.m_WheelAry[cons_nFeverWheel - 1].Status == Wheel.State.Stop)
                 {
                     return;
                 }

@@ -377,7 +377,7 @@ public class FishHunterEnterGameCtrl : MonoBehaviour
             return;
         }
 
-        if ( status != Ark.ArkClient.ResultStatus.ERROR_NONE )
+        if ( status != Ark.ArkClient.ResultStatus.Ok )
         {
             Debug.LogError( "GetJPWinnerListCallBack: arkType=" + sArkType + " arkStatus=" + status + " error=" + www.error );
             return;

@@ -1,6 +1,5 @@
 using System.Collections;
 using UnityEngine;
-using Debug = DebugLog;
 
 public class FlashSalePage : MonoBehaviour
 {
@@ -539,7 +538,7 @@ public class FlashSalePage : MonoBehaviour
 
         Debug.Log("[FlashSale] OnBuyItemComplete cmdData = " + cmdData.serialized, Debug.PrintLevel.all);
 
-        if (status == Ark.ArkClient.ResultStatus.SUCCESS)
+        if (status == Ark.ArkClient.ResultStatus.Ok)
         {
             GetProductData ProductData = BuyCtrl.Instance.ObtainProductData;
 

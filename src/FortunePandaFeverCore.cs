@@ -929,7 +929,7 @@ public class FortunePandaFeverCore : FeverGameBasePlus
     {
         // The wait checks once per frame until this reel reports Stopped, then clears its pre-win
         // effects.
-        while (m_WheelManager.Wheels[WheelIndex].Status != WheelNew.WheelStatus.Stopped)
+        while (m_WheelManager.Wheels[WheelIndex].Status != WheelNew.State.Stop)
         {
             yield return new WaitForEndOfFrame();
         }

@@ -398,7 +398,7 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 			{
 				for (int i = 0; i < 5; ++i)
 				{
-					if (m_WheelManager.Wheels[i].Status == WheelNew.WheelState.Stop && !m_WildAnimPlaying[i]) 
+					if (m_WheelManager.Wheels[i].Status == WheelNew.State.Stop && !m_WildAnimPlaying[i]) 
 					{
 						ShowFever(i);
 						m_WildAnimPlaying[i]= true;
@@ -419,7 +419,7 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 				ShowLine();
 				// Normal and smaller wins finish on a fixed 2.5 s timer. Bigger win types are
 				// expected to finish through FinishToShowWin being called from elsewhere.
-				if (GameData.Instance.m_WinType <= GameData.WinType.NormalWin)
+				if (GameData.Instance.m_WinType <= GameData.WIN_TYPE.NormalWin)
 				{
 					FinishToShowWin (2.5f);
 				}
@@ -634,8 +634,8 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 		Debug.Log("FeverStopWheel");
 		if (m_PreWinIDArray == null)
 		{
-			m_MainGameHost.m_WheelStateController.m_PreWinController.SetPreWinControlInfo(new bool[0], new int[0,0]);
-			m_WheelManager.StopAll(m_ResultArray);
+			m_MainGameHost.m_WheelStateController.m_PreWinController.SetPreWinControlInfo(new bool[0], new int[0,0], false);
+			m_WheelManager.StopAll(m_ResultArray, WheelManager.StopMode.Normal, false);
 		}
 		else
 		{
@@ -643,7 +643,7 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 			// overrides, instead of all at once.
 			bool[] checkFlag = GetPreWinCheckFlag();
 			m_MainGameHost.m_WheelStateController.m_PreWinController.SetPreWinControlInfo(checkFlag, new int[0,0], true);
-			StartCoroutine(ShowPreWin(m_WheelManager.GetStopGapTime(1)));
+			StartCoroutine(ShowPreWin(m_WheelManager.GetStopGapTime(1, WheelManager.StopMode.Normal)));
 		}
 	}
 		
@@ -677,7 +677,7 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 	
 	private IEnumerator WaitForPrewinWheelStop(int WheelIndex)
 	{
-		while (m_WheelManager.Wheels[WheelIndex].Status != WheelNew.WheelState.Stop)
+		while (m_WheelManager.Wheels[WheelIndex].Status != WheelNew.State.Stop)
 		{
 			yield return new WaitForEndOfFrame();
 		}

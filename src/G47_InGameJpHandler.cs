@@ -66,7 +66,7 @@ public class G47_InGameJpHandler : MonoBehaviour
     {
         // Failed or empty replies leave the shown number as it was; the next timer tick asks
         // again.
-        if (status != ArkClient.ResultStatus.OK)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetGrandJpCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;

@@ -234,7 +234,7 @@ public class G47_JackpotDisplayCtrl : MonoBehaviour {
                                                 WWW www,
                                                 JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetInGameJPStatusCallBack: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;

@@ -31,6 +31,15 @@ public class GameData
         MegaWin,
         SuperWin
     }
+    /// <summary>
+    /// Values of moduleType (set by each game's DataSet): which main-game host the scene uses.
+    /// </summary>
+    public static class MainGameAgentType
+    {
+        public const int Default = 0;
+        public const int Ver2 = 1;
+        public const int MultiLine = 2;
+    }
 
     #endregion
 
@@ -1118,9 +1127,8 @@ public class GameData
             for (j = 0; j < iSymbolAmount; ++j)
             {
                 // Flattens the reel buffer into a [row, reel] grid; the buffer is reel-major, so
-                // reel i starts at i * iWheelAmount, which assumes the wheel and symbol counts are
-                // equal (5 by 5 gives reel 2, row 3 at index 13).
-                iResult[j, i] = pDataBuffer[i * iWheelAmount + j];
+                // reel i starts at i * iSymbolAmount (5 by 5 gives reel 2, row 3 at index 13).
+                iResult[j, i] = pDataBuffer[i * iSymbolAmount + j];
             }
         }
       

@@ -210,13 +210,13 @@ public class GodOfWild_FeverGame : FeverGameBase
                 {
                     return;
                 }
-                if (m_WheelControl.m_WheelAry[4].Status == Wheel.State.Stopping)
+                if (m_WheelControl.m_WheelAry[4].Status == Wheel.State.Breaking)
                 {
                     return;
                 }
                 for (int i = 1; i < (m_WheelControl.m_WheelAry.Length - 1); i++)
                 {
-                    if (m_WheelControl.m_WheelAry[i].Status == Wheel.State.Stopping && !_bPlayFeverSound[i])
+                    if (m_WheelControl.m_WheelAry[i].Status == Wheel.State.Breaking && !_bPlayFeverSound[i])
                     {
                         _bPlayFeverSound[i] = true;
                         PlayFeverModeSound(m_WheelControl.m_WheelAry[i].GetWheelNowResult());

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Debug=ClientLib.Debug;
 using System;
 
 /// <summary>

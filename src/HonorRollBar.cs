@@ -289,7 +289,7 @@ public class HonorRollBar : MonoBehaviour
 
     private void GetHonorListCallBack(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.eSUCCESS)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetHonorListCallBack: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;

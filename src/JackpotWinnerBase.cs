@@ -576,7 +576,7 @@ public class JackpotWinnerBase : MonoBehaviour
     /// </summary>
     bool _CheckCallbackError(string MethodName, string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www)
     {
-        if (status != Ark.ArkClient.ResultStatus.success)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("[" + MethodName + "] sendCmd callback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return false;

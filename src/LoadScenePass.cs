@@ -1496,7 +1496,7 @@ public class LoadScenePass : MonoBehaviour
     /// </summary>
     private void ReqJoinRoundCallback(string arkType, ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.SUCCEEDED || arkData == null)
+        if (status != ArkClient.ResultStatus.Ok || arkData == null)
         {
             Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
             return;

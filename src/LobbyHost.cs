@@ -1545,7 +1545,7 @@ public class LobbyHost : MonoBehaviour
 
     private void DoWebObtainCallback( string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData )
     {
-        if ( status != ArkClient.ResultStatus.Success )
+        if ( status != ArkClient.ResultStatus.Ok )
         {
             Debug.LogError("DoWebObtainCallback: arkType=" + sArkType + " arkStatus=" + status + " error=" + www.error);
             this._State = LobbyState.Storage_receipt;

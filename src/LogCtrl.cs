@@ -617,7 +617,7 @@ public class LogCtrl
 
 	private void BuyFailLogCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.OK)
+		if (status != Ark.ArkClient.ResultStatus.Ok)
 		{
 			Debug.LogError("sendCmd callback: arkType=" + sArkType + " arkStatus=" + status +" error=" + www.error);
 			return;
@@ -660,7 +660,7 @@ public class LogCtrl
 
 	private void SessionLengthCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.OK)
+		if (status != Ark.ArkClient.ResultStatus.Ok)
 		{
 			Debug.LogError("sendCmd callback: arkType=" + sArkType + " arkStatus=" + status +" error=" + www.error);
 			return;
@@ -675,7 +675,7 @@ public class LogCtrl
 	}
 	private void AccountCreateCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.OK)
+		if (status != Ark.ArkClient.ResultStatus.Ok)
 		{
 			Debug.LogError("sendCmd callback: arkType=" + sArkType + " arkStatus=" + status +" error=" + www.error);
 			return;
@@ -808,7 +808,7 @@ public class LogCtrl
 	}
 	private void DownloadDurationCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if (status == Ark.ArkClient.ResultStatus.OK)
+		if (status == Ark.ArkClient.ResultStatus.Ok)
 		{
 			Debug.Log( "DownloadDurationCallback OK", Debug.PrintLevel.all );
 			return;
@@ -883,7 +883,7 @@ public class LogCtrl
 	/// </summary>
 	private void CmdDurationCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if(status == Ark.ArkClient.ResultStatus.OK)
+		if(status == Ark.ArkClient.ResultStatus.Ok)
 		{
 			if(cmdData != null && cmdData.fields.ContainsKey("data") && cmdData["data"] != null)
 			{
@@ -992,7 +992,7 @@ public class LogCtrl
 	/// </summary>
 	public void EventCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{		
-		if(status == Ark.ArkClient.ResultStatus.OK)
+		if(status == Ark.ArkClient.ResultStatus.Ok)
 		{
 			if(cmdData != null && cmdData.fields.ContainsKey("data") && cmdData["data"] != null)
 			{
@@ -1221,7 +1221,7 @@ public class LogCtrl
 	/// </summary>
 	public void SendErrorLogCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{		
-		if(status == Ark.ArkClient.ResultStatus.OK)
+		if(status == Ark.ArkClient.ResultStatus.Ok)
 		{
 			if(cmdData != null && cmdData.fields.ContainsKey("data") && cmdData["data"] != null)
 			{

@@ -16,7 +16,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "StartTicketJackBeanCallback:" +
@@ -52,7 +52,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "NextLevelTicketJackBeanCallback:" +
@@ -88,7 +88,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "PullMsgCallback:" +
@@ -120,7 +120,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "PushMsgCallback:" +
@@ -292,7 +292,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "PullMailCallback:" + 
@@ -357,7 +357,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "DeleteMessageCallback:" + 
@@ -405,7 +405,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "StatusMessageCallback:" + 
@@ -464,7 +464,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             // The log text names StatusMessageCallback although this is the ask-message handler,
             // so searches in the logs will mix the two.
@@ -511,7 +511,7 @@ public partial class NetworkConnt
                                         WWW                     www,
                                         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "AddBlackFriendCallback:" + 
@@ -557,7 +557,7 @@ public partial class NetworkConnt
                                         WWW                     www,
                                         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "DelBlackFriendCallback:" + 
@@ -603,7 +603,7 @@ public partial class NetworkConnt
                                         WWW                     www,
                                         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "GetBlackFriendCallback:" + 
@@ -754,7 +754,7 @@ public partial class NetworkConnt
                                         WWW                     www,
                                         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "SocialGiveDecoCallback:" + 
@@ -789,7 +789,7 @@ public partial class NetworkConnt
                                               WWW                     www,
                                               JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "SocialGetDecoSettingCallback:" + 
@@ -824,7 +824,7 @@ public partial class NetworkConnt
                                                  WWW                     www,
                                                  JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "SocialGetRecDecoHistoryCallback:" + 
@@ -859,7 +859,7 @@ public partial class NetworkConnt
                                           WWW                     www,
                                           JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                            "NotifyPlayerRankCallback:" + 
@@ -894,7 +894,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "AnnounceCallback:" + 
@@ -929,7 +929,7 @@ public partial class NetworkConnt
                                           WWW                     www,
                                           JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "GetJPStatusCallback:" + 
@@ -964,7 +964,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "GetJPAwardCallback:" + 
@@ -999,7 +999,7 @@ public partial class NetworkConnt
         WWW                     www,
         JSON                    extraLocalData)
     {
-        if (ArkClient.ResultStatus.OK != status)
+        if (ArkClient.ResultStatus.Ok != status)
         {
             Debug.LogError(
                 "GetJPWinnerCallback:" + 
@@ -1035,7 +1035,7 @@ public partial class NetworkConnt
         JSON                    extraLocalData)
     {
         // This generic callback only logs; it parses nothing and raises no event.
-        if (status != ArkClient.ResultStatus.OK)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError (
                 "CmdCallback sendCmd callback: arkType=" + sArkType +

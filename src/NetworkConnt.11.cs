@@ -224,7 +224,7 @@ public partial class NetworkConnt
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Pass)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTableGameInfoCallback: arkType=" + sArkType + " arkStatus=" + status + " error=" + www.error);
             return;
@@ -359,7 +359,7 @@ public partial class NetworkConnt
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Pass)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SendResolveTableGameCallback: arkType=" + sArkType + " arkStatus=" + status + " error=" + www.error);
             return;
@@ -423,7 +423,7 @@ public partial class NetworkConnt
         {
             Debug.Log("BindThirdPartyCallback callback: arkType=" + sArkType + " arkStatus=" + status + " arkData=" + arkData.serialized + " sn=" + sSN);
 
-            if (status != ArkClient.ResultStatus.Pass) // 回傳失敗 
+            if (status != ArkClient.ResultStatus.Ok) // 回傳失敗 
             {
                 Debug.LogError("BindThirdPartyCallback callback: arkType=" + sArkType + " arkStatus=" + status + " error=" + (www == null ? "www null" : www.error));
                 // A network failure reports code 1. Any other failed status reports its own enum

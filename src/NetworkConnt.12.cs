@@ -5,11 +5,7 @@ using UnityEngine;
 
 using MiniJSON;
 using Ark;
-using DataStruct;
 using P31RestKit;
-using DbPlayer;
-using RuleData;
-using MsgStruct;
 
 public partial class NetworkConnt
 {

@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using Ark;
-using Soubor.UI;
 using System;
 using com.adjust.sdk;
-using com.syteren;
-using com.syteren.FB;
 
 public partial class NetworkConnt
 {

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using UnityEngine;
-using DeviceIdUnity;
 using Ark;
 
 

@@ -585,7 +585,7 @@ public partial class NetworkConnt
     }
 
     /// <summary>發送 ErrLog 封包到紀錄服(WWW)</summary>
-    private void sendErrLogRecord(NetworkConnt.ErrorType errType, int iErrorCode, string strErrCode, string strStatDesc, string sFailCmd, string sInfo, bool bIsShow = true)
+    private void sendErrLogRecord(ErrorType errType, int iErrorCode, string strErrCode, string strStatDesc, string sFailCmd, string sInfo, bool bIsShow = true)
     {
         // Once logged in, error logs go out only if logging was enabled.
         if (m_bIsCmdLogin && !m_bIsErrLogEnable)
@@ -786,7 +786,7 @@ public partial class NetworkConnt
     {
         // A non-complete status is only logged here. Parsing still goes on, so cmdData must still
         // be usable.
-        if (status != Ark.ArkClient.ResultStatus.COMPLETE)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetBannerInfoCallback: arkType=" + sArkType
                 + " arkStatus=" + status.ToString()
@@ -992,14 +992,14 @@ public partial class NetworkConnt
     /// <param name="www">ark WWW物件</param>
     private void LoginCmdCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, UnityEngine.WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.COMPLETE)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("LoginCmdCallback: arkType=" + sArkType
                 + " arkStatus=" + status.ToString()
                 + " error=" + www.error);
 
             // The ark result status itself is reported as the error code.
-            SetDisconnect(NetworkConnt.ErrorType.ArkFail, (int)status);
+            SetDisconnect(ErrorType.ArkFail, (int)status);
             return;
         }
         else
@@ -1049,7 +1049,7 @@ public partial class NetworkConnt
             Debug.LogError(e.ToString());
             // A malformed data block after a successful login is treated as a disconnect with code
             // 999.
-            SetDisconnect(NetworkConnt.ErrorType.CleintProtect, 999);
+            SetDisconnect(ErrorType.CleintProtect, 999);
         }
     }
     #endregion

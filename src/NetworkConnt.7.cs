@@ -19,7 +19,7 @@ public partial class NetworkConnt
 	                             WWW www,
 	                             JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EchoCmdCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -47,7 +47,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetUserInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -74,7 +74,7 @@ public partial class NetworkConnt
 	                                  WWW www,
 	                                  JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GGetGamesInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -101,7 +101,7 @@ public partial class NetworkConnt
 	                               WWW www,
 	                               JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("StartGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -161,7 +161,7 @@ public partial class NetworkConnt
 	                                    WWW www,
 	                                    JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EnterBonusGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -197,7 +197,7 @@ public partial class NetworkConnt
 	                                    WWW www,
 	                                    JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EnterFeverGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -236,7 +236,7 @@ public partial class NetworkConnt
 	                                    WWW www,
 	                                    JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EnterNextLevelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -263,7 +263,7 @@ public partial class NetworkConnt
 	                                         WWW www,
 	                                         JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EnterFeverNextLevelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -291,7 +291,7 @@ public partial class NetworkConnt
 	                             WWW www,
 	                             JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("SpinCmdCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -352,7 +352,7 @@ public partial class NetworkConnt
 	                                     WWW www,
 	                                     JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetSpecialCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -379,7 +379,7 @@ public partial class NetworkConnt
 	                               WWW www,
 	                               JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -408,7 +408,7 @@ public partial class NetworkConnt
 	                               WWW www,
 	                               JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("AddFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -438,7 +438,7 @@ public partial class NetworkConnt
 	                                  WWW www,
 	                                  JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("DeleteFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -468,7 +468,7 @@ public partial class NetworkConnt
 	                                  WWW www,
 	                                  JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("AcceptFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -521,7 +521,7 @@ public partial class NetworkConnt
 	                                    WWW www,
 	                                    JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("UpdateUserInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -554,7 +554,7 @@ public partial class NetworkConnt
 	                              WWW www,
 	                              JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("UpdateUserInfoFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -598,7 +598,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("CollectGiftCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -621,7 +621,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetGiftInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -652,7 +652,7 @@ public partial class NetworkConnt
 	                                   WWW www,
 	                                   JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetGiftInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 
@@ -707,7 +707,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EnterSPGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -734,7 +734,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("StartSPGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -782,7 +782,7 @@ public partial class NetworkConnt
 	                                  WWW www,
 	                                  JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("BeginSessionCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -820,7 +820,7 @@ public partial class NetworkConnt
 	                                WWW www,
 	                                JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EndSessionCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -844,7 +844,7 @@ public partial class NetworkConnt
 	                               WWW www,
 	                               JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("EndSessionCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -863,7 +863,7 @@ public partial class NetworkConnt
 	                               WWW www,
 	                               JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetCouponCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -894,7 +894,7 @@ public partial class NetworkConnt
 		ReceiveCodeArgs  _codeArgs    		= new ReceiveCodeArgs();
 		ReceiveDataArgs   _dataArgs    		= new ReceiveDataArgs();
 		CmdStrToDicParser(cmdData, sSN, _codeArgs, _dataArgs);
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("CollectCouponCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
@@ -916,7 +916,7 @@ public partial class NetworkConnt
 	                                    WWW www,
 	                                    JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("AddMultiFriendCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
@@ -937,7 +937,7 @@ public partial class NetworkConnt
 	{
 		ReceiveCodeArgs  _codeArgs    = new ReceiveCodeArgs();
 		ReceiveDataArgs   _dataArgs    = new ReceiveDataArgs();
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("CashItemCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			_codeArgs.m_iCode = -1;
@@ -964,7 +964,7 @@ public partial class NetworkConnt
 	                                 WWW www,
 	                                 JSON extraLocalData)
 	{
-		if (status != Ark.ArkClient.ResultStatus.SUCCEEDED) 
+		if (status != Ark.ArkClient.ResultStatus.Ok) 
 		{
 			Debug.LogError("GetItemInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;

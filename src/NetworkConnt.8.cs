@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Security;
-using Dictionary;
 
 using Ark;
 /**保持跟server的连接，从server收到一些数据后发event出去。*/
@@ -23,7 +22,7 @@ public partial class NetworkConnt {
 
         // Transport failure ends processing here; nothing is parsed or forwarded, so callers
         // waiting on this reply get no callback at all.
-        if (status != ArkClient.ResultStatus.arkclient_result_success){
+        if (status != ArkClient.ResultStatus.Ok){
             Debug.LogError("GetTipCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -53,7 +52,7 @@ public partial class NetworkConnt {
 
 		// No return here, so on failure the error line and the data line below are both written,
 		// and parsing still runs on cmdData.
-		if (status != ArkClient.ResultStatus.arkclient_result_success){
+		if (status != ArkClient.ResultStatus.Ok){
             Debug.LogError("GetPromoInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 		}
 
@@ -82,7 +81,7 @@ public partial class NetworkConnt {
     {
         // Only the log line differs between branches; parsing and forwarding below run in both
         // cases.
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SMSTransCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -111,7 +110,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("CancleSMSTransCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -133,7 +132,7 @@ public partial class NetworkConnt {
     /// handlers run only for delivered replies.
     /// </summary>
     private void EnterLuckyWheelCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("EnterLuckyWheelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -149,7 +148,7 @@ public partial class NetworkConnt {
     }
 
     private void ExitLuckyWheelCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("ExitLuckyWheelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -165,7 +164,7 @@ public partial class NetworkConnt {
     }
 
     private void SpinLuckyWheelCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("SpinLuckyWheelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -191,7 +190,7 @@ public partial class NetworkConnt {
         JSON extraLocalData)
     {
 
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetVipInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -220,7 +219,7 @@ public partial class NetworkConnt {
         JSON extraLocalData)
     {
 
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTicketInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -245,7 +244,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("BuyTicketCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -272,7 +271,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetRoomListCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -297,7 +296,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetGameListCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -333,7 +332,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourEnterGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -360,7 +359,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetLiveInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -386,7 +385,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGiveupCreditCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -413,7 +412,7 @@ public partial class NetworkConnt {
             WWW www,
             JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourSpinCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -452,7 +451,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourFeverNextLevelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -485,7 +484,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourBonusNextLevelCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -519,7 +518,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourEnterBonusGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             // Returning here leaves m_bIsEnterBonusReceived unchanged and the loading screen up.
@@ -544,7 +543,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourEnterFeverGameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -567,7 +566,7 @@ public partial class NetworkConnt {
         WWW www,
         JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetHistoryListCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -596,7 +595,7 @@ public partial class NetworkConnt {
     WWW www,
     JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetSingleHistoryCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -622,7 +621,7 @@ public partial class NetworkConnt {
     WWW www,
     JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TourGetSingleHistoryCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -650,7 +649,7 @@ public partial class NetworkConnt {
         JSON extraLocalData)
     {
 
-        if (status != ArkClient.ResultStatus.arkclient_result_success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTourRewardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -671,7 +670,7 @@ public partial class NetworkConnt {
     /// the transport result.
     /// </summary>
     private void GetNewbiePackInfoCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("GetNewbiePackInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         } else {
             Debug.Log("GetNewbiePackInfoCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
@@ -690,7 +689,7 @@ public partial class NetworkConnt {
     /// tell a granted reward from a refused one.
     /// </summary>
     private void GetLinkRewardCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("GetLinkRewardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         } else {
             Debug.Log("GetLinkRewardCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
@@ -709,7 +708,7 @@ public partial class NetworkConnt {
     /// event with the full parsed args, code included.
     /// </summary>
     private void EnterTripleSevenSlotCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("EnterTripleSevenSlotCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -731,7 +730,7 @@ public partial class NetworkConnt {
     /// event only if someone listens.
     /// </summary>
     private void SpinTripleSevenSlotCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("SpinTripleSevenSlotCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -754,7 +753,7 @@ public partial class NetworkConnt {
     /// reply is dropped.
     /// </summary>
     private void SocialGetPersonalInfoCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("SocialGetPersonalInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -774,7 +773,7 @@ public partial class NetworkConnt {
     /// carry the server code for checking the result.
     /// </summary>
     private void SocialGivePresentCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.arkclient_result_success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("SocialGivePresentCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
         }
@@ -794,7 +793,7 @@ public partial class NetworkConnt {
 	/// without a listener: it falls back to GetSocialReceivePresentData.
 	/// </summary>
 	private void SocialRecievePresentCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-		if (status != ArkClient.ResultStatus.arkclient_result_success) {
+		if (status != ArkClient.ResultStatus.Ok) {
 			Debug.LogError("SocialRecievePresentCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
 		}
@@ -817,7 +816,7 @@ public partial class NetworkConnt {
 	/// from the reply, so listeners get raw JSON and no code.
 	/// </summary>
 	private void SocialRecieveCheckRelationshipCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-		if (status != ArkClient.ResultStatus.arkclient_result_success) {
+		if (status != ArkClient.ResultStatus.Ok) {
 			Debug.LogError("SocialRecieveCheckRelashipCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			return;
 		}

@@ -2,7 +2,6 @@ using System;
 using System.Net.Sockets;
 using UnityEngine;
 using System.Runtime.CompilerServices;
-using GameDefinition;
 using System.Security.Cryptography;
 
 public partial class NetworkConnt
@@ -16,7 +15,7 @@ public partial class NetworkConnt
     {
         // On a failed status only the transport error from www is logged. cmdData is not read on
         // this path.
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SocialInviteTipCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -45,7 +44,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SocialGetInviteInfoCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SocialGetInviteInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -69,7 +68,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SocialAddInviterCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SocialAddInviterCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -93,7 +92,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SocialCollectInviteRewardCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SocialCollectInviteRewardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -117,7 +116,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GuideNextStepCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SocialCollectInviteRewardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -142,7 +141,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GetDailyBonusCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetDailyBonusCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -167,7 +166,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SendFBInviteNameCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SendFBInviteNameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -195,7 +194,7 @@ public partial class NetworkConnt
         // the catch.
         try
         {
-            if (status != Ark.ArkClient.ResultStatus.OK)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 Debug.LogError("GetFBAlreadyInviteNameCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
                 return;
@@ -228,7 +227,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GetFBInviteRewardCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetFBInviteRewardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -246,10 +245,6 @@ public partial class NetworkConnt
     }
     public System.EventHandler ReceiveFBInviteReward;
 
-    /// <summary>
-    /// This property reads the shared ArkClient instance on every access and never caches it here.
-    /// </summary>
-    public Ark.ArkClient ArkClient { get { return Ark.ArkClient.Instance; } }
 
     /// <summary>
     /// These ticket handlers pass the parsed data to a member method rather than raising an event,
@@ -257,7 +252,7 @@ public partial class NetworkConnt
     /// </summary>
     private void EnterTicketMarioCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("EnterTicketMarioCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
             return;
@@ -281,7 +276,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SpinTicketMarioCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SpinTicketMarioCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
             return;
@@ -304,7 +299,7 @@ public partial class NetworkConnt
     /// </summary>
     private void SetUserCountryCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string a_sSN, WWW a_www, JSON a_extraLocalData)
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SetUserCountryCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
         }
@@ -332,7 +327,7 @@ public partial class NetworkConnt
     /// </summary>
     private void EnterTicketGodCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SpinTicketMarioCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -354,7 +349,7 @@ public partial class NetworkConnt
     /// </summary>
     private void StartTicketGodCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SpinTicketMarioCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -376,7 +371,7 @@ public partial class NetworkConnt
     /// </summary>
     private void NextLevelTicketGodCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("NextLevelTicketGodCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -400,7 +395,7 @@ public partial class NetworkConnt
     /// </summary>
     private void EnterTicketVampireCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("EnterTicketVampireCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -433,7 +428,7 @@ public partial class NetworkConnt
     /// </summary>
     private void StartTicketVampireCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("StartTicketVampireCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -464,7 +459,7 @@ public partial class NetworkConnt
     /// </summary>
     private void NextLevelVampireCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("NextLevelVampireCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -494,7 +489,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchWinnerCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchWinnerCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -517,7 +512,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchInfoCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -540,7 +535,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchUserCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchUserCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -563,7 +558,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchSelectCardCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchSelectCardCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -586,7 +581,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchSelectGridCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchSelectGridCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -609,7 +604,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TicketScratchCollectCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TicketScratchCollectCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -632,7 +627,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GetTicketLobbyInfoCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTicketLobbyInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -655,7 +650,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GetTicketLobbyInfo2Callback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTicketLobbyInfo2Callback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -678,7 +673,7 @@ public partial class NetworkConnt
     /// </summary>
     private void GetTicketGameWinnerCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.OK)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetTicketGameWinnerCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -703,7 +698,7 @@ public partial class NetworkConnt
     /// </summary>
     private void EnterTicketDoubleUpCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)//猜大小
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("EnterTicketDoubleUpCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
         }
@@ -736,7 +731,7 @@ public partial class NetworkConnt
     /// </summary>
     private void NextLevelTicketDoubleUpCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("NextLevelTicketDoubleUpCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
         }
@@ -767,7 +762,7 @@ public partial class NetworkConnt
     /// </summary>
     private void TakeTicketGameRewardCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)// 結束翻倍
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("TakeTicketGameRewardCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
         }
@@ -797,7 +792,7 @@ public partial class NetworkConnt
     /// </summary>
     private void EnterTicketJackBeanCallback(string a_sArkType, Ark.ArkClient.ResultStatus a_status, JSON a_cmdData, string sSN, WWW a_www, JSON a_extraLocalData)//金豆進入
     {
-        if (a_status != Ark.ArkClient.ResultStatus.OK)
+        if (a_status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("EnterTicketJackBeanCallback: arkType=" + a_sArkType + " arkStatus=" + a_status.ToString() + " error=" + a_www.error);
             return;

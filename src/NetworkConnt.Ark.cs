@@ -122,7 +122,7 @@ public partial class NetworkConnt : MonoBehaviour {
     /// </summary>
     private void GetStatusCallBack(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetStatusCallBack" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -229,7 +229,7 @@ public partial class NetworkConnt : MonoBehaviour {
             {
                 Debug.Log("Ignore cmdback " + m_SendCmdDic[sSN].m_CmdName, Debug.PrintLevel.all);
                 bIsIgnore = true;
-                if (status != ArkClient.ResultStatus.Success)
+                if (status != ArkClient.ResultStatus.Ok)
                 {
                     if (!m_BanCMDDic.ContainsKey(m_SendCmdDic[sSN].m_CmdName))
                         m_BanCMDDic.Add(m_SendCmdDic[sSN].m_CmdName, 0);
@@ -247,7 +247,7 @@ public partial class NetworkConnt : MonoBehaviour {
             Debug.Log("AllCmdCallback: <color=yellow>" + m_SendCmdDic[sSN].m_CmdName + "</color> cmdData:" + ((cmdData != null) ? cmdData.serialized : string.Empty), Debug.PrintLevel.all);
 
             int statusId = 0;
-            if (status == ArkClient.ResultStatus.Success && cmdData != null)
+            if (status == ArkClient.ResultStatus.Ok && cmdData != null)
             {
                 JSON statusJson = cmdData.ToJSON("status");
                 statusId = statusJson.ToInt("id");
@@ -297,7 +297,7 @@ public partial class NetworkConnt : MonoBehaviour {
             if (!bIsIgnore)
             {
                 //錯誤處理
-                if (status != ArkClient.ResultStatus.Success || cmdData == null)
+                if (status != ArkClient.ResultStatus.Ok || cmdData == null)
                 {
 
                     Debug.LogError("HttpStatus: " + iHttpStatus);
@@ -560,7 +560,7 @@ public partial class NetworkConnt : MonoBehaviour {
     }
 
     void GetContestRankTipCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData) {
-        if (status != ArkClient.ResultStatus.Success) {
+        if (status != ArkClient.ResultStatus.Ok) {
             Debug.LogError("GetContestRankTipCallback" + ": arkType=" + sArkType + " arkStatus=" +  status.ToString() + " error=" +  www.error);
             return;
         } else {
@@ -592,7 +592,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestRankCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetContestRankCallback" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -626,7 +626,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetGetLoadingPageContestRankCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetGetLoadingPageContestRankCallback" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -660,7 +660,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestPrizeListCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetContestPrizeListCallback" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -694,7 +694,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestResultCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetContestResultCallback" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 
@@ -746,7 +746,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestWinnerListCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetContestWinnerListCallback" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;
@@ -782,7 +782,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestPointsResultCallBack(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SendGetContestPointsResult" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 
@@ -857,7 +857,7 @@ public partial class NetworkConnt : MonoBehaviour {
 
     void GetContestSettingCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.Success)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("SendGetContestSetting" + ": arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
             return;

@@ -4,9 +4,6 @@ using UnityEngine;
 using System;
 using dalverex.ark;
 using com.dalverex.logutil;
-using yu.hung.grid;
-using com.dalverex.iphonex;
-using Debug = com.dalverex.logutil.Debug;
 
 public partial class NetworkConnt
 {
@@ -39,41 +36,12 @@ public partial class NetworkConnt
     public string m_DeviceAutoID = string.Empty;
     public dalverex.ark.ServerAgent m_cAgent = null;
     private NetConfig m_sNetConfig;
-    private bool m_bIsGetServerWebSite = false;
     private static uint st_uiCmdCount = 0;
     private bool m_bIsCallConnect = false;
-    private bool m_bIsConnecting = false;
-    private bool m_bIsCmdLogin = false;
-    private bool m_bIsCmdLoginEnd = false;
     private bool m_bIsReSendCmd = false;
-    private bool m_bIsStartGameReceived = false;
-    private bool m_bIsTourStartGameReceived = false;
-    private bool m_bIsEnterBonusReceived = false;
-    private bool m_bIsUserInfoReceived = false;
-    private bool m_bIsGamesInfoReceived = false;
-    private bool m_bIsTableGamesInfoReceived = false;
-    private bool m_bIsPromoInfoReceived = false;
-    private bool m_bIsGetingFriends = false;
-    private bool m_bIsGetingGifts = false;
-    private bool m_bIsUpdatingUserInfo = false;
-    private bool m_bIsHandlingDataReceived = false;
-    private bool m_bIsEnterSpGameReceived = false;
-    private bool m_bIsStartSpGameReceived = false;
-    private bool m_bIsGetCouponsRecevied = false;
-    private bool m_bIsQueryFriendReceived = false;
-    private bool m_bIsCollectCouponReceived = false;
-    private bool m_bIsLoginFail = false;
-    private bool m_bIsStartGameFail = false;
-    private CodeStatus m_StartGameCodeStatus;
-    private bool m_bIsGetSocialHint = false;
-    private bool m_bIsGetGameRankReceived = false;
-    private bool m_bIsGetItemInfoReceived = false;
-    private bool m_bIsGetFriendReceived = false;
     private bool m_bIsGetTourLiveInfoReceived = false;
     public bool m_bIsShouldResetUserLocalDataForLogin = false;
     private bool m_bIsGetTourRewardReceived = false;
-    private bool m_bIsLinkRewardReceived = false;
-    private bool m_bIsGetNewbiePackInfoReceived = false;
 
     private GameData gameData = GameData.Instance;
     private PlayerData userData = PlayerData.Instance;
@@ -105,7 +73,6 @@ public partial class NetworkConnt
     private List<string> m_sLastCmds;
     private List<string> m_sCauseExceptionCmds;
     private int debug_count = 0;
-    private bool m_bIsEnterFeverGameReceived = false;
 
     // Lucky Wheel Mark {
     private bool m_bIsBuySpecialOffer = false;
@@ -139,14 +106,6 @@ public partial class NetworkConnt
     public bool m_isWheelNeedToChange;
     private int m_iTicketLobbyMark;
     private bool m_bIsBannerInfoReceived;
-    public EventHandler ReceiveGetDailyBonus;
-    public EventHandler ReceiveInviteTip;
-    public EventHandler ReceiveInviteInfo;
-    public EventHandler ReceiveAddInviter;
-    public EventHandler ReceiveCollectInviteReward;
-    public EventHandler ReceiveFBInvitedName;
-    public EventHandler ReceiveFBAlreadyInvitedName;
-    public EventHandler ReceiveFBInviteReward;
     public EventHandler ReceiveJackpotAward;
     public EventHandler ReceiveJackpotStatus;
     public EventHandler ReceiveJackpotWinner;
@@ -164,7 +123,6 @@ public partial class NetworkConnt
     private bool m_bIsGetSocialGiftReceived;
     public Action<JSON> ReceiveSocialFriendCheckEvent;
     private bool m_bIsTournamentTapReceived;
-    public EventHandler ReceiveGUIDE_NEXT_STEP;
 
     public short[][] m_iFakeWheelMap = new short[5][];
     public short[] m_iFakeWheelLenght = new short[5];
@@ -669,7 +627,7 @@ public partial class NetworkConnt
             Debug.Log("sCmdWithoutCid " + sCmdWithoutCid);
             // CMD.DEFAULT with a null callback means the reply to this resend goes to no
             // per-command callback.
-            sendCmd(dalverex.ark.CMD.DEFAULT, sCmdWithoutCid, CmdData.LEVEL.NORMAL, null, 0f);
+            sendCmd(CMD.DEFAULT, sCmdWithoutCid, CmdData.LEVEL.NORMAL, null, 0f);
             Debug.Log("resendCmdAndChangeNewCID end" + sCmdWithoutCid);
             return true;
         }
@@ -751,7 +709,7 @@ public partial class NetworkConnt
                 Debug.Log("resend LAST CMD :" + m_sLastCmds[iIndex]);
                 // Every non-empty stored command is sent again as CMD.DEFAULT with no callback,
                 // and each keeps the cid it already carries.
-                sendCmd(dalverex.ark.CMD.DEFAULT, m_sLastCmds[iIndex], CmdData.LEVEL.NORMAL, null, 0f);
+                sendCmd(CMD.DEFAULT, m_sLastCmds[iIndex], CmdData.LEVEL.NORMAL, null, 0f);
             }
         }
     }
@@ -764,7 +722,7 @@ public partial class NetworkConnt
         foreach (string cmd in sTemp)
         {
             Debug.Log("resend CauseException CMD :" + cmd);
-            sendCmd(dalverex.ark.CMD.DEFAULT, cmd, CmdData.LEVEL.NORMAL, null, 0f);
+            sendCmd(CMD.DEFAULT, cmd, CmdData.LEVEL.NORMAL, null, 0f);
             m_sCauseExceptionCmds.Remove(cmd);
         }
     }

@@ -1098,7 +1098,7 @@ public class NetworkForPromo : MonoBehaviour
 
     private void GetPopupInfoCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.SUCCESS)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetPopupInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -1174,7 +1174,7 @@ public class NetworkForPromo : MonoBehaviour
     
     private void GetAdvInfoCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.SUCCESS)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetAdvInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }
@@ -1241,7 +1241,7 @@ public class NetworkForPromo : MonoBehaviour
 
 	private void GetNewsInfoCallback(string sArkType, ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != ArkClient.ResultStatus.SUCCESS)
+        if (status != ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetNewsInfoCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
         }

@@ -181,9 +181,9 @@ public class PreWinController : MonoBehaviour
             yield break;
         }
 
-        // Polls once per frame until the reel reports ON or the highlight has already been hidden
+        // Polls once per frame until the reel stops or the highlight has already been hidden
         // by another path.
-        while (PreWinWheelObjAry[CurrentWheelIndex].gameObject.activeSelf && Wheel.Status != NextAnimationMotionDetector.State.ON)
+        while (PreWinWheelObjAry[CurrentWheelIndex].gameObject.activeSelf && Wheel.Status != WheelNew.State.Stop)
         {
             yield return new WaitForEndOfFrame();
         }

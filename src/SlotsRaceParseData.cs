@@ -344,7 +344,7 @@ public class SlotsRaceParseData : MonoBehaviour {
 	{
 		// A failed request disconnects; on success the list is cached so later info boards skip
 		// the request.
-		if(status != Ark.ArkClient.ResultStatus.SUCCESS)
+		if(status != Ark.ArkClient.ResultStatus.Ok)
 		{
 			Debug.LogError("LoginCmdCallback: arkType=" + arkType + " arkStatus=" + status + " error=" + www.error);
 			NetworkConnt.Instance.SetDisconnect(ErrorType.ArkFail, (int)status);

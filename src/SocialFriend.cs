@@ -558,7 +558,7 @@ public class SocialFriend : MonoBehaviour
 	
 	public void GetArkDataCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 	{
-		if(status != Ark.ArkClient.ResultStatus.OK || cmdData == null)
+		if(status != Ark.ArkClient.ResultStatus.Ok || cmdData == null)
 		{
 			Debug.LogError("GetArkDataCallback: arkType=" + sArkType + " arkStatus=" + status.ToString() + 
 			               " error=" + www.error + ", cmdData: " + (cmdData != null ? cmdData.serialized : ""));

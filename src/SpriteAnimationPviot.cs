@@ -1,5 +1,4 @@
 using UnityEngine;
-using Debug = MyDebug;
 
 [RequireComponent(typeof(UISpriteAnimationPlus))]
 [RequireComponent(typeof(UISprite))]

@@ -82,7 +82,7 @@ public class TestSpinWheel : MonoBehaviour
         {
             // A spin starts only when every wheel has stopped, so a second press during a spin
             // does nothing.
-            if (w.Status != Wheel.WheelsStatus.Stop)
+            if (w.Status != Wheel.State.Stop)
             {
                 couldSpin = false;
                 break;

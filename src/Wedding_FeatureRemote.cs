@@ -202,7 +202,7 @@ public class Wedding_FeatureRemote : FeatureRemote
         }
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         m_resultAry = null;
         m_clientChangeAry = null;

@@ -61,7 +61,7 @@ public class WheelController : MonoBehaviour
         bool isAllStoped = true;
         for (int i = 0; i < m_WheelAry.Length; ++i)
         {
-            if (m_WheelAry[i].Status != WheelStatus.Stop)
+            if (m_WheelAry[i].Status != Wheel.State.Stop)
             {
                 isAllStoped = false;
             }
@@ -80,7 +80,7 @@ public class WheelController : MonoBehaviour
         bool SpinAll = true;
         foreach (var i in m_WheelAry)
         {
-            if (i.Status != WheelStatus.Stop)
+            if (i.Status != Wheel.State.Stop)
             {
                 SpinAll = false;
                 break;
@@ -103,7 +103,7 @@ public class WheelController : MonoBehaviour
     public void SpinSingle(int wheelIndex, SpinSpeed speed, Wheel.RotateDirection direction)
     {
         // A reel that is still moving is left alone, so this call cannot restart it mid-spin.
-        if (m_WheelAry[wheelIndex].Status != WheelStatus.Stop) return;
+        if (m_WheelAry[wheelIndex].Status != Wheel.State.Stop) return;
         Spin(m_WheelAry[wheelIndex], speed, direction);
     }
     private void Spin(Wheel wheel, WheelController.SpinSpeed speed, Wheel.RotateDirection direction)
@@ -272,7 +272,7 @@ public class WheelController : MonoBehaviour
             Debug.Log("!!!!!!!!!!!!FeatureGameChangeSymbolToWild Faild:error message[" + e.Message + "]", Debug.PrintLevel.all);
         }
     }
-    private void OnDestory()
+    private void OnDestroy()
     {
         Instance = null;
         m_WheelAry = null;

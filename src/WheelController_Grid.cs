@@ -280,12 +280,10 @@ public class WheelController_Grid : MonoBehaviour
     void Start() { }
 
     /// <summary>
-    /// Unity events OnDestory
+    /// Unity events OnDestroy
     /// </summary>
-    void OnDestory()
+    void OnDestroy()
     {
-        // Named OnDestory, not OnDestroy, so Unity does not call it as a lifecycle message; it
-        // runs only if something calls it directly.
         for (int i = 0; i < Wheels.Length; i++)
         {
             Wheel_Grid wheel = Wheels[i];
@@ -394,7 +392,7 @@ public class WheelController_Grid : MonoBehaviour
             Wheel_Grid tempWheel = Wheels[TempIndex];
             // One wheel still moving or braking is enough to refuse the whole spin, which keeps a
             // new spin from overlapping a stop.
-            if (tempWheel.Status != Wheel_Grid.State.Stopped)
+            if (tempWheel.Status != Wheel_Grid.State.Stop)
             {
                 isAllStoped = false;
                 break;
@@ -436,7 +434,7 @@ public class WheelController_Grid : MonoBehaviour
                 break;
         }
 
-        if (Wheels[wheelIndex].Status == Wheel_Grid.State.Stopped)
+        if (Wheels[wheelIndex].Status == Wheel_Grid.State.Stop)
             Spin(wheelIndex, Wheels[wheelIndex], speed, direction, isRotate);
     }
 
@@ -490,7 +488,7 @@ public class WheelController_Grid : MonoBehaviour
 
             // At most one wheel is handled per frame, so the prewin step for each wheel runs on
             // its own frame.
-            if (Wheels[_WheelStopConut].Status == Wheel_Grid.State.Stopped)
+            if (Wheels[_WheelStopConut].Status == Wheel_Grid.State.Stop)
             {
                 DoWaitingForCheckPrewin(_WheelStopConut, ResultBuffer);
                 _WheelStopConut++;

@@ -53,7 +53,7 @@ public class WheelManager : MonoBehaviour
     {
     }
 
-    void OnDestory()
+    void OnDestroy()
     {
         Wheels = null;
     }

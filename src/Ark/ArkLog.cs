@@ -480,7 +480,7 @@ namespace Ark
 				ArkDebug.LogWarning("ArkLog.sendLog: arkClient is null");
 				return;
 			}
-			if(this.arkClient.NetworkStatus != ArkClient.NetworkStatusType.Ready)
+			if(this.arkClient.NetworkStatus != 0)
 			{
 				ArkDebug.LogWarning("ArkLog.sendLog: arkClient not ready");
 				return;
@@ -531,7 +531,7 @@ namespace Ark
 		void sendLogCallback(string arkType, ArkClient.ResultStatus status, JSON cmdData, string sn, WWW www, JSON extraLocalData)
 		{
             ArkDebug.Log("ArkLog.sendLogCallback : arkType=" + arkType + " arkStatus=" + status.ToString() + " cmdData=" + cmdData.serialized + " sn=" + sn);
-			if (status != ArkClient.ResultStatus.OK) 
+			if (status != ArkClient.ResultStatus.Ok) 
 			{
 				//may failed: network error, backend error...
 				this.sending = false;

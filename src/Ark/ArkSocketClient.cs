@@ -181,7 +181,7 @@ namespace Ark
 			// requests come back in the order they were sent.
 			CallBackSocketConnectInfo callback = (CallBackSocketConnectInfo)m_cbQueueConnectInfo.Dequeue ();
 			try{
-				if (status != ArkClient.ResultStatus.OK) {
+				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null,0,null,null,0);
 				} else {
 					int arkstatus = arkData.ToInt ("status");
@@ -245,7 +245,7 @@ namespace Ark
 		private void _onTablesList(string arkType, ArkClient.ResultStatus status,JSON arkData,string sn,WWW www, JSON extraLocalData){
 			CallBackSocketTablesList callback = (CallBackSocketTablesList)m_cbQueueTablesList.Dequeue ();
 			try{
-				if (status != ArkClient.ResultStatus.OK) {
+				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null);
 				} else {
 					int arkstatus = arkData.ToInt ("status");
@@ -305,7 +305,7 @@ namespace Ark
 			// "connect" replies.
 			CallBackSocketConnectInfo callback = (CallBackSocketConnectInfo)m_cbQueueTableInfo.Dequeue ();
 			try{
-				if (status != ArkClient.ResultStatus.OK) {
+				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null,0,null,null,0);
 				} else {
 					int arkstatus = arkData.ToInt ("status");

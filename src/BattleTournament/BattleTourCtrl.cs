@@ -275,7 +275,7 @@ namespace BattleTournament
 
         private void ReqAskJoinRoundCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -389,7 +389,7 @@ namespace BattleTournament
 
         private void ReqNextRoundCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -443,7 +443,7 @@ namespace BattleTournament
 
         private void ReqRetryRoundCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -497,7 +497,7 @@ namespace BattleTournament
 
         private void ReqPlayAgainRoundCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -569,7 +569,7 @@ namespace BattleTournament
 
         private void ReqGetPrizeCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -699,7 +699,7 @@ namespace BattleTournament
 
         private void ReqJoinRoundCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -1086,7 +1086,7 @@ namespace BattleTournament
 
         private void ReqGetBattleStatusCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("[ReqGetBattleStatusCallback] Server Response Error :　" + status);
                 return;
@@ -1286,7 +1286,7 @@ namespace BattleTournament
 
         private void ReqGetBattleResultCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -1381,7 +1381,7 @@ namespace BattleTournament
 
         private void GetPkProductListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {            
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -1444,7 +1444,7 @@ namespace BattleTournament
 
         private void ReqGetPkWinnerListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;
@@ -1523,7 +1523,7 @@ namespace BattleTournament
 
         private void ReqGetPkBattleListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
-            if (status != Ark.ArkClient.ResultStatus.ArkSuccess || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 return;

@@ -298,7 +298,7 @@ namespace BattleTournament
 		// Token: 0x0600330D RID: 13069 RVA: 0x0011B128 File Offset: 0x00119328
 		private void ReqTourLobbyInfoCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
-			if (status != Ark.ArkClient.ResultStatus.OK || arkData == null)
+			if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
 			{
 				Debug.LogError("伺服器回傳異常,跳錯誤返回大廳");
 				return;
@@ -354,7 +354,7 @@ namespace BattleTournament
 		// Token: 0x06003310 RID: 13072 RVA: 0x0011B2A0 File Offset: 0x001194A0
 		private void ReqUpdateRoomInfoCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
-			if (status != Ark.ArkClient.ResultStatus.OK || arkData == null)
+			if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
 			{
 				Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
 				return;
@@ -436,7 +436,7 @@ namespace BattleTournament
 		public void ReqUpdateUserBattleListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
 			this.m_bIsReqTourHistoryInfoProc = false;
-			if (status != Ark.ArkClient.ResultStatus.OK || arkData == null)
+			if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
 			{
 				Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
 				return;
@@ -568,7 +568,7 @@ namespace BattleTournament
 		private void ReqUpdateWinnerListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
 			this.m_bIsReqUpdateWinnerWaiting = false;
-			if (status != Ark.ArkClient.ResultStatus.OK || arkData == null)
+			if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
 			{
 				Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
 				return;

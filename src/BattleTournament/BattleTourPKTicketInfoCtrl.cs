@@ -62,7 +62,7 @@ namespace BattleTournament
         /// </summary>
         void GetPkProductListCallback(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
-            if (status != Ark.ArkClient.ResultStatus.Normal || arkData == null)
+            if (status != Ark.ArkClient.ResultStatus.Ok || arkData == null)
             {
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");
                 BattleTourLobby.Instance.SetLoadingActive(false);

@@ -207,7 +207,7 @@ namespace BattleTournament
             BuyCtrl.s_BuyProductCallback -= BuyProductCallback;
             BattleTourWindowHandler.Instance.ShowLoadingCircle(false);
             //伺服器回傳
-            if (status != ArkClient.ResultStatus.SUCCEEDED || arkData == null)
+            if (status != ArkClient.ResultStatus.Ok || arkData == null)
             {
                 //處理伺服器回傳的錯誤訊息
                 Debug.LogError("伺服器回傳異常,處理一下錯誤訊息");

@@ -459,7 +459,7 @@ namespace TreasureGame
         private bool CheckCallbackError(string MethodName, string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN)
         {
             // Returns false for any failure and true only when the caller may read cmdData.
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 Debug.LogWarning("[" + MethodName + "] " + "sendCmd callback: " + "sArkType=" + sArkType + " arkStatus=" + status.ToString());
                 return false;

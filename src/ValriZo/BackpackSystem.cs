@@ -162,7 +162,7 @@ namespace ValriZo
 		private void get_itemsCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
 			Debug.Log("[Backpack get_items]" + arkData.serialized, Debug.PrintLevel.all);
-			if (status != Ark.ArkClient.ResultStatus.Success)
+			if (status != Ark.ArkClient.ResultStatus.Ok)
 			{
 				ErrorHandler(status);
 				Debug.LogError("get_items callback: arkType=" + arkType +
@@ -262,7 +262,7 @@ namespace ValriZo
 		private void get_item_infoCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
 		{
 			Debug.Log("[Backpack get_item_info]" + arkData.serialized, Debug.PrintLevel.all);
-			if (status != Ark.ArkClient.ResultStatus.Success)
+			if (status != Ark.ArkClient.ResultStatus.Ok)
 			{
 				ErrorHandler(status);
 				Debug.LogError("get_item_info callback: arkType=" + arkType +
@@ -348,7 +348,7 @@ namespace ValriZo
         private void buy_itemCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack buy_itemCB]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("buy_item callback: arkType=" + arkType +
@@ -411,7 +411,7 @@ namespace ValriZo
         private void sell_itemCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack sell_item]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("sell_item callback: arkType=" + arkType +
@@ -465,7 +465,7 @@ namespace ValriZo
         private void equip_equipmentCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack equip_equipment]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("equip_equipment callback: arkType=" + arkType +
@@ -514,7 +514,7 @@ namespace ValriZo
         private void get_equipped_equipmentCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack get_equipped_equipment]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 // The log text reads "get_item_info" even though this is the equipped-equipment
@@ -561,7 +561,7 @@ namespace ValriZo
         private void add_item_directlyCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack add_item_directly]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("add_item_directly callback: arkType=" + arkType +
@@ -614,7 +614,7 @@ namespace ValriZo
         private void check_gifting_statusCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack check_gifting_status]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("check_gifting_status callback: arkType=" + arkType +
@@ -688,7 +688,7 @@ namespace ValriZo
         private void confirm_gifting_passwordCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack confirm_gifting_password]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("confirm_gifting_password callback: arkType=" + arkType +
@@ -737,7 +737,7 @@ namespace ValriZo
         private void check_receiverCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack check_receiver]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("check_receiver callback: arkType=" + arkType +
@@ -794,7 +794,7 @@ namespace ValriZo
         private void send_giftCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[Backpack send_gift]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("send_gift callback: arkType=" + arkType +

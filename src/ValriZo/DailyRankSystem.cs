@@ -113,7 +113,7 @@ namespace ValriZo
 		/// </summary>
 		private void GetRankRewardCB(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
 		{
-			if (status != Ark.ArkClient.ResultStatus.CB_OK)
+			if (status != Ark.ArkClient.ResultStatus.Ok)
 			{
 				Debug.LogError("GetRankRewardCB: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);
 			}

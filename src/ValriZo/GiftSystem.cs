@@ -131,7 +131,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_gift_status]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 // Transport failures go to the base ErrorHandler and do not set errorType. The
                 // errorType value left from an earlier call is therefore stale at this point.
@@ -185,7 +185,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_gift_info]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_gift_info callback: arkType=" + arkType +
@@ -278,7 +278,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_beginner_gift]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_beginner_gift callback: arkType=" + arkType +
@@ -349,7 +349,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_monthly_package]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_monthly_package callback: arkType=" + arkType +
@@ -393,7 +393,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_monthly_gift]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_monthly_gift callback: arkType=" + arkType +
@@ -463,7 +463,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_first_pay_package]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_first_pay_package callback: arkType=" + arkType +

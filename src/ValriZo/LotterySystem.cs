@@ -64,7 +64,7 @@ namespace ValriZo
                                 UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[Lottery get_lottery_info]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("get_lottery_info callback: arkType=" + arkType +
@@ -124,7 +124,7 @@ namespace ValriZo
                                 UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[Lottery exchange_lottery]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("exchange_lottery callback: arkType=" + arkType +

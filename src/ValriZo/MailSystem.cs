@@ -136,7 +136,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[mail check]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("mail check callback: arkType=" + arkType +
@@ -180,7 +180,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[mail list]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("mail list callback: arkType=" + arkType +
@@ -249,7 +249,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[mail get]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("mail get callback: arkType=" + arkType +
@@ -316,7 +316,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[mail del]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("mail del callback: arkType=" + arkType +
@@ -355,7 +355,7 @@ namespace ValriZo
                         UnityEngine.WWW www, JSON extraLocalData)
         {
             Debug.Log("[mail resive]" + arkData.serialized);
-            if (status != ArkClient.ResultStatus.SUCCESS)
+            if (status != ArkClient.ResultStatus.Ok)
             {
                 this.ErrorHandler(status);
                 Debug.LogError("mail resive callback: arkType=" + arkType +

@@ -55,7 +55,7 @@ namespace ValriZo
         private void get_board_marqCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_board_marq]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("get_board_marq callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));
@@ -128,7 +128,7 @@ namespace ValriZo
         private void get_lobby_marqCB(string arkType, Ark.ArkClient.ResultStatus status, JSON arkData, string sn, WWW www, JSON extraLocalData)
         {
             Debug.Log("[get_lobby_marq]" + arkData.serialized, Debug.PrintLevel.all);
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("get_lobby_marq callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));

@@ -73,7 +73,7 @@ namespace ValriZo
         {
             Debug.Log("[monthly get_sign_status]" + arkData.serialized, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("GetWeeklyCallBack callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));
@@ -164,7 +164,7 @@ namespace ValriZo
         {
             Debug.Log("[monthly retroactive_sign]" + arkData.serialized + "   " + status, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("WeeklySignCallBack callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));

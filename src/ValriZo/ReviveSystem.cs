@@ -48,7 +48,7 @@ namespace ValriZo
         {
             Debug.Log("[revive get_revive_status]" + arkData.serialized + "   " + status, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("get_revive_status : arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));
@@ -94,7 +94,7 @@ namespace ValriZo
         {
             Debug.Log("[revive get_revive]" + arkData.serialized + "   " + status, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("get_revive : arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));

@@ -55,7 +55,7 @@ namespace ValriZo
         {
             Debug.Log("[weekly get_sign_status]" + arkData.serialized, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("GetWeeklyCallBack callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));
@@ -110,7 +110,7 @@ namespace ValriZo
         {
             Debug.Log("[weekly sign]" + arkData.serialized, Debug.PrintLevel.all);
 
-            if (status != Ark.ArkClient.ResultStatus.Success)
+            if (status != Ark.ArkClient.ResultStatus.Ok)
             {
                 ErrorHandler(status);
                 Debug.LogError("WeeklySignCallBack callback: arkType=" + arkType + " arkStatus=" + status.ToString() + " error=" + ((www == null) ? "www null" : www.error));

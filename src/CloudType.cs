@@ -1,0 +1,6 @@
+/// <summary>The two cloud sites the config files are fetched from.</summary>
+public enum CloudType
+{
+    S3,
+    TS,
+}

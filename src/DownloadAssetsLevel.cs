@@ -1,0 +1,5 @@
+/// <summary>How far the assets a login needs are downloaded.</summary>
+public enum DownloadAssetsLevel
+{
+    Default,
+}

@@ -1,0 +1,142 @@
+using UnityEngine;
+using System;
+using System.Collections;
+
+/// <summary>
+/// Base of a title's fever game. The main-game host asks whether a result starts the fever
+/// (CheckClientHaveFever when IsClientCheckFever, else the server's game state), calls
+/// EnterFeverGame with the spin data and waits for IsEnding. The fever spins the main reels
+/// (m_WheelControl) itself and asks the server for each level (FeverSendNextLevel).
+/// </summary>
+public class FeverGameBase : MonoBehaviour
+{
+    public WheelController m_WheelControl;
+    public AwardDisplayControl m_AwardControl;
+    public EffectManager m_EffectControl;
+    /// <summary>
+    /// Result code of the symbol that triggers the fever.
+    /// </summary>
+    public int iFeverID;
+    public float StartSpGameWaitTimeMax = 10f;
+    public GameObject m_StartSpGameBtn;
+    public AudioSource m_AlarmAudio;
+
+    private bool m_bIsForceStartSpGame;
+
+    public virtual bool IsEnding { get { return true; } }
+    public virtual bool IsClientCheckFever { get { return false; } }
+
+    public virtual bool CheckClientHaveFever(int[] nResultAry)
+    {
+        return false;
+    }
+
+    public virtual int[] GetClientAssignFeverData()
+    {
+        return null;
+    }
+
+    public virtual void EnterFeverGame(IDictionary dataDic)
+    {
+    }
+
+    public virtual void FinishShareCoupon()
+    {
+    }
+
+    public virtual void PauseMusicWhenBigWinMusicIsPlaying()
+    {
+    }
+
+    /// <summary>
+    /// Handler for EffectManager.FinishPlayEffectEvent: the share panel of the fever has closed.
+    /// </summary>
+    public void onFinishShareCoupon(object sender, EventArgs e)
+    {
+        FinishShareCoupon();
+    }
+
+    protected void FeverSendNextLevel(int iChoose)
+    {
+        NetworkConnt.Instance.sendFeverGameNextLevel(iChoose);
+    }
+
+    protected void FeverSendNextLevelUsingFreeSpin(int iChoose, int iPropsID)
+    {
+        NetworkConnt.Instance.sendFeverGameNextLevelUsingFreeSpin(iChoose, iPropsID);
+    }
+
+    /// <summary>
+    /// Grades a win by its multiple of the bet (GameData.SetWinType).
+    /// </summary>
+    protected void SetWinType(double dWin)
+    {
+        GameData.Instance.ThisWinNum = dWin;
+        GameData.Instance.SetWinType();
+    }
+
+    protected bool CheckIsNormalWinAbove()
+    {
+        return GameData.Instance.IsWinTypeAbove(GameData.WIN_TYPE.NormalWin);
+    }
+
+    /// <summary>
+    /// Plays the big-win effect of the graded win and waits until it is over; bSendFinish then
+    /// tells the listeners of EffectManager.FinishPlayEffectEvent, as the effect itself does.
+    /// </summary>
+    protected IEnumerator SendShowWinEffectEvent(bool bShowEffect = true, bool bIsFreeGame = false, bool bSendFinish = false)
+    {
+        if (bShowEffect && m_EffectControl != null && CheckIsNormalWinAbove())
+        {
+            m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
+            while (m_EffectControl.IsEffectPlaying())
+            {
+                yield return null;
+            }
+        }
+        else if (bSendFinish)
+        {
+            EffectManager.SendFinishPlayEffect(this);
+        }
+    }
+
+    /// <summary>
+    /// Sounds the fever alarm (or stops it) and gives its length, the time to wait before going on.
+    /// </summary>
+    protected float PlayAlarm(bool bPlay)
+    {
+        if (m_AlarmAudio == null)
+        {
+            return 0f;
+        }
+        if (!bPlay)
+        {
+            m_AlarmAudio.Stop();
+            return 0f;
+        }
+        m_AlarmAudio.Play();
+        return m_AlarmAudio.clip != null ? m_AlarmAudio.clip.length : 0f;
+    }
+
+    protected void ShowStartSpGameBtn(bool bShow)
+    {
+        m_bIsForceStartSpGame = false;
+        if (m_StartSpGameBtn != null)
+        {
+            m_StartSpGameBtn.SetActive(bShow);
+        }
+    }
+
+    protected bool GetIsForceStartSpGame()
+    {
+        return m_bIsForceStartSpGame;
+    }
+
+    /// <summary>
+    /// The start button of the fever (see ShowStartSpGameBtn) was pressed.
+    /// </summary>
+    public void OnStartSpGameBtnClick()
+    {
+        m_bIsForceStartSpGame = true;
+    }
+}

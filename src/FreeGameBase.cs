@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of a title's free game. It registers itself with FreeGameAgent; after each spin the host
+/// asks CheckFreeHaveChanged and, when it changed, lets PlayPerform run (its return value is the
+/// time the scenery change takes).
+/// </summary>
+public class FreeGameBase : MonoBehaviour
+{
+    private bool m_bIsStarted;
+    private bool m_bIsChanged;
+    private bool m_bIsEnding;
+
+    public virtual bool IsStarted
+    {
+        get { return m_bIsStarted; }
+        set { m_bIsStarted = value; }
+    }
+
+    public virtual bool IsRunning { get { return false; } }
+    public virtual bool IsEnding
+    {
+        get { return m_bIsEnding; }
+        set { m_bIsEnding = value; }
+    }
+
+    public virtual bool IsChanged
+    {
+        get { return m_bIsChanged; }
+        set { m_bIsChanged = value; }
+    }
+
+    protected virtual void OnEnable()
+    {
+        FreeGameAgent.Instance.FreeGame = this;
+    }
+
+    protected virtual void OnDisable()
+    {
+        if (FreeGameAgent.Instance.FreeGame == this)
+        {
+            FreeGameAgent.Instance.FreeGame = null;
+        }
+    }
+
+    public virtual bool CheckFreeHaveChanged(int[] nResultAry)
+    {
+        return false;
+    }
+
+    public virtual float PlayPerform(int[] nResultAry)
+    {
+        return 0f;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>The protocol of the company-account service.</summary>
+public enum HTProtocols
+{
+    HTTP,
+    HTTPS,
+}

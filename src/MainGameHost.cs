@@ -1,0 +1,795 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Runs one main game of the "Default" reel framework (WheelController and its Wheels): on a spin
+/// request it takes the bet, spins the reels and asks the server (NetworkConnt.sendSpin) for the
+/// result, or draws it from the reel strips offline; it stops the reels on that result, lights the
+/// winning lines (GameData.GetBingoLineData), counts the win, sets the balance and then hands over
+/// to the feature, free, fever and bonus games. MainGameHostVer2 and MainGameHostPlus_Grid run the
+/// same round on the other two reel frameworks.
+/// </summary>
+public class MainGameHost : MonoBehaviour, IMainGameHost
+{
+    /// <summary>
+    /// Where the round is: SpinRequest while the reels turn and the result is awaited, StopWheel
+    /// while they stop, StopWheelEnd while the result is shown.
+    /// </summary>
+    public enum State
+    {
+        Idle,
+        SpinRequest,
+        StopWheel,
+        StopWheelEnd,
+        FeatureGame,
+        FeverGame
+    }
+
+    public delegate void FreeGameEffectDelegate(FreeGameFeatures.BGName bgName);
+
+    public InputHandler InputController;
+    public AwardDisplayControl AwardController;
+    public WheelController WheelControl;
+    public Wheel[] Wheels;
+    public EffectManager EffectController;
+    public MainGameAudioManager m_AudioController;
+    public FeatureRemote m_FeatureRemote;
+    public FeverGameBase m_FeverGame;
+    public ResultMsg m_ResultMsg;
+    public GameObject m_MsgShowPanel;
+    public GameObject m_FreeGameBar;
+    public UILabel m_FreeGameBarLabel;
+    public float ChangeScenePicNeedSec = 0f;
+
+    public event FreeGameEffectDelegate FreeGameEffectCtrl;
+
+    protected GameData gameData = GameData.Instance;
+    protected State m_State = State.Idle;
+    protected int[] m_ResultAry;
+    protected IDictionary m_SpinData;
+    protected double m_dServerWin;
+    protected double m_dBalance = -1;
+    protected bool m_bStopOnTime;
+    protected bool m_bIsFeverProcess;
+    protected bool m_bIsBonus;
+    protected int m_iFreeSpinTimes;
+    protected Dictionary<int, object> m_BingoData;
+    private Timer m_StateTimer = new Timer();
+
+    public State MainGameState
+    {
+        get { return m_State; }
+    }
+
+    public bool IsStopOnTime
+    {
+        get { return m_bStopOnTime; }
+    }
+
+    /// <summary>
+    /// The result of the last spin, as the reels show it.
+    /// </summary>
+    public int[] GetDataBufferAry()
+    {
+        return m_ResultAry;
+    }
+
+    protected virtual void Start()
+    {
+        if (AwardController == null && InputController != null)
+        {
+            AwardController = InputController.awardDiaplayControl;
+        }
+        if (m_FeverGame != null)
+        {
+            FeverGameAgent.Instance.FeverGame = m_FeverGame;
+        }
+        if (GameManager.m_bIsNetworkMode)
+        {
+            NetworkConnt.Instance.ReceiveSpinEvent += OnReceiveSpin;
+        }
+        ApplyStartGameData();
+        SetupReels();
+    }
+
+    protected virtual void OnDestroy()
+    {
+        NetworkConnt.Instance.ReceiveSpinEvent -= OnReceiveSpin;
+        if (FeverGameAgent.Instance.FeverGame == m_FeverGame)
+        {
+            FeverGameAgent.Instance.FeverGame = null;
+        }
+    }
+
+    /// <summary>
+    /// Takes the lines and the first reels of the START_GAME reply.
+    /// </summary>
+    protected virtual void ApplyStartGameData()
+    {
+        IDictionary data = GetStartGameData();
+        if (data == null)
+        {
+            return;
+        }
+        if (data.Contains("lines_max"))
+        {
+            gameData.sceneData.LinesMax = Convert.ToInt32(data["lines_max"]);
+            gameData.sceneData.Lines = gameData.sceneData.LinesMax;
+        }
+        IList view = data.Contains("view_reels") ? data["view_reels"] as IList : null;
+        if (view != null && view.Count > 0)
+        {
+            m_ResultAry = ToIntArray(view);
+        }
+    }
+
+    protected virtual IDictionary GetStartGameData()
+    {
+        if (!GameManager.m_bIsNetworkMode)
+        {
+            return null;
+        }
+        NetworkConnt.ReceiveStartGameArgs args = NetworkConnt.Instance.getStartGameArgs();
+        return args != null ? args.m_Data : null;
+    }
+
+    /// <summary>
+    /// Shows the first reels: the START_GAME reels, or a draw from the strips offline.
+    /// </summary>
+    protected virtual void SetupReels()
+    {
+        if (WheelControl == null)
+        {
+            return;
+        }
+        if (m_ResultAry == null && gameData.sceneData.AllReelDataTable != null)
+        {
+            m_ResultAry = (int[])gameData.getStopReelSymbol().Clone();
+        }
+        if (m_ResultAry != null)
+        {
+            WheelControl.ChangeWheelSymbol(m_ResultAry, WheelControl.m_WheelAry.Length, gameData.SymbolAmount);
+        }
+    }
+
+    protected virtual void Update()
+    {
+        switch (m_State)
+        {
+            case State.StopWheel:
+                if (IsAllWheelStopped())
+                {
+                    OnAllWheelStopped();
+                }
+                break;
+            case State.FeatureGame:
+                if (m_FeatureRemote == null || m_FeatureRemote.IsEnding)
+                {
+                    if (m_FeatureRemote != null)
+                    {
+                        m_FeatureRemote.HideFeatureObj();
+                    }
+                    FinishRound();
+                }
+                break;
+            case State.FeverGame:
+                if (m_FeverGame == null || m_FeverGame.IsEnding)
+                {
+                    m_bIsFeverProcess = false;
+                    FinishRound();
+                }
+                break;
+            case State.StopWheelEnd:
+                if (m_StateTimer.IsAbove(ChangeScenePicNeedSec, false))
+                {
+                    ChangeScenePicNeedSec = 0f;
+                    EndRound();
+                }
+                break;
+            default:
+                break;
+        }
+    }
+
+    #region IMainGameHost
+
+    public virtual void spinWheelRequest()
+    {
+        if (m_State != State.Idle)
+        {
+            return;
+        }
+
+        double totalBet = gameData.sceneData.MaxWays != -1 ? gameData.MaxWaysTotalBet : gameData.TotalBet;
+        m_State = State.SpinRequest;
+        m_bStopOnTime = false;
+        m_SpinData = null;
+        m_BingoData = null;
+        m_dServerWin = 0;
+        m_dBalance = -1;
+
+        if (AwardController != null)
+        {
+            if (AwardController.IsAwardPlaying)
+            {
+                AwardController.StopAwardDisplaySequence();
+            }
+            gameData.WinNum = 0;
+            AwardController.UpdateWinNumbers(false, false);
+        }
+
+        // The bet leaves the balance at once; the server's balance replaces it when the round ends.
+        PlayerData.Instance.m_dMoneyNum -= totalBet;
+        BarManager.Instance.UpdateMoneyNumbers(false);
+
+        if (m_AudioController != null)
+        {
+            m_AudioController.PlayNormalSpinMusic();
+        }
+        SpinWheels();
+
+        if (GameManager.m_bIsNetworkMode)
+        {
+            int betID = gameData.sceneData.BetIDTransToServerCommunicateFormat(gameData.sceneData.BetIndex);
+            NetworkConnt.Instance.sendSpin(gameData.sceneData.MachineNO + 1, gameData.sceneData.Lines, betID, 0, gameData.getPropsIndex());
+        }
+        else
+        {
+            int[] result = DrawLocalResult();
+            Dictionary<int, object> bingo = GetBingoLines(result);
+            double win = bingo != null ? (double)bingo[2] : 0;
+            ReceiveResult(result, win, PlayerData.Instance.m_dMoneyNum + win, null);
+        }
+    }
+
+    public virtual void stopWheelRequest()
+    {
+        if (m_State == State.SpinRequest || m_State == State.StopWheel)
+        {
+            m_bStopOnTime = true;
+        }
+    }
+
+    /// <summary>
+    /// The stop button: the reels stop as fast as the framework allows once the result is in.
+    /// </summary>
+    public virtual void stopWheelOnTime()
+    {
+        if (m_State != State.SpinRequest && m_State != State.StopWheel)
+        {
+            return;
+        }
+        m_bStopOnTime = true;
+        if (m_State == State.StopWheel && m_ResultAry != null)
+        {
+            StopWheelsNow(m_ResultAry);
+        }
+    }
+
+    public virtual void closePropsWindow()
+    {
+    }
+
+    /// <summary>
+    /// Lights the lines of a result that another part (a feature game) has put on the reels.
+    /// </summary>
+    public virtual void showResultMsg(int[] iResultAry)
+    {
+        if (iResultAry == null)
+        {
+            return;
+        }
+        m_ResultAry = iResultAry;
+        m_BingoData = GetBingoLines(iResultAry);
+        ShowBingoLines(m_BingoData, iResultAry);
+    }
+
+    public virtual void ShowSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
+    {
+        WheelNew wheel = GetWheel(iWheelIndex);
+        if (wheel != null)
+        {
+            wheel.ShowSymbolForSingle(iSymbolIndex);
+        }
+    }
+
+    public virtual void HideSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
+    {
+        WheelNew wheel = GetWheel(iWheelIndex);
+        if (wheel != null)
+        {
+            wheel.HideSymbolForSingle(iSymbolIndex);
+        }
+    }
+
+    public virtual void OpenShareAwardPanel(NewAwardProcessData.ShareAwardArgs args)
+    {
+        if (args == null)
+        {
+            return;
+        }
+        if (EffectController != null)
+        {
+            EffectController.OpenSharePanel(args);
+        }
+        else if (args.callback != null)
+        {
+            args.callback();
+        }
+    }
+
+    public GameObject getMsgShowPanel()
+    {
+        return m_MsgShowPanel != null ? m_MsgShowPanel : gameObject;
+    }
+
+    public virtual void SetMaxlineStatus()
+    {
+        if (AwardController != null)
+        {
+            AwardController.ShowAll(true);
+        }
+    }
+
+    public virtual void ShowBuyCoinsMsg()
+    {
+        BarManager.Instance.OpenTopBarBuyCoinUI();
+    }
+
+    public virtual void TutorialNext()
+    {
+    }
+
+    public bool IsFeverProccess()
+    {
+        return m_bIsFeverProcess;
+    }
+
+    public bool IsReadyToSpin()
+    {
+        return m_State == State.Idle;
+    }
+
+    public bool IsShowSpinResult()
+    {
+        return m_State == State.StopWheelEnd || (AwardController != null && AwardController.IsAwardPlaying);
+    }
+
+    #endregion
+
+    #region Symbols on the reels (features, fevers)
+
+    protected virtual WheelNew GetWheel(int iWheelIndex)
+    {
+        Wheel[] wheels = WheelControl != null ? WheelControl.m_WheelAry : Wheels;
+        if (wheels == null || iWheelIndex < 0 || iWheelIndex >= wheels.Length)
+        {
+            return null;
+        }
+        return wheels[iWheelIndex];
+    }
+
+    public virtual Symbol.Types GetSymbolType(int symbolID)
+    {
+        return gameData.GetSymbolType(symbolID);
+    }
+
+    /// <summary>
+    /// Puts the picture of a result code on one cell of a stopped reel.
+    /// </summary>
+    public virtual void FeatureGameChangeSymbolByIndex(int iWheelIndex, int iSymbolIndex, int iSymbolID)
+    {
+        if (WheelControl != null)
+        {
+            WheelControl.ChangeWheelSymbol(iWheelIndex, iSymbolIndex, iSymbolID);
+        }
+        if (m_ResultAry != null && iWheelIndex * gameData.SymbolAmount + iSymbolIndex < m_ResultAry.Length)
+        {
+            m_ResultAry[iWheelIndex * gameData.SymbolAmount + iSymbolIndex] = iSymbolID;
+        }
+    }
+
+    public void FeatureGameChangeSymbolToWild(int iWheelIndex, int iSymbolIndex)
+    {
+        FeatureGameChangeSymbolByIndex(iWheelIndex, iSymbolIndex, gameData.WildID);
+    }
+
+    public void ChangeSymbolByIndex(int iWheelIndex, int iSymbolIndex, int iSymbolID)
+    {
+        FeatureGameChangeSymbolByIndex(iWheelIndex, iSymbolIndex, iSymbolID);
+    }
+
+    /// <summary>
+    /// Shows a whole result on the given reels, five codes a reel.
+    /// </summary>
+    public void ResetSymbolByResult(Wheel[] wheels, int[] resultAry)
+    {
+        if (wheels == null || resultAry == null)
+        {
+            return;
+        }
+        for (int i = 0; i < wheels.Length; i++)
+        {
+            for (int j = 0; j < gameData.SymbolAmount && i * gameData.SymbolAmount + j < resultAry.Length; j++)
+            {
+                int code = resultAry[i * gameData.SymbolAmount + j];
+                wheels[i].ChangeSymbolForSingle(new Symbol.Infomation(gameData.GetSymbolType(code), gameData.convertToSymbolIndex(code)), j);
+            }
+        }
+    }
+
+    /// <summary>
+    /// Gives every reel the strip it turns through while spinning (one row of codes a reel).
+    /// </summary>
+    public virtual void SetFakeWheel(short[][] fakeWheelData)
+    {
+        if (fakeWheelData == null || WheelControl == null)
+        {
+            return;
+        }
+        for (int i = 0; i < WheelControl.m_WheelAry.Length && i < fakeWheelData.Length; i++)
+        {
+            Symbol.Infomation[] infos = new Symbol.Infomation[fakeWheelData[i].Length];
+            for (int j = 0; j < infos.Length; j++)
+            {
+                infos[j] = new Symbol.Infomation(gameData.GetSymbolType(fakeWheelData[i][j]), gameData.convertToSymbolIndex(fakeWheelData[i][j]));
+            }
+            WheelControl.m_WheelAry[i].SetupFakeReelSymbol(infos);
+        }
+        gameData.m_FakeReelData = fakeWheelData;
+    }
+
+    public void showFreeGameBar(bool bShow, int iCurrent, int iTotal)
+    {
+        m_iFreeSpinTimes = iCurrent;
+        if (m_FreeGameBar != null)
+        {
+            m_FreeGameBar.SetActive(bShow);
+        }
+        if (m_FreeGameBarLabel != null)
+        {
+            m_FreeGameBarLabel.text = iTotal >= 0 ? iCurrent + "/" + iTotal : iCurrent.ToString();
+        }
+    }
+
+    public void FreeGameBarShow(bool bShow, int iCurrent, int iTotal)
+    {
+        showFreeGameBar(bShow, iCurrent, iTotal);
+    }
+
+    /// <summary>
+    /// Shows the level-up and big-win effects of the round; true when the player went up a level.
+    /// </summary>
+    public bool ShowLvUpAndBigWinWindow()
+    {
+        if (EffectController != null && gameData.IsWinTypeAbove(GameData.WIN_TYPE.SmallWin))
+        {
+            EffectController.PlayWinEffect(gameData.m_WinType);
+        }
+        bool bLevelUp = gameData.IsLvup;
+        gameData.IsLvup = false;
+        return bLevelUp;
+    }
+
+    protected void SendFreeGameEffect(FreeGameFeatures.BGName bgName)
+    {
+        if (FreeGameEffectCtrl != null)
+        {
+            FreeGameEffectCtrl(bgName);
+        }
+    }
+
+    #endregion
+
+    #region Reels of this framework
+
+    protected virtual void SpinWheels()
+    {
+        WheelControl.SpinAll(WheelController.SpinSpeed.Normal, Wheel.RotateDirection.Down);
+    }
+
+    protected virtual void StopWheels(int[] resultAry)
+    {
+        WheelControl.StopAll(resultAry, m_bStopOnTime ? WheelController.StopMode.Fast : WheelController.StopMode.Normal);
+    }
+
+    /// <summary>
+    /// The stop button while the reels are already stopping: the Default reels keep the stop they
+    /// were given.
+    /// </summary>
+    protected virtual void StopWheelsNow(int[] resultAry)
+    {
+    }
+
+    protected virtual bool IsAllWheelStopped()
+    {
+        return WheelControl.IsAllStop();
+    }
+
+    protected virtual int[] DrawLocalResult()
+    {
+        return (int[])gameData.getStopReelSymbol().Clone();
+    }
+
+    /// <summary>
+    /// Line wins of a result: null when no line pays, else {0: paid line count, 1: [line, reel]
+    /// rows (-1 where the line does not pay), 2: total win}.
+    /// </summary>
+    protected virtual Dictionary<int, object> GetBingoLines(int[] resultAry)
+    {
+        return gameData.GetBingoLineData(resultAry, -1, gameData.WheelAmount, gameData.SymbolAmount);
+    }
+
+    /// <summary>
+    /// The result as [row, reel] for GameData.GetSymbolIDWithBingoLineID.
+    /// </summary>
+    protected virtual int[,] GetResultGrid(int[] resultAry)
+    {
+        int rows = gameData.SymbolAmount;
+        int[,] grid = new int[rows, gameData.WheelAmount];
+        for (int i = 0; i < gameData.WheelAmount; i++)
+        {
+            for (int j = 0; j < rows; j++)
+            {
+                grid[j, i] = resultAry[i * rows + j];
+            }
+        }
+        return grid;
+    }
+
+    protected virtual int[] GetLineSymbols(int[] lineIDs, int[] resultAry, int[,] showBingo)
+    {
+        return gameData.GetSymbolIDWithBingoLineID(lineIDs, GetResultGrid(resultAry), showBingo, null, null, gameData.WheelAmount);
+    }
+
+    #endregion
+
+    #region Round
+
+    private void OnReceiveSpin(object sender, EventArgs e)
+    {
+        NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
+        if (m_State != State.SpinRequest || args == null || args.m_Data == null)
+        {
+            return;
+        }
+        IDictionary data = args.m_Data;
+        int[] result = ToIntArray((IList)data["reels"]);
+        double win = data.Contains("win") ? Convert.ToDouble(data["win"]) : 0;
+        double balance = data.Contains("balance") ? Convert.ToDouble(data["balance"]) : PlayerData.Instance.m_dMoneyNum + win;
+        ReceiveResult(result, win, balance, data);
+    }
+
+    /// <summary>
+    /// The result of the spin is in: the reels are told where to stop.
+    /// </summary>
+    protected virtual void ReceiveResult(int[] resultAry, double dWin, double dBalance, IDictionary data)
+    {
+        m_ResultAry = resultAry;
+        m_dServerWin = dWin;
+        m_dBalance = dBalance;
+        m_SpinData = data;
+        gameData.setDataBuffer(resultAry);
+        m_State = State.StopWheel;
+        StopWheels(resultAry);
+    }
+
+    protected virtual void OnAllWheelStopped()
+    {
+        if (m_AudioController != null)
+        {
+            m_AudioController.StopNormalSpinMusic();
+        }
+
+        m_BingoData = GetBingoLines(m_ResultAry);
+        ShowBingoLines(m_BingoData, m_ResultAry);
+
+        gameData.ThisWinNum = m_dServerWin;
+        gameData.WinNum = m_dServerWin;
+        gameData.SetWinType();
+        if (AwardController != null)
+        {
+            AwardController.UpdateWinNumbers(true, false);
+        }
+        if (m_dServerWin > 0 && m_AudioController != null)
+        {
+            m_AudioController.PlayGeneralWinSound();
+        }
+        ShowLvUpAndBigWinWindow();
+
+        if (m_dBalance >= 0)
+        {
+            PlayerData.Instance.m_dMoneyNum = m_dBalance;
+        }
+        BarManager.Instance.UpdateMoneyNumbers(true);
+
+        IDictionary gameState = m_SpinData != null && m_SpinData.Contains("game_state") ? m_SpinData["game_state"] as IDictionary : null;
+        m_bIsBonus = gameState != null && gameState.Contains("is_bonus") && Convert.ToInt32(gameState["is_bonus"]) != 0;
+        bool bIsFever = gameState != null && gameState.Contains("is_fever") && Convert.ToInt32(gameState["is_fever"]) != 0;
+
+        FreeGameBase freeGame = FreeGameAgent.Instance.FreeGame;
+        if (freeGame != null && freeGame.CheckFreeHaveChanged(m_ResultAry))
+        {
+            ChangeScenePicNeedSec = Mathf.Max(ChangeScenePicNeedSec, freeGame.PlayPerform(m_ResultAry));
+            SendFreeGameEffect(freeGame.IsRunning ? FreeGameFeatures.BGName.BG_FG : FreeGameFeatures.BGName.BG_MG);
+        }
+
+        if (StartFeature())
+        {
+            m_State = State.FeatureGame;
+            return;
+        }
+        if (StartFever(bIsFever))
+        {
+            m_State = State.FeverGame;
+            return;
+        }
+        FinishRound();
+    }
+
+    /// <summary>
+    /// The in-reel feature of the game, if the result holds one.
+    /// </summary>
+    protected virtual bool StartFeature()
+    {
+        if (m_FeatureRemote == null)
+        {
+            return false;
+        }
+        bool bHave;
+        if (m_FeatureRemote.IsClientCheckFeature)
+        {
+            bHave = m_FeatureRemote.checkClientHaveFeature(m_ResultAry);
+        }
+        else
+        {
+            int[,] featureMap = GetFeatureMap(m_SpinData);
+            bHave = featureMap != null;
+            if (bHave)
+            {
+                m_FeatureRemote.setServerResultData(featureMap, m_ResultAry);
+            }
+        }
+        if (!bHave)
+        {
+            return false;
+        }
+        int[,] map = m_FeatureRemote.IsClientCheckFeature ? m_FeatureRemote.getClientFeatureMap() : GetFeatureMap(m_SpinData);
+        m_FeatureRemote.StartFeature();
+        m_FeatureRemote.PlayPrepare();
+        m_FeatureRemote.PlayShowTimeByResult(map, m_ResultAry);
+        m_FeatureRemote.PlayEnding();
+        return true;
+    }
+
+    /// <summary>
+    /// The fever game of the title, when the server (or the client check) says it starts.
+    /// </summary>
+    protected virtual bool StartFever(bool bServerFever)
+    {
+        if (m_FeverGame == null)
+        {
+            return false;
+        }
+        bool bFever = m_FeverGame.IsClientCheckFever ? m_FeverGame.CheckClientHaveFever(m_ResultAry) : bServerFever;
+        if (!bFever)
+        {
+            return false;
+        }
+        m_bIsFeverProcess = true;
+        m_FeverGame.EnterFeverGame(m_SpinData);
+        return true;
+    }
+
+    protected static int[,] GetFeatureMap(IDictionary data)
+    {
+        if (data == null || !data.Contains("feature_map"))
+        {
+            return null;
+        }
+        IList rows = data["feature_map"] as IList;
+        if (rows == null || rows.Count == 0)
+        {
+            return null;
+        }
+        int cols = ((IList)rows[0]).Count;
+        int[,] map = new int[rows.Count, cols];
+        for (int i = 0; i < rows.Count; i++)
+        {
+            IList row = (IList)rows[i];
+            for (int j = 0; j < cols && j < row.Count; j++)
+            {
+                map[i, j] = Convert.ToInt32(row[j]);
+            }
+        }
+        return map;
+    }
+
+    /// <summary>
+    /// Hands the paid lines and their cells to the award display and starts it.
+    /// </summary>
+    protected virtual void ShowBingoLines(Dictionary<int, object> bingo, int[] resultAry)
+    {
+        if (AwardController == null)
+        {
+            return;
+        }
+        if (bingo == null)
+        {
+            AwardController.AwardLineIDAry = null;
+            AwardController.AwardLineSymbolAry = null;
+            return;
+        }
+        int[,] showBingo = (int[,])bingo[1];
+        List<int> lines = new List<int>();
+        for (int i = 0; i < showBingo.GetLength(0); i++)
+        {
+            bool[] match = AwardController.GetAwardFrameMatchList(i);
+            bool paid = false;
+            for (int j = 0; j < showBingo.GetLength(1); j++)
+            {
+                if (showBingo[i, j] != -1)
+                {
+                    paid = true;
+                }
+                if (match != null && j < match.Length)
+                {
+                    match[j] = showBingo[i, j] != -1;
+                }
+            }
+            if (paid)
+            {
+                lines.Add(i);
+            }
+        }
+        int[] lineIDs = lines.ToArray();
+        AwardController.AwardLineIDAry = lineIDs;
+        AwardController.AwardLineSymbolAry = GetLineSymbols(lineIDs, resultAry, showBingo);
+        AwardController.loopShowAward = true;
+        AwardController.showLineAwardFrames = true;
+        AwardController.showScatterFrames = false;
+        AwardController.StartAwardDisplaySequence();
+    }
+
+    /// <summary>
+    /// The round is over: a bonus game is entered, else the main game waits for the next spin.
+    /// </summary>
+    protected void FinishRound()
+    {
+        m_State = State.StopWheelEnd;
+        m_StateTimer.Reset();
+    }
+
+    protected virtual void EndRound()
+    {
+        m_State = State.Idle;
+        if (m_bIsBonus && gameData.IsCanEnterBonus())
+        {
+            m_bIsBonus = false;
+            GameManager.Instance.LoadPassSceneForMainToBonus();
+            return;
+        }
+        if (InputController != null)
+        {
+            InputController.EnableSpinBetButtons(true);
+        }
+    }
+
+    protected static int[] ToIntArray(IList list)
+    {
+        if (list == null)
+        {
+            return null;
+        }
+        int[] result = new int[list.Count];
+        for (int i = 0; i < list.Count; i++)
+        {
+            result[i] = Convert.ToInt32(list[i]);
+        }
+        return result;
+    }
+
+    #endregion
+}

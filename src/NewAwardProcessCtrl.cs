@@ -1,0 +1,46 @@
+using UnityEngine;
+
+/// <summary>
+/// Gives the parts outside the reels (tournaments, features) a view of the main game's award
+/// state: whether the main game is idle, whether a win effect is playing, and which mode it plays.
+/// </summary>
+public class NewAwardProcessCtrl : MonoBehaviour
+{
+    public enum PlayMode
+    {
+        Normal,
+        FreeGame,
+        FeverGame
+    }
+
+    public static NewAwardProcessCtrl Instance;
+
+    public AwardDisplayControl m_AwardController;
+    public InputHandler m_InputController;
+    public EffectManager m_EffectController;
+    public PlayMode GameMode = PlayMode.Normal;
+
+    void Awake()
+    {
+        Instance = this;
+    }
+
+    void OnDestroy()
+    {
+        if (Instance == this)
+        {
+            Instance = null;
+        }
+    }
+
+    public bool IsMainGameIdle()
+    {
+        IMainGameHost host = MainGameAgent.Instance != null ? MainGameAgent.Instance.getMainGameHostInstance() : null;
+        return host == null || host.IsReadyToSpin();
+    }
+
+    public bool IsWinEffectPlaying()
+    {
+        return m_EffectController != null && m_EffectController.IsEffectPlaying();
+    }
+}

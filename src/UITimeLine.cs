@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/// <summary>
+/// A frame timeline (as a Flash movie clip): it plays frames at FrameRate from the frame it is sent
+/// to and stops at the next stop frame or at its end, disabling itself. Each frame reached is told
+/// to the object's scripts (OnTimeLineFrame) so they can start their effects.
+/// </summary>
+public class UITimeLine : MonoBehaviour
+{
+    public int Length = 100;
+    public float FrameRate = 30f;
+    /// <summary>
+    /// Frames where playing stops (the end of each part of the timeline).
+    /// </summary>
+    public int[] StopFrames = new int[0];
+
+    private int m_iFrame;
+    private float m_fDelta;
+
+    public int CurrentFrame
+    {
+        get { return m_iFrame; }
+    }
+
+    public void GotoAndPlayFrame(int iFrame)
+    {
+        m_iFrame = Mathf.Clamp(iFrame, 0, Length);
+        m_fDelta = 0f;
+        enabled = true;
+        SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+    }
+
+    public void GotoAndStopFrame(int iFrame)
+    {
+        m_iFrame = Mathf.Clamp(iFrame, 0, Length);
+        enabled = false;
+        SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+    }
+
+    void Update()
+    {
+        if (FrameRate <= 0f)
+        {
+            return;
+        }
+        m_fDelta += Time.deltaTime;
+        while (enabled && m_fDelta >= 1f / FrameRate)
+        {
+            m_fDelta -= 1f / FrameRate;
+            m_iFrame++;
+            SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+            if (m_iFrame >= Length || System.Array.IndexOf(StopFrames, m_iFrame) >= 0)
+            {
+                enabled = false;
+            }
+        }
+    }
+}

@@ -1,0 +1,10 @@
+// Stand-in for the game's servers: (area in progress).
+namespace GameServer.Commands
+{
+    internal static class ContestCommands
+    {
+        public static void Register(CommandRouter r)
+        {
+        }
+    }
+}

@@ -1,0 +1,136 @@
+// Stand-in for the game's servers: the entry point that the host example and the tests start in-process.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+
+namespace GameServer
+{
+    /// <summary>Settings the host hands to <see cref="Server.Start"/>.</summary>
+    public sealed class ServerOptions
+    {
+        /// <summary>
+        /// The key setting of website.sc. The body is Base64(IV || AES-256-CBC(json)) with the key
+        /// SHA-256(UTF-8(ConfigKey)); the client's setting must hold the same string.
+        /// </summary>
+        public string ConfigKey { get; set; } = string.Empty;
+
+        /// <summary>The game code written into website.sc (the client's default is "pig").</summary>
+        public string GameCode { get; set; } = "pig";
+
+        /// <summary>Seed of the stand-in's random draws (reel stops, picks); null draws a fresh seed.</summary>
+        public int? Seed { get; set; }
+
+        /// <summary>Coins a new player starts with.</summary>
+        public double StartBalance { get; set; } = 500000;
+
+        /// <summary>
+        /// The game's assembly, where the G*_DataSet classes hold the reel strips, pay lines and pay
+        /// table. Null looks for an assembly named Assembly-CSharp among those loaded.
+        /// </summary>
+        public Assembly GameAssembly { get; set; }
+    }
+
+    /// <summary>
+    /// A running stand-in: HTTP on 127.0.0.1 (config files, Ark endpoints, account service, patch
+    /// and content files) and the fish game's table socket, each on a free port.
+    /// </summary>
+    public sealed class Server : IDisposable
+    {
+        readonly HttpHost _http;
+        readonly Fish.FishSocketServer _socket;
+
+        internal World World { get; }
+
+        /// <summary>The HTTP root, e.g. "http://127.0.0.1:PORT/". The client's cloud setting points here.</summary>
+        public string BaseUrl { get; }
+
+        /// <summary>The Ark URL that website.sc names as ArkHost.</summary>
+        public string ArkUrl => BaseUrl + "ark/";
+
+        /// <summary>The patch root (no trailing slash) that announce_status.sc names as PatchUrl_S3/_TS.</summary>
+        public string PatchUrl => BaseUrl + "patch";
+
+        /// <summary>The patch check address (a NetPatch's RemoteHost).</summary>
+        public string PatchCheckUrl => BaseUrl + "patch/check";
+
+        /// <summary>The content file list that PatchFileService loads.</summary>
+        public string FileListUrl => BaseUrl + "patch/filelist.json";
+
+        public int Port { get; }
+
+        /// <summary>The fish game's table socket (4-byte big-endian length, then UTF-8 payload).</summary>
+        public int SocketPort => _socket.Port;
+
+        Server(ServerOptions options)
+        {
+            World = new World(options ?? new ServerOptions());
+            _socket = new Fish.FishSocketServer(World);
+            World.SocketPort = _socket.Port;
+            _http = HttpHost.StartOnFreePort(World, out int port);
+            Port = port;
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+            World.BaseUrl = BaseUrl;
+        }
+
+        /// <summary>Binds 127.0.0.1 on free ports and starts answering.</summary>
+        public static Server Start(ServerOptions options = null) => new Server(options);
+
+        /// <summary>
+        /// The billing side of a purchase: marks an order made by MAKE_ORDER as paid, so that the
+        /// game's COMMIT_PURCHASE for it succeeds. Returns false for an unknown order.
+        /// </summary>
+        public bool MarkOrderPaid(string orderId)
+        {
+            lock (World.Sync)
+            {
+                if (!World.Orders.TryGetValue(orderId ?? string.Empty, out var order)) return false;
+                order.Paid = true;
+                return true;
+            }
+        }
+
+        /// <summary>The ids of the orders made so far, oldest first.</summary>
+        public IReadOnlyList<string> OrderIds
+        {
+            get { lock (World.Sync) return World.Orders.Values.OrderBy(o => o.Serial).Select(o => o.Id).ToList(); }
+        }
+
+        /// <summary>A player's coin balance as the stand-in keeps it (null for an unknown ark id).</summary>
+        public double? BalanceOf(string arkId)
+        {
+            lock (World.Sync) return World.Players.TryGetValue(arkId ?? string.Empty, out var p) ? p.Balance : (double?)null;
+        }
+
+        /// <summary>The ark ids of the players known so far.</summary>
+        public IReadOnlyList<string> PlayerIds
+        {
+            get { lock (World.Sync) return World.Players.Keys.ToList(); }
+        }
+
+        /// <summary>Error reports the client sent to the error-log address.</summary>
+        public IReadOnlyList<string> ErrorLogs
+        {
+            get { lock (World.Sync) return World.ErrorLogs.ToList(); }
+        }
+
+        public void Stop()
+        {
+            _http.Stop();
+            _socket.Stop();
+        }
+
+        public void Dispose() => Stop();
+
+        internal static int FreeLoopbackPort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+    }
+}

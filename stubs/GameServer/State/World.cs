@@ -1,0 +1,145 @@
+// Stand-in for the game's servers: everything the stand-in keeps in memory (accounts, players, sessions, orders, shared pools).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace GameServer
+{
+    internal sealed class World
+    {
+        public readonly object Sync = new object();
+        public readonly ServerOptions Options;
+        public readonly Random Rng;
+        public string BaseUrl;
+        public int SocketPort;
+
+        /// <summary>The HMAC key that GET {ark} hands out; requests are signed with it.</summary>
+        public readonly string ArkKey;
+
+        /// <summary>Ark accounts by "from_type:from_id".</summary>
+        public readonly Dictionary<string, string> AccountsByFrom = new Dictionary<string, string>();
+        public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
+        public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
+        public readonly List<string> ErrorLogs = new List<string>();
+
+        /// <summary>Company accounts (IGSID) by lower-case account name.</summary>
+        public readonly Dictionary<string, CompanyAccount> CompanyAccounts = new Dictionary<string, CompanyAccount>();
+
+        /// <summary>Shared jackpot pools by pool id, grown by bets and paid out on a jackpot hit.</summary>
+        public readonly Dictionary<string, double> Jackpots = new Dictionary<string, double>();
+        public readonly List<JackpotWin> JackpotWinners = new List<JackpotWin>();
+
+        /// <summary>Stock left of each sale offer (flash sale, resale ...), used up by committed purchases.</summary>
+        public readonly Dictionary<string, int> SaleStocks = new Dictionary<string, int>();
+        public const int SaleStockSize = 100;
+
+        public int SaleStock(string saleId)
+        {
+            if (string.IsNullOrEmpty(saleId)) return 0;
+            return SaleStocks.TryGetValue(saleId, out var n) ? n : SaleStockSize;
+        }
+
+        public void UseSaleStock(string saleId) => SaleStocks[saleId] = System.Math.Max(0, SaleStock(saleId) - 1);
+
+        /// <summary>Chat threads by "idA|idB" (ordinal order).</summary>
+        public readonly Dictionary<string, List<Commands.ChatMessage>> Chats = new Dictionary<string, List<Commands.ChatMessage>>();
+
+        public readonly List<Fish.FishTable> FishTableList = new List<Fish.FishTable>();
+
+        public long NextArkId = 10000001;
+        public long NextSerial = 1;
+
+        public World(ServerOptions options)
+        {
+            Options = options;
+            Rng = options.Seed.HasValue ? new Random(options.Seed.Value) : new Random();
+            ArkKey = RandomHex(16);
+            Slots.SlotCatalog.Init(options.GameAssembly);
+        }
+
+        public string RandomHex(int bytes)
+        {
+            var b = new byte[bytes];
+            Rng.NextBytes(b);
+            return Convert.ToHexString(b).ToLowerInvariant();
+        }
+
+        public long Serial() => NextSerial++;
+
+        public static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+        public static long NowSec => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+
+        public Player CreatePlayer(string fromType, string fromId)
+        {
+            var p = new Player(this)
+            {
+                ArkId = (NextArkId++).ToString(),
+                InviteCode = RandomHex(8),
+                FromType = fromType,
+                FromId = fromId,
+                Balance = Options.StartBalance,
+            };
+            p.Nickname = "Player" + p.ArkId.Substring(p.ArkId.Length - 4);
+            Players[p.ArkId] = p;
+            AccountsByFrom[fromType + ":" + fromId] = p.ArkId;
+            return p;
+        }
+
+        public Player Find(string arkId) => arkId != null && Players.TryGetValue(arkId, out var p) ? p : null;
+
+        public double JackpotPool(string id, double seed)
+        {
+            if (!Jackpots.TryGetValue(id, out var v)) { v = seed; Jackpots[id] = v; }
+            return v;
+        }
+    }
+
+    internal sealed class Order
+    {
+        public string Id;
+        public long Serial;
+        public string ArkId;
+        public string PayId;
+        public string ProductId;
+        public string PayType;
+        public Store.Product Product;
+        public bool Paid;
+        public bool Committed;
+        public string Event;
+        public string FlashSaleId;
+        public string BoxId;
+    }
+
+    internal sealed class CompanyAccount
+    {
+        public string Account;
+        public string PasswordHash;
+        public string UserId;
+        public string AccessToken;
+    }
+
+    internal sealed class JackpotWin
+    {
+        public string ArkId;
+        public string Nickname;
+        public string JpType;
+        public int GameId;
+        public double Award;
+        public long Time;
+    }
+
+    internal static class Hash
+    {
+        public static string HmacSha1Hex(string key, string data)
+        {
+            using var h = new HMACSHA1(Encoding.UTF8.GetBytes(key ?? string.Empty));
+            return Convert.ToHexString(h.ComputeHash(Encoding.UTF8.GetBytes(data ?? string.Empty))).ToLowerInvariant();
+        }
+
+        public static string Md5Hex(byte[] data) => Convert.ToHexString(MD5.HashData(data)).ToLowerInvariant();
+
+        public static string Sha256Hex(string s) => Convert.ToHexString(SHA256.HashData(Encoding.UTF8.GetBytes(s))).ToLowerInvariant();
+    }
+}

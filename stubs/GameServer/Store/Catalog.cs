@@ -1,0 +1,132 @@
+// Stand-in for the game's servers: the store's products (coins, gems, PK tickets, week card, sales) and what each gives.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer.Store
+{
+    internal sealed class Product
+    {
+        public string PayId;
+        public string ProductId;
+        public string Kind;          // coin, ticket, pkticket, week_card, newbie, sale
+        public double Price;
+        public double Coin;
+        public int Ticket;
+        public int PkTicket;
+        public int VipPoint;
+        public double FreeRate;      // bonus share shown as "free" (0.2 = +20%)
+        public string Event = string.Empty;
+        public string SaleId = string.Empty;
+        public int PassDays;         // week card: days of daily rewards
+
+        public double TotalCoin => System.Math.Round(Coin * (1 + FreeRate));
+        public int TotalTicket => (int)System.Math.Round(Ticket * (1 + FreeRate));
+        public int TotalPk => (int)System.Math.Round(PkTicket * (1 + FreeRate));
+
+        public JsonObject Items(double coin, int ticket, int pk, int vip) => new JsonObject { ["coin"] = coin, ["ticket"] = ticket, ["pkticket"] = pk, ["vip_point"] = vip };
+
+        public JsonObject BaseItem() => Items(Coin, Ticket, PkTicket, VipPoint);
+        public JsonObject TotalItem() => Items(TotalCoin, TotalTicket, TotalPk, VipPoint);
+        public JsonObject FreeItem() => Items(TotalCoin - Coin, TotalTicket - Ticket, TotalPk - PkTicket, 0);
+
+        public JsonObject ToJson() => new JsonObject
+        {
+            ["pay_id"] = PayId,
+            ["product_id"] = ProductId,
+            ["currency_id"] = "USD",
+            ["price"] = Price,
+            ["tag"] = "NONE",
+            ["show_free_rate"] = FreeRate > 0,
+            ["base_item"] = BaseItem(),
+            ["total_item"] = TotalItem(),
+            ["free_rate"] = FreeItem(),
+        };
+
+        /// <summary>An entry of a sale's product_content.</summary>
+        public JsonObject SaleJson() => new JsonObject
+        {
+            ["flash_sale_id"] = SaleId,
+            ["product_id"] = ProductId,
+            ["pay_id"] = PayId,
+            ["currency_id"] = "USD",
+            ["price"] = Price,
+            ["fake_price"] = System.Math.Round(Price * 2, 2),
+            ["base_item"] = BaseItem(),
+            ["free_rate"] = FreeItem(),
+            ["total_item"] = TotalItem(),
+            ["first_item"] = TotalItem(),
+        };
+    }
+
+    internal static class Catalog
+    {
+        static Product P(string id, string kind, double price, double coin = 0, int ticket = 0, int pk = 0, double free = 0) => new Product
+        {
+            PayId = id,
+            ProductId = "com.example.casino." + id,
+            Kind = kind,
+            Price = price,
+            Coin = coin,
+            Ticket = ticket,
+            PkTicket = pk,
+            VipPoint = (int)(price * 10),
+            FreeRate = free,
+        };
+
+        public static readonly List<Product> Coins = new List<Product>
+        {
+            P("coin_1", "coin", 0.99, 50000),
+            P("coin_2", "coin", 4.99, 300000, free: 0.1),
+            P("coin_3", "coin", 9.99, 700000, free: 0.2),
+            P("coin_4", "coin", 19.99, 1600000, free: 0.3),
+            P("coin_5", "coin", 49.99, 4500000, free: 0.5),
+        };
+
+        public static readonly List<Product> Gems = new List<Product>
+        {
+            P("gem_1", "ticket", 0.99, ticket: 10),
+            P("gem_2", "ticket", 4.99, ticket: 60, free: 0.1),
+            P("gem_3", "ticket", 9.99, ticket: 130, free: 0.2),
+        };
+
+        public static readonly List<Product> PkTickets = new List<Product>
+        {
+            P("pk_1", "pkticket", 0.99, pk: 5),
+            P("pk_2", "pkticket", 4.99, pk: 30, free: 0.1),
+        };
+
+        public static readonly Product WeekCard = MakeWeekCard();
+
+        static Product MakeWeekCard()
+        {
+            var p = P("week_card", "week_card", 4.99, 100000, 10);
+            p.PassDays = 7;
+            p.Event = "week_card";
+            p.SaleId = "week_card_1";
+            return p;
+        }
+
+        public static readonly Product Newbie = P("newbie_pack", "newbie", 1.99, 400000, 20);
+
+        /// <summary>Sale offers by event name (flash sale, resale, taco, level-up gifts...).</summary>
+        public static Product Sale(string evt)
+        {
+            var baseProduct = evt == "resale_gem" || evt == "Resale_Gem" ? Gems[1] : Coins[2];
+            var p = P("sale_" + evt.ToLowerInvariant(), baseProduct.Kind, baseProduct.Price, baseProduct.Coin, baseProduct.Ticket, free: 1.0);
+            p.Event = evt;
+            p.SaleId = "sale_" + evt.ToLowerInvariant();
+            return p;
+        }
+
+        public static IEnumerable<Product> All() => Coins.Concat(Gems).Concat(PkTickets).Concat(new[] { WeekCard, Newbie });
+
+        public static Product ByPayId(string payId, string evt = null)
+        {
+            var p = All().FirstOrDefault(x => x.PayId == payId);
+            if (p != null) return p;
+            if (payId != null && payId.StartsWith("sale_")) return Sale(string.IsNullOrEmpty(evt) ? payId.Substring(5) : evt);
+            return null;
+        }
+    }
+}

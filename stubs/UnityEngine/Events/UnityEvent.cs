@@ -1,0 +1,51 @@
+// Stand-in for the Unity engine: UnityEngine.Events, UnityAction delegates and UnityEvent listener lists.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+    public delegate void UnityAction<T0>(T0 arg0);
+    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
+    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
+
+    [Serializable]
+    public abstract class UnityEventBase
+    {
+        [NonSerialized] internal readonly List<Delegate> m_listeners = new List<Delegate>();
+        public void RemoveAllListeners() { m_listeners.Clear(); }
+        public int GetPersistentEventCount() { return 0; }
+        protected void Fire(params object[] args)
+        {
+            foreach (var d in m_listeners.ToArray())
+            {
+                try { d.DynamicInvoke(args); }
+                catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent : UnityEventBase
+    {
+        public void AddListener(UnityAction call) { m_listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
+        public void Invoke() { Fire(); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
+        public void Invoke(T0 arg0) { Fire(arg0); }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0, T1> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0, T1> call) { m_listeners.Add(call); }
+        public void RemoveListener(UnityAction<T0, T1> call) { m_listeners.Remove(call); }
+        public void Invoke(T0 arg0, T1 arg1) { Fire(arg0, arg1); }
+    }
+}
