@@ -75,7 +75,7 @@ public partial class NetworkConnt
         public short[][] m_iFakeReels;
         public int m_iWheelNum;
         public int m_iFakeSymNum;
-        public int[] m_iViewReels;
+        public short[] m_iViewReels;
         public IDictionary m_ExtraInfo;
     }
 

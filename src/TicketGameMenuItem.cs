@@ -1,5 +1,4 @@
 using UnityEngine;
-using TicketGameMsgPack;
 
 /// <summary>
 /// One pooled icon slot; Init rebinds it to a different game each time the menu pages.

@@ -41,6 +41,8 @@ namespace DG.Tweening
         static void EnsureRunner()
         {
             if (runner != null) return;
+            // A runner that was destroyed went with its world (the host was reset): its tweens went too.
+            if (!(runner is null)) tweens.Clear();
             var go = new GameObject("[DOTween]");
             UnityEngine.Object.DontDestroyOnLoad(go);
             runner = go.AddComponent<DOTweenComponent>();

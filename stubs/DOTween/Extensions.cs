@@ -1,5 +1,5 @@
 // Stand-in for DOTween (DG.Tweening): the chained settings (SetEase, SetLoops, SetDelay, SetId, SetAutoKill, From,
-// OnStart/OnUpdate/OnComplete/OnKill), the controls (Play, Pause, Kill, WaitForCompletion) and the DO... shortcuts the
+// OnPlay/OnStart/OnUpdate/OnComplete/OnKill), the controls (Play, Pause, Kill, WaitForCompletion) and the DO... shortcuts the
 // game's scripts call on Transform, RectTransform, Camera, SpriteRenderer and Image.
 using System;
 using DG.Tweening.Core;
@@ -26,6 +26,8 @@ namespace DG.Tweening
         }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
+        /// <summary>Called when the tween starts playing after its delay, and again each time it resumes from a pause.</summary>
+        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
@@ -44,7 +46,13 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static T Play<T>(this T t) where T : Tween { if (t != null && t.active) t.isPlaying = true; return t; }
+        public static T Play<T>(this T t) where T : Tween
+        {
+            if (t == null || !t.active || t.isPlaying || t.isComplete) return t;
+            t.isPlaying = true;
+            if (t.playedOnce && t.onPlay != null) t.onPlay();
+            return t;
+        }
         public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active) t.isPlaying = false; return t; }
 
         /// <summary>Ends the tween (a null tween is ignored); with complete, it first jumps to its end.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for DOTween (DG.Tweening): the tween types (Tween, Tweener, Sequence), their enums and callbacks.
 // A tween waits out its delay, takes its start value when it first runs, then moves its value from start to end over
-// its duration, eased, for its loops (Restart or Yoyo), calling OnStart/OnUpdate/OnComplete/OnKill; a sequence runs
+// its duration, eased, for its loops (Restart or Yoyo), calling OnPlay/OnStart/OnUpdate/OnComplete/OnKill; a sequence runs
 // tweens and callbacks placed on one timeline (Append, Join, Insert, AppendInterval, AppendCallback).
 using System;
 using System.Collections.Generic;
@@ -37,7 +37,7 @@ namespace DG.Tweening
         internal Ease easeType = DOTween.defaultEaseType;
         internal bool autoKill = true;
         internal bool isIndependentUpdate;
-        internal TweenCallback onStart, onUpdate, onComplete, onKill;
+        internal TweenCallback onStart, onPlay, onUpdate, onComplete, onKill;
 
         internal bool active = true;
         internal bool isPlaying = true;
@@ -80,6 +80,7 @@ namespace DG.Tweening
             if (!playedOnce)
             {
                 playedOnce = true;
+                if (onPlay != null) onPlay();
                 if (onStart != null) onStart();
             }
 

@@ -140,6 +140,7 @@ namespace GameServer
                 };
                 while (request.Path.Contains("//")) request.Path = request.Path.Replace("//", "/");
                 res = _router.Route(request);
+                if (!request.Path.StartsWith("/ark", StringComparison.Ordinal)) _world.Note(request.Method + " " + request.Path + " " + res.Status);
             }
             catch (Exception e)
             {

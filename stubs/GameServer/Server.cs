@@ -26,6 +26,9 @@ namespace GameServer
         /// <summary>Coins a new player starts with.</summary>
         public double StartBalance { get; set; } = 500000;
 
+        /// <summary>Receives one line per answered request (config file, Ark endpoint, command with its status).</summary>
+        public Action<string> Log { get; set; }
+
         /// <summary>
         /// The game's assembly, where the G*_DataSet classes hold the reel strips, pay lines and pay
         /// table. Null looks for an assembly named Assembly-CSharp among those loaded.
@@ -108,6 +111,18 @@ namespace GameServer
         public IReadOnlyList<string> PlayerIds
         {
             get { lock (World.Sync) return World.Players.Keys.ToList(); }
+        }
+
+        /// <summary>The commands answered so far, in arrival order: (cmd_name, status id).</summary>
+        public IReadOnlyList<(string Name, int Status)> Commands
+        {
+            get { lock (World.Sync) return World.CommandLog.ToList(); }
+        }
+
+        /// <summary>Every request answered so far, one line each (e.g. "GET /config/website.sc", "command LOGIN 0").</summary>
+        public IReadOnlyList<string> RequestLog
+        {
+            get { lock (World.Sync) return World.RequestLog.ToList(); }
         }
 
         /// <summary>Error reports the client sent to the error-log address.</summary>

@@ -75,18 +75,14 @@ public class JSON
         return Convert.ToBoolean(value, CultureInfo.InvariantCulture);
     }
 
-    /// <summary>The nested object under the key (the same instance, so changes to it show in this
-    /// one), or null when the key is missing or holds no object.</summary>
+    /// <summary>The nested object under the key (the same instance when it is a JSON, so changes
+    /// to it show in this one; a dictionary that a caller stored is copied), or null when the key
+    /// is missing or holds no object.</summary>
     public JSON ToJSON(string fieldName)
     {
         object value = this[fieldName];
         if (value is JSON json) return json;
-        if (value is IDictionary dict)
-        {
-            json = (JSON)FromPlain(dict);
-            fields[fieldName] = json;
-            return json;
-        }
+        if (value is IDictionary dict) return (JSON)FromPlain(dict);
         return null;
     }
 
@@ -125,8 +121,10 @@ public class JSON
         }
         if (value is List<object> list)
         {
-            for (int i = 0; i < list.Count; i++)
-                list[i] = FromPlain(list[i]);
+            var items = new List<object>(list.Count);
+            foreach (object item in list)
+                items.Add(FromPlain(item));
+            return items;
         }
         return value;
     }

@@ -13,7 +13,7 @@ public class UIProgressBar : MonoBehaviour
     public UIWidget foregroundWidget;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    protected float mValue = 1f;
+    [SerializeField] protected float mValue = 1f;
 
     public float value
     {
@@ -111,7 +111,7 @@ public class UIInput : MonoBehaviour
     public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    protected string mValue = "";
+    [SerializeField] protected string mValue = "";
 
     public string value
     {
@@ -150,7 +150,7 @@ public class UIPopupList : MonoBehaviour
     public List<string> items = new List<string>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    protected string mSelectedItem;
+    [SerializeField] protected string mSelectedItem;
 
     public string value
     {

@@ -251,7 +251,7 @@ public class UIButton : UIButtonColor
     public string pressedSprite;
     public string disabledSprite;
 
-    protected string mNormalSprite;
+    [SerializeField] protected string mNormalSprite;
     protected UISprite mSprite;
 
     /// <summary>Enabled, and its collider (when it has one) takes touches.</summary>

@@ -12,11 +12,11 @@ public class UIPanel : UIRect
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
 
-    protected float mAlpha = 1f;
-    protected int mDepth;
-    protected Vector4 mClipRange = Vector4.zero;
-    protected Vector2 mClipOffset = Vector2.zero;
-    protected Vector2 mClipSoftness = new Vector2(4f, 4f);
+    [SerializeField] protected float mAlpha = 1f;
+    [SerializeField] protected int mDepth;
+    [SerializeField] protected Vector4 mClipRange = Vector4.zero;
+    [SerializeField] protected Vector2 mClipOffset = Vector2.zero;
+    [SerializeField] protected Vector2 mClipSoftness = new Vector2(4f, 4f);
 
     public override float alpha { get { return mAlpha; } set { mAlpha = Mathf.Clamp01(value); } }
     public int depth { get { return mDepth; } set { mDepth = value; } }

@@ -15,12 +15,12 @@ public class UIWidget : UIRect
 {
     public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
 
-    protected Color mColor = Color.white;
-    protected Pivot mPivot = Pivot.Center;
-    protected int mWidth = 100;
-    protected int mHeight = 100;
-    protected int mDepth;
-    protected Material mMat;
+    [SerializeField] protected Color mColor = Color.white;
+    [SerializeField] protected Pivot mPivot = Pivot.Center;
+    [SerializeField] protected int mWidth = 100;
+    [SerializeField] protected int mHeight = 100;
+    [SerializeField] protected int mDepth;
+    [SerializeField] protected Material mMat;
 
     public Color color { get { return mColor; } set { mColor = value; } }
     public override float alpha { get { return mColor.a; } set { mColor.a = value; } }
@@ -52,10 +52,10 @@ public class UIBasicSprite : UIWidget
     public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
     public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
 
-    protected Type mType = Type.Simple;
-    protected FillDirection mFillDirection = FillDirection.Radial360;
-    protected float mFillAmount = 1f;
-    protected bool mInvert;
+    [SerializeField] protected Type mType = Type.Simple;
+    [SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
+    [SerializeField] protected float mFillAmount = 1f;
+    [SerializeField] protected bool mInvert;
 
     public virtual Type type { get { return mType; } set { mType = value; } }
     public FillDirection fillDirection { get { return mFillDirection; } set { mFillDirection = value; } }
@@ -65,8 +65,8 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-    protected UIAtlas mAtlas;
-    protected string mSpriteName;
+    [SerializeField] protected UIAtlas mAtlas;
+    [SerializeField] protected string mSpriteName;
 
     public UIAtlas atlas { get { return mAtlas; } set { mAtlas = value; } }
     public string spriteName { get { return mSpriteName; } set { mSpriteName = value; } }
@@ -101,6 +101,7 @@ public class UIFilledSprite : UISprite
 }
 
 /// <summary>One sprite of an atlas: its name and size in pixels.</summary>
+[System.Serializable]
 public class UISpriteData
 {
     public string name;
@@ -179,13 +180,13 @@ public class UILabel : UIWidget
 {
     public enum Effect { None, Shadow, Outline, Outline8 }
 
-    protected string mText = "";
-    protected UIFont mFont;
-    protected int mFontSize = 16;
-    protected Effect mEffectStyle = Effect.None;
-    protected Color mEffectColor = Color.black;
-    protected Vector2 mEffectDistance = Vector2.one;
-    protected NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
+    [SerializeField] protected string mText = "";
+    [SerializeField] protected UIFont mFont;
+    [SerializeField] protected int mFontSize = 16;
+    [SerializeField] protected Effect mEffectStyle = Effect.None;
+    [SerializeField] protected Color mEffectColor = Color.black;
+    [SerializeField] protected Vector2 mEffectDistance = Vector2.one;
+    [SerializeField] protected NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
 
     public string text { get { return mText; } set { mText = value ?? ""; } }
     public UIFont bitmapFont { get { return mFont; } set { mFont = value; } }
@@ -215,9 +216,9 @@ public class UILabel : UIWidget
 
 public class UITexture : UIWidget
 {
-    protected Texture mTexture;
-    protected Shader mShader;
-    protected Rect mRect = new Rect(0f, 0f, 1f, 1f);
+    [SerializeField] protected Texture mTexture;
+    [SerializeField] protected Shader mShader;
+    [SerializeField] protected Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
     public Texture mainTexture { get { return mTexture; } set { mTexture = value; } }
     public Shader shader { get { return mShader; } set { mShader = value; } }

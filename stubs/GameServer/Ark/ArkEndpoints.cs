@@ -24,7 +24,11 @@ namespace GameServer.Ark
 
         public HttpResponse Handle(HttpRequest req, string endpoint)
         {
-            if (endpoint.Length == 0) return HttpResponse.Text(_world.ArkKey);
+            if (endpoint.Length == 0)
+            {
+                _world.Note("ark key");
+                return HttpResponse.Text(_world.ArkKey);
+            }
 
             JsonObject data = Open(req.BodyText, out string error);
             if (data == null) return HttpResponse.Text(error, 400);
@@ -33,8 +37,8 @@ namespace GameServer.Ark
             {
                 switch (endpoint)
                 {
-                    case "login": return Reply(Login(data));
-                    case "auth": return Reply(Auth(data));
+                    case "login": _world.Note("ark login"); return Reply(Login(data));
+                    case "auth": _world.Note("ark auth"); return Reply(Auth(data));
                     case "bind": return Reply(Bind(data));
                     case "register": return Reply(Register(data));
                     case "command": return Command(data, direct: false);
@@ -155,9 +159,13 @@ namespace GameServer.Ark
                 p = _world.Find(d.Str("ark_id")) ?? _world.Find(cmdData.Str("ark_id"));
             }
 
-            JsonObject result = (cmdId == "game" || cmdId == "store")
-                ? _commands.Run(p, cmdName, cmdData)
-                : _systems.Run(p, cmdId, cmdName, cmdData);
+            bool gameCmd = cmdId == "game" || cmdId == "store";
+            JsonObject result = gameCmd ? _commands.Run(p, cmdName, cmdData) : _systems.Run(p, cmdId, cmdName, cmdData);
+            string name = gameCmd ? (cmdName == "DEFAULT" ? cmdData.Str("cmd", cmdName) : cmdName) : cmdId + "/" + cmdName;
+            int status = gameCmd ? (result.Obj("status")?.Int("id") ?? 0) : result.Int("status");
+            _world.CommandLog.Add((name, status));
+            _world.Note("command " + name + " " + status);
+            if (direct) return Reply(result);
             return Reply(new JsonObject { ["cmd_data"] = result });
         }
     }

@@ -34,6 +34,7 @@ namespace GameServer.Commands
             r.Add("GET_TIP", Tips);
             r.Add("ECHO", c => Reply.Ok(new JsonObject { ["data"] = c.D.Str("data"), ["server_time"] = World.NowMs }));
             r.Add("ANNOUNCE", Announce);
+            r.Add("GUIDE_NEXT_STEP", GuideNextStep);
             r.Add("SYSTEM_ANNOUNCE", Announce);
         }
 
@@ -280,6 +281,7 @@ namespace GameServer.Commands
         static JsonObject TourReward(Ctx c)
         {
             var p = c.P;
+            Tournament.Tours.Settle(c.W, p, World.NowSec);
             var list = new JsonArray();
             foreach (var r in p.TourRewards)
             {
@@ -443,6 +445,18 @@ namespace GameServer.Commands
             c.P.Level = level;
             c.P.Exp = Player.LevelStartExp(level);
             return Reply.Ok(new JsonObject { ["user_info"] = c.P.UserInfo() });
+        }
+
+        /// <summary>The tutorial moves on one step from where the player is; the last step of a state opens the next state.</summary>
+        static JsonObject GuideNextStep(Ctx c)
+        {
+            var p = c.P;
+            int state = c.D.Int("state", p.TutorialState), step = c.D.Int("step", p.TutorialStep);
+            if (state != p.TutorialState || step != p.TutorialStep) return Reply.Error(Status.Failed, "tutorial is elsewhere", new JsonObject { ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep } });
+            const int StepsPerState = 9;
+            if (step + 1 >= StepsPerState) { p.TutorialState++; p.TutorialStep = 0; }
+            else p.TutorialStep = step + 1;
+            return Reply.Ok(new JsonObject { ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep } });
         }
 
         static JsonObject Tips(Ctx c) => Reply.Ok(new JsonObject

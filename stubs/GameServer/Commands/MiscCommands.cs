@@ -30,6 +30,7 @@ namespace GameServer.Commands
             r.Add("DOWNLOAD_DURATION", c => Log(c, "download_duration"));
             r.Add("BUY_FAIL", c => Log(c, "step"));
             r.Add("GET_PROMO_REWARD", PromoReward);
+            r.Add("GET_TIGER_SHARK_RANK_REWARD", FishRankReward);
         }
 
         // ---------------------------------------------------------------- jackpots
@@ -139,6 +140,20 @@ namespace GameServer.Commands
             int items = c.D.Arr(field)?.Count ?? 1;
             p.LogCounts[c.Name] = n + items;
             return Reply.Ok(new JsonObject { ["received"] = items, ["total"] = p.LogCounts[c.Name] });
+        }
+
+        static readonly double[] FishRankPrizes = { 400000, 200000, 100000, 50000, 20000 };
+
+        /// <summary>Yesterday's fish-game rank prize, paid once.</summary>
+        static JsonObject FishRankReward(Ctx c)
+        {
+            long day = Player.Today - 1;
+            var ranked = c.W.FishRanking(day);
+            int rank = ranked.FindIndex(x => x.ArkId == c.P.ArkId) + 1;
+            if (rank < 1 || rank > FishRankPrizes.Length) return Reply.Error(Status.NotFound, "no rank prize");
+            if (!c.W.FishDailyPaid.Add((day, c.P.ArkId))) return Reply.Error(Status.NotReady, "rank prize already taken");
+            c.P.Balance += FishRankPrizes[rank - 1];
+            return Reply.Ok(new JsonObject { ["rank"] = rank, ["score"] = ranked[rank - 1].Score, ["reward"] = new JsonObject { ["coin"] = FishRankPrizes[rank - 1] }, ["balance"] = c.P.Balance });
         }
 
         static JsonObject PromoReward(Ctx c) => Reply.Error(Status.NotFound, "no promo reward waiting");

@@ -28,17 +28,23 @@ namespace GameServer.Commands
         static JsonObject StartGame(Ctx c)
         {
             int gameId = c.D.Int("game_id");
+            if (SlotCatalog.Get(gameId) != null && c.P.Level < LimitedLevel(gameId) && c.P.VipType == 0 && !c.D.Has("pk_battle_id"))
+                return Reply.Error(Status.Locked, "level too low");
+            return StartIn(c, gameId, tour: false);
+        }
+
+        /// <summary>Opens (or resumes) a title for the player; tour = the spins are paid with tournament credit.</summary>
+        public static JsonObject StartIn(Ctx c, int gameId, bool tour)
+        {
             var set = SlotCatalog.Get(gameId);
             if (set == null) return Reply.Error(Status.NotFound, "game " + gameId + " is not available");
-            if (c.P.Level < LimitedLevel(gameId) && c.P.VipType == 0) return Reply.Error(Status.Locked, "level too low");
 
             var s = c.P.Slot;
-            if (s == null || s.GameId != gameId)
+            if (s == null || s.GameId != gameId || s.Tour != tour)
             {
-                s = new SlotSession { GameId = gameId, Set = set, Lines = set.LinesMax, BetId = 1, BetPerLine = Player.BetValue(1) };
+                s = new SlotSession { GameId = gameId, Set = set, Lines = set.LinesMax, BetId = 1, BetPerLine = Player.BetValue(1), Tour = tour };
                 c.P.Slot = s;
             }
-            if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Bind(c, s);
 
             var fake = SpinEngine.FakeReels(set, c.Rng, 20);
             var view = s.LastBuffer ?? SpinEngine.Draw(set, c.Rng);
@@ -55,11 +61,12 @@ namespace GameServer.Commands
                 ["option"] = new JsonObject(),
                 ["bet_id"] = s.BetId,
                 ["max_bet_id"] = c.P.MaxBetId,
-                ["user_info"] = c.P.UserInfo(),
+                ["user_info"] = TourUserInfo(c),
                 ["igt_hint_enable"] = false,
             };
-            if (s.Fever != null) data["fever_map"] = s.Fever.Map();
+            if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (s.Bonus != null) data["bonus_map"] = s.Bonus.RecoveryMap();
+            if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }
 
@@ -73,10 +80,13 @@ namespace GameServer.Commands
             int betId = c.D.Int("bet_id", s.BetId);
             int lines = c.D.Int("bet_lines", s.Lines);
             if (lines <= 0 || lines > s.Set.LinesMax) return Reply.Error(Status.Failed, "bad bet_lines");
-            if (Player.BetValue(betId) <= 0 || betId > c.P.MaxBetId) return Reply.Error(Status.Locked, "bet_id not allowed");
+            if (Player.BetValue(betId) <= 0 || (betId > c.P.MaxBetId && !c.D.Has("pk_battle_id"))) return Reply.Error(Status.Locked, "bet_id not allowed");
 
             bool pk = c.D.Has("pk_battle_id");
-            double betPerLine = pk ? c.D.Dbl("pk_battle_line_bet_value", Player.BetValue(betId)) : Player.BetValue(betId);
+            var tour = s.Tour ? c.P.Tour : null;
+            if (s.Tour && (tour == null || tour.GaveUp || Tournament.Tours.HourOf(tour.TourId) != World.NowSec / 3600))
+                return Reply.Error(410, "tournament ended");
+            double betPerLine = pk ? Tournament.PkBattle.LineBet(c) ?? Player.BetValue(betId) : Player.BetValue(betId);
             bool free = s.FreeLeft > 0;
             if (free)
             {
@@ -94,6 +104,11 @@ namespace GameServer.Commands
                 if (pk)
                 {
                     if (!Tournament.PkBattle.Charge(c, totalBet)) return Reply.Error(Status.NoCoins, "not enough battle credit");
+                }
+                else if (tour != null)
+                {
+                    if (tour.Credit < totalBet) return Reply.Error(411, "no tournament credit left");
+                    tour.Credit -= totalBet;
                 }
                 else
                 {
@@ -113,6 +128,7 @@ namespace GameServer.Commands
             s.LastBuffer = buffer;
 
             if (pk) Tournament.PkBattle.Credit(c, win, totalBet);
+            else if (tour != null) { tour.Credit += win; tour.Score += win; }
             else c.P.Balance += win;
 
             if (free)
@@ -120,17 +136,21 @@ namespace GameServer.Commands
                 s.FreeLeft--;
                 s.FreeWin += win;
             }
-            else
+            else if (tour == null)
             {
                 c.P.TotalBet += totalBet;
                 c.P.SpinTimes++;
                 c.P.AddVipPoints((int)(totalBet / 1000));
                 Jackpots.Contribute(c.W, s.GameId, totalBet);
                 Contest.ContestBook.AddScore(c, s.GameId, totalBet, win);
+                Treasure.TreasureBook.OnSpin(c.P, totalBet, win);
             }
+            var jackpot = !free && !pk && tour == null ? Jackpots.TryHit(c, s.GameId, totalBet) : null;
             c.P.TotalWin += win;
             c.P.MaxSingleWin = Math.Max(c.P.MaxSingleWin, win);
-            var levels = free ? new System.Collections.Generic.List<int>() : c.P.AddExp(totalBet);
+            int oldLevel = c.P.Level, oldMaxBet = c.P.MaxBetId, oldVip = c.P.VipPoint;
+            double oldSpecial = c.P.SpecialBonusAmount();
+            var levels = free || tour != null ? new System.Collections.Generic.List<int>() : c.P.AddExp(totalBet);
 
             // triggers from the symbols in view
             if (outcome.Scatter >= 3 && (SlotCatalog.FreeGames.Contains(s.GameId) || !SlotCatalog.FeverGames.Contains(s.GameId)))
@@ -140,13 +160,16 @@ namespace GameServer.Commands
                 s.FreeLeft += add;
                 s.FreeTotal += add;
             }
-            if (outcome.Bonus >= 3)
+            if (SlotCatalog.FeverGames.Contains(s.GameId))
             {
-                if (SlotCatalog.FeverGames.Contains(s.GameId))
-                    s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, outcome.Bonus);
-                else if (SlotCatalog.BonusScenes.Contains(s.GameId))
+                if (FeverTriggers.Check(s.GameId, s.Set, buffer, outcome, out int feverSymbols))
+                    s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, feverSymbols, c.Rng);
+                // titles with a fever and a bonus scene: the bonus symbols start the bonus when the fever has another symbol
+                else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId) && FeverTriggers.SymbolOf(s.GameId, s.Set) != s.Set.BonusId)
                     s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
             }
+            else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId))
+                s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
 
             var data = new JsonObject
             {
@@ -157,24 +180,46 @@ namespace GameServer.Commands
                 ["line_wins"] = FeverGame.BingoLines(outcome.Lines),
                 ["bet"] = totalBet,
                 ["game_state"] = s.GameState(),
-                ["user_info"] = c.P.UserInfo(),
+                ["user_info"] = TourUserInfo(c),
                 ["igt_hint_enable"] = false,
             };
-            if (levels.Count > 0) data["level_up"] = LevelUp(c.P, levels);
-            if (s.Fever != null) data["fever_map"] = s.Fever.Map();
+            if (levels.Count > 0)
+            {
+                data["level_up"] = LevelUp(c.P, levels, oldLevel, oldMaxBet, oldSpecial, oldVip);
+                data["level_up_reward"] = levels.Sum(Player.LevelReward);
+            }
+            if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
+            if (jackpot != null) data["jackpot"] = jackpot;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }
 
-        public static JsonObject LevelUp(Player p, System.Collections.Generic.List<int> levels) => new JsonObject
+        /// <summary>user_info, with the tournament ticket's credit and score while one is played.</summary>
+        public static JsonObject TourUserInfo(Ctx c)
         {
+            var info = c.P.UserInfo();
+            if (c.P.Slot?.Tour == true && c.P.Tour != null)
+            {
+                info["tournament_balance"] = c.P.Tour.Credit;
+                info["tournament_score"] = c.P.Tour.Score;
+            }
+            return info;
+        }
+
+        /// <summary>level_up as LevelUpCtrl reads it: [before, after] pairs, the VIP points gained, the new exp range.</summary>
+        public static JsonObject LevelUp(Player p, System.Collections.Generic.List<int> levels, int oldLevel, int oldMaxBet, double oldSpecial, int oldVip) => new JsonObject
+        {
+            ["lv"] = Js.Ints(new[] { oldLevel, p.Level }),
+            ["special_bonus"] = Js.Doubles(new[] { oldSpecial, p.SpecialBonusAmount() }),
+            ["max_bet"] = Js.Ints(new[] { oldMaxBet, p.MaxBetId }),
+            ["vp_gained"] = p.VipPoint - oldVip,
             ["level"] = p.Level,
             ["level_reward"] = levels.Sum(Player.LevelReward),
-            ["max_bet_id"] = Js.Ints(new[] { Player.MaxBetIdForLevel(levels[0] - 1), p.MaxBetId }),
+            ["max_bet_id"] = Js.Ints(new[] { oldMaxBet, p.MaxBetId }),
             ["exp_range"] = p.ExpRange(),
         };
 
-        static JsonObject EnterBonus(Ctx c)
+        public static JsonObject EnterBonus(Ctx c)
         {
             var s = c.P.Slot;
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game won");
@@ -182,7 +227,7 @@ namespace GameServer.Commands
             {
                 ["bonus_id"] = BonusGame.Recovery,
                 ["bonus_map"] = s.Bonus.RecoveryMap(),
-                ["user_info"] = c.P.UserInfo(),
+                ["user_info"] = TourUserInfo(c),
             };
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
@@ -201,6 +246,7 @@ namespace GameServer.Commands
             {
                 double win = s.Bonus.Win;
                 if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, win, 0);
+                else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += win; c.P.Tour.Score += win; }
                 else c.P.Balance += win;
                 c.P.TotalWin += win;
                 c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, win);
@@ -210,7 +256,7 @@ namespace GameServer.Commands
             {
                 ["bonus_id"] = id,
                 ["bonus_map"] = map,
-                ["user_info"] = c.P.UserInfo(),
+                ["user_info"] = TourUserInfo(c),
             };
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
@@ -222,13 +268,13 @@ namespace GameServer.Commands
             if (s?.Fever == null) return Reply.Error(Status.Failed, "no fever game won");
             return Reply.Ok(new JsonObject
             {
-                ["fever_id"] = s.Fever.Spec.KindInit,
-                ["fever_map"] = s.Fever.Map(),
-                ["user_info"] = c.P.UserInfo(),
+                ["fever_id"] = s.Fever.OpeningKind,
+                ["fever_map"] = s.Fever.OpeningMap(),
+                ["user_info"] = TourUserInfo(c),
             });
         }
 
-        static JsonObject FeverNextLevel(Ctx c)
+        public static JsonObject FeverNextLevel(Ctx c)
         {
             var s = c.P.Slot;
             if (s?.Fever == null) return Reply.Error(Status.Failed, "no fever game running");
@@ -241,35 +287,25 @@ namespace GameServer.Commands
             {
                 if (!c.P.Props.TryGetValue(propsId, out var have) || have <= 0) return Reply.Error(Status.Failed, "no such props");
                 c.P.Props[propsId]--;
-                f.Left++;
-                f.Total++;
+                f.AddSpins(1);
             }
 
-            int kind;
-            if (choose < 0)
-            {
-                // the client asks for the fever's opening data again
-                kind = f.Started ? f.Spec.KindRecovery : f.Spec.KindInit;
-            }
-            else
-            {
-                f.Spin(c.Rng);
-                kind = f.Left > 0 ? f.Spec.KindLevel : f.Spec.KindResult;
-            }
+            var (kind, map) = f.Next(c.Rng, choose, out bool finished);
             var data = new JsonObject
             {
                 ["fever_id"] = kind,
-                ["fever_map"] = f.Map(),
+                ["fever_map"] = map,
             };
-            if (kind == f.Spec.KindResult)
+            if (finished)
             {
                 if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, f.Win, 0);
+                else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += f.Win; c.P.Tour.Score += f.Win; }
                 else c.P.Balance += f.Win;
                 c.P.TotalWin += f.Win;
                 c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, f.Win);
                 s.Fever = null;
             }
-            data["user_info"] = c.P.UserInfo();
+            data["user_info"] = TourUserInfo(c);
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }

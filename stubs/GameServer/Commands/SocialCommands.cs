@@ -245,26 +245,28 @@ namespace GameServer.Commands
                 friend.Gifts.Add(new Gift { Uid = "G" + c.W.Serial(), FromId = me.ArkId, Tid = 1, Amount = GiftCoins, Time = World.NowSec });
                 sent.Add(id);
             }
-            if (sent.Count == 0) return Reply.Error(Status.NotReady, "no gift could be sent", new JsonObject { ["failed_list"] = refused });
-            return Reply.Ok(new JsonObject { ["friend_id"] = sent, ["failed_list"] = refused });
+            var data = new JsonObject { ["success_list"] = sent, ["fail_list"] = refused };
+            if (sent.Count == 0) return Reply.Error(Status.NotReady, "no gift could be sent", data);
+            return Reply.Ok(data);
         }
 
         static JsonObject CollectGift(Ctx c)
         {
             var me = c.P;
             var collected = new JsonArray();
+            var failed = new JsonArray();
             double coins = 0;
             foreach (var uid in c.D.StrList("gift_uid"))
             {
                 var g = me.Gifts.FirstOrDefault(x => x.Uid == uid);
-                if (g == null) continue;
+                if (g == null) { failed.Add(uid); continue; }
                 me.Gifts.Remove(g);
                 coins += g.Amount;
                 collected.Add(uid);
             }
-            if (collected.Count == 0) return Reply.Error(Status.NotFound, "no such gift");
+            if (collected.Count == 0) return Reply.Error(Status.NotFound, "no such gift", new JsonObject { ["success_list"] = collected, ["fail_list"] = failed });
             me.Balance += coins;
-            return Reply.Ok(new JsonObject { ["gift_uid"] = collected, ["amount"] = coins, ["balance"] = me.Balance });
+            return Reply.Ok(new JsonObject { ["success_list"] = collected, ["fail_list"] = failed, ["amount"] = coins, ["balance"] = me.Balance, ["user_info"] = me.UserInfo() });
         }
 
         /// <summary>Gives coins (or gems) to another player; the receiver gets them through RECEIVE_PRESENT.</summary>
@@ -397,8 +399,9 @@ namespace GameServer.Commands
         // ---------------------------------------------------------------- ranks
 
         /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 gifts sent, 4 gifts received.</summary>
-        static double Score(Player p, int sort) => sort switch
+        static double Score(Player p, int sort, int range = 0) => sort switch
         {
+            5 => p.ContestPoints.GetValueOrDefault(range == 1 ? Contest.ContestBook.WeekSn(Contest.ContestBook.Week(Player.Today)) : Contest.ContestBook.DaySn(Player.Today)),
             1 => p.MaxSingleWin,
             2 => p.TotalWin,
             3 => p.TotalSendDeco,
@@ -409,13 +412,16 @@ namespace GameServer.Commands
         static JsonObject GlobalRank(Ctx c)
         {
             int sort = c.D.Int("sort_by");
-            var ranked = c.W.Players.Values.OrderByDescending(p => Score(p, sort)).ThenBy(p => p.ArkId).ToList();
+            int range = c.D.Int("range");
+            var ranked = c.W.Players.Values.OrderByDescending(p => Score(p, sort, range)).ThenBy(p => p.ArkId).ToList();
             int skip = Math.Max(0, c.D.Int("skip")), limit = c.D.Int("limit", 50);
             JsonObject Row(Player p, int rank)
             {
                 var row = p.PublicView();
                 row["rank"] = rank;
-                row["score"] = Score(p, sort);
+                row["score"] = Score(p, sort, range);
+                row["join_games"] = p.ContestGames.GetValueOrDefault(Contest.ContestBook.DaySn(Player.Today));
+                row["rank_variation"] = 0;
                 row["today_deco_amount"] = p.TodayDecoAmount;
                 row["reward"] = new JsonObject { ["coin"] = rank <= 3 ? 100000 / rank : 0, ["ticket"] = rank <= 3 ? 10 : 0 };
                 return row;

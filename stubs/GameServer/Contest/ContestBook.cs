@@ -1,26 +1,95 @@
-// Stand-in for the game's servers: rank contests and the slots race: points from spins, ranks and prizes per contest period.
+// Stand-in for the game's servers: rank contests (daily/weekly points) and the hourly slots race: points from spins, ranks and prizes per period.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.Json.Nodes;
 using GameServer.Commands;
 
 namespace GameServer.Contest
 {
+    /// <summary>SLOTSRACE_FLOW_STATUS as sent: 0 none, 1 waiting to start, 2 contesting, 3 finished, 4 awarding.</summary>
+    internal static class RaceStatus
+    {
+        public const int None = 0, Wait = 1, Contesting = 2, Finish = 3, Awarding = 4;
+    }
+
     internal static class ContestBook
     {
-        /// <summary>Contest points: one point per 100 coins bet, plus the win over the bet; kept per day and per week.</summary>
+        /// <summary>Prizes by rank (1st, 2nd, ...) of a race or a daily contest.</summary>
+        public static readonly double[] Prizes = { 200000, 100000, 50000, 20000, 10000 };
+
+        // ---------------------------------------------------------------- the hourly slots race
+
+        public static long Hour(long unixSec) => unixSec / 3600;
+
+        public static string RaceSn(long hour) => "R" + DateTimeOffset.FromUnixTimeSeconds(hour * 3600).UtcDateTime.ToString("yyyyMMddHH");
+
+        /// <summary>Within an hour: minutes 0-4 waiting, 5-49 contesting, 50-54 finished, 55-59 awarding.</summary>
+        public static int RaceStatusAt(long unixSec)
+        {
+            long m = unixSec % 3600 / 60;
+            return m < 5 ? RaceStatus.Wait : m < 50 ? RaceStatus.Contesting : m < 55 ? RaceStatus.Finish : RaceStatus.Awarding;
+        }
+
+        public static long RaceLeft(long unixSec)
+        {
+            long s = unixSec % 3600;
+            return RaceStatusAt(unixSec) switch
+            {
+                RaceStatus.Wait => 300 - s,
+                RaceStatus.Contesting => 3000 - s,
+                RaceStatus.Finish => 3300 - s,
+                _ => 3600 - s,
+            };
+        }
+
+        /// <summary>The race's titles: three of the playable titles, changing every hour.</summary>
+        public static int[] RaceGames(long hour)
+        {
+            var ids = Slots.SlotCatalog.DataSets.Keys.OrderBy(x => x).ToArray();
+            if (ids.Length == 0) return Array.Empty<int>();
+            return Enumerable.Range(0, Math.Min(3, ids.Length)).Select(i => ids[(int)((hour + i * 5) % ids.Length)]).Distinct().ToArray();
+        }
+
+        public static List<(Player P, double Score)> Ranking(World w, string sn) =>
+            w.Players.Values.Select(p => (p, p.RaceScores.TryGetValue(sn, out var s) ? s : -1)).Where(x => x.Item2 >= 0)
+             .OrderByDescending(x => x.Item2).ThenBy(x => x.p.ArkId).Select(x => (x.p, x.Item2)).ToList();
+
+        // ---------------------------------------------------------------- daily and weekly points
+
+        public static string DaySn(long day) => "D" + DateTimeOffset.FromUnixTimeSeconds(day * 86400).UtcDateTime.ToString("yyyyMMdd");
+
+        public static string WeekSn(long week) => "W" + week;
+
+        public static long Week(long day) => (day + 3) / 7;
+
+        /// <summary>
+        /// Called for every paid spin: contest points (one per 100 coins bet, plus the win over the
+        /// bet), kept per day and per week; race score (the wins) when the title is in the running race.
+        /// </summary>
         public static void AddScore(Ctx c, int gameId, double totalBet, double win)
         {
             double points = Math.Floor(totalBet / 100) + Math.Max(0, Math.Floor((win - totalBet) / 100));
             var p = c.P;
-            long day = Player.Today;
-            if (p.ContestDay != day) { p.ContestDay = day; p.ContestScore = 0; }
-            long week = (day + 3) / 7;
-            if (p.ContestWeek != week) { p.ContestWeek = week; p.WeekScore = 0; }
-            p.ContestScore += points;
-            p.WeekScore += points;
-            if (p.RaceGameId == gameId) p.RaceScore += win;
+            long now = World.NowSec;
+            long day = Player.Day(now);
+            string d = DaySn(day), wk = WeekSn(Week(day));
+            p.ContestPoints[d] = p.ContestPoints.GetValueOrDefault(d) + points;
+            p.ContestPoints[wk] = p.ContestPoints.GetValueOrDefault(wk) + points;
+            p.ContestGames[d] = p.ContestGames.GetValueOrDefault(d) + 1;
+            p.ContestScore = p.ContestPoints[d];
+            p.WeekScore = p.ContestPoints[wk];
+
+            long hour = Hour(now);
+            if (RaceStatusAt(now) == RaceStatus.Contesting && RaceGames(hour).Contains(gameId))
+            {
+                string sn = RaceSn(hour);
+                p.RaceScores[sn] = p.RaceScores.GetValueOrDefault(sn) + win;
+                p.RaceGames[sn] = p.RaceGames.GetValueOrDefault(sn) + 1;
+            }
         }
+
+        public static List<(Player P, double Score)> PointRanking(World w, string sn) =>
+            w.Players.Values.Select(p => (p, p.ContestPoints.GetValueOrDefault(sn, -1))).Where(x => x.Item2 >= 0)
+             .OrderByDescending(x => x.Item2).ThenBy(x => x.p.ArkId).Select(x => (x.p, x.Item2)).ToList();
     }
 }

@@ -1,13 +1,477 @@
-// Stand-in for the game's servers: the fish table's systems (game, player, fish, item, jackpot, rank, marquee).
+// Stand-in for the game's servers: the fish table's systems: game, player, fish (the sea: spawns, scripts, scenes), weapon (shots and hits paid by the fish's odds), skill, item, jackpot, rank and marquee.
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Text.Json.Nodes;
 
 namespace GameServer.Fish
 {
+    internal sealed class SeaFish
+    {
+        public int Id;
+        public int Type;
+        public int Odds;
+        public int X, Y, O;
+        public int Feature, Position, Size = 1;
+        public long Born;          // table time (s) the fish entered
+        public long Leaves;
+    }
+
+    internal sealed class SeatState
+    {
+        public int BetIndex;
+        public int BetMax;         // highest bet level unlocked (bet_upgrade)
+        public int Weapon = 1;
+        public HashSet<string> Shots = new HashSet<string>();   // bullets paid for and not yet resolved
+        public double Won;
+    }
+
     internal sealed partial class FishTable
     {
+        /// <summary>Odds by fish type (Fish2D.enumFishType): small fish pay little and die often, bosses the reverse.</summary>
+        public static readonly int[] OddsByType =
+        {
+            2, 3, 4, 5, 6, 8, 10, 12, 15, 18, 20, 25, 30, 35, 40, 45, 60, 80, 100, 150,
+            200, 30, 30, 30, 250, 120, 80, 150, 200, 100, 15, 5, 120, 25, 40, 180, 200, 250, 90,
+        };
+
+        public static readonly int[] Bets = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
+        const double Rtp = 0.96;
+        const int SceneSeconds = 300;
+        const int FishLife = 30;
+
+        readonly long _start = World.NowSec;
+        long _spawnedUntil;
+        int _nextFishId = 1;
+        readonly Dictionary<int, SeaFish> _sea = new Dictionary<int, SeaFish>();
+        readonly Dictionary<FishConnection, SeatState> _seats = new Dictionary<FishConnection, SeatState>();
+        double _jackpot = 1000000;
+        readonly List<JsonObject> _jackpotHistory = new List<JsonObject>();
+
+        long Now => World.NowSec - _start;
+        int Scene => (int)(Now / SceneSeconds % 4);
+
+        SeatState S(FishConnection c)
+        {
+            if (!_seats.TryGetValue(c, out var s)) _seats[c] = s = new SeatState { BetMax = 3 };
+            return s;
+        }
+
+        partial void OnJoin(FishConnection c, int seat)
+        {
+            S(c);
+            c.Player.MiniGames["fish_table"] = new JsonObject { ["table"] = Id, ["level_up_reward"] = 0 };
+            Broadcast("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat, ["id"] = Js.ToInt(c.Player.ArkId) }, except: c);
+            c.Push("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat });
+        }
+
+        partial void OnLeave(FishConnection c, int seat)
+        {
+            _seats.Remove(c);
+            Broadcast("game", "leave_table", new JsonObject { ["seat"] = seat }, except: c);
+        }
+
+        // ---------------------------------------------------------------- the sea
+
+        JsonObject FishJson(SeaFish f) => new JsonObject
+        {
+            ["1"] = f.Id, ["2"] = f.Type, ["3"] = f.X, ["4"] = f.Y, ["5"] = f.O,
+            ["6"] = f.Feature, ["7"] = f.Position, ["8"] = f.Size, ["9"] = (int)f.Born,
+        };
+
+        /// <summary>Time moves the sea: fish past their life leave, one new fish a second enters (pushed to every seat).</summary>
+        void Advance(Random rng)
+        {
+            long now = Now;
+            foreach (var id in _sea.Values.Where(f => f.Leaves <= now).Select(f => f.Id).ToList()) _sea.Remove(id);
+            if (_spawnedUntil == 0 && _sea.Count == 0)
+            {
+                // a new table opens with a school already swimming
+                for (int i = 0; i < 15; i++) Spawn(rng, now);
+                _spawnedUntil = now;
+            }
+            int born = 0;
+            while (_spawnedUntil < now && born < 20)
+            {
+                _spawnedUntil++;
+                var f = Spawn(rng, _spawnedUntil);
+                born++;
+                if (_spawnedUntil >= now - 1) Broadcast("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
+            }
+            if (_spawnedUntil < now) _spawnedUntil = now;
+        }
+
+        SeaFish Spawn(Random rng, long at, int type = -1)
+        {
+            if (type < 0)
+            {
+                // mostly small fish; a big one now and then
+                int roll = rng.Next(100);
+                type = roll < 70 ? rng.Next(0, 10) : roll < 92 ? rng.Next(10, 19) : roll < 98 ? rng.Next(19, 30) : rng.Next(30, OddsByType.Length);
+            }
+            var f = new SeaFish
+            {
+                Id = _nextFishId++,
+                Type = type,
+                Odds = OddsByType[Math.Min(type, OddsByType.Length - 1)],
+                X = rng.Next(101),
+                Y = rng.Next(101),
+                O = rng.Next(360),
+                Born = at,
+                Leaves = at + FishLife,
+            };
+            _sea[f.Id] = f;
+            return f;
+        }
+
+        // ---------------------------------------------------------------- dispatch
+
         public JsonObject Run(FishConnection c, string sys, string cmd, JsonObject data)
         {
-            return new JsonObject { ["status"] = 2, ["msg"] = "unknown command " + sys + "/" + cmd };
+            Advance(_world.Rng);
+            switch (sys)
+            {
+                case "game": return Game(c, cmd, data);
+                case "player": return PlayerSys(c, cmd, data);
+                case "weapon": return Weapon(c, cmd, data);
+                case "fish": return FishSys(c, cmd, data);
+                case "skill": return Skill(c, cmd, data);
+                case "item": return ItemSys(c, cmd, data);
+                case "jackpot": return JackpotSys(c, cmd, data);
+                case "rank": return Rank(c, cmd, data);
+                default: return new JsonObject { ["status"] = 2, ["msg"] = "unknown system " + sys };
+            }
+        }
+
+        static JsonObject Unknown(string sys, string cmd) => new JsonObject { ["status"] = 2, ["msg"] = "unknown command " + sys + "/" + cmd };
+
+        JsonObject Game(FishConnection c, string cmd, JsonObject d)
+        {
+            switch (cmd)
+            {
+                case "init_game": return new JsonObject { ["status"] = 0, ["game_id"] = Id, ["jp"] = (int)_jackpot, ["scene"] = Scene };
+                case "update_game": return new JsonObject { ["status"] = 0, ["game_id"] = Id, ["scene"] = Scene, ["players"] = Players.Count() };
+                case "pause_game":
+                    int minutes = Math.Clamp(d.Int("minutes", 3), 1, 10);
+                    c.Player.MiniGames["fish_table"]["paused_until"] = World.NowSec + minutes * 60;
+                    return new JsonObject { ["status"] = 0, ["minutes"] = minutes };
+                case "test":
+                    return new JsonObject { ["status"] = 1, ["msg"] = "test commands are refused" };
+                default: return Unknown("game", cmd);
+            }
+        }
+
+        JsonObject PlayerView(FishConnection c)
+        {
+            var p = c.Player;
+            var s = S(c);
+            return new JsonObject
+            {
+                ["seat"] = SeatOf(c),
+                ["weapon"] = s.Weapon,
+                ["bet_value"] = Bets[s.BetIndex],
+                ["bet_type"] = s.BetIndex,
+                ["name"] = p.Nickname,
+                ["vip_lv"] = p.VipType,
+                ["coin"] = p.Balance,
+                ["gem"] = p.Ticket,
+                ["country"] = p.Country,
+                ["third_party_type"] = string.IsNullOrEmpty(p.FbId) ? "guest" : "facebook",
+                ["third_party_id"] = p.FbId,
+                ["id"] = Js.ToInt(p.ArkId),
+                ["lv"] = p.Level,
+            };
+        }
+
+        JsonObject PlayerSys(FishConnection c, string cmd, JsonObject d)
+        {
+            var s = S(c);
+            switch (cmd)
+            {
+                case "init_player":
+                {
+                    var v = PlayerView(c);
+                    v["bet_list"] = Js.Strs(Bets.Take(s.BetMax + 1).Select(b => b.ToString()));
+                    v["status"] = 0;
+                    return v;
+                }
+                case "init_account": return new JsonObject { ["status"] = 0, ["coin"] = c.Player.Balance, ["gem"] = c.Player.Ticket };
+                case "update_player":
+                {
+                    var all = new JsonObject();
+                    foreach (var other in Players) all[SeatOf(other).ToString()] = PlayerView(other);
+                    return all;
+                }
+                case "update_bet":
+                {
+                    int step = d.Int("value", 0);
+                    s.BetIndex = step == 0 ? (s.BetIndex + 1) % (s.BetMax + 1) : Math.Clamp(s.BetIndex + Math.Sign(step), 0, s.BetMax);
+                    var v = new JsonObject { ["seat"] = SeatOf(c), ["weapon"] = s.Weapon, ["bet_value"] = Bets[s.BetIndex] };
+                    Broadcast("player", "update_bet", v, except: c);
+                    return v;
+                }
+                case "reflash":
+                    return new JsonObject { ["seat"] = SeatOf(c), ["coin"] = c.Player.Balance, ["gem"] = c.Player.Ticket, ["vip_lv"] = c.Player.VipType, ["change_coin"] = 0, ["change_gem"] = 0 };
+                default: return Unknown("player", cmd);
+            }
+        }
+
+        // ---------------------------------------------------------------- shots and hits
+
+        /// <summary>A shot costs the seat's bet; the bullet id is kept until it hits (or misses).</summary>
+        JsonObject Shoot(FishConnection c, string cmd, JsonObject d)
+        {
+            var s = S(c);
+            double bet = Bets[s.BetIndex];
+            string id = d.Str("1");
+            if (string.IsNullOrEmpty(id)) return new JsonObject { ["status"] = 1, ["msg"] = "no bullet id" };
+            if (c.Player.Balance < bet) return new JsonObject { ["status"] = 3, ["msg"] = "not enough coins", ["3"] = c.Player.Balance };
+            c.Player.Balance -= bet;
+            _jackpot += bet * 0.01;
+            s.Shots.Add(id);
+            if (s.Shots.Count > 200) s.Shots.Remove(s.Shots.First());
+            var reply = new JsonObject { ["1"] = id, ["2"] = SeatOf(c), ["3"] = c.Player.Balance };
+            if (cmd == "w1") { reply["4"] = d.Int("4"); reply["5"] = d.Int("5"); }
+            else reply["6"] = d.Int("6");
+            Broadcast("weapon", cmd, reply, except: c);
+            return reply;
+        }
+
+        /// <summary>Each listed fish dies with probability RTP / odds; a dead fish pays bet × odds.</summary>
+        (JsonObject Dead, double Win, List<int> Ids, List<int> Odds) Hit(FishConnection c, IEnumerable<int> fishIds, double bet, double boost = 1)
+        {
+            var dead = new JsonObject();
+            var ids = new List<int>();
+            var odds = new List<int>();
+            double win = 0;
+            foreach (int fid in fishIds.Distinct().Take(30))
+            {
+                if (!_sea.TryGetValue(fid, out var f)) continue;
+                if (_world.Rng.NextDouble() >= Math.Min(1, Rtp * boost / f.Odds)) continue;
+                _sea.Remove(fid);
+                double coin = bet * f.Odds;
+                win += coin;
+                ids.Add(fid);
+                odds.Add(f.Odds);
+                var entry = new JsonObject { ["10"] = f.Odds, ["11"] = coin, ["12"] = 0 };
+                if (f.Odds >= 100)
+                {
+                    int material = 31001 + _world.Rng.Next(4);
+                    Systems.FishSideSystems.Account(c.Player).Add(material, 1);
+                    entry["13"] = new JsonObject { [material.ToString()] = 1 };
+                    _world.FishCatches.Add((c.Player.Nickname, c.Player.VipType, c.Player.Nickname + " caught a fish worth " + coin.ToString("N0")));
+                    Broadcast("gamemarquee", "game_marquee", new JsonObject { ["nickname"] = c.Player.Nickname, ["vip_level"] = c.Player.VipType.ToString(), ["fish_code"] = f.Type.ToString(), ["total_win"] = coin.ToString(), ["barrel_bet"] = bet.ToString(), ["id"] = c.Player.ArkId });
+                }
+                dead[fid.ToString()] = entry;
+            }
+            c.Player.Balance += win;
+            S(c).Won += win;
+            var dayKey = (Player.Today, c.Player.ArkId);
+            _world.FishDaily[dayKey] = _world.FishDaily.GetValueOrDefault(dayKey) + win;
+            c.Player.TotalWin += win;
+            TryJackpot(c, bet);
+            return (dead, win, ids, odds);
+        }
+
+        JsonObject Weapon(FishConnection c, string cmd, JsonObject d)
+        {
+            var s = S(c);
+            switch (cmd)
+            {
+                case "w1":
+                case "w3":
+                    return Shoot(c, cmd, d);
+                case "w2":
+                {
+                    string id = d.Str("1");
+                    if (!s.Shots.Remove(id)) return new JsonObject { ["status"] = 1, ["msg"] = "unknown bullet", ["1"] = id, ["2"] = SeatOf(c), ["3"] = c.Player.Balance };
+                    double bet = Bets[s.BetIndex];
+                    var list = d.Arr("7")?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>();
+                    var hit = Hit(c, list, bet);
+                    var reply = new JsonObject { ["1"] = id, ["2"] = SeatOf(c), ["9"] = bet, ["3"] = c.Player.Balance, ["8"] = hit.Dead };
+                    Broadcast("weapon", "w2", reply, except: c);
+                    return reply;
+                }
+                case "bet_upgrade":
+                {
+                    int cost = 5 * (s.BetMax + 1);
+                    if (s.BetMax + 1 >= Bets.Length || c.Player.Ticket < cost) return new JsonObject { ["ok"] = false, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
+                    c.Player.Ticket -= cost;
+                    s.BetMax++;
+                    return new JsonObject { ["ok"] = true, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
+                }
+                case "weapon_info":
+                    return new JsonObject { ["info"] = Js.List(Bets.Select((b, i) => (JsonNode)new JsonObject { ["bet_type"] = i, ["bet_value"] = b, ["unlocked"] = i <= s.BetMax, ["cost_gem"] = 5 * i })) };
+                default: return Unknown("weapon", cmd);
+            }
+        }
+
+        JsonObject FishSys(FishConnection c, string cmd, JsonObject d)
+        {
+            switch (cmd)
+            {
+                case "f4":
+                    return new JsonObject { ["13"] = (int)Now, ["14"] = Scene, ["11"] = Js.List(_sea.Values.Select(f => (JsonNode)FishJson(f))) };
+                case "f5":
+                    return new JsonObject { ["13"] = (int)Now, ["14"] = Scene };
+                case "f0":
+                    _sea.Remove(d.Int("1"));
+                    return null;
+                default: return Unknown("fish", cmd);
+            }
+        }
+
+        // ---------------------------------------------------------------- skills (items from the backpack)
+
+        static readonly Dictionary<string, int> SkillItems = new Dictionary<string, int>
+        {
+            ["sk_lock"] = 10001, ["sk_summon"] = 10002, ["sk_freeze"] = 10003, ["sk_laser"] = 10004, ["sk_railgun_use"] = 10007,
+        };
+
+        JsonObject Skill(FishConnection c, string cmd, JsonObject d)
+        {
+            var acc = Systems.FishSideSystems.Account(c.Player);
+            var s = S(c);
+            double bet = Bets[s.BetIndex];
+            int seat = SeatOf(c);
+            if (cmd == "sk_icons")
+            {
+                var icons = d.IntList("icons");
+                return new JsonObject { ["status"] = 0, ["items"] = Js.List(icons.Select(id => (JsonNode)new JsonObject { ["id"] = id, ["count"] = acc.Count(id), ["gem"] = Systems.FishSideSystems.Item(id)?.BuyGem ?? 0 })) };
+            }
+            if (SkillItems.TryGetValue(cmd, out int item))
+            {
+                // a skill uses one item, or its price in gems when none is left
+                int price = Systems.FishSideSystems.Item(item)?.BuyGem ?? 0;
+                if (!acc.Take(item, 1))
+                {
+                    if (c.Player.Ticket < price) return new JsonObject { ["status"] = 4, ["msg"] = "no item and not enough gems", ["seat"] = seat };
+                    c.Player.Ticket -= price;
+                }
+                var reply = new JsonObject { ["status"] = 0, ["id"] = item, ["seat"] = seat, ["time"] = 10, ["gem"] = c.Player.Ticket, ["speed"] = 1.0 };
+                if (cmd == "sk_freeze") reply["fishes"] = Js.Ints(_sea.Keys);
+                if (cmd == "sk_summon")
+                {
+                    var boss = Spawn(_world.Rng, Now, 16 + _world.Rng.Next(4));
+                    reply["fish_info"] = new JsonArray { FishJson(boss) };
+                }
+                Broadcast("skill", cmd, reply, except: c);
+                return reply;
+            }
+            switch (cmd)
+            {
+                case "sk_shoot":
+                case "sk_electric_use":
+                case "sk_drill_shoot":
+                {
+                    var reply = new JsonObject { ["status"] = 0, ["seat"] = seat, ["x"] = d.Dbl("x"), ["y"] = d.Dbl("y"), ["time"] = 5 };
+                    Broadcast("skill", cmd, reply, except: c);
+                    return reply;
+                }
+                case "sk_hit":
+                case "sk_bomb_range":
+                case "sk_flash_range":
+                case "sk_electric_hit":
+                case "sk_drill_hit":
+                case "sk_drill_bomb":
+                {
+                    // the skill's area kills what it covers with a raised chance, paid at the seat's bet
+                    var list = (d.Arr("fish") ?? d.Arr("fish_id"))?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>();
+                    var hit = Hit(c, list, bet, boost: 3);
+                    var reply = new JsonObject
+                    {
+                        ["status"] = 0,
+                        ["seat"] = seat,
+                        ["id"] = d.Int("id"),
+                        ["fish"] = Js.Ints(hit.Ids),
+                        ["fish_id"] = Js.Ints(hit.Ids),
+                        ["odds"] = Js.Ints(hit.Odds),
+                        ["total_odds"] = hit.Odds.Sum(),
+                        ["total_win"] = hit.Win,
+                        ["win"] = hit.Win,
+                        ["bet"] = bet,
+                        ["coin"] = hit.Win,
+                        ["credits"] = c.Player.Balance,
+                        ["crab"] = d.Int("crab"),
+                    };
+                    Broadcast("skill", cmd, reply, except: c);
+                    return reply;
+                }
+                default: return Unknown("skill", cmd);
+            }
+        }
+
+        JsonObject ItemSys(FishConnection c, string cmd, JsonObject d)
+        {
+            var acc = Systems.FishSideSystems.Account(c.Player);
+            switch (cmd)
+            {
+                case "use":
+                {
+                    int id = d.Int("id");
+                    if (!acc.Take(id, Math.Max(1, d.Int("value", 1)))) return new JsonObject { ["status"] = 1, ["msg"] = "not enough items" };
+                    var reply = new JsonObject { ["status"] = 0, ["seat"] = SeatOf(c), ["id"] = id, ["qty"] = acc.Count(id) };
+                    Broadcast("item", "use", reply, except: c);
+                    return reply;
+                }
+                case "gain":
+                    return new JsonObject { ["status"] = 0, ["items"] = Js.List(acc.Items.Where(kv => kv.Value > 0).Select(kv => (JsonNode)new JsonObject { ["id"] = kv.Key.Item, ["qty"] = kv.Value })) };
+                default: return Unknown("item", cmd);
+            }
+        }
+
+        // ---------------------------------------------------------------- jackpot and rank
+
+        const int JackpotBetGate = 100;
+
+        void TryJackpot(FishConnection c, double bet)
+        {
+            if (bet < JackpotBetGate || _world.Rng.NextDouble() >= bet / 20000000.0) return;
+            double win = Math.Round(_jackpot);
+            _jackpot = 1000000;
+            c.Player.Balance += win;
+            var info = new JsonObject { ["get_reward"] = win, ["nickname"] = c.Player.Nickname, ["vip_level"] = c.Player.VipType, ["time"] = World.NowSec };
+            _jackpotHistory.Add(info);
+            _world.JackpotWinners.Add(new JackpotWin { ArkId = c.Player.ArkId, Nickname = c.Player.Nickname, JpType = "fish", Award = win, Time = World.NowSec });
+            Broadcast("jackpot", "win_jackpot", new JsonObject { ["win"] = win, ["jp"] = (int)_jackpot, ["seat"] = SeatOf(c), ["win_info"] = info });
+        }
+
+        JsonObject JackpotSys(FishConnection c, string cmd, JsonObject d)
+        {
+            switch (cmd)
+            {
+                case "get_jackpot_info": return new JsonObject { ["jp"] = (int)_jackpot, ["bet_gate"] = JackpotBetGate, ["vip_level"] = 0 };
+                case "get_jackpot_history": return new JsonObject { ["history"] = Js.List(_jackpotHistory.AsEnumerable().Reverse().Take(20).Select(x => (JsonNode)x.Clone())) };
+                default: return Unknown("jackpot", cmd);
+            }
+        }
+
+        /// <summary>The daily rank of the fish game: today's catches (now), yesterday's (last), one's own place (info).</summary>
+        JsonObject Rank(FishConnection c, string cmd, JsonObject d)
+        {
+            long day = cmd == "last" ? Player.Today - 1 : Player.Today;
+            var ranked = _world.FishRanking(day);
+            JsonObject Row(string arkId, double score)
+            {
+                var p = _world.Find(arkId);
+                var v = p?.PublicView() ?? new JsonObject { ["user_id"] = arkId };
+                v["rank"] = ranked.FindIndex(x => x.ArkId == arkId) + 1;
+                v["score"] = score;
+                return v;
+            }
+            switch (cmd)
+            {
+                case "now":
+                case "last":
+                    int skip = Math.Max(0, d.Int("s")), limit = Math.Max(1, d.Int("l", 20));
+                    return new JsonObject { ["status"] = 0, ["list"] = Js.List(ranked.Skip(skip).Take(limit).Select(x => (JsonNode)Row(x.ArkId, x.Score))), ["total"] = ranked.Count };
+                case "info":
+                    int me = ranked.FindIndex(x => x.ArkId == c.Player.ArkId);
+                    return new JsonObject { ["status"] = 0, ["my_rank"] = me < 0 ? new JsonObject { ["rank"] = 0, ["score"] = 0 } : Row(c.Player.ArkId, ranked[me].Score), ["total"] = ranked.Count };
+                case "settle":
+                    return new JsonObject { ["status"] = 0, ["day"] = Player.Today - 1 };
+                default: return Unknown("rank", cmd);
+            }
         }
     }
 }

@@ -130,8 +130,12 @@ namespace GameServer.Fish
             {
                 reply = FishRouter.Run(_world, this, sys, cmd, data);
             }
-            if (reply != null && sn != 0) Send(new JsonObject { ["ret"] = cmd, ["cmd"] = cmd, ["sys"] = sys, ["sn"] = sn, ["data"] = reply });
-            else if (reply != null && sys != null) Send(new JsonObject { ["cmd"] = cmd, ["sys"] = sys, ["data"] = reply });
+            if (reply == null) return;
+            var message = new JsonObject { ["cmd"] = cmd };
+            if (sn != 0) { message["ret"] = cmd; message["sn"] = sn; }
+            if (sys != null) message["sys"] = sys;
+            message["data"] = reply;
+            if (sn != 0 || sys != null) Send(message);
         }
 
         /// <summary>Sends one framed message (a reply or a push).</summary>

@@ -13,6 +13,7 @@ namespace GameServer.Slots
         public double BetPerLine;
         public double TotalBet => BetPerLine * Lines;
         public int[] LastBuffer;
+        public bool Tour;           // spins paid with the tournament ticket's credit
 
         // free spins won from scatters
         public int FreeLeft;

@@ -95,15 +95,21 @@ namespace GameServer
 
         // --- other games ---
         public Dictionary<string, JsonObject> MiniGames = new Dictionary<string, JsonObject>();
+        public Dictionary<string, Commands.TicketState> Tickets = new Dictionary<string, Commands.TicketState>();
+        public string ScratchLetters = string.Empty;
         public Treasure.TreasureState Treasure;
-        public Tournament.TourState Tour;
+        public Tournament.TourState Tour;                           // the ticket being played
+        public List<Tournament.TourState> TourHistory = new List<Tournament.TourState>();
         public Tournament.PkState Pk;
-        public int RaceGameId;
-        public double RaceScore;
+        public Systems.FishAccount Fish;
         public double ContestScore;
         public double WeekScore;
-        public long ContestDay = -1;
-        public long ContestWeek = -1;
+        public Dictionary<string, double> ContestPoints = new Dictionary<string, double>();   // by contest sn (day / week)
+        public Dictionary<string, int> ContestGames = new Dictionary<string, int>();
+        public Dictionary<string, (int, double)> LastRankSeen = new Dictionary<string, (int, double)>();
+        public Dictionary<string, double> RaceScores = new Dictionary<string, double>();     // by race sn
+        public Dictionary<string, int> RaceGames = new Dictionary<string, int>();
+        public HashSet<string> RacePaid = new HashSet<string>();
 
         public static long Day(long unixSec) => unixSec / 86400;
         public static long Today => Day(World.NowSec);

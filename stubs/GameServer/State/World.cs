@@ -23,6 +23,15 @@ namespace GameServer
         public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
         public readonly List<string> ErrorLogs = new List<string>();
+        public readonly List<(string Name, int Status)> CommandLog = new List<(string, int)>();
+        public readonly List<string> RequestLog = new List<string>();
+
+        /// <summary>Records one answered request (callers hold Sync or not; this takes it).</summary>
+        public void Note(string line)
+        {
+            lock (Sync) RequestLog.Add(line);
+            try { Options.Log?.Invoke(line); } catch (Exception) { }
+        }
 
         /// <summary>Company accounts (IGSID) by lower-case account name.</summary>
         public readonly Dictionary<string, CompanyAccount> CompanyAccounts = new Dictionary<string, CompanyAccount>();
@@ -45,6 +54,21 @@ namespace GameServer
 
         /// <summary>Chat threads by "idA|idB" (ordinal order).</summary>
         public readonly Dictionary<string, List<Commands.ChatMessage>> Chats = new Dictionary<string, List<Commands.ChatMessage>>();
+
+        public readonly Dictionary<string, Tournament.PkBattleState> PkBattles = new Dictionary<string, Tournament.PkBattleState>();
+        public readonly List<string> PkWinners = new List<string>();
+
+        public readonly List<(string Game, string ArkId, double Coin, int Ticket)> TicketWinners = new List<(string, string, double, int)>();
+
+        /// <summary>Big catches of the fish game, for the marquees.</summary>
+        public readonly List<(string Nickname, int Vip, string Text)> FishCatches = new List<(string, int, string)>();
+
+        /// <summary>The fish game's daily rank: coins won per (day, ark id).</summary>
+        public readonly Dictionary<(long Day, string ArkId), double> FishDaily = new Dictionary<(long, string), double>();
+        public readonly HashSet<(long Day, string ArkId)> FishDailyPaid = new HashSet<(long, string)>();
+
+        public List<(string ArkId, double Score)> FishRanking(long day) =>
+            FishDaily.Where(kv => kv.Key.Day == day).OrderByDescending(kv => kv.Value).ThenBy(kv => kv.Key.ArkId).Select(kv => (kv.Key.ArkId, kv.Value)).ToList();
 
         public readonly List<Fish.FishTable> FishTableList = new List<Fish.FishTable>();
 
@@ -114,6 +138,7 @@ namespace GameServer
 
     internal sealed class CompanyAccount
     {
+        public string ArkPasswordHash;   // the Ark password (dalverex/change), hashed by the client
         public string Account;
         public string PasswordHash;
         public string UserId;

@@ -119,7 +119,14 @@ namespace GameServer.Store
             return p;
         }
 
-        public static IEnumerable<Product> All() => Coins.Concat(Gems).Concat(PkTickets).Concat(new[] { WeekCard, Newbie });
+        /// <summary>The fish game's paid packages (first pay, monthly), pay_id "pack_" + package id.</summary>
+        public static readonly List<Product> Packages = new List<Product>
+        {
+            P("pack_101", "package", 0.99, 0, 10),
+            P("pack_102", "package", 4.99, 0, 50),
+        };
+
+        public static IEnumerable<Product> All() => Coins.Concat(Gems).Concat(PkTickets).Concat(Packages).Concat(new[] { WeekCard, Newbie });
 
         public static Product ByPayId(string payId, string evt = null)
         {

@@ -16,6 +16,7 @@ namespace GameServer.Systems
         {
             _world = world;
             TableSystem.Register(this);
+            FishSideSystems.Register(this);
         }
 
         public void Add(string cmdId, string cmdName, SystemHandler h) => _handlers[cmdId + "/" + cmdName] = h;

@@ -157,6 +157,9 @@ namespace UnityEngine
             return type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)
                 ? Runtime.Placeholders.Prefab(type, name) : Runtime.Placeholders.Asset(type, name);
         }
+        public Object[] LoadAllAssets() { return new[] { mainAsset }; }
+        public T[] LoadAllAssets<T>() where T : Object { return mainAsset is T t ? new[] { t } : new T[0]; }
+        public Object[] LoadAllAssets(Type type) { var a = mainAsset; return type.IsInstanceOfType(a) ? new[] { a } : new Object[0]; }
         public string[] GetAllAssetNames() { return new string[0]; }
         public string[] GetAllScenePaths() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }

@@ -4,6 +4,12 @@ namespace UnityEngine
     public enum ParticleSystemStopBehavior { StopEmittingAndClear = 0, StopEmitting = 1 }
     public enum ParticleSystemSimulationSpace { Local = 0, World = 1, Custom = 2 }
 
+    public sealed class ParticleSystemRenderer : Renderer
+    {
+        public Material trailMaterial { get; set; }
+        public float lengthScale { get; set; } = 2f;
+    }
+
     public sealed class ParticleSystem : Component
     {
         bool m_playing;

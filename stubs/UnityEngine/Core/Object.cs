@@ -15,8 +15,8 @@ namespace UnityEngine
 
         public string name
         {
-            get { return this is Component c ? c.gameObject.name : m_name; }
-            set { if (this is Component c) c.gameObject.name = value; else m_name = value ?? ""; }
+            get { return this is Component c && c.m_gameObject != null ? c.m_gameObject.name : m_name; }
+            set { if (this is Component c && c.m_gameObject != null) c.m_gameObject.name = value; else m_name = value ?? ""; }
         }
 
         public HideFlags hideFlags { get; set; }
@@ -72,6 +72,7 @@ namespace UnityEngine
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return World.FindObjects(typeof(T), false).ConvertAll(o => (T)o).ToArray(); }
         public static Object[] FindObjectsOfType(Type type) { return World.FindObjects(type, false).ToArray(); }
+        [Obsolete] public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
     }
 
     [Flags]

@@ -9,6 +9,8 @@ namespace UnityEngine.Hosting
     {
         public string Name;
         public readonly List<Type> Roots = new List<Type>();
+        // Root classes named in the table that are not in the build (logged when the scene loads).
+        public readonly List<string> Missing = new List<string>();
         // Runs after the roots and their placeholders are made, before their Awake.
         public Action<Scene> Setup;
     }
@@ -27,6 +29,29 @@ namespace UnityEngine.Hosting
             if (d == null) { d = new SceneDef { Name = name }; m_rows.Add(d); }
             foreach (var t in roots) if (t != null && !d.Roots.Contains(t)) d.Roots.Add(t);
             return d;
+        }
+
+        // Adds root components by class name ("Namespace.Class"), looked up in the loaded assemblies and the game's
+        // Assembly-CSharp, so that a row may name a class whose file is not in the build yet.
+        public SceneDef Add(string name, params string[] rootClassNames)
+        {
+            var d = Add(name, new Type[0]);
+            foreach (var n in rootClassNames)
+            {
+                var t = FindType(n);
+                if (t != null) Add(name, t);
+                else if (!d.Missing.Contains(n)) d.Missing.Add(n);
+            }
+            return d;
+        }
+
+        public static Type FindType(string className)
+        {
+            var t = Type.GetType(className + ", Assembly-CSharp", false) ?? Type.GetType(className + ", UnityEngine", false);
+            if (t != null) return t;
+            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                if ((t = a.GetType(className, false)) != null) return t;
+            return null;
         }
 
         public SceneDef Find(string name) { return m_rows.Find(d => d.Name == name); }

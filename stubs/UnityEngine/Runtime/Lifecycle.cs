@@ -69,17 +69,17 @@ namespace UnityEngine.Runtime
         }
 
         // Walks the branch whose objects changed state (children switched off by themselves stay as they were).
-        static void Apply(GameObject go, bool active)
+        static void Apply(GameObject go, bool active, bool destroying = false)
         {
-            if (go.destroyed || go.activeInHierarchy != active) return;
+            if (go.destroyed || (!destroying && go.activeInHierarchy != active)) return;
             foreach (var c in go.components.ToArray())
             {
                 if (active) Activate(c);
                 else if (c is MonoBehaviour mb) { Disable(mb); Coroutines.StopAll(mb); }
-                if (go.activeInHierarchy != active) return;
+                if (!destroying && go.activeInHierarchy != active) return;
             }
             foreach (var t in go.transform.children.ToArray())
-                if (t.gameObject.m_activeSelf) Apply(t.gameObject, active);
+                if (t.gameObject.m_activeSelf) Apply(t.gameObject, active, destroying);
         }
 
         // Start runs once, before the first Update of a script that is enabled on an active object.
@@ -145,7 +145,7 @@ namespace UnityEngine.Runtime
 
         static void DestroyObject(GameObject go)
         {
-            if (go.activeInHierarchy) Apply(go, false);
+            if (go.activeInHierarchy) Apply(go, false, true);
             var all = World.Subtree(go, true);
             foreach (var g in all)
                 foreach (var c in g.components.ToArray())

@@ -8,8 +8,9 @@ namespace UnityEngine.Runtime
 {
     internal static class Placeholders
     {
-        // Fills the unset serialized references of a component built by a scene load or a placeholder prefab.
-        // Components already in the scene are reused for references of their type, as a scene file points at them.
+        // Gives a component built by a scene load or a placeholder prefab what a scene file would: blank placeholders for
+        // unset references, "" and empty lists for null ones. Components already in the scene are reused for references
+        // of their type, as a scene file points at them.
         internal static void Fill(Component c, List<Component> sceneRoots, int depth)
         {
             foreach (var f in Serialization.Fields(c.GetType()))
@@ -23,6 +24,7 @@ namespace UnityEngine.Runtime
 
         static object FillValue(object v, Type type, GameObject owner, string name, List<Component> roots, int depth)
         {
+            if (type == typeof(string)) return v ?? "";   // the serializer keeps no null strings
             if (typeof(Object).IsAssignableFrom(type))
                 return v is Object o && !(o is null) ? v : Make(type, owner, name, roots, depth);
             if (type.IsArray)

@@ -116,6 +116,7 @@ namespace UnityEngine.SceneManagement
                 foreach (var d in s_loaded.ToArray()) if (d != s_keep) { Unload(new Scene(d)); }
                 foreach (var go in World.All(g => g.transform.parent == null && g.m_scene.data != s_keep)) Lifecycle.DestroyNow(go);
             }
+            foreach (var n in def.Missing) Debug.LogWarning("[SceneManager] scene '" + def.Name + "': root class " + n + " is not in the build");
             var data = new Scene.Data(def.Name, Host.Scenes.IndexOf(def));
             s_loaded.Add(data);
             var old = s_active;

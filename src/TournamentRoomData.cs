@@ -1,0 +1,6 @@
+/// <summary>
+/// A room of a tournament (GameData.m_RoomDataList).
+/// </summary>
+public class TournamentRoomData
+{
+}

@@ -1,0 +1,181 @@
+// Stand-in for the game's servers: the fever games whose classes speak their own fever_map (Xmas wizards and icicles, Heroines cards and free spins).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer.Slots
+{
+    /// <summary>
+    /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
+    /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
+    /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
+    /// win, 4 gifts of the three wizard rows, 5 fever win so far, 6 spins left + 1}; 4 = the end
+    /// {0 spins, 1 total win}; the opening (recovery) map {0 spins left + 1, 1 wizard flags, 2 win}.
+    /// Reels and wizard flags go bottom row first; line rows as p = 4 - row.
+    /// </summary>
+    internal sealed class XmasFever : FeverGame
+    {
+        const int Spins = 10;          // XmasFeverGame.m_cInitSpinNum
+        const int WildCode = 1;        // XmasFeverGame.m_cWildID
+        const int KindSpin = 2, KindRecovery = 3, KindEnd = 4;
+        static readonly int[] GiftTimes = { 2, 3, 5, 8, 10 };
+
+        int _done;
+        readonly HashSet<(int Wheel, int Row)> _wizards = new HashSet<(int Wheel, int Row)>();
+
+        protected override void Init(Random rng)
+        {
+            Left = Total = Spins;
+        }
+
+        public override int OpeningKind => KindRecovery;
+
+        public override void AddSpins(int n) { }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Js.Kv(0, BonusGame.TInt, Spins - _done + 1),
+            Js.Kv(1, BonusGame.TInts, WizardFlags(_wizards)),
+            Js.Kv(2, BonusGame.TFloat, Win),
+        };
+
+        /// <summary>5 lists of 5 flags (1 = a wizard stands there), each reel bottom row first.</summary>
+        JsonArray WizardFlags(IEnumerable<(int Wheel, int Row)> at)
+        {
+            var cols = new JsonArray();
+            for (int w = 0; w < 5; w++)
+                cols.Add(Js.Ints(Enumerable.Range(0, 5).Reverse().Select(r => at.Contains((w, r)) ? 1 : 0)));
+            return cols;
+        }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (KindRecovery, OpeningMap());
+            Started = true;
+            if (_done >= Spins)
+            {
+                // the client asks for the totals after the last spin
+                finished = true;
+                Left = 0;
+                return (KindEnd, new JsonArray { Js.Kv(0, BonusGame.TInt, _done), Js.Kv(1, BonusGame.TFloat, Win) });
+            }
+
+            _done++;
+            Left = Spins - _done;
+            // the wizards step left before the reels stop (the client moves them when the spin starts)
+            var moved = _wizards.Select(z => (z.Wheel - 1, z.Row)).Where(z => z.Item1 >= 0).ToList();
+            _wizards.Clear();
+            foreach (var z in moved) _wizards.Add(z);
+
+            LastBuffer = SpinEngine.Draw(Set, rng);
+            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            LastLines = outcome.Lines;
+            for (int w = 0; w < 5; w++)
+                for (int r = 1; r <= 3; r++)
+                    if (LastBuffer[w * Set.SymbolsPerReel + r] == WildCode) _wizards.Add((w, r));
+            var flags = WizardFlags(_wizards);
+
+            // a wizard on reel 0 breaks its row's icicle: wizard row 0 is reel row 3, 1 is 2, 2 is 1
+            var gifts = new double[3];
+            double totalBet = BetPerLine * Lines;
+            for (int i = 0; i < 3; i++)
+            {
+                int row = 3 - i;
+                if (_wizards.Remove((0, row))) gifts[i] = totalBet * GiftTimes[rng.Next(GiftTimes.Length)];
+            }
+            LastWin = outcome.Win + gifts.Sum();
+            Win += LastWin;
+
+            return (KindSpin, new JsonArray
+            {
+                Js.Kv(0, BonusGame.TInts, WheelReversed(LastBuffer)),
+                Js.Kv(1, BonusGame.TInts, flags),
+                Js.Kv(2, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(3, BonusGame.TFloat, outcome.Win),
+                Js.Kv(4, BonusGame.TFloats, Js.Doubles(gifts)),
+                Js.Kv(5, BonusGame.TFloat, Win),
+                Js.Kv(6, BonusGame.TInt, Spins - _done + 1),
+            });
+        }
+    }
+
+    /// <summary>
+    /// G18 Heroines (Heroines_MG_FeverGame): three cards of [free spins, multiplier]; the player
+    /// picks one, plays its free spins, and the line wins are paid times the multiplier. fever_id
+    /// 5 = the cards {0 six ints: spins and multiplier of card 0, 1, 2}; 6 = the pick {0 spins,
+    /// 1 multiplier}; 2 = a spin and 4 = the last spin {0 spins left, 1 multiplier, 2 result reels,
+    /// 3 lines, 4 spin win, 5 line wins so far}; the opening (recovery) map {0 multiplier (0 before
+    /// the pick), 1 spins left, 2 line wins, 3 card spins, 4 cards}. Reels bottom row first; p = 4 - row.
+    /// </summary>
+    internal sealed class HeroinesFever : FeverGame
+    {
+        const int KindSpin = 2, KindEnd = 4, KindCards = 5, KindPick = 6;
+        static readonly (int Spins, int Times)[] Cards = { (6, 1), (4, 3), (2, 5) };   // the class's own offline cards
+
+        int[] _cards;            // spins, multiplier of card 0, 1, 2
+        int _chosen = -1;
+        int _times;
+        int _cardSpins;
+        double _lineWins;
+
+        protected override void Init(Random rng)
+        {
+            var order = Enumerable.Range(0, Cards.Length).OrderBy(_ => rng.Next()).ToArray();
+            _cards = order.SelectMany(i => new[] { Cards[i].Spins, Cards[i].Times }).ToArray();
+            Left = Total = 0;
+        }
+
+        public override int OpeningKind => 3;
+
+        public override void AddSpins(int n)
+        {
+            if (_chosen >= 0) { Left += n; Total += n; }
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Js.Kv(0, BonusGame.TInt, _chosen >= 0 ? _times : 0),
+            Js.Kv(1, BonusGame.TInt, Left),
+            Js.Kv(2, BonusGame.TFloat, _lineWins),
+            Js.Kv(3, BonusGame.TInt, _cardSpins),
+            Js.Kv(4, BonusGame.TInts, Js.Ints(_cards)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (_chosen < 0)
+            {
+                if (choose < 0 || choose >= Cards.Length)
+                    return (KindCards, new JsonArray { Js.Kv(0, BonusGame.TInts, Js.Ints(_cards)) });
+                _chosen = choose;
+                _cardSpins = _cards[2 * choose];
+                _times = _cards[2 * choose + 1];
+                Left = Total = _cardSpins;
+                Started = true;
+                return (KindPick, new JsonArray { Js.Kv(0, BonusGame.TInt, _cardSpins), Js.Kv(1, BonusGame.TInt, _times) });
+            }
+            if (choose < 0) return (3, OpeningMap());
+
+            Left = Math.Max(0, Left - 1);
+            LastBuffer = SpinEngine.Draw(Set, rng);
+            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            LastLines = outcome.Lines;
+            LastWin = outcome.Win;
+            _lineWins += outcome.Win;
+            Win = _lineWins * _times;
+            finished = Left == 0;
+            return (finished ? KindEnd : KindSpin, new JsonArray
+            {
+                Js.Kv(0, BonusGame.TInt, Left),
+                Js.Kv(1, BonusGame.TInt, _times),
+                Js.Kv(2, BonusGame.TInts, WheelReversed(LastBuffer)),
+                Js.Kv(3, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(4, BonusGame.TFloat, outcome.Win),
+                Js.Kv(5, BonusGame.TFloat, _lineWins),
+            });
+        }
+    }
+}
