@@ -653,10 +653,10 @@ public class AndroidStub : MonoBehaviour
             }
             return;
         }
-        if (GameManager.Instance.Step == Define.eStep.GAME_MAIN)
+        if ((GameManager.Instance.Status == GameManager.State.MainGame || GameManager.Instance.Status == GameManager.State.BonusGame))
         {
             // A live BonusGame instance means the bonus round is showing inside the main step.
-            if (BonusGame.Instance != null)
+            if (GameManager.Instance.Status == GameManager.State.BonusGame)
             {
                 BonusKeypadACT();
             }
@@ -665,11 +665,11 @@ public class AndroidStub : MonoBehaviour
                 MainGameKeypadACT();
             }
         }
-        else if (GameManager.Instance.Step == Define.eStep.GAME_TICKET)
+        else if (GameManager.Instance.Status == GameManager.State.TicketGame)
         {
             TicketGameKeypadACT();
         }
-        else if (GameManager.Instance.Step == Define.eStep.GAME_LOBBY)
+        else if ((GameManager.Instance.Status == GameManager.State.Lobby || GameManager.Instance.Status == GameManager.State.VIPLobby))
         {
             try
             {
@@ -683,7 +683,7 @@ public class AndroidStub : MonoBehaviour
                     if (BarManager.Instance != null)
                         BarManager.Instance.CloseTopBarBuyCoinUI();
                     else
-                        LobbyMain.Instance.OpenExitPopup();
+                        SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
                 }
                 else
                 {
@@ -700,17 +700,17 @@ public class AndroidStub : MonoBehaviour
                         if (LobbyOrder.Instance != null && LobbyOrder.Instance.TutorialRunning == true)
                             return;
 
-                        LobbyMain.Instance.OpenExitPopup();
+                        SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
                     }
                 }
             }
             catch { }
         }
-        else if (GameManager.Instance.Step == Define.eStep.GAME_TOURNAMENT)
+        else if (GameManager.Instance.Status == GameManager.State.TournamentLobby)
         {
             TournamentLobbyKeypadACT();
         }
-        else if (GameManager.Instance.Step == Define.eStep.GAME_TICKET_CENTER)
+        else if (GameManager.Instance.Status == GameManager.State.TicketCenterLobby)
         {
             TickettLobbyKeypadACT();
         }
@@ -719,7 +719,7 @@ public class AndroidStub : MonoBehaviour
             if (BarManager.Instance != null && BarManager.Instance.m_OpenBarApp == true)
                 BarManager.Instance.CloseTopBarBuyCoinUI();
             else
-                LobbyMain.Instance.OpenExitPopup();
+                SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
         }
     }
 

@@ -236,7 +236,7 @@ public class AppActiveStatus : MonoBehaviour
                     {
                         m_GameTimeDuration.Reset();
                         //停在 Lby
-                        if (GameManager.Instance.Status == GameManager.State.Normal || GameManager.Instance.Status == GameManager.State.VIPLobby)
+                        if (GameManager.Instance.Status == GameManager.State.Lobby || GameManager.Instance.Status == GameManager.State.VIPLobby)
                         {
                             m_pLoginData.bNeedReloadUserData = true;
 
@@ -318,7 +318,7 @@ public class AppActiveStatus : MonoBehaviour
                 if (PlayerData.Instance.m_bIsNotificationOn == true)
                 {
                     Debug.Log("fBonusTime = " + fBonusTime + " || GameManager.Instance.Status = " + GameManager.Instance.Status);
-                    if (0 < fBonusTime || (GameManager.Instance.Status != GameManager.State.Normal && GameManager.Instance.Status != GameManager.State.VIPLobby))
+                    if (0 < fBonusTime || (GameManager.Instance.Status != GameManager.State.Lobby && GameManager.Instance.Status != GameManager.State.VIPLobby))
                     {
                         string sTitle = MultLang.GetText(Txt.App_Title);
                         string sMsg = MultLang.GetText(Txt.You_Can_Receive_A_Special_Bonus);
@@ -341,7 +341,7 @@ public class AppActiveStatus : MonoBehaviour
             else//取消通知
             {
                 // 防止通知同時来 double bonus
-                if (GameManager.Instance.Status == GameManager.State.Normal || GameManager.Instance.Status == GameManager.State.VIPLobby)
+                if (GameManager.Instance.Status == GameManager.State.Lobby || GameManager.Instance.Status == GameManager.State.VIPLobby)
                 {
                     PlayerData.Instance.m_bIsNeedNotify = true;
                 }

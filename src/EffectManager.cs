@@ -103,6 +103,20 @@ public class EffectManager : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows or hides every effect object at once (they start hidden).
+    /// </summary>
+    public void ActiveRootObjs(bool bActive)
+    {
+        foreach (GameObject obj in m_EffectObjects)
+        {
+            if (obj != null)
+            {
+                obj.SetActive(bActive);
+            }
+        }
+    }
+
+    /// <summary>
     /// The "garbage" win sparkle over the reels during small wins.
     /// </summary>
     public void activeGarbageWin(bool bActive)

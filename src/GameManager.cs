@@ -13,6 +13,8 @@ public class GameManager
     public bool m_bIsShowTheSameAccountExist;
     public bool bOpenBuyCoin;
     public bool bOpenTool;
+    /// <summary>Set while a game room reward is pending; the back key then does nothing in the lobby.</summary>
+    public bool bGameRoomReward;
     public static string st_sPublicShowVersion;
 
     public bool m_bIsSoundOn = true;

@@ -247,7 +247,7 @@ public class LobbyHost : MonoBehaviour
 
 	#region 系統訊息
 	public void ShowCouldUpdateWindow(){
-		SystemMessageControl.SystemUpdateAppMsgShow(DisconnectPanel.gameObject);
+		SystemMessageControl.SystemUpdateAppMsgShow(DisconnectPanel.gameObject, false);
 	}
 	#endregion
 

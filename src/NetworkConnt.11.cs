@@ -159,7 +159,7 @@ public partial class NetworkConnt
         Debug.LogError(":: sendSOCIAL_NETWORK_GET_DECO_SETTING ::");
 
         string strSend = null;
-        string strCmd = CMD.SOCIAL_NETWORK_GET_DECO_SETTING;
+        string strCmd = CMD.SOCIAL_NETWORK_GET_DECO_SETTING.ToString();
         strSend = MiniJSON.Json.Serialize(new Dictionary<string, object>()
         {
             {"cmd", strCmd},
@@ -174,7 +174,7 @@ public partial class NetworkConnt
 
 
         string strSend = null;
-        string strCmd = CMD.SOCIAL_NETWORK_GIVE_DECO;
+        string strCmd = CMD.SOCIAL_NETWORK_GIVE_DECO.ToString();
         strSend = MiniJSON.Json.Serialize(new Dictionary<string, object>()
         {
             {"cmd", strCmd },
@@ -191,7 +191,7 @@ public partial class NetworkConnt
         Debug.LogError(":: sendSOCIAL_NETWORK_GET_REC_DECO_HISTORY ::");
 
         string strSend = null;
-        string strCmd = CMD.SOCIAL_NETWORK_GET_REC_DECO_HISTORY;
+        string strCmd = CMD.SOCIAL_NETWORK_GET_REC_DECO_HISTORY.ToString();
         strSend = MiniJSON.Json.Serialize(new Dictionary<string, object>()
         {
             {"cmd", strCmd}

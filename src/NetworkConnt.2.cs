@@ -681,8 +681,8 @@ public partial class NetworkConnt
 			
 			// Logging in to the server needs both a current access token and the id and name
 			// fields. Otherwise the user data is requested through GET_ARK_USER_DATA instead.
-			if (!string.IsNullOrEmpty(Facebook.Unity.AccessToken.CurrentAccessToken.UserId)
-				&& !string.IsNullOrEmpty(Facebook.Unity.AccessToken.CurrentAccessToken.TokenString)
+			if (!string.IsNullOrEmpty(AccessToken.CurrentAccessToken.UserId)
+				&& !string.IsNullOrEmpty(AccessToken.CurrentAccessToken.TokenString)
 				&& json.fields.ContainsKey("id")
 				&& json.fields.ContainsKey("name"))
 			{
@@ -698,7 +698,7 @@ public partial class NetworkConnt
 				SocialFriend.Instance.IsLoginSuccess_ShouldRecord = true;
 				// The server login uses the SDK's current token, while m_SocialSettings is filled
 				// from userData for later re-logins.
-				m_ArkClient.ArkLogin(LoginCallback, m_sNetConfig.m_sArkHost, "facebook", Facebook.Unity.AccessToken.CurrentAccessToken.UserId, Facebook.Unity.AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
+				m_ArkClient.ArkLogin(LoginCallback, m_sNetConfig.m_sArkHost, "facebook", AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
 
 				return;
 			}
@@ -753,13 +753,13 @@ public partial class NetworkConnt
 				// is cleared afterwards, so each bind request covers only one call.
 				if (m_bIsBind)
 				{
-					m_ArkClient.ArkBind(BindThirdPartyCallback, m_sNetConfig.m_sArkHost, "facebook", Facebook.Unity.AccessToken.CurrentAccessToken.UserId, Facebook.Unity.AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
+					m_ArkClient.ArkBind(BindThirdPartyCallback, m_sNetConfig.m_sArkHost, "facebook", AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
 				}
 				else
 				{
                     try
                     {
-                        m_ArkClient.ArkLogin(LoginCallback, m_sNetConfig.m_sArkHost, "facebook", Facebook.Unity.AccessToken.CurrentAccessToken.UserId, Facebook.Unity.AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
+                        m_ArkClient.ArkLogin(LoginCallback, m_sNetConfig.m_sArkHost, "facebook", AccessToken.CurrentAccessToken.UserId, AccessToken.CurrentAccessToken.TokenString, ArgsCtrl.Instance.m_fCmdTimeout);
                     }
                     catch (Exception ex)
                     {

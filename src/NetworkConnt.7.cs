@@ -306,10 +306,10 @@ public partial class NetworkConnt
 		if( gameData.IsPKTournament && GetCmdErrorCode(cmdData) != 0 ){
 
              if( this.ListenSpinCallbackEvent != null ){
-				ReceiveDataArgs _dataArgs    = new ReceiveDataArgs();
-				ReceiveCodeArgs  _codeArgs    = new ReceiveCodeArgs();
-				CmdStrToDicParser (cmdData, sSN, _codeArgs, _dataArgs);
-				this.ListenSpinCallbackEvent( this , _dataArgs );
+				ReceiveDataArgs _pkDataArgs  = new ReceiveDataArgs();
+				ReceiveCodeArgs  _pkCodeArgs  = new ReceiveCodeArgs();
+				CmdStrToDicParser (cmdData, sSN, _pkCodeArgs, _pkDataArgs);
+				this.ListenSpinCallbackEvent( this , _pkDataArgs );
 			}
 			// Returns whether or not a listener is attached, so a tournament error never reaches
 			// the disconnect path below.

@@ -426,6 +426,18 @@ public partial class NetworkConnt
 		}
 	}
 
+	/// <summary>The tournament's rooms (the reply of the room list) go to the room list's listeners.</summary>
+	private void ReceiveTournamentGetRoomList(ReceiveCodeArgs codeArgs, IDictionary dataDic)
+	{
+		if (ReceiveTournamentGetRoomListEvent != null)
+		{
+			ReceiveDataArgs args = new ReceiveDataArgs(codeArgs.m_iCode);
+			args.m_sDescribe = codeArgs.m_sDescribe;
+			args.m_Data = dataDic;
+			ReceiveTournamentGetRoomListEvent(this, args);
+		}
+	}
+
 	/// <summary>Gives up the rest of a tournament ticket's credit and settles it.</summary>
 	public void sendTourGiveUpCredit(string sTourID, int iTicketSerialID)
 	{

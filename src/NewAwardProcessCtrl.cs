@@ -20,6 +20,13 @@ public class NewAwardProcessCtrl : MonoBehaviour
     public EffectManager m_EffectController;
     public PlayMode GameMode = PlayMode.Normal;
 
+    /// <summary>
+    /// A special award (a win effect) starts.
+    /// </summary>
+    public event System.Action OnSpecialAwardStart;
+
+    private bool m_bWasEffectPlaying;
+
     void Awake()
     {
         Instance = this;
@@ -31,6 +38,16 @@ public class NewAwardProcessCtrl : MonoBehaviour
         {
             Instance = null;
         }
+    }
+
+    void Update()
+    {
+        bool bPlaying = IsWinEffectPlaying();
+        if (bPlaying && !m_bWasEffectPlaying && OnSpecialAwardStart != null)
+        {
+            OnSpecialAwardStart();
+        }
+        m_bWasEffectPlaying = bPlaying;
     }
 
     public bool IsMainGameIdle()

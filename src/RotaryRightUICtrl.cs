@@ -166,7 +166,7 @@ public class RotaryRightUICtrl : MonoBehaviour
                         TestModeInit();
                     }
 
-                    if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameStatus.lobby)
+                    if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameManager.State.Lobby)
                     {
                         MainGameAudioManager.Instance.PlayLobbyBGM();
                     }
@@ -185,7 +185,7 @@ public class RotaryRightUICtrl : MonoBehaviour
                     m_StatusChange = false;
                     ShowLoadingCircle(false);
                     PlaySound(m_audioClip[(int)Sound.WindowOpen], false);
-                    if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameStatus.lobby)
+                    if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameManager.State.Lobby)
                     {
                         MainGameAudioManager.Instance.PlayLobbyBGM(0.3f);
                     }
@@ -382,7 +382,7 @@ public class RotaryRightUICtrl : MonoBehaviour
     {
         Debug.Log( "OnCloseBtnClick", Debug.PrintLevel.all);
 
-        if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameStatus.lobby)
+        if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameManager.State.Lobby)
         {
             Debug.Log("MainGameAudioManager.Instance != null", Debug.PrintLevel.all);
             MainGameAudioManager.Instance.PlayLobbyBGM(1);
@@ -679,7 +679,7 @@ public class RotaryRightUICtrl : MonoBehaviour
             return;
         }
 
-        if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameStatus.lobby)
+        if (MainGameAudioManager.Instance != null && GameManager.Instance.Status == GameManager.State.Lobby)
         {
             MainGameAudioManager.Instance.PlayLobbyBGM(0.3f);
         }

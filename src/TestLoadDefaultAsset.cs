@@ -15,7 +15,7 @@ public class TestLoadDefaultAsset : MonoBehaviour
         print("loaded AssetName: " + args.AssetBundle);
 
         // Only default-loader results are spawned; other loader types are only logged.
-        if (args.LoaderType == GameManager.LoaderTypes.Default)
+        if (args.LoaderType == AssetBundleLoader.AssetTypes.Default)
         {
             GameObject b = Instantiate(args.AssetBundle.mainAsset, Vector3.zero, Quaternion.identity) as GameObject;
         }

@@ -17,6 +17,10 @@ public class UISpriteAnimationPlus : MonoBehaviour
     public bool hideWhenEnd = false;
     public GameObject eventReceiver;
     public string callWhenFinished;
+    /// <summary>
+    /// Sizes the sprite to each frame.
+    /// </summary>
+    public bool autoMakePixelPerfect = false;
 
     private UISprite mSprite;
     private List<string> mSpriteNames = new List<string>();
@@ -145,6 +149,10 @@ public class UISpriteAnimationPlus : MonoBehaviour
         if (mSprite != null && mIndex < mSpriteNames.Count)
         {
             mSprite.spriteName = mSpriteNames[mIndex];
+            if (autoMakePixelPerfect)
+            {
+                mSprite.MakePixelPerfect();
+            }
         }
     }
 

@@ -186,7 +186,7 @@ public class VIPWindow : MonoBehaviour
 		Debug.Log ("ScaleOutAndDismiss", Debug.PrintLevel.all);
 
 		// 紀錄LobbyPage
-		if (gameManager.Status == GameManager.State.Default ||
+		if (gameManager.Status == GameManager.State.Lobby ||
 		    gameManager.Status == GameManager.State.VIPLobby) 
 		{
 			// Chooses the lobby page to return to: the Lobby page from Default or VIPLobby,

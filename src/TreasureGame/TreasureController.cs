@@ -393,7 +393,7 @@ namespace TreasureGame
 				MainGameAudioManager.Instance.PlayDoUISound();
 			}
 			
-			if (GameManager.Instance.Status == GameManager.EStatus.NORMAL)
+			if (GameManager.Instance.Status == GameManager.State.Lobby)
 			{
 				MainGameAudioManager.Instance.PlayLobbyBGM(0.3f);
 			}
@@ -466,7 +466,7 @@ namespace TreasureGame
 				GameData.Instance.CouponKeyNum					= 0;
 			}
 			
-			if (GameManager.Instance.Status == GameManager.EStatus.NORMAL)
+			if (GameManager.Instance.Status == GameManager.State.Lobby)
 			{
 				MainGameAudioManager.Instance.PlayLobbyBGM(1.0f);
 			}

@@ -121,8 +121,32 @@ namespace GameServer.Commands
             s.Lines = lines;
             s.BetPerLine = betPerLine;
 
-            var buffer = SpinEngine.Draw(s.Set, c.Rng);
-            var outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
+            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever — the reels are
+            // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
+            int dev = c.D.Int("dev_mode", 0);
+            int[] buffer;
+            FeatureResult feature;
+            SpinOutcome outcome;
+            SpinTrigger trigger;
+            int tries = 0;
+            do
+            {
+                buffer = SpinEngine.Draw(s.Set, c.Rng);
+                // an in-reel feature the server starts turns cells to wilds before the lines are paid
+                feature = Features.Roll(s.GameId, s.Set, buffer, c.Rng);
+                outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
+                trigger = Triggers(s, buffer, outcome);
+            }
+            while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
+            if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
+            {
+                // the strips never show it: the trigger is written over the last draw
+                if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
+                else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
+                feature = null;
+                outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
+                trigger = Triggers(s, buffer, outcome);
+            }
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
             s.LastBuffer = buffer;
@@ -153,22 +177,15 @@ namespace GameServer.Commands
             var levels = free || tour != null ? new System.Collections.Generic.List<int>() : c.P.AddExp(totalBet);
 
             // triggers from the symbols in view
-            if (outcome.Scatter >= 3 && (SlotCatalog.FreeGames.Contains(s.GameId) || !SlotCatalog.FeverGames.Contains(s.GameId)))
+            if (trigger.FreeSpins > 0)
             {
-                int add = outcome.Scatter == 3 ? 5 : outcome.Scatter == 4 ? 10 : 15;
                 if (s.FreeLeft == 0) { s.FreeTotal = 0; s.FreeWin = 0; }
-                s.FreeLeft += add;
-                s.FreeTotal += add;
+                s.FreeLeft += trigger.FreeSpins;
+                s.FreeTotal += trigger.FreeSpins;
             }
-            if (SlotCatalog.FeverGames.Contains(s.GameId))
-            {
-                if (FeverTriggers.Check(s.GameId, s.Set, buffer, outcome, out int feverSymbols))
-                    s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, feverSymbols, c.Rng);
-                // titles with a fever and a bonus scene: the bonus symbols start the bonus when the fever has another symbol
-                else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId) && FeverTriggers.SymbolOf(s.GameId, s.Set) != s.Set.BonusId)
-                    s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
-            }
-            else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId))
+            if (trigger.Fever)
+                s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, trigger.FeverSymbols, c.Rng);
+            else if (trigger.Bonus)
                 s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
 
             var data = new JsonObject
@@ -187,6 +204,11 @@ namespace GameServer.Commands
             {
                 data["level_up"] = LevelUp(c.P, levels, oldLevel, oldMaxBet, oldSpecial, oldVip);
                 data["level_up_reward"] = levels.Sum(Player.LevelReward);
+            }
+            if (feature != null)
+            {
+                data["feature_map"] = feature.ToJson();
+                data["feature_reels"] = Js.Ints(feature.After);
             }
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (jackpot != null) data["jackpot"] = jackpot;
@@ -218,6 +240,38 @@ namespace GameServer.Commands
             ["max_bet_id"] = Js.Ints(new[] { oldMaxBet, p.MaxBetId }),
             ["exp_range"] = p.ExpRange(),
         };
+
+        const int DevModeTries = 5000;
+
+        static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
+            dev == 1 ? feature != null : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
+
+        struct SpinTrigger
+        {
+            public int FreeSpins;       // free spins won (scatters)
+            public bool Fever;
+            public int FeverSymbols;
+            public bool Bonus;          // the title's bonus game (own scene)
+        }
+
+        /// <summary>What the symbols in view start: free spins, the fever game, the bonus game.</summary>
+        static SpinTrigger Triggers(SlotSession s, int[] buffer, SpinOutcome outcome)
+        {
+            var t = new SpinTrigger();
+            bool feverTitle = SlotCatalog.FeverGames.Contains(s.GameId);
+            if (outcome.Scatter >= 3 && (SlotCatalog.FreeGames.Contains(s.GameId) || !feverTitle))
+                t.FreeSpins = outcome.Scatter == 3 ? 5 : outcome.Scatter == 4 ? 10 : 15;
+            if (feverTitle && FeverTriggers.Check(s.GameId, s.Set, buffer, outcome, out int feverSymbols))
+            {
+                t.Fever = true;
+                t.FeverSymbols = feverSymbols;
+            }
+            // titles with a fever and a bonus scene: the bonus symbols start the bonus when the fever has another symbol
+            else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId)
+                     && (!feverTitle || FeverTriggers.SymbolOf(s.GameId, s.Set) != s.Set.BonusId))
+                t.Bonus = true;
+            return t;
+        }
 
         public static JsonObject EnterBonus(Ctx c)
         {

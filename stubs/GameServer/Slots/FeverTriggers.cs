@@ -1,4 +1,5 @@
 // Stand-in for the game's servers: when a spin starts a title's fever game, by the same rule as the title's own fever class checks the result.
+using System;
 using System.Linq;
 
 namespace GameServer.Slots
@@ -15,7 +16,9 @@ namespace GameServer.Slots
         /// <summary>The fever symbol code the title's rule looks for (its class's iFeverID / FeverSymbolID).</summary>
         public static int SymbolOf(int gameId, ReelSet set) => gameId switch
         {
+            10 => 4,        // G10: the code its strips stack on reels 0, 2, 4
             12 => 1,        // GodOfWild_FeverGame.FeverSymbolID
+            21 or 27 or 30 => 2,   // AladdinFeverCore / GladitorFeverMain / ThreePigs: FeverSymbolID
             18 => 2,        // Heroines: iFeverID
             19 or 24 => 2,  // CandyShop / Xmas: iFeverID on reels 0, 2, 4
             26 => 4,        // NewYearFeverCore.FeverSymbolID
@@ -77,9 +80,57 @@ namespace GameServer.Slots
                     return ok;
                 }
                 default:
-                    count = outcome.Bonus;
-                    return outcome.Bonus >= 3;
+                    // three or more of the fever symbol anywhere in view
+                    count = Enumerable.Range(0, set.Columns).Sum(col => set.VisibleRows.Count(row => set.At(buffer, row, col) == sym));
+                    return count >= 3;
             }
+        }
+
+        /// <summary>Where a code is shown at (column, row of the line tables) in a buffer of this layout.</summary>
+        public static int Index(ReelSet set, int col, int row) => set.Layout == Layout.Grid
+            ? (col * 3 + row) * set.SymbolsPerReel + set.SymbolsPerReel / 2
+            : col * set.SymbolsPerReel + row;
+
+        /// <summary>
+        /// dev_mode's last resort when no draw of the strips starts the fever: the title's trigger
+        /// written over a drawn result, as the fever classes' own GetClientAssignFeverData do.
+        /// </summary>
+        public static void Force(int gameId, ReelSet set, int[] buffer, Random rng)
+        {
+            int sym = SymbolOf(gameId, set);
+            int mid = set.Layout == Layout.Grid ? 1 : 2;
+            void Put(int col, int row, int code) => buffer[Index(set, col, row)] = code;
+            switch (gameId)
+            {
+                case 12: for (int r = 1; r <= 3; r++) Put(1, r, sym); break;
+                case 19:
+                case 24: foreach (int w in new[] { 0, 2, 4 }) Put(w, 2, sym); break;
+                case 26: for (int r = 1; r <= 3; r++) Put(0, r, sym); Put(1, 2, sym); Put(2, 2, sym); break;
+                case 32: for (int r = 1; r <= 4; r++) Put(0, r, sym); break;
+                case 34: Put(2, 1, 4); Put(3, 1, 5); Put(4, 1, 6); break;
+                case 35:
+                {
+                    // one code on the four corners and nowhere else
+                    int code = set.Odds.Keys.Where(k => k != set.WildId && k != set.ScatterId && k != set.BonusId).DefaultIfEmpty(10).First();
+                    int other = set.Odds.Keys.Where(k => k != code && k != set.WildId && k != set.ScatterId && k != set.BonusId).DefaultIfEmpty(11).First();
+                    for (int cell = 0; cell < 15; cell++)
+                    {
+                        int i = cell * set.SymbolsPerReel + set.SymbolsPerReel / 2;
+                        bool corner = cell == 0 || cell == 2 || cell == 12 || cell == 14;
+                        if (corner) buffer[i] = code;
+                        else if (buffer[i] == code) buffer[i] = other;
+                    }
+                    break;
+                }
+                default: for (int c = 0; c < 3; c++) Put(c, mid, sym); break;
+            }
+        }
+
+        /// <summary>dev_mode's last resort for the bonus game (3 bonus symbols) or free spins (3 scatters).</summary>
+        public static void ForceSymbols(ReelSet set, int[] buffer, int code)
+        {
+            int mid = set.Layout == Layout.Grid ? 1 : 2;
+            foreach (int col in new[] { 0, 2, 4 }) buffer[Index(set, col, mid)] = code;
         }
     }
 }

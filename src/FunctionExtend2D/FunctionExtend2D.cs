@@ -1,0 +1,4 @@
+// TreasureGame/TreasureTop.cs imports this namespace; nothing in it is used, so it only has to exist.
+namespace FunctionExtend2D
+{
+}

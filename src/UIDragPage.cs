@@ -1,0 +1,50 @@
+using UnityEngine;
+
+/// <summary>
+/// One page of a UIDragPageManager menu: the hooks are the places on the page where menu items
+/// hang. Drags on the page go to its manager.
+/// </summary>
+public class UIDragPage : MonoBehaviour
+{
+    public Transform[] hooks;
+
+    private UIDragPageManager m_Manager;
+
+    public UIDragPageManager Manager
+    {
+        get { return m_Manager; }
+        set { m_Manager = value; }
+    }
+
+    /// <summary>
+    /// Hangs the object on the hook: it becomes the hook's child at its origin, unscaled. An index
+    /// with no hook hangs it on the page itself.
+    /// </summary>
+    public void AttachToHook(GameObject obj, int hookIndex)
+    {
+        Transform parent = transform;
+        if (hooks != null && hookIndex >= 0 && hookIndex < hooks.Length && hooks[hookIndex] != null)
+        {
+            parent = hooks[hookIndex];
+        }
+        obj.transform.parent = parent;
+        obj.transform.localPosition = Vector3.zero;
+        obj.transform.localScale = Vector3.one;
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (m_Manager != null)
+        {
+            m_Manager.Press(isPressed);
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (m_Manager != null)
+        {
+            m_Manager.Drag(delta);
+        }
+    }
+}

@@ -1,0 +1,137 @@
+// Stand-in for the game's servers: the in-reel features the server decides (feature_map of a SPIN) and the wilds they leave, by each title's FeatureRemote.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+
+namespace GameServer.Slots
+{
+    /// <summary>
+    /// feature_map as the main-game host hands it to FeatureRemote.setServerResultData /
+    /// PlayShowTimeByResult: 3 rows (reel rows 1..3) of 5 columns (reels), -1 = nothing there.
+    /// The SPIN "reels" stay as drawn (the feature turns the cells on screen); the win is counted on
+    /// the reels after the feature.
+    /// </summary>
+    internal sealed class FeatureResult
+    {
+        public int[,] Map = new int[3, 5];
+        public int[] After;          // the buffer with the feature's changes
+
+        public FeatureResult(int[] buffer)
+        {
+            After = (int[])buffer.Clone();
+            for (int r = 0; r < 3; r++)
+                for (int c = 0; c < 5; c++)
+                    Map[r, c] = -1;
+        }
+
+        public JsonArray ToJson()
+        {
+            var rows = new JsonArray();
+            for (int r = 0; r < 3; r++)
+                rows.Add(Js.Ints(Enumerable.Range(0, 5).Select(c => Map[r, c])));
+            return rows;
+        }
+    }
+
+    internal static class Features
+    {
+        /// <summary>Titles whose feature the server starts (their FeatureRemote does not check the result itself).</summary>
+        public static readonly HashSet<int> ServerFeatures = new HashSet<int> { 5, 8, 9, 23 };
+
+        // how often a feature comes: G05 bottles and G23 rainbow on any spin, G08 book and G09 bomb when the symbol shows
+        const double Chance = 0.12, BookChance = 0.3, BombChance = 0.25, RainbowChance = 0.06;
+
+        /// <summary>The feature of this spin, or null.</summary>
+        public static FeatureResult Roll(int gameId, ReelSet set, int[] buffer, Random rng)
+        {
+            if (!ServerFeatures.Contains(gameId) || set.Layout != Layout.Default) return null;
+            int per = set.SymbolsPerReel;
+            int wild = set.WildId;
+            int Cell(int w, int row) => buffer[w * per + row];
+            var f = new FeatureResult(buffer);
+            void Wild(int w, int row) => f.After[w * per + row] = wild;
+
+            switch (gameId)
+            {
+                case 5:
+                {
+                    // G05 bottles: one bottle per reel on reels 1..4 breaks a row into a wild
+                    if (rng.NextDouble() >= Chance) return null;
+                    int n = 1 + rng.Next(3);
+                    foreach (int w in Enumerable.Range(1, 4).OrderBy(_ => rng.Next()).Take(n))
+                    {
+                        int row = 1 + rng.Next(3);
+                        f.Map[row - 1, w] = 1;
+                        Wild(w, row);
+                    }
+                    return f;
+                }
+                case 8:
+                {
+                    // G08 book (code 4, G08_FeatureRemote.m_iFeatureSymbolID): every book in rows 1..3 turns to a wild;
+                    // the map gives, per reel with a book, the symbol it becomes
+                    const int Book = 4;
+                    if (rng.NextDouble() >= BookChance) return null;
+                    bool any = false;
+                    for (int w = 0; w < 5; w++)
+                        for (int row = 1; row <= 3; row++)
+                            if (Cell(w, row) == Book)
+                            {
+                                f.Map[row - 1, w] = wild;
+                                Wild(w, row);
+                                any = true;
+                            }
+                    return any ? f : null;
+                }
+                case 9:
+                {
+                    // G09 bomb (code 4): the last reel with a bomb in rows 1..3 (its top one) blows some
+                    // neighbours into wilds, and the bomb cell itself turns wild
+                    const int Bomb = 4;
+                    int bw = -1, brow = -1;
+                    for (int w = 0; w < 5; w++)
+                        for (int row = 1; row <= 3; row++)
+                            if (Cell(w, row) == Bomb) { bw = w; brow = row; break; }
+                    if (bw < 0 || rng.NextDouble() >= BombChance) return null;
+                    var around = new List<(int W, int Row)>();
+                    if (brow - 1 >= 1) around.Add((bw, brow - 1));
+                    if (brow + 1 <= 3) around.Add((bw, brow + 1));
+                    foreach (int w in new[] { bw - 1, bw + 1 })
+                    {
+                        if (w < 1 || w > 4) continue;   // the class never marks reel 0 as a neighbour
+                        for (int row = brow - 1; row <= brow + 1; row++)
+                            if (row >= 1 && row <= 3) around.Add((w, row));
+                    }
+                    var hit = around.Where(_ => rng.NextDouble() < 0.5).ToList();
+                    if (hit.Count == 0 && around.Count > 0) hit.Add(around[rng.Next(around.Count)]);
+                    foreach (var (w, row) in hit)
+                    {
+                        f.Map[row - 1, w] = 1;
+                        Wild(w, row);
+                    }
+                    Wild(bw, brow);
+                    return f;
+                }
+                case 23:
+                {
+                    // G23 rainbow: a rainbow on a row of reel 4 and stars on reels 0..3; every marked cell becomes a wild
+                    if (rng.NextDouble() >= RainbowChance) return null;
+                    int rainbow = rng.Next(3);
+                    f.Map[rainbow, 4] = 1;
+                    Wild(4, rainbow + 1);
+                    int stars = 1 + rng.Next(3);
+                    foreach (int cell in Enumerable.Range(0, 12).OrderBy(_ => rng.Next()).Take(stars))
+                    {
+                        int w = cell / 3, row = cell % 3;
+                        f.Map[row, w] = 1;
+                        Wild(w, row + 1);
+                    }
+                    return f;
+                }
+                default:
+                    return null;
+            }
+        }
+    }
+}
