@@ -8,5 +8,54 @@ public static class Scenes
     public static void Register(SceneTable table)
     {
         table.Add("Boot", "NetworkForLogin", "LoadMultLangSetting", "AndroidStub");
+
+        // The machines' main games (GameConfig's scene names): MainGameAgent, its host and reels, the control bar,
+        // the machine's DataSet and the title's own main-game components; SlotScenes builds what each holds.
+        SlotScenes.AddPrefabs(Host.Prefabs);
+        SlotScenes.Add(table, "Game01_MagicBrush_MG", 0, SlotScenes.Stack.Default, "G01_DataSet");
+        SlotScenes.Add(table, "Game02_TheOcean_MG", 1, SlotScenes.Stack.Default, "G02_DataSet");
+        SlotScenes.Add(table, "Game03_Fastfoodrestaurant_MG", 2, SlotScenes.Stack.Default, "G03_DataSet");
+        SlotScenes.Add(table, "Game04_AnimalMafia_MG", 3, SlotScenes.Stack.Default, "G04_DataSet");
+        SlotScenes.Add(table, "Game05_HAPPYHOURS_MG", 4, SlotScenes.Stack.Default, "G05_DataSet", "G05_FeatureRemote");
+        SlotScenes.Add(table, "Game06_MonsterFamily_MG", 5, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game07_WildWildWest_MG", 6, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game08_LostEgypt_MG", 7, SlotScenes.Stack.Default, "G08_DataSet", "G08_FeatureRemote");
+        SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote");
+        SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
+        SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote");
+        SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame");
+        SlotScenes.Add(table, "Game13_DragonTreasure_MG", 12, SlotScenes.Stack.Default, "G13_DataSet");
+        SlotScenes.Add(table, "Game14_AfricanWildlife_MG", 13, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game15_SpinFighter_MG", 14, SlotScenes.Stack.Default, "G15_DataSet");
+        SlotScenes.Add(table, "Game16_HomeRunBaseball_MG", 15, SlotScenes.Stack.Default, "G16_DataSet");
+        SlotScenes.Add(table, "Game17_SalonBoss_MG", 16, SlotScenes.Stack.Default, "G17_DataSet");
+        SlotScenes.Add(table, "Game18_WeAreHeroines_MG", 17, SlotScenes.Stack.Default, "G18_DataSet", "Heroines_MG_FeverGame");
+        SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, null, "CandyShopFeverGame");
+        SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame");
+        SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, null, "AladdinFeatureCore", "AladdinFeverCore");
+        SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
+        SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote");
+        SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
+        SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
+        SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore");
+        SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");
+        SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, null, "Easter_FeverGame", "Easter_FreeGame");
+        SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, null, "ThreePigsMgFeverMainControl");
+        SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, null, "G31_FeatureGameHost", "StartGameOptionalSetUp");
+        SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame");
+        SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore");
+        SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, null, "G34_FeatureRemote", "G34_FeverGame");
+        SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");
+        SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game37_ZombieNewYear_MG", 36, SlotScenes.Stack.Grid, "G37_DataSet");
+        SlotScenes.Add(table, "Game38_Volcano_MG", 37, SlotScenes.Stack.Ver2, "G38_DataSet", "G38_Volcano_FeverGame");
+        SlotScenes.Add(table, "Game39_DolphinNight_MG", 38, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game40_GoldenTiger_MG", 39, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game42_SexyEvil_MG", 41, SlotScenes.Stack.Ver2, null);
+        SlotScenes.Add(table, "Game45_MoneyMage_MG", 44, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game46_FaFaFa_MG", 45, SlotScenes.Stack.Default, null);
+        SlotScenes.Add(table, "Game47_GoldenHen_MG", 46, SlotScenes.Stack.Ver2, null, "G47_SpecialBetLineCtrl");
+        SlotScenes.Add(table, "Game48_HelloDoggy_MG", 47, SlotScenes.Stack.Default, null);
     }
 }

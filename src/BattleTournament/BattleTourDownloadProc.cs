@@ -92,7 +92,7 @@ namespace BattleTournament
 				// Idle.
 				if (this.m_NeedDownloadQueue.Count > 0)
 				{
-					MonoSingleton<ResourceManager>.Instance.SetPatchFileEvent(new PatchFileNetPatch.PatchEventMethod(this.OnPatch), true);
+					MonoSingleton<ResourceManager>.Instance.SetPatchFileEvent(new NetPatch.PatchEventMethod(this.OnPatch), true);
 					base.StartCoroutine(this.DownloadProc(bForce));
 				}
 			}
@@ -118,7 +118,7 @@ namespace BattleTournament
 				}
 				else
 				{
-					MonoSingleton<ResourceManager>.Instance.RemovePatchFileEvent(new PatchFileNetPatch.PatchEventMethod(this.OnPatch), true);
+					MonoSingleton<ResourceManager>.Instance.RemovePatchFileEvent(new NetPatch.PatchEventMethod(this.OnPatch), true);
 					this.m_Status = BattleTourDownloadProc.Status.Idle;
 					base.StopCoroutine(this.DownloadProc(false));
 				}

@@ -1,11 +1,13 @@
 // Stand-in for the Android store plug-ins that Ark/ArkPay.cs reaches through the engine's Java
 // bridge (AndroidJavaClass by class name, then Call by method name): Google Play billing,
-// AliPay and WeChat pay. Billing is not rebuilt. Each plug-in answers the way the Java side
-// does, by message to the ArkObject game object (ArkPay's monitors): init succeeds, the product
-// details query finds none, and every purchase fails as cancelled by the user, so nothing is
-// ever paid. Only a test's own call to SetNextPurchasePaid makes the next purchase succeed, with
-// the receipt that the test gives. Answers are delivered at once, inside the call.
-// Install hands the three handlers to the engine's registry of Java classes.
+// AliPay and WeChat pay, and the activity's web page (web pay). Billing is not rebuilt. Each
+// plug-in answers the way the Java side does, by message to the ArkObject game object (ArkPay's
+// and ArkWebview's monitors): init succeeds, the product details query finds none, and every
+// purchase fails as cancelled by the user, so nothing is ever paid; a web page opened on the
+// activity is left at once with the back key, which loads the page's back URL (for web pay
+// "ark://AppWebBuy/cancel"). Only a test's own call to SetNextPurchasePaid makes the next store
+// purchase succeed, with the receipt that the test gives. Answers are delivered at once, inside
+// the call. Install registers the handlers with the engine's Java bridge (AndroidJavaObject.Register).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -27,12 +29,25 @@ namespace Billing
             nextReceipt = receiptJson;
         }
 
-        /// <summary>Registers the plug-ins: register(javaClassName, handler(method, args) → result).</summary>
-        public static void Install(Action<string, Func<string, object[], object>> register)
+        static bool installed;
+
+        /// <summary>Registers the plug-ins with the engine's Java bridge, once; called at start.</summary>
+        public static void Install()
         {
-            register(GooglePlayClass, GooglePlay);
-            register(AliPayClass, AliPay);
-            register(WeChatPayClass, WeChatPay);
+            if (installed) return;
+            installed = true;
+            AndroidJavaObject.Register(GooglePlayClass, GooglePlay);
+            AndroidJavaObject.Register(AliPayClass, AliPay);
+            AndroidJavaObject.Register(WeChatPayClass, WeChatPay);
+            AndroidJavaObject.Register(AndroidJavaObject.ActivityClass, Activity);
+        }
+
+        // openWebviewActivity(url, data, urlOnBackPressed): the user backs out, so the page reports its back URL.
+        static object Activity(string method, object[] args)
+        {
+            if (method == "openWebviewActivity" && args.Length > 2 && args[2] is string back && back.Length > 0)
+                Send("onLoadStart", back);
+            return null;
         }
 
         static object GooglePlay(string method, object[] args)

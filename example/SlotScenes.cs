@@ -1,0 +1,329 @@
+// The main-game scenes of the scene table: what each machine's scene file holds, written as a scene file names it
+// (component classes and serialized field values by name), so a row may name a class whose file is not in the build.
+// Every main-game scene holds MainGameAgent with its host, the control bar (InputHandler, MainGameUIAgent and its
+// buttons), the reels of its framework with their symbols, the award display, effects, audio, the pay table on the
+// UI camera and the help; the scene data loader carries the machine's inspector values and its DataSet its tables.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+public static class SlotScenes
+{
+    /// <summary>The reel frameworks (GameData.moduleType).</summary>
+    public enum Stack { Default = 0, Ver2 = 1, Grid = 2 }
+
+    // Where the symbols of a reel sit (local y, top first) and where the lowest one stops, by framework:
+    // the reels wrap one spacing below the lowest symbol, and their controllers brake between there and the stop.
+    static readonly float[] s_DefaultY = { 500, 250, 0, -250, -500 };
+    static readonly float[] s_Ver2Y = { 600, 400, 200, 0, -200, -400 };
+    static readonly float[] s_GridY = { 150, 0, -150 };
+
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>
+    /// Adds a machine's main-game scene: the framework's pieces, the machine's DataSet (null when it has none) and the
+    /// title's own components (by class name).
+    /// </summary>
+    public static SceneDef Add(SceneTable table, string scene, int machineNO, Stack stack, string dataSet, params string[] titleComponents)
+    {
+        var roots = new List<string>
+        {
+            "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
+            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "UICamera", "GameHelp",
+        };
+        switch (stack)
+        {
+            case Stack.Default: roots.Add("MainGameHostPlus"); roots.Add("WheelController"); break;
+            case Stack.Ver2: roots.Add("MainGameHostVer2"); roots.Add("WheelStateController"); roots.Add("WheelManager"); roots.Add("PreWinController"); break;
+            case Stack.Grid: roots.Add("MainGameHostPlus_Grid"); roots.Add("WheelController_Grid"); break;
+        }
+        if (dataSet != null) roots.Add(dataSet);
+        roots.AddRange(titleComponents);
+        var def = table.Add(scene, roots.ToArray());
+        def.Setup = s =>
+        {
+            // A scene whose framework classes are not in the build yet is left as the placeholders made it.
+            try { Build(s, machineNO, stack, dataSet); }
+            catch (Exception e) { Debug.LogError("[SlotScenes] " + scene + ": " + e.Message); }
+        };
+        return def;
+    }
+
+    /// <summary>The prefabs the main-game scripts load from Resources.</summary>
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        prefabs.Add("SliceListener", "SliceInputHandler");
+        prefabs.Add("TopBarPrefab", "TopBarControl", "NumberAnimation", "UILabel");
+    }
+
+    static void Build(Scene scene, int machineNO, Stack stack, string dataSet)
+    {
+        int lines, kinds;
+        LineAndSymbolCount(dataSet, out lines, out kinds);
+
+        // The machine's inspector values (GameSceneDataLoader.sceneInitalData).
+        var data = Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData");
+        Set(data, "MachineNO", machineNO);
+        Set(data, "LinesMax", lines);
+        Set(data, "Lines", lines);
+        Set(data, "TotalOfSymbolKind", kinds);
+
+        // The host sits under MainGameAgent, which finds the Ver2 and grid hosts among its children.
+        var agent = Root(scene, "MainGameAgent");
+        var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
+        host.transform.SetParent(agent.transform, false);
+
+        BuildControls(scene);
+        BuildAwardLines(scene, lines);
+        BuildPayTable(scene);
+        switch (stack)
+        {
+            case Stack.Default: BuildDefaultReels(scene, kinds); break;
+            case Stack.Ver2: BuildVer2Reels(scene, kinds); break;
+            case Stack.Grid: BuildGridReels(scene, kinds); break;
+        }
+    }
+
+    // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.
+    static void BuildControls(Scene scene)
+    {
+        var ui = Root(scene, "MainGameUIAgent");
+        var input = Root(scene, "InputHandler").gameObject;
+        string[,] buttons =
+        {
+            { "SPIN", "OnSpinButtonPress", null }, { "MAX BET", "OnMaxBetButtonPress", null }, { "MAX LINES", "OnMaxLineButtonPress", null },
+            { "BET Button-", "OnBetDecButtonPress", "OnBetDecButtonRelease" }, { "BET Button+", "OnBetButtonPress", "OnBetButtonRelease" },
+            { "PAY TABLE", "ShowPayTable", null }, { "GIFT", null, null }, { "HELP", "GameHelpShowSwitch", null },
+            { "STOP", "OnStopButtonPress", null },
+        };
+        var list = new List<Component>();
+        for (int i = 0; i < buttons.GetLength(0); i++)
+        {
+            var go = Child(ui.gameObject, buttons[i, 0]);
+            AddC(go, "BoxCollider");
+            list.Add(AddC(go, "UIComboButton"));
+            var press = AddC(go, "UIButtonMessage");
+            Set(press, "target", buttons[i, 0] == "HELP" ? Root(scene, "GameHelp").gameObject : input);
+            Set(press, "functionName", buttons[i, 1]);
+            if (buttons[i, 2] != null)
+            {
+                Set(press, "trigger", Enum.Parse(press.GetType().GetField("trigger").FieldType, "OnPress"));
+                var release = AddC(go, "UIButtonMessage");
+                Set(release, "target", input);
+                Set(release, "functionName", buttons[i, 2]);
+                Set(release, "trigger", Enum.Parse(release.GetType().GetField("trigger").FieldType, "OnRelease"));
+            }
+            if (buttons[i, 0] == "SPIN")
+            {
+                var auto = AddC(go, "AutoPlayHandler");
+                Set(auto, "m_TImesMenuRoot", Child(go, "TimesMenu"));
+            }
+        }
+        Set(ui, "userControlButtons", Array(ui, "userControlButtons", list));
+        AddC(((Component)Get(ui, "startButton")).gameObject, "UIButtonMessage");
+        AddC(((Component)Get(ui, "propsButtons")).gameObject, "PropsListButton");
+        AddC(((Component)Get(ui, "winNumber")).gameObject, "UILabel");
+        var labels = new[] { "betLabelUI", "totalBetLabelUI", "lineLabelUI" };
+        foreach (var l in labels) if (Get(ui, l) == null) Set(ui, l, AddC(Child(ui.gameObject, l), "UILabel"));
+    }
+
+    // One drawn line a pay line, for the award display (AwardDisplayControl.Lines).
+    static void BuildAwardLines(Scene scene, int lines)
+    {
+        var award = Root(scene, "AwardDisplayControl");
+        var field = award.GetType().GetField("Lines");
+        var array = System.Array.CreateInstance(field.FieldType.GetElementType(), lines);
+        for (int i = 0; i < lines; i++)
+        {
+            var entry = Activator.CreateInstance(field.FieldType.GetElementType());
+            var line = AddC(Child(award.gameObject, "Line" + (i + 1)), "UISpriteLine");
+            Set(line, "lineID", i);
+            Set(entry, "line", line);
+            array.SetValue(entry, i);
+        }
+        field.SetValue(award, array);
+    }
+
+    // The pay table lives on the UI camera, where MainGameUIAgent sends the PAY TABLE button: three pages.
+    static void BuildPayTable(Scene scene)
+    {
+        var camera = Root(scene, "UICamera").gameObject;
+        var pay = AddC(camera, "PayTableControl");
+        var pageRoot = Child(camera, "PayTablePages");
+        var controlRoot = Child(camera, "PayTableControls");
+        pageRoot.SetActive(false);
+        controlRoot.SetActive(false);
+        var pages = new GameObject[3];
+        for (int i = 0; i < pages.Length; i++)
+        {
+            pages[i] = Child(pageRoot, "Page" + (i + 1));
+            pages[i].SetActive(false);
+        }
+        Set(pay, "payTablePageRoot", pageRoot);
+        Set(pay, "payTableControlRoot", controlRoot);
+        Set(pay, "payTablePages", pages);
+    }
+
+    // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.
+    static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
+    {
+        var go = Child(parent, name);
+        go.transform.localPosition = new Vector3(0, y, 0);
+        AddC(go, "UISprite");
+        var change = AddC(go, "NGUISpriteChange");
+        var sprites = (List<string>)Get(change, "m_sprites");
+        for (int k = 0; k < kinds; k++) sprites.Add("Symbol_" + k.ToString("00"));
+        return AddC(go, "Symbol");
+    }
+
+    static Array Symbols(Component owner, string field, GameObject wheel, float[] ys, int kinds)
+    {
+        var list = new List<Component>();
+        for (int j = 0; j < ys.Length; j++) list.Add(MakeSymbol(wheel, "Symbol" + j, ys[j], kinds));
+        return Array(owner, field, list);
+    }
+
+    static void BuildDefaultReels(Scene scene, int kinds)
+    {
+        var controller = Root(scene, "WheelController");
+        var wheels = new List<Component>();
+        for (int i = 0; i < 5; i++)
+        {
+            var go = Child(controller.gameObject, "Wheel" + i);
+            go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            var wheel = AddC(go, "Wheel");
+            Set(wheel, "wheelNo", i);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_DefaultY, kinds));
+            Set(wheel, "DownStopPosition", s_DefaultY[s_DefaultY.Length - 1]);
+            wheels.Add(wheel);
+        }
+        Set(controller, "m_WheelAry", Array(controller, "m_WheelAry", wheels));
+        var host = Root(scene, "MainGameHostPlus");
+        Set(host, "Wheels", Array(host, "Wheels", wheels));
+    }
+
+    static void BuildVer2Reels(Scene scene, int kinds)
+    {
+        var manager = Root(scene, "WheelManager");
+        var wheels = new List<Component>();
+        for (int i = 0; i < 5; i++)
+        {
+            var go = Child(manager.gameObject, "WheelNew" + i);
+            go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            var wheel = AddC(go, "WheelNew");
+            Set(wheel, "wheelNo", i);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_Ver2Y, kinds));
+            Set(wheel, "DownStopPosition", s_Ver2Y[s_Ver2Y.Length - 1]);
+            wheels.Add(wheel);
+        }
+        Set(manager, "Wheels", Array(manager, "Wheels", wheels));
+        var prewin = Root(scene, "PreWinController");
+        var frames = new GameObject[5];
+        for (int i = 0; i < frames.Length; i++)
+        {
+            frames[i] = Child(prewin.gameObject, "PreWinWheel" + i);
+            frames[i].SetActive(false);
+        }
+        Set(prewin, "PreWinWheelObjAry", frames);
+    }
+
+    static void BuildGridReels(Scene scene, int kinds)
+    {
+        var controller = Root(scene, "WheelController_Grid");
+        var wheels = new List<Component>();
+        for (int i = 0; i < 15; i++)
+        {
+            // cell i = column * 3 + row, row 0 on top
+            var go = Child(controller.gameObject, "Wheel_Grid" + i);
+            go.transform.localPosition = new Vector3(-400 + 200 * (i / 3), 150 - 150 * (i % 3), 0);
+            var wheel = AddC(go, "Wheel_Grid");
+            Set(wheel, "wheelNo", i);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_GridY, kinds));
+            var stop = Child(go, "SymbolStopPosition");
+            stop.transform.localPosition = new Vector3(0, s_GridY[s_GridY.Length - 1], 0);
+            Set(wheel, "SymbolStopPosition", stop.transform);
+            wheels.Add(wheel);
+        }
+        Set(controller, "Wheels", Array(controller, "Wheels", wheels));
+        Set(controller, "m_MainGameHost", Root(scene, "MainGameHostPlus_Grid"));
+        var host = Root(scene, "MainGameHostPlus_Grid");
+        Set(host, "WheelController", controller);
+    }
+
+    /// <summary>The machine's pay lines and symbol kinds, as its DataSet's tables hold them.</summary>
+    static void LineAndSymbolCount(string dataSet, out int lines, out int kinds)
+    {
+        lines = 0;
+        kinds = 0;
+        var type = dataSet == null ? null : SceneTable.FindType(dataSet);
+        if (type == null) return;
+        const BindingFlags All = Any | BindingFlags.Static;
+        object instance = Activator.CreateInstance(type, true);
+        var lineField = type.GetField("iBingoSymbol", All);
+        var symbolField = type.GetField("m_SymbolIndex", All);
+        if (lineField != null && lineField.GetValue(lineField.IsStatic ? null : instance) is int[,] table) lines = table.GetLength(0);
+        if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
+    }
+
+    static Component AddC(GameObject go, string className)
+    {
+        var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
+        if (type == null) throw new InvalidOperationException("class " + className + " is not in the build");
+        return go.GetComponent(type) ?? go.AddComponent(type);
+    }
+
+    static Component Root(Scene scene, string className)
+    {
+        foreach (var go in scene.GetRootGameObjects())
+        {
+            var c = go.GetComponent(className);
+            if (c != null) return c;
+        }
+        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
+    }
+
+    static MemberInfo Member(Type type, string name)
+    {
+        for (var t = type; t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (f != null) return f;
+            var p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
+            if (p != null) return p;
+        }
+        throw new MissingMemberException(type.Name, name);
+    }
+
+    static void Set(object target, string name, object value)
+    {
+        var m = Member(target.GetType(), name);
+        if (m is FieldInfo f) f.SetValue(target, value);
+        else ((PropertyInfo)m).SetValue(target, value);
+    }
+
+    static object Get(object target, string name)
+    {
+        var m = Member(target.GetType(), name);
+        return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+    }
+
+    /// <summary>An array of the field's element type holding the items.</summary>
+    static Array Array(object owner, string field, List<Component> items)
+    {
+        var m = Member(owner.GetType(), field);
+        var type = (m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType).GetElementType();
+        var a = System.Array.CreateInstance(type, items.Count);
+        for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i);
+        return a;
+    }
+}

@@ -1,0 +1,13 @@
+/// <summary>
+/// The game list's download notices, numbered as the content download's events
+/// (PatchFileNet.PatchEventType).
+/// </summary>
+public class GameList
+{
+    public enum NotifyType
+    {
+        DownloadProgress = PatchFileNet.PatchEventType.PROGRESSED,
+        DownloadSuccess = PatchFileNet.PatchEventType.SUCCEED,
+        DownloadError = PatchFileNet.PatchEventType.ERROR
+    }
+}

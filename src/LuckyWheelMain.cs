@@ -1,0 +1,37 @@
+using UnityEngine;
+
+/// <summary>
+/// The lobby's lucky wheel window: it opens on a waiting sign until the wheel has entered.
+/// </summary>
+public class LuckyWheelMain : MonoBehaviour
+{
+    public GameObject m_WaitObj;
+    public GameObject m_WheelRoot;
+
+    public void initWait()
+    {
+        if (m_WaitObj != null)
+        {
+            m_WaitObj.SetActive(true);
+        }
+        if (m_WheelRoot != null)
+        {
+            m_WheelRoot.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// The wheel has entered: the waiting sign gives way to it.
+    /// </summary>
+    public void EndWait()
+    {
+        if (m_WaitObj != null)
+        {
+            m_WaitObj.SetActive(false);
+        }
+        if (m_WheelRoot != null)
+        {
+            m_WheelRoot.SetActive(true);
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// The window at the end of a tournament game: the player's rank, score and when the ranking was
+/// updated, placed on the message layer.
+/// </summary>
+public class TourGameFinishedWin : MonoBehaviour
+{
+    public UILabel m_RankLabel;
+    public UILabel m_ScoreLabel;
+    public UILabel m_TimeLabel;
+
+    public void ShowUI()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public void SetRank(int iRank)
+    {
+        if (m_RankLabel != null)
+        {
+            m_RankLabel.text = iRank.ToString();
+        }
+    }
+
+    public void SetScore(double dScore)
+    {
+        if (m_ScoreLabel != null)
+        {
+            m_ScoreLabel.text = dScore.ToString("N0");
+        }
+    }
+
+    public void SetUpdateTime(string sTime)
+    {
+        if (m_TimeLabel != null)
+        {
+            m_TimeLabel.text = sTime;
+        }
+    }
+
+    public void Location(Transform layer)
+    {
+        transform.parent = layer;
+        transform.localPosition = Vector3.zero;
+        transform.localScale = Vector3.one;
+    }
+
+    /// <summary>
+    /// The close button.
+    /// </summary>
+    public void OnCloseClick()
+    {
+        Destroy(gameObject);
+    }
+}
