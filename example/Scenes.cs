@@ -9,6 +9,11 @@ public static class Scenes
     {
         table.Add("Boot", "NetworkForLogin", "LoadMultLangSetting", "AndroidStub");
 
+        // The lobbies (normal and VIP): LobbyHost with its machine picker and menu; LobbyScenes builds what each holds.
+        LobbyScenes.AddPrefabs(Host.Prefabs);
+        LobbyScenes.Add(table, "Lobby");
+        LobbyScenes.Add(table, "VIP_LOBBY");
+
         // The machines' main games (GameConfig's scene names): MainGameAgent, its host and reels, the control bar,
         // the machine's DataSet and the title's own main-game components; SlotScenes builds what each holds.
         SlotScenes.AddPrefabs(Host.Prefabs);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using IAP;
 
 /// <summary>
 /// Coin shop screen. Network callbacks only set flags, and Update turns those flags into UI changes
@@ -266,7 +265,7 @@ public class BuyCoinUI : MonoBehaviour
 
         if (args.m_iCode == (int)ResponeCode.kResponeSucess)
         {
-            if (args.m_ErrorStr == P31RestKit.EnumRESTErrorCode.ok)
+            if (args.m_ErrorStr == ErrorCls.ErrorStr.success)
             {
                 m_bIsGettedItemInfo = true;
             }

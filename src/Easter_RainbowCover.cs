@@ -24,18 +24,17 @@ public class Easter_RainbowCover : MonoBehaviour {
 		// delays lock at once.
 		if (fDelay > 1) 
 		{
-			// Looping cue is chosen by the GameObject name. Right and Down use each other's cue
-			// names as written.
+			// Looping cue is chosen by the GameObject name.
 			switch (name) 
 			{
 				case "Up":
 					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_UP;
 					break;
 				case "Right":
-					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_DOWN;
+					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_RIGHT;
 					break;
 				case "Down":
-					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_RIGHT;
+					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_DOWN;
 					break;
 				case "Left":
 					m_musicName = BgmManager.LoopMusic.FEVER_LOCK_LEFT;

@@ -90,15 +90,12 @@ public class G42_FSWildSymbolWheel : MonoBehaviour
     }
 
 
-    /// <summary>
-    /// Only the middle sprite, m_Symbol[1], is set, so the loop repeats the same write.
-    /// </summary>
     public void InitSymbol(int symbol)
     {
         m_iInitSymbol = symbol;
         for (int i = 0; i < m_Symbol.Length; i++)
         {
-            m_Symbol[1].spriteName = SymbolIndexToSpriteName(symbol);
+            m_Symbol[i].spriteName = SymbolIndexToSpriteName(symbol);
         }
     }
 

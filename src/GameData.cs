@@ -216,13 +216,14 @@ public class GameData
                                             "Lost Egypt",
                                             "Pirate Bay",
                                             "Meet Alice",
-                                            "Dragon's Treasure",
-                                            "The Travels of Marco Polo"
+                                            "The Travels of Marco Polo",
+                                            "God Of Wild",
+                                            "Dragon's Treasure"
                                       };
 
     public string getMachineName(int iMachineNO)
     {
-        // Returns null for numbers outside the twelve named machines.
+        // Returns null for numbers outside the thirteen named machines.
         if (iMachineNO >= m_sMachineName.Length || iMachineNO < 0)
         {
             return null;

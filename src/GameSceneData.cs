@@ -313,7 +313,7 @@ public class GameSceneData
 		m_BetInfoData = null;
 		m_iBetID = -1;	
 
-		m_BetInfoData = PlayerData.Instance.m_BetInfoList.Find(delegate(BetInfoData obj) { return obj.BetValue == tempBetValue; }); 
+		m_BetInfoData = PlayerData.Instance.m_BetInfoFullList.Find(delegate(BetInfoData obj) { return obj.BetValue == tempBetValue; }); 
 		m_iBetID = m_BetInfoData.BetID;
 		
 		return m_iBetID;

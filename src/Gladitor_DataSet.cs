@@ -247,8 +247,7 @@ public class Gladitor_DataSet : MonoBehaviour
 		_sceneData.PayTable[10].iOdds[1] = 0;
 		_sceneData.PayTable[10].iOdds[0] = 0;
 		
-		// This slot reuses ID 16, so two entries carry the same ID.
-		_sceneData.PayTable[11].iID = 16;
+		_sceneData.PayTable[11].iID = 18;
 		_sceneData.PayTable[11].iOdds[4] = 60;
 		_sceneData.PayTable[11].iOdds[3] = 20;
 		_sceneData.PayTable[11].iOdds[2] = 5;

@@ -487,7 +487,7 @@ public class LobbyHost : MonoBehaviour
 		
 		NetworkConnt.ReceiveGetSpecialBonusArgs args = e as NetworkConnt.ReceiveGetSpecialBonusArgs;
         if (args.m_dAmount == 0 && args.m_iSpBonusTime > -1) {
-            NetworkConnt.Instance.SetDisconnect(ErrorType.CleintProtect, CodeStatus.STATUS_CODE_ERR_CLIENT_SHOULD_NOT_SEND_GET_SP_CMD, string.Empty, string.Empty, string.Empty, true);
+            NetworkConnt.Instance.SetDisconnect(ErrorType.CleintProtect, (int)CodeStatus.STATUS_CODE_ERR_CLIENT_SHOULD_NOT_SEND_GET_SP_CMD, string.Empty, string.Empty, string.Empty, true);
             return;
         }
 

@@ -53,6 +53,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected double m_dBalance = -1;
     protected bool m_bStopOnTime;
     protected bool m_bIsFeverProcess;
+    private bool m_bReelsReady;
     protected bool m_bIsBonus;
     protected int m_iFreeSpinTimes;
     protected Dictionary<int, object> m_BingoData;
@@ -91,7 +92,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             NetworkConnt.Instance.ReceiveSpinEvent += OnReceiveSpin;
         }
         ApplyStartGameData();
-        SetupReels();
     }
 
     protected virtual void OnDestroy()
@@ -117,6 +117,16 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             gameData.sceneData.LinesMax = Convert.ToInt32(data["lines_max"]);
             gameData.sceneData.Lines = gameData.sceneData.LinesMax;
+        }
+        // The bets the player may choose here: up to the server's highest bet id, from its last one.
+        if (data.Contains("max_bet_id"))
+        {
+            gameData.sceneData.StartGameServerMaxBetID = Convert.ToInt32(data["max_bet_id"]);
+            gameData.sceneData.BetIndexMax = gameData.sceneData.BetMaxTransToClientReadFormat(gameData.sceneData.StartGameServerMaxBetID);
+        }
+        if (data.Contains("bet_id"))
+        {
+            gameData.sceneData.BetIndex = gameData.sceneData.BetIDTransToClientReadFormat(Convert.ToInt32(data["bet_id"]));
         }
         IList view = data.Contains("view_reels") ? data["view_reels"] as IList : null;
         if (view != null && view.Count > 0)
@@ -156,6 +166,12 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected virtual void Update()
     {
+        // The reels take their first symbols once the DataSet has laid out the scene's tables.
+        if (!m_bReelsReady && gameData.sceneData.SymbolIndexTable != null)
+        {
+            m_bReelsReady = true;
+            SetupReels();
+        }
         switch (m_State)
         {
             case State.StopWheel:
@@ -349,7 +365,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public bool IsReadyToSpin()
     {
-        return m_State == State.Idle;
+        return m_State == State.Idle && m_bReelsReady;
     }
 
     public bool IsShowSpinResult()
@@ -724,20 +740,16 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
         int[,] showBingo = (int[,])bingo[1];
         List<int> lines = new List<int>();
+        int last = showBingo.GetLength(1) - 1;
         for (int i = 0; i < showBingo.GetLength(0); i++)
         {
+            // A paid line marks its first reel (or, paid right to left, its last); cells matched on
+            // a line that does not pay are marked too, so they count only on paid lines.
+            bool paid = showBingo[i, 0] != -1 || showBingo[i, last] != -1;
             bool[] match = AwardController.GetAwardFrameMatchList(i);
-            bool paid = false;
-            for (int j = 0; j < showBingo.GetLength(1); j++)
+            for (int j = 0; match != null && j < match.Length && j <= last; j++)
             {
-                if (showBingo[i, j] != -1)
-                {
-                    paid = true;
-                }
-                if (match != null && j < match.Length)
-                {
-                    match[j] = showBingo[i, j] != -1;
-                }
+                match[j] = paid && showBingo[i, j] != -1;
             }
             if (paid)
             {

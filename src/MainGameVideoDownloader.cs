@@ -51,9 +51,8 @@ public class MainGameVideoDownloader : MonoBehaviour
     {
 		string playPath = string.Empty;
 
-		Debug.Log("[MainGameVideoDownloader] PlayVideo path = " + m_sVideoPath, Debug.PrintLevel.all);
-		// Plays the most recently set path, the last file whose download began, not videoStr.
-		playPath = m_sVideoPath;
+		playPath = m_sStreamAssetPath + "/Video/" + m_sGameName + "/" + videoStr;
+		Debug.Log("[MainGameVideoDownloader] PlayVideo path = " + playPath, Debug.PrintLevel.all);
 		Handheld.PlayFullScreenMovie(playPath, Color.black, FullScreenMovieControlMode.Hidden, FullScreenMovieScalingMode.Fill);
 	}
 

@@ -126,7 +126,7 @@ public class PatchManager
 		// second one.
 		NetPatch Patch 				= _AllPatch.ContainsKey( nGroup ) ? _AllPatch[nGroup] : _GameObject.AddComponent<NetPatch>();
 		Patch.Title 				= strTitle;
-		Patch.PatchCode				= string.Empty;
+		Patch.PatchCode				= strTitle;
 		Patch.RemoteHost			= strRemoteHost;
 		Patch.SceneBundle 			= strSceneBundle;
 		Patch.PatchDirectory		= PatchDirectory;
@@ -147,11 +147,6 @@ public class PatchManager
 
 	public string GetTitleName( int nGroup )
 	{
-		// This compares the count with a group number. Groups whose key is at or above the count
-		// return empty even if they exist.
-		if( _AllPatch.Count <= nGroup ) {
-			return string.Empty;
-		}
 		if (!_AllPatch.ContainsKey(nGroup)) {
 			return string.Empty;
 		}

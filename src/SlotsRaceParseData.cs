@@ -106,7 +106,7 @@ public class SlotsRaceParseData : MonoBehaviour {
 
 		SendCheckRank(IsSendNormalRank);
 		// SlotsRace game setting
-		if(GameManager.Instance.Status == FlowManager.Status.LOBBY){SendGetContestSettingCmd();}
+		if(GameManager.Instance.Status == GameManager.State.Lobby){SendGetContestSettingCmd();}
 	}
 
 	public void SendCheckRank(bool SendMainRank)

@@ -1,11 +1,101 @@
 using UnityEngine;
 
-/// <summary>The ticket games' manager: what the network layer asks of it.</summary>
+/// <summary>
+/// The ticket games' manager: the game in play (m_GameKey), the player's tickets and coins as the
+/// games spend and win them, the loading circle, the double-up screen and the way back.
+/// </summary>
 public class TicketGameManager : MonoSingleton<TicketGameManager>
 {
+    /// <summary>The ticket game in play (its scene name).</summary>
+    public string m_GameKey = string.Empty;
+    public GameObject m_LoadingCircle;
+    public UILabel m_TicketLabel;
+    public UILabel m_CoinLabel;
+
+    private GameObject m_DoubleUpScreen;
+
+    /// <summary>Whether the player has the tickets a bet takes.</summary>
+    public bool CheckTicketEnough(double dBet)
+    {
+        return PlayerData.Instance.m_iTicketBalance >= dBet;
+    }
+
+    /// <summary>Adds (or, negative, takes) tickets, and shows the new count when asked.</summary>
+    public void UpdateTicket(double dChange, bool bIsShow)
+    {
+        PlayerData.Instance.m_iTicketBalance += (int)dChange;
+        if (bIsShow && m_TicketLabel != null)
+            m_TicketLabel.text = PlayerData.Instance.m_iTicketBalance.ToString("N0");
+    }
+
+    /// <summary>Adds coins won, and shows the new balance when asked.</summary>
+    public void UpdateCoin(double dChange, bool bIsShow)
+    {
+        PlayerData.Instance.m_dMoneyNum += dChange;
+        if (bIsShow && m_CoinLabel != null)
+            m_CoinLabel.text = PlayerData.Instance.m_dMoneyNum.ToString("N0");
+    }
+
+    /// <summary>Shows a ticket change the server has not confirmed yet (the player's data is not touched).</summary>
+    public void HintUpdateTicketNotSyncPlayerData(int iChange)
+    {
+        if (m_TicketLabel != null)
+            m_TicketLabel.text = (PlayerData.Instance.m_iTicketBalance + iChange).ToString("N0");
+    }
+
+    public void ShowLoadingCircle()
+    {
+        if (m_LoadingCircle != null)
+            m_LoadingCircle.SetActive(true);
+        NetworkForDisconnect.setLoading(70f);
+    }
+
+    public void HideLoadingCircle()
+    {
+        if (m_LoadingCircle != null)
+            m_LoadingCircle.SetActive(false);
+        NetworkForDisconnect.cancelLoading();
+    }
+
+    /// <summary>Asks for the game's latest winners again.</summary>
+    public void RefreshWinner()
+    {
+        NetworkConnt.Instance.SendGetTicketGameWinner(m_GameKey);
+    }
+
+    /// <summary>Opens the double-up game over the ticket game.</summary>
+    public void CreateTicketDoubleUpScreen(string sGameKey)
+    {
+        m_GameKey = sGameKey;
+        if (m_DoubleUpScreen != null)
+            return;
+        GameObject prefab = Resources.Load("TicketDoubleUp") as GameObject;
+        if (prefab != null)
+        {
+            m_DoubleUpScreen = Instantiate(prefab);
+            TicketDoubleCore core = m_DoubleUpScreen.GetComponent<TicketDoubleCore>();
+            if (core != null)
+                core.m_sGameName = sGameKey;
+        }
+    }
+
+    public void ExitDoubleGame()
+    {
+        if (m_DoubleUpScreen != null)
+            Destroy(m_DoubleUpScreen);
+        m_DoubleUpScreen = null;
+    }
+
+    /// <summary>Reloads the ticket game through the loading scene.</summary>
+    public void ReloadGameScene()
+    {
+        GameManager.Instance.LoadPassSceneToTicketGame(m_GameKey);
+    }
+
     /// <summary>A ticket game reply failed: the player is told the code and goes back to the lobby.</summary>
     public void ShowMsgByErrorCode(int iErrorCode)
     {
+        HideLoadingCircle();
         SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.StringMsg,
             MultLang.GetText(Txt.Content_UnexpectedMsg) + " (" + iErrorCode + ")", PushBtnEventType.BackToLobby);
     }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Handler;
 
 /// <summary>
 /// Scales this object to 0.9 on tablet-scale screens or on the Nokia N1 model; both checks apply

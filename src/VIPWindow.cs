@@ -1,5 +1,4 @@
 using UnityEngine;
-using PrimitiveTypes;
 
 /// <summary>
 /// Store window that switches between the VIP status, coin, ticket and SMS panels. Instance is set

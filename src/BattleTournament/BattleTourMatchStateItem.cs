@@ -1,10 +1,7 @@
 using UnityEngine;
-using Pelnono;
-using Pelnono.Train;
 
 namespace BattleTournament
 {
-    using NepworkPackages.Cmd;
     using static BattleTourDefine;
 
     /// <summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ValriZo;
 
-namespace OceanTreasure {
+namespace ValriZo {
   /// <summary>
   /// 鱼死掉回传参数
   /// </summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using UnitySteer2D.Behaviors;
-using PathScript;
+using static OceanTreasure.PathScript;
 
 namespace OceanTreasure
 {

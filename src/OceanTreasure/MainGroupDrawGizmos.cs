@@ -1,6 +1,6 @@
 using System.IO;
 using UnityEngine;
-using PathScript;
+using static OceanTreasure.PathScript;
 
 namespace OceanTreasure
 {

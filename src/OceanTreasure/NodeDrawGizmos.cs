@@ -1,5 +1,5 @@
 using UnityEngine;
-using PathScript;
+using static OceanTreasure.PathScript;
 
 namespace OceanTreasure
 {

@@ -560,19 +560,19 @@ namespace OceanTreasure
         /// </summary>
         private float GetWinTypeDelayTime(int wintype)
         {
-            ValriZo.ESkillType watype = (ValriZo.ESkillType)wintype;
+            ESkillType watype = (ESkillType)wintype;
             switch (watype)
             {
-                case ValriZo.ESkillType.Bomb:
+                case ESkillType.Bomb:
                     return 3.5f;
 
-                case ValriZo.ESkillType.Flash:
+                case ESkillType.Flash:
                     return 2.5f;
 
-                case ValriZo.ESkillType.Drill:
+                case ESkillType.Drill:
                     return 3.5f;
 
-                case ValriZo.ESkillType.Electric:
+                case ESkillType.Electric:
                     return 3.5f;
             }
 

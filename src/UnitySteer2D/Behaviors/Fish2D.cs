@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
 using OceanTreasure;
-using OceanTreasure.PathScript;
+using static OceanTreasure.PathScript;
 using ValriZo;
 
 namespace UnitySteer2D.Behaviors

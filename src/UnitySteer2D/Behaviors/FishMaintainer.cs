@@ -3,7 +3,7 @@ using PathologicalGames;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using OceanTreasure.PathScript;
+using static OceanTreasure.PathScript;
 using ValriZo;
 
 namespace UnitySteer2D.Behaviors

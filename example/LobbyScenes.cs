@@ -1,0 +1,88 @@
+// The lobby scenes of the scene table ("Lobby" and "VIP_LOBBY", GameConfig's names): what their scene files hold, written
+// as a scene file names it (component classes and serialized field values by name), so the rows may name classes whose
+// files are not in the build yet. Each holds LobbyHost with the machine picker (MachineStartMenu) and the menu it lays out
+// (MachineMenuBuilder_NoPage: a scroll view of icon grids, one game icon prefab per machine), the top bar, and the
+// lobby's panels with the components LobbyHost reads from them.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+public static class LobbyScenes
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    const string GameIconPrefab = "Lobby/GameIcon";
+
+    public static SceneDef Add(SceneTable table, string scene)
+    {
+        var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage", "TopBarControl");
+        def.Setup += s =>
+        {
+            // A lobby whose classes are not in the build yet is left as the placeholders made it.
+            try { Build(s); }
+            catch (Exception e) { Debug.LogError("[LobbyScenes] " + scene + ": " + e.Message); }
+        };
+        return def;
+    }
+
+    /// <summary>The prefabs the lobby loads: the game icon that the menu makes once per machine.</summary>
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        prefabs.Add(GameIconPrefab, "GameIconControl");
+    }
+
+    static void Build(Scene scene)
+    {
+        var host = Root(scene, "LobbyHost");
+        foreach (var panel in new[] { "InputFiledControl:CheckInput", "SocialFriendShow:ItemConter", "SocialGiftShow:ItemConter",
+                                      "ObjNumberAni:NumberAnimation", "userInfoPanel:UIPanel", "userInfoPanel:UserInfoUI" })
+        {
+            var p = panel.Split(':');
+            AddC((GameObject)Get(host, p[0]), p[1]);
+        }
+
+        // The menu: a scroll view over one grid of icons.
+        var builder = Root(scene, "MachineMenuBuilder_NoPage");
+        AddC(builder.gameObject, "UIScrollView");
+        var grid = new GameObject("DragGrid_00");
+        grid.transform.SetParent(builder.transform, false);
+        AddC(grid, "UIGrid");
+        Set(builder, "m_DragGrids", new[] { grid });
+        Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+
+        var picker = Root(scene, "MachineStartMenu");
+        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+    }
+
+    static Component AddC(GameObject go, string className)
+    {
+        var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
+        if (type == null) throw new InvalidOperationException("class " + className + " is not in the build");
+        return go.GetComponent(type) ?? go.AddComponent(type);
+    }
+
+    static Component Root(Scene scene, string className)
+    {
+        foreach (var go in scene.GetRootGameObjects())
+        {
+            var c = go.GetComponent(className);
+            if (c != null) return c;
+        }
+        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
+    }
+
+    static FieldInfo Field(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (f != null) return f;
+        }
+        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
+    }
+
+    static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
+
+    static object Get(object target, string name) { return Field(target, name).GetValue(target); }
+}

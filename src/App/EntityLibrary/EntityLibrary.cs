@@ -1,0 +1,4 @@
+// OceanTreasure/PlayersInfoHint.cs imports this namespace; nothing in it is used, so it only has to exist.
+namespace App.EntityLibrary
+{
+}

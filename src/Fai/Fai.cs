@@ -1,0 +1,4 @@
+// FishHunterOpenUI.cs and TableGameLobby.cs import this namespace; nothing in it is used, so it only has to exist.
+namespace Fai
+{
+}

@@ -1,0 +1,4 @@
+// OceanTreasure/AwardMoneyText.cs and PlayerOperation.cs import this namespace; nothing in it is used, so it only has to exist.
+namespace LanreBex
+{
+}

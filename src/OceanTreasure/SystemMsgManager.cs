@@ -1,0 +1,88 @@
+using System.Collections;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace OceanTreasure
+{
+    /// <summary>The kinds of system message: a passing notice, a request to the player, a hint while a skill shoots.</summary>
+    public enum ESystemMsgType
+    {
+        NormaldMsg,
+        RequestMsg,
+        SkillShootMsg,
+    }
+
+    /// <summary>
+    /// The one-line system message of the table: UpdateSystemMsg shows the text of a language key
+    /// (LanguageManager) for ShowTime seconds (a skill-shoot hint stays until OnShowTimeOut), and a
+    /// newer message replaces the one showing.
+    /// </summary>
+    public class SystemMsgManager : MonoBehaviour
+    {
+        public static SystemMsgManager Instance;
+
+        [SerializeField]
+        private GameObject m_MsgRoot;
+        [SerializeField]
+        private Text m_MsgText;
+        public float ShowTime = 2f;
+
+        private ESystemMsgType m_MsgType = ESystemMsgType.NormaldMsg;
+        private string m_MsgKey = string.Empty;
+        private Coroutine m_HideCoroutine;
+
+        public string CurrentKey { get { return m_MsgKey; } }
+        public bool IsShowing { get { return m_MsgRoot != null && m_MsgRoot.activeSelf; } }
+
+        private void Awake()
+        {
+            Instance = this;
+            if (m_MsgRoot != null)
+                m_MsgRoot.SetActive(false);
+        }
+
+        private void OnDestroy()
+        {
+            if (Instance == this)
+                Instance = null;
+        }
+
+        public ESystemMsgType GetMsgType()
+        {
+            return m_MsgType;
+        }
+
+        public void UpdateSystemMsg(string key, ESystemMsgType type = ESystemMsgType.NormaldMsg)
+        {
+            m_MsgKey = key;
+            m_MsgType = type;
+            string text = LanguageManager.Instance != null ? LanguageManager.Instance.GetStaticString(key) : null;
+            if (m_MsgText != null)
+                m_MsgText.text = string.IsNullOrEmpty(text) ? key : text;
+            if (m_MsgRoot != null)
+                m_MsgRoot.SetActive(true);
+
+            if (m_HideCoroutine != null)
+                StopCoroutine(m_HideCoroutine);
+            m_HideCoroutine = type == ESystemMsgType.SkillShootMsg ? null : StartCoroutine(HideAfter(ShowTime));
+        }
+
+        /// <summary>Hides the message after delay seconds (0: now).</summary>
+        public void OnShowTimeOut(float delay)
+        {
+            if (m_HideCoroutine != null)
+                StopCoroutine(m_HideCoroutine);
+            m_HideCoroutine = StartCoroutine(HideAfter(delay));
+        }
+
+        private IEnumerator HideAfter(float delay)
+        {
+            if (delay > 0f)
+                yield return new WaitForSeconds(delay);
+            if (m_MsgRoot != null)
+                m_MsgRoot.SetActive(false);
+            m_MsgType = ESystemMsgType.NormaldMsg;
+            m_HideCoroutine = null;
+        }
+    }
+}

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using DG.Tweening;
+using EntityLibrary;
+using UnityEngine;
+
+namespace OceanTreasure
+{
+    /// <summary>
+    /// One seat's cannon: the guns it has loaded (by gun id, from the gun table's prefab names), the
+    /// one in hand, its turning and its shot effects, and the skills the seat is using. The weapon
+    /// parent turns; each gun's GunManager gives its fire point.
+    /// </summary>
+    public class WeaponUIManager : MonoBehaviour
+    {
+        [SerializeField]
+        private GameObject m_WeaponParent;
+        [SerializeField]
+        private Transform m_GunBase;
+        [SerializeField]
+        private GameObject m_SeatObj;
+
+        /// <summary>Skills the seat is using now (WeaponManager.SetIsUsingSkill / SetUnuseSkill).</summary>
+        [NonSerialized]
+        public List<SkillModel> UsingSkills = new List<SkillModel>();
+        /// <summary>When each time-limited gun runs out, by gun id.</summary>
+        [NonSerialized]
+        public Dictionary<int, DateTime> m_WeaponTiming = new Dictionary<int, DateTime>();
+
+        /// <summary>Raised with the gun id when a gun has loaded and is in hand.</summary>
+        public event Action<int> FinishLoadGunAction;
+
+        private readonly Dictionary<int, GameObject> m_Guns = new Dictionary<int, GameObject>();
+        private int m_CurrentGunID = -1;
+        private int m_SeatID = -1;
+
+        public int CurrentGunID { get { return m_CurrentGunID; } }
+
+        private void Awake()
+        {
+            if (m_WeaponParent == null)
+                m_WeaponParent = gameObject;
+        }
+
+        public GameObject GetWeaponParent()
+        {
+            return m_WeaponParent;
+        }
+
+        /// <summary>Where the cannon turns about, in world space.</summary>
+        public Vector3 GetGunBasePos()
+        {
+            return m_GunBase != null ? m_GunBase.position : m_WeaponParent.transform.position;
+        }
+
+        public void PlayerJoin(int seat)
+        {
+            m_SeatID = seat;
+            UsingSkills.Clear();
+            if (m_SeatObj != null)
+                m_SeatObj.SetActive(true);
+            m_WeaponParent.SetActive(true);
+        }
+
+        public void PlayerLeft(int seat)
+        {
+            UsingSkills.Clear();
+            m_WeaponParent.SetActive(false);
+            if (m_SeatObj != null)
+                m_SeatObj.SetActive(false);
+        }
+
+        /// <summary>
+        /// Puts this gun in hand: loaded from its prefab the first time (the loaded gun is returned
+        /// once it is there; null while it loads or when the table has no such gun).
+        /// </summary>
+        public GameObject ChangeGun(int gunID, bool ForceRotate = false, bool UseAppearAnim = false, bool UseLeaveAnim = false)
+        {
+            GameObject gun;
+            if (m_Guns.TryGetValue(gunID, out gun) && gun != null)
+            {
+                ShowGun(gunID, UseAppearAnim);
+                return gun;
+            }
+
+            GunTemplate template = TableManager.GetGunTemplate((uint)gunID);
+            if (template == null)
+            {
+                Debug.LogError("WeaponUIManager: no gun " + gunID + " in the gun table");
+                return null;
+            }
+
+            SourceManager.Instance.LoadWeapon(template.PrefabName, (GameObject prefab) =>
+            {
+                if (prefab == null || this == null)
+                    return;
+                GameObject loaded = Instantiate(prefab);
+                loaded.name = template.PrefabName;
+                loaded.transform.SetParent(m_WeaponParent.transform, false);
+                loaded.transform.localPosition = Vector3.zero;
+                loaded.transform.localRotation = Quaternion.identity;
+                m_Guns[gunID] = loaded;
+                ShowGun(gunID, UseAppearAnim);
+            });
+            return null;
+        }
+
+        private void ShowGun(int gunID, bool useAppearAnim)
+        {
+            foreach (KeyValuePair<int, GameObject> kv in m_Guns)
+                if (kv.Value != null)
+                    kv.Value.SetActive(kv.Key == gunID);
+            m_CurrentGunID = gunID;
+
+            GameObject gun = m_Guns[gunID];
+            GunManager gunManager = gun.GetComponent<GunManager>();
+            if (gunManager != null)
+                gunManager.Init();
+            if (useAppearAnim)
+            {
+                gun.transform.localScale = Vector3.zero;
+                gun.transform.DOScale(Vector3.one, 0.2f);
+            }
+
+            if (FinishLoadGunAction != null)
+                FinishLoadGunAction(gunID);
+        }
+
+        /// <summary>Hides every gun (a skill's own weapon takes the seat).</summary>
+        public void DisableAllGunSkin()
+        {
+            foreach (GameObject gun in m_Guns.Values)
+                if (gun != null)
+                    gun.SetActive(false);
+        }
+
+        public GameObject GetGunObject(int gunID)
+        {
+            GameObject gun;
+            m_Guns.TryGetValue(gunID, out gun);
+            return gun;
+        }
+
+        /// <summary>The fire point of the gun in hand (the weapon parent while none is loaded).</summary>
+        public GameObject GetBulletFirePos()
+        {
+            return GetBulletFirePos(m_CurrentGunID);
+        }
+
+        public GameObject GetBulletFirePos(int gunID)
+        {
+            GameObject gun = GetGunObject(gunID);
+            GunManager gunManager = gun != null ? gun.GetComponent<GunManager>() : null;
+            if (gunManager != null && gunManager.GetBulletFirePos() != null)
+                return gunManager.GetBulletFirePos();
+            return m_WeaponParent;
+        }
+
+        /// <summary>The cannon's rotation for an aim angle (degrees from straight ahead, clockwise).</summary>
+        public Vector3 GetTurnWeaponDegree(int seat, float rotateValue)
+        {
+            return new Vector3(0f, 0f, -rotateValue);
+        }
+
+        /// <summary>Turns the local player's cannon.</summary>
+        public void TurnWeaponDirection(float angle)
+        {
+            TurnWeaponDirection(angle, m_SeatID);
+        }
+
+        /// <summary>Turns a seat's cannon.</summary>
+        public void TurnWeaponDirection(float angle, int seat)
+        {
+            m_WeaponParent.transform.localRotation = Quaternion.Euler(GetTurnWeaponDegree(seat, angle));
+        }
+
+        /// <summary>The muzzle flash of the gun in hand.</summary>
+        public void ShootSparkles(int gunType)
+        {
+            GunManager gunManager = GetGunManager(gunType);
+            if (gunManager != null)
+                gunManager.Shoot();
+        }
+
+        /// <summary>The recoil of the gun in hand.</summary>
+        public void ShootEffects(int gunID)
+        {
+            GunManager gunManager = GetGunManager(gunID);
+            if (gunManager != null)
+                gunManager.ShootEffect();
+        }
+
+        private GunManager GetGunManager(int gunID)
+        {
+            GameObject gun = GetGunObject(gunID) ?? GetGunObject(m_CurrentGunID);
+            return gun != null ? gun.GetComponent<GunManager>() : null;
+        }
+    }
+}

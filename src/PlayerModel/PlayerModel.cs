@@ -1,0 +1,4 @@
+// OceanTreasure/SkillSummonObject.cs imports this namespace; nothing in it is used, so it only has to exist.
+namespace PlayerModel
+{
+}

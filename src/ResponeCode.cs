@@ -1,0 +1,5 @@
+/// <summary>The success code of the old shop's replies.</summary>
+public enum ResponeCode
+{
+    kResponeSucess = 0,
+}

@@ -1,0 +1,118 @@
+using System;
+using DG.Tweening;
+using UnityEngine;
+
+/// <summary>
+/// A board of the slots race notice (contest info, machine choice, winners): set from the race
+/// data, the race's machines or the winner list, shown and hidden with a slide.
+/// </summary>
+public class SlotsRaceTipBoard : MonoBehaviour
+{
+    public UILabel m_TitleLabel;
+    public UISprite m_IconSprite;
+
+    /// <summary>Raised by the board's buttons with the button's index.</summary>
+    public Action<SlotsRaceTipBoard, int> Event_ClickButton;
+    /// <summary>Raised when the player closes the board.</summary>
+    public Action<SlotsRaceTipBoard> Event_Close;
+
+    public bool IsShown
+    {
+        get { return gameObject.activeSelf; }
+    }
+
+    public virtual void Set(SlotsRaceData Data)
+    {
+    }
+
+    public virtual void Set(int[] ListData)
+    {
+    }
+
+    public virtual void Set(JSON Data)
+    {
+    }
+
+    public virtual void Show(bool IsAnimation = false)
+    {
+        gameObject.SetActive(true);
+        if (IsAnimation)
+        {
+            DoMoveUpDownTween(500, 0, 0.5f, 0, Ease.OutCubic);
+        }
+    }
+
+    /// <summary>
+    /// Without the slide the board is off at once.
+    /// </summary>
+    public virtual void Hide(bool IsAnimation = false)
+    {
+        if (IsAnimation)
+        {
+            DoMoveUpDownTween(0, 500, 0.5f, 0, Ease.InCubic);
+        }
+        else
+        {
+            gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// Slides the board away (unless it is off already) and tells the notice.
+    /// </summary>
+    public virtual void OnClickClose()
+    {
+        if (IsShown)
+        {
+            Hide(true);
+        }
+        if (Event_Close != null)
+        {
+            Event_Close(this);
+        }
+    }
+
+    public void OnClickButton(int Index)
+    {
+        if (Event_ClickButton != null)
+        {
+            Event_ClickButton(this, Index);
+        }
+    }
+
+    /// <summary>
+    /// The board has slid up, out of sight.
+    /// </summary>
+    protected virtual void DoMoveUpTweenComplete()
+    {
+        gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// The board has slid down into place.
+    /// </summary>
+    protected virtual void DoMoveDownTweenComplete()
+    {
+    }
+
+    /// <summary>
+    /// Slides the board's local height from From to To; sliding up ends in DoMoveUpTweenComplete,
+    /// down in DoMoveDownTweenComplete.
+    /// </summary>
+    protected void DoMoveUpDownTween(float From, float To, float Duration, float Delay, Ease EaseType)
+    {
+        Vector3 _Pos = transform.localPosition;
+        transform.localPosition = new Vector3(_Pos.x, From, _Pos.z);
+        TweenCallback _OnComplete = To > From ? new TweenCallback(DoMoveUpTweenComplete) : new TweenCallback(DoMoveDownTweenComplete);
+        transform.DOLocalMoveY(To, Duration).SetDelay(Delay).SetEase(EaseType).OnComplete(_OnComplete);
+    }
+
+    /// <summary>
+    /// The sprite of the player's contest level: the name's level number (its trailing digits)
+    /// becomes the level counted from 1.
+    /// </summary>
+    protected string ChangeContestLevelStyleSprite(int Level, string SpriteName)
+    {
+        return SpriteName.TrimEnd('0', '1', '2', '3', '4', '5', '6', '7', '8', '9') + (Level + 1);
+    }
+}

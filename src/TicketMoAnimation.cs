@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class TicketMoAnimation : MonoBehaviour
+{
+    public enum AniMode
+    {
+        NORMAL,
+        LOOP,
+        EXIT,
+    }
+}

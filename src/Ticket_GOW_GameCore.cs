@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
+{
+}
