@@ -13,6 +13,10 @@ public static class Scenes
         LobbyScenes.AddPrefabs(Host.Prefabs);
         LobbyScenes.Add(table, "Lobby");
         LobbyScenes.Add(table, "VIP_LOBBY");
+        // The lobbies' sound and settings button, and the settings panel; PlatformScenes builds them.
+        PlatformScenes.AddPrefabs(Host.Prefabs);
+        PlatformScenes.Add(table, "Lobby");
+        PlatformScenes.Add(table, "VIP_LOBBY");
 
         // The machines' main games (GameConfig's scene names): MainGameAgent, its host and reels, the control bar,
         // the machine's DataSet and the title's own main-game components; SlotScenes builds what each holds.

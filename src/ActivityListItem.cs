@@ -126,7 +126,7 @@ public class ActivityListItem : UICommonUserListItem
 
         ChangeCouponPicture(m_Data.m_SymbolType);
 
-        if (GameData.Instance.m_APP_MODE == APP_MODE.DEMO)
+        if (GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW)
         {
             m_UpperMessage.text = "Achievement";
         }
@@ -141,7 +141,7 @@ public class ActivityListItem : UICommonUserListItem
         if(m_PlayerName != null)
             m_PlayerName.text = sValidated;
         
-        if (data.m_iType == (int)ActivityListUI.ESocialType.LEVEL)
+        if (data.m_iType == (int)CouponInfo.CouponType.Levelup)
         {
             // Level-up rows have no amount, so the floating-money sprite stays hidden.
             data.m_EarnAmount = 0;
@@ -177,7 +177,7 @@ public class ActivityListItem : UICommonUserListItem
             m_EarnMessage.text = data.m_EarnAmount.ToString("N0");
         }
 
-        if (GameData.Instance.m_APP_MODE == APP_MODE.DEMO)
+        if (GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW)
         {
             m_ButtonMoney.enabled = false;
             m_ButtonPic.enabled = false;
@@ -267,7 +267,7 @@ public class ActivityListItem : UICommonUserListItem
             {
                 SetCollectSuccess();
 
-                KnockSys.Instance.Share_50Times_And_GetShare_10Times(KnockSys.TYPE.SHARE_LUCKLY, 1);
+                KnockSys.Instance.Share_50Times_And_GetShare_10Times(0, 1);
             }
             else
             {

@@ -511,6 +511,9 @@ public class AnnounceCtrl
                 ArgsCtrl.Instance.m_sPatchUrl_TS = jsonData.ToString("PatchUrl_TS");
             }
 
+            // The content file list (versions of downloadable content) sits beside the patches.
+            MonoSingleton<PatchFileService>.Instance.Init(DeviceInformation.GameRealVersion(), ArgsCtrl.Instance.m_sPatchUrl_S3 + "/filelist.json", ArgsCtrl.Instance.m_sPatchUrl_TS + "/filelist.json", null);
+
             if (jsonData.fields.ContainsKey("rushSale_first_gate"))
             {
                 ArgsCtrl.Instance.m_iRushSale_first_gate = jsonData.ToInt("rushSale_first_gate");

@@ -297,7 +297,7 @@ public static class BaseFunc
     }
 
     /// <summary>Enables or disables a button; a disabled one is darkened by the given amount.</summary>
-    public static void SetButtonEnble(UIButton button, bool bEnable, float fDarken)
+    public static void SetButtonEnble(UIButton button, bool bEnable, float fDarken = 0.5f)
     {
         if (button == null)
             return;

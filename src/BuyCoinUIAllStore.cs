@@ -240,7 +240,7 @@ public class BuyCoinUIAllStore : MonoBehaviour
         }
         if (goPrentObj != null)
         {
-            SystemMessageControl.SystemMsgShow(goPrentObj, SystemMessageControl.MsgKind.StringMsg, sMsgWords, PushBtnEventType.NONE, string.Empty, string.Empty, true, isHide: true);
+            SystemMessageControl.SystemMsgShow(goPrentObj, SystemMessageControl.MsgKind.StringMsg, sMsgWords, PushBtnEventType.NONE, string.Empty, string.Empty, true, false);
         }
     }
 

@@ -1037,7 +1037,7 @@ public class BuyCtrl : MonoBehaviour
                 // Only passes on sale carry price and item amounts. A held pass instead carries
                 // remaining claims and the next claim time, measured against the server time sent
                 // with it.
-                if (cmdtInfo.Status == PassInfo.StatusType.Saling)
+                if (cmdtInfo.Status == PassInfo.StatusType.Product)
                 {
                     cmdtInfo.IsSaling = productJs.ToBoolean("can_buy");
 
@@ -1641,7 +1641,7 @@ public class BuyCtrl : MonoBehaviour
                     {
                         // A product with a flash-sale ID is recorded as a FLASH_SALE reward, and
                         // any other as NOMARL.
-                        type = (string.IsNullOrEmpty(m_BuyingProduct.m_sFlashSaleID)) ? GetProductData.TYPE.NOMARL : GetProductData.TYPE.FLASH_SALE;
+                        type = (string.IsNullOrEmpty(m_BuyingProduct.m_sFlashSaleID)) ? GetProductData.TYPE.NOMARL : GetProductData.TYPE.SUPER_DEAL;
                     }
                     else
                     {

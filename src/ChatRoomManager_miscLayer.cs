@@ -186,6 +186,7 @@ public partial class ChatRoomManager : IDisposable
         {
             return;
         }
+        _network.sendAddBlackFriend(id);
     }
 
     public void UnsetBlacklist(string id)
@@ -194,5 +195,6 @@ public partial class ChatRoomManager : IDisposable
         {
             return;
         }
+        _network.sendDelBlackFriend(id);
     }
 }

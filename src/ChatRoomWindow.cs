@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The one-to-one chat window: opened on a player, it shows the conversation with that player
-/// (ChatRoomManager holds it), sends what is typed, and loads earlier messages on request.
+/// (ChatRoomManager holds it), sends what is typed, loads earlier messages on request and
+/// blacklists the player.
 /// </summary>
 public class ChatRoomWindow : MonoBehaviour
 {
@@ -13,6 +14,8 @@ public class ChatRoomWindow : MonoBehaviour
 
     public UIInput m_Input;
     public UIButton m_SendButton;
+    /// <summary>Puts the other player on the blacklist: no messages either way.</summary>
+    public UIButton m_BlockButton;
     public ChatRoomPrevMsgButton m_PrevMsgButton;
     public UILabel m_TitleLabel;
     public UIGrid m_BubbleGrid;
@@ -31,6 +34,7 @@ public class ChatRoomWindow : MonoBehaviour
         m_OwnBubble.gameObject.SetActive(false);
         m_OtherBubble.gameObject.SetActive(false);
         UIButtonEventSender.AddTo(m_SendButton.gameObject, OnSendClick);
+        UIButtonEventSender.AddTo(m_BlockButton.gameObject, OnBlockClick);
         if (m_PrevMsgButton.ButtonCtrl != null)
         {
             UIButtonEventSender.AddTo(m_PrevMsgButton.ButtonCtrl.gameObject, OnPrevMsgClick);
@@ -79,6 +83,11 @@ public class ChatRoomWindow : MonoBehaviour
         m_Input.value = string.Empty;
         m_bWaitPush = true;
         ChatRoomManager.Instance.SendPushMessage(m_sTargetID, sMsg);
+    }
+
+    void OnBlockClick(object sender, EventArgs e)
+    {
+        ChatRoomManager.Instance.SetBlacklist(m_sTargetID);
     }
 
     void OnPrevMsgClick(object sender, EventArgs e)

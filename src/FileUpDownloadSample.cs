@@ -24,9 +24,8 @@ public class FileUpDownloadSample : MonoBehaviour {
 			// Destroy  object 
 			UnityEngine.Object.Destroy(tex);
 
-			// Each click appends another extension: "test.png", then "test.png.png"; downloads use
-			// the latest name.
-			_fileName+=".png";
+			// Downloads use the latest name.
+			_fileName = Path.GetFileNameWithoutExtension(_fileName) + ".png";
 			StartCoroutine(HTTPUploadFile(bytes));
 
 		}
@@ -39,7 +38,7 @@ public class FileUpDownloadSample : MonoBehaviour {
 			Debug.Log(t.text, Debug.PrintLevel.all);
 
 			byte[] bytes = t.bytes;
-			_fileName+=".txt";
+			_fileName = Path.GetFileNameWithoutExtension(_fileName) + ".txt";
 			StartCoroutine(HTTPUploadFile(bytes));
 		}
 	

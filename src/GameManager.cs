@@ -17,7 +17,8 @@ public class GameManager
     public bool bGameRoomReward;
     public static string st_sPublicShowVersion;
 
-    public bool m_bIsSoundOn = true;
+    /// <summary>Starts as the player last set it (MainGameAudioManager.SaveSoundSetting).</summary>
+    public bool m_bIsSoundOn = LoginData.Instance.GetLocalFlag(LoginData.Instance.GetRecordString(LoginData.SaveKey.SoundSwitchSetup)) != "IsFalse";
     public bool m_bIsGameFocus = true;
 
     private GameManager()
@@ -41,7 +42,7 @@ public class GameManager
     /// </summary>
     private static bool m_bIsRecordNetworkMode = m_bIsNetworkMode;
     public static string st_sPublicVersion = null;
-    public static string st_sDocumentFolder = null;
+    public static string st_sDocumentFolder = Application.persistentDataPath;
     public static string st_sCachesFolder = null;
 
 	public enum State

@@ -75,7 +75,7 @@ public class GiftCollectListItem
         if (!m_Data.m_bHasCollected)
         {
             // send free spins to you
-            if (GameData.Instance.m_APP_MODE == APP_MODE.BETA)
+            if (GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW)
             {
                 SetMessage("Send Free Spins To You");
                 //change this item to "free spins back"

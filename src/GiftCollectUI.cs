@@ -468,7 +468,7 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 		getRefreshGift();
 		
 		SetEmptyItemShow(false);
-		if(GameData.Instance.m_APP_MODE == APP_Mode.FREE_SPIN){
+		if(GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW){
 			CheckNoItemMessage(sNoFreeSpin);			
 		}else{
 			CheckNoItemMessage(MultLang.GetText(Txt.More_Friends_More_FREE_Coins));
@@ -604,7 +604,7 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 		if (LobbyHost.iSocialGifts <= 0) {
 			SetEmptyItemShow(true);
 			if(GameData.Instance != null){
-				if(GameData.Instance.m_APP_MODE == APP_Mode.FREE_SPIN){
+				if(GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW){
 					CheckNoItemMessage(sNoFreeSpin);			
 				}else{
 					CheckNoItemMessage(MultLang.GetText(Txt.More_Friends_More_FREE_Coins));
@@ -655,7 +655,7 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 			MultLang.SetLabel(m_CollectLabel, Txt.COLLECT_ALL);
 		}else if (m_CanSendBack > 0) {
 			BaseFunc.SetButtonEnble(m_CollectAllButton, true, 0.15f);
-			if(GameData.Instance.m_APP_MODE == APP_Mode.FREE_SPIN){
+			if(GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW){
 				m_CollectLabel.text = "FREE SPIN BACK ALL";
 				// Moves the label 50 left and widens the background by 90 each time this branch
 				// runs, so repeated calls keep moving them further.

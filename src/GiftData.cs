@@ -8,4 +8,6 @@ public class GiftData
     public int m_iGiftTID;
     public int m_iGiftAmount;
     public int m_iDecorateAmount;
+    /// <summary>False as parsed; collected gifts are removed from the list.</summary>
+    public bool m_bIsCollected;
 }

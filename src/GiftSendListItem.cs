@@ -92,7 +92,7 @@ public class GiftSendListItem : UICommonUserListItem
 
 		// In this app mode the button is shifted 40 left and its background widened by 90 to fit
 		// the longer caption.
-		if (GameData.Instance.m_APP_MODE == E_APP_MODE.E_Gapple)
+		if (GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW)
 		{
 			//=====Review===================================
 			m_SendButton.transform.localPosition = new Vector3(m_SendButton.transform.localPosition.x - 40f, m_SendButton.transform.localPosition.y, m_SendButton.transform.localPosition.z);

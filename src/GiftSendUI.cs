@@ -444,7 +444,7 @@ public class GiftSendUI : CommonGridListView<GiftSendListItem, FriendData>
 		
 		SetLinkButton( false );
 
-		if (GameData.Instance.m_APP_MODE == E_APP_MODE.E_Gapple)
+		if (GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW)
 		{
 			CheckNoItemMessage( m_HaveSentFreeSpin );
 		}

@@ -385,7 +385,7 @@ public class JackpotInSlot : JackpotWinnerBase
         {
             if (callback == null)
             {
-                EventDelegate.Remove(m_FadeTween.onFinished, _OnBoardFadeOutFinished);
+                EventDelegate.Remove(m_FadeTween.onFinished, () => _OnBoardFadeOutFinished());
             }
             else
             {

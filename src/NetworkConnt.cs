@@ -351,6 +351,7 @@ public partial class NetworkConnt
         // assignment is skipped.
         m_iStoreType = (int)Store.GOOGLE;
         Debug.Log("Store Type: " + (Store)m_iStoreType);
+        Initialize();
     }
 
     public static NetworkConnt Instance

@@ -96,7 +96,7 @@ public class ProductWeeklyPassItem : MonoBehaviour
 		switch (Status)
 		{
 		case PassInfo.StatusType.Product:
-			TigerCtrl.ShowGameObject(m_SaleRoot);
+			TigerCtrl.ShowGameObject(m_SaleRoot, true);
 			m_AmountPerDayOnSale.text = Info.m_dBaseCoins.ToString("N0");
 			m_AmoutTotalLabel.text = Info.m_dTotalCoins.ToString("N0");
 			m_OriginPriceLabel.text = "$ " + Info.OriginPrice.ToString("0.00");
@@ -106,7 +106,7 @@ public class ProductWeeklyPassItem : MonoBehaviour
 			m_IsStopCheckReceiveTime = true;
 			break;
 		case PassInfo.StatusType.Baught:
-			TigerCtrl.ShowGameObject(m_CollectRoot);
+			TigerCtrl.ShowGameObject(m_CollectRoot, true);
 			m_AmountPerDayOnCollect.text = Info.m_dBaseCoins.ToString("N0");
 			m_ReceiveTime = Info.ReceiveTime;
 			ShowReceiveTime();

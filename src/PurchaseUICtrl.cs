@@ -273,7 +273,7 @@ public class PurchaseUICtrl : MonoBehaviour
 
         Debug.Log("[PurchaseUICtrl] ReceiveInit");
 
-        for(var j = StorePageArgs.StorePageList.Length, i = 0; i < j; i++)
+        for(int j = StorePageArgs.StorePageList.Length, i = 0; i < j; i++)
         {
             var Info = StorePageArgs.StorePageList[i];
             var TabEnabled = Info.TabEnabled;
@@ -938,14 +938,13 @@ public class PurchaseUICtrl : MonoBehaviour
     #endregion TEST_FUNC
 
     /// <summary>
-    /// Adds 1 to the saved view count at most once per call, when any weekly-pass item is in Buying
-    /// status.
+    /// Adds 1 to the saved view count at most once per call, when any weekly-pass item is on sale.
     /// </summary>
     private void CheckWeeklyPassIsBaught()
     {
         foreach (var item in BuyCtrl.s_WeeklyPassProductList)
         {
-            if (item.Status == PassInfo.StatusType.Buying)
+            if (item.Status == PassInfo.StatusType.Product)
             {
                 var _SawCount = PlayerPrefs.GetInt("WeeklyPassSawCount");
 

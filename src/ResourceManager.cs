@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -36,16 +35,29 @@ public class ResourceManager : MonoSingleton<ResourceManager>
         DontDestroyOnLoad(gameObject);
         m_PatchManager = new PatchManager(gameObject);
         m_PatchManager.FileURI = FileURI;
-        m_PatchManager.PatchDirectory = Path.Combine(Application.persistentDataPath, "Patch");
-        m_PatchManager.GameDirectory = Path.Combine(Application.persistentDataPath, "Game");
-        m_PatchManager.RemoteHost = ArgsCtrl.Instance.m_sPatchUrl_S3;
         m_PatchManager.OnPatchEvent = OnPatch;
+        AddGroups();
+    }
+
+    /// <summary>The patch check address under the patch root of the player's region (the announcement may change the root after start).</summary>
+    private static string PatchHost()
+    {
+        return ((PlayerData.Instance.m_sIPCountry == "CN") ? ArgsCtrl.Instance.m_sPatchUrl_TS : ArgsCtrl.Instance.m_sPatchUrl_S3) + "/check";
+    }
+
+    /// <summary>One group per game, each with its scene bundle; re-adding reconfigures the groups for a new patch root.</summary>
+    private void AddGroups()
+    {
+        m_PatchManager.RemoteHost = PatchHost();
         for (int i = 0; i < con_iMachineIndexMax; i++)
         {
             string sScene = GameConfig.Instance.ConvertIndexToMGsceneName(i);
             if (!string.IsNullOrEmpty(sScene) && sScene != "none")
             {
+                bool bNew = string.IsNullOrEmpty(m_PatchManager.GetTitleName(i + 1));
                 m_PatchManager.Add(i + 1, sScene, sScene);
+                if (bNew)
+                    m_PatchManager.AddBundle(sScene, i + 1);
             }
         }
     }
@@ -54,6 +66,8 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     {
         if (EnablePatch && m_PatchManager != null)
         {
+            if (m_PatchManager.RemoteHost != PatchHost())
+                AddGroups();
             m_PatchManager.Update();
         }
     }

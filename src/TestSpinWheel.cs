@@ -60,8 +60,8 @@ public class TestSpinWheel : MonoBehaviour
         for (int i = 0; i < group.Length; i++)
         {
             // The int Random.Range excludes its upper bound, so with 13 sprites the order falls in
-            // 0..11.
-            int order = Random.Range(0, wheel.Symbols[0].SymbolSpriteTotalNum - 1);
+            // 0..12.
+            int order = Random.Range(0, wheel.Symbols[0].SymbolSpriteTotalNum);
             Symbol.Types s_type = Symbol.Types.Normal;
             if (order == 12) s_type = Symbol.Types.Wild;
             if (order == 11) s_type = Symbol.Types.Scatter;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using TicketDUEnumType;
 
 /// <summary>
 /// Heartbeat pulse on the main card. The type value selects the animation, the sound and the beat

@@ -2,10 +2,10 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Base of the rows of the social lists (friends, gifts, winners, ranks): the player's picture,
-/// name and message, and buttons that report to the list.
+/// Base of the user rows in the lobby's lists (gifts, friends, winners, coupons, contests): the
+/// player's picture, name and message, and the row's buttons.
 /// </summary>
-public class UICommonUserListItem : MonoBehaviour
+public class UICommonUserListItem : UIListItemCommon
 {
     public UITexture m_UserPicture;
     public UILabel m_NameField;
@@ -13,24 +13,48 @@ public class UICommonUserListItem : MonoBehaviour
 
     private WWW m_PicWWW;
 
-    /// <summary>Fetches the picture of that Facebook id (from the picture folder when saved there).</summary>
-    public void SetUserPic(string sFBID, bool bIsForceDownload, bool bIsShowDefault)
+    /// <summary>
+    /// Shows the picture of that social id: the saved file when there is one, else it is fetched
+    /// (when bIsDownload) and shown by UpdatePic once it arrives.
+    /// </summary>
+    public void SetUserPic(string sFBID, bool bIsShowDefault, bool bIsDownload)
     {
         if (string.IsNullOrEmpty(sFBID))
         {
+            SetUserPictureVisible(bIsShowDefault);
             return;
         }
+
         string sPath = PlayerData.getFBPicPath(sFBID);
-        m_PicWWW = new WWW(!bIsForceDownload && System.IO.File.Exists(sPath) ? "file://" + sPath : PlayerData.getFBPicWeb(sFBID));
+        if (System.IO.File.Exists(sPath))
+        {
+            ChangeUserPicture("file://" + sPath, true);
+        }
+        else if (bIsDownload)
+        {
+            ChangeUserPicture(PlayerData.getFBPicWeb(sFBID), true);
+        }
     }
 
-    /// <summary>Shows the picture once it has arrived (called every frame by the rows).</summary>
+    /// <summary>
+    /// Starts loading the picture at that address; UpdatePic shows it.
+    /// </summary>
+    public void ChangeUserPicture(string sURL, bool bIsVisible)
+    {
+        SetUserPictureVisible(bIsVisible);
+        m_PicWWW = string.IsNullOrEmpty(sURL) ? null : new WWW(sURL);
+    }
+
+    /// <summary>
+    /// Called from the rows' Update: puts the loaded picture on the row.
+    /// </summary>
     public void UpdatePic()
     {
         if (m_PicWWW == null || !m_PicWWW.isDone)
         {
             return;
         }
+
         if (string.IsNullOrEmpty(m_PicWWW.error) && m_UserPicture != null)
         {
             m_UserPicture.mainTexture = m_PicWWW.texture;
@@ -38,23 +62,36 @@ public class UICommonUserListItem : MonoBehaviour
         m_PicWWW = null;
     }
 
+    public void SetUserPictureVisible(bool bIsVisible)
+    {
+        if (m_UserPicture != null)
+        {
+            m_UserPicture.gameObject.SetActive(bIsVisible);
+        }
+    }
+
     public void SetUserName(string sName)
     {
         if (m_NameField != null)
+        {
             m_NameField.text = sName;
+        }
     }
 
     public void SetMessage(string sMessage)
     {
         if (m_Message != null)
+        {
             m_Message.text = sMessage;
+        }
     }
 
-    /// <summary>A click on the button is reported to the handler, with this row as the sender.</summary>
+    /// <summary>
+    /// The button's event sender calls the handler when the button is clicked, with the sender's
+    /// trigger ID in the arguments (the rows tell their buttons apart by it).
+    /// </summary>
     public void AddHandlerToEventButton(GameObject button, EventHandler handler)
     {
-        if (button == null || handler == null)
-            return;
-        UIEventListener.Get(button).onClick += delegate(GameObject go) { handler(this, EventArgs.Empty); };
+        UIButtonEventSender.AddTo(button, handler);
     }
 }

@@ -4,7 +4,7 @@ using UnityEngine;
 /// A button that shows one of its states (e.g. log in / logged in): the state's object is shown,
 /// the others hidden.
 /// </summary>
-public class UIMultiStateButton : MonoBehaviour
+public class UIMultiStateButton : UIButton
 {
     public GameObject[] m_StateObjs = new GameObject[0];
 

@@ -1,0 +1,66 @@
+// The lobby's sound and settings as the lobby scene file and its prefabs hold them (component classes and serialized
+// field values by name, so the rows may name classes whose files are not in the build yet): the lobby's audio
+// (MainGameAudioManager, whose music source loops and plays on awake; its clip is a blank placeholder), the social
+// starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI), and the settings panel prefab that
+// the starter loads (ToolPanel_NEW: ToolPanelUI).
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+public static class PlatformScenes
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    /// <summary>The prefabs the lobby loads for its settings.</summary>
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        prefabs.Add("ToolPanel_NEW", "ToolPanelUI");
+    }
+
+    /// <summary>Adds the lobby's audio and settings button to a lobby scene row.</summary>
+    public static void Add(SceneTable table, string scene)
+    {
+        table.Add(scene, "MainGameAudioManager", "SocialUIStarter").Setup += s =>
+        {
+            try { Build(s); }
+            catch (Exception e) { Debug.LogError("[PlatformScenes] " + scene + ": " + e.Message); }
+        };
+    }
+
+    static void Build(Scene scene)
+    {
+        var music = (AudioSource)Get(Root(scene, "MainGameAudioManager"), "LobbyBgAudio");
+        music.clip = new AudioClip { name = "LobbyBGM", length = 120f };
+        music.loop = true;
+        music.playOnAwake = true;
+
+        var starter = Root(scene, "SocialUIStarter");
+        var button = new GameObject("ToolButton");
+        button.transform.SetParent(starter.transform, false);
+        var message = button.AddComponent<UIButtonMessage>();
+        message.target = starter.gameObject;
+        message.functionName = "StartToolUI";
+    }
+
+    static Component Root(Scene scene, string className)
+    {
+        foreach (var go in scene.GetRootGameObjects())
+        {
+            var c = go.GetComponent(className);
+            if (c != null) return c;
+        }
+        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
+    }
+
+    static object Get(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (f != null) return f.GetValue(target);
+        }
+        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
+    }
+}
