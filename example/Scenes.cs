@@ -17,6 +17,19 @@ public static class Scenes
         PlatformScenes.AddPrefabs(Host.Prefabs);
         PlatformScenes.Add(table, "Lobby");
         PlatformScenes.Add(table, "VIP_LOBBY");
+        // The lobbies' gem-party entrance, the ticket center, the ticket games and the table-game lobby; TicketScenes builds them.
+        TicketScenes.AddPrefabs(Host.Prefabs);
+        TicketScenes.AddLobby(table, "Lobby");
+        TicketScenes.AddLobby(table, "VIP_LOBBY");
+        TicketScenes.Add(table);
+        // The store window under the lobbies' top bar; SocialScenes builds it.
+        SocialScenes.AddPrefabs(Host.Prefabs);
+        SocialScenes.Add(table, "Lobby");
+        SocialScenes.Add(table, "VIP_LOBBY");
+
+        // The fish game: its entry scene, its table scene and the prefabs of its bundles; FishScenes builds them.
+        FishScenes.AddPrefabs(Host.Prefabs);
+        FishScenes.Add(table);
 
         // The machines' main games (GameConfig's scene names): MainGameAgent, its host and reels, the control bar,
         // the machine's DataSet and the title's own main-game components; SlotScenes builds what each holds.
@@ -66,5 +79,25 @@ public static class Scenes
         SlotScenes.Add(table, "Game46_FaFaFa_MG", 45, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game47_GoldenHen_MG", 46, SlotScenes.Stack.Ver2, null, "G47_SpecialBetLineCtrl");
         SlotScenes.Add(table, "Game48_HelloDoggy_MG", 47, SlotScenes.Stack.Default, null);
+
+        // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.
+        BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main");
+        BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain");
+        BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain");
+        BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");
+        BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore");
+        BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
+        BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain");
+        BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore");
+        BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet");
+        BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore");
+        BonusScenes.Add(table, "Game16_HomeRunBaseball_BG", "BonusGame", "BaseballBonusGame");
+        BonusScenes.Add(table, "Game18_WeAreHeroines_BG", "BonusGame", "Heroines_BG_GameManager");
+        BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain");
+        BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager");
+        BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore");
+        BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");
+        BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");
+        BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgMainControl");
     }
 }

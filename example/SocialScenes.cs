@@ -1,7 +1,12 @@
 // The lobby's store, social and sales windows as the lobby scene file and its prefabs hold them (component classes and
 // serialized field values by name, so the rows may name classes whose files are not in the build yet): the store
 // window under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and
-// their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked).
+// their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
+// (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect
+// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows), the friend window
+// ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and coupon pages; the invite button calls
+// OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
+// carrier top-up window (BuyCoinUIAllStore).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -21,14 +26,58 @@ public static class SocialScenes
         prefabs.Add("Social/ProductRow", "ProductListItem", "UIButton");
         prefabs.Add("Social/PassPage", "PurchaseUIPass");
         prefabs.Add("Social/PassRow", "ProductWeeklyPassItem");
+
+        prefabs.Add("GiftUIBasic", "LobbyGiftUIMgr", "UIPanel").Build += go =>
+        {
+            var mgr = go.GetComponent("LobbyGiftUIMgr");
+            Set(mgr, "m_GiftCollectPanelPrefab", Resources.Load("Social/GiftCollectPanel", typeof(GameObject)));
+            Set(mgr, "m_GiftSendPanelPrefab", Resources.Load("Social/GiftSendPanel", typeof(GameObject)));
+        };
+        prefabs.Add("Social/GiftCollectPanel", "GiftCollectUI").Build += go =>
+        {
+            var page = go.GetComponent("GiftCollectUI");
+            Set(page, "m_ListItemPrefab", Resources.Load("Social/GiftCollectRow", typeof(GameObject)));
+            var all = Child(go, "CollectAllButton");
+            Set(page, "m_CollectAllButton", all.AddComponent<UIButton>());
+            var message = all.AddComponent<UIButtonMessage>();
+            message.target = go;
+            message.functionName = "OnCollectOrSendAll";
+        };
+        prefabs.Add("Social/GiftCollectRow", "GiftCollectListItem");
+        prefabs.Add("Social/GiftSendPanel", "GiftSendUI").Build += go =>
+            Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
+        prefabs.Add("Social/GiftSendRow", "GiftSendListItem");
+
+        prefabs.Add("FriendUIBasic", "LobbyFriendUIMgr", "UIPanel").Build += go =>
+        {
+            var mgr = go.GetComponent("LobbyFriendUIMgr");
+            Set(mgr, "friendListPrefab", Resources.Load("Social/FriendListPanel", typeof(GameObject)));
+            Set(mgr, "inviteFriendPrefab", Resources.Load("Social/InvitePanel", typeof(GameObject)));
+            Set(mgr, "activityPanelPrefab", Resources.Load("Social/ActivityPanel", typeof(GameObject)));
+        };
+        prefabs.Add("Social/FriendListPanel", "FacebookFriendListUI");
+        prefabs.Add("Social/InvitePanel", "InviteFriendUI").Build += go =>
+        {
+            var invite = Child(go, "InviteButton");
+            Set(go.GetComponent("InviteFriendUI"), "m_InviteButton", invite.AddComponent<UIButton>());
+            var message = invite.AddComponent<UIButtonMessage>();
+            message.target = go;
+            message.functionName = "OnInviteClick";
+        };
+        prefabs.Add("Social/ActivityPanel", "ActivityListUI").Build += go =>
+            Set(go.GetComponent("ActivityListUI"), "m_ListItemPrefab", Resources.Load("Social/ActivityRow", typeof(GameObject)));
+        prefabs.Add("Social/ActivityRow", "ActivityListItem");
+
+        prefabs.Add("Social/ChatRoom", "ChatRoomWindow");
+        prefabs.Add("Social/CarrierTopUp", "BuyCoinUIAllStore");
     }
 
     /// <summary>Adds the windows to a lobby scene row.</summary>
     public static void Add(SceneTable table, string scene)
     {
-        table.Add(scene, new Type[0]).Setup += s =>
+        table.Add(scene, "BannerIconCtrl", "JackpotInLobby").Setup += s =>
         {
-            try { BuildStore(s); }
+            try { BuildStore(s); BuildBanners(s); }
             catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
         };
     }
@@ -74,6 +123,21 @@ public static class SocialScenes
         var tabs = (Component)Get(ctrl, "m_TabRoot");
         Set(tabs, "m_TabButtons", new[] { Child(tabs.gameObject, "CoinTab"), Child(tabs.gameObject, "GemTab"), Child(tabs.gameObject, "PassTab") });
         Set(tabs, "m_Receiver", store);
+    }
+
+    /// <summary>The carousel: the banner picture that is copied once per place, and the container that slides (its
+    /// tween tells the carousel when a slide ends).</summary>
+    static void BuildBanners(Scene scene)
+    {
+        var banners = Root(scene, "BannerIconCtrl");
+        var picture = Child(banners.gameObject, "BaseBannerBG");
+        picture.AddComponent<UITexture>();
+        Set(banners, "m_BaseBannerBG", picture);
+        var container = Child(banners.gameObject, "BannerBGContainer");
+        var slide = container.AddComponent<TweenPosition>();
+        slide.enabled = false;
+        EventDelegate.Add(slide.onFinished, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), banners, "TweenFinished"));
+        Set(banners, "m_BannerBGContainer", container);
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>

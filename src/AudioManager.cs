@@ -9,6 +9,11 @@ using System;
 [RequireComponent(typeof(AudioSource))]
 [RequireComponent(typeof(TweenVolume))]
 public class AudioManager : MonoBehaviour {
+    /// <summary>The jackpot bar's sounds (JackpotTop), by their index in SoundList.</summary>
+    public enum Sound { Sound_JPFillMin, Sound_JPLeaveMin }
+    /// <summary>The zombie new-year bonus game's sounds (ZombieNewYearBgManager), by their index in SoundList.</summary>
+    public static class Music { public const int ZomBieYear_BG_Win_Amount = 0; public const int ZomBieYear_Hit = 1; }
+
     private TweenVolume _twv;
     private float _fVolume;
     public List<AudioClip> BGMList = new List<AudioClip>();

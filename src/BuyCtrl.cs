@@ -1639,7 +1639,7 @@ public class BuyCtrl : MonoBehaviour
                     GetProductData.TYPE type = GetProductData.TYPE.NOMARL;
                     if (m_BuyingProduct != null)
                     {
-                        // A product with a flash-sale ID is recorded as a FLASH_SALE reward, and
+                        // A product with a flash-sale ID is recorded as a SUPER_DEAL reward, and
                         // any other as NOMARL.
                         type = (string.IsNullOrEmpty(m_BuyingProduct.m_sFlashSaleID)) ? GetProductData.TYPE.NOMARL : GetProductData.TYPE.SUPER_DEAL;
                     }

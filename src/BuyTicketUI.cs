@@ -476,7 +476,7 @@ public class BuyTicketUI : MonoBehaviour
 				vPushBtnEventType = PushBtnEventType.UpdateTicketLoud;
 			}
             Debug.Log("vPushBtnEventType: " + vPushBtnEventType);
-            SystemMessageControl.SystemMsgShow(goPrentObj, SystemMessageControl.MsgKind.StringMsg, sMsgWords, vPushBtnEventType, isHide: true);
+            SystemMessageControl.SystemMsgShow(goPrentObj, SystemMessageControl.MsgKind.StringMsg, sMsgWords, vPushBtnEventType, string.Empty, string.Empty, true, false);
         }
     }
 

@@ -614,7 +614,7 @@ public class DailyGame : MonoBehaviour
         // The total is worked out here but not used in this method.
         double dTemp = iTotalWin + iExtraWin + iLikeWin;
 
-        int iShareKey = (int)ShareButtonIndex.FriendSuperBonus;
+        int iShareKey = (int)CouponInfo.CouponType.SuperBonus;
         string currShareId = string.Empty;
         if (GameData.Instance.m_CouponListDic != null && GameData.Instance.m_CouponListDic.Count > 0
             && GameData.Instance.m_CouponListDic.ContainsKey(iShareKey))

@@ -83,10 +83,11 @@ public class FeverGameBase : MonoBehaviour
     /// <summary>
     /// Plays the big-win effect of the graded win and waits until it is over; bSendFinish then
     /// tells the listeners of EffectManager.FinishPlayEffectEvent, as the effect itself does.
+    /// (Parameter names as the Ver2 fevers call them.)
     /// </summary>
-    protected IEnumerator SendShowWinEffectEvent(bool bShowEffect = true, bool bIsFreeGame = false, bool bSendFinish = false)
+    protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
-        if (bShowEffect && m_EffectControl != null && CheckIsNormalWinAbove())
+        if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
         {
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
             while (m_EffectControl.IsEffectPlaying())

@@ -19,7 +19,48 @@ public class FeverGameBasePlus : FeverGameBase
     protected double m_CurrentWin;
     protected double m_TotalWin;
 
+    /// <summary>
+    /// The fever's paid lines and, by [line, reel], the row of each paid cell (-1 off the line).
+    /// </summary>
+    protected int[] att;
+    protected int[,] atu;
+
     private int m_iWaitingPreWinWheel = -1;
+
+    /// <summary>
+    /// Shows the fever's paid lines once on the award display, over the fever's reels (m_ResultArray,
+    /// reel-major); only the first iLineCount lines of showBingo are read.
+    /// </summary>
+    protected void ShowLine(int iLineCount, int[] lineIDs, int[,] showBingo)
+    {
+        if (m_AwardControl == null || lineIDs == null || showBingo == null)
+        {
+            return;
+        }
+        foreach (int line in lineIDs)
+        {
+            bool[] match = line < iLineCount ? m_AwardControl.GetAwardFrameMatchList(line) : null;
+            for (int j = 0; match != null && j < match.Length && j < showBingo.GetLength(1); j++)
+            {
+                match[j] = showBingo[line, j] != -1;
+            }
+        }
+        m_AwardControl.AwardLineIDAry = lineIDs;
+        if (m_ResultArray != null)
+        {
+            int rows = m_ResultArray.Length / WheelCount;
+            int[,] grid = new int[rows, WheelCount];
+            for (int i = 0; i < WheelCount; i++)
+            {
+                for (int j = 0; j < rows; j++)
+                {
+                    grid[j, i] = m_ResultArray[i * rows + j];
+                }
+            }
+            m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, showBingo, null, null, WheelCount);
+        }
+        m_AwardControl.StartFeverDisplaySequence();
+    }
 
     public virtual void FinishToShowWin(float Timer)
     {

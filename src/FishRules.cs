@@ -130,7 +130,7 @@ public static class FishRules
 		case Fish2D.enumFishKind.enumFishFlashShark:
 			return true;
 		default:
-			return Fish.SubType != Fish2D.enumFishSubType.None;
+			return Fish.SubType != Fish2D.enumFishSubType.SpecialFish_None;
 		}
 	}
 
@@ -155,7 +155,7 @@ public static class FishRules
 
 	public static bool IsFeatureFish(Fish2D.enumFishSubType SubType)
 	{
-		return SubType != Fish2D.enumFishSubType.None;
+		return SubType != Fish2D.enumFishSubType.SpecialFish_None;
 	}
 
 	/// <summary>
@@ -163,7 +163,7 @@ public static class FishRules
 	/// </summary>
 	public static bool IsFeatureFishNotContainTreasure(Fish2D.enumFishSubType SubType)
 	{
-		if (SubType != Fish2D.enumFishSubType.None)
+		if (SubType != Fish2D.enumFishSubType.SpecialFish_None)
 		{
 			return SubType != Fish2D.enumFishSubType.SpecialFish_Treature;
 		}

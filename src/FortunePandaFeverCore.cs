@@ -555,7 +555,7 @@ public class FortunePandaFeverCore : FeverGameBasePlus
 
                     // Only win types up to Mega schedule StopShowBingo and FEVER_AGAIN here.
                     // Bigger wins depend on another path reaching FEVER_AGAIN.
-                    if (GameData.Instance.m_WinType <= WinType.Mega)
+                    if (GameData.Instance.m_WinType <= GameData.WIN_TYPE.MegaWin)
                     {
                         FinishToShowWin(2.5f);
                     }

@@ -9,9 +9,9 @@ using ValriZo;
 /// The fish game's own flow. It starts in the fish game's entry scene (FishHunter_Init, the fish
 /// lobby: the loading page shows there), reads the game's tables, takes the room the player's chosen
 /// bet belongs to (GameLevel, by the bet buttons' order) and loads the table scene (FishHunter) from
-/// the fish game's bundles. When that scene is in it makes the table client over the lobby's signed-in
-/// Ark client and sits down at a table of that room; once the sea is synced the loading page may close
-/// (SceneLoading.Restriction). GotoUnloadScene leaves the fish game for the casino's table-game lobby.
+/// the fish game's bundles. The table client (over the lobby's signed-in Ark client) is made before
+/// that scene loads; when the scene is in it sits down at a table of that room; once the sea is
+/// synced the loading page may close (SceneLoading.Restriction). GotoUnloadScene leaves the fish game for the casino's table-game lobby.
 /// </summary>
 public class GameLogic_Lobby : MonoBehaviour
 {
@@ -66,6 +66,10 @@ public class GameLogic_Lobby : MonoBehaviour
         Global.Instance.Name = PlayerData.Instance.m_sNickName;
         gameLevel = GetChosenLevel();
         SourceManager.Instance.SetBaseDownloadUrl(GameConfig.Instance.GetFishHunterPatchUrl());
+        // The table scene's components reach the client's systems from their Awake, so it is made first.
+        GameClient client = new GameClient(NetworkConnt.Instance.ArkClient);
+        Global.Instance.SetGameClient(client);
+        client.OnJoinTableEvent += OnJoinTable;
         StartCoroutine(Preload());
         StartLoadFishScene();
     }
@@ -109,11 +113,8 @@ public class GameLogic_Lobby : MonoBehaviour
     {
         if (loaded.name != GameSceneName)
             return;
-        GameClient client = new GameClient(NetworkConnt.Instance.ArkClient);
-        Global.Instance.SetGameClient(client);
-        client.OnJoinTableEvent += OnJoinTable;
         StartCoroutine(WaitForSea());
-        client.JoinTable(gameLevel.ToString());
+        Global.Instance.GameClient().JoinTable(gameLevel.ToString());
     }
 
     private void OnJoinTable(bool joined)

@@ -189,13 +189,12 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 			}
 		}
 		
-		// The index resets to 0 after each removal because the list shrinks under the loop.
-		// Setting j to 0 skips index 0 on the next pass, so a match there is found only if it
-		// moves up.
+		// The scan starts again from index 0 after each removal because the list shrinks under
+		// the loop.
 		for(int j=0;j<m_ManagedItemsList.Count;j++){
 			if (m_ManagedItemsList[j].SenderID == sID && !m_ManagedItemsList[j].CanSendBack && !m_ManagedItemsList[j].CanCollect) {
 				RemoveListItem(m_ManagedItemsList[j]);
-				j=0;
+				j=-1;
 			}
 		}
 	}

@@ -116,7 +116,7 @@ public class LevelUpCtrl
                         coupon.dCouponAmount = Convert.ToDouble(item["amount"]);
                         coupon.iType = Convert.ToInt32(item["type"]);
 
-                        if (coupon.iType == (int)PromotionBigAwardHandler.CouponType.LEVELUP)
+                        if (coupon.iType == (int)CouponInfo.CouponType.Levelup)
                         {
                            if (string.IsNullOrEmpty(m_LevelUpInfo.m_strCouponID))
                            {

@@ -722,7 +722,7 @@ public class LostMain : MonoBehaviour {
         Dictionary<int, NetData> Params = new Dictionary<int, NetData>();
         NetData nd;
         nd = new NetData();
-        nd.Type = ValueType.Int;
+        nd.Type = (int)NetData.Param.INT;
         nd.Data = nIndex;
         Params.Add(0, nd);
         return Params;

@@ -12,6 +12,8 @@ public class MoActor : MonoBehaviour
 		READY,
         WIN,
 		LOSE,
+		CHANGE,
+		EXIT,
 	};
 	
 	public enum ActorType {

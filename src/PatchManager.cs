@@ -371,6 +371,12 @@ public class PatchManager
 		return ( MaxConcurrent < 0 || Concurrent < MaxConcurrent ) && ( !bCheckWait || 0 >= _WaitQueue.Count );
 	}
 
+	/// <summary>Whether the wait queue is full, so a new download request would push out a waiting one.</summary>
+	public bool IsReachWaitQueueLimit()
+	{
+		return MaxWaiting >= 0 && _WaitQueue.Count >= MaxWaiting;
+	}
+
 	public List< string > GetAllBundles( int nGroup )
 	{
 		return _AllPatch.ContainsKey( nGroup ) ? _AllPatch[nGroup].AllBundles : null;

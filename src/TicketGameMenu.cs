@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using UnityEngine;
 using TicketGameMsgPack;
+using UIRelated;
 
 /// <summary>
 /// Menu that pools five drag pages and icons and refills them with game data as the player pages,

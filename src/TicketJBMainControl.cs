@@ -287,10 +287,8 @@ public class TicketJBMainControl : MonoBehaviour
             #region// awards
             case GameState.SHOWAWARDS:
                 {
-                    // The saved bet index is taken only when it is at most the array length; an
-                    // index equal to the length passes this check but is one past the last
-                    // element.
-                    if (TicketGameBetData.Instance.m_iTicketJackBeanBet <= m_iServerBetValueAryLength)
+                    // The saved bet index is taken only when it is inside the bet array.
+                    if (TicketGameBetData.Instance.m_iTicketJackBeanBet < m_iServerBetValueAryLength)
                     {
                         _iSelectAwardIndex = TicketGameBetData.Instance.m_iTicketJackBeanBet;
                     }

@@ -24,6 +24,7 @@ public class TopBarControl : MonoBehaviour
     public GameObject m_SpecialSaleGiftUI;
     public GameObject m_ReSaleCoinUI;
     public GameObject m_ReSaleGemUI;
+    public GameObject m_ReSaleLuckyWheelUI;
 
     private bool m_bIsTacoCallBuyUI;
     private FlashSaleInfo m_FlashSaleInfo;
@@ -99,6 +100,12 @@ public class TopBarControl : MonoBehaviour
     public void ShowReSaleGemUI()
     {
         Show(m_ReSaleGemUI, true);
+    }
+
+    public void ShowReSaleLuckyWheel(FlashSaleInfo info)
+    {
+        m_FlashSaleInfo = info;
+        Show(m_ReSaleLuckyWheelUI, true);
     }
 
     private static void Show(GameObject obj, bool bShow)

@@ -54,5 +54,20 @@ namespace BattleTournament
 			// Token: 0x040034A5 RID: 13477
 			PK_LOBBY
 		}
+
+		/// <summary>
+		/// Status ids of PK replies that BattleTourCtrl handles. The values follow the server
+		/// stand-in's status table: 1 refused in this state, 4 not enough PK tickets, 7 not yet
+		/// available (the battle has not ended); 10-12 are PK-only.
+		/// </summary>
+		public enum ERR_MSG_CODE
+		{
+			CODE_2_STATUS_CODE_ERR_GAME_STATUS_ERR = 1,
+			CODE_2_NO_PK_TICKET_OR_PKTICKET_NOT_ENOUGH = 4,
+			CODE_2_PK_STATUS_NOTBEGIN_OR_PK_NOT_END = 7,
+			CODE_2_MAX_BATTLE_COUNT = 10,
+			CODE_2_NEED_UPDATE = 11,
+			CODE_2_LEFT_TIME_ALERT = 12
+		}
 	}
 }

@@ -519,7 +519,7 @@ namespace BattleTournament
 				data2.m_state = (MatchState)array[i].ToInt("status");
 				// Only Playing and Retry carry a countdown, and only Finished carries a coin
 				// reward.
-				if (data2.m_state == MatchState.Playing)
+				if (data2.m_state == MatchState.NotFinish)
 				{
 					data2.m_iCountDownTime = array[i].ToInt("resume_left_time");
 					data2.m_iResumeGameID = array[i].ToInt("resume_game_id");
@@ -533,7 +533,7 @@ namespace BattleTournament
 					data2.m_dReward = array[i].ToDouble("coin_reward");
 				}
 				// A win result is read only for matches that are neither waiting nor playing.
-				if (data2.m_state != MatchState.WaitingOpponent && data2.m_state != MatchState.Playing)
+				if (data2.m_state != MatchState.WaitingOpponent && data2.m_state != MatchState.NotFinish)
 				{
 					data2.m_ResultState = (ResultState)array[i].ToInt("player_win_result");
 				}

@@ -344,7 +344,7 @@ namespace BattleTournament
             }
         }
 
-        public void ShowLoadingCircle(bool active , bool showTips , string strTip = "" )
+        public void ShowLoadingCircle(bool active , bool showTips = false, string strTip = "" )
         {
             if( m_Loading == null )
             {

@@ -354,7 +354,7 @@ namespace OceanTreasure
         /// <summary>
         /// 可重播
         /// </summary>
-        public void PlaySound(string sKey, bool bLoop, float fVolume = 1.0f)
+        public void PlaySound(string sKey, bool bLoop = false, float fVolume = 1.0f)
         {
             if (m_bSoundIsMute || !m_bAudioLoaded)
                 return;

@@ -1032,7 +1032,7 @@ namespace OceanTreasure
                 if (OutSpecial)
                 {
                     // With OutSpecial set, only NORMAL fish are taken.
-                    if (_Fish.SubType != Fish2D.enumFishSubType.NORMAL)
+                    if (_Fish.SubType != Fish2D.enumFishSubType.SpecialFish_None)
                     {
                         continue;
                     }

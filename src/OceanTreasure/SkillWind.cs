@@ -26,7 +26,7 @@ namespace OceanTreasure
         public void UseSkill(double Win, int Odds, int[] Fishes)
         {
             //Play declared board animation
-            ShowDeclaredBoard(1, "SpecialDeclare_Vortex", "14_wind_title", 0.5f, -1, finalMoney: 0, delay: 0, bet: 0);
+            ShowDeclaredBoard(1, "SpecialDeclare_Vortex", "14_wind_title", 0.5f, -1, 0, 0f, 0);
 
             //Wind Animation
             m_Wind.SetActive(true);

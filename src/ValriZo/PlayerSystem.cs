@@ -490,7 +490,7 @@ namespace ValriZo
 
         public void ReflashCoin()
         {
-            Send("reflash");
+            Send("reflash", new JSON());
             Global.DebugLog("Client Send to Server => ReflashCoin Data.");
         }
 

@@ -54,6 +54,12 @@ public class JSON
         return value == null ? 0 : Convert.ToInt32(value, CultureInfo.InvariantCulture);
     }
 
+    public short ToInt16(string fieldName)
+    {
+        object value = this[fieldName];
+        return value == null ? (short)0 : Convert.ToInt16(value, CultureInfo.InvariantCulture);
+    }
+
     public float ToFloat(string fieldName)
     {
         object value = this[fieldName];

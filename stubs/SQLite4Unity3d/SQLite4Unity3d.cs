@@ -1,4 +1,4 @@
-// Shim for SQLite4Unity3d, the sqlite-net copy that Lib/LocalStorage.cs imports by namespace:
+// Stand-in (a shim) for SQLite4Unity3d, the sqlite-net copy that Lib/LocalStorage.cs imports by namespace:
 // the names it uses, handed on to the sqlite-net-pcl package (namespace SQLite), which does the
 // work. The package knows a primary key only by its own attribute type, so for columns marked
 // with this namespace's [PrimaryKey] CreateTable adds a unique index (which INSERT OR REPLACE

@@ -633,6 +633,15 @@ namespace UnitySteer2D.Behaviors
             enumLineOff_Leave = 76,
 
             enumTotalFishType,
+
+            // Kinds only FishMaintainer names (line paths, the single nemo/gurnard variants, the
+            // nemo school): after the count, so the tables indexed by kind stay as they are.
+            enumType_Default_Line = 100,
+            enumType_Nemo01Bomb3X,
+            enumType_NemoLightning,
+            enumType_Gurnard01Bomb3X,
+            enumType_GurnardLightning,
+            enumType_FishSchoolNemo,
         };
 
         public enum enumFishUpdateType
@@ -2667,7 +2676,7 @@ namespace UnitySteer2D.Behaviors
 
             if(KillerSeat == GameClient.Instance.getGameSystem().getMainPlayerSeat())
             {
-                if(AudioManager.Instance != null)
+                if(OceanTreasure.AudioManager.Instance != null)
                 {
                     this.DeadVoice();
                 }
@@ -2859,7 +2868,7 @@ namespace UnitySteer2D.Behaviors
         }
         private void DeadVoice()
         {
-            AudioManager.Instance.PlayDeadVoice(type.ToString(), 1f);
+            OceanTreasure.AudioManager.Instance.PlayDeadVoice(type.ToString(), 1f);
         }
 
         public void SetAnimationState(EFishAnimaitonState State)

@@ -349,7 +349,7 @@ namespace UnitySteer2D.Behaviors
             {
                 // do not compute any force 
                 Fish2D f2 = FishList[i];
-                if (f2.state == Fish2D.State.Dead)
+                if (f2.state == Fish2D.enumFishState.enumFishCatched)
                     continue;
 
                 if (f2 != me)

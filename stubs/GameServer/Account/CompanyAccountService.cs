@@ -26,7 +26,7 @@ namespace GameServer.Account
             form.TryGetValue("ark_sign", out var arkSign);
             arkData ??= string.Empty;
             JsonObject data;
-            try { data = Js.ParseObject(Encoding.UTF8.GetString(Convert.FromBase64String(arkData))); }
+            try { data = Js.ParseObject(Encoding.UTF8.GetString(Ark.ArkEndpoints.FromBase64(arkData))); }
             catch (FormatException) { data = null; }
             if (data == null) return Answer(DataNone, endpoint, null);
 

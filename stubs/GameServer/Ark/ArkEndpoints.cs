@@ -53,7 +53,7 @@ namespace GameServer.Ark
         {
             error = null;
             JsonObject outer;
-            try { outer = Js.ParseObject(Encoding.UTF8.GetString(Convert.FromBase64String(body.Trim()))); }
+            try { outer = Js.ParseObject(Encoding.UTF8.GetString(FromBase64(body))); }
             catch (FormatException) { outer = null; }
             if (outer == null) { error = "bad envelope"; return null; }
             string arkData = outer.Str("ark_data");
@@ -62,8 +62,18 @@ namespace GameServer.Ark
                 error = "bad signature";
                 return null;
             }
-            try { return Js.ParseObject(Encoding.UTF8.GetString(Convert.FromBase64String(arkData))); }
+            try { return Js.ParseObject(Encoding.UTF8.GetString(FromBase64(arkData))); }
             catch (FormatException) { error = "bad ark_data"; return null; }
+        }
+
+        /// <summary>Base64 read leniently, as the real server does: characters outside the alphabet are skipped (the client
+        /// sends its text as two bytes per char, a NUL after each).</summary>
+        internal static byte[] FromBase64(string text)
+        {
+            var sb = new StringBuilder(text?.Length ?? 0);
+            foreach (char c in text ?? "")
+                if (c >= 'A' && c <= 'Z' || c >= 'a' && c <= 'z' || c >= '0' && c <= '9' || c == '+' || c == '/' || c == '=') sb.Append(c);
+            return Convert.FromBase64String(sb.ToString());
         }
 
         internal static HttpResponse Reply(JsonObject json) => HttpResponse.Text(Convert.ToBase64String(Encoding.UTF8.GetBytes(json.ToJsonString())));

@@ -108,9 +108,17 @@ namespace GameServer.Commands
         {
             int game = c.D.Int("game_id", c.P.Slot?.GameId ?? 0);
             var pools = new JsonArray();
+            var data = new JsonObject { ["game_id"] = game };
+            int i = 0;
             foreach (var (name, seed) in Jackpots.InGame)
-                pools.Add(new JsonObject { ["jp_type"] = name, ["pool"] = c.W.JackpotPool(Jackpots.InGameKey(game, name), seed) });
-            return Reply.Ok(new JsonObject { ["game_id"] = game, ["jp_list"] = pools, ["grand_pool"] = c.W.JackpotPool(Jackpots.InGameKey(game, "grand"), Jackpots.InGame[0].Seed) });
+            {
+                double pool = c.W.JackpotPool(Jackpots.InGameKey(game, name), seed);
+                pools.Add(new JsonObject { ["jp_type"] = name, ["pool"] = pool });
+                data[(i++).ToString()] = pool;    // the in-slot displays read the pools by index, "0" = grand
+            }
+            data["jp_list"] = pools;
+            data["grand_pool"] = c.W.JackpotPool(Jackpots.InGameKey(game, "grand"), Jackpots.InGame[0].Seed);
+            return Reply.Ok(data);
         }
 
         // ---------------------------------------------------------------- sessions and logs
@@ -143,17 +151,35 @@ namespace GameServer.Commands
         }
 
         static readonly double[] FishRankPrizes = { 400000, 200000, 100000, 50000, 20000 };
+        internal static double FishRankPrize(int rank) => rank >= 1 && rank <= FishRankPrizes.Length ? FishRankPrizes[rank - 1] : 0;
 
-        /// <summary>Yesterday's fish-game rank prize, paid once.</summary>
+        /// <summary>Yesterday's fish-game rank prize, paid once: data.promo_info_list [{data {btn, title, msg, reward{coin}, leader[top 3]}}]
+        /// as DailyRankWinAward reads it; an empty list when there is nothing to pay.</summary>
         static JsonObject FishRankReward(Ctx c)
         {
             long day = Player.Today - 1;
             var ranked = c.W.FishRanking(day);
             int rank = ranked.FindIndex(x => x.ArkId == c.P.ArkId) + 1;
-            if (rank < 1 || rank > FishRankPrizes.Length) return Reply.Error(Status.NotFound, "no rank prize");
-            if (!c.W.FishDailyPaid.Add((day, c.P.ArkId))) return Reply.Error(Status.NotReady, "rank prize already taken");
+            var none = new JsonObject { ["promo_info_list"] = new JsonArray() };
+            if (rank < 1 || rank > FishRankPrizes.Length) return Reply.Error(Status.NotFound, "no rank prize", none);
+            if (!c.W.FishDailyPaid.Add((day, c.P.ArkId))) return Reply.Error(Status.NotReady, "rank prize already taken", none);
             c.P.Balance += FishRankPrizes[rank - 1];
-            return Reply.Ok(new JsonObject { ["rank"] = rank, ["score"] = ranked[rank - 1].Score, ["reward"] = new JsonObject { ["coin"] = FishRankPrizes[rank - 1] }, ["balance"] = c.P.Balance });
+            var leaders = Js.List(ranked.Take(3).Select((x, i) =>
+            {
+                var v = c.W.Find(x.ArkId)?.PublicView() ?? new JsonObject { ["user_id"] = x.ArkId };
+                v["rank"] = i + 1; v["score"] = x.Score; v["reward"] = new JsonObject { ["coin"] = FishRankPrizes[i] };
+                return (JsonNode)v;
+            }));
+            var win = new JsonObject
+            {
+                ["btn"] = "Claim Prize", ["title"] = "Congratulations", ["vip_level_up"] = false,
+                ["msg"] = "Leader board prize for place " + rank, ["reward"] = new JsonObject { ["coin"] = FishRankPrizes[rank - 1] }, ["leader"] = leaders,
+            };
+            return Reply.Ok(new JsonObject
+            {
+                ["rank"] = rank, ["score"] = ranked[rank - 1].Score, ["reward"] = new JsonObject { ["coin"] = FishRankPrizes[rank - 1] }, ["balance"] = c.P.Balance,
+                ["promo_info_list"] = new JsonArray { new JsonObject { ["data"] = win } },
+            });
         }
 
         static JsonObject PromoReward(Ctx c) => Reply.Error(Status.NotFound, "no promo reward waiting");

@@ -181,6 +181,8 @@ namespace GameServer.Commands
             };
             if (!string.IsNullOrEmpty(order.BoxId))
                 data["treasure"] = Treasure.TreasureBook.Bought(c, order);
+            // a purchase (other than the wheel itself) is followed by the lucky wheel's offer
+            if (order.Event != LuckyWheel.Event && LuckyWheel.Offer(c.W) is JsonObject offer) data["flash_sale"] = offer;
             return Reply.Ok(data);
         }
 
@@ -199,6 +201,13 @@ namespace GameServer.Commands
             var product = order.Product;
             int vipBefore = p.VipType;
             double coin = product.TotalCoin * (1 + 0.1 * p.VipType);
+            JsonObject wheel = null;
+            if (order.Event == LuckyWheel.Event)
+            {
+                var spin = LuckyWheel.Spin(c.W, product, coin);
+                coin = System.Math.Round(coin * spin.Rate);
+                wheel = spin.Data;
+            }
             p.Balance += coin;
             p.Ticket += product.TotalTicket;
             p.PkTicket += product.TotalPk;
@@ -217,6 +226,7 @@ namespace GameServer.Commands
             };
             if (p.VipType > vipBefore) game["after_vip_level_info"] = VipLevelInfo(p.VipType);
             if (!string.IsNullOrEmpty(order.Event)) game["event"] = order.Event;
+            if (wheel != null) game["lucky_wheel_data"] = wheel;
             return game;
         }
 

@@ -173,6 +173,14 @@ namespace GameServer.Commands
                 ["opponent_done"] = other != null && other.Done,
                 ["status"] = me.Done ? (other != null && other.Done ? 99 : 1) : 0,
                 ["coin_reward"] = result == 1 ? b.Room.Prizes[b.Round - 1] : 0,
+                // the result windows: the prize held before this round, this round's, the last round's; what may follow
+                ["pre_prize"] = b.Round > 1 ? b.Room.Prizes[b.Round - 2] : 0,
+                ["cur_prize"] = b.Room.Prizes[b.Round - 1],
+                ["total_prize"] = b.Room.Prizes[b.Room.Prizes.Length - 1],
+                ["can_next_round"] = result == 1 && b.Round < b.Room.Prizes.Length,
+                ["can_get_prize"] = result == 1 && !me.PrizeTaken,
+                ["retry_pkticket"] = TicketFor(b.Room, b.Round),
+                ["retry_left_time"] = 3600,
             };
             if (other != null)
             {

@@ -263,6 +263,10 @@ namespace GameServer.Fish
                     Broadcast("gamemarquee", "game_marquee", new JsonObject { ["nickname"] = c.Player.Nickname, ["vip_level"] = c.Player.VipType.ToString(), ["fish_code"] = f.Type.ToString(), ["total_win"] = coin.ToString(), ["barrel_bet"] = bet.ToString(), ["id"] = c.Player.ArkId });
                 }
                 dead[fid.ToString()] = entry;
+                // a crab that carries a skill gives it to the seat that caught it (Fish2D.enumFishType: 21 bomb crab, 34 multi-bomb
+                // crab, 23 drill crab; 22 laser crab: the chain-lightning skill is the stand-in's choice), told to the whole table
+                string skill = f.Type == 21 || f.Type == 34 ? "sk_bomb" : f.Type == 23 ? "sk_drill" : f.Type == 22 ? "sk_electric" : null;
+                if (skill != null) Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
             }
             c.Player.Balance += win;
             S(c).Won += win;
@@ -337,7 +341,12 @@ namespace GameServer.Fish
             if (cmd == "sk_icons")
             {
                 var icons = d.IntList("icons");
-                return new JsonObject { ["status"] = 0, ["items"] = Js.List(icons.Select(id => (JsonNode)new JsonObject { ["id"] = id, ["count"] = acc.Count(id), ["gem"] = Systems.FishSideSystems.Item(id)?.BuyGem ?? 0 })) };
+                return new JsonObject { ["status"] = 0, ["items"] = Js.List(icons.Select(id => (JsonNode)new JsonObject
+                {
+                    ["id"] = id, ["count"] = acc.Count(id), ["gem"] = Systems.FishSideSystems.Item(id)?.BuyGem ?? 0,
+                    // SkillIconData's names for the same: item, quantity, bound quantity (none are bound here), gem price, locked
+                    ["item_id"] = id, ["qty"] = acc.Count(id), ["bind_qty"] = 0, ["buy"] = Systems.FishSideSystems.Item(id)?.BuyGem ?? 0, ["lock"] = false,
+                })) };
             }
             if (SkillItems.TryGetValue(cmd, out int item))
             {
@@ -353,7 +362,12 @@ namespace GameServer.Fish
                 if (cmd == "sk_summon")
                 {
                     var boss = Spawn(_world.Rng, Now, 16 + _world.Rng.Next(4));
-                    reply["fish_info"] = new JsonArray { FishJson(boss) };
+                    var info = FishJson(boss);
+                    // a spawn instruction in CreateFishData's names: one fish, no formation
+                    info["fish_id"] = boss.Id; info["fish_type"] = new JsonArray { boss.Type }; info["feature"] = boss.Feature; info["feature_position"] = 0;
+                    info["x"] = boss.X; info["y"] = boss.Y; info["o"] = boss.O;
+                    info["fish_num"] = 1; info["fish_array"] = 0; info["fish_array_type"] = ""; info["combine_type"] = 0; info["group_id"] = 0;
+                    reply["fish_info"] = new JsonArray { info };
                 }
                 Broadcast("skill", cmd, reply, except: c);
                 return reply;
@@ -365,6 +379,7 @@ namespace GameServer.Fish
                 case "sk_drill_shoot":
                 {
                     var reply = new JsonObject { ["status"] = 0, ["seat"] = seat, ["x"] = d.Dbl("x"), ["y"] = d.Dbl("y"), ["time"] = 5 };
+                    if (d.Arr("fish_id") is JsonArray aimed) reply["fish_id"] = aimed.DeepClone();   // the laser's target, for the other seats
                     Broadcast("skill", cmd, reply, except: c);
                     return reply;
                 }
@@ -376,7 +391,9 @@ namespace GameServer.Fish
                 case "sk_drill_bomb":
                 {
                     // the skill's area kills what it covers with a raised chance, paid at the seat's bet
-                    var list = (d.Arr("fish") ?? d.Arr("fish_id"))?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>();
+                    // "fish" is a list, or one fish id (sk_drill_hit)
+                    var list = (d.Arr("fish") ?? d.Arr("fish_id"))?.Select(n => Js.ToInt(n))
+                        ?? (d["fish"] is JsonValue one ? new[] { Js.ToInt(one) } : Enumerable.Empty<int>());
                     var hit = Hit(c, list, bet, boost: 3);
                     var reply = new JsonObject
                     {
@@ -393,6 +410,8 @@ namespace GameServer.Fish
                         ["coin"] = hit.Win,
                         ["credits"] = c.Player.Balance,
                         ["crab"] = d.Int("crab"),
+                        // the drill's hit, fish by fish: {"<fish id>": {odds, coin}}
+                        ["fish_dead_dict"] = new JsonObject(hit.Ids.Select((id, i) => new KeyValuePair<string, JsonNode>(id.ToString(), new JsonObject { ["odds"] = hit.Odds[i], ["coin"] = bet * hit.Odds[i] }))),
                     };
                     Broadcast("skill", cmd, reply, except: c);
                     return reply;
@@ -451,23 +470,39 @@ namespace GameServer.Fish
         {
             long day = cmd == "last" ? Player.Today - 1 : Player.Today;
             var ranked = _world.FishRanking(day);
+            // A row as DailyRankManager reads it: the public view, rank, score, the prize of that rank, coins and gems.
             JsonObject Row(string arkId, double score)
             {
                 var p = _world.Find(arkId);
                 var v = p?.PublicView() ?? new JsonObject { ["user_id"] = arkId };
-                v["rank"] = ranked.FindIndex(x => x.ArkId == arkId) + 1;
+                int rank = ranked.FindIndex(x => x.ArkId == arkId) + 1;
+                v["rank"] = rank;
                 v["score"] = score;
+                v["reward"] = new JsonObject { ["coin"] = Commands.MiscCommands.FishRankPrize(rank) };
+                v["coin"] = p?.Balance ?? 0;
+                v["gem"] = p?.Ticket ?? 0;
                 return v;
             }
+            int me = ranked.FindIndex(x => x.ArkId == c.Player.ArkId);
+            JsonObject Mine() => me < 0 ? null : Row(c.Player.ArkId, ranked[me].Score);
             switch (cmd)
             {
                 case "now":
                 case "last":
                     int skip = Math.Max(0, d.Int("s")), limit = Math.Max(1, d.Int("l", 20));
-                    return new JsonObject { ["status"] = 0, ["list"] = Js.List(ranked.Skip(skip).Take(limit).Select(x => (JsonNode)Row(x.ArkId, x.Score))), ["total"] = ranked.Count };
+                    var rows = Js.List(ranked.Skip(skip).Take(limit).Select(x => (JsonNode)Row(x.ArkId, x.Score)));
+                    var reply = new JsonObject { ["status"] = 0, ["leader"] = rows, ["list"] = rows.DeepClone(), ["total"] = ranked.Count };
+                    if (me >= 0) reply["my_rank"] = Mine();
+                    return reply;
                 case "info":
-                    int me = ranked.FindIndex(x => x.ArkId == c.Player.ArkId);
-                    return new JsonObject { ["status"] = 0, ["my_rank"] = me < 0 ? new JsonObject { ["rank"] = 0, ["score"] = 0 } : Row(c.Player.ArkId, ranked[me].Score), ["total"] = ranked.Count };
+                    // the daily board runs from 00:00 UTC to the next 00:00; any VIP level takes part (rule_arg 0 = VIP1)
+                    long start = Player.Today * 86400, end = start + 86400;
+                    return new JsonObject
+                    {
+                        ["status"] = 0, ["my_rank"] = Mine() ?? new JsonObject { ["rank"] = 0, ["score"] = 0 }, ["total"] = ranked.Count,
+                        ["rule"] = 0, ["rule_arg"] = 0, ["display_num"] = 50, ["rank_id"] = "fish_daily", ["title"] = "Leader board",
+                        ["session_start_time"] = start, ["session_end_time"] = end, ["remaining_time"] = end - World.NowSec,
+                    };
                 case "settle":
                     return new JsonObject { ["status"] = 0, ["day"] = Player.Today - 1 };
                 default: return Unknown("rank", cmd);

@@ -152,10 +152,15 @@ namespace UnityEngine
         public bool isStreamedSceneAssetBundle { get { return false; } }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+        // A prefab named in the host's prefab table (by name or file name) is built as Resources.Load builds it.
         public Object LoadAsset(string name, Type type)
         {
-            return type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)
-                ? Runtime.Placeholders.Prefab(type, name) : Runtime.Placeholders.Asset(type, name);
+            if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            {
+                var row = Hosting.Host.Prefabs.Find(name) ?? Hosting.Host.Prefabs.Find(System.IO.Path.GetFileNameWithoutExtension(name ?? ""));
+                return row != null ? Resources.Prefab(row, type, System.IO.Path.GetFileNameWithoutExtension(name)) : Runtime.Placeholders.Prefab(type, name);
+            }
+            return Runtime.Placeholders.Asset(type, name);
         }
         public Object[] LoadAllAssets() { return new[] { mainAsset }; }
         public T[] LoadAllAssets<T>() where T : Object { return mainAsset is T t ? new[] { t } : new T[0]; }

@@ -46,14 +46,15 @@ namespace UnityEngine
         }
 
         // A prefab row of the host's table: its root components on one blank asset object, unset references as placeholders.
-        static Object Prefab(SceneDef row, Type type, string name)
+        internal static Object Prefab(SceneDef row, Type type, string name)
         {
             var go = new GameObject(name, true);
             var made = new List<Component>();
             foreach (var t in row.Roots) { var c = go.AddComponent(t); if (c != null) made.Add(c); }
+            row.Build?.Invoke(go);
             foreach (var c in made) Placeholders.Fill(c, made, 0);
             if (type == typeof(Object) || type == typeof(GameObject)) return go;
-            return go.GetComponent(type);
+            return go.GetComponent(type) ?? go.GetComponentInChildren(type, true);
         }
 
         static string FindFile(string path)

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: colliders and rigidbodies; there is no physics engine, they hold their values and casts hit nothing.
+// Stand-in for the Unity engine: colliders and rigidbodies; there is no physics engine: they hold their values; 2D triggers and
+// 2D ray casts work on the 2D colliders' shapes (Runtime/Contacts2D.cs), 3D casts hit nothing.
 namespace UnityEngine
 {
     public class Collider : Component
@@ -62,6 +63,16 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         public Vector2[] points { get; set; } = new Vector2[0];
+        public override Bounds bounds
+        {
+            get
+            {
+                if (points.Length == 0) return base.bounds;
+                var b = new Bounds(transform.TransformPoint(points[0] + offset), Vector3.zero);
+                foreach (var p in points) b.Encapsulate(transform.TransformPoint(p + offset));
+                return b;
+            }
+        }
     }
 
     public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
@@ -109,11 +120,10 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return default(RaycastHit2D); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return default(RaycastHit2D); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction) { return new RaycastHit2D[0]; }
-        public static Collider2D OverlapPoint(Vector2 point) { return null; }
+        public const int DefaultRaycastLayers = ~(1 << 2);
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return Raycast(origin, direction, float.PositiveInfinity); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return Raycast(origin, direction, distance, DefaultRaycastLayers); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Runtime.Contacts2D.Raycast(origin, direction, distance, layerMask); }
     }
 
     public static class Physics

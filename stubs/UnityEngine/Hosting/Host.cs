@@ -29,6 +29,8 @@ namespace UnityEngine.Hosting
         public static readonly SceneTable Scenes = new SceneTable();
         // Prefabs that Resources.Load builds from root component types (by resource path) instead of a blank placeholder.
         public static readonly SceneTable Prefabs = new SceneTable();
+        // Paths that Handheld.PlayFullScreenMovie played since the last Reset.
+        public static readonly System.Collections.Generic.List<string> MoviesPlayed = new System.Collections.Generic.List<string>();
 
         // Every log line (Debug.Log..., exceptions from scripts): type, message, stack trace. Null: dropped.
         public static Action<LogType, string, string> Sink { get; set; } = ConsoleSink;
@@ -51,11 +53,13 @@ namespace UnityEngine.Hosting
             Lifecycle.Clear();
             Coroutines.Clear();
             Invokes.Clear();
+            Contacts2D.Clear();
             Web.Clear();
             Time.Reset(FrameDelta);
             Application.Reset();
             SceneManagement.SceneManager.Reset();
             Resources.Reset();
+            MoviesPlayed.Clear();
             PlayerPrefs.Reload();
             if (RandomSeed.HasValue) Random.InitState(RandomSeed.Value);
         }

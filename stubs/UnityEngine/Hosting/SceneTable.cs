@@ -13,6 +13,9 @@ namespace UnityEngine.Hosting
         public readonly List<string> Missing = new List<string>();
         // Runs after the roots and their placeholders are made, before their Awake.
         public Action<Scene> Setup;
+        // A prefab row (Host.Prefabs): runs on the object made from the row (Resources.Load, AssetBundle.LoadAsset), after its root
+        // components are added and before placeholders fill their unset references; the place for children a prefab file holds.
+        public Action<GameObject> Build;
     }
 
     public sealed class SceneTable

@@ -61,7 +61,7 @@ namespace UnityEngine.Networking
         {
             m_task = Web.Send(method, url, m_body, m_headers);
             var dh = downloadHandler;
-            m_task.ContinueWith(t => { if (dh != null) { dh.m_data = t.Result.bytes; dh.isDone = true; } });
+            m_task.ContinueWith(t => { if (dh != null) { dh.m_data = t.Result.bytes; dh.isDone = true; } }, TaskContinuationOptions.ExecuteSynchronously);
             var op = new UnityWebRequestAsyncOperation { webRequest = this };
             op.m_isDone = () => isDone && (dh == null || dh.isDone);
             return op;

@@ -58,10 +58,11 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static bool PlayFullScreenMovie(string path) { return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor) { return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return true; }
-        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return true; }
+        // Nothing is shown: the path played is kept in Host.MoviesPlayed.
+        public static bool PlayFullScreenMovie(string path) { Hosting.Host.MoviesPlayed.Add(path); return true; }
+        public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path); }
+        public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode) { return PlayFullScreenMovie(path); }
         public static void Vibrate() { }
         public static bool use32BitDisplayBuffer { get; set; } = true;
     }

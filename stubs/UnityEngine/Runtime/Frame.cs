@@ -33,6 +33,7 @@ namespace UnityEngine.Runtime
             {
                 Time.fixedTime += Time.fixedDeltaTime;
                 Send(running, "FixedUpdate");
+                Contacts2D.Step();
                 Coroutines.Resume(Coroutine.Phase.Fixed);
             }
             Send(running, "Update");

@@ -32,6 +32,7 @@ namespace UnityEngine.Runtime
         // The object became active (or the component came onto an active object): Awake once, then OnEnable.
         internal static void Activate(Component c)
         {
+            if (c is AudioSource a) { if (a.enabled && a.playOnAwake && a.clip != null && !a.isPlaying) a.Play(); return; }
             if (!(c is MonoBehaviour mb) || mb.destroyed) return;
             if (!mb.awoken)
             {
@@ -57,6 +58,7 @@ namespace UnityEngine.Runtime
 
         internal static void EnabledChanged(Behaviour b)
         {
+            if (b is AudioSource && b.m_enabled && b.gameObject != null && b.gameObject.activeInHierarchy) { Activate(b); return; }
             if (!(b is MonoBehaviour mb) || mb.gameObject == null || !mb.gameObject.activeInHierarchy || mb.destroyed) return;
             if (b.m_enabled) { if (!mb.awoken) Activate(mb); else if (!mb.enableCalled) Enable(mb); }
             else Disable(mb);

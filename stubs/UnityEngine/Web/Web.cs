@@ -24,6 +24,9 @@ namespace UnityEngine.Runtime
 
         internal static Task<WebResult> Send(string method, string url, byte[] body, IDictionary<string, string> headers)
         {
+            // A device file (file:, or jar:file: into the APK's assets, i.e. the streaming assets) is read at once, as Unity does.
+            if (url != null && (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase) || url.StartsWith("jar:", StringComparison.OrdinalIgnoreCase)))
+                return Task.FromResult(ReadLocal(url));
             var task = Task.Run(() => Do(method, url, body, headers));
             lock (s_pending) s_pending.Add(task);
             return task;
@@ -37,18 +40,30 @@ namespace UnityEngine.Runtime
             if (tasks.Length > 0) Task.WaitAll(tasks, Hosting.Host.WebWait);
         }
 
+        // file: with any number of slashes names an absolute path; "<dataPath>!/assets/x" is streamingAssetsPath/x.
+        static WebResult ReadLocal(string url)
+        {
+            var r = new WebResult();
+            var path = url.StartsWith("jar:", StringComparison.OrdinalIgnoreCase) ? url.Substring(4) : url;
+            path = Uri.UnescapeDataString(path.Substring(5).TrimStart('/', '\\'));
+            path = Path.IsPathRooted(path) ? path : "/" + path;
+            int a = path.IndexOf("!/assets/", StringComparison.Ordinal);
+            if (a >= 0) path = Path.Combine(Application.streamingAssetsPath, path.Substring(a + 9));
+            try
+            {
+                if (File.Exists(path)) { r.bytes = File.ReadAllBytes(path); r.status = 200; }
+                else r.error = "Couldn't open file " + path;
+            }
+            catch (Exception e) { r.error = e.Message; }
+            return r;
+        }
+
         static async Task<WebResult> Do(string method, string url, byte[] body, IDictionary<string, string> headers)
         {
             var r = new WebResult();
             try
             {
                 var uri = new Uri(url);
-                if (uri.IsFile)
-                {
-                    if (File.Exists(uri.LocalPath)) { r.bytes = File.ReadAllBytes(uri.LocalPath); r.status = 200; }
-                    else r.error = "Couldn't open file " + uri.LocalPath;
-                    return r;
-                }
                 if (uri.Scheme != "http" && uri.Scheme != "https") { r.error = "Unsupported protocol"; return r; }
                 using (var req = new HttpRequestMessage(new HttpMethod(method), uri))
                 {

@@ -1,0 +1,19 @@
+// The machines' bonus games (GameConfig's _BG scene names): the title's bonus core on the root object it finds
+// itself by name ("BonusGame", or the name its Instance looks for), and the scene's other root components.
+using UnityEngine.Hosting;
+
+public static class BonusScenes
+{
+    public static SceneDef Add(SceneTable table, string scene, string objectName, string core, params string[] others)
+    {
+        var def = table.Add(scene, core);
+        if (others.Length > 0) table.Add(scene, others);
+        string typeName = core.Substring(core.LastIndexOf('.') + 1);
+        def.Setup = s =>
+        {
+            foreach (var go in s.GetRootGameObjects())
+                if (go.name == typeName) go.name = objectName;
+        };
+        return def;
+    }
+}

@@ -1,0 +1,125 @@
+// The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
+// name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
+// page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
+// field, the seat panels, the cannons and bullets, awards, the environment, messages and the main camera), and the
+// prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
+// a round collider and a model with its sprite layers), one per room's stage (its scenery handler) and one per bullet
+// of the gun table (BulletNormal with a round collider). Art is left blank.
+using System;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+public static class FishScenes
+{
+    /// <summary>The bullets of the gun table (src/Resources/FishTables/GunTemplate).</summary>
+    static readonly string[] s_Bullets = { "Bullet_00", "Bullet_01", "Bullet_02", "Bullet_03" };
+
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        var kinds = SceneTable.FindType("UnitySteer2D.Behaviors.Fish2D+enumFishType");
+        if (kinds != null)
+            foreach (var name in Enum.GetNames(kinds))
+            {
+                if (!name.StartsWith("enumType_")) continue;
+                var fish = name.Substring("enumType_".Length);
+                foreach (var asset in new[] { fish, fish + "Twister" })
+                    prefabs.Add(asset, "UnitySteer2D.Behaviors.Fish2D", "UnitySteer2D.Behaviors.FishRigidBody2D", "UnitySteer2D.Behaviors.FishRadar2D",
+                        "UnitySteer2D.Behaviors.SteerForOceanKing2D").Build = Model;
+            }
+        // The stage of each room (EnviromentManager's levels) with its scenery handler.
+        foreach (var stage in new[] { "Standard", "Elite", "Master", "Epic" })
+            prefabs.Add(stage + "StageBackGround", "OceanTreasure." + stage + "EnviromentHandler").Build = Backgrounds;
+        foreach (var bullet in s_Bullets)
+            prefabs.Add(bullet, "OceanTreasure.BulletNormal").Build = Body(12f);
+    }
+
+    public static void Add(SceneTable table)
+    {
+        table.Add("FishHunter_Init", "GameLogic_Lobby", "OceanTreasure.SceneLoading").Setup = s =>
+        {
+            try
+            {
+                // The loading page sits under the fish game's flow, which is kept across scene loads.
+                Root(s, "SceneLoading").transform.SetParent(Root(s, "GameLogic_Lobby").transform, false);
+            }
+            catch (Exception e) { Debug.LogError("[FishScenes] FishHunter_Init: " + e.Message); }
+        };
+
+        table.Add("FishHunter",
+            "OceanTreasure.MainGameHandler", "UnitySteer2D.Behaviors.FishMaintainer", "OceanTreasure.InputController",
+            "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
+            "OceanTreasure.ShowAwardsManager", "OceanTreasure.EnviromentManager", "OceanTreasure.LanguageManager",
+            "OceanTreasure.SystemMsgManager", "OceanTreasure.DropItemManager", "OceanTreasure.BulletEffectHandler",
+            "OceanTreasure.PopWindow_Global", "UnityEngine.Camera").Setup = s =>
+        {
+            try { Build(s); }
+            catch (Exception e) { Debug.LogError("[FishScenes] FishHunter: " + e.Message); }
+        };
+    }
+
+    static void Build(Scene scene)
+    {
+        // The main camera under its rig (the game system turns the rig for the seats at the top).
+        var camera = Root(scene, "Camera");
+        camera.gameObject.tag = "MainCamera";
+        var cam = (Camera)camera;
+        cam.orthographic = true;
+        cam.orthographicSize = 540f;    // the ocean is 1920 x 1080 about the world's origin
+        cam.transform.position = new Vector3(0f, 0f, -100f);
+        var rig = new GameObject("CameraRig");
+        camera.transform.SetParent(rig.transform, false);
+
+        // FishMaintainer is found by its path (/Managers/FishMaintainer) until it starts.
+        var maintainer = Root(scene, "FishMaintainer");
+        var managers = new GameObject("Managers");
+        maintainer.gameObject.name = "FishMaintainer";
+        maintainer.transform.SetParent(managers.transform, false);
+    }
+
+    /// <summary>A fish's round body (the collider the bullets and skills hit) and its model with the sprites' layers.</summary>
+    static void Model(GameObject fish)
+    {
+        AddComponent(fish, "FishColliderHandler");
+        Body(60f)(fish);
+        var model = new GameObject("Model");
+        model.transform.SetParent(fish.transform, false);
+        AddComponent(model, "SpriteLayerHandler");
+    }
+
+    /// <summary>A stage's backgrounds, one child each, named by the code the sea's changes use (2001-2004).</summary>
+    static void Backgrounds(GameObject stage)
+    {
+        for (int code = 2001; code <= 2004; code++)
+        {
+            var bg = new GameObject(code.ToString());
+            bg.transform.SetParent(stage.transform, false);
+            bg.AddComponent<SpriteRenderer>();
+        }
+    }
+
+    static void AddComponent(GameObject go, string className)
+    {
+        var type = SceneTable.FindType(className);
+        if (type != null) go.AddComponent(type);
+    }
+
+    /// <summary>A prefab's round collider, radius r.</summary>
+    static Action<GameObject> Body(float r)
+    {
+        return go =>
+        {
+            var c = go.AddComponent<CircleCollider2D>();
+            c.radius = r;
+            c.isTrigger = true;
+        };
+    }
+
+    static Component Root(Scene scene, string className)
+    {
+        foreach (var go in scene.GetRootGameObjects())
+            foreach (var c in go.GetComponents<Component>())
+                if (c.GetType().Name == className) return c;
+        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
+    }
+}

@@ -1,0 +1,227 @@
+// The ticket center and the table-game lobby as their scene files and prefabs hold them (component classes and
+// serialized field values by name, so the rows may name classes whose files are not in the build yet): the lobby's
+// gem-party entrance (GemPartyHost with its enter button), the ticket center lobby (TicketCenterLobby with the paged
+// menu TicketGameMenu, its icon and drag-page prefabs), the ticket games by the names the game loads them under
+// (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
+// boxes), each with the ticket games' manager and the scene's AudioManager, and the table-game lobby with its menu.
+// Art is blank: sprites, clips and animations are placeholders.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+
+public static class TicketScenes
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    const string GameIconPrefab = "Ticket/GameIcon";
+    const string DragPagePrefab = "Ticket/DragPage";
+
+    /// <summary>The prefabs the ticket center loads: its menu's icon and drag page, and the double-up screen.</summary>
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        prefabs.Add(GameIconPrefab, "TicketGameMenuItem");
+        prefabs.Add(DragPagePrefab, "UIDragPage");
+        prefabs.Add("TicketDoubleUp", "TicketDoubleCore");
+    }
+
+    /// <summary>Adds the gem-party entrance (GemPartyHost and its enter button) to a lobby scene row.</summary>
+    public static void AddLobby(SceneTable table, string scene)
+    {
+        Setup(table.Add(scene, "GemPartyHost"), scene, s =>
+        {
+            var host = Root(s, "GemPartyHost");
+            Button(host.transform, "GemPartyEnter", host.gameObject, "OpenMsg");
+        });
+    }
+
+    /// <summary>The ticket center lobby, the ticket games and the table-game lobby.</summary>
+    public static void Add(SceneTable table)
+    {
+        Setup(table.Add("TicketCenterLobby", "TicketCenterLobby", "TicketGameMenu", "TicketGameManager"), "TicketCenterLobby", BuildCenter);
+        Setup(table.Add("JackBeanstalk", "TicketJBMainControl", "TicketGameManager", "AudioManager"), "JackBeanstalk", BuildJackBean);
+        Setup(table.Add("MonsterBar", "TicketMoGameCore", "TicketGameManager", "AudioManager"), "MonsterBar", BuildMonster);
+        Setup(table.Add("Olympus", "Ticket_GOW_GameCore", "TicketGameManager"), "Olympus", BuildOlympus);
+        table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu");
+    }
+
+    static void Setup(SceneDef def, string scene, Action<Scene> build)
+    {
+        def.Setup += s =>
+        {
+            try { build(s); }
+            catch (Exception e) { Debug.LogError("[TicketScenes] " + scene + ": " + e.Message); }
+        };
+    }
+
+    static void BuildCenter(Scene scene)
+    {
+        var menu = Root(scene, "TicketGameMenu");
+        var page = (GameObject)Resources.Load(DragPagePrefab, typeof(GameObject));
+        var hook = new GameObject("Hook_00");
+        hook.transform.SetParent(page.transform, false);
+        Set(AddC(page, "UIDragPage"), "hooks", new[] { hook.transform });
+        Set(menu, "m_GameDragPagePrefab", page);
+        Set(menu, "m_MenuItemPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+    }
+
+    static void BuildJackBean(Scene scene)
+    {
+        var jb = Root(scene, "TicketJBMainControl");
+        foreach (var name in new[] { "_ObjRollButton", "_ObjReadyButton", "_ObjCollectBoard", "m_BetAddObj", "m_BetDecObj" })
+            AddC(Obj(jb, name), "BoxCollider");
+        ((Behaviour)AddC(Obj(jb, "_ObjRollButton"), "TweenScale")).enabled = false;
+        AddC(Obj(jb, "_ObjScaleDice"), "TweenScale");
+        AddC(Obj(jb, "_ObjDice"), "Animation");
+        foreach (GameObject go in (GameObject[])Get(jb, "_ObjRollTimeLabelAry")) AddC(go, "TweenScale");
+        foreach (GameObject go in (GameObject[])Get(jb, "_ObjPlanePositionAry")) AddC(go, "Animation");
+        foreach (GameObject go in (GameObject[])Get(jb, "_ObjPlusOneRollAry")) AddC(go, "TicketJBPlusOneRollEffect");
+        foreach (GameObject go in (GameObject[])Get(jb, "_ObjJackPositionAry")) AddC(go, "TicketJBJackMain");
+        // The objects the game finds by name: the comment panel and the collect button.
+        AddC(new GameObject("Panel(Comment)"), "TweenScale");
+        var collect = new GameObject("Button_Collect");
+        AddC(collect, "UIButton");
+        AddC(collect, "TweenScale");
+        Sounds(scene, Enum.GetNames(SceneTable.FindType("SOUND_NAME")).Length, 3);
+    }
+
+    static void BuildMonster(Scene scene)
+    {
+        var core = Root(scene, "TicketMoGameCore");
+        var set = (Component)Get(core, "_ItemSet");
+        // The tile board: twelve face-down tiles, each with its actor and score; no wheel.
+        Set(set, "Trigger", null);
+        Set(set, "TriggerStart", null);
+        Set(set, "Wheel", null);
+        var scores = (System.Collections.IList)Get(set, "Score");
+        var types = (System.Collections.IList)Get(set, "ItemType");
+        for (int i = 1; i <= 12; i++)
+        {
+            var tile = new GameObject("Actor" + i);
+            tile.transform.SetParent(set.transform, false);
+            AddC(tile, "BoxCollider");
+            AddC(tile, "UISprite");
+            var item = AddC(tile, "TicketMoItem");
+            var actor = new GameObject("Actor");
+            actor.transform.SetParent(tile.transform, false);
+            AddC(actor, "UISprite");
+            AddC(actor, "TicketMoActor");
+            var score = new GameObject("Score");
+            score.transform.SetParent(tile.transform, false);
+            AddC(score, "UILabel");
+            Set(item, "_ItemObj", actor);
+            Set(item, "_Score", AddC(score, "TicketMoScore"));
+            Set(item, "_ColliderControl", set);
+            Set(item, "_AttachObj", null);
+            scores.Add(0);
+            types.Add(0);
+        }
+        var play = (GameObject)Get(core, "_PlayButton");
+        AddC(play, "BoxCollider");
+        AddC(play, "TicketMoPlayButton");
+        foreach (var name in new[] { "_Life", "_TotalWin" })
+        {
+            var holder = ((Component)Get(core, name)).gameObject;
+            AddC(holder, "UILabelPlus");
+        }
+        Sounds(scene, 11, 1);
+    }
+
+    static void BuildOlympus(Scene scene)
+    {
+        var core = Root(scene, "Ticket_GOW_GameCore");
+        var boxes = new GameObject[12];
+        var labels = Array.CreateInstance(SceneTable.FindType("UILabel"), 12);
+        for (int i = 0; i < boxes.Length; i++)
+        {
+            boxes[i] = new GameObject("Box" + i);
+            boxes[i].transform.SetParent(core.transform, false);
+            AddC(boxes[i], "BoxCollider");
+            labels.SetValue(AddC(boxes[i], "UILabel"), i);
+        }
+        Set(core, "_Boxes", boxes);
+        Set(core, "_BoxLabels", labels);
+        var items = Array.CreateInstance(SceneTable.FindType("Ticket_GOW_CollectItem"), 2);
+        for (int i = 0; i < items.Length; i++)
+        {
+            var item = new GameObject("God" + i);
+            item.transform.SetParent(core.transform, false);
+            var icon = new GameObject("Icon");
+            icon.transform.SetParent(item.transform, false);
+            AddC(icon, "UISprite");
+            var flash = new GameObject("Flash");
+            flash.transform.SetParent(item.transform, false);
+            AddC(flash, "UISprite");
+            AddC(flash, "TweenAlpha");
+            var c = item.AddComponent(SceneTable.FindType("Ticket_GOW_CollectItem"));
+            Set(c, "_Icon", icon);
+            Set(c, "_Flash", flash);
+            Set(c, "DisplayTime", 0.5f);
+            items.SetValue(c, i);
+        }
+        Set(core, "_CollectItems", items);
+        // The bet buttons send their function to the core.
+        foreach (var name in new[] { "OnBetAdd", "OnBetDec", "OnStart" })
+        {
+            var button = new GameObject("GOW_" + name);
+            button.transform.SetParent(core.transform, false);
+            AddC(button, "BoxCollider");
+            var c = AddC(button, "Ticket_GOW_BetButton");
+            Set(c, "_Main", core.gameObject);
+            Set(c, "_CallFunctionName", name);
+        }
+    }
+
+    /// <summary>The scene's AudioManager with its blank sound clips (the games play them by index) and music.</summary>
+    static void Sounds(Scene scene, int sounds, int music)
+    {
+        var audio = Root(scene, "AudioManager");
+        var list = (System.Collections.Generic.List<AudioClip>)Get(audio, "SoundList");
+        for (int i = 0; i < sounds; i++) list.Add(new AudioClip { name = "Sound" + i, length = 1f });
+        var bgm = (System.Collections.Generic.List<AudioClip>)Get(audio, "BGMList");
+        for (int i = 0; i < music; i++) bgm.Add(new AudioClip { name = "Music" + i, length = 60f });
+    }
+
+    static void Button(Transform parent, string name, GameObject target, string function)
+    {
+        var button = new GameObject(name);
+        button.transform.SetParent(parent, false);
+        AddC(button, "BoxCollider");
+        var message = button.AddComponent<UIButtonMessage>();
+        message.target = target;
+        message.functionName = function;
+    }
+
+    static Component AddC(GameObject go, string className)
+    {
+        var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
+        if (type == null) throw new InvalidOperationException("class " + className + " is not in the build");
+        return go.GetComponent(type) ?? go.AddComponent(type);
+    }
+
+    static Component Root(Scene scene, string className)
+    {
+        foreach (var go in scene.GetRootGameObjects())
+        {
+            var c = go.GetComponent(className);
+            if (c != null) return c;
+        }
+        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
+    }
+
+    static GameObject Obj(object target, string name) { return (GameObject)Get(target, name); }
+
+    static FieldInfo Field(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (f != null) return f;
+        }
+        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
+    }
+
+    static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
+
+    static object Get(object target, string name) { return Field(target, name).GetValue(target); }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// G04 bonus: the point label of a bank; LostScore's label (Point, ShowPoint, HidePoint) that can
+/// also be dimmed, like the bank's ghost, for the banks the player did not open.
+/// </summary>
+public class BankScore : LostScore
+{
+    public Color DarkColor = new Color(0.5f, 0.5f, 0.5f, 1f);
+
+    public void Dark()
+    {
+        if (_ScoreLable != null)
+            _ScoreLable.color = DarkColor;
+    }
+}

@@ -1,0 +1,4 @@
+// G35_FeverGame.cs imports these namespaces; nothing in them is used, so they only have to exist.
+namespace Book
+{
+}

@@ -1,0 +1,4 @@
+// CandyShopFeverGame.cs imports these namespaces; nothing in them is used, so they only have to exist.
+namespace CraftyUtil
+{
+}

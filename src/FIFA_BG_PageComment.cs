@@ -1,0 +1,6 @@
+/// <summary>
+/// The bonus game's result page text: the same as Comment (PerLineBet, SetScore).
+/// </summary>
+public class FIFA_BG_PageComment : Comment
+{
+}

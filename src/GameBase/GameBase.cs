@@ -1,0 +1,7 @@
+// AladdinFeverData.cs imports these namespaces; nothing in them is used, so they only have to exist.
+namespace GameBase.MathLib
+{
+}
+namespace GameBase.MathLib.PayWaysPatternDefine
+{
+}
