@@ -13,10 +13,12 @@ public static class LobbyScenes
 {
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Lobby/GameIcon";
+    const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
-        var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage", "TopBarControl");
+        var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage", "TopBarControl",
+                            "LuckyWheelManager", "LuckyWheelNewMain");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -26,10 +28,33 @@ public static class LobbyScenes
         return def;
     }
 
+    /// <summary>
+    /// The scenes the lobby's features load (GameConfig's names): the daily game (DailyGame, with its prize-box and
+    /// star templates), the PK battle lobby and the credit tournament's lobby.
+    /// </summary>
+    public static void AddFeatureScenes(SceneTable table)
+    {
+        table.Add("DailyGame", "DailyGame", "MainGameAudioManager").Setup += s =>
+        {
+            try
+            {
+                var game = Root(s, "DailyGame");
+                AddC((GameObject)Get(game, "LightBoxSetBase"), "LightBoxSet");
+                // The star effect template: three stars (gold uses three, silver two).
+                var stars = (GameObject)Get(game, "MutiStarEffectBase");
+                for (int i = 0; i < 3; i++) new GameObject("Star" + i).transform.SetParent(stars.transform, false);
+            }
+            catch (Exception e) { Debug.LogError("[LobbyScenes] DailyGame: " + e.Message); }
+        };
+        table.Add("BattleTournament", "BattleTournament.BattleTourLobby", "BattleTournament.BattleTourWindowHandler", "BattleTournament.BattleTourMainUI");
+        table.Add("Tournament_LOBBY", "TournamentLobbyHost");
+    }
+
     /// <summary>The prefabs the lobby loads: the game icon that the menu makes once per machine.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         prefabs.Add(GameIconPrefab, "GameIconControl");
+        prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
     }
 
     static void Build(Scene scene)
@@ -53,6 +78,24 @@ public static class LobbyScenes
 
         var picker = Root(scene, "MachineStartMenu");
         AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+
+        // The lucky wheel (twenty slices) inside the wheel window that SocialUIStarter opens.
+        var wheel = Root(scene, "LuckyWheelNewMain");
+        var slices = Array.CreateInstance(SceneTable.FindType("LuckyWheelDisk"), 20);
+        for (int i = 0; i < slices.Length; i++)
+        {
+            var slice = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(WheelSlicePrefab, typeof(GameObject)));
+            slice.transform.SetParent(wheel.transform, false);
+            slices.SetValue(slice.GetComponent(SceneTable.FindType("LuckyWheelDisk")), i);
+        }
+        Set(wheel, "m_Disks", slices);
+        foreach (var go in scene.GetRootGameObjects())
+        {
+            var starter = go.GetComponent("SocialUIStarter");
+            if (starter == null) continue;
+            var window = (Component)Get(starter, "m_luckyWheel");
+            wheel.transform.SetParent(((GameObject)Get(window, "m_WheelRoot")).transform, false);
+        }
     }
 
     static Component AddC(GameObject go, string className)

@@ -2,7 +2,7 @@
 // field values by name, so the rows may name classes whose files are not in the build yet): the lobby's audio
 // (MainGameAudioManager, whose music source loops and plays on awake; its clip is a blank placeholder), the social
 // starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI), and the settings panel prefab that
-// the starter loads (ToolPanel_NEW: ToolPanelUI).
+// the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -16,7 +16,25 @@ public static class PlatformScenes
     /// <summary>The prefabs the lobby loads for its settings.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        prefabs.Add("ToolPanel_NEW", "ToolPanelUI");
+        prefabs.Add("ToolPanel_NEW", "ToolPanelUI").Build = ToolPanel;
+    }
+
+    /// <summary>The settings panel's language buttons, each sending its choice to the panel.</summary>
+    static void ToolPanel(GameObject panel)
+    {
+        var ui = panel.GetComponent("ToolPanelUI");
+        foreach (var b in new[] { "EN", "JP:JA", "CHT", "ES", "CHS" })
+        {
+            var p = b.Split(':');
+            var button = new GameObject("Lang" + p[0]);
+            button.transform.SetParent(panel.transform, false);
+            button.AddComponent<BoxCollider>();
+            var field = ui.GetType().GetField("m_" + p[0] + "SelectBtns", Any);
+            field.SetValue(ui, button.AddComponent<UIButton>());
+            var message = button.AddComponent<UIButtonMessage>();
+            message.target = panel;
+            message.functionName = "OnSelect" + p[p.Length - 1] + "Click";
+        }
     }
 
     /// <summary>Adds the lobby's audio and settings button to a lobby scene row.</summary>

@@ -7,12 +7,13 @@ public static class Scenes
 {
     public static void Register(SceneTable table)
     {
-        table.Add("Boot", "NetworkForLogin", "LoadMultLangSetting", "AndroidStub");
+        BootScenes.Add(table);
 
         // The lobbies (normal and VIP): LobbyHost with its machine picker and menu; LobbyScenes builds what each holds.
         LobbyScenes.AddPrefabs(Host.Prefabs);
         LobbyScenes.Add(table, "Lobby");
         LobbyScenes.Add(table, "VIP_LOBBY");
+        LobbyScenes.AddFeatureScenes(table);
         // The lobbies' sound and settings button, and the settings panel; PlatformScenes builds them.
         PlatformScenes.AddPrefabs(Host.Prefabs);
         PlatformScenes.Add(table, "Lobby");
@@ -22,7 +23,7 @@ public static class Scenes
         TicketScenes.AddLobby(table, "Lobby");
         TicketScenes.AddLobby(table, "VIP_LOBBY");
         TicketScenes.Add(table);
-        // The store window under the lobbies' top bar; SocialScenes builds it.
+        // The lobbies' store, banners, jackpot panel and social windows; SocialScenes builds them.
         SocialScenes.AddPrefabs(Host.Prefabs);
         SocialScenes.Add(table, "Lobby");
         SocialScenes.Add(table, "VIP_LOBBY");

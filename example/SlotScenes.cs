@@ -21,6 +21,8 @@ public static class SlotScenes
     static readonly float[] s_Ver2Y = { 600, 400, 200, 0, -200, -400 };
     static readonly float[] s_GridY = { 150, 0, -150 };
 
+    static readonly Dictionary<string, int> s_PayKinds = new Dictionary<string, int> { { "G33_DataSet", 13 } };
+
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     /// <summary>
@@ -55,8 +57,27 @@ public static class SlotScenes
     /// <summary>The prefabs the main-game scripts load from Resources.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        prefabs.Add("SliceListener", "SliceInputHandler");
-        prefabs.Add("TopBarPrefab", "TopBarControl", "NumberAnimation", "UILabel");
+        prefabs.Add("SliceListener", "SliceInputHandler", "UnityEngine.BoxCollider");
+        var topBar = prefabs.Add("TopBarPrefab", "TopBarControl", "NumberAnimation", "UILabel");
+        topBar.Build = go =>
+        {
+            // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
+            var bar = go.GetComponent(SceneTable.FindType("TopBarControl"));
+            var chest = Child(go, "TreasureChest");
+            chest.SetActive(false);   // it wakes once its parts are in place
+            AddC(Child(chest, "Touch"), "UnityEngine.BoxCollider");
+            var top = AddC(chest, "TreasureGame.TreasureTop");
+            Set(top, "m_Sprite", AddC(chest, "UISprite"));
+            Set(top, "m_OpenParticle", AddC(Child(chest, "OpenParticle"), "UnityEngine.ParticleSystem"));
+            Set(top, "m_ChangeParticle", AddC(Child(chest, "ChangeParticle"), "UnityEngine.ParticleSystem"));
+            Set(bar, "TreasureChest", top);
+            chest.SetActive(true);
+            var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
+            Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
+            Set(hint, "m_HintHidePos", new Vector3[2]);
+            Set(hint, "m_HintShowPos", new Vector3[2]);
+            Set(bar, "m_SlotsRaceHintCtrl", hint);
+        };
     }
 
     static void Build(Scene scene, int machineNO, Stack stack, string dataSet)
@@ -70,11 +91,10 @@ public static class SlotScenes
         Set(data, "LinesMax", lines);
         Set(data, "Lines", lines);
         Set(data, "TotalOfSymbolKind", kinds);
-
-        // The host sits under MainGameAgent, which finds the Ver2 and grid hosts among its children.
-        var agent = Root(scene, "MainGameAgent");
-        var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
-        host.transform.SetParent(agent.transform, false);
+        // The symbols' picture indexes, as the inspector holds them for the DataSets that do not set them (G33).
+        var dataSetType = dataSet == null ? null : SceneTable.FindType(dataSet);
+        var symbolIndex = dataSetType == null ? null : dataSetType.GetField("m_SymbolIndex", Any | BindingFlags.Static);
+        if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
 
         BuildControls(scene);
         BuildAwardLines(scene, lines);
@@ -85,6 +105,11 @@ public static class SlotScenes
             case Stack.Ver2: BuildVer2Reels(scene, kinds); break;
             case Stack.Grid: BuildGridReels(scene, kinds); break;
         }
+
+        // The host sits under MainGameAgent, which finds the Ver2 and grid hosts among its children.
+        var agent = Root(scene, "MainGameAgent");
+        var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
+        host.transform.SetParent(agent.transform, false);
     }
 
     // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.
@@ -106,7 +131,8 @@ public static class SlotScenes
             AddC(go, "BoxCollider");
             list.Add(AddC(go, "UIComboButton"));
             var press = AddC(go, "UIButtonMessage");
-            Set(press, "target", buttons[i, 0] == "HELP" ? Root(scene, "GameHelp").gameObject : input);
+            Set(press, "target", buttons[i, 0] == "HELP" ? Root(scene, "GameHelp").gameObject
+                : buttons[i, 0] == "PAY TABLE" ? Root(scene, "UICamera").gameObject : input);
             Set(press, "functionName", buttons[i, 1]);
             if (buttons[i, 2] != null)
             {
@@ -123,8 +149,10 @@ public static class SlotScenes
             }
         }
         Set(ui, "userControlButtons", Array(ui, "userControlButtons", list));
-        AddC(((Component)Get(ui, "startButton")).gameObject, "UIButtonMessage");
-        AddC(((Component)Get(ui, "propsButtons")).gameObject, "PropsListButton");
+        AddC((GameObject)Get(ui, "startButton"), "UIButtonMessage");
+        var props = AddC(((Component)Get(ui, "propsButtons")).gameObject, "PropsListButton");
+        Set(props, "objAmountLable", AddC(Child(props.gameObject, "Amount"), "UILabel"));
+        Set(props, "objAmountShowBase", AddC(Child(props.gameObject, "AmountBase"), "UISlicedSprite"));
         AddC(((Component)Get(ui, "winNumber")).gameObject, "UILabel");
         var labels = new[] { "betLabelUI", "totalBetLabelUI", "lineLabelUI" };
         foreach (var l in labels) if (Get(ui, l) == null) Set(ui, l, AddC(Child(ui.gameObject, l), "UILabel"));
@@ -141,10 +169,18 @@ public static class SlotScenes
             var entry = Activator.CreateInstance(field.FieldType.GetElementType());
             var line = AddC(Child(award.gameObject, "Line" + (i + 1)), "UISpriteLine");
             Set(line, "lineID", i);
+            Set(line, "lineSegments", Activator.CreateInstance(Member(line.GetType(), "lineSegments") is FieldInfo lf ? lf.FieldType : null));
             Set(entry, "line", line);
             array.SetValue(entry, i);
         }
         field.SetValue(award, array);
+        // The line effects (a moving spark along each drawn line, a frame on each paid cell) are art the scene lacks: off.
+        var effects = AddC(award.gameObject, "LineEffectManager");
+        Set(effects, "_AwardDisplayControl", award);
+        Set(effects, "_SymbolFrameEffect", System.Array.CreateInstance(SceneTable.FindType("LineEffect"), 0));
+        Set(effects, "IsLineEffectUse", false);
+        Set(effects, "IsFrameEffectUse", false);
+        Set(award, "m_LineEffectManager", effects);
     }
 
     // The pay table lives on the UI camera, where MainGameUIAgent sends the PAY TABLE button: three pages.
@@ -245,6 +281,11 @@ public static class SlotScenes
             var stop = Child(go, "SymbolStopPosition");
             stop.transform.localPosition = new Vector3(0, s_GridY[s_GridY.Length - 1], 0);
             Set(wheel, "SymbolStopPosition", stop.transform);
+            // The symbols' layer, hidden while the cell spins fast, and the spinning blur shown then.
+            Set(wheel, "RealSymbol", Child(go, "RealSymbol"));
+            var blur = Child(go, "FakeSymbolAnim");
+            AddC(blur, "UISprite");
+            Set(wheel, "FakeSymbolAnim", AddC(blur, "UISpriteAnimationPlus"));
             wheels.Add(wheel);
         }
         Set(controller, "Wheels", Array(controller, "Wheels", wheels));
@@ -266,6 +307,9 @@ public static class SlotScenes
         var symbolField = type.GetField("m_SymbolIndex", All);
         if (lineField != null && lineField.GetValue(lineField.IsStatic ? null : instance) is int[,] table) lines = table.GetLength(0);
         if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
+        // The inspector's count of paying kinds where the DataSet's picture list is shorter than its pay table (G33: 12 and 13).
+        int payKinds;
+        if (s_PayKinds.TryGetValue(dataSet, out payKinds)) kinds = payKinds;
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -3,7 +3,7 @@
 // window under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and
 // their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
 // (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect
-// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows), the friend window
+// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button), the friend window
 // ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and coupon pages; the invite button calls
 // OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
 // carrier top-up window (BuyCoinUIAllStore).
@@ -43,7 +43,13 @@ public static class SocialScenes
             message.target = go;
             message.functionName = "OnCollectOrSendAll";
         };
-        prefabs.Add("Social/GiftCollectRow", "GiftCollectListItem");
+        prefabs.Add("Social/GiftCollectRow", "GiftCollectListItem").Build += go =>
+        {
+            var back = Child(go, "GiftBackButton");
+            Child(back, "Background").AddComponent<UISlicedSprite>();
+            Child(back, "Label").AddComponent<UILabel>();
+            Set(go.GetComponent("GiftCollectListItem"), "m_GiftBackButton", back.AddComponent<UIButton>());
+        };
         prefabs.Add("Social/GiftSendPanel", "GiftSendUI").Build += go =>
             Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
         prefabs.Add("Social/GiftSendRow", "GiftSendListItem");
@@ -77,7 +83,7 @@ public static class SocialScenes
     {
         table.Add(scene, "BannerIconCtrl", "JackpotInLobby").Setup += s =>
         {
-            try { BuildStore(s); BuildBanners(s); }
+            try { BuildStore(s); BuildBanners(s); BuildJackpot(s); }
             catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
         };
     }
@@ -138,6 +144,15 @@ public static class SocialScenes
         slide.enabled = false;
         EventDelegate.Add(slide.onFinished, (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), banners, "TweenFinished"));
         Set(banners, "m_BannerBGContainer", container);
+    }
+
+    /// <summary>The jackpot panel's winner list scrolls.</summary>
+    static void BuildJackpot(Scene scene)
+    {
+        var jackpot = Root(scene, "JackpotInLobby");
+        var list = Child(jackpot.gameObject, "WinnerRedList");
+        list.AddComponent<UIScrollView>();
+        Set(jackpot, "m_WinnerRedList", list);
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>

@@ -17,12 +17,14 @@ public static class TicketScenes
     const string GameIconPrefab = "Ticket/GameIcon";
     const string DragPagePrefab = "Ticket/DragPage";
 
-    /// <summary>The prefabs the ticket center loads: its menu's icon and drag page, and the double-up screen.</summary>
+    /// <summary>The prefabs the ticket games load: the center menu's icon and drag page, the double-up screen and the
+    /// triple-seven machine that the lobby's gem party opens.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         prefabs.Add(GameIconPrefab, "TicketGameMenuItem");
         prefabs.Add(DragPagePrefab, "UIDragPage");
-        prefabs.Add("TicketDoubleUp", "TicketDoubleCore");
+        prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
+        prefabs.Add("TripleSevenMachine", "SevenSlotCore");
     }
 
     /// <summary>Adds the gem-party entrance (GemPartyHost and its enter button) to a lobby scene row.</summary>
@@ -52,6 +54,24 @@ public static class TicketScenes
             try { build(s); }
             catch (Exception e) { Debug.LogError("[TicketScenes] " + scene + ": " + e.Message); }
         };
+    }
+
+    /// <summary>The double-up screen's card shuffle: a widget with its five cards.</summary>
+    static void BuildDoubleUp(GameObject prefab)
+    {
+        var core = prefab.GetComponent(SceneTable.FindType("TicketDoubleCore"));
+        var wash = new GameObject("WashCard");
+        wash.transform.SetParent(prefab.transform, false);
+        AddC(wash, "UISprite");
+        var cards = new GameObject[5];
+        for (int i = 0; i < cards.Length; i++)
+        {
+            cards[i] = new GameObject("Card" + i);
+            cards[i].transform.SetParent(wash.transform, false);
+        }
+        var manager = AddC(wash, "TicketDUWashCardManager");
+        Set(manager, "m_ObjCardAry", cards);
+        Set(core, "_WashCardManager", manager);
     }
 
     static void BuildCenter(Scene scene)
@@ -176,6 +196,8 @@ public static class TicketScenes
     static void Sounds(Scene scene, int sounds, int music)
     {
         var audio = Root(scene, "AudioManager");
+        // The music fade tells the manager when it ends (OnFadeIn swaps the clip).
+        ((UITweener)AddC(audio.gameObject, "TweenVolume")).eventReceiver = audio.gameObject;
         var list = (System.Collections.Generic.List<AudioClip>)Get(audio, "SoundList");
         for (int i = 0; i < sounds; i++) list.Add(new AudioClip { name = "Sound" + i, length = 1f });
         var bgm = (System.Collections.Generic.List<AudioClip>)Get(audio, "BGMList");

@@ -391,5 +391,6 @@ public class G32_DataSet : MonoBehaviour
         // The module type is reset to 0 so the shared GameData does not keep this module's type 1
         // after the scene is torn down.
         _gameData.moduleType = 0;
+        _gameData.SymbolAmount = 5;   // and the default reels' five symbols
     }
 }

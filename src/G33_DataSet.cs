@@ -301,5 +301,6 @@ public class G33_DataSet : MonoBehaviour
     {
         // This puts the game back in mode 0 when the scene closes, undoing the value set in Awake.
         _gameData.moduleType = 0;
+        _gameData.SymbolAmount = 5;   // and the default reels' five symbols
     }
 }

@@ -139,6 +139,7 @@ public class G35_DataSet : MonoBehaviour
 	{
 		// Clears the module type so later scenes do not inherit this mode.
 		_gameData.moduleType = 0;
+		_gameData.SymbolAmount = 5;   // and the default reels' five symbols
 	}
 
 	private void SetInit()

@@ -143,7 +143,7 @@ public class G37_DataSet: MonoBehaviour
 		_gameData.isBilateralAwardCheck			= m_bIsBilateralAwardCheck;
 		_gameData.wheelRows						= _wheelRows;
 		_gameData.wheelColumns					= _wheelColumns;
-		_gameData.symbolAmount					= _symbolAmount;
+		_gameData.SymbolAmount					= _symbolAmount;
 
 		// Leaves a second SetInit pending for Update, because scene data may not be loaded yet at
 		// Awake.
@@ -363,5 +363,6 @@ public class G37_DataSet: MonoBehaviour
 	void OnDestroy()
 	{
 		_gameData.moduleType	= 0;
+		_gameData.SymbolAmount = 5;   // and the default reels' five symbols
 	}
 }

@@ -304,5 +304,6 @@ public class G38_DataSet : MonoBehaviour
     {
         // This returns the game to mode 0 when the scene closes, undoing the value set in Awake.
         _gameData.moduleType = 0;
+        _gameData.SymbolAmount = 5;   // and the default reels' five symbols
     }
 }

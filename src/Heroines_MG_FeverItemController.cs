@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// G18 fever: one card of the pick table. It holds the card's free spins and multiplier (m_allWin),
-/// shows them, and reports a tap (NGUI OnClick) to Heroines_MG_FeverGame.OnTouchItem.
+/// shows them, and reports a tap (NGUI OnClick) to Heroines_MG_FeverGame.OnTouchItem with its
+/// place in the fever game's item list.
 /// </summary>
 public class Heroines_MG_FeverItemController : MonoBehaviour
 {
@@ -16,7 +17,6 @@ public class Heroines_MG_FeverItemController : MonoBehaviour
         EFFCET,
     }
 
-    public int m_index;
     public int m_freeSpin;
     public int m_allWin;
 
@@ -94,7 +94,9 @@ public class Heroines_MG_FeverItemController : MonoBehaviour
 
     void OnClick()
     {
-        if (Heroines_MG_FeverGame.Instance != null)
-            Heroines_MG_FeverGame.Instance.OnTouchItem(m_index);
+        Heroines_MG_FeverGame game = Heroines_MG_FeverGame.Instance;
+        int index = game != null ? game.m_feverItemList.IndexOf(this) : -1;
+        if (index >= 0)
+            game.OnTouchItem(index);
     }
 }

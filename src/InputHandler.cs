@@ -258,7 +258,7 @@ public class InputHandler : MonoBehaviour
             UpdateLine();
             awardDiaplayControl.ShowAll(false);
             // In PK tournaments the bet, max bet and pay table buttons stay disabled.
-            SetPKTourGameBtnNoEnable();
+            if (gameData.IsPKTournament) SetPKTourGameBtnNoEnable();
             isInitialized = true;
             Debug.Log("gameData.sceneData.BetIndexMax: " + gameData.sceneData.BetIndexMax);
         }

@@ -7,7 +7,6 @@ using UnityEngine;
 /// </summary>
 public class LostChest : MonoBehaviour
 {
-    public int Index;
     public UILabel _BonusLabel;
     public UISprite _Treasure;
     public string[] m_TreasureSprites = new string[5];
@@ -32,6 +31,9 @@ public class LostChest : MonoBehaviour
         Collider col = GetComponent<Collider>();
         if (col != null && !col.enabled)
             return;
-        LostMain.Instance.OnTouchChest(Index);
+        LostFinalBonus final = GetComponentInParent<LostFinalBonus>();
+        int index = final != null ? final._TreasureChests.IndexOf(this) : -1;
+        if (index >= 0)
+            LostMain.Instance.OnTouchChest(index);
     }
 }

@@ -690,6 +690,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             return false;
         }
         bool bFever = m_FeverGame.IsClientCheckFever ? m_FeverGame.CheckClientHaveFever(m_ResultAry) : bServerFever;
+        // On line the server decides; the client's check only confirms its board (some titles' check always says yes).
+        bFever = bFever && (bServerFever || !GameManager.m_bIsNetworkMode);
         if (!bFever)
         {
             return false;

@@ -3,19 +3,23 @@ using UnityEngine;
 
 /// <summary>
 /// The table-game lobby's menu: one icon (TableGameMenuItem) per table game of the server's list, the chosen game
-/// opened first; tapping an available game enters it through the lobby (TableGameLobby.LoadGame). It also keeps
-/// the jackpot pool shown on the fish-hunter entry, from the jackpot status replies.
+/// opened first. Tapping an available game opens its enter panel (FishHunterOpenUI) when the lobby has one, else goes
+/// straight on; entering asks the server for a seat (CLICK_TABLE_GAME) and, when it agrees, enters the game through
+/// the lobby (TableGameLobby.LoadGame). It also keeps the jackpot pool shown on the fish-hunter entry, from the
+/// jackpot status replies.
 /// </summary>
 public class TableGameMenu : MonoSingleton<TableGameMenu>
 {
     public GameObject m_ItemPrefab;
     public Transform m_Grid;
     public TableGameLobby m_Lobby;
+    public FishHunterOpenUI m_EnterGameUI;
     public List<TableGameMenuItem> m_Items = new List<TableGameMenuItem>();
     public string m_strOpenGame = string.Empty;
 
     private Dictionary<TableGameMenuItem, GameInfo> m_GameInfos = new Dictionary<TableGameMenuItem, GameInfo>();
     private string m_strFishHunterJackpotNum = "0";
+    private GameInfo m_ClickedGame;
 
     public string GetFishHunterJackpotNum
     {
@@ -61,16 +65,39 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
 
     void OnItemClick(GameObject o)
     {
-        SendClickTableGameCmd(o.GetComponent<TableGameMenuItem>());
+        TableGameMenuItem item = o.GetComponent<TableGameMenuItem>();
+        if (m_EnterGameUI != null)
+            m_EnterGameUI.OpenUI(item);
+        else
+            SendClickTableGameCmd(item);
     }
 
-    /// <summary>Enters the item's game when the server lists it as available.</summary>
+    /// <summary>Asks the server to seat the player at the item's game, when the server lists it as available.</summary>
     public void SendClickTableGameCmd(TableGameMenuItem item)
     {
         GameInfo info;
         if (item == null || !m_GameInfos.TryGetValue(item, out info) || !info.m_bIsAvailable)
             return;
+        m_ClickedGame = info;
+        JSON json = new JSON();
+        json["game_id"] = info.m_iGameID;
+        NetworkConnt.Instance.sendCmd(CMD.CLICK_TABLE_GAME, json, CmdData.LEVEL.NORMAL, ClickTableGameCallback);
+    }
+
+    /// <summary>Status 10: the player is at a table already (the reply is handed here, not to the common handler).</summary>
+    void ClickTableGameCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
+    {
+        if (status != Ark.ArkClient.ResultStatus.Ok || m_ClickedGame == null)
+            return;
+        int iCode = cmdData.ToJSON("status").ToInt("id");
+        if (iCode == 10)
+        {
+            SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.StringMsg, Txt.OCEAN_KING_IS_PLAYING, PushBtnEventType.NONE, Txt.NON, Txt.NON);
+            return;
+        }
+        if (iCode != 0)
+            return;
         TableGameLobby lobby = m_Lobby != null ? m_Lobby : FindObjectOfType(typeof(TableGameLobby)) as TableGameLobby;
-        if (lobby != null) lobby.LoadGame(info.m_strGameNm);
+        if (lobby != null) lobby.LoadGame(m_ClickedGame.m_strGameNm);
     }
 }

@@ -1,0 +1,33 @@
+// The boot and loading scenes as their scene files hold them (component classes by name, so the rows may name classes
+// whose files are not in the build yet). The boot scene: the config download and login (NetworkForLogin), the loading
+// bar that takes the player on to the lobby (LoadScenePass), the texts (LoadMultLangSetting), the Java bridge
+// (AndroidStub), and the network object that outlives every scene (NetworkObjectCS: DontDestroyOnLoad) with the
+// components the network layer reaches from any scene: the disconnect watch, the resend queue, the device-id keeper,
+// promotions, the store, resume/pause, and the social and company-account logins.
+// "LoadingScene" is the loading bar that GameManager opens between scenes.
+using System;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+public static class BootScenes
+{
+    static readonly string[] NetworkObject =
+    {
+        "NetworkForDisconnect", "NetworkForResend", "NetworkHelper", "NetworkForPromo", "BuyCtrl",
+        "AppActiveStatus", "SocialFriend", "IGSIDLogin",
+    };
+
+    public static void Add(SceneTable table)
+    {
+        table.Add("Boot", "NetworkForLogin", "LoadScenePass", "LoadMultLangSetting", "AndroidStub", "NetworkObjectCS");
+        // The network object's components, each on a child of the network object (so they outlive the scene with it).
+        table.Add("Boot", NetworkObject).Setup += s =>
+        {
+            GameObject network = null;
+            foreach (var go in s.GetRootGameObjects()) if (go.GetComponent("NetworkObjectCS") != null) network = go;
+            foreach (var go in s.GetRootGameObjects())
+                if (Array.IndexOf(NetworkObject, go.name) >= 0) go.transform.SetParent(network.transform, false);
+        };
+        table.Add("LoadingScene", "LoadScenePass");
+    }
+}

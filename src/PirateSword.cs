@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// G09 bonus: the sword shown on a fight button that hit (dimmed on the buttons not picked).
+/// </summary>
+public class PirateSword : MonoBehaviour
+{
+    public Color m_DarkColor = new Color32(150, 150, 150, 255);
+
+    public void Show()
+    {
+        UISprite sprite = GetComponent<UISprite>();
+        if (sprite == null)
+            return;
+        sprite.color = Color.white;
+        sprite.enabled = true;
+        UISpriteAnimationPlus anim = GetComponent<UISpriteAnimationPlus>();
+        if (anim != null)
+        {
+            anim.enabled = false;
+            anim.Reset();
+            anim.enabled = true;
+        }
+    }
+
+    public void ShowDraken()
+    {
+        UISprite sprite = GetComponent<UISprite>();
+        if (sprite == null)
+            return;
+        sprite.color = m_DarkColor;
+        sprite.enabled = true;
+    }
+
+    public void Hide()
+    {
+        UISprite sprite = GetComponent<UISprite>();
+        if (sprite != null)
+            sprite.enabled = false;
+        UISpriteAnimationPlus anim = GetComponent<UISpriteAnimationPlus>();
+        if (anim != null)
+            anim.enabled = false;
+    }
+}
