@@ -4,7 +4,7 @@
 // (AndroidStub), and the network object that outlives every scene (NetworkObjectCS: DontDestroyOnLoad) with the
 // components the network layer reaches from any scene: the disconnect watch, the resend queue, the device-id keeper,
 // promotions, the store, resume/pause, and the social and company-account logins.
-// "LoadingScene" is the loading bar that GameManager opens between scenes.
+// "LoadingScene" is the loading bar that GameManager opens between scenes; "DisConnectScene" the lost-connection message.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -29,5 +29,19 @@ public static class BootScenes
                 if (Array.IndexOf(NetworkObject, go.name) >= 0) go.transform.SetParent(network.transform, false);
         };
         table.Add("LoadingScene", "LoadScenePass");
+        // The lost-connection message that NetworkForDisconnect adds over any scene: its OK button logs in again.
+        table.Add("DisConnectScene", "MsgButtonHandler").Setup += s =>
+        {
+            foreach (var go in s.GetRootGameObjects())
+                if (go.GetComponent("MsgButtonHandler") is MsgButtonHandler box) box.setPushBtnEventType(PushBtnEventType.ReconnetAndBackToLobby);
+        };
+    }
+
+    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook.</summary>
+    public static void AddPrefabs(SceneTable prefabs)
+    {
+        prefabs.Add("SystemMsg/TextMsg", "MsgButtonHandler");
+        prefabs.Add("SystemMsg/NewsMsg", "MsgButtonHandler");
+        prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler");
     }
 }

@@ -3,8 +3,8 @@
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
 // field, the seat panels, the cannons and bullets, awards, the environment, messages and the main camera), and the
 // prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
-// a round collider and a model with its sprite layers), one per room's stage (its scenery handler) and one per bullet
-// of the gun table (BulletNormal with a round collider). Art is left blank.
+// a round collider and a model with its sprite layers and masks), one per room's stage (its scenery handler), the game's sounds
+// (AudioStocker) and one per bullet of the gun table (BulletNormal with a round collider). Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -30,6 +30,7 @@ public static class FishScenes
         // The stage of each room (EnviromentManager's levels) with its scenery handler.
         foreach (var stage in new[] { "Standard", "Elite", "Master", "Epic" })
             prefabs.Add(stage + "StageBackGround", "OceanTreasure." + stage + "EnviromentHandler").Build = Backgrounds;
+        prefabs.Add("InGameAudio", "OceanTreasure.AudioStocker");
         foreach (var bullet in s_Bullets)
             prefabs.Add(bullet, "OceanTreasure.BulletNormal").Build = Body(12f);
     }
@@ -70,6 +71,29 @@ public static class FishScenes
         var rig = new GameObject("CameraRig");
         camera.transform.SetParent(rig.transform, false);
 
+        // The UI canvas's camera and root (dialogue bubbles, stage titles and summoned fish's cards go there).
+        var canvasCamera = new GameObject("CanvasCamera");
+        canvasCamera.tag = "CanvasCamera";
+        canvasCamera.AddComponent<Camera>().orthographic = true;
+        new GameObject("SceneCanvasRoot").tag = "SceneCavasRoot";
+
+        // The country flags the seat panels show (LanguageManager's sprite bundle): a blank sprite per flag of the flag list.
+        var language = Root(scene, "LanguageManager");
+        var bundle = AddComponent(language.gameObject, "OceanTreasure.SpritesBundle");
+        var flags = Resources.Load<TextAsset>("LocalFile/flag");
+        if (bundle != null && flags != null)
+        {
+            var sprites = new System.Collections.Generic.List<Sprite>();
+            foreach (var country in System.Text.Json.Nodes.JsonNode.Parse(flags.text).AsObject())
+            {
+                var sprite = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
+                sprite.name = (string)country.Value["filename"];
+                sprites.Add(sprite);
+            }
+            bundle.GetType().GetField("m_Sprites", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .SetValue(bundle, sprites.ToArray());
+        }
+
         // FishMaintainer is found by its path (/Managers/FishMaintainer) until it starts.
         var maintainer = Root(scene, "FishMaintainer");
         var managers = new GameObject("Managers");
@@ -85,6 +109,7 @@ public static class FishScenes
         var model = new GameObject("Model");
         model.transform.SetParent(fish.transform, false);
         AddComponent(model, "SpriteLayerHandler");
+        AddComponent(model, "OceanTreasure.FishMaskStatusHandler");
     }
 
     /// <summary>A stage's backgrounds, one child each, named by the code the sea's changes use (2001-2004).</summary>
@@ -98,10 +123,10 @@ public static class FishScenes
         }
     }
 
-    static void AddComponent(GameObject go, string className)
+    static Component AddComponent(GameObject go, string className)
     {
         var type = SceneTable.FindType(className);
-        if (type != null) go.AddComponent(type);
+        return type != null ? go.AddComponent(type) : null;
     }
 
     /// <summary>A prefab's round collider, radius r.</summary>

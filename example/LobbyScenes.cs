@@ -17,7 +17,7 @@ public static class LobbyScenes
 
     public static SceneDef Add(SceneTable table, string scene)
     {
-        var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage", "TopBarControl",
+        var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
                             "LuckyWheelManager", "LuckyWheelNewMain");
         def.Setup += s =>
         {
@@ -53,7 +53,9 @@ public static class LobbyScenes
     /// <summary>The prefabs the lobby loads: the game icon that the menu makes once per machine.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        prefabs.Add(GameIconPrefab, "GameIconControl");
+        // The icon's frame sprites: normal and selected.
+        prefabs.Add(GameIconPrefab, "GameIconControl").Build = go =>
+            Set(go.GetComponent("GameIconControl"), "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
     }
 
@@ -64,8 +66,16 @@ public static class LobbyScenes
                                       "ObjNumberAni:NumberAnimation", "userInfoPanel:UIPanel", "userInfoPanel:UserInfoUI" })
         {
             var p = panel.Split(':');
-            AddC((GameObject)Get(host, p[0]), p[1]);
+            FillRefs(AddC((GameObject)Get(host, p[0]), p[1]));
         }
+        // The top bar (the prefab the game's lobbies share) and the special bonus's five star bars.
+        var blank = Get(host, "m_TopBarCtrl") as Component;
+        if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+        var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
+        Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
+        for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
+        Set(host, "m_SpBonusBarSp1", bars);
 
         // The menu: a scroll view over one grid of icons.
         var builder = Root(scene, "MachineMenuBuilder_NoPage");
@@ -96,6 +106,27 @@ public static class LobbyScenes
             var window = (Component)Get(starter, "m_luckyWheel");
             wheel.transform.SetParent(((GameObject)Get(window, "m_WheelRoot")).transform, false);
         }
+    }
+
+    // A component added here gets what a scene file gives it: its unset objects and engine/NGUI parts made, one level deep.
+    static Component FillRefs(Component c)
+    {
+        for (var t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+            foreach (var f in t.GetFields(Any | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) as UnityEngine.Object != null) continue;
+                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType.Assembly != c.GetType().Assembly)
+                    f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));   // engine and NGUI parts only
+            }
+        return c;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        var go = new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        return go;
     }
 
     static Component AddC(GameObject go, string className)

@@ -8,6 +8,7 @@ public static class Scenes
     public static void Register(SceneTable table)
     {
         BootScenes.Add(table);
+        BootScenes.AddPrefabs(Host.Prefabs);
 
         // The lobbies (normal and VIP): LobbyHost with its machine picker and menu; LobbyScenes builds what each holds.
         LobbyScenes.AddPrefabs(Host.Prefabs);

@@ -21,7 +21,11 @@ public static class SlotScenes
     static readonly float[] s_Ver2Y = { 600, 400, 200, 0, -200, -400 };
     static readonly float[] s_GridY = { 150, 0, -150 };
 
-    static readonly Dictionary<string, int> s_PayKinds = new Dictionary<string, int> { { "G33_DataSet", 13 } };
+    // The inspector's symbol table where the DataSet's list lacks a paying kind (G33 pays the bonus, code 3, too).
+    static readonly Dictionary<string, int[]> s_SymbolTables = new Dictionary<string, int[]>
+    {
+        { "G33_DataSet", new[] { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3 } },
+    };
 
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -34,7 +38,7 @@ public static class SlotScenes
         var roots = new List<string>
         {
             "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
-            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "UICamera", "GameHelp",
+            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp",
         };
         switch (stack)
         {
@@ -45,6 +49,7 @@ public static class SlotScenes
         if (dataSet != null) roots.Add(dataSet);
         roots.AddRange(titleComponents);
         var def = table.Add(scene, roots.ToArray());
+        table.Add(scene, typeof(UICamera));   // by type: NGUI's assembly may not be loaded yet when the table is filled
         def.Setup = s =>
         {
             // A scene whose framework classes are not in the build yet is left as the placeholders made it.
@@ -54,9 +59,31 @@ public static class SlotScenes
         return def;
     }
 
-    /// <summary>The prefabs the main-game scripts load from Resources.</summary>
+    /// <summary>The prefabs the main-game scripts load from Resources, and those the scenes' inspector references name.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
+        // The help panel (GameHelp's MainHelpPrefabs): a drag board holding the pages (the symbols, the free game, the
+        // lines), the page lamps and a close button.
+        prefabs.Add("SlotHelp/MainHelp", "GameHelper").Build = go =>
+        {
+            var helper = go.GetComponent(SceneTable.FindType("GameHelper"));
+            var drag = Child(go, "DragBoard");
+            AddC(drag, "UnityEngine.BoxCollider");
+            var board = Child(drag, "Board");
+            foreach (var type in new[] { "Symbol", "FreeGame", "Lines" })
+            {
+                var page = AddC(Child(board, type), "GameHelperPage");
+                Set(page, "PageType", Enum.Parse(((FieldInfo)Member(page.GetType(), "PageType")).FieldType, type));
+            }
+            Set(helper, "m_DragBoard", drag);
+            Set(helper, "m_Board", board);
+            Set(helper, "m_Indicator", AddC(Child(go, "PageLamps"), "PageBallCtrl"));
+            var close = Child(go, "Close");
+            AddC(close, "UnityEngine.BoxCollider");
+            var press = AddC(close, "UIButtonMessage");
+            Set(press, "target", go);
+            Set(press, "functionName", "OnCloseClick");
+        };
         prefabs.Add("SliceListener", "SliceInputHandler", "UnityEngine.BoxCollider");
         var topBar = prefabs.Add("TopBarPrefab", "TopBarControl", "NumberAnimation", "UILabel");
         topBar.Build = go =>
@@ -72,6 +99,10 @@ public static class SlotScenes
             Set(top, "m_ChangeParticle", AddC(Child(chest, "ChangeParticle"), "UnityEngine.ParticleSystem"));
             Set(bar, "TreasureChest", top);
             chest.SetActive(true);
+            // The buy-coins window the bar opens, closed at first.
+            var buyCoins = Child(go, "BuyCoinUI");
+            buyCoins.SetActive(false);
+            Set(bar, "m_BuyCoinUI", buyCoins);
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
             Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
             Set(hint, "m_HintHidePos", new Vector3[2]);
@@ -94,11 +125,16 @@ public static class SlotScenes
         // The symbols' picture indexes, as the inspector holds them for the DataSets that do not set them (G33).
         var dataSetType = dataSet == null ? null : SceneTable.FindType(dataSet);
         var symbolIndex = dataSetType == null ? null : dataSetType.GetField("m_SymbolIndex", Any | BindingFlags.Static);
-        if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
+        int[] symbolTable;
+        if (dataSet != null && s_SymbolTables.TryGetValue(dataSet, out symbolTable)) Set(data, "SymbolIndexTable", symbolTable.Clone());
+        else if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
 
         BuildControls(scene);
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
+        var help = Root(scene, "GameHelp");
+        Set(help, "Attach_Node", help.transform);
+        Set(help, "MainHelpPrefabs", Resources.Load("SlotHelp/MainHelp") as GameObject);
         switch (stack)
         {
             case Stack.Default: BuildDefaultReels(scene, kinds); break;
@@ -307,9 +343,8 @@ public static class SlotScenes
         var symbolField = type.GetField("m_SymbolIndex", All);
         if (lineField != null && lineField.GetValue(lineField.IsStatic ? null : instance) is int[,] table) lines = table.GetLength(0);
         if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
-        // The inspector's count of paying kinds where the DataSet's picture list is shorter than its pay table (G33: 12 and 13).
-        int payKinds;
-        if (s_PayKinds.TryGetValue(dataSet, out payKinds)) kinds = payKinds;
+        int[] symbolTable;
+        if (s_SymbolTables.TryGetValue(dataSet, out symbolTable)) kinds = symbolTable.Length;
     }
 
     static GameObject Child(GameObject parent, string name)

@@ -23,11 +23,14 @@ public static class SocialScenes
     {
         prefabs.Add("Social/PurchaseUI", "PurchaseUICtrl");
         prefabs.Add("Social/ProductPage", "PurchaseUIList");
-        prefabs.Add("Social/ProductRow", "ProductListItem", "UIButton");
+        // NGUI parts by type: a class name is looked up only among the assemblies loaded so far.
+        prefabs.Add("Social/ProductRow", "ProductListItem");
+        prefabs.Add("Social/ProductRow", typeof(UIButton));
         prefabs.Add("Social/PassPage", "PurchaseUIPass");
         prefabs.Add("Social/PassRow", "ProductWeeklyPassItem");
 
-        prefabs.Add("GiftUIBasic", "LobbyGiftUIMgr", "UIPanel").Build += go =>
+        prefabs.Add("GiftUIBasic", typeof(UIPanel));
+        prefabs.Add("GiftUIBasic", "LobbyGiftUIMgr").Build += go =>
         {
             var mgr = go.GetComponent("LobbyGiftUIMgr");
             Set(mgr, "m_GiftCollectPanelPrefab", Resources.Load("Social/GiftCollectPanel", typeof(GameObject)));
@@ -54,7 +57,8 @@ public static class SocialScenes
             Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
         prefabs.Add("Social/GiftSendRow", "GiftSendListItem");
 
-        prefabs.Add("FriendUIBasic", "LobbyFriendUIMgr", "UIPanel").Build += go =>
+        prefabs.Add("FriendUIBasic", typeof(UIPanel));
+        prefabs.Add("FriendUIBasic", "LobbyFriendUIMgr").Build += go =>
         {
             var mgr = go.GetComponent("LobbyFriendUIMgr");
             Set(mgr, "friendListPrefab", Resources.Load("Social/FriendListPanel", typeof(GameObject)));
@@ -83,14 +87,19 @@ public static class SocialScenes
     {
         table.Add(scene, "BannerIconCtrl", "JackpotInLobby").Setup += s =>
         {
-            try { BuildStore(s); BuildBanners(s); BuildJackpot(s); }
-            catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
+            foreach (Action<Scene> build in new Action<Scene>[] { BuildStore, BuildBanners, BuildJackpot })
+            {
+                try { build(s); }
+                catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
+            }
         };
     }
 
     static void BuildStore(Scene scene)
     {
-        var bar = Root(scene, "TopBarControl");
+        // The lobby's top bar (made from the top bar prefab when the lobby loads).
+        var bar = (Component)Get(Root(scene, "LobbyHost"), "m_TopBarCtrl");
+        if (bar == null) throw new InvalidOperationException("scene " + scene.name + " has no top bar");
         var store = Make("Social/PurchaseUI", bar.transform, "BuyCoinUI");
         store.SetActive(false);
         Set(bar, "m_BuyCoinUI", store);

@@ -1,9 +1,10 @@
 // The ticket center and the table-game lobby as their scene files and prefabs hold them (component classes and
 // serialized field values by name, so the rows may name classes whose files are not in the build yet): the lobby's
-// gem-party entrance (GemPartyHost with its enter button), the ticket center lobby (TicketCenterLobby with the paged
+// gem-party entrance (GemPartyHost with its buttons), the ticket center lobby (TicketCenterLobby with the paged
 // menu TicketGameMenu, its icon and drag-page prefabs), the ticket games by the names the game loads them under
 // (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
-// boxes), each with the ticket games' manager and the scene's AudioManager, and the table-game lobby with its menu.
+// boxes, "HotChilies" the scratch card), each with the ticket games' manager (and the scene's AudioManager where the
+// game plays its sounds through it), and the table-game lobby with its menu.
 // Art is blank: sprites, clips and animations are placeholders.
 using System;
 using System.Reflection;
@@ -16,24 +17,30 @@ public static class TicketScenes
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Ticket/GameIcon";
     const string DragPagePrefab = "Ticket/DragPage";
+    const string ScratchCellPrefab = "Ticket/ScratchCell";
 
-    /// <summary>The prefabs the ticket games load: the center menu's icon and drag page, the double-up screen and the
-    /// triple-seven machine that the lobby's gem party opens.</summary>
+    /// <summary>The prefabs the ticket games load: the center menu's icon and drag page, the double-up screen, the
+    /// scratch card's cell, and the triple-seven machine and the Mario game that the lobby's gem party opens.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         prefabs.Add(GameIconPrefab, "TicketGameMenuItem");
         prefabs.Add(DragPagePrefab, "UIDragPage");
         prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
         prefabs.Add("TripleSevenMachine", "SevenSlotCore");
+        prefabs.Add(ScratchCellPrefab, "ScratchGameCardGrid");
+        prefabs.Add("MarioGame_newOne", "MarioGameUpdater").Build = BuildMario;
     }
 
-    /// <summary>Adds the gem-party entrance (GemPartyHost and its enter button) to a lobby scene row.</summary>
+    /// <summary>Adds the gem-party entrance (GemPartyHost with its buttons: the ticket center, the triple-seven machine and
+    /// the Mario game) to a lobby scene row.</summary>
     public static void AddLobby(SceneTable table, string scene)
     {
         Setup(table.Add(scene, "GemPartyHost"), scene, s =>
         {
             var host = Root(s, "GemPartyHost");
             Button(host.transform, "GemPartyEnter", host.gameObject, "OpenMsg");
+            Button(host.transform, "GemPartySuperSlot", host.gameObject, "SuperSlotPress");
+            Button(host.transform, "GemPartyMario", host.gameObject, "MarioGamePress");
         });
     }
 
@@ -44,6 +51,7 @@ public static class TicketScenes
         Setup(table.Add("JackBeanstalk", "TicketJBMainControl", "TicketGameManager", "AudioManager"), "JackBeanstalk", BuildJackBean);
         Setup(table.Add("MonsterBar", "TicketMoGameCore", "TicketGameManager", "AudioManager"), "MonsterBar", BuildMonster);
         Setup(table.Add("Olympus", "Ticket_GOW_GameCore", "TicketGameManager"), "Olympus", BuildOlympus);
+        Setup(table.Add("HotChilies", "ScratchGameCore", "TicketGameManager"), "HotChilies", BuildScratch);
         table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu");
     }
 
@@ -72,6 +80,32 @@ public static class TicketScenes
         var manager = AddC(wash, "TicketDUWashCardManager");
         Set(manager, "m_ObjCardAry", cards);
         Set(core, "_WashCardManager", manager);
+    }
+
+    /// <summary>The Mario game's twelve lamps with their award labels, and its buttons.</summary>
+    static void BuildMario(GameObject prefab)
+    {
+        var mario = prefab.GetComponent(SceneTable.FindType("MarioGameUpdater"));
+        var lamps = new GameObject[12];
+        var labels = Array.CreateInstance(SceneTable.FindType("UILabel"), 12);
+        for (int i = 0; i < lamps.Length; i++)
+        {
+            var slot = new GameObject("Slot" + i);
+            slot.transform.SetParent(prefab.transform, false);
+            labels.SetValue(AddC(slot, "UILabel"), i);
+            lamps[i] = new GameObject("Lamp");
+            lamps[i].transform.SetParent(slot.transform, false);
+            AddC(lamps[i], "UISprite");
+        }
+        Set(mario, "m_Lamps", lamps);
+        Set(mario, "m_AwardLabels", labels);
+        foreach (var name in new[] { "m_BetButton", "m_SpinButton", "m_CollectButton", "m_DoubleUpButton", "m_CloseButton" })
+        {
+            var button = new GameObject(name.Substring(2));
+            button.transform.SetParent(prefab.transform, false);
+            AddC(button, "BoxCollider");
+            Set(mario, name, button);
+        }
     }
 
     static void BuildCenter(Scene scene)
@@ -190,6 +224,32 @@ public static class TicketScenes
             Set(c, "_Main", core.gameObject);
             Set(c, "_CallFunctionName", name);
         }
+    }
+
+    static void BuildScratch(Scene scene)
+    {
+        var core = Root(scene, "ScratchGameCore");
+        var prefab = (GameObject)Resources.Load(ScratchCellPrefab, typeof(GameObject));
+        var cells = Array.CreateInstance(SceneTable.FindType("ScratchGameCardGrid"), 9);
+        for (int i = 0; i < cells.Length; i++)
+        {
+            var cell = (GameObject)UnityEngine.Object.Instantiate(prefab, core.transform);
+            cell.name = "Cell" + i;
+            var grid = cell.GetComponent("ScratchGameCardGrid");
+            var region = ((Component)Get(grid, "ClickRegionBtn")).gameObject;
+            AddC(region, "BoxCollider");
+            AddC(((Component)Get(grid, "ScratchAnim")).gameObject, "UISprite");
+            cells.SetValue(grid, i);
+        }
+        Set(core, "m_Grids", cells);
+        var cards = new GameObject[3];
+        for (int i = 0; i < cards.Length; i++)
+        {
+            cards[i] = new GameObject("Card" + i);
+            cards[i].transform.SetParent(core.transform, false);
+            AddC(cards[i], "BoxCollider");
+        }
+        Set(core, "m_CardButtons", cards);
     }
 
     /// <summary>The scene's AudioManager with its blank sound clips (the games play them by index) and music.</summary>

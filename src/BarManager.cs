@@ -117,9 +117,9 @@ public class BarManager
         }
     }
 
-    public void SetTicketNum(int iTicket)
+    public void SetTicketNum(double iTicket)
     {
-        m_iShownTicket = iTicket;
+        m_iShownTicket = (int)iTicket;
         if (m_TopBar != null && m_TopBar.m_TicketLabel != null)
         {
             m_TopBar.m_TicketLabel.text = iTicket.ToString("N0");

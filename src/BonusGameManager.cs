@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
 /// <summary>
-/// Moves the player between a main game and its bonus game scene.
+/// Moves the player between a main game and its bonus game scene, and hands each bonus game its way to the server.
 /// </summary>
 public class BonusGameManager
 {
@@ -19,6 +23,60 @@ public class BonusGameManager
         GameData.Instance.m_bIsEnteredBonus = true;
         GameData.Instance.m_bIsBonusNowEnd = false;
         GameData.Instance.m_bIsBonusEnd = false;
+        ConnectBonusCores();
+    }
+
+    /// <summary>
+    /// Points every bonus core's sender (its static HostSend, of its own HostProtocol type) at ENTER_NEXT_LEVEL; the
+    /// replies come back through NetworkConntForBonus to the scene's ReceiveData. A core left without a sender plays
+    /// its offline branch.
+    /// </summary>
+    private static void ConnectBonusCores()
+    {
+        const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        MethodInfo sendNetData = typeof(BonusGameManager).GetMethod("SendNetData", Static);
+        MethodInfo sendObjects = typeof(BonusGameManager).GetMethod("SendObjects", Static);
+        foreach (Type type in typeof(BonusGameManager).Assembly.GetTypes())
+        {
+            FieldInfo field = type.GetField("HostSend", Static);
+            if (field == null || !typeof(Delegate).IsAssignableFrom(field.FieldType))
+            {
+                continue;
+            }
+            ParameterInfo[] args = field.FieldType.GetMethod("Invoke").GetParameters();
+            if (args.Length != 2 || args[0].ParameterType != typeof(int))
+            {
+                continue;
+            }
+            MethodInfo send = args[1].ParameterType == typeof(Dictionary<int, NetData>) ? sendNetData
+                : args[1].ParameterType == typeof(Dictionary<int, object>) ? sendObjects : null;
+            if (send != null)
+            {
+                field.SetValue(null, Delegate.CreateDelegate(field.FieldType, send));
+            }
+        }
+    }
+
+    private static void SendNetData(int iProtocolID, Dictionary<int, NetData> protocol)
+    {
+        NetworkConnt.Instance.sendEnterNextLevel(iProtocolID, protocol);
+    }
+
+    private static void SendObjects(int iProtocolID, Dictionary<int, object> protocol)
+    {
+        Dictionary<int, NetData> map = new Dictionary<int, NetData>();
+        foreach (KeyValuePair<int, object> entry in protocol)
+        {
+            NetData data = new NetData();
+            data.Data = entry.Value;
+            data.Type = (int)(entry.Value is bool ? NetData.Param.BOOL
+                : entry.Value is float || entry.Value is double ? NetData.Param.FLOAT
+                : entry.Value is int[] ? NetData.Param.INTS
+                : entry.Value is float[] ? NetData.Param.FLOATS
+                : NetData.Param.INT);
+            map[entry.Key] = data;
+        }
+        NetworkConnt.Instance.sendEnterNextLevel(iProtocolID, map);
     }
 
     /// <summary>

@@ -76,15 +76,15 @@ public class LoadMultLangSetting : MonoBehaviour
 			//图片加载
 			if (m_picData != null)
 			{
-				// nLang may already be 0 from the text fallback, so pictures then use entry 0 too.
-				if (nLang >= m_picData.Length)
+				int nPicLang = (int)MultLang.GetUsingLangType();
+				if (nPicLang >= m_picData.Length)
 				{
-					nLang = 0;
+					nPicLang = 0;
 				}
-				if (nLang < m_picData.Length)
+				if (nPicLang < m_picData.Length)
 				{
-					if (m_picData[nLang] != null)
-						MultLang.SetTextData(m_MultLangSet, m_picData[nLang], MultLang.WidgetType.Picture);
+					if (m_picData[nPicLang] != null)
+						MultLang.SetTextData(m_MultLangSet, m_picData[nPicLang], MultLang.WidgetType.Picture);
 				}
 			}
 		}

@@ -4,29 +4,17 @@ using System.Collections.Generic;
 /// <summary>
 /// A scene's sound effects by name or by index: each clip of m_SoundList gets its own AudioSource, so effects
 /// overlap; a clip is played and stopped by its name or its place in the list. Like BgmManager, nothing plays while
-/// the game's sound is off, and the sources follow the sound setting.
+/// the game's sound is off, and SetMute takes the sound setting (true: sound on).
 /// </summary>
 public class SoundManager : MonoSingleton<SoundManager>
 {
     public List<AudioClip> m_SoundList = new List<AudioClip>();
     private List<AudioSource> m_Sources = new List<AudioSource>();
     private bool m_bMute = false;
-    private bool _bIsSoundOn = true;
 
     void Start()
     {
-        _bIsSoundOn = GameManager.Instance.m_bIsSoundOn;
-        m_bMute = !_bIsSoundOn;
         BuildSources();
-    }
-
-    void Update()
-    {
-        if (GameManager.Instance.m_bIsSoundOn != _bIsSoundOn)
-        {
-            _bIsSoundOn = GameManager.Instance.m_bIsSoundOn;
-            SetMute(_bIsSoundOn);
-        }
     }
 
     void BuildSources()

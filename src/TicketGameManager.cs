@@ -86,10 +86,10 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
         m_DoubleUpScreen = null;
     }
 
-    /// <summary>Reloads the ticket game through the loading scene.</summary>
+    /// <summary>Reloads the ticket game through the loading scene (the game in play when no double-up named one).</summary>
     public void ReloadGameScene()
     {
-        GameManager.Instance.LoadPassSceneToTicketGame(m_GameKey);
+        GameManager.Instance.LoadPassSceneToTicketGame(string.IsNullOrEmpty(m_GameKey) ? GameConfig.Instance.TicketGameName : m_GameKey);
     }
 
     /// <summary>A ticket game reply failed: the player is told the code and goes back to the lobby.</summary>

@@ -46,15 +46,19 @@ public class UIRadioTabGroup : MonoBehaviour
             m_TabButtons[iIndex].SetActive(false);
     }
 
+    /// <summary>
+    /// True while the tab is still in the row (not hidden yet by HideTabButton): its one caller
+    /// (PurchaseUICtrl.OpenWeeklyList) goes on to open the tab's page only then.
+    /// </summary>
     public bool GetIsTabHidden(int iIndex)
     {
-        return m_TabButtons == null || iIndex < 0 || iIndex >= m_TabButtons.Length
-            || m_TabButtons[iIndex] == null || !m_TabButtons[iIndex].activeSelf;
+        return m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length
+            && m_TabButtons[iIndex] != null && m_TabButtons[iIndex].activeSelf;
     }
 
     private void Select(int iIndex, bool bTellReceiver)
     {
-        if (m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length && GetIsTabHidden(iIndex))
+        if (m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length && !GetIsTabHidden(iIndex))
             return;
         m_iSelected = iIndex;
         if (bTellReceiver && m_Receiver != null)

@@ -39,7 +39,15 @@ namespace GameServer
             return ToDouble(o[key], def);
         }
 
-        public static long Long(this JsonObject o, string key, long def = 0) => (long)Math.Round(o.Dbl(key, def));
+        public static long Long(this JsonObject o, string key, long def = 0)
+        {
+            if (o.Has(key) && o[key] is JsonValue v)
+            {
+                if (v.TryGetValue(out long l)) return l;
+                if (v.TryGetValue(out string s) && long.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out var ls)) return ls;
+            }
+            return (long)Math.Round(o.Dbl(key, def));
+        }
 
         public static int Int(this JsonObject o, string key, int def = 0) => (int)Math.Round(o.Dbl(key, def));
 

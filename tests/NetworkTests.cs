@@ -1,0 +1,153 @@
+// The network layer and the boot path (issue 4): boot, login, resume/reconnect, telemetry, system messages,
+// and the rules these rest on, run through the game's own code on the server stand-in.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+public class NetworkTests
+{
+    static int Count(string command)
+    {
+        return GameFixture.Commands().Count(c => c.Name == command);
+    }
+
+    // ------------------------------------------------------------------ P1 boot
+
+    [Fact]
+    public void Boot_fetches_the_config_files_logs_in_and_loads_the_lobby()
+    {
+        GameFixture.Boot();
+
+        var requests = GameFixture.Requests();
+        foreach (var file in new[] { "website.sc", "announce_status.sc", "flag.sc" })
+            Assert.Contains(requests, r => r.StartsWith("GET /config/" + file) && r.EndsWith("200"));
+        foreach (var command in new[] { "LOGIN", "GET_USER_INFO", "GET_GAMES_INFO", "GET_PROMO_INFO", "GET_BANNER_INFO" })
+            Assert.Contains((command, 0), GameFixture.Commands());
+        Assert.Equal(AnnounceStatus.Normal, AnnounceCtrl.Instance.m_Status);
+        Assert.True(GameFixture.InLobby());
+    }
+
+    // ------------------------------------------------------------------ P2 login
+
+    [Fact]
+    public void A_guest_keeps_the_player_of_the_device_and_a_new_device_gets_another()
+    {
+        var server = GameFixture.BootToLobby("guest-device", true);
+        string player = PlayerData.Instance.m_sAutoID;
+        Assert.Contains(player, server.PlayerIds);
+
+        GameFixture.BootToLobby("guest-device", true);
+        Assert.Equal(player, PlayerData.Instance.m_sAutoID);
+
+        GameFixture.Boot();
+        Assert.NotEqual(player, PlayerData.Instance.m_sAutoID);
+        Assert.Contains(PlayerData.Instance.m_sAutoID, server.PlayerIds);
+    }
+
+    [Fact]
+    public void The_settings_Facebook_login_changes_the_guest_to_the_Facebook_player()
+    {
+        var server = GameFixture.Boot();
+        string guest = PlayerData.Instance.m_sAutoID;
+        int logins = Count("LOGIN");
+
+        SocialFriend.Instance.LoginFB();     // the settings panel's Facebook button
+        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.NotEqual(guest, PlayerData.Instance.m_sAutoID);
+        Assert.Contains(PlayerData.Instance.m_sAutoID, server.PlayerIds);
+        Assert.Equal(dalverex.ark.SocialNetworks.FACEBOOK, LoginData.Instance.GetLastConnectType());
+    }
+
+    // ------------------------------------------------------------------ P5 resume and reconnect
+
+    [Fact]
+    public void Coming_back_after_ten_minutes_in_the_background_logs_in_again_and_reopens_the_lobby()
+    {
+        GameFixture.Boot();
+        int logins = Count("LOGIN");
+
+        Host.Pause(true);
+        // The app stays in the background for eleven minutes.
+        typeof(AppActiveStatus).GetField("m_dateTimeWhenGotoBackground", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(AppActiveStatus.MonoRef, DateTime.UtcNow.AddMinutes(-11));
+        Host.Pause(false);
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "no reconnect through the loading scene");
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands().Skip(GameFixture.Commands().FindLastIndex(c => c.Name == "LOGIN")));
+    }
+
+    // ------------------------------------------------------------------ P8 telemetry and logs
+
+    [Fact]
+    public void The_last_session_is_reported_at_the_next_login()
+    {
+        GameFixture.BootToLobby("session-device", true);
+        Host.Pause(true);               // the session's end is saved
+        Assert.Equal(0, Count("SEND_SESSION_LENGTH"));
+
+        GameFixture.BootToLobby("session-device", true);
+        Assert.Contains(("SEND_SESSION_LENGTH", 0), GameFixture.Commands());
+    }
+
+    // ------------------------------------------------------------------ P9 system messages
+
+    [Fact]
+    public void A_new_player_sees_the_welcome_news_in_the_lobby_and_closes_it()
+    {
+        GameFixture.Boot();
+        Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 10f), "no news shown");
+        var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
+        Assert.Equal("welcome", box.PromoID);
+
+        box.PushOKBtnUIEvent();
+        Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow, 5f), "the news stayed open");
+    }
+
+    // ------------------------------------------------------------------ rules the jobs rest on
+
+    [Fact]
+    public void A_command_the_server_does_not_know_disconnects_with_its_code_is_reported_and_the_message_logs_in_again()
+    {
+        GameFixture.Boot();
+        int logins = Count("LOGIN");
+
+        NetworkConnt.Instance.sendCmd(CMD.DEFAULT, "{\"cmd\":\"NO_SUCH_COMMAND\"}", CmdData.LEVEL.NORMAL);
+        Assert.True(Host.RunUntil(() => SceneManager.GetSceneByName("DisConnectScene").isLoaded, 10f), "no lost-connection message");
+        Assert.Equal(((int)ErrorType.GameSeverReturnErr + (int)CMD.DEFAULT * 10000 + 2).ToString(), NetworkConnt.Instance.m_sErrorCode);
+
+        // Going to the background sends the queued error report.
+        Host.Pause(true);
+        Assert.True(Host.RunUntil(() => Count("SEND_ERROR_LOG") > 0, 10f), "no error report");
+        Host.Pause(false);
+
+        var message = SceneManager.GetSceneByName("DisConnectScene").GetRootGameObjects()
+            .Select(go => go.GetComponent<MsgButtonHandler>()).First(h => h != null);
+        message.PushOKBtnUIEvent();
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
+    }
+
+    [Fact]
+    public void The_server_config_opens_only_with_the_shared_key()
+    {
+        var server = GameFixture.Server;
+        string body;
+        using (var http = new System.Net.Http.HttpClient()) body = http.GetStringAsync(server.BaseUrl + "config/website.sc").Result;
+        string key = BaseFunc.st_sConfigKey;
+        try
+        {
+            BaseFunc.st_sConfigKey = Program.ConfigKey;
+            var config = (System.Collections.IDictionary)MiniJSON.Json.Deserialize(BaseFunc.decodeAES(body));
+            Assert.Equal(server.ArkUrl, config["ArkHost"]);
+
+            BaseFunc.st_sConfigKey = Program.ConfigKey + "-other";
+            Assert.Equal(string.Empty, BaseFunc.decodeAES(body));
+        }
+        finally { BaseFunc.st_sConfigKey = key; }
+    }
+}
