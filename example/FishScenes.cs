@@ -4,7 +4,7 @@
 // field, the seat panels, the cannons and bullets, awards, the environment, messages and the main camera), and the
 // prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
 // a round collider and a model with its sprite layers and masks), one per room's stage (its scenery handler), the game's sounds
-// (AudioStocker) and one per bullet of the gun table (BulletNormal with a round collider). Art is left blank.
+// (AudioStocker) and one per bullet of the gun table (BulletNormal on a body with a round collider). Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -32,7 +32,7 @@ public static class FishScenes
             prefabs.Add(stage + "StageBackGround", "OceanTreasure." + stage + "EnviromentHandler").Build = Backgrounds;
         prefabs.Add("InGameAudio", "OceanTreasure.AudioStocker");
         foreach (var bullet in s_Bullets)
-            prefabs.Add(bullet, "OceanTreasure.BulletNormal").Build = Body(12f);
+            prefabs.Add(bullet, "OceanTreasure.BulletNormal", "UnityEngine.Rigidbody2D").Build = Body(12f);
     }
 
     public static void Add(SceneTable table)

@@ -53,10 +53,15 @@ public static class LobbyScenes
     /// <summary>The prefabs the lobby loads: the game icon that the menu makes once per machine.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        // The icon's frame sprites: normal and selected.
+        // The icon's frame sprites (normal, selected) and its download hint: a label in its own box.
         prefabs.Add(GameIconPrefab, "GameIconControl").Build = go =>
-            Set(go.GetComponent("GameIconControl"), "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
+        {
+            var icon = go.GetComponent("GameIconControl");
+            Set(icon, "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
+            Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
+        };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
+        prefabs.Add("DailyBonus", "DailyBonus");
     }
 
     static void Build(Scene scene)
@@ -73,6 +78,10 @@ public static class LobbyScenes
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
+        var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
+        if (giftBar != null) UnityEngine.Object.DestroyImmediate(giftBar.gameObject);
+        Set(giftBtn, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);
@@ -99,6 +108,10 @@ public static class LobbyScenes
             slices.SetValue(slice.GetComponent(SceneTable.FindType("LuckyWheelDisk")), i);
         }
         Set(wheel, "m_Disks", slices);
+        var spin = (Component)Get(wheel, "m_SpinBtn");
+        AddC(spin.gameObject, "UnityEngine.BoxCollider");
+        Set(spin, "m_LuckyWheelHandle", wheel.gameObject);
+        Set(spin, "m_clickHandleMethod", "OnSpin");
         foreach (var go in scene.GetRootGameObjects())
         {
             var starter = go.GetComponent("SocialUIStarter");

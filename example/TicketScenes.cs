@@ -18,6 +18,7 @@ public static class TicketScenes
     const string GameIconPrefab = "Ticket/GameIcon";
     const string DragPagePrefab = "Ticket/DragPage";
     const string ScratchCellPrefab = "Ticket/ScratchCell";
+    const string SmallPokerPrefab = "Ticket/SmallPoker";
 
     /// <summary>The prefabs the ticket games load: the center menu's icon and drag page, the double-up screen, the
     /// scratch card's cell, and the triple-seven machine and the Mario game that the lobby's gem party opens.</summary>
@@ -26,6 +27,7 @@ public static class TicketScenes
         prefabs.Add(GameIconPrefab, "TicketGameMenuItem");
         prefabs.Add(DragPagePrefab, "UIDragPage");
         prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
+        prefabs.Add(SmallPokerPrefab, "TicketPokerManager");
         prefabs.Add("TripleSevenMachine", "SevenSlotCore");
         prefabs.Add(ScratchCellPrefab, "ScratchGameCardGrid");
         prefabs.Add("MarioGame_newOne", "MarioGameUpdater").Build = BuildMario;
@@ -64,7 +66,7 @@ public static class TicketScenes
         };
     }
 
-    /// <summary>The double-up screen's card shuffle: a widget with its five cards.</summary>
+    /// <summary>The double-up screen's card shuffle (a widget with its five cards) and its row of small cards.</summary>
     static void BuildDoubleUp(GameObject prefab)
     {
         var core = prefab.GetComponent(SceneTable.FindType("TicketDoubleCore"));
@@ -80,6 +82,13 @@ public static class TicketScenes
         var manager = AddC(wash, "TicketDUWashCardManager");
         Set(manager, "m_ObjCardAry", cards);
         Set(core, "_WashCardManager", manager);
+        // The row of the last hands: small cards made from their prefab.
+        var pool = new GameObject("SmallPokerPool");
+        pool.transform.SetParent(prefab.transform, false);
+        AddC(pool, "TweenPosition");
+        var smallPool = AddC(pool, "TicketDoubleSmallPool");
+        Set(smallPool, "m_SmallPokerPrefabs", Resources.Load(SmallPokerPrefab, typeof(GameObject)));
+        Set(core, "m_SmallPokerPool", smallPool);
     }
 
     /// <summary>The Mario game's twelve lamps with their award labels, and its buttons.</summary>

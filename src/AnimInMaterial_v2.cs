@@ -2,6 +2,9 @@ using UnityEngine;
 
 public class AnimInMaterial_v2 : MonoBehaviour {
 
+	// Passed to PlayFromBegin as the pass count: BuyIconManager plays its light once per repeat.
+	public enum CurveType { Rotation = 1 }
+
 	private int index=0;
 	private float count=0;
 	public int uvAnimationTileX = 24;

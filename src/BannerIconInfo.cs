@@ -30,7 +30,8 @@ public class BannerIconInfo
     public string m_sBtnLink = string.Empty;
     public int m_iGameID;
     public Texture2D m_texture = null;
-    public bool m_bIsShow = false;
+    /// <summary>Shown unless its picture fails to load (NetworkForPromo clears it then).</summary>
+    public bool m_bIsShow = true;
     public string m_sFileName = string.Empty;
     public string m_sFolderPath = GameManager.st_sDocumentFolder + "/Banner";
 

@@ -157,6 +157,8 @@ public class GameLogic_Lobby : MonoBehaviour
         if (Global.Instance.GameClient() != null)
             Global.Instance.GameClient().ExitGame(0);
         Destroy(Global.Instance.gameObject);
+        // The fish game's sources (and the loading page's hooks on them) go with it.
+        Destroy(SourceManager.Instance.gameObject);
         Destroy(gameObject);
         GameManager.Instance.LoadPassSceneToTableGameLobby();
     }

@@ -862,6 +862,22 @@ public class LoadScenePass : MonoBehaviour
                     ProccessBar.sliderValue = 1;
                 }
             }
+            else if (m_GM.Status == GameManager.State.TableGameLobby)
+            {
+                if(!m_bHasSentGetUserInfoCmd)
+                {
+                    m_pNetwork.sendGetUserInfo();
+                    m_bHasSentGetUserInfoCmd = true;
+                }
+
+                // The table-game lobby waits only for user info, as the ticket center does.
+                if(m_pNetwork.getIsUserInfoReceived() && m_GM.LoadTableGameLobby())
+                {
+                    m_bLoading = false;
+                    NetworkForDisconnect.cancelLoading();
+                    ProccessBar.sliderValue = 1;
+                }
+            }
 
             /*
             ================================================================================

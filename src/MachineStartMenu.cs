@@ -67,7 +67,8 @@ public class MachineStartMenu : MonoBehaviour
 
     public void ClearPatchFileEvent()
     {
-        if (m_bIsPatchEventSet)
+        // At quit the resource manager may be gone before the menu.
+        if (m_bIsPatchEventSet && MonoSingleton<ResourceManager>.Instance != null)
         {
             m_bIsPatchEventSet = false;
             MonoSingleton<ResourceManager>.Instance.RemovePatchFileEvent(OnPatch, false);

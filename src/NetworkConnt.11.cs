@@ -261,6 +261,7 @@ public partial class NetworkConnt
                 GameInfo gameInfo = new GameInfo();
 
                 gameInfo.m_iGameID = Convert.ToInt32(gameInfoDic["game_id"]);
+                gameInfo.m_strGameNm = Convert.ToString(gameInfoDic["game_name"]);
                 gameInfo.m_iLimitedLevel = Convert.ToInt32(gameInfoDic["limited_level"]);
                 gameInfo.m_iMaxLines = Convert.ToInt32(gameInfoDic["max_lines"]);
                 gameInfo.m_iVipLock = Convert.ToInt32(gameInfoDic["limited_vip_level"]);
@@ -717,9 +718,9 @@ public partial class NetworkConnt
 
     void receiveNextLevelTicketGod(ReceiveDataArgs args)
     {
-        if (ReceiveStartTicketGodEvent == null)
+        if (ReceiveNextLevelTicketGodEvent == null)
         {
-            Debug.LogError("[StartTicketGod] Event is not registered");
+            Debug.LogError("[NextLevelTicketGod] Event is not registered");
             return;
         }
         try

@@ -52,11 +52,13 @@ public partial class NetworkConnt
 		IList fakeReels = dataDic["fake_reels"] as IList;
 		if (fakeReels != null)
 		{
-			ver2Args.m_iFakeReels = new short[fakeReels.Count][];
+			// one reel set (a strip per reel): G47_SpecialBetLineCtrl reads m_iFakeReels[0]
+			short[][] strips = new short[fakeReels.Count][];
 			for (int i = 0; i < fakeReels.Count; i++)
 			{
-				ver2Args.m_iFakeReels[i] = ToShortArray(fakeReels[i] as IList);
+				strips[i] = ToShortArray(fakeReels[i] as IList);
 			}
+			ver2Args.m_iFakeReels = new short[][][] { strips };
 		}
 		ver2Args.m_iViewReels = ToShortArray(dataDic["view_reels"] as IList);
 		ver2Args.m_iWheelNum = dataDic.Contains("wheel_num") ? Convert.ToInt32(dataDic["wheel_num"]) : (fakeReels != null ? fakeReels.Count : 0);

@@ -72,7 +72,7 @@ public partial class NetworkConnt
     /// <summary>A START_GAME reply for the machines of the second framework: their fake reels too.</summary>
     public class ReceiveMGHostVer2StartGameArgs : ReceiveStartGameArgs
     {
-        public short[][] m_iFakeReels;
+        public short[][][] m_iFakeReels;
         public int m_iWheelNum;
         public int m_iFakeSymNum;
         public short[] m_iViewReels;

@@ -30,6 +30,8 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     private PatchManager m_PatchManager;
     private NetPatch.PatchEventMethod m_OnPatchEvent;
 
+    public PatchManager getFilePatchManager { get { return m_PatchManager; } }
+
     public override void Initialize()
     {
         DontDestroyOnLoad(gameObject);
@@ -49,9 +51,9 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     private void AddGroups()
     {
         m_PatchManager.RemoteHost = PatchHost();
-        for (int i = 0; i < con_iMachineIndexMax; i++)
+        for (int i = 0; i < con_iMachineIndexMax || !string.IsNullOrEmpty(FindGroupSceneName(i + 1)); i++)
         {
-            string sScene = GameConfig.Instance.ConvertIndexToMGsceneName(i);
+            string sScene = FindGroupSceneName(i + 1);
             if (!string.IsNullOrEmpty(sScene) && sScene != "none")
             {
                 bool bNew = string.IsNullOrEmpty(m_PatchManager.GetTitleName(i + 1));
@@ -110,15 +112,24 @@ public class ResourceManager : MonoSingleton<ResourceManager>
         return !string.IsNullOrEmpty(sSceneName) && Application.CanStreamedLevelBeLoaded(sSceneName);
     }
 
-    /// <summary>The group (game id) of a game's scene or title, -1 when unknown.</summary>
+    /// <summary>The group of a game's scene or title, -1 when unknown: a machine's game id, or for a ticket game (named by TicketGameData) a group after the machines'.</summary>
     public int FindSceneGroup(string sSceneName)
     {
         int iIndex = GameConfig.Instance.ConvertMGsceneNameToIndex(sSceneName);
-        return GameConfig.Instance.ConvertIndexToMGsceneName(iIndex) == sSceneName ? iIndex + 1 : -1;
+        if (GameConfig.Instance.ConvertIndexToMGsceneName(iIndex) == sSceneName)
+            return iIndex + 1;
+        for (int nGroup = con_iMachineIndexMax + 1; !string.IsNullOrEmpty(FindGroupSceneName(nGroup)); nGroup++)
+        {
+            if (FindGroupSceneName(nGroup) == sSceneName)
+                return nGroup;
+        }
+        return -1;
     }
 
     public string FindGroupSceneName(int nGroup)
     {
+        if (nGroup > con_iMachineIndexMax)
+            return TicketGameData.Instance.Name((TicketGameData.Key)(nGroup - con_iMachineIndexMax - 1));
         return GameConfig.Instance.ConvertIndexToMGsceneName(nGroup - 1);
     }
 
@@ -169,12 +180,10 @@ public class ResourceManager : MonoSingleton<ResourceManager>
             m_OnPatchEvent = onPatch;
     }
 
-    public void RemovePatchFileEvent(NetPatch.PatchEventMethod onPatch, bool bAll)
+    /// <summary>Stops one listener; the others (menus, loading scene, tournaments) keep theirs whatever bAdded says.</summary>
+    public void RemovePatchFileEvent(NetPatch.PatchEventMethod onPatch, bool bAdded)
     {
-        if (bAll)
-            m_OnPatchEvent = null;
-        else
-            m_OnPatchEvent -= onPatch;
+        m_OnPatchEvent -= onPatch;
     }
 
     private void OnPatch(int nType, int nGroup, object Args = null)

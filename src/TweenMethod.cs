@@ -14,7 +14,7 @@ public sealed class TweenMethod {
 	/// Maps a progress value to an eased one. Elastic and Back results can leave 0..1 on purpose,
 	/// to overshoot.
 	/// </summary>
-	static public float Tween(float _pos, UITweener.Method _method, bool _isSteeper) 
+	static public float Tween(float _pos, UITweener.Method _method, bool _isSteeper = false) 
 	{
 		// Out-of-range input is clamped, so the curves never extrapolate.
 		_pos = Mathf.Clamp01(_pos);

@@ -22,7 +22,7 @@ public static class GameFixture
     static int s_commandMark, s_requestMark;
     static readonly string s_root = Path.Combine(Path.GetTempPath(), "casino-tests-" + Environment.ProcessId);
 
-    /// <summary>What the game logged since the last boot (type and message).</summary>
+    /// <summary>What the game logged since the last boot (type and message; an exception's message carries its stack).</summary>
     public static readonly List<KeyValuePair<LogType, string>> Log = new List<KeyValuePair<LogType, string>>();
 
     /// <summary>A fresh install on a new device, booted until the lobby scene is loaded.</summary>
@@ -63,7 +63,11 @@ public static class GameFixture
                 Billing.StorePlugins.Install();
                 Device.AndroidActivity.Install();
                 Host.ResourcesFolder = FindUp(Path.Combine("src", "Resources"));
-                Host.Sink = (type, message, stack) => { lock (Log) Log.Add(new KeyValuePair<LogType, string>(type, message)); };
+                Host.Sink = (type, message, stack) =>
+                {
+                    if (type == LogType.Exception && !string.IsNullOrEmpty(stack)) message += "\n" + stack;
+                    lock (Log) Log.Add(new KeyValuePair<LogType, string>(type, message));
+                };
                 s_server = GameServer.Server.Start(new GameServer.ServerOptions { ConfigKey = Program.ConfigKey, Seed = 1, GameAssembly = typeof(NetworkConnt).Assembly });
                 Host.BeforeBoot += () => Program.PointServersAt(s_server, "127.0.0.1");
             }
@@ -75,6 +79,8 @@ public static class GameFixture
     public static GameServer.Server StartBoot(string deviceId)
     {
         var server = Server;
+        // The last test's user-data request is answered before the app restarts (a restart mid-request would leave it pending).
+        if (s_booted) Host.RunUntil(() => !NetworkConnt.Instance.getIsUpdatingUserInfo(), 10f);
         lock (Log) Log.Clear();
         s_commandMark = s_server.Commands.Count;
         s_requestMark = s_server.RequestLog.Count;
@@ -128,10 +134,12 @@ public static class GameFixture
         }
     }
 
-    static string FindUp(string relative)
+    /// <summary>Looks up from the test binaries and from this source file (the binaries may sit outside the tree, --artifacts-path).</summary>
+    static string FindUp(string relative, [System.Runtime.CompilerServices.CallerFilePath] string source = "")
     {
-        for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
-            if (Directory.Exists(Path.Combine(d.FullName, relative))) return Path.Combine(d.FullName, relative);
+        foreach (var start in new[] { AppContext.BaseDirectory, Path.GetDirectoryName(source) })
+            for (var d = string.IsNullOrEmpty(start) ? null : new DirectoryInfo(start); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, relative))) return Path.Combine(d.FullName, relative);
         return null;
     }
 }

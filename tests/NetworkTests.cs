@@ -132,6 +132,20 @@ public class NetworkTests
         Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
     }
 
+    // ------------------------------------------------------------------ T2 table-game lobby (entered through the loading scene)
+
+    [Fact]
+    public void The_table_game_lobby_loads_through_the_loading_scene_and_lists_the_servers_table_games_by_name()
+    {
+        GameFixture.BootToLobby();
+        GameManager.Instance.LoadPassSceneToTableGameLobby();     // as the fish game's exit does
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null
+            && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
+        Assert.Equal(new[] { "FishHunter_Init" }, TableGameMenu.Instance.m_Items.Select(i => i.name));
+    }
+
     [Fact]
     public void The_server_config_opens_only_with_the_shared_key()
     {

@@ -95,6 +95,22 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// A test's hook: puts a player at a level (exp at that level's start), e.g. to open the titles
+        /// that ask for a level. Returns false for an unknown player.
+        /// </summary>
+        public bool SetLevel(string arkId, int level)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null || level < 1) return false;
+                p.Level = level;
+                p.Exp = Player.LevelStartExp(level);
+                return true;
+            }
+        }
+
         /// <summary>The ids of the orders made so far, oldest first.</summary>
         public IReadOnlyList<string> OrderIds
         {

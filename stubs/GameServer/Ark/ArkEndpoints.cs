@@ -106,6 +106,8 @@ namespace GameServer.Ark
             var p = _world.Find(d.Str("auto_id"));
             if (p == null || p.InviteCode != d.Str("invite_code"))
                 return new JsonObject { ["ark_status"] = 1, ["msg"] = "unknown auto_id or invite_code" };
+            p.PrevArkToken = p.ArkToken;
+            p.PrevArkTokenUntil = World.NowSec + PrevTokenSeconds;
             p.ArkToken = _world.RandomHex(16);
             return new JsonObject
             {
@@ -145,6 +147,8 @@ namespace GameServer.Ark
             return result;
         }
 
+        const int PrevTokenSeconds = 30;
+
         HttpResponse Command(JsonObject d, bool direct)
         {
             string cmdId = d.Str("cmd_id");
@@ -155,13 +159,15 @@ namespace GameServer.Ark
             if (!direct)
             {
                 p = _world.Find(d.Str("ark_id"));
-                if (p == null || string.IsNullOrEmpty(p.ArkToken) || p.ArkToken != d.Str("ark_token"))
+                string token = d.Str("ark_token");
+                bool previous = p != null && !string.IsNullOrEmpty(p.PrevArkToken) && p.PrevArkToken == token && World.NowSec <= p.PrevArkTokenUntil;
+                if (p == null || string.IsNullOrEmpty(p.ArkToken) || (p.ArkToken != token && !previous))
                 {
-                    // status 5: the client's reconnect path (invalid token).
-                    var invalid = (cmdId == "game" || cmdId == "store")
-                        ? Commands.Reply.Error(5, "invalid token")
-                        : new JsonObject { ["status"] = 5, ["msg"] = "invalid token" };
-                    return Reply(new JsonObject { ["cmd_data"] = invalid });
+                    // An empty body is the Ark client's "invalid token" (ArkClient: empty text → ResultStatus.InvalidToken),
+                    // which starts its reconnect. Logged as status 5.
+                    _world.CommandLog.Add((cmdId == "game" || cmdId == "store" ? (cmdName == "DEFAULT" ? cmdData.Str("cmd", cmdName) : cmdName) : cmdId + "/" + cmdName, 5));
+                    _world.Note("command " + cmdName + " 5 (invalid token)");
+                    return HttpResponse.Text(string.Empty);
                 }
             }
             else

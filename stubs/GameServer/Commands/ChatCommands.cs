@@ -63,6 +63,14 @@ namespace GameServer.Commands
             });
         }
 
+        // The client keys a conversation's messages by their timestamp, so no two may share one.
+        static double NextTimestamp(World w)
+        {
+            double t = (DateTime.UtcNow.Ticks - DateTime.UnixEpoch.Ticks) / 10 / 1e6;   // microsecond precision
+            if (t <= w.LastChatTime) t = Math.Round(w.LastChatTime * 1e6 + 1) / 1e6;
+            return w.LastChatTime = t;
+        }
+
         static bool CanWrite(Player from, Player to) => to.ChatEnabled && from.ChatEnabled && !to.Blacklist.Contains(from.ArkId) && !from.Blacklist.Contains(to.ArkId);
 
         static JsonObject Push(Ctx c)
@@ -73,7 +81,7 @@ namespace GameServer.Commands
             if (string.IsNullOrWhiteSpace(text) || text.Length > MaxLength) return Reply.Error(Status.Failed, "bad message");
             if (!CanWrite(c.P, other)) return Reply.Error(Status.Locked, "this player does not take messages");
             var thread = Thread(c.W, c.P.ArkId, other.ArkId);
-            var m = new ChatMessage { Index = thread.Count, Timestamp = World.NowSec, Sender = c.P.ArkId, Text = text };
+            var m = new ChatMessage { Index = thread.Count, Timestamp = NextTimestamp(c.W), Sender = c.P.ArkId, Text = text };
             thread.Add(m);
             c.P.HiddenChats.Remove(other.ArkId);
             other.HiddenChats.Remove(c.P.ArkId);

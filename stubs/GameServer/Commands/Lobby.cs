@@ -67,7 +67,7 @@ namespace GameServer.Commands
                 ["count_friend_to_be_accept"] = p.RequestsSent.Count,
                 ["count_coupon_to_be_collect"] = p.Coupons.Count,
                 ["web_coupon_url"] = c.W.BaseUrl + "patch/web/coupon",
-                ["mode"] = 0,
+                ["mode"] = 1,   // GameData.APP_MODE.RELEASE (0 is the store-review view)
                 ["ip_country"] = p.Country,
                 ["custom_country"] = p.Country,
                 ["ip_city"] = string.Empty,
@@ -147,7 +147,8 @@ namespace GameServer.Commands
         static JsonObject GamesInfo(Ctx c) => Reply.Ok(Js.List(SlotCatalog.AllGameIds.Select(id => (JsonNode)GameEntry(c.P, id))));
 
         /// <summary>Table games: the fish-hunting game on the table socket.</summary>
-        public const int FishGameId = 1001;
+        public const int FishGameId = 304;      // GameLogic_Lobby.FishGameID
+        static readonly int[] FishRoomBets = { 10, 100, 1000, 10000 }, FishRoomLevels = { 1, 5, 10, 20 };
 
         static JsonObject TableGamesInfo(Ctx c)
         {
@@ -157,6 +158,7 @@ namespace GameServer.Commands
                 new JsonObject
                 {
                     ["game_id"] = FishGameId,
+                    ["game_name"] = "FishHunter_Init",   // the table-game lobby enters a game by its scene name
                     ["limited_level"] = 1,
                     ["max_lines"] = 1,
                     ["limited_vip_level"] = 0,
@@ -165,6 +167,12 @@ namespace GameServer.Commands
                     ["available"] = 1,
                     ["ver"] = "1.0.0",
                     ["user_count"] = players,
+                    // the four rooms of the fish entry page (FishHunterOpenUI): unlocked by level, bet per shot
+                    ["bet_ui_in_lobby"] = Js.List(Enumerable.Range(0, FishRoomBets.Length).Select(i => (JsonNode)new JsonObject
+                    {
+                        ["limited_level"] = FishRoomLevels[i], ["limited_vip_level"] = 0, ["bet_value"] = FishRoomBets[i],
+                        ["locked"] = c.P.Level < FishRoomLevels[i],
+                    })),
                 },
             });
         }

@@ -38,7 +38,12 @@ namespace GameServer.Commands
         static JsonObject LastWinner(World w, string type)
         {
             var last = w.JackpotWinners.LastOrDefault(x => type == null || x.JpType == type);
-            if (last == null) return new JsonObject();
+            if (last == null)   // nobody has won yet: the same fields, empty (the client reads them unguarded)
+                return new JsonObject
+                {
+                    ["user_id"] = string.Empty, ["nickname"] = string.Empty, ["award"] = 0, ["jp_type"] = type ?? string.Empty,
+                    ["country"] = string.Empty, ["third_party_info"] = new JsonObject { ["type"] = string.Empty, ["id"] = string.Empty },
+                };
             return WinnerJson(w, last);
         }
 

@@ -15,6 +15,7 @@ namespace GameServer.Commands
         const int SentToday = 1, HasGift = 2;
 
         const int GiftCoins = 1000;
+        const int GiftTypes = 4, GiftUnits = 5;     // gift types FreeSpinX1..X10; the client counts 5 per gift
         const int MaxFriends = 200;
 
         public static void Register(CommandRouter r)
@@ -203,8 +204,15 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- gifts
 
-        /// <summary>gift_amount_up_bound: per VIP tier, [gifts that can be collected a day, coins per gift].</summary>
-        static JsonArray GiftLimits() => Js.List(Enumerable.Range(0, Player.VipThresholds.Length).Select(t => (JsonNode)Js.Ints(new[] { 20 + 10 * t, GiftCoins })));
+        /// <summary>gift_amount_up_bound: one row per gift type (row = gift_tid = PropsInfo.PropsType 0..3),
+        /// [type, collected today, daily limit]; a gift counts GiftUnits, the limit grows with the VIP tier.</summary>
+        static JsonArray GiftLimits(Player p)
+        {
+            p.ResetDailyCounters();
+            return Js.List(Enumerable.Range(0, GiftTypes).Select(t => (JsonNode)Js.Ints(new[] { t, p.GiftCollected[t], GiftLimit(p) })));
+        }
+
+        static int GiftLimit(Player p) => (20 + 10 * p.VipType) * GiftUnits;
 
         static JsonObject GetGiftInfo(Ctx c)
         {
@@ -225,7 +233,7 @@ namespace GameServer.Commands
                     ["today_deco_amount"] = from?.TodayDecoAmount ?? 0,
                 };
             }));
-            return Reply.Ok(new JsonObject { ["gift_amount_up_bound"] = GiftLimits(), ["gift_list"] = list, ["total"] = me.Gifts.Count });
+            return Reply.Ok(new JsonObject { ["gift_amount_up_bound"] = GiftLimits(me), ["gift_list"] = list, ["total"] = me.Gifts.Count });
         }
 
         static JsonObject SendGift(Ctx c)
@@ -242,7 +250,7 @@ namespace GameServer.Commands
                     continue;
                 }
                 me.GiftSentDay[id] = Player.Today;
-                friend.Gifts.Add(new Gift { Uid = "G" + c.W.Serial(), FromId = me.ArkId, Tid = 1, Amount = GiftCoins, Time = World.NowSec });
+                friend.Gifts.Add(new Gift { Uid = "G" + c.W.Serial(), FromId = me.ArkId, Tid = 0, Amount = GiftCoins, Time = World.NowSec });
                 sent.Add(id);
             }
             var data = new JsonObject { ["success_list"] = sent, ["fail_list"] = refused };
@@ -259,12 +267,15 @@ namespace GameServer.Commands
             foreach (var uid in c.D.StrList("gift_uid"))
             {
                 var g = me.Gifts.FirstOrDefault(x => x.Uid == uid);
-                if (g == null) { failed.Add(uid); continue; }
+                me.ResetDailyCounters();
+                int tid = Math.Clamp(g?.Tid ?? 0, 0, GiftTypes - 1);
+                if (g == null || me.GiftCollected[tid] + GiftUnits > GiftLimit(me)) { failed.Add(uid); continue; }
+                me.GiftCollected[tid] += GiftUnits;
                 me.Gifts.Remove(g);
                 coins += g.Amount;
                 collected.Add(uid);
             }
-            if (collected.Count == 0) return Reply.Error(Status.NotFound, "no such gift", new JsonObject { ["success_list"] = collected, ["fail_list"] = failed });
+            if (collected.Count == 0) return Reply.Error(Status.NotFound, "no gift could be collected", new JsonObject { ["success_list"] = collected, ["fail_list"] = failed });
             me.Balance += coins;
             return Reply.Ok(new JsonObject { ["success_list"] = collected, ["fail_list"] = failed, ["amount"] = coins, ["balance"] = me.Balance, ["user_info"] = me.UserInfo() });
         }

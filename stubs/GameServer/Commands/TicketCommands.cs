@@ -35,10 +35,24 @@ namespace GameServer.Commands
     {
         public static readonly string[] Games = { "double_up", "jack_bean", "god", "vampire", "mario", "triple_seven", "lucky_wheel", "scratch" };
 
+        /// <summary>The client's ticket games by the names it lists and sends (TicketGameData.Name, GameConfig.TicketGameName).</summary>
+        static readonly Dictionary<string, string> ClientNames = new Dictionary<string, string>
+        {
+            ["SpinRich"] = "lucky_wheel", ["SuperSeven"] = "triple_seven", ["Wonderland"] = "mario", ["Olympus"] = "god",
+            ["MonsterBar"] = "vampire", ["HotChilies"] = "scratch", ["JackBeanstalk"] = "jack_bean",
+        };
+
+        /// <summary>A game named by the client ("JackBeanstalk") or by the stand-in ("jack_bean") → the stand-in's name; "" stays "".</summary>
+        static string GameOf(string name) => name != null && ClientNames.TryGetValue(name, out var g) ? g : name;
+
+        static string ClientName(string game) => ClientNames.FirstOrDefault(kv => kv.Value == game).Key ?? game;
+
+        static JsonArray GameList() => Js.List(ClientNames.Keys.Select(n => (JsonNode)new JsonObject { ["game_name"] = n, ["available"] = "on" }));
+
         public static void Register(CommandRouter r)
         {
             r.Add("GET_TICKET_LOBBY_INFO", c => Reply.Ok(LobbyInfo(c)));
-            r.Add("GET_TICKET_LOBBY_INFO2", c => Reply.Ok(new JsonObject { ["game_list"] = Js.List(Games.Select(g => (JsonNode)new JsonObject { ["game_name"] = g, ["available"] = "on" })) }));
+            r.Add("GET_TICKET_LOBBY_INFO2", c => Reply.Ok(new JsonObject { ["game_list"] = GameList() }));
             r.Add("GET_TICKET_GAME_WINNER", Winners);
             r.Add("TAKE_TICKET_GAME_REWARD", TakeReward);
 
@@ -80,7 +94,7 @@ namespace GameServer.Commands
 
         /// <summary>The reward a player can double up or take: the one of the game named, else any waiting.</summary>
         static TicketState Pending(Ctx c) =>
-            c.P.Tickets.Values.FirstOrDefault(t => t.Game == c.D.Str("tgame_name") && (t.PendingCoin > 0 || t.PendingTicket > 0))
+            c.P.Tickets.Values.FirstOrDefault(t => t.Game == GameOf(c.D.Str("tgame_name")) && (t.PendingCoin > 0 || t.PendingTicket > 0))
             ?? c.P.Tickets.Values.FirstOrDefault(t => t.PendingCoin > 0 || t.PendingTicket > 0);
 
         static JsonObject UserInfo(Player p) => new JsonObject { ["level"] = p.Level, ["exp"] = p.Exp, ["balance"] = p.Balance, ["ticket"] = p.Ticket };
@@ -112,16 +126,17 @@ namespace GameServer.Commands
         {
             var data = new JsonObject();
             foreach (var g in Games) data[g] = c.P.Level >= 1 ? "on" : "off";
+            data["game_list"] = GameList();
             return data;
         }
 
         static JsonObject Winners(Ctx c)
         {
-            string game = c.D.Str("tgame_name", null);
-            var list = c.W.TicketWinners.Where(w => game == null || w.Game == game).Reverse().Take(20).Select(w =>
+            string game = GameOf(c.D.Str("tgame_name", null));    // "" (no game) lists them all
+            var list = c.W.TicketWinners.Where(w => string.IsNullOrEmpty(game) || w.Game == game).Reverse().Take(20).Select(w =>
             {
                 var p = c.W.Find(w.ArkId);
-                return (JsonNode)new JsonObject { ["user_id"] = w.ArkId, ["nickname"] = p?.Nickname ?? string.Empty, ["fb_id"] = p?.FbId ?? string.Empty, ["game"] = w.Game, ["balance"] = w.Coin, ["ticket"] = w.Ticket, ["award"] = Js.Doubles(new[] { w.Coin, 0, w.Ticket }) };
+                return (JsonNode)new JsonObject { ["user_id"] = w.ArkId, ["nickname"] = p?.Nickname ?? string.Empty, ["fb_id"] = p?.FbId ?? string.Empty, ["game"] = ClientName(w.Game), ["balance"] = w.Coin, ["ticket"] = w.Ticket, ["award"] = Js.Doubles(new[] { w.Coin, 0, w.Ticket }) };
             });
             return Reply.Ok(new JsonObject { ["winners"] = Js.List(list) });
         }

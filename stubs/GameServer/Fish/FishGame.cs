@@ -24,6 +24,10 @@ namespace GameServer.Fish
         public int Weapon = 1;
         public HashSet<string> Shots = new HashSet<string>();   // bullets paid for and not yet resolved
         public double Won;
+        // a flash shark this seat caught (its lightning waits for the client's sk_flash_range), and a range that came first
+        public SeaFish FlashCaught;
+        public List<int> FlashRange;
+        public long FlashRangeAt;
     }
 
     internal sealed partial class FishTable
@@ -39,6 +43,10 @@ namespace GameServer.Fish
         const double Rtp = 0.96;
         const int SceneSeconds = 300;
         const int FishLife = 30;
+        // special fish (Fish2D.enumFishSubType, field "6" at position "7"): 1 wind, 2 flash, 6 treasure; and the flash shark type
+        const int FeatureWind = 1, FeatureFlash = 2, FeatureTreasure = 6, FlashShark = 54, FlashSharkOdds = 50;
+        const double SpecialChance = 0.06, TreasureDropChance = 0.3;
+        const int LightningMax = 10, WindMax = 10;
 
         readonly long _start = World.NowSec;
         long _spawnedUntil;
@@ -107,13 +115,15 @@ namespace GameServer.Fish
             {
                 // mostly small fish; a big one now and then
                 int roll = rng.Next(100);
-                type = roll < 70 ? rng.Next(0, 10) : roll < 92 ? rng.Next(10, 19) : roll < 98 ? rng.Next(19, 30) : rng.Next(30, OddsByType.Length);
+                type = roll < 70 ? rng.Next(0, 10) : roll < 92 ? rng.Next(10, 19) : roll < 98 ? rng.Next(19, 30) : roll < 99 ? FlashShark : rng.Next(30, OddsByType.Length);
             }
             var f = new SeaFish
             {
                 Id = _nextFishId++,
                 Type = type,
-                Odds = OddsByType[Math.Min(type, OddsByType.Length - 1)],
+                Odds = type == FlashShark ? FlashSharkOdds : OddsByType[Math.Min(type, OddsByType.Length - 1)],
+                // now and then a small or middle fish is a special one
+                Feature = type < 19 && rng.NextDouble() < SpecialChance ? new[] { FeatureWind, FeatureFlash, FeatureTreasure }[rng.Next(3)] : 0,
                 X = rng.Next(101),
                 Y = rng.Next(101),
                 O = rng.Next(360),
@@ -244,11 +254,17 @@ namespace GameServer.Fish
             var ids = new List<int>();
             var odds = new List<int>();
             double win = 0;
+            var specials = new List<SeaFish>();
             foreach (int fid in fishIds.Distinct().Take(30))
             {
                 if (!_sea.TryGetValue(fid, out var f)) continue;
-                if (_world.Rng.NextDouble() >= Math.Min(1, Rtp * boost / f.Odds)) continue;
+                if (_world.Rng.NextDouble() >= Math.Min(1, Rtp * boost / f.Odds))
+                {
+                    if (f.Feature == FeatureTreasure) TreasureDrop(c, f, bet);
+                    continue;
+                }
                 _sea.Remove(fid);
+                if (f.Feature == FeatureWind || f.Feature == FeatureFlash || f.Type == FlashShark) specials.Add(f);
                 double coin = bet * f.Odds;
                 win += coin;
                 ids.Add(fid);
@@ -268,13 +284,81 @@ namespace GameServer.Fish
                 string skill = f.Type == 21 || f.Type == 34 ? "sk_bomb" : f.Type == 23 ? "sk_drill" : f.Type == 22 ? "sk_electric" : null;
                 if (skill != null) Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
             }
+            Pay(c, win);
+            TryJackpot(c, bet);
+            foreach (var f in specials)
+            {
+                if (f.Feature == FeatureWind) Wind(c, f, bet);
+                else if (f.Feature == FeatureFlash) Lightning(c, f, Nearest(f, LightningMax), bet);
+                else FlashSharkCaught(c, f, bet);
+            }
+            return (dead, win, ids, odds);
+        }
+
+        void Pay(FishConnection c, double win)
+        {
             c.Player.Balance += win;
             S(c).Won += win;
             var dayKey = (Player.Today, c.Player.ArkId);
             _world.FishDaily[dayKey] = _world.FishDaily.GetValueOrDefault(dayKey) + win;
             c.Player.TotalWin += win;
-            TryJackpot(c, bet);
-            return (dead, win, ids, odds);
+        }
+
+        /// <summary>The fish nearest to where this one swam in (spawn spots), for the lightning.</summary>
+        List<SeaFish> Nearest(SeaFish from, int n) =>
+            _sea.Values.OrderBy(x => (x.X - from.X) * (x.X - from.X) + (x.Y - from.Y) * (x.Y - from.Y)).Take(n).ToList();
+
+        /// <summary>A hit treasure fish that lives on now and then drops coins (fish/f7 feature 6) to the seat that hit it.</summary>
+        void TreasureDrop(FishConnection c, SeaFish f, double bet)
+        {
+            if (_world.Rng.NextDouble() >= TreasureDropChance) return;
+            int odds = 1 + _world.Rng.Next(5);
+            double win = bet * odds;
+            Pay(c, win);
+            Broadcast("fish", "f7", new JsonObject { ["feature"] = FeatureTreasure, ["id"] = f.Id, ["win"] = win, ["seats"] = SeatOf(c), ["odds"] = odds });
+        }
+
+        /// <summary>A caught wind fish sweeps up the fish of its kind (skill/sk_wind); win and odds count the wind fish too
+        /// (the client leaves a special fish out of the hit's own payout).</summary>
+        void Wind(FishConnection c, SeaFish wind, double bet)
+        {
+            var swept = _sea.Values.Where(x => x.Type == wind.Type).Take(WindMax).ToList();
+            foreach (var x in swept) _sea.Remove(x.Id);
+            int odds = wind.Odds + swept.Sum(x => x.Odds);
+            Pay(c, bet * swept.Sum(x => x.Odds));
+            Broadcast("skill", "sk_wind", new JsonObject
+            {
+                ["seat"] = SeatOf(c), ["fish"] = Js.Ints(new[] { wind.Id }.Concat(swept.Select(x => x.Id))), ["win"] = bet * odds, ["odds"] = odds,
+            });
+        }
+
+        /// <summary>A caught flash fish strikes the fish given (skill/sk_flash to the whole table, named by the flash fish's id).</summary>
+        void Lightning(FishConnection c, SeaFish flash, IEnumerable<SeaFish> targets, double bet)
+        {
+            var struck = targets.Where(x => x.Id != flash.Id && _sea.ContainsKey(x.Id)).Take(LightningMax).ToList();
+            foreach (var x in struck) _sea.Remove(x.Id);
+            double win = bet * struck.Sum(x => x.Odds);
+            Pay(c, win);
+            // the client leaves a flash shark (a special fish) out of the hit's payout: its own coins come with the lightning
+            int own = flash.Type == FlashShark ? flash.Odds : 0;
+            Broadcast("skill", "sk_flash", new JsonObject
+            {
+                ["id"] = flash.Id, ["seat"] = SeatOf(c), ["fish"] = Js.Ints(struck.Select(x => x.Id)), ["odds"] = Js.Ints(struck.Select(x => x.Odds)),
+                ["total_win"] = win + bet * own, ["total_odds"] = struck.Sum(x => x.Odds) + own,
+            });
+        }
+
+        /// <summary>A flash shark's lightning strikes the fish the client found in its range (sk_flash_range, sent on each hit of
+        /// the shark without its id): the seat keeps the shark it caught until that range comes (or uses one that came first).</summary>
+        void FlashSharkCaught(FishConnection c, SeaFish shark, double bet)
+        {
+            var s = S(c);
+            if (s.FlashRange != null && Now - s.FlashRangeAt <= 2)
+            {
+                Lightning(c, shark, s.FlashRange.Where(_sea.ContainsKey).Select(id => _sea[id]), bet);
+                s.FlashRange = null;
+            }
+            else s.FlashCaught = shark;
         }
 
         JsonObject Weapon(FishConnection c, string cmd, JsonObject d)
@@ -383,9 +467,23 @@ namespace GameServer.Fish
                     Broadcast("skill", cmd, reply, except: c);
                     return reply;
                 }
+                case "sk_flash_range":
+                {
+                    var range = (d.Arr("fish") ?? new JsonArray()).Select(n => Js.ToInt(n)).ToList();
+                    if (s.FlashCaught != null)
+                    {
+                        var shark = s.FlashCaught;
+                        s.FlashCaught = null;
+                        Lightning(c, shark, range.Where(_sea.ContainsKey).Select(id => _sea[id]), bet);
+                        return new JsonObject { ["status"] = 0, ["seat"] = seat, ["id"] = shark.Id };
+                    }
+                    // the shark is not caught (yet): keep the range for the hit that may catch it
+                    s.FlashRange = range;
+                    s.FlashRangeAt = Now;
+                    return new JsonObject { ["status"] = 7, ["seat"] = seat, ["msg"] = "no flash fish caught" };
+                }
                 case "sk_hit":
                 case "sk_bomb_range":
-                case "sk_flash_range":
                 case "sk_electric_hit":
                 case "sk_drill_hit":
                 case "sk_drill_bomb":

@@ -46,7 +46,9 @@ namespace GameServer.Fish
         {
             _stop.Cancel();
             try { _listener.Stop(); } catch (SocketException) { }
-            lock (_connections) foreach (var c in _connections) c.Close();
+            FishConnection[] open;
+            lock (_connections) open = _connections.ToArray();
+            foreach (var c in open) c.Close();
         }
     }
 

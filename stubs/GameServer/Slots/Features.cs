@@ -37,10 +37,11 @@ namespace GameServer.Slots
     internal static class Features
     {
         /// <summary>Titles whose feature the server starts (their FeatureRemote does not check the result itself).</summary>
-        public static readonly HashSet<int> ServerFeatures = new HashSet<int> { 5, 8, 9, 23 };
+        public static readonly HashSet<int> ServerFeatures = new HashSet<int> { 5, 8, 9, 23, 34 };
 
         // how often a feature comes: G05 bottles and G23 rainbow on any spin, G08 book and G09 bomb when the symbol shows
-        const double Chance = 0.12, BookChance = 0.3, BombChance = 0.25, RainbowChance = 0.06;
+        const double Chance = 0.12, BookChance = 0.3, BombChance = 0.25, RainbowChance = 0.06, KnifeChance = 0.3;
+        const int ZombieMin = 20, ZombieMax = 24;     // G34_FeatureRemote.FEATURE_SYMBOL_MIN/MAX
 
         /// <summary>The feature of this spin, or null.</summary>
         public static FeatureResult Roll(int gameId, ReelSet set, int[] buffer, Random rng)
@@ -126,6 +127,24 @@ namespace GameServer.Slots
                         int w = cell / 3, row = cell % 3;
                         f.Map[row, w] = 1;
                         Wild(w, row + 1);
+                    }
+                    return f;
+                }
+                case 34:
+                {
+                    // G34 knives: zombie animals (codes 20..24) in rows 1..3 may be knifed; the map holds the
+                    // animal's code on a knifed cell, and the cell becomes a wild
+                    var animals = new List<(int W, int Row)>();
+                    for (int w = 0; w < 5; w++)
+                        for (int row = 1; row <= 3; row++)
+                            if (Cell(w, row) >= ZombieMin && Cell(w, row) <= ZombieMax) animals.Add((w, row));
+                    if (animals.Count == 0 || rng.NextDouble() >= KnifeChance) return null;
+                    var knifed = animals.Where(_ => rng.NextDouble() < 0.5).ToList();
+                    if (knifed.Count == 0) knifed.Add(animals[rng.Next(animals.Count)]);
+                    foreach (var (w, row) in knifed)
+                    {
+                        f.Map[row - 1, w] = Cell(w, row);
+                        Wild(w, row);
                     }
                     return f;
                 }

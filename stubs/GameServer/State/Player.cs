@@ -16,6 +16,8 @@ namespace GameServer
         public string ArkId;
         public string InviteCode;
         public string ArkToken;
+        public string PrevArkToken;        // the token an auth replaced: still taken for a short while (commands sent while reconnecting)
+        public long PrevArkTokenUntil;     // unix seconds
         public string FromType;
         public string FromId;
         public string FromToken;
@@ -66,6 +68,8 @@ namespace GameServer
         public HashSet<string> Blacklist = new HashSet<string>();
         public List<Gift> Gifts = new List<Gift>();
         public Dictionary<string, long> GiftSentDay = new Dictionary<string, long>();
+        public int[] GiftCollected = new int[4];   // per gift type (gift_tid 0..3): collected today, counted as the client does (5 a gift)
+        public long GiftDay = -1;
         public List<Coupon> Coupons = new List<Coupon>();
         public List<Present> Presents = new List<Present>();
         public int TodayDecoAmount;
@@ -157,6 +161,7 @@ namespace GameServer
         {
             long today = Today;
             if (DecoDay != today) { DecoDay = today; TodayDecoAmount = 0; }
+            if (GiftDay != today) { GiftDay = today; GiftCollected = new int[4]; }
         }
 
         // ---------------------------------------------------------------- reply pieces

@@ -54,6 +54,7 @@ namespace GameServer
 
         /// <summary>Chat threads by "idA|idB" (ordinal order).</summary>
         public readonly Dictionary<string, List<Commands.ChatMessage>> Chats = new Dictionary<string, List<Commands.ChatMessage>>();
+        public double LastChatTime;     // chat timestamps are Unix seconds with a fraction, distinct per message
 
         public readonly Dictionary<string, Tournament.PkBattleState> PkBattles = new Dictionary<string, Tournament.PkBattleState>();
         public readonly List<string> PkWinners = new List<string>();

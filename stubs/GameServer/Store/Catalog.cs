@@ -61,10 +61,12 @@ namespace GameServer.Store
 
     internal static class Catalog
     {
+        // pay_id: one of the store ids the client registers (BuyCtrl.InitStore), e.g. "coin0.99";
+        // product_id: the key it is registered under, the same without dots ("coin099").
         static Product P(string id, string kind, double price, double coin = 0, int ticket = 0, int pk = 0, double free = 0) => new Product
         {
             PayId = id,
-            ProductId = "com.example.casino." + id,
+            ProductId = id.Replace(".", string.Empty),
             Kind = kind,
             Price = price,
             Coin = coin,
@@ -76,44 +78,48 @@ namespace GameServer.Store
 
         public static readonly List<Product> Coins = new List<Product>
         {
-            P("coin_1", "coin", 0.99, 50000),
-            P("coin_2", "coin", 4.99, 300000, free: 0.1),
-            P("coin_3", "coin", 9.99, 700000, free: 0.2),
-            P("coin_4", "coin", 19.99, 1600000, free: 0.3),
-            P("coin_5", "coin", 49.99, 4500000, free: 0.5),
+            P("coin0.99", "coin", 0.99, 50000),
+            P("coin4.99", "coin", 4.99, 300000, free: 0.1),
+            P("coin9.99", "coin", 9.99, 700000, free: 0.2),
+            P("coin19.99", "coin", 19.99, 1600000, free: 0.3),
+            P("coin49.99", "coin", 49.99, 4500000, free: 0.5),
         };
 
         public static readonly List<Product> Gems = new List<Product>
         {
-            P("gem_1", "ticket", 0.99, ticket: 10),
-            P("gem_2", "ticket", 4.99, ticket: 60, free: 0.1),
-            P("gem_3", "ticket", 9.99, ticket: 130, free: 0.2),
+            P("gem0.99", "ticket", 0.99, ticket: 10),
+            P("gem4.99", "ticket", 4.99, ticket: 60, free: 0.1),
+            P("gem9.99", "ticket", 9.99, ticket: 130, free: 0.2),
         };
 
         public static readonly List<Product> PkTickets = new List<Product>
         {
-            P("pk_1", "pkticket", 0.99, pk: 5),
-            P("pk_2", "pkticket", 4.99, pk: 30, free: 0.1),
+            P("pkticket0.99", "pkticket", 0.99, pk: 5),
+            P("pkticket5.99", "pkticket", 5.99, pk: 30, free: 0.1),
         };
 
         public static readonly Product WeekCard = MakeWeekCard();
 
         static Product MakeWeekCard()
         {
-            var p = P("week_card", "week_card", 4.99, 100000, 10);
+            var p = P("spec4.99", "week_card", 4.99, 100000, 10);
             p.PassDays = 7;
             p.Event = "week_card";
             p.SaleId = "week_card_1";
             return p;
         }
 
-        public static readonly Product Newbie = P("newbie_pack", "newbie", 1.99, 400000, 20);
+        public static readonly Product Newbie = P("spec1.99", "newbie", 1.99, 400000, 20);
 
-        /// <summary>Sale offers by event name (flash sale, resale, taco, level-up gifts...).</summary>
+        /// <summary>Sale offers by event name (flash sale, resale, taco, level-up gifts, treasure box...). Sales share
+        /// their store id by kind (coin sales "spec9.99", the gem resale "spec2.99", the treasure box "treasure0.99");
+        /// the order's event tells them apart.</summary>
         public static Product Sale(string evt)
         {
-            var baseProduct = evt == "resale_gem" || evt == "Resale_Gem" ? Gems[1] : Coins[2];
-            var p = P("sale_" + evt.ToLowerInvariant(), baseProduct.Kind, baseProduct.Price, baseProduct.Coin, baseProduct.Ticket, free: 1.0);
+            bool gems = evt == "resale_gem" || evt == "Resale_Gem", treasure = evt == "treasure_box";
+            var baseProduct = gems ? Gems[1] : Coins[2];
+            string payId = treasure ? TreasureSaleId : gems ? GemSaleId : CoinSaleId;
+            var p = P(payId, baseProduct.Kind, treasure ? 0.99 : gems ? 2.99 : baseProduct.Price, baseProduct.Coin, baseProduct.Ticket, free: 1.0);
             p.Event = evt;
             p.SaleId = "sale_" + evt.ToLowerInvariant();
             return p;
@@ -126,13 +132,16 @@ namespace GameServer.Store
             P("pack_102", "package", 4.99, 0, 50),
         };
 
+        const string CoinSaleId = "spec9.99", GemSaleId = "spec2.99", TreasureSaleId = "treasure0.99";
+
         public static IEnumerable<Product> All() => Coins.Concat(Gems).Concat(PkTickets).Concat(Packages).Concat(new[] { WeekCard, Newbie });
 
         public static Product ByPayId(string payId, string evt = null)
         {
             var p = All().FirstOrDefault(x => x.PayId == payId);
             if (p != null) return p;
-            if (payId != null && payId.StartsWith("sale_")) return Sale(string.IsNullOrEmpty(evt) ? payId.Substring(5) : evt);
+            if (payId == CoinSaleId || payId == GemSaleId || payId == TreasureSaleId)
+                return Sale(!string.IsNullOrEmpty(evt) ? evt : payId == GemSaleId ? "resale_gem" : payId == TreasureSaleId ? "treasure_box" : "flash_sale");
             return null;
         }
     }

@@ -38,7 +38,8 @@ namespace UnityEngine
                 case WaitForEndOfFrame _: return true;
                 case WaitForSeconds _: return Time.time >= m_resumeAt && Time.frameCount > m_yieldFrame;
                 case Coroutine c: return c.done;
-                case AsyncOperation a: return a.isDone;
+                case AsyncOperation a: return a.isDone && Time.frameCount > m_yieldFrame;
+                case CustomYieldInstruction y: return Time.frameCount > m_yieldFrame && !y.keepWaiting;
                 default: return Time.frameCount > m_yieldFrame;
             }
         }
@@ -60,7 +61,8 @@ namespace UnityEngine
                     continue;
                 }
                 var current = top.Current;
-                if (current is IEnumerator nested) { m_stack.Push(nested); continue; }
+                // A CustomYieldInstruction (WWW, WaitUntil ...) is waited on like Unity does: at the earliest next frame.
+                if (current is IEnumerator nested && !(current is CustomYieldInstruction)) { m_stack.Push(nested); continue; }
                 m_wait = current;
                 m_yieldFrame = Time.frameCount;
                 if (current is WaitForSeconds ws) m_resumeAt = Time.time + ws.seconds;

@@ -1,0 +1,4 @@
+// UrlWindow.cs imports this namespace; nothing in it is used, so it only has to exist.
+namespace GARLENOR.GameData
+{
+}

@@ -1,0 +1,173 @@
+// The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
+// L18 daily bonus, L19 lucky wheel; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// there (boot, login, lobby).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class LobbyTests
+{
+    /// <summary>How often the server answered the command since this test's boot.</summary>
+    static int Count(string command)
+    {
+        return GameFixture.Commands().Count(c => c.Name == command);
+    }
+
+    static bool Answered(string command, int status)
+    {
+        return GameFixture.Commands().Any(c => c.Name == command && c.Status == status);
+    }
+
+    // ------------------------------------------------------------------ L1 lobby
+
+    [Fact]
+    public void The_lobby_lists_the_servers_machines_and_a_tap_on_one_loads_its_game_through_the_loading_scene()
+    {
+        GameFixture.Boot();
+        Assert.True(Answered("GET_GAMES_INFO", 0));
+        var games = GameData.Instance.m_GamesInfoList;
+        Assert.NotEmpty(games);
+        var menu = MachineStartMenu.Instance != null ? MachineStartMenu.Instance : Object.FindObjectOfType<MachineStartMenu>();
+        foreach (var game in games)
+            Assert.NotNull(menu.m_MachineMenuBuilder.GetGameIconControlAt(game.m_iGameID - 1));
+
+        var icons = games.Select(g => menu.m_MachineMenuBuilder.GetGameIconControlAt(g.m_iGameID - 1)).ToList();
+        var icon = icons.FirstOrDefault(i => i.CanPlay);
+        Assert.NotNull(icon);
+        int machine = icon.debugGameID - 1;
+        string gameScene = GameConfig.Instance.ConvertIndexToMGsceneName(machine);
+        var loaded = new List<string>();
+        UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoad = (s, m) => loaded.Add(s.name);
+        SceneManager.sceneLoaded += onLoad;
+        try
+        {
+            Assert.True(UICamera.Click(icon.gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == gameScene, 30f), "the game scene did not load");
+        }
+        finally { SceneManager.sceneLoaded -= onLoad; }
+
+        Assert.Equal(new[] { "LoadingScene", gameScene }, loaded.ToArray());
+        Assert.Equal(machine, GameData.Instance.sceneData.MachineNO);
+        Assert.True(Answered("START_GAME", 0));
+    }
+
+    [Fact]
+    public void A_locked_machine_does_not_start()
+    {
+        GameFixture.Boot();
+        var menu = Object.FindObjectOfType<MachineStartMenu>();
+        var locked = GameData.Instance.m_GamesInfoList.Select(g => menu.m_MachineMenuBuilder.GetGameIconControlAt(g.m_iGameID - 1))
+            .FirstOrDefault(i => i.IsAvailable && !i.CanPlay && i.IsGameExist());
+        Assert.NotNull(locked);   // the stand-in's catalogue locks games above the new player's level
+        Assert.True(UICamera.Click(locked.gameObject));
+        Host.Run(2f);
+        Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, Count("START_GAME"));
+    }
+
+    // ------------------------------------------------------------------ L12 rank contests
+
+    [Fact]
+    public void The_contest_rank_shows_the_players_place_from_the_servers_global_rank()
+    {
+        GameFixture.Boot();
+        var net = new ContestNet();
+        ContestData got = null;
+        net.ReceiveContestRankData = a => got = (ContestData)a;
+        net.SendGetContestRank(ContestRankType.Today);
+        Assert.True(Host.RunUntil(() => got != null, 10f), "no contest rank arrived");
+        Assert.Equal(PlayerData.Instance.m_sAutoID, got.me.user_id);
+        Assert.True(got.me.rank >= 1);
+        Assert.NotEmpty(got.rank_list);
+        Assert.True(Answered("GET_GLOBAL_RANK", 0));
+    }
+
+    // ------------------------------------------------------------------ L15 PK battle tournament
+
+    [Fact]
+    public void The_battle_button_opens_the_PK_lobby_with_the_servers_rooms()
+    {
+        GameFixture.Boot();
+        LobbyHost.Instance.ToBattleTournament();
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName
+                                        && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
+        Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
+    }
+
+    // ------------------------------------------------------------------ L17 special bonus
+
+    [Fact]
+    public void The_special_bonus_button_pays_the_servers_bonus()
+    {
+        var server = GameFixture.Boot();
+        double balance = PlayerData.Instance.m_dMoneyNum;
+        LobbyHost.Instance.PushSpecialBonusBtn();
+        Assert.True(Host.RunUntil(() => Answered("GET_SPECIAL_BONUS", 0), 10f));
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
+        Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
+    }
+
+    // ------------------------------------------------------------------ L18 daily bonus
+
+    [Fact]
+    public void The_daily_bonus_window_collects_todays_bonus_and_gives_the_lobby_back_when_closed()
+    {
+        GameFixture.Boot();
+        double balance = PlayerData.Instance.m_dMoneyNum;
+        LobbyHost.Instance.SetIsSomethingShowInFront(true);   // as the lobby's DaliyBonus state does before it opens the window
+        LobbyHost.Instance.DailyBonusShow();
+        DailyBonus window = null;
+        Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<DailyBonus>()) != null && Answered("GET_DAILY_BONUS", 0), 10f));
+        Host.Step();
+        Assert.Equal("1", window.m_DayLabel.text);
+        Assert.True(PlayerData.Instance.m_dMoneyNum > balance, "the bonus was not paid");
+
+        window.OnClickClose();
+        Host.Step();
+        Assert.Null(Object.FindObjectOfType<DailyBonus>());
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+    }
+
+    // ------------------------------------------------------------------ L19 lucky wheel
+
+    [Fact]
+    public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
+    {
+        GameFixture.Boot();
+        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
+        var wheel = LuckyWheelNewMain.Instance;
+        int gems = PlayerData.Instance.m_iTicketBalance;
+        int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
+
+        Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
+        Assert.True(Host.RunUntil(() => Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
+        var lit = wheel.m_Disks.Where(d => d.m_light.activeSelf).ToArray();
+        Assert.Single(lit);
+        // A gem slice pays gems (the bet was paid in gems), a coin slice pays coins.
+        int gemWin = lit[0].awardType == LuckyWheelDisk.AwardType.MEDIUM ? lit[0].awardPrice : 0;
+        Assert.Equal(gems - bet + gemWin, PlayerData.Instance.m_iTicketBalance);
+    }
+
+    [Fact]
+    public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
+    {
+        GameFixture.Boot();
+        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
+        var wheel = LuckyWheelNewMain.Instance;
+        wheel.SelectBet = 0;
+        wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
+        int[] low = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
+
+        wheel.SendMessage("OnBetUp");
+        int[] high = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
+        for (int i = 0; i < low.Length; i++)
+            Assert.Equal((long)low[i] * LuckyWheelNewMain.m_sBet[1], (long)high[i] * LuckyWheelNewMain.m_sBet[0]);
+        Assert.Equal(1, GameData.Instance.TCBetIndex);   // remembered for the next visit
+    }
+}

@@ -1,0 +1,286 @@
+// The lobby's store and social jobs: L2 banners, L3 jackpots, L4 store, L7 carrier billing, L8 gifts, L9 friends and
+// invites, L10 chat, L11 coupons; then the rules they rest on. Each starts from the lobby on the server stand-in, as
+// the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only these tests'
+// own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+[Collection("Engine")]
+public class SocialTests
+{
+    static string Receipt(string sku)
+    {
+        return "{\"pay_type\":\"GooglePlay\",\"signature\":\"test-signature\",\"signed_data\":\"{\\\"orderId\\\":\\\"GPA.test\\\",\\\"productId\\\":\\\"" + sku + "\\\"}\",\"sku\":\"" + sku + "\"}";
+    }
+
+    /// <summary>Opens the store on the coin page, as the lobby top bar's buy button does; gives its first product row.</summary>
+    static ProductListItem OpenStore()
+    {
+        VIPWindow.st_State = VIPWindow.StatePanel.BuyCoin;
+        LobbyHost.Instance.m_TopBarCtrl.OpenBuyCoinUI();
+        ProductListItem row = null;
+        Assert.True(Host.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<ProductListItem>()
+            .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.m_iProductID >= 0)) != null, 10f), "the store shows no product");
+        return row;
+    }
+
+    /// <summary>How many of the command the server answered since this test's boot (the server serves the whole run).</summary>
+    static int Count(GameServer.Server server, string command)
+    {
+        return GameFixture.Commands().Count(c => c.Name == command);
+    }
+
+    /// <summary>
+    /// Makes this player (in the lobby) and another player on the same server friends: this player asks through the
+    /// game, the other asks back (the second ask makes them friends).
+    /// </summary>
+    static OtherPlayer Befriend(GameServer.Server server)
+    {
+        var other = OtherPlayer.Login(server, "social-other-device");
+        int asks = Count(server, "ADD_FRIEND");
+        NetworkConnt.Instance.sendAddFriend(other.Id);
+        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") > asks, 10f), "no friend request was sent");
+        Assert.Equal(0, other.Send("ADD_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID }));
+        return other;
+    }
+
+    // ------------------------------------------------------------------ L2 banners
+
+    [Fact]
+    public void A_banner_tap_opens_the_page_it_links_to()
+    {
+        GameFixture.BootToLobby();
+        var banners = BannerIconCtrl.Instance;
+        Assert.NotNull(banners);
+        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info },
+                     NetworkConnt.s_BannerIconInfoList.Select(b => b.m_BtnLinkType).ToArray());
+        var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
+        Assert.False(store.activeSelf);
+
+        // A swipe to the left shows the next banner (the coin offer); a tap on it opens the store on the coin page.
+        Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
+        Host.Run(1.5f);
+        Assert.True(UICamera.Click(banners.m_DragArea));
+
+        Assert.True(store.activeSelf);
+        Assert.Equal(VIPWindow.StatePanel.BuyCoin, VIPWindow.st_State);
+    }
+
+    // ------------------------------------------------------------------ L3 jackpots
+
+    [Fact]
+    public void The_lobby_jackpot_shows_the_servers_pool()
+    {
+        GameFixture.BootToLobby();
+        var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
+        Assert.NotNull(jackpot);
+        Assert.True(Host.RunUntil(() => jackpot.HighestLabel.gameObject.activeSelf, 10f), "no pool shown");
+        Assert.True(Host.RunUntil(() => jackpot.HighestLabel.text == "5,000,000", 10f), "shown: " + jackpot.HighestLabel.text);
+    }
+
+    // ------------------------------------------------------------------ L4 store
+
+    [Fact]
+    public void A_store_purchase_gives_coins_only_once_it_is_paid()
+    {
+        var server = GameFixture.BootToLobby();
+        string me = PlayerData.Instance.m_sAutoID;
+        double before = server.BalanceOf(me).Value;
+        var row = OpenStore();
+
+        // Unpaid: the store answers cancelled, nothing is committed.
+        int orders = server.OrderIds.Count;
+        Assert.True(UICamera.Click(row.gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 1, 10f), "no order was made");
+        Host.Run(2f);
+        Assert.Equal(0, Count(server, "COMMIT_PURCHASE"));
+        Assert.Equal(before, server.BalanceOf(me));
+        Assert.Equal(before, PlayerData.Instance.m_dMoneyNum);
+
+        // Paid in the store and on the billing side: the commit gives the product's coins.
+        Billing.StorePlugins.SetNextPurchasePaid(Receipt(BuyCtrl.Instance.BuyingProduct.m_sPayID));
+        Assert.True(UICamera.Click(row.gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 2, 10f), "no second order was made");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the paid order was not committed");
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
+    }
+
+    [Fact]
+    public void A_receipt_the_server_refused_is_kept_and_committed_once_paid()
+    {
+        var server = GameFixture.BootToLobby();
+        string me = PlayerData.Instance.m_sAutoID;
+        double before = server.BalanceOf(me).Value;
+        var row = OpenStore();
+
+        // Paid in the store, but the server has no payment for the order yet: its commit is refused.
+        Billing.StorePlugins.SetNextPurchasePaid(Receipt("coin_1"));
+        Assert.True(UICamera.Click(row.gameObject));
+        Assert.True(Host.RunUntil(() => Count(server, "COMMIT_PURCHASE") == 1, 10f), "no commit was sent");
+        Host.Run(1f);
+        Assert.Equal(before, server.BalanceOf(me));
+
+        // Once the payment is known, the kept receipt is sent again when the lobby handles the stored receipts (as
+        // LobbyHost does on entry).
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "no receipt was kept");
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the kept receipt was not committed");
+        Assert.False(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "the committed receipt is still kept");
+    }
+
+    // ------------------------------------------------------------------ L7 carrier billing
+
+    [Fact]
+    public void The_carrier_top_up_goes_back_to_the_operator_list_only_from_an_operators_items()
+    {
+        GameFixture.BootToLobby();
+        var page = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Social/CarrierTopUp", typeof(GameObject)))).GetComponent<BuyCoinUIAllStore>();
+        Host.Step();
+        Assert.True(page.m_SelectPanel.activeSelf);
+
+        // The page buttons send their function names to the window, as their UIButtonMessage does.
+        page.SendMessage("GotoTelecom01_Select_Panel");
+        page.SendMessage("GotoTelecom_ChungHwa_Items_Panel");
+        Assert.True(page.m_CreditPanel.activeSelf);
+        Assert.Equal(BuyCoinUIAllStore.BuyCoinType.Telecom, page.m_BuyCoinType);
+        page.SendMessage("GotoSelectPanel_TelecomSelectPanel");
+        Assert.True(page.m_Telecom01_Select_Panel.activeSelf);
+
+        page.SendMessage("GotoSelectPanel");
+        page.SendMessage("GotoCreditPanel");
+        page.SendMessage("GotoSelectPanel_TelecomSelectPanel");
+        Assert.True(page.m_SelectPanel.activeSelf);
+        Assert.False(page.m_CreditPanel.activeSelf);
+    }
+
+    // ------------------------------------------------------------------ L8 gifts
+
+    [Fact]
+    public void A_friends_gift_is_collected_into_the_balance()
+    {
+        var server = GameFixture.BootToLobby();
+        var other = Befriend(server);
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.Equal(0, other.Send("SEND_GIFT", new JsonObject { ["friend_id"] = new JsonArray { me } }));
+        double before = server.BalanceOf(me).Value;
+
+        UnityEngine.Object.FindObjectOfType<SocialUIStarter>().StartGiftUI();
+        GiftCollectListItem gift = null;
+        Assert.True(Host.RunUntil(() => (gift = UnityEngine.Object.FindObjectsOfType<GiftCollectListItem>().FirstOrDefault(g => g.CanCollect)) != null, 10f), "no gift is listed");
+        Assert.Equal(other.Id, gift.SenderID);
+
+        Assert.True(UICamera.Click(GiftCollectUI.Instance.m_CollectAllButton.gameObject));
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the gift was not collected");
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
+    }
+
+    [Fact]
+    public void A_gift_to_a_player_who_is_not_a_friend_is_refused()
+    {
+        var server = GameFixture.BootToLobby();
+        var stranger = OtherPlayer.Login(server, "social-stranger-device");
+        NetworkConnt.ReceiveFriendGiftArgs result = null;
+        EventHandler listen = (s, e) => result = (NetworkConnt.ReceiveFriendGiftArgs)e;
+        NetworkConnt.Instance.ReceiveSendGiftEvent += listen;
+        try
+        {
+            NetworkConnt.Instance.sendSendGift(new List<string> { stranger.Id });
+            Assert.True(Host.RunUntil(() => result != null, 10f), "no answer reached the gift window");
+        }
+        finally { NetworkConnt.Instance.ReceiveSendGiftEvent -= listen; }
+        Assert.NotEqual(0, result.m_iCode);
+        Assert.DoesNotContain(stranger.Id, result.m_sSuccessIDAry ?? new string[0]);
+    }
+
+    // ------------------------------------------------------------------ L9 friends and invites
+
+    [Fact]
+    public void An_invite_by_player_id_asks_that_player_to_be_a_friend()
+    {
+        var server = GameFixture.BootToLobby();
+        var other = OtherPlayer.Login(server, "social-other-device");
+
+        ShowUIManager.Instance.ShowInviteFriendUI();
+        InviteFriendUI invite = null;
+        Assert.True(Host.RunUntil(() => (invite = UnityEngine.Object.FindObjectOfType<InviteFriendUI>()) != null, 5f), "the invite page did not open");
+        Host.Step(2);
+        invite.m_InputIDField.value = other.Id;
+        Assert.True(UICamera.Click(invite.m_InviteButton.gameObject));
+        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") == 1, 10f), "no friend request was sent");
+
+        // The other player finds the request and accepts it.
+        Assert.Equal(0, other.Send("ACCEPT_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID, ["is_accepted"] = true }));
+    }
+
+    // ------------------------------------------------------------------ L10 chat
+
+    static ChatRoomWindow OpenChat(string with)
+    {
+        var window = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Social/ChatRoom", typeof(GameObject)))).GetComponent<ChatRoomWindow>();
+        Host.Step();
+        window.Open(with);
+        return window;
+    }
+
+    static bool Shows(ChatRoomWindow window, string text)
+    {
+        return window.m_BubbleGrid.GetComponentsInChildren<UILabel>().Any(l => l.gameObject.activeSelf && l.text == text);
+    }
+
+    [Fact]
+    public void A_chat_shows_the_other_players_message_and_sends_the_reply()
+    {
+        var server = GameFixture.BootToLobby();
+        var other = OtherPlayer.Login(server, "social-other-device");
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.Equal(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "hello there" }));
+
+        var window = OpenChat(other.Id);
+        Assert.True(Host.RunUntil(() => Shows(window, "hello there"), 10f), "the other player's message is not shown");
+
+        window.m_Input.value = "hi back";
+        Assert.True(UICamera.Click(window.m_SendButton.gameObject));
+        Assert.True(Host.RunUntil(() => Shows(window, "hi back"), 10f), "the reply is not shown");
+        Assert.Contains(GameFixture.Commands(), c => c.Name == "PUSH_MSG" && c.Status == 0);
+    }
+
+    [Fact]
+    public void A_blacklisted_player_can_no_longer_write()
+    {
+        var server = GameFixture.BootToLobby();
+        var other = OtherPlayer.Login(server, "social-other-device");
+        string me = PlayerData.Instance.m_sAutoID;
+        var window = OpenChat(other.Id);
+        Host.Run(1f);
+
+        Assert.True(UICamera.Click(window.m_BlockButton.gameObject));
+        Assert.True(Host.RunUntil(() => Count(server, "ADD_BLACK_FRIEND") == 1, 10f), "the blacklist was not sent");
+        Assert.NotEqual(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" }));
+    }
+
+    // ------------------------------------------------------------------ L11 coupons
+
+    [Fact]
+    public void A_coupon_a_friend_shared_is_collected_into_the_balance()
+    {
+        var server = GameFixture.BootToLobby();
+        var other = Befriend(server);
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.Equal(0, other.Send("SHARE_LUCK", new JsonObject { ["coupon_id"] = "share-test" }));
+        double before = server.BalanceOf(me).Value;
+
+        LobbyFriendUIMgr.st_initFriendTapGroup = LobbyFriendUIMgr.FriendTapGroup.ActivityUI;
+        UnityEngine.Object.FindObjectOfType<SocialUIStarter>().StartFriendUI();
+        ActivityListItem coupon = null;
+        Assert.True(Host.RunUntil(() => (coupon = UnityEngine.Object.FindObjectsOfType<ActivityListItem>().FirstOrDefault(i => i.gameObject.activeInHierarchy)) != null, 10f), "no coupon is listed");
+
+        Assert.True(UICamera.Click(coupon.m_Button.gameObject));
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the coupon was not collected");
+    }
+}

@@ -1,0 +1,364 @@
+// The ticket games and the platform jobs of "tickets": T1 the ticket games (dice board, god of wealth, vampire tiles,
+// scratch card, Mario), P3 content download, P4 the main-game video, P6 settings and language, P7 audio, D1 the debug
+// components; then the rules and error paths that need the server (the server-free rules are in TicketRuleTests.cs). Each starts
+// from the lobby on the server stand-in, as the program gets there (boot, login, lobby), and goes on as the program
+// does: a button the scene holds, the loading scene, the scene table's row.
+using System;
+using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class TicketTests
+{
+    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+
+    static T Field<T>(object target, string name)
+    {
+        for (var t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+            if (f != null) return (T)f.GetValue(target);
+        }
+        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
+    }
+
+    static int Count(GameServer.Server server, string command)
+    {
+        return server.Commands.Count(c => c.Name == command && c.Status == 0);
+    }
+
+    /// <summary>Listens to one NetworkConnt event while the action runs; gives the reply's data.</summary>
+    static IDictionary Reply(string eventName, Action action, float seconds = 15f)
+    {
+        IDictionary data = null;
+        var ev = typeof(NetworkConnt).GetEvent(eventName);
+        EventHandler listen = (s, e) => data = ((NetworkConnt.ReceiveDataArgs)e).m_Data ?? new Hashtable();
+        ev.AddEventHandler(NetworkConnt.Instance, listen);
+        try
+        {
+            action();
+            Assert.True(Host.RunUntil(() => data != null, seconds), eventName + ": no reply");
+        }
+        finally
+        {
+            ev.RemoveEventHandler(NetworkConnt.Instance, listen);
+        }
+        return data;
+    }
+
+    /// <summary>Enters a ticket game through the loading scene, as the ticket center's menu does.</summary>
+    static void EnterTicketGame(string name)
+    {
+        GameManager.Instance.LoadPassSceneToTicketGame(name);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == name, 30f), name + " was not loaded");
+    }
+
+    /// <summary>Enters the dice board and waits until the bet explanation asks for a bet.</summary>
+    static TicketJBMainControl EnterJackBean()
+    {
+        EnterTicketGame("JackBeanstalk");
+        var jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>();
+        Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.COMMENT, 15f),
+            "the board did not reach its bet explanation");
+        Host.Run(1f);
+        return jb;
+    }
+
+    // ---------------------------------------------------------------- T1 the ticket center
+
+    [Fact]
+    public void JackBean_ARollMovesTheJackToTheServersSquareAndTheBetIsPaidInTickets()
+    {
+        GameFixture.BootToLobby();
+        var jb = EnterJackBean();
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+        int bet = Field<int>(jb, "_iServerBetValue");
+
+        Reply("ReceiveStartTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjReadyButton)));
+        Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.PLAY, 5f));
+        Assert.Equal(tickets - bet, PlayerData.Instance.m_iTicketBalance);
+
+        IDictionary roll = Reply("ReceiveNextLevelTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjRollButton)));
+        int square = Convert.ToInt32(roll["jack_location"]);
+        Assert.True(Host.RunUntil(() => Field<int>(jb, "m_iJackNowPosition") == square, 30f), "the jack did not reach square " + square);
+        Assert.Equal(Convert.ToInt32(roll["dice_number"]), jb._Dice.m_iNumber);
+    }
+
+    [Fact]
+    public void JackBean_WithoutTheTicketsForTheBetTheReadyButtonStartsNothing()
+    {
+        var server = GameFixture.BootToLobby();
+        var jb = EnterJackBean();
+        PlayerData.Instance.m_iTicketBalance = Field<int>(jb, "_iServerBetValue") - 1;
+        int starts = Count(server, "START_TICKET_JACK_BEAN");
+
+        Assert.True(UICamera.Click(jb._ObjReadyButton));
+        Host.Run(2f);
+
+        Assert.Equal(starts, Count(server, "START_TICKET_JACK_BEAN"));
+        Assert.True(jb._ObjReadyButton.GetComponent<Collider>().enabled);
+    }
+
+    [Fact]
+    public void JackBean_TheBetButtonsWrapAroundTheServersBetList()
+    {
+        GameFixture.BootToLobby();
+        var jb = EnterJackBean();
+        int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
+
+        Assert.True(UICamera.Click(jb.m_BetDecObj));
+        Assert.Equal(bets[bets.Length - 1].ToString(), jb.m_BetLabel.text);
+        Assert.True(UICamera.Click(jb.m_BetAddObj));
+        Assert.Equal(bets[0].ToString(), jb.m_BetLabel.text);
+        // The awards follow the bet: a square's coins are its coins per bet unit times the bet.
+        Assert.True(UICamera.Click(jb.m_BetAddObj));
+        var items = Field<IList>(jb, "_serverItemListPlus");
+        int first = Enumerable.Range(0, items.Count).First(i => ((IDictionary)items[i]).Contains("balance") && Convert.ToDouble(((IDictionary)items[i])["balance"]) > 0);
+        Assert.Equal((Convert.ToDouble(((IDictionary)items[first])["balance"]) * bets[1]).ToString("N0"), jb._MainAwards.m_sAwardText[first]);
+    }
+
+    [Fact]
+    public void JackBean_ASavedBetPastTheServersListFallsBackToAListedBet()
+    {
+        GameFixture.BootToLobby();
+        TicketGameBetData.Instance.m_iTicketJackBeanBet = 4;     // the server lists four bets: 0..3
+        var jb = EnterJackBean();
+        int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
+        Assert.Equal(4, bets.Length);
+        Assert.InRange(Field<int>(jb, "_iSelectAwardIndex"), 0, bets.Length - 1);
+        Assert.Contains(jb.m_BetLabel.text, bets.Select(b => b.ToString()));
+        Assert.True(jb._ObjComment.activeSelf);
+    }
+
+    [Fact]
+    public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndTheRoundEndsWithTheCollectChoice()
+    {
+        var server = GameFixture.BootToLobby();
+        EnterTicketGame("Olympus");
+        var gow = UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>();
+        Assert.True(Host.RunUntil(() => Count(server, "ENTER_TICKET_GOD") > 0, 10f));
+        Host.Run(0.5f);
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+        Assert.True(UICamera.Click(GameObject.Find("GOW_OnStart")));
+        Assert.True(Host.RunUntil(() => Count(server, "START_TICKET_GOD") > 0, 10f));
+        Assert.True(gow.m_bIsPlaying);
+        Assert.Equal(tickets - gow.m_BetValues[gow.m_iBetIndex], PlayerData.Instance.m_iTicketBalance);
+
+        NetworkConnt.GodGameArgs last = null;
+        EventHandler listen = (s, e) => last = (NetworkConnt.GodGameArgs)e;
+        NetworkConnt.Instance.ReceiveNextLevelTicketGodEvent += listen;
+        try
+        {
+            for (int i = 0; i < gow._Boxes.Length && gow.m_bIsPlaying; i++)
+            {
+                last = null;
+                Assert.True(UICamera.Click(gow._Boxes[i]));
+                Assert.True(Host.RunUntil(() => last != null, 10f), "box " + i + " got no answer");
+                int item = last.OpenItem != null ? Convert.ToInt32(last.OpenItem) : Convert.ToInt32(((IList)last.BoxItems)[((IList)last.BoxItems).Count - 1]);
+                Assert.Equal(item > 0 ? "x" + item : item < 0 ? "GOD" : "END", gow._BoxLabels[i].text);
+            }
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveNextLevelTicketGodEvent -= listen;
+        }
+        Assert.False(gow.m_bIsPlaying);
+        Assert.Equal("result", last.ProtocolID);
+        Assert.Equal(Convert.ToDouble(last.TotalWin), gow.m_dTotalWin);
+        Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f), "no collect choice at the end");
+    }
+
+    [Fact]
+    public void MonsterBar_APickedTileShowsTheServersItem()
+    {
+        GameFixture.BootToLobby();
+        EnterTicketGame("MonsterBar");
+        var core = TicketMoGameCore.Instance;
+        Assert.True(Host.RunUntil(() => core.bIsInitState && core._PlayButton.activeSelf, 10f));
+        Reply("ReceiveStartTicketMosterEvent", () => Assert.True(UICamera.Click(core._PlayButton)));
+        Assert.False(core.bIsInitState);
+
+        var tile = core._ItemSet._AllItemObj[3].GetComponent<TicketMoItem>();
+        IDictionary open = Reply("ReceiveNextLevelTicketMosterEvent", () => Assert.True(UICamera.Click(tile.gameObject)));
+        Assert.True(Host.RunUntil(() => tile._Score.GetComponent<UILabel>().enabled, 5f), "the tile was not revealed");
+        Assert.Equal(Convert.ToInt32(open["open_item"]), tile.GetScore());
+    }
+
+    [Fact]
+    public void ScratchCard_ACellShowsTheServersPrizeAndCollectingPaysTheCard()
+    {
+        var server = GameFixture.BootToLobby();
+        EnterTicketGame("HotChilies");
+        var scratch = UnityEngine.Object.FindObjectOfType<ScratchGameCore>();
+        Assert.True(Host.RunUntil(() => scratch.m_CardList.Count > 0, 10f), "no cards on offer");
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+
+        Assert.True(UICamera.Click(scratch.m_CardButtons[0]));
+        Assert.True(Host.RunUntil(() => scratch.m_bIsPlaying, 10f), "the card was not bought");
+        Assert.Equal(tickets - scratch.m_iBet, PlayerData.Instance.m_iTicketBalance);
+
+        NetworkConnt.ScratchSelectGridArgs cell = null;
+        EventHandler listen = (s, e) => cell = (NetworkConnt.ScratchSelectGridArgs)e;
+        NetworkConnt.Instance.ReceiveScratchSelectGridEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(scratch.m_Grids[4].ClickRegionBtn.gameObject));
+            Assert.True(Host.RunUntil(() => cell != null, 10f), "the cell got no answer");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveScratchSelectGridEvent -= listen;
+        }
+        Assert.Equal(cell.Grids[4].Balance, scratch.m_Grids[4].Coin);
+        Assert.Equal(cell.Grids[4].BonusLetter ?? string.Empty, scratch.m_Grids[4].BonusLetter);
+        Assert.NotEqual(ScratchGameCardGrid.Status.Closed, scratch.m_Grids[4].NowStatus);
+        Assert.Equal(cell.CardBalance, scratch.m_iCardBalance);
+
+        Assert.True(UICamera.Click(scratch.m_CollectButton));
+        Assert.True(Host.RunUntil(() => !scratch.m_bIsPlaying, 10f), "the card was not paid");
+        Assert.True(scratch.m_Grids.All(g => g.IsSetted));
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+    }
+
+    [Fact]
+    public void Mario_TheGemPartysMarioLightsTheServersLampAndWaitsForTheWinToBeTaken()
+    {
+        GameFixture.BootToLobby();
+        Assert.True(UICamera.Click(GameObject.Find("GemPartyMario")));
+        MarioGameUpdater mario = null;
+        Assert.True(Host.RunUntil(() => (mario = UnityEngine.Object.FindObjectOfType<MarioGameUpdater>()) != null && mario.m_BetList.Count > 0, 10f));
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+
+        NetworkConnt.MarioSpinArgs args = null;
+        EventHandler listen = (s, e) => args = (NetworkConnt.MarioSpinArgs)e;
+        NetworkConnt.Instance.ReceiveSpinMarioGameEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(mario.m_SpinButton));
+            Assert.True(Host.RunUntil(() => args != null && !mario.m_bIsSpinning, 10f), "the light did not stop");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveSpinMarioGameEvent -= listen;
+        }
+        Assert.Equal(args.HitIndex, mario.m_iLit);
+        Assert.True(mario.m_Lamps[args.HitIndex].activeSelf);
+        Assert.Equal(tickets - (int)mario.m_BetList[mario.m_iBetIndex], PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(args.HitAwardCoin > 0 || args.HitAwardTicket > 0, mario.m_CollectButton.activeSelf);
+    }
+
+    // ---------------------------------------------------------------- T2 the table-game lobby
+
+    [Fact]
+    public void DownloadDialog_YesDownloadsTheGamesContent()
+    {
+        GameFixture.BootToLobby();
+        var dialog = Resources.FindObjectsOfTypeAll<UIRelated.DownloadDialog>().First(d => d.gameObject.scene.IsValid());
+        int group = ResourceManager.Instance.FindSceneGroup("Game48_HelloDoggy_MG");
+        var events = new System.Collections.Generic.List<int>();
+        NetPatch.PatchEventMethod listen = (type, g, args) => { if (g == group) events.Add(type); };
+        ResourceManager.Instance.SetPatchFileEvent(listen, true);
+        try
+        {
+            UIRelated.DownloadDialog.Show(dialog.gameObject, group);
+            dialog.OnYes();
+            Assert.True(Host.RunUntil(() => events.Contains((int)PatchFileNet.PatchEventType.SUCCEED), 60f), "the content was not downloaded");
+        }
+        finally
+        {
+            ResourceManager.Instance.RemovePatchFileEvent(listen, false);
+        }
+        Assert.DoesNotContain((int)PatchFileNet.PatchEventType.ERROR, events);
+        Assert.False(dialog.gameObject.activeSelf);
+    }
+
+    // ---------------------------------------------------------------- P4 the main-game video
+
+    [Fact]
+    public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
+    {
+        GameFixture.BootToLobby();
+        var go = new GameObject("Video");
+        go.SetActive(false);
+        var video = go.AddComponent<MainGameVideoDownloader>();
+        video.m_sGameName = "Game47";
+        video.m_sVideoList = new[] { "intro.mp4", "bigwin.mp4" };
+        go.SetActive(true);
+        string folder = Path.Combine(Application.persistentDataPath, "Video", "Game47");
+
+        Assert.True(Host.RunUntil(() => video.m_sVideoList.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
+        video.PlayVideo("intro.mp4");
+
+        Assert.Equal(Application.persistentDataPath + "/Video/Game47/intro.mp4", Host.MoviesPlayed.Last());
+    }
+
+    // ---------------------------------------------------------------- P6 settings and language
+
+    [Fact]
+    public void Settings_ChoosingALanguageSavesItAndReloadsTheLobby()
+    {
+        GameFixture.BootToLobby();
+        Assert.True(UICamera.Click(GameObject.Find("ToolButton")));
+        ToolPanelUI panel = null;
+        Assert.True(Host.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ToolPanelUI>()) != null, 10f));
+        Host.Step(2);
+
+        Assert.True(UICamera.Click(panel.m_JPSelectBtns.gameObject));
+
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Lobby" && UnityEngine.Object.FindObjectOfType<ToolPanelUI>() == null, 30f));
+        Assert.Equal(MultLang.LangType.ja, PlayerData.Instance.m_selectLangType);
+        Assert.Equal(MultLang.EnumLang.ja, LoginData.Instance.GetSelectLangType());
+    }
+
+    // ---------------------------------------------------------------- P7 audio
+
+    [Fact]
+    public void Audio_ATicketGamePlaysItsMusicSwitchesItByFadingAndKeepsSilentWhenSoundIsOff()
+    {
+        GameFixture.BootToLobby();
+        EnterJackBean();
+        var audio = AudioManager.Instance;
+        var music = audio.GetComponent<AudioSource>();
+        Assert.Same(audio.BGMList[0], music.clip);
+        Assert.True(music.isPlaying);
+
+        audio.SetMusicState(1);
+        Assert.Same(audio.BGMList[0], music.clip);               // fading out first
+        Assert.True(Host.RunUntil(() => music.clip == audio.BGMList[1], 5f), "the music did not switch");
+
+        GameManager.Instance.m_bIsSoundOn = false;
+        try
+        {
+            audio.StopMusic();
+            audio.PlayMusic();
+            Assert.False(music.isPlaying);
+        }
+        finally
+        {
+            GameManager.Instance.m_bIsSoundOn = true;
+        }
+    }
+
+    // ---------------------------------------------------------------- D1 debug components
+
+    [Fact]
+    public void HudFps_ShowsTheFrameRateWhereItIsPlaced()
+    {
+        GameFixture.BootToLobby();
+        var go = new GameObject("HUD");
+        go.SetActive(false);
+        var hud = go.AddComponent<HUDFPS>();
+        hud.label = go.AddComponent<UILabelPlus>();
+        go.SetActive(true);
+
+        Host.Run(1f);
+
+        Assert.Equal((1f / Time.deltaTime).ToString("F2") + " FPS", hud.label.text);
+    }
+}
