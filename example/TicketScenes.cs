@@ -24,7 +24,7 @@ public static class TicketScenes
     /// scratch card's cell, and the triple-seven machine and the Mario game that the lobby's gem party opens.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        prefabs.Add(GameIconPrefab, "TicketGameMenuItem");
+        prefabs.Add(GameIconPrefab, "TicketGameMenuItem").Build = BuildIcon;
         prefabs.Add(DragPagePrefab, "UIDragPage");
         prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
         prefabs.Add(SmallPokerPrefab, "TicketPokerManager");
@@ -64,6 +64,16 @@ public static class TicketScenes
             try { build(s); }
             catch (Exception e) { Debug.LogError("[TicketScenes] " + scene + ": " + e.Message); }
         };
+    }
+
+    /// <summary>The menu icon's download hint: its label sits in the holder that the icon shows and hides.</summary>
+    static void BuildIcon(GameObject prefab)
+    {
+        var hint = new GameObject("DownloadHint");
+        hint.transform.SetParent(prefab.transform, false);
+        var label = new GameObject("HintLabel");
+        label.transform.SetParent(hint.transform, false);
+        Set(prefab.GetComponent(SceneTable.FindType("TicketGameMenuItem")), "m_DownloadHintLabel", AddC(label, "UILabel"));
     }
 
     /// <summary>The double-up screen's card shuffle (a widget with its five cards) and its row of small cards.</summary>

@@ -13,6 +13,8 @@ public class AudioManager : MonoBehaviour {
     public enum Sound { Sound_JPFillMin, Sound_JPLeaveMin }
     /// <summary>The zombie new-year bonus game's sounds (ZombieNewYearBgManager), by their index in SoundList.</summary>
     public static class Music { public const int ZomBieYear_BG_Win_Amount = 0; public const int ZomBieYear_Hit = 1; }
+    /// <summary>The G06 bonus game's sounds (MoGameCore, MoItem, MoItemSet), by their index in SoundList.</summary>
+    public enum KEY { BONUSOVER, CHANGESTAGE, CHAOZHUA, ITEMCOMEIN, WHEELREAD, WHEELSTART, XASHUE, ZHAOFANG }
 
     private TweenVolume _twv;
     private float _fVolume;

@@ -33,6 +33,33 @@ public class BgmManager : MonoSingleton<BgmManager>
 	public AudioBgmParam[]	m_bgmAudioParamArray;
 
 	/// <summary>
+	/// Looping cues (Easter_RainbowCover): each plays the entry whose id is its name; None plays nothing.
+	/// </summary>
+	public enum LoopMusic { None, FEVER_LOCK_UP, FEVER_LOCK_RIGHT, FEVER_LOCK_DOWN, FEVER_LOCK_LEFT, FEVER_LockWheel }
+
+	public void LoopPlayBgm( LoopMusic _music )
+	{
+		if( _music == LoopMusic.None )
+			return;
+
+		foreach( var bgm in m_bgmAudioParamArray )
+		{
+			if( bgm.m_id == _music.ToString() )
+			{
+				bgm.m_audioSource.loop = true;
+				break;
+			}
+		}
+		PlayBgm( _music.ToString() );
+	}
+
+	public void StopBgm( LoopMusic _music )
+	{
+		if( _music != LoopMusic.None )
+			StopBgm( _music.ToString() );
+	}
+
+	/// <summary>
 	/// Last sound setting seen, compared every frame so a change in the game's setting mutes or
 	/// restores all tracks once.
 	/// </summary>

@@ -67,8 +67,10 @@ public class FishGameTests
 
         // Fire held on a fish until one dies (a hit fish dies with a chance of about 1/odds).
         Fish2D target = null;
+        bool charged = false;
         Assert.True(Host.RunUntil(() =>
         {
+            charged |= server.BalanceOf(arkId).Value != before;
             if (target == null || !target.IsAttackable())
             {
                 target = FishMaintainer.Instance.FishList.FirstOrDefault(f => f.IsAttackable());
@@ -84,7 +86,7 @@ public class FishGameTests
         Assert.Equal(fish.Odds * game.getMainPlayer().bet_value, fish.Wins);
         // The seat's balance follows the server's: each shot's bet off, each catch's win on.
         Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f));
-        Assert.NotEqual(before, server.BalanceOf(arkId).Value);
+        Assert.True(charged, "no shot was charged");
     }
 
     [Fact]

@@ -97,15 +97,16 @@ public class NetworkTests
     // ------------------------------------------------------------------ P9 system messages
 
     [Fact]
-    public void A_new_player_sees_the_welcome_news_in_the_lobby_and_closes_it()
+    public void A_new_player_sees_the_servers_news_in_the_lobby_and_closes_it()
     {
         GameFixture.Boot();
+        // The lobby shows the server's pop-ups (its news and adverts) one at a time, in the order their replies arrive.
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 10f), "no news shown");
         var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-        Assert.Equal("welcome", box.PromoID);
+        Assert.Contains(box.PromoID, new[] { "welcome", "adv_gems", "low_balance_deal" });
 
         box.PushOKBtnUIEvent();
-        Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow, 5f), "the news stayed open");
+        Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
     }
 
     // ------------------------------------------------------------------ rules the jobs rest on

@@ -73,6 +73,32 @@ public class TicketTests
     // ---------------------------------------------------------------- T1 the ticket center
 
     [Fact]
+    public void TicketCenter_TheLobbysGemPartyButtonOpensTheCenterWithTheServersGames()
+    {
+        GameFixture.BootToLobby();
+        IDictionary sent = null;
+        EventHandler listen = (s, e) => sent = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ReceiveTicketLobbyInfoAryFormatEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(GameObject.Find("GemPartyEnter")));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TicketCenterLobby" && sent != null, 30f));
+            Host.Step(3);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveTicketLobbyInfoAryFormatEvent -= listen;
+        }
+        var games = ((IList)sent["game_list"]).Cast<IDictionary>().ToList();
+        var listed = TicketGameData.Instance.TicketGameInfoList;
+        Assert.Equal(games.Select(g => Convert.ToString(g["game_name"])), listed.Select(g => g.m_strGameNm));
+        Assert.Equal(games.Select(g => Convert.ToString(g["available"]) == "on"), listed.Select(g => g.m_bAvailable));
+        // The menu's centre slots show the last ticket game played (an earlier test's), else the first game.
+        var icons = UnityEngine.Object.FindObjectsOfType<TicketGameMenuItem>().Where(i => i.gameObject.activeSelf).Select(i => i.m_strGameName);
+        Assert.Contains(listed[Math.Max(0, listed.FindIndex(g => g.m_strGameNm == GameConfig.Instance.TicketGameName))].m_strGameNm, icons);
+    }
+
+    [Fact]
     public void JackBean_ARollMovesTheJackToTheServersSquareAndTheBetIsPaidInTickets()
     {
         GameFixture.BootToLobby();
