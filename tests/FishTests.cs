@@ -68,6 +68,9 @@ public class FishGameTests
         // Fire held on a fish until one dies (a hit fish dies with a chance of about 1/odds).
         Fish2D target = null;
         bool charged = false;
+        // The table talks to the server over a real socket: frames keep a little real time so replies keep up with game time.
+        var pace = Host.RealTimePerFrame;
+        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
         Assert.True(Host.RunUntil(() =>
         {
             charged |= server.BalanceOf(arkId).Value != before;
@@ -79,6 +82,7 @@ public class FishGameTests
             else Drag(target.transform.position);
             return caught.Count > 0;
         }, 120f), "no fish caught");
+        Host.RealTimePerFrame = pace;
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
 
         var fish = caught[0].DieFishDataList[0];

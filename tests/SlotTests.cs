@@ -1,0 +1,249 @@
+// The slot machines' jobs: S1 a spin on each reel stack (Default, Ver2, grid), S2 auto play, S3 the pay table and
+// help; then the rules they rest on: reel stop order and the spin's error path (line evaluation: SlotRuleTests).
+// Each job test enters the machine as the program does: lobby, a tap on the machine's icon (EnterMachine), the loading scene's
+// START_GAME, the scene table's row, the host's start; it then taps SPIN and steps frames against the server stand-in.
+// A machine that opens at a higher level than a new player's (the Ver2 G33 and grid G37) is entered after the server
+// has raised the player to it.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+[Collection("Engine")]
+public class SlotTests
+{
+    /// <summary>Taps the machine's icon in the lobby and steps until its main game waits for a spin.</summary>
+    static IMainGameHost EnterMachine(int machineNO)
+    {
+        GameServer.Server server = GameFixture.Boot();
+        int level = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1).m_iLimitedLevel;
+        if (PlayerData.Instance.m_iLvNum < level)
+        {
+            // The new player is raised to the machine's level on the server, and the device logs in again.
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, level));
+            GameFixture.BootToLobby(Host.DeviceId, true);
+        }
+        GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
+        if (icon.IsAvailable)
+        {
+            Assert.True(UICamera.Click(icon.gameObject));
+        }
+        else
+        {
+            // The lobby's icon prefab counts 29 icons (m_iGameIocnPerfabCnt), so a later game (the Ver2 and grid machines)
+            // shows the N/A icon, which ignores a tap: the lobby's handler of the tap's DecideMachineEvent picks it.
+            Assert.True(machineNO + 1 > icon.m_iGameIocnPerfabCnt, "the machine's icon is not open");
+            typeof(LobbyHost).GetMethod("HandleDecideMachineEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(
+                UnityEngine.Object.FindObjectOfType<LobbyHost>(), new object[] { null, new MachineStartMenu.DecideMachineArgs(machineNO) });
+        }
+        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
+            && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start; " + GameFixture.LastLines(10));
+        Host.Step(5);
+        return MainGameAgent.Instance.getMainGameHostInstance();
+    }
+
+    static GameObject Button(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<UIComboButton>().First(b => b.name == name).gameObject;
+    }
+
+    /// <summary>Taps SPIN and steps until the round is over; the SPIN reply the server sent.</summary>
+    static IDictionary Spin(IMainGameHost host)
+    {
+        IDictionary reply = null;
+        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(Button("SPIN")));
+            Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the round did not end");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        }
+        return reply;
+    }
+
+    static int[] Ints(object list)
+    {
+        return ((IList)list).Cast<object>().Select(Convert.ToInt32).ToArray();
+    }
+
+    /// <summary>The codes a reel shows, from its lowest symbol up, and the slice of the server's result it owes (as the
+    /// machine's symbol table shows each code).</summary>
+    static void AssertReel(int[] shown, int[] reels, int from)
+    {
+        GameData gd = GameData.Instance;
+        Assert.Equal(reels.Skip(from).Take(shown.Length).Select(c => gd.convertToResultIndex(gd.convertToSymbolIndex(c))).ToArray(), shown);
+    }
+
+    /// <summary>The win counted, the lines lit and the balance after the round are the server's.</summary>
+    static void AssertRound(IDictionary reply, MainGameHost host)
+    {
+        double win = Convert.ToDouble(reply["win"]);
+        Assert.Equal(win, GameData.Instance.WinNum);
+        Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
+        AwardDisplayControl award = host.AwardController;
+        Assert.Equal(Ints(reply["lines"]).OrderBy(i => i), (award.AwardLineIDAry ?? new int[0]).OrderBy(i => i));
+        Assert.True(Host.RunUntil(() => award.WinNumber.IsFinishAnim, 10f));
+        Assert.Equal(win.ToString("N0"), award.WinNumber.GetLabelTxt);
+    }
+
+    [Fact]
+    public void DefaultReels_StopOnTheServersResult()
+    {
+        MainGameHost host = (MainGameHost)EnterMachine(0);
+        IDictionary reply = Spin(host);
+        int[] reels = Ints(reply["reels"]);
+        Wheel[] wheels = host.WheelControl.m_WheelAry;
+        for (int i = 0; i < wheels.Length; i++)
+        {
+            AssertReel(wheels[i].GetWheelNowResult(), reels, i * 5);
+        }
+        AssertRound(reply, host);
+    }
+
+    [Fact]
+    public void Ver2Reels_StopOnTheServersResult()
+    {
+        MainGameHostVer2 host = (MainGameHostVer2)EnterMachine(32);
+        IDictionary reply = Spin(host);
+        int[] reels = Ints(reply["reels"]);
+        WheelNew[] wheels = host.m_WheelStateController.m_WheelManager.Wheels;
+        for (int i = 0; i < wheels.Length; i++)
+        {
+            AssertReel(wheels[i].GetWheelNowResult(), reels, i * wheels[i].Symbols.Length);
+        }
+        AssertRound(reply, host);
+    }
+
+    [Fact]
+    public void GridReels_StopOnTheServersResult()
+    {
+        MainGameHostPlus_Grid host = (MainGameHostPlus_Grid)EnterMachine(36);
+        IDictionary reply = Spin(host);
+        int[] reels = Ints(reply["reels"]);
+        Wheel_Grid[] cells = host.WheelController.Wheels;
+        for (int i = 0; i < cells.Length; i++)
+        {
+            AssertReel(cells[i].GetWheelNowResult(), reels, i * cells[i].Symbols.Length);
+        }
+        AssertRound(reply, host);
+    }
+
+    [Fact]
+    public void AutoPlay_SpinsTheChosenTimesThenStops()
+    {
+        IMainGameHost host = EnterMachine(0);
+        int spins = 0;
+        IDictionary last = null;
+        EventHandler listen = (s, e) => { spins++; last = ((NetworkConnt.ReceiveDataArgs)e).m_Data; };
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        try
+        {
+            AutoPlayHandler auto = Button("SPIN").GetComponent<AutoPlayHandler>();
+            auto.m_TimesOptions = new[] { 3, 10 };
+            Button("SPIN").SendMessage("OnLongPress");
+            Assert.True(auto.m_TImesMenuRoot.activeSelf);
+            auto.OnSelectTimes(0);
+            Assert.True(Host.RunUntil(() => !auto.OnAutoPlayMode && host.IsReadyToSpin(), 90f), "auto play did not end");
+            Host.Run(2f);
+            Assert.Equal(3, spins);
+            Assert.Equal(0, GameData.Instance.m_iAutoPlayTImes);
+            Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        }
+    }
+
+    [Fact]
+    public void PayTableAndHelp_OpenOnTheirFirstPage_TurnPages_AndClose()
+    {
+        EnterMachine(0);
+        PayTableControl pay = UnityEngine.Object.FindObjectOfType<PayTableControl>();
+        Assert.True(UICamera.Click(Button("PAY TABLE")));
+        Host.Step();
+        Assert.True(pay.payTablePageRoot.activeSelf);
+        Assert.Equal(new[] { true, false, false }, pay.payTablePages.Select(p => p.activeSelf));
+        pay.ShowNextPage();
+        pay.ShowNextPage();
+        pay.ShowNextPage();
+        Host.Step();
+        Assert.Equal(new[] { false, false, true }, pay.payTablePages.Select(p => p.activeSelf));
+        pay.ShowPreviousPage();
+        Host.Step();
+        Assert.Equal(new[] { false, true, false }, pay.payTablePages.Select(p => p.activeSelf));
+        pay.currentPage = -1;
+        Host.Step();
+        Assert.False(pay.payTablePageRoot.activeSelf);
+
+        Assert.True(UICamera.Click(Button("HELP")));
+        Host.Step();
+        GameObject panel = GameHelp.Instance.NewGameHelp;
+        Assert.NotNull(panel);
+        Transform pages = panel.GetComponentsInChildren<GameHelperPage>(true)[0].transform.parent;
+        Func<bool[]> shown = () => Enumerable.Range(0, pages.childCount).Select(i => pages.GetChild(i).gameObject.activeSelf).ToArray();
+        Assert.Equal(new[] { true, false, false }, shown());
+        GameObject drag = panel.transform.Find("DragBoard").gameObject;
+        Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
+        Assert.Equal(new[] { false, true, false }, shown());
+        Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
+        Assert.Equal(new[] { false, true, false }, shown());    // one page per 0.25 s of dragging
+        Host.Run(0.5f);
+        Assert.True(UICamera.Drag(drag, new Vector2(80, 0)));
+        Assert.Equal(new[] { true, false, false }, shown());
+        Assert.True(UICamera.Click(Button("HELP")));
+        Assert.True(Host.RunUntil(() => panel == null, 5f), "the help panel did not close");
+    }
+
+    [Fact]
+    public void Spin_WithTooLittleBalance_SendsNoSpinAndOffersCoins()
+    {
+        IMainGameHost host = EnterMachine(0);
+        int spins = 0;
+        EventHandler listen = (s, e) => spins++;
+        NetworkConnt.Instance.SendSpinEvent += listen;
+        try
+        {
+            PlayerData.Instance.m_dMoneyNum = GameData.Instance.TotalBet - 1;
+            Assert.True(UICamera.Click(Button("SPIN")));
+            Host.Run(1f);
+            Assert.Equal(0, spins);
+            Assert.True(host.IsReadyToSpin());
+            Assert.True(Root("InputHandler").GetComponent<InputHandler>().IsButtonOn());
+            Assert.True(BarManager.Instance.GetTopBarControl().m_BuyCoinUI.activeSelf, "no offer of coins");
+        }
+        finally
+        {
+            NetworkConnt.Instance.SendSpinEvent -= listen;
+        }
+    }
+
+    static GameObject Root(string name)
+    {
+        return GameObject.Find(name);
+    }
+
+    [Fact]
+    public void Reels_StopLeftToRight()
+    {
+        MainGameHost host = (MainGameHost)EnterMachine(0);
+        Wheel[] wheels = host.WheelControl.m_WheelAry;
+        var order = new List<int>();
+        for (int i = 0; i < wheels.Length; i++)
+        {
+            int n = i;
+            wheels[i].OnWheelStopEvent += () => order.Add(n);
+        }
+        Spin(host);
+        Assert.Equal(Enumerable.Range(0, wheels.Length), order);
+    }
+}
