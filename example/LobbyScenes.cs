@@ -8,6 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
+using static SceneParts;
 
 public static class LobbyScenes
 {
@@ -134,42 +135,4 @@ public static class LobbyScenes
             }
         return c;
     }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Component AddC(GameObject go, string className)
-    {
-        var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
-        if (type == null) throw new InvalidOperationException("class " + className + " is not in the build");
-        return go.GetComponent(type) ?? go.AddComponent(type);
-    }
-
-    static Component Root(Scene scene, string className)
-    {
-        foreach (var go in scene.GetRootGameObjects())
-        {
-            var c = go.GetComponent(className);
-            if (c != null) return c;
-        }
-        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
-    }
-
-    static FieldInfo Field(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-        }
-        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
-    }
-
-    static void Set(object target, string name, object value) { Field(target, name).SetValue(target, value); }
-
-    static object Get(object target, string name) { return Field(target, name).GetValue(target); }
 }

@@ -8,6 +8,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
+using static SceneParts;
 
 public static class PlatformScenes
 {
@@ -60,25 +61,5 @@ public static class PlatformScenes
         var message = button.AddComponent<UIButtonMessage>();
         message.target = starter.gameObject;
         message.functionName = "StartToolUI";
-    }
-
-    static Component Root(Scene scene, string className)
-    {
-        foreach (var go in scene.GetRootGameObjects())
-        {
-            var c = go.GetComponent(className);
-            if (c != null) return c;
-        }
-        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
-    }
-
-    static object Get(object target, string name)
-    {
-        for (var t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-            if (f != null) return f.GetValue(target);
-        }
-        throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
     }
 }

@@ -9,6 +9,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
+using static SceneParts;
 
 public static class SlotScenes
 {
@@ -345,55 +346,6 @@ public static class SlotScenes
         if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
         int[] symbolTable;
         if (s_SymbolTables.TryGetValue(dataSet, out symbolTable)) kinds = symbolTable.Length;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        var go = new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        return go;
-    }
-
-    static Component AddC(GameObject go, string className)
-    {
-        var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
-        if (type == null) throw new InvalidOperationException("class " + className + " is not in the build");
-        return go.GetComponent(type) ?? go.AddComponent(type);
-    }
-
-    static Component Root(Scene scene, string className)
-    {
-        foreach (var go in scene.GetRootGameObjects())
-        {
-            var c = go.GetComponent(className);
-            if (c != null) return c;
-        }
-        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
-    }
-
-    static MemberInfo Member(Type type, string name)
-    {
-        for (var t = type; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
-            if (f != null) return f;
-            var p = t.GetProperty(name, Any | BindingFlags.DeclaredOnly);
-            if (p != null) return p;
-        }
-        throw new MissingMemberException(type.Name, name);
-    }
-
-    static void Set(object target, string name, object value)
-    {
-        var m = Member(target.GetType(), name);
-        if (m is FieldInfo f) f.SetValue(target, value);
-        else ((PropertyInfo)m).SetValue(target, value);
-    }
-
-    static object Get(object target, string name)
-    {
-        var m = Member(target.GetType(), name);
-        return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
     }
 
     /// <summary>An array of the field's element type holding the items.</summary>
