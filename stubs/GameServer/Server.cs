@@ -111,6 +111,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
+        /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
+        /// </summary>
+        public bool ForceNextSpin(string arkId, int trigger)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.ForcedTrigger = trigger;
+                return true;
+            }
+        }
+
         /// <summary>The ids of the orders made so far, oldest first.</summary>
         public IReadOnlyList<string> OrderIds
         {

@@ -123,7 +123,8 @@ namespace GameServer.Commands
 
             // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever — the reels are
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
-            int dev = c.D.Int("dev_mode", 0);
+            int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
+            c.P.ForcedTrigger = 0;
             int[] buffer;
             FeatureResult feature;
             SpinOutcome outcome;

@@ -48,6 +48,7 @@ namespace GameServer
         public double MaxBonusWin;
         public double TotalBet;
         public int TutorialState;
+        public int ForcedTrigger;                // a test's hook: what the next SPIN starts (the dev_mode values), once
         public int TutorialStep;
         public Dictionary<int, int> Props = new Dictionary<int, int>();
 
