@@ -17,7 +17,7 @@ using Xunit;
 public class SlotTests
 {
     /// <summary>Taps the machine's icon in the lobby and steps until its main game waits for a spin.</summary>
-    static IMainGameHost EnterMachine(int machineNO)
+    internal static IMainGameHost EnterMachine(int machineNO)
     {
         GameServer.Server server = GameFixture.Boot();
         int level = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1).m_iLimitedLevel;
@@ -46,13 +46,13 @@ public class SlotTests
         return MainGameAgent.Instance.getMainGameHostInstance();
     }
 
-    static GameObject Button(string name)
+    internal static GameObject Button(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<UIComboButton>().First(b => b.name == name).gameObject;
     }
 
     /// <summary>Taps SPIN and steps until the round is over; the SPIN reply the server sent.</summary>
-    static IDictionary Spin(IMainGameHost host)
+    internal static IDictionary Spin(IMainGameHost host)
     {
         IDictionary reply = null;
         EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
