@@ -47,7 +47,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote");
         SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
         SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote");
-        SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame");
+        SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame").Setup += FeverScenes.G12;
         SlotScenes.Add(table, "Game13_DragonTreasure_MG", 12, SlotScenes.Stack.Default, "G13_DataSet");
         SlotScenes.Add(table, "Game14_AfricanWildlife_MG", 13, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game15_SpinFighter_MG", 14, SlotScenes.Stack.Default, "G15_DataSet");

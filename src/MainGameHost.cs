@@ -689,15 +689,13 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             return false;
         }
-        bool bFever = m_FeverGame.IsClientCheckFever ? m_FeverGame.CheckClientHaveFever(m_ResultAry) : bServerFever;
-        // On line the server decides; the client's check only confirms its board (some titles' check always says yes).
-        bFever = bFever && (bServerFever || !GameManager.m_bIsNetworkMode);
+        bool bFever = GameManager.m_bIsNetworkMode ? bServerFever : m_FeverGame.IsClientCheckFever ? m_FeverGame.CheckClientHaveFever(m_ResultAry) : bServerFever;
         if (!bFever)
         {
             return false;
         }
         m_bIsFeverProcess = true;
-        m_FeverGame.EnterFeverGame(m_SpinData);
+        m_FeverGame.EnterFeverGame(null);
         return true;
     }
 

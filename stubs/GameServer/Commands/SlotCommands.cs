@@ -185,7 +185,7 @@ namespace GameServer.Commands
                 s.FreeTotal += trigger.FreeSpins;
             }
             if (trigger.Fever)
-                s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, trigger.FeverSymbols, c.Rng);
+                s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, trigger.FeverSymbols, buffer, c.Rng);
             else if (trigger.Bonus)
                 s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
 

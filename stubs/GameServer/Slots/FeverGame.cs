@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the fever games as rounds of respins on the title's reels, answered in the title's fever_map keys.
+// Stand-in for the game's servers: a fever game won on a spin, its steps answered in the fever_map that the title's fever class reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,176 +7,110 @@ using System.Text.Json.Nodes;
 namespace GameServer.Slots
 {
     /// <summary>
-    /// Which fever_map keys and fever_id kinds a title reads (its own FeverDataKey / FeverDataKind
-    /// enums); a field left at -1 is not sent.
+    /// A fever game won on a spin: it starts from the spin's view and is paid at the bet of that spin.
+    /// Each title's class (TitleFevers.cs) answers ENTER_FEVER_NEXT_LEVEL in the keys and fever_id kinds
+    /// its fever class reads, and the recovery map START_GAME sends while the fever waits.
     /// </summary>
-    internal sealed class FeverSpec
-    {
-        public int Wheel = 1, BingoLine = 3, Wins = 4, TotalWin = 5, Respin = 6, TotalSpin = -1, IsBegin = -1, LineBet = -1, LineCount = -1, Locked = -1, Feature = -1, FakeWheel = -1, IsOver = -1;
-        public int KindLevel = 2, KindRecovery = 3, KindResult = 4, KindInit = 5;
-        public bool WheelAsColumns = true;   // value = [[reel codes]...]; false: flat list
-
-        public static readonly FeverSpec Default = new FeverSpec();
-
-        /// <summary>The titles' own key tables, as their fever classes declare them.</summary>
-        public static FeverSpec For(int gameId)
-        {
-            switch (gameId)
-            {
-                case 34: return new FeverSpec { Wheel = 1, Respin = 2, BingoLine = 3, Wins = 4, TotalWin = 5, Feature = 6, IsBegin = 7, TotalSpin = 8 };
-                case 35: return new FeverSpec { Wheel = 1, Locked = 2, BingoLine = 4, TotalWin = 5, IsOver = 7, LineBet = 8, Wins = -1, Respin = -1 };
-                case 33: return new FeverSpec { Respin = 0, TotalSpin = 1, BingoLine = 2, Wheel = 4, Wins = 5, TotalWin = 6, LineBet = 7, LineCount = 8, FakeWheel = 99 };
-                case 38: return new FeverSpec { Respin = 1, BingoLine = 2, Wheel = 3, Wins = 5, TotalWin = 6, LineBet = 7, LineCount = 8, FakeWheel = 99 };
-                case 28: return new FeverSpec { Wheel = 1, Locked = 2, BingoLine = 3, Feature = 4, Wins = 5, TotalWin = 6, Respin = -1 };
-                case 12: return new FeverSpec { Wheel = 1, BingoLine = 3, Wins = 4, TotalWin = 5, Respin = 6, LineBet = 7, KindLevel = 1, KindInit = 1 };
-                case 26: return new FeverSpec { Wheel = 1, BingoLine = 3, Wins = 4, TotalWin = 5, Respin = 6, TotalSpin = 7, FakeWheel = 99 };
-                case 32: return new FeverSpec { Wheel = 1, Locked = 2, BingoLine = 3, Wins = 4, TotalWin = 5, Respin = 6 };
-                case 30: return new FeverSpec { Wheel = 3, Locked = 4, BingoLine = 5, TotalWin = 2, Wins = -1, Respin = -1 };
-                case 27: return new FeverSpec { Respin = 0, TotalSpin = 1, TotalWin = 2, Wheel = 3, BingoLine = 5, LineBet = 7, LineCount = 8, FakeWheel = 9, Wins = -1 };
-                default: return Default;
-            }
-        }
-    }
-
-    /// <summary>
-    /// A fever game won on a spin: rounds of respins on the title's reels, paid at the bet of the
-    /// spin that won it. Titles with their own fever protocol derive from it (XmasFever, HeroinesFever).
-    /// </summary>
-    internal class FeverGame
+    internal abstract class FeverGame
     {
         public int GameId;
         public ReelSet Set;
-        public FeverSpec Spec;
         public double BetPerLine;
         public int Lines;
-        public int Left;
-        public int Total;
-        public double Win;
+        public int Left;            // spins (or steps) left
+        public int Total;           // spins (or steps) given so far
+        public double Win;          // the fever's total win, paid when it finishes
         public double LastWin;
-        public int[] LastBuffer;
+        public int[] View;          // the cells shown now (the spin's view at first), as SPIN "reels"
         public List<LineWin> LastLines = new List<LineWin>();
         public bool Started;
+        public int Triggers;        // the fever symbols that started it
 
-        public static FeverGame Create(int gameId, ReelSet set, double betPerLine, int lines, int triggerSymbols, Random rng)
+        public double TotalBet => BetPerLine * Lines;
+
+        public static FeverGame Create(int gameId, ReelSet set, double betPerLine, int lines, int triggerSymbols, int[] view, Random rng)
         {
-            int spins = 5 + Math.Max(0, triggerSymbols - 3) * 2;
             FeverGame f = gameId switch
             {
-                24 => new XmasFever(),
+                12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
-                _ => new FeverGame(),
+                24 => new XmasFever(),
+                _ => new RespinFever(),
             };
             f.GameId = gameId;
             f.Set = set;
-            f.Spec = FeverSpec.For(gameId);
             f.BetPerLine = betPerLine;
             f.Lines = lines;
-            f.Left = spins;
-            f.Total = spins;
+            f.Triggers = triggerSymbols;
+            f.View = (int[])view.Clone();
             f.Init(rng);
             return f;
         }
 
         protected virtual void Init(Random rng) { }
 
-        public bool Over => Started && Left <= 0;
+        /// <summary>fever_id of the reply to ENTER_FEVER_GAME and of the recovery map.</summary>
+        public virtual int OpeningKind => 3;
 
-        /// <summary>fever_id of the reply to ENTER_FEVER_GAME.</summary>
-        public virtual int OpeningKind => Spec.KindInit;
+        /// <summary>The recovery map: sent with START_GAME, SPIN and ENTER_FEVER_GAME while the fever waits.</summary>
+        public abstract JsonArray OpeningMap();
 
-        /// <summary>The fever_map sent with ENTER_FEVER_GAME, and with SPIN / START_GAME while the fever waits.</summary>
-        public virtual JsonArray OpeningMap() => Map();
-
-        /// <summary>A props item played in the fever: one more respin.</summary>
+        /// <summary>A props item played in the fever: one more spin.</summary>
         public virtual void AddSpins(int n) { Left += n; Total += n; }
 
         /// <summary>
-        /// One ENTER_FEVER_NEXT_LEVEL with the client's choice; returns fever_id and fever_map.
+        /// One ENTER_FEVER_NEXT_LEVEL with the client's choice (fever_map[0]); returns fever_id and fever_map.
         /// finished = the fever is over and Win is to be paid.
         /// </summary>
-        public virtual (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        public abstract (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished);
+
+        // ---------------------------------------------------------------- helpers of the titles' answers
+
+        /// <summary>A fresh draw of the strips with the given cells kept (locked cells keep their code).</summary>
+        protected int[] Draw(Random rng, Func<int, bool> keep = null)
         {
-            int kind;
-            if (choose < 0)
-            {
-                // the client asks for the fever's opening data again
-                kind = Started ? Spec.KindRecovery : Spec.KindInit;
-            }
-            else
-            {
-                Spin(rng);
-                kind = Left > 0 ? Spec.KindLevel : Spec.KindResult;
-            }
-            finished = kind == Spec.KindResult && Over;
-            return (kind, Map());
+            var b = SpinEngine.Draw(Set, rng);
+            if (keep != null && View != null)
+                for (int i = 0; i < b.Length && i < View.Length; i++) if (keep(i)) b[i] = View[i];
+            return b;
         }
 
-        /// <summary>One fever respin: a fresh draw, paid by the title's pay table.</summary>
-        public void Spin(Random rng)
+        /// <summary>Pays a buffer by the title's lines at the fever's bet; sets LastLines and LastWin.</summary>
+        protected double Pay(int[] buffer, int featureWild = -1, double times = 1)
         {
-            Started = true;
-            if (Left <= 0) return;
-            Left--;
-            LastBuffer = SpinEngine.Draw(Set, rng);
-            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
-            // a bonus landing during the fever adds respins
-            if (outcome.Bonus >= 3) { Left += 3; Total += 3; }
-            LastLines = outcome.Lines;
-            LastWin = outcome.Win;
-            Win += outcome.Win;
+            var o = SpinEngine.Evaluate(Set, buffer, Lines, BetPerLine, featureWild);
+            foreach (var l in o.Lines) l.Win *= times;
+            LastLines = o.Lines;
+            LastWin = o.Win * times;
+            return LastWin;
         }
 
-        public JsonArray WheelValue(int[] buffer)
+        protected static JsonObject Int(int key, int v) => Js.Kv(key, BonusGame.TInt, v);
+        protected static JsonObject Bool(int key, bool v) => Js.Kv(key, BonusGame.TBool, v);
+        protected static JsonObject Float(int key, double v) => Js.Kv(key, BonusGame.TFloat, v);
+        protected static JsonObject Ints(int key, JsonNode v) => Js.Kv(key, BonusGame.TInts, v);
+        protected static JsonObject Floats(int key, IEnumerable<double> v) => Js.Kv(key, BonusGame.TFloats, Js.Doubles(v));
+
+        /// <summary>Each reel's codes, top row first: [[reel 0], [reel 1], ...] as FeverData.GetWheelDataToArray reads them.</summary>
+        public JsonArray Columns(int[] buffer, bool bottomFirst = false)
         {
-            if (buffer == null) return new JsonArray();
-            if (!Spec.WheelAsColumns) return Js.Ints(buffer);
+            int per = buffer.Length / Set.Reels;
             var cols = new JsonArray();
             for (int r = 0; r < Set.Reels; r++)
-                cols.Add(Js.Ints(Enumerable.Range(0, Set.SymbolsPerReel).Select(i => buffer[r * Set.SymbolsPerReel + i])));
+            {
+                var rows = Enumerable.Range(0, per);
+                if (bottomFirst) rows = rows.Reverse();
+                cols.Add(Js.Ints(rows.Select(i => buffer[r * per + i])));
+            }
             return cols;
         }
 
-        /// <summary>Each reel's codes bottom row first, as the fever classes that read reels back to front expect.</summary>
-        public JsonArray WheelReversed(int[] buffer)
-        {
-            var cols = new JsonArray();
-            for (int r = 0; r < Set.Reels; r++)
-                cols.Add(Js.Ints(Enumerable.Range(0, Set.SymbolsPerReel).Reverse().Select(i => buffer == null ? 0 : buffer[r * Set.SymbolsPerReel + i])));
-            return cols;
-        }
-
-        /// <summary>[{line_id, symbols:[row+1 per column, 0 off the line]}] as FeverData reads bingo lines.</summary>
-        public static JsonArray BingoLines(IEnumerable<LineWin> lines) => Js.List(lines.Select(l => (JsonNode)new JsonObject
+        /// <summary>[{line_id, symbols:[row+1 per column, 0 off the line], win}] as FeverData reads bingo lines.</summary>
+        public static JsonArray BingoLines(IEnumerable<LineWin> lines, Func<int, int> row = null) => Js.List(lines.Select(l => (JsonNode)new JsonObject
         {
             ["line_id"] = l.Line,
-            ["symbols"] = Js.Ints(l.Rows.Select(r => r < 0 ? 0 : r + 1)),
+            ["symbols"] = Js.Ints(l.Rows.Select(r => r < 0 ? 0 : row == null ? r + 1 : row(r))),
             ["win"] = l.Win,
         }));
-
-        /// <summary>Bingo lines for the classes that flip rows (row = 4 - p): p = 4 - row, 0 off the line.</summary>
-        public static JsonArray BingoLinesReversed(IEnumerable<LineWin> lines) => Js.List(lines.Select(l => (JsonNode)new JsonObject
-        {
-            ["line_id"] = l.Line,
-            ["symbols"] = Js.Ints(l.Rows.Select(r => r < 0 ? 0 : 4 - r)),
-            ["win"] = l.Win,
-        }));
-
-        public JsonArray Map()
-        {
-            var map = new JsonArray();
-            void Put(int key, int type, JsonNode v) { if (key >= 0) map.Add(Js.Kv(key, type, v)); }
-            Put(Spec.Wheel, BonusGame.TInts, WheelValue(LastBuffer ?? (Set == null ? null : SpinEngine.Draw(Set, new Random(GameId)))));
-            Put(Spec.Respin, BonusGame.TInt, Left);
-            Put(Spec.TotalSpin, BonusGame.TInt, Total);
-            Put(Spec.BingoLine, BonusGame.TInts, BingoLines(LastLines));
-            Put(Spec.Wins, BonusGame.TFloat, LastWin);
-            Put(Spec.TotalWin, BonusGame.TFloat, Win);
-            Put(Spec.IsBegin, BonusGame.TInt, Started ? 0 : 1);
-            Put(Spec.LineBet, BonusGame.TFloat, BetPerLine);
-            Put(Spec.LineCount, BonusGame.TInt, Lines);
-            Put(Spec.Locked, BonusGame.TInts, new JsonArray());
-            Put(Spec.IsOver, BonusGame.TBool, Over);
-            return map;
-        }
     }
 }

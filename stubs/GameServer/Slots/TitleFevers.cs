@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the fever games whose classes speak their own fever_map (Xmas wizards and icicles, Heroines cards and free spins).
+// Stand-in for the game's servers: each title's fever game, answered in the keys and fever_id kinds its fever class reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +6,69 @@ using System.Text.Json.Nodes;
 
 namespace GameServer.Slots
 {
+    /// <summary>
+    /// G12 GodOfWild (GodOfWild_FeverGame): three respins. The fever symbols (code 1) in the middle 3×3 stay
+    /// locked as wilds, and each one that lands there joins them. The first request (any choice) answers the
+    /// spin's view with 3 respins (the class starts its round on a count of 3); each next one respins.
+    /// fever_id 1 = a level, 4 = the last; {1 reels, 2 locked cells (1 = locked, flat per reel), 3 lines,
+    /// 4 spin win, 5 total win, 6 respins left, 7 line bet}; the recovery map (fever_id 3) has the same keys.
+    /// </summary>
+    internal sealed class GodOfWildFever : FeverGame
+    {
+        const int FeverSymbol = 1, Respins = 3;
+        static bool Middle(int cell) => cell / 5 >= 1 && cell / 5 <= 3 && cell % 5 >= 1 && cell % 5 <= 3;
+        bool Locked(int cell) => Middle(cell) && View[cell] == FeverSymbol;
+
+        protected override void Init(Random rng) { Left = Total = Respins; }
+
+        public override JsonArray OpeningMap() => Map();
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View)),
+            Ints(2, Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : -1).ToArray())),
+            Ints(3, BingoLines(LastLines)),
+            Float(4, LastWin),
+            Float(5, Win),
+            Int(6, Left),
+            Float(7, BetPerLine),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (1, Map());
+            }
+            if (Left > 0)
+            {
+                Left--;
+                View = Draw(rng, Locked);
+                Win += Pay(View, FeverSymbol);
+            }
+            finished = Left == 0;
+            return (finished ? 4 : 1, Map());
+        }
+    }
+
+    /// <summary>A fever game whose title is not answered yet: respins on the title's reels (no locks).</summary>
+    internal sealed class RespinFever : FeverGame
+    {
+        protected override void Init(Random rng) { Left = Total = 5; }
+
+        public override JsonArray OpeningMap() => new JsonArray { Int(0, Left), Float(1, Win) };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            Started = true;
+            if (Left > 0) { Left--; View = Draw(rng); Win += Pay(View); }
+            finished = Left == 0;
+            return (finished ? 4 : 2, new JsonArray { Ints(1, Columns(View)), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left) });
+        }
+    }
+
     /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
@@ -69,12 +132,12 @@ namespace GameServer.Slots
             _wizards.Clear();
             foreach (var z in moved) _wizards.Add(z);
 
-            LastBuffer = SpinEngine.Draw(Set, rng);
-            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            View = Draw(rng);
+            var outcome = SpinEngine.Evaluate(Set, View, Lines, BetPerLine);
             LastLines = outcome.Lines;
             for (int w = 0; w < 5; w++)
                 for (int r = 1; r <= 3; r++)
-                    if (LastBuffer[w * Set.SymbolsPerReel + r] == WildCode) _wizards.Add((w, r));
+                    if (View[w * Set.SymbolsPerReel + r] == WildCode) _wizards.Add((w, r));
             var flags = WizardFlags(_wizards);
 
             // a wizard on reel 0 breaks its row's icicle: wizard row 0 is reel row 3, 1 is 2, 2 is 1
@@ -90,9 +153,9 @@ namespace GameServer.Slots
 
             return (KindSpin, new JsonArray
             {
-                Js.Kv(0, BonusGame.TInts, WheelReversed(LastBuffer)),
+                Js.Kv(0, BonusGame.TInts, Columns(View, true)),
                 Js.Kv(1, BonusGame.TInts, flags),
-                Js.Kv(2, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(2, BonusGame.TInts, BingoLines(outcome.Lines, r => 4 - r)),
                 Js.Kv(3, BonusGame.TFloat, outcome.Win),
                 Js.Kv(4, BonusGame.TFloats, Js.Doubles(gifts)),
                 Js.Kv(5, BonusGame.TFloat, Win),
@@ -160,8 +223,8 @@ namespace GameServer.Slots
             if (choose < 0) return (3, OpeningMap());
 
             Left = Math.Max(0, Left - 1);
-            LastBuffer = SpinEngine.Draw(Set, rng);
-            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            View = Draw(rng);
+            var outcome = SpinEngine.Evaluate(Set, View, Lines, BetPerLine);
             LastLines = outcome.Lines;
             LastWin = outcome.Win;
             _lineWins += outcome.Win;
@@ -171,8 +234,8 @@ namespace GameServer.Slots
             {
                 Js.Kv(0, BonusGame.TInt, Left),
                 Js.Kv(1, BonusGame.TInt, _times),
-                Js.Kv(2, BonusGame.TInts, WheelReversed(LastBuffer)),
-                Js.Kv(3, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(2, BonusGame.TInts, Columns(View, true)),
+                Js.Kv(3, BonusGame.TInts, BingoLines(outcome.Lines, r => 4 - r)),
                 Js.Kv(4, BonusGame.TFloat, outcome.Win),
                 Js.Kv(5, BonusGame.TFloat, _lineWins),
             });
