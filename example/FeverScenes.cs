@@ -4,6 +4,7 @@
 // row's own parts are built, before the scene's objects wake.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
 using static SceneParts;
 
@@ -35,9 +36,59 @@ public static class FeverScenes
         foreach (var f in new[] { "_BackgroundNormal", "_BackgroundDark", "_FrameNormal", "_FrameDark" })
             Set(fever, f, Part(go, f, "UISprite", "TweenAlpha"));
         Set(fever, "_FeverAudioManager", Audio(scene));
-        var symbols = new List<GameObject>();
-        for (int i = 0; i < 25; i++) symbols.Add(Part(go, "FeverWild" + i, "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
-        foreach (var s in symbols) s.SetActive(false);
-        Set(fever, "_FeverSymbolArray", symbols);
+        Set(fever, "_FeverSymbolArray", Cells(go, "FeverWild", "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
+    }
+
+    /// <summary>A button that sends functionName to the target when tapped (NGUI's UIButtonMessage on a collider).</summary>
+    static GameObject Button(GameObject parent, string name, GameObject target, string functionName)
+    {
+        var go = Part(parent, name, "BoxCollider");
+        var press = AddC(go, "UIButtonMessage");
+        Set(press, "target", target);
+        Set(press, "functionName", functionName);
+        return go;
+    }
+
+    /// <summary>One object per cell (wheel * 5 + row), hidden, for the fever symbols a title shows over the reels.</summary>
+    static List<GameObject> Cells(GameObject parent, string name, params string[] components)
+    {
+        var cells = new List<GameObject>();
+        for (int i = 0; i < 25; i++)
+        {
+            cells.Add(Part(parent, name + i, components));
+            cells[i].SetActive(false);
+        }
+        return cells;
+    }
+
+    /// <summary>
+    /// The share panel the fevers' totals are shown on (EffectManager.OpenSharePanel), hidden at first: its OK and
+    /// cancel buttons close it, and it closes itself with the second after a while.
+    /// </summary>
+    static void SharePanel(Scene scene)
+    {
+        var effects = Root(scene, "EffectManager");
+        var panel = (Component)Get(effects, "m_SharePanel");
+        var buttons = new[] { "OK", "Cancel" };
+        var close = System.Array.CreateInstance(SceneTable.FindType("UIButtonMessage"), 2);
+        for (int i = 0; i < 2; i++) close.SetValue(Button(panel.gameObject, buttons[i], effects.gameObject, "CloseSharePanel").GetComponent("UIButtonMessage"), i);
+        Set(panel, "m_closeBtns", close);
+        panel.gameObject.SetActive(false);
+    }
+
+    // G26 ChineseNewYear: the start message with its start button (on once the fever's first data is in), the end
+    // message, the dark cover, the fever symbols over the cells and the music.
+    public static void G26(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "NewYearFeverCore");
+        var go = fever.gameObject;
+        var start = Part(go, "FeverStart");
+        start.SetActive(false);
+        Set(fever, "FeverStartObj", start);
+        Set(fever, "FeverStartClickObj", Button(start, "StartButton", go, "OnMsgStartClick"));
+        foreach (var f in new[] { "FeverEndObj", "FeverDarkObj" }) Set(fever, f, Part(go, f));
+        Set(fever, "m_FeverSymbolArray", Cells(go, "FeverSymbol", "UISprite"));
+        Set(fever, "m_FeverAudioManager", Audio(scene));
     }
 }

@@ -61,7 +61,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote");
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
-        SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore");
+        SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore").Setup += FeverScenes.G26;
         SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");
         SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, null, "Easter_FeverGame", "Easter_FreeGame");
         SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, null);

@@ -87,15 +87,18 @@ public class FeverGameBase : MonoBehaviour
     /// </summary>
     protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
+        bool bPlayed = false;
         if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
         {
+            // Grades below BigWin have no effect to wait for; the listeners are told at once.
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
+            bPlayed = m_EffectControl.IsEffectPlaying();
             while (m_EffectControl.IsEffectPlaying())
             {
                 yield return null;
             }
         }
-        else if (bSendFinish)
+        if (!bPlayed && bSendFinish)
         {
             EffectManager.SendFinishPlayEffect(this);
         }

@@ -50,9 +50,30 @@ public class FeverTests
         return win;
     }
 
+    /// <summary>The player's taps on the fever's buttons, each once, as soon as it takes a tap.</summary>
+    static Action Taps(params Func<GameObject>[] buttons)
+    {
+        int next = 0;
+        return () =>
+        {
+            if (next < buttons.Length && UICamera.Click(buttons[next]())) next++;
+        };
+    }
+
+    static T Fever<T>() where T : FeverGameBase
+    {
+        return (T)FeverGameAgent.Instance.FeverGame;
+    }
+
     [Fact]
     public void G12_GodOfWild_FeverRespinsWithLockedWilds()
     {
         RunFever(11);
+    }
+
+    [Fact]
+    public void G26_ChineseNewYear_FeverStartsOnTheTapAndRespins()
+    {
+        RunFever(25, Taps(() => Fever<NewYearFeverCore>().FeverStartClickObj));
     }
 }

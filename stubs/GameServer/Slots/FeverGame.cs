@@ -35,6 +35,7 @@ namespace GameServer.Slots
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
                 24 => new XmasFever(),
+                26 => new NewYearFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;
@@ -103,6 +104,14 @@ namespace GameServer.Slots
                 cols.Add(Js.Ints(rows.Select(i => buffer[r * per + i])));
             }
             return cols;
+        }
+
+        /// <summary>The reels' strips while they spin: [{"0": [codes of strip 0], ... "4": [...]}] (the fever classes' FAKE_WHEEL).</summary>
+        protected static JsonArray Strips(ReelSet set)
+        {
+            var o = new JsonObject();
+            for (int r = 0; r < set.Reels; r++) o[r.ToString()] = Js.Ints(Enumerable.Range(0, set.StripLength).Select(i => (int)set.Strips[r, i]));
+            return new JsonArray { o };
         }
 
         /// <summary>[{line_id, symbols:[row+1 per column, 0 off the line], win}] as FeverData reads bingo lines.</summary>

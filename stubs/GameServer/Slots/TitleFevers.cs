@@ -53,6 +53,46 @@ namespace GameServer.Slots
         }
     }
 
+    /// <summary>
+    /// G26 ChineseNewYear (NewYearFeverCore): two spins a fever symbol (code 4) that started it. The fever symbols in
+    /// the middle rows stay locked as wilds, and each one that lands there joins them. The opening request (-1)
+    /// answers fever_id 5 {6 spins, 7 total spins, 99 the reels' strips}; each spin fever_id 2 (4 the last)
+    /// {1 reels, 2 locked cells (1 = locked, flat per reel), 3 lines, 4 spin win, 5 total win, 6 spins left, 7 total
+    /// spins}; the recovery map has the reels, locks, total win, spins and strips.
+    /// </summary>
+    internal sealed class NewYearFever : FeverGame
+    {
+        const int FeverSymbol = 4;
+        bool Locked(int cell) => cell % 5 >= 1 && cell % 5 <= 3 && View[cell] == FeverSymbol;
+
+        protected override void Init(Random rng) { Left = Total = 2 * Math.Max(5, Triggers); }
+
+        JsonArray Locks() => Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : -1).ToArray());
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, Locks()), Float(5, Win), Int(6, Left), Int(7, Total), Ints(99, Strips(Set)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (5, new JsonArray { Int(6, Left), Int(7, Total), Ints(99, Strips(Set)) });
+            Started = true;
+            if (Left > 0)
+            {
+                Left--;
+                View = Draw(rng, Locked);
+                Win += Pay(View, FeverSymbol);
+            }
+            finished = Left == 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Ints(1, Columns(View)), Ints(2, Locks()), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left), Int(7, Total),
+            });
+        }
+    }
+
     /// <summary>A fever game whose title is not answered yet: respins on the title's reels (no locks).</summary>
     internal sealed class RespinFever : FeverGame
     {
