@@ -76,6 +76,49 @@ public static class FeverScenes
         panel.gameObject.SetActive(false);
     }
 
+    /// <summary>
+    /// The animation cover over each Default reel (WheelController.m_SymbolAnimAry): five symbols a reel, laid as the
+    /// reel's own, that the fevers reset and animate.
+    /// </summary>
+    static void SymbolCovers(Scene scene)
+    {
+        var controller = Root(scene, "WheelController");
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var type = SceneTable.FindType("SymbolAnimCover");
+        var covers = System.Array.CreateInstance(type, 5);
+        for (int i = 0; i < 5; i++)
+        {
+            var cover = AddC(Part(controller.gameObject, "SymbolAnimCover" + i), "SymbolAnimCover");
+            cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
+            for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
+            Set(cover, "Symbols", symbols);
+            covers.SetValue(cover, i);
+        }
+        Set(controller, "m_SymbolAnimAry", covers);
+    }
+
+    /// <summary>Components of a type on new objects under the parent, as an array of that type.</summary>
+    static System.Array Many(GameObject parent, string className, int count)
+    {
+        var a = System.Array.CreateInstance(SceneTable.FindType(className), count);
+        for (int i = 0; i < count; i++) a.SetValue(AddC(Part(parent, className + i), className), i);
+        return a;
+    }
+
+    // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel
+    // that shows its total, and the reels' animation covers.
+    public static void G24(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "XmasFeverGame");
+        Set(fever, "m_thwartIcicleList", Many(fever.gameObject, "XmasIcicleThwart", 3));
+        Set(fever, "m_iceBreakerList", Many(fever.gameObject, "XmasIceBreaker", 3));
+        Set(fever, "m_AudioManager", Audio(scene));
+        ((Component)Get(fever, "m_defaultWizard")).gameObject.SetActive(false);
+    }
+
     // G26 ChineseNewYear: the start message with its start button (on once the fever's first data is in), the end
     // message, the dark cover, the fever symbols over the cells and the music.
     public static void G26(Scene scene)

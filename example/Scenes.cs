@@ -59,7 +59,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, null, "AladdinFeatureCore", "AladdinFeverCore");
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote");
-        SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
+        SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
         SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore").Setup += FeverScenes.G26;
         SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");

@@ -241,7 +241,7 @@ public static class SlotScenes
     }
 
     // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.
-    static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
+    internal static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
     {
         var go = Child(parent, name);
         go.transform.localPosition = new Vector3(0, y, 0);

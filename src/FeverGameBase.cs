@@ -87,18 +87,20 @@ public class FeverGameBase : MonoBehaviour
     /// </summary>
     protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
-        bool bPlayed = false;
         if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
         {
-            // Grades below BigWin have no effect to wait for; the listeners are told at once.
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
-            bPlayed = m_EffectControl.IsEffectPlaying();
+            if (!m_EffectControl.IsEffectPlaying())
+            {
+                // A grade below BigWin has no effect of its own: it is over at once.
+                EffectManager.SendFinishPlayEffect(this);
+            }
             while (m_EffectControl.IsEffectPlaying())
             {
                 yield return null;
             }
         }
-        if (!bPlayed && bSendFinish)
+        else if (bSendFinish)
         {
             EffectManager.SendFinishPlayEffect(this);
         }

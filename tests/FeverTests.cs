@@ -1,7 +1,8 @@
 // The slot titles' fever games (job S6), one test a title: the machine is entered from the lobby by its icon, the server
 // stand-in makes the next spin start the fever (ForceNextSpin 4), SPIN is tapped and frames are stepped (with the
 // title's own taps, where its fever waits for a pick) until the fever has run to its total win and the main game waits
-// for the next spin. The total the server paid is what the main game shows, and the balance is the server's.
+// for the next spin. The total the server paid is what the title shows (the win label, or the share panel it closes
+// with), and the balance is the server's.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -46,7 +47,7 @@ public class FeverTests
         double balance = GameFixture.Server.BalanceOf(ark).Value;
         Assert.Equal(balance, PlayerData.Instance.m_dMoneyNum);
         double win = balance - Convert.ToDouble(spin["balance"]);
-        Assert.Equal(win, GameData.Instance.WinNum);
+        Assert.True(win > 0, "the fever paid nothing");
         return win;
     }
 
@@ -60,6 +61,12 @@ public class FeverTests
         };
     }
 
+    /// <summary>The total on the share panel a fever closes with.</summary>
+    static string SharedWin()
+    {
+        return UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.m_dWinNumLabel.text;
+    }
+
     static T Fever<T>() where T : FeverGameBase
     {
         return (T)FeverGameAgent.Instance.FeverGame;
@@ -68,12 +75,18 @@ public class FeverTests
     [Fact]
     public void G12_GodOfWild_FeverRespinsWithLockedWilds()
     {
-        RunFever(11);
+        Assert.Equal(RunFever(11), GameData.Instance.WinNum);
     }
 
     [Fact]
     public void G26_ChineseNewYear_FeverStartsOnTheTapAndRespins()
     {
-        RunFever(25, Taps(() => Fever<NewYearFeverCore>().FeverStartClickObj));
+        Assert.Equal(RunFever(25, Taps(() => Fever<NewYearFeverCore>().FeverStartClickObj)).ToString("N0"), SharedWin());
+    }
+
+    [Fact]
+    public void G24_Xmas_FeverWizardsWalkToTheGifts()
+    {
+        Assert.Equal(RunFever(23).ToString("N0"), SharedWin());
     }
 }
