@@ -1,5 +1,6 @@
 // The machines' bonus games (GameConfig's _BG scene names): the title's bonus core on the root object it finds
-// itself by name ("BonusGame", or the name its Instance looks for), and the scene's other root components.
+// itself by name ("BonusGame", or the name its Instance looks for), with the scene's BonusGame, and the scene's other
+// root components.
 using UnityEngine.Hosting;
 
 public static class BonusScenes
@@ -12,7 +13,11 @@ public static class BonusScenes
         def.Setup = s =>
         {
             foreach (var go in s.GetRootGameObjects())
-                if (go.name == typeName) go.name = objectName;
+            {
+                if (go.name != typeName) continue;
+                go.name = objectName;
+                SceneParts.AddC(go, "BonusGame");   // the scene's BonusGame, alive while the bonus is shown
+            }
         };
         return def;
     }

@@ -267,7 +267,7 @@ public class ActivityListItem : UICommonUserListItem
             {
                 SetCollectSuccess();
 
-                KnockSys.Instance.Share_50Times_And_GetShare_10Times(0, 1);
+                KnockSys.Instance.Share_50Times_And_GetShare_10Times(KnockSys.TYPE.SHARE_LUCKLY, 1);
             }
             else
             {

@@ -653,10 +653,10 @@ public class AndroidStub : MonoBehaviour
             }
             return;
         }
-        if ((GameManager.Instance.Status == GameManager.State.MainGame || GameManager.Instance.Status == GameManager.State.BonusGame))
+        if (GameManager.Instance.Step == Define.eStep.GAME_MAIN)
         {
             // A live BonusGame instance means the bonus round is showing inside the main step.
-            if (GameManager.Instance.Status == GameManager.State.BonusGame)
+            if (BonusGame.Instance != null)
             {
                 BonusKeypadACT();
             }
@@ -665,11 +665,11 @@ public class AndroidStub : MonoBehaviour
                 MainGameKeypadACT();
             }
         }
-        else if (GameManager.Instance.Status == GameManager.State.TicketGame)
+        else if (GameManager.Instance.Step == Define.eStep.GAME_TICKET)
         {
             TicketGameKeypadACT();
         }
-        else if ((GameManager.Instance.Status == GameManager.State.Lobby || GameManager.Instance.Status == GameManager.State.VIPLobby))
+        else if (GameManager.Instance.Step == Define.eStep.GAME_LOBBY)
         {
             try
             {
@@ -683,7 +683,7 @@ public class AndroidStub : MonoBehaviour
                     if (BarManager.Instance != null)
                         BarManager.Instance.CloseTopBarBuyCoinUI();
                     else
-                        SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
+                        LobbyHost.Instance.OpenExitPopup();
                 }
                 else
                 {
@@ -700,17 +700,17 @@ public class AndroidStub : MonoBehaviour
                         if (LobbyOrder.Instance != null && LobbyOrder.Instance.TutorialRunning == true)
                             return;
 
-                        SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
+                        LobbyHost.Instance.OpenExitPopup();
                     }
                 }
             }
             catch { }
         }
-        else if (GameManager.Instance.Status == GameManager.State.TournamentLobby)
+        else if (GameManager.Instance.Step == Define.eStep.GAME_TOURNAMENT)
         {
             TournamentLobbyKeypadACT();
         }
-        else if (GameManager.Instance.Status == GameManager.State.TicketCenterLobby)
+        else if (GameManager.Instance.Step == Define.eStep.GAME_TICKET_CENTER)
         {
             TickettLobbyKeypadACT();
         }
@@ -719,7 +719,7 @@ public class AndroidStub : MonoBehaviour
             if (BarManager.Instance != null && BarManager.Instance.m_OpenBarApp == true)
                 BarManager.Instance.CloseTopBarBuyCoinUI();
             else
-                SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
+                LobbyHost.Instance.OpenExitPopup();
         }
     }
 

@@ -245,7 +245,7 @@ public class FlashSalePage : MonoBehaviour
 
             // During the game's INIT state, level-up, birthday and VIP sales fly back to the gift
             // box before being destroyed instead of closing directly.
-            if (GameManager.Instance.Status == GameManager.State.Lobby)
+            if (GameManager.Instance.Status == CoGameManager.GameStates.INIT)
             {
                 if (
                    m_FlashSaleInfo.m_EventType == ProductInfo.EventKind.game_level_up

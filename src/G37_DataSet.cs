@@ -143,7 +143,8 @@ public class G37_DataSet: MonoBehaviour
 		_gameData.isBilateralAwardCheck			= m_bIsBilateralAwardCheck;
 		_gameData.wheelRows						= _wheelRows;
 		_gameData.wheelColumns					= _wheelColumns;
-		_gameData.SymbolAmount					= _symbolAmount;
+		_gameData.symbolAmount					= _symbolAmount;
+		_gameData.SymbolAmount					= _symbolAmount;	// the grid host's rows per cell, as G35 sets them
 
 		// Leaves a second SetInit pending for Update, because scene data may not be loaded yet at
 		// Awake.

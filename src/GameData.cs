@@ -216,14 +216,13 @@ public class GameData
                                             "Lost Egypt",
                                             "Pirate Bay",
                                             "Meet Alice",
-                                            "The Travels of Marco Polo",
-                                            "God Of Wild",
-                                            "Dragon's Treasure"
+                                            "Dragon's Treasure",
+                                            "The Travels of Marco Polo"
                                       };
 
     public string getMachineName(int iMachineNO)
     {
-        // Returns null for numbers outside the thirteen named machines.
+        // Returns null for numbers outside the twelve named machines.
         if (iMachineNO >= m_sMachineName.Length || iMachineNO < 0)
         {
             return null;

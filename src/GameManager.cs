@@ -17,8 +17,7 @@ public class GameManager
     public bool bGameRoomReward;
     public static string st_sPublicShowVersion;
 
-    /// <summary>Starts as the player last set it (MainGameAudioManager.SaveSoundSetting).</summary>
-    public bool m_bIsSoundOn = LoginData.Instance.GetLocalFlag(LoginData.Instance.GetRecordString(LoginData.SaveKey.SoundSwitchSetup)) != "IsFalse";
+    public bool m_bIsSoundOn = true;
     public bool m_bIsGameFocus = true;
 
     private GameManager()
@@ -68,6 +67,25 @@ public class GameManager
     public State Status
     {
         get { return _status; }
+    }
+    /// <summary>
+    /// The step of the app the back key acts in: the bonus game is shown inside the main game's step, the VIP lobby is
+    /// a lobby.
+    /// </summary>
+    public Define.eStep Step
+    {
+        get
+        {
+            switch (_status)
+            {
+                case State.MainGame: case State.BonusGame: return Define.eStep.GAME_MAIN;
+                case State.Lobby: case State.VIPLobby: return Define.eStep.GAME_LOBBY;
+                case State.TicketGame: return Define.eStep.GAME_TICKET;
+                case State.TicketCenterLobby: return Define.eStep.GAME_TICKET_CENTER;
+                case State.TournamentLobby: return Define.eStep.GAME_TOURNAMENT;
+                default: return Define.eStep.NONE;
+            }
+        }
     }
     /// <summary>
     /// Changes only the recorded state; no scene is loaded, so the caller must already be in the

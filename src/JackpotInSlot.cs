@@ -385,7 +385,7 @@ public class JackpotInSlot : JackpotWinnerBase
         {
             if (callback == null)
             {
-                EventDelegate.Remove(m_FadeTween.onFinished, () => _OnBoardFadeOutFinished());
+                EventDelegate.Remove(m_FadeTween.onFinished, _OnBoardFadeOutFinished);
             }
             else
             {
@@ -396,6 +396,11 @@ public class JackpotInSlot : JackpotWinnerBase
 
         IsCanClickTopButton = true;
         m_Timer.Reset();
+    }
+
+    private void _OnBoardFadeOutFinished()
+    {
+        _OnBoardFadeOutFinished(_OnBoardFadeOutFinished);
     }
 
     private void _OnMiniBetTipBoardHide()

@@ -25,6 +25,12 @@ public class KnockSys
         Have30Friends_And_SendCoin_10Times,
     }
 
+    /// <summary>The shares a share event adds (the collect of a shared reward adds none, only a received share).</summary>
+    public static class TYPE
+    {
+        public const int SHARE_LUCKLY = 0;
+    }
+
 
     Dictionary<TaskName, TaskItem> m_TaskDic = new Dictionary<TaskName, TaskItem>();
     public KnockSys()

@@ -76,15 +76,15 @@ public class LoadMultLangSetting : MonoBehaviour
 			//图片加载
 			if (m_picData != null)
 			{
-				int nPicLang = (int)MultLang.GetUsingLangType();
-				if (nPicLang >= m_picData.Length)
+				nLang = (int)MultLang.GetUsingLangType();
+				if (nLang >= m_picData.Length)
 				{
-					nPicLang = 0;
+					nLang = 0;
 				}
-				if (nPicLang < m_picData.Length)
+				if (nLang < m_picData.Length)
 				{
-					if (m_picData[nPicLang] != null)
-						MultLang.SetTextData(m_MultLangSet, m_picData[nPicLang], MultLang.WidgetType.Picture);
+					if (m_picData[nLang] != null)
+						MultLang.SetTextData(m_MultLangSet, m_picData[nLang], MultLang.WidgetType.Picture);
 				}
 			}
 		}

@@ -254,7 +254,7 @@ public class LobbyFriendUIMgr : MonoBehaviour
         {
             tapIndex = (int)LobbyFriendUIMgr.st_initFriendTapGroup;
             TabGroup.preSelect = tapIndex;
-            GameData.Instance.FriendUIFirstPage = LobbyFriendUIMgr.st_initFriendTapGroup;
+            GameData.Instance.FriendUIFirstPage = LobbyFriendUIMgr.st_initFriendTapGroup;   // a queued page opens at once
             LobbyFriendUIMgr.st_initFriendTapGroup = FriendTapGroup.None;
         }else{
             if (TabGroup != null)
@@ -274,8 +274,8 @@ public class LobbyFriendUIMgr : MonoBehaviour
 		// Reset so that a flag left false by a previous close does not block the first tab.
 		LobbyFriendUIMgr.bReActionFinish = true;
         
-        // A queued page opens at once; otherwise the screen opens on the stored first page. tapIndex
-        // is saved as the first page for the next opening.
+        // The screen opens on the stored first page. tapIndex is only saved as the first page for
+        // the next opening.
         TabGroup.OnSelectButtonExternal((int)GameData.Instance.FriendUIFirstPage);
         OnTabSelect(GameData.Instance.FriendUIFirstPage);
 		GameData.Instance.FriendUIFirstPage = (FriendTapGroup)tapIndex;

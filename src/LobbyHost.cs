@@ -1985,6 +1985,12 @@ public class LobbyHost : MonoBehaviour
 
     #endregion
 
+    /// <summary>The back key in the lobby asks whether to leave the app.</summary>
+    public void OpenExitPopup()
+    {
+        SystemMessageControl.SystemMsgShow(null, SystemMessageControl.MsgKind.ExitAppMsg);
+    }
+
     #endregion
 
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using TicketGameMsgPack;
 
 /// <summary>
 /// One pooled icon slot; Init rebinds it to a different game each time the menu pages.

@@ -188,7 +188,7 @@ public class VIPWindow : MonoBehaviour
 		if (gameManager.Status == GameManager.State.Lobby ||
 		    gameManager.Status == GameManager.State.VIPLobby) 
 		{
-			// Chooses the lobby page to return to: the Lobby page from Default or VIPLobby,
+			// Chooses the lobby page to return to: the Lobby page from the Lobby or VIPLobby state,
 			// otherwise the Default page.
 			LobbyHost.st_LobbyPage = LobbyPage.Lobby;
 		} 

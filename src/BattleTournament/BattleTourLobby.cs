@@ -517,7 +517,7 @@ namespace BattleTournament
 				data2.m_dMyScore = array[i].ToDouble("player_score");
 				data2.m_dOpponentScore = array[i].ToDouble("opponent_score");
 				data2.m_state = (MatchState)array[i].ToInt("status");
-				// Only Playing and Retry carry a countdown, and only Finished carries a coin
+				// Only NotFinish and Retry carry a countdown, and only Finished carries a coin
 				// reward.
 				if (data2.m_state == MatchState.NotFinish)
 				{

@@ -347,7 +347,6 @@ namespace OceanTreasure
             // Must run after m_SeatID is set, because the bet buttons are enabled only when this
             // panel's seat equals the local seat.
             InitBetBtnsAndBase(_MySeat);
-            OnInitPlayerSetting();
         }
 
         public void SetPlayerDate(Player player)

@@ -137,7 +137,7 @@ namespace OceanTreasure
                         SourceManager.Instance.EffectForceDespawn(LineObj, m_Duration);
 
                         ThunderLine Line = LineObj.GetComponent<ThunderLine>();
-                        Line.PlayThunder(m_TargetLightFish.gameObject, _Fish.gameObject, true);
+                        Line.PlayThunder(m_TargetLightFish.gameObject, _Fish.gameObject);
                     });
 
 

@@ -1031,7 +1031,7 @@ namespace OceanTreasure
             {
                 if (OutSpecial)
                 {
-                    // With OutSpecial set, only NORMAL fish are taken.
+                    // With OutSpecial set, only SpecialFish_None fish are taken.
                     if (_Fish.SubType != Fish2D.enumFishSubType.SpecialFish_None)
                     {
                         continue;

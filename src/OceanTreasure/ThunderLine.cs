@@ -110,6 +110,15 @@ namespace OceanTreasure{
             TraceThunder();
         }
 
+        /// <summary>
+        /// Play thunder from one object to the other where they stand now: it does not follow them.
+        /// </summary>
+        public void PlayThunder(GameObject From, GameObject To)
+        {
+            m_bTrace = false;
+            PlayThunder(From.transform.position, To.transform.position);
+        }
+
         void TraceThunder()
         {
             if (!m_bTrace) return;
