@@ -81,6 +81,17 @@ public class NetworkTests
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands().Skip(GameFixture.Commands().FindLastIndex(c => c.Name == "LOGIN")));
     }
 
+    [Fact]
+    public void The_back_key_in_the_lobby_asks_whether_to_leave_the_app()
+    {
+        GameFixture.Boot();
+        Host.Run(2f);
+        Host.KeysHeld.Add(KeyCode.Escape);
+        try { Host.Step(2); }
+        finally { Host.KeysHeld.Clear(); }
+        Assert.True(SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject.name.StartsWith("ExitAppMsg"), GameFixture.LastLines(5));
+    }
+
     // ------------------------------------------------------------------ P8 telemetry and logs
 
     [Fact]

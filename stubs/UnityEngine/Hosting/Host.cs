@@ -31,6 +31,8 @@ namespace UnityEngine.Hosting
         public static readonly SceneTable Prefabs = new SceneTable();
         // Paths that Handheld.PlayFullScreenMovie played since the last Reset.
         public static readonly System.Collections.Generic.List<string> MoviesPlayed = new System.Collections.Generic.List<string>();
+        // The keys the device holds down (Input.GetKey): the Android back key is KeyCode.Escape.
+        public static readonly System.Collections.Generic.HashSet<KeyCode> KeysHeld = new System.Collections.Generic.HashSet<KeyCode>();
 
         // Every log line (Debug.Log..., exceptions from scripts): type, message, stack trace. Null: dropped.
         public static Action<LogType, string, string> Sink { get; set; } = ConsoleSink;

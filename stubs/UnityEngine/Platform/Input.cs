@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input; there is no touch screen or keyboard, so nothing is ever pressed.
+// Stand-in for the Unity engine: Input; there is no touch screen, and a key is down while the host holds it
+// (Host.KeysHeld: the device's back key is Escape).
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -32,7 +33,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return Hosting.Host.KeysHeld.Contains(key); }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
