@@ -44,7 +44,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game06_MonsterFamily_MG", 5, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game07_WildWildWest_MG", 6, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game08_LostEgypt_MG", 7, SlotScenes.Stack.Default, "G08_DataSet", "G08_FeatureRemote");
-        SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote");
+        SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote").With(FeatureScenes.G09);
         SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
         SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote");
         SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame");
@@ -58,7 +58,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame");
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, null, "AladdinFeatureCore", "AladdinFeverCore");
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
-        SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote");
+        SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").With(FeatureScenes.G23);
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
         SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore");

@@ -61,7 +61,7 @@ public class G42_PrewinAnim : MonoBehaviour
     void ScatterPrewinFireAnim()
     {
         // Runs every frame, so the fire overlay follows the scatter sprites while they scroll.
-        if (gameObject.GetComponent<WheelNew>().Status != WheelNew.State.Stop)
+        if (gameObject.GetComponent<G42_Wheel>().Status != UniWheelState.STOPPED)
         {
             PlayFireEffect();
             m_bStopEffectPlayed = false;
@@ -80,7 +80,7 @@ public class G42_PrewinAnim : MonoBehaviour
 				
                 // Once the loop reaches frame 19 and the reel is no longer shining, it switches to
                 // the play-once 013b sequence, which hides itself when it ends.
-                if (m_SpriteAnim[i] && m_SpriteAnim[i].spriteName == "MG_Symbol_013a_19" && !gameObject.GetComponent<WheelNew>().ShinyNow)
+                if (m_SpriteAnim[i] && m_SpriteAnim[i].spriteName == "MG_Symbol_013a_19" && !gameObject.GetComponent<G42_Wheel>().ShinyNow)
                 {
                     m_SpriteAnim[i].spriteName = "MG_Symbol_013b_20";
                     m_UISpriteAnimationPlus = m_SpriteAnim[i].gameObject.GetComponent<UISpriteAnimationPlus>();
@@ -91,8 +91,8 @@ public class G42_PrewinAnim : MonoBehaviour
 				
                 // Wheels 0, 2 and 4 are fixed indices, so the manager must have at least five
                 // wheels.
-                if (m_WheelManager.Wheels[0].Status == WheelNew.State.Stop && 
-                    m_WheelManager.Wheels[2].Status == WheelNew.State.Stop &&
+                if (m_WheelManager.Wheels[0].Status == UniWheelState.STOPPED && 
+                    m_WheelManager.Wheels[2].Status == UniWheelState.STOPPED &&
                     !m_WheelManager.Wheels[2].ShinyNow)
                 {
                     for (int j = 0; j < m_SpriteAnim.Length; j++)
@@ -104,7 +104,7 @@ public class G42_PrewinAnim : MonoBehaviour
                         m_UISpriteAnimationPlus.hideWhenEnd = true;
                     }
                 }
-                if (m_WheelManager.Wheels[4].Status == WheelNew.State.Stop)
+                if (m_WheelManager.Wheels[4].Status == UniWheelState.STOPPED)
                 {
                     for (int k = 0; k < m_SpriteAnim.Length; k++)
                     {

@@ -134,7 +134,7 @@ namespace GameServer.Commands
             {
                 buffer = SpinEngine.Draw(s.Set, c.Rng);
                 // an in-reel feature the server starts turns cells to wilds before the lines are paid
-                feature = Features.Roll(s.GameId, s.Set, buffer, c.Rng);
+                feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
             }
@@ -148,6 +148,7 @@ namespace GameServer.Commands
                 outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
             }
+            Features.Keep(s, feature);
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
             s.LastBuffer = buffer;
@@ -209,7 +210,7 @@ namespace GameServer.Commands
             if (feature != null)
             {
                 data["feature_map"] = feature.ToJson();
-                data["feature_reels"] = Js.Ints(feature.After);
+                foreach (var field in feature.Fields.ToList()) { feature.Fields.Remove(field.Key); data[field.Key] = field.Value; }
             }
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (jackpot != null) data["jackpot"] = jackpot;

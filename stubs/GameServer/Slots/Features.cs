@@ -8,19 +8,22 @@ namespace GameServer.Slots
 {
     /// <summary>
     /// feature_map as the main-game host hands it to FeatureRemote.setServerResultData /
-    /// PlayShowTimeByResult: 3 rows (reel rows 1..3) of 5 columns (reels), -1 = nothing there.
-    /// The SPIN "reels" stay as drawn (the feature turns the cells on screen); the win is counted on
-    /// the reels after the feature.
+    /// PlayShowTimeByResult: a row per reel row shown (rows 1..3 of a default reel) of 5 columns (reels),
+    /// -1 = nothing there. The SPIN "reels" stay as drawn (the feature turns the cells on screen); the win
+    /// is counted on the reels after the feature.
     /// </summary>
     internal sealed class FeatureResult
     {
-        public int[,] Map = new int[3, 5];
+        public int[,] Map;
         public int[] After;          // the buffer with the feature's changes
+        public JsonObject Fields = new JsonObject();   // more fields of the reply that the title's feature reads
+        public Dictionary<int, int> Sticky;            // G11: the wilds that stay, by buffer cell, with the spins they have left
 
-        public FeatureResult(int[] buffer)
+        public FeatureResult(int[] buffer, int rows = 3)
         {
             After = (int[])buffer.Clone();
-            for (int r = 0; r < 3; r++)
+            Map = new int[rows, 5];
+            for (int r = 0; r < rows; r++)
                 for (int c = 0; c < 5; c++)
                     Map[r, c] = -1;
         }
@@ -28,7 +31,7 @@ namespace GameServer.Slots
         public JsonArray ToJson()
         {
             var rows = new JsonArray();
-            for (int r = 0; r < 3; r++)
+            for (int r = 0; r < Map.GetLength(0); r++)
                 rows.Add(Js.Ints(Enumerable.Range(0, 5).Select(c => Map[r, c])));
             return rows;
         }
@@ -36,17 +39,18 @@ namespace GameServer.Slots
 
     internal static class Features
     {
-        /// <summary>Titles whose feature the server starts (their FeatureRemote does not check the result itself).</summary>
-        public static readonly HashSet<int> ServerFeatures = new HashSet<int> { 5, 8, 9, 23, 34 };
-
-        // how often a feature comes: G05 bottles and G23 rainbow on any spin, G08 book and G09 bomb when the symbol shows
-        const double Chance = 0.12, BookChance = 0.3, BombChance = 0.25, RainbowChance = 0.06, KnifeChance = 0.3;
+        // how often a feature comes: G05 bottles, G23 rainbow and G33 panda on any spin, G08 book and G09 bomb when the symbol shows
+        const double Chance = 0.12, BookChance = 0.3, BombChance = 0.25, RainbowChance = 0.06, KnifeChance = 0.3, PandaChance = 0.1;
         const int ZombieMin = 20, ZombieMax = 24;     // G34_FeatureRemote.FEATURE_SYMBOL_MIN/MAX
+        const int Boat = 4, BoatSpins = 2;            // G11_FeatureRemote.m_iFeatureSymbolID, FEATURE_OPENING_NUMBER
+        const int Bride = 4, Groom = 5, Between = 6;  // Wedding_FeatureRemote's woman, man and feature-wild codes
 
-        /// <summary>The feature of this spin, or null.</summary>
-        public static FeatureResult Roll(int gameId, ReelSet set, int[] buffer, Random rng)
+        /// <summary>The feature of this spin (one of the server's feature titles, SlotCatalog.FeatureGames), or null.</summary>
+        public static FeatureResult Roll(SlotSession s, int[] buffer, Random rng)
         {
-            if (!ServerFeatures.Contains(gameId) || set.Layout != Layout.Default) return null;
+            int gameId = s.GameId;
+            var set = s.Set;
+            if (!SlotCatalog.FeatureGames.Contains(gameId) || set.Layout == Layout.Grid) return null;
             int per = set.SymbolsPerReel;
             int wild = set.WildId;
             int Cell(int w, int row) => buffer[w * per + row];
@@ -114,6 +118,43 @@ namespace GameServer.Slots
                     Wild(bw, brow);
                     return f;
                 }
+                case 11:
+                {
+                    // G11 boats: a boat (code 4) in rows 1..3 turns its cell wild for BoatSpins more spins; each
+                    // spin the map gives every kept wild the spins it has left (0: its last spin, the overlay goes)
+                    f.Sticky = new Dictionary<int, int>();
+                    foreach (var kept in s.Sticky)
+                        f.Sticky[kept.Key] = kept.Value - 1;
+                    for (int w = 0; w < 5; w++)
+                        for (int row = 1; row <= 3; row++)
+                            if (Cell(w, row) == Boat) f.Sticky[w * per + row] = BoatSpins;
+                    if (f.Sticky.Count == 0) return null;
+                    foreach (var kept in f.Sticky)
+                    {
+                        f.Map[kept.Key % per - 1, kept.Key / per] = kept.Value;
+                        f.After[kept.Key] = wild;
+                    }
+                    return f;
+                }
+                case 20:
+                {
+                    // G20 wedding: a bride (reels 0..2) and a groom (reels 3..4) on one row turn the cells
+                    // from her to him wild; the map marks her, him and the cells between
+                    bool any = false;
+                    for (int row = 1; row <= 3; row++)
+                    {
+                        int bride = Enumerable.Range(0, 3).FirstOrDefault(w => Cell(w, row) == Bride, -1);
+                        int groom = Enumerable.Range(3, 2).FirstOrDefault(w => Cell(w, row) == Groom, -1);
+                        if (bride < 0 || groom < 0) continue;
+                        for (int w = bride; w <= groom; w++)
+                        {
+                            f.Map[row - 1, w] = w == bride ? Bride : w == groom ? Groom : Between;
+                            Wild(w, row);
+                        }
+                        any = true;
+                    }
+                    return any ? f : null;
+                }
                 case 23:
                 {
                     // G23 rainbow: a rainbow on a row of reel 4 and stars on reels 0..3; every marked cell becomes a wild
@@ -128,6 +169,23 @@ namespace GameServer.Slots
                         f.Map[row, w] = 1;
                         Wild(w, row + 1);
                     }
+                    return f;
+                }
+                case 33:
+                {
+                    // G33 panda: the big panda drops wilds on some of the four rows shown; FortunePandaFeatureRemote reads
+                    // them from feature_reels.feature_map[0].value, a row per reel row from the bottom up, a code per reel
+                    if (rng.NextDouble() >= PandaChance) return null;
+                    f = new FeatureResult(buffer, 4);
+                    int drops = 1 + rng.Next(4);
+                    foreach (int cell in Enumerable.Range(0, 20).OrderBy(_ => rng.Next()).Take(drops))
+                    {
+                        int w = cell / 4, row = 1 + cell % 4;
+                        f.Map[row - 1, w] = wild;
+                        f.After[w * per + row] = wild;
+                    }
+                    var value = Js.List(Enumerable.Range(0, 4).Select(i => (JsonNode)Js.Ints(Enumerable.Range(0, 5).Select(w => f.Map[3 - i, w]))));
+                    f.Fields["feature_reels"] = new JsonObject { ["feature_map"] = new JsonArray { new JsonObject { ["value"] = value } } };
                     return f;
                 }
                 case 34:
@@ -151,6 +209,12 @@ namespace GameServer.Slots
                 default:
                     return null;
             }
+        }
+
+        /// <summary>What the spin's feature leaves for the next spins (G11's kept wilds with spins left).</summary>
+        public static void Keep(SlotSession s, FeatureResult f)
+        {
+            s.Sticky = f?.Sticky == null ? new Dictionary<int, int>() : f.Sticky.Where(k => k.Value > 0).ToDictionary(k => k.Key, k => k.Value);
         }
     }
 }

@@ -20,6 +20,9 @@ namespace GameServer.Slots
         public int FreeTotal;
         public double FreeWin;
 
+        // G11's boat wilds that stay: buffer cell -> spins left
+        public Dictionary<int, int> Sticky = new Dictionary<int, int>();
+
         // a bonus game (own scene) won and not finished
         public BonusGame Bonus;
 

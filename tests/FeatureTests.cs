@@ -1,0 +1,55 @@
+// The slot titles' own rounds (jobs S4, S5, S8): each title's in-reel feature, free game and G47's rounds, entered as a
+// player does (the machine's icon, then SPIN) with the round's trigger forced on the server stand-in (ForceNextSpin:
+// 1 a feature, 2 free spins), run to its win and back to the main game, which spins again.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+[Collection("Engine")]
+public class FeatureTests
+{
+    /// <summary>Enters the machine, makes the server start the round on the next spin and taps SPIN; the SPIN reply.</summary>
+    static IDictionary Trigger(int machineNO, int trigger, out IMainGameHost host)
+    {
+        host = SlotTests.EnterMachine(machineNO);
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, trigger));
+        return SlotTests.Spin(host);
+    }
+
+    /// <summary>
+    /// The feature turned every cell its map marks (map row r is reel row r + 1) to a wild on the reels, the round
+    /// counted the server's win and balance, and the main game spins again.
+    /// </summary>
+    static void AssertFeatureRound(IMainGameHost host, IDictionary reply)
+    {
+        Assert.True(reply.Contains("feature_map"), "the server started no feature");
+        int[] shown = ((MainGameHost)host).GetDataBufferAry();
+        int perReel = shown.Length / 5;
+        IList map = (IList)reply["feature_map"];
+        for (int r = 0; r < map.Count; r++)
+            for (int w = 0; w < 5; w++)
+                if (Convert.ToInt32(((IList)map[r])[w]) != -1)
+                    Assert.Equal(GameData.Instance.WildID, shown[w * perReel + r + 1]);
+        Assert.Equal(Convert.ToDouble(reply["win"]), GameData.Instance.WinNum);
+        Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
+        SlotTests.Spin(host);
+    }
+
+    [Fact]
+    public void G09_Bomb_BlowsNeighboursIntoWilds()
+    {
+        IDictionary reply = Trigger(8, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G23_Rainbow_TurnsStarsWild()
+    {
+        IDictionary reply = Trigger(22, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+}
