@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of a title's in-reel feature. The main-game host asks it whether a result holds the
-/// feature (checkClientHaveFeature, or setServerResultData with the server's feature map), then
-/// runs StartFeature, PlayPrepare, PlayShowTimeByResult and PlayEnding and waits for IsEnding
-/// before HideFeatureObj. A scene without a feature of its own may place this base, which never
-/// has one.
+/// Base of a title's in-reel feature. The main-game host gives it the server's feature map
+/// (setServerResultData) or, where the server sends none, asks its own check
+/// (checkClientHaveFeature); then it runs StartFeature, PlayPrepare and PlayShowTimeByResult a
+/// frame apart, sets IsMainControlBack while it waits, calls PlayEnding once IsEnding and goes on
+/// once IsEnding again; HideFeatureObj when the reels spin again. A scene without a feature of
+/// its own may place this base, which never has one.
 /// </summary>
 public class FeatureRemote : MonoBehaviour
 {
@@ -53,9 +54,18 @@ public class FeatureRemote : MonoBehaviour
         return false;
     }
 
+    /// <summary>
+    /// The feature map of a feature the client found itself (checkClientHaveFeature): 3 rows of 5
+    /// reels; the base marks no cell (-1), its check holds what it found.
+    /// </summary>
     public virtual int[,] getClientFeatureMap()
     {
-        return null;
+        int[,] map = new int[3, 5];
+        for (int i = 0; i < map.Length; i++)
+        {
+            map[i / 5, i % 5] = -1;
+        }
+        return map;
     }
 
     public virtual int[] getClientAssignFeatureData()

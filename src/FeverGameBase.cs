@@ -3,9 +3,9 @@ using System;
 using System.Collections;
 
 /// <summary>
-/// Base of a title's fever game. The main-game host asks whether a result starts the fever
-/// (CheckClientHaveFever when IsClientCheckFever, else the server's game state), calls
-/// EnterFeverGame with the spin data and waits for IsEnding. The fever spins the main reels
+/// Base of a title's fever game. The main-game host enters it when the server's game state starts
+/// it (offline: CheckClientHaveFever when IsClientCheckFever), with EnterFeverGame(null), or with
+/// START_GAME's data (its fever_map) when the server kept it pending, and waits for IsEnding. The fever spins the main reels
 /// (m_WheelControl) itself and asks the server for each level (FeverSendNextLevel).
 /// </summary>
 public class FeverGameBase : MonoBehaviour

@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Base of a title's free game. It registers itself with FreeGameAgent; after each spin the host
-/// asks CheckFreeHaveChanged and, when it changed, lets PlayPerform run (its return value is the
-/// time the scenery change takes).
+/// Base of a title's free game. It registers itself with FreeGameAgent; when free spins start the
+/// host sets IsStarted, when they end IsEnding, and lets PlayPerform run (its return value is the
+/// time the scenery change takes); between, it asks CheckFreeHaveChanged after each spin.
 /// </summary>
 public class FreeGameBase : MonoBehaviour
 {

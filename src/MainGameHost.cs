@@ -10,6 +10,9 @@ using System.Collections.Generic;
 /// winning lines (GameData.GetBingoLineData), counts the win, sets the balance and then hands over
 /// to the feature, free, fever and bonus games. MainGameHostVer2 and MainGameHostPlus_Grid run the
 /// same round on the other two reel frameworks.
+/// A feature runs its steps one after another and gets the main game back (IsMainControlBack);
+/// free spins run by themselves, without a bet, while the server's game state counts them; a
+/// fever the server starts, or keeps pending when the machine is entered again, is run to its end.
 /// </summary>
 public class MainGameHost : MonoBehaviour, IMainGameHost
 {
@@ -28,6 +31,20 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     }
 
     public delegate void FreeGameEffectDelegate(FreeGameFeatures.BGName bgName);
+
+    /// <summary>
+    /// The feature's steps, each called once the last one has ended.
+    /// </summary>
+    protected enum FeatureStep
+    {
+        Prepare,
+        ShowTime,
+        Playing,
+        Ending
+    }
+
+    // The pause between free spins, so each one's result is seen.
+    private const float FreeSpinPauseSec = 1f;
 
     public InputHandler InputController;
     public AwardDisplayControl AwardController;
@@ -56,7 +73,14 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     private bool m_bReelsReady;
     protected bool m_bIsBonus;
     protected int m_iFreeSpinTimes;
+    protected bool m_bIsFreeGame;
     protected Dictionary<int, object> m_BingoData;
+    protected FeatureStep m_FeatureStep;
+    protected int[,] m_FeatureMap;
+    // A spin that the feature holding the main game (IsFullMainControl) asked for.
+    protected bool m_bIsFeatureSpin;
+    // START_GAME's data while a fever the server keeps pending waits to be resumed.
+    protected IDictionary m_ResumeFeverData;
     private Timer m_StateTimer = new Timer();
 
     public State MainGameState
@@ -91,6 +115,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             NetworkConnt.Instance.ReceiveSpinEvent += OnReceiveSpin;
         }
+        ReadFreeState(null);
         ApplyStartGameData();
     }
 
@@ -133,6 +158,14 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             m_ResultAry = ToIntArray(view);
         }
+        // A round the server keeps pending goes on once the reels are up: the fever from its
+        // fever_map, the free spins from their count.
+        IDictionary gameState = data["game_state"] as IDictionary;
+        ReadFreeState(gameState);
+        if (IsStateOn(gameState, "is_fever") && data.Contains("fever_map"))
+        {
+            m_ResumeFeverData = data;
+        }
     }
 
     protected virtual IDictionary GetStartGameData()
@@ -171,6 +204,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             m_bReelsReady = true;
             SetupReels();
+            ResumeRound();
         }
         switch (m_State)
         {
@@ -181,19 +215,13 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
                 }
                 break;
             case State.FeatureGame:
-                if (m_FeatureRemote == null || m_FeatureRemote.IsEnding)
-                {
-                    if (m_FeatureRemote != null)
-                    {
-                        m_FeatureRemote.HideFeatureObj();
-                    }
-                    FinishRound();
-                }
+                UpdateFeature();
                 break;
             case State.FeverGame:
                 if (m_FeverGame == null || m_FeverGame.IsEnding)
                 {
                     m_bIsFeverProcess = false;
+                    SetPlayMode(m_bIsFreeGame ? NewAwardProcessCtrl.PlayMode.FreeGame : NewAwardProcessCtrl.PlayMode.Normal);
                     FinishRound();
                 }
                 break;
@@ -213,12 +241,28 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public virtual void spinWheelRequest()
     {
-        if (m_State != State.Idle)
+        // A feature that holds the main game spins it while the feature plays.
+        bool bFeatureSpin = m_State == State.FeatureGame && m_FeatureRemote != null && m_FeatureRemote.IsFullMainControl;
+        if (m_State != State.Idle && !bFeatureSpin)
         {
             return;
         }
 
         double totalBet = gameData.sceneData.MaxWays != -1 ? gameData.MaxWaysTotalBet : gameData.TotalBet;
+        bool bFree = IsFreeSpinLeft();
+        m_bIsFeatureSpin = bFeatureSpin;
+        if (!bFeatureSpin)
+        {
+            // The objects the last feature left on the reels go when they spin again.
+            if (m_FeatureRemote != null)
+            {
+                m_FeatureRemote.HideFeatureObj();
+            }
+            if (m_ResultMsg != null && m_ResultMsg.gameObject.activeSelf)
+            {
+                m_ResultMsg.CloseMsg();
+            }
+        }
         m_State = State.SpinRequest;
         m_bStopOnTime = false;
         m_SpinData = null;
@@ -237,7 +281,18 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
 
         // The bet leaves the balance at once; the server's balance replaces it when the round ends.
-        PlayerData.Instance.m_dMoneyNum -= totalBet;
+        // A free spin takes none.
+        gameData.IsFreeSpin = bFree;
+        if (bFree)
+        {
+            gameData.FreeSpinTimes++;
+            gameData.FreeRemainTimes = gameData.FreeTotalTimes - gameData.FreeSpinTimes;
+            showFreeGameBar(true, gameData.FreeSpinTimes, gameData.FreeTotalTimes);
+        }
+        else
+        {
+            PlayerData.Instance.m_dMoneyNum -= totalBet;
+        }
         BarManager.Instance.UpdateMoneyNumbers(false);
 
         if (m_AudioController != null)
@@ -284,8 +339,17 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
     }
 
+    /// <summary>
+    /// Closes the props (item box) window if it is open.
+    /// </summary>
     public virtual void closePropsWindow()
     {
+        SocialUIStarter starter = FindObjectOfType<SocialUIStarter>();
+        GameObject panel = starter != null ? GameObject.Find(starter.m_PropsUIPanelName) : null;
+        if (panel != null && panel.GetComponent<UIPanel>() != null)
+        {
+            starter.ClosetUITweenLeft(panel.GetComponent<UIPanel>());
+        }
     }
 
     /// <summary>
@@ -300,6 +364,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         m_ResultAry = iResultAry;
         m_BingoData = GetBingoLines(iResultAry);
         ShowBingoLines(m_BingoData, iResultAry);
+        HandControlBack();
     }
 
     public virtual void ShowSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
@@ -590,6 +655,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         gameData.setDataBuffer(resultAry);
         m_State = State.StopWheel;
         StopWheels(resultAry);
+        // The feature that asked for the spin may stop the reels now.
+        HandControlBack();
     }
 
     protected virtual void OnAllWheelStopped()
@@ -599,11 +666,49 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             m_AudioController.StopNormalSpinMusic();
         }
 
-        m_BingoData = GetBingoLines(m_ResultAry);
-        ShowBingoLines(m_BingoData, m_ResultAry);
+        if (m_bIsFeatureSpin)
+        {
+            // The feature's spin: its result is shown and the main game goes back to the feature.
+            m_bIsFeatureSpin = false;
+            ShowRoundWin();
+            m_State = State.FeatureGame;
+            HandControlBack();
+            return;
+        }
+
+        IDictionary gameState = m_SpinData != null ? m_SpinData["game_state"] as IDictionary : null;
+        if (GameManager.m_bIsNetworkMode)
+        {
+            ReadFreeState(gameState);
+        }
+        else if (gameData.IsFreeSpin)
+        {
+            gameData.FreeTotalWin += m_dServerWin;
+        }
+        m_bIsBonus = IsStateOn(gameState, "is_bonus");
+
+        if (StartFeature())
+        {
+            m_State = State.FeatureGame;
+            return;
+        }
+        AfterFeature();
+    }
+
+    /// <summary>
+    /// The round's win: the paid lines lit, the win counted (in free spins the free game's total so
+    /// far), the win effects and the server's balance.
+    /// </summary>
+    protected void ShowRoundWin()
+    {
+        // The lines the server paid: on the reels as its feature left them.
+        IList featureReels = m_SpinData != null ? m_SpinData["feature_reels"] as IList : null;
+        int[] board = featureReels != null ? ToIntArray(featureReels) : m_ResultAry;
+        m_BingoData = GetBingoLines(board);
+        ShowBingoLines(m_BingoData, board);
 
         gameData.ThisWinNum = m_dServerWin;
-        gameData.WinNum = m_dServerWin;
+        gameData.WinNum = gameData.IsFreeSpin ? gameData.FreeTotalWin : m_dServerWin;
         gameData.SetWinType();
         if (AwardController != null)
         {
@@ -620,24 +725,84 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             PlayerData.Instance.m_dMoneyNum = m_dBalance;
         }
         BarManager.Instance.UpdateMoneyNumbers(true);
+    }
 
-        IDictionary gameState = m_SpinData != null && m_SpinData.Contains("game_state") ? m_SpinData["game_state"] as IDictionary : null;
-        m_bIsBonus = gameState != null && gameState.Contains("is_bonus") && Convert.ToInt32(gameState["is_bonus"]) != 0;
-        bool bIsFever = gameState != null && gameState.Contains("is_fever") && Convert.ToInt32(gameState["is_fever"]) != 0;
-
-        FreeGameBase freeGame = FreeGameAgent.Instance.FreeGame;
-        if (freeGame != null && freeGame.CheckFreeHaveChanged(m_ResultAry))
+    /// <summary>
+    /// The in-reel feature of the game, if the result holds one: the server's feature_map starts
+    /// it, or, where the server sends none, the feature's own check of the result.
+    /// </summary>
+    protected virtual bool StartFeature()
+    {
+        if (m_FeatureRemote == null)
         {
-            ChangeScenePicNeedSec = Mathf.Max(ChangeScenePicNeedSec, freeGame.PlayPerform(m_ResultAry));
-            SendFreeGameEffect(freeGame.IsRunning ? FreeGameFeatures.BGName.BG_FG : FreeGameFeatures.BGName.BG_MG);
+            return false;
         }
-
-        if (StartFeature())
+        m_FeatureMap = GetFeatureMap(m_SpinData);
+        if (m_FeatureMap != null)
         {
-            m_State = State.FeatureGame;
-            return;
+            m_FeatureRemote.setServerResultData(m_FeatureMap, m_ResultAry);
         }
-        if (StartFever(bIsFever))
+        else if (m_FeatureRemote.IsClientCheckFeature && m_FeatureRemote.checkClientHaveFeature(m_ResultAry))
+        {
+            m_FeatureMap = m_FeatureRemote.getClientFeatureMap();
+        }
+        else
+        {
+            return false;
+        }
+        m_FeatureRemote.StartFeature();
+        m_FeatureStep = FeatureStep.Prepare;
+        return true;
+    }
+
+    /// <summary>
+    /// The feature's steps, one a frame, the ending once its show has ended; then the round goes on.
+    /// </summary>
+    protected void UpdateFeature()
+    {
+        switch (m_FeatureStep)
+        {
+            case FeatureStep.Prepare:
+                m_FeatureRemote.PlayPrepare();
+                m_FeatureStep = FeatureStep.ShowTime;
+                break;
+            case FeatureStep.ShowTime:
+                m_FeatureRemote.PlayShowTimeByResult(m_FeatureMap, m_ResultAry);
+                m_FeatureStep = FeatureStep.Playing;
+                // The main game waits on the feature, which may go on to its end.
+                HandControlBack();
+                break;
+            case FeatureStep.Playing:
+                if (m_FeatureRemote.IsEnding)
+                {
+                    m_FeatureRemote.PlayEnding();
+                    m_FeatureStep = FeatureStep.Ending;
+                }
+                break;
+            case FeatureStep.Ending:
+                if (m_FeatureRemote.IsEnding)
+                {
+                    AfterFeature();
+                }
+                break;
+        }
+    }
+
+    /// <summary>
+    /// The main game has done what the feature asked of it: the feature has control back.
+    /// </summary>
+    protected void HandControlBack()
+    {
+        if (m_FeatureRemote != null && (m_State == State.FeatureGame || m_bIsFeatureSpin))
+        {
+            m_FeatureRemote.IsMainControlBack = true;
+        }
+    }
+
+    protected void AfterFeature()
+    {
+        ShowRoundWin();
+        if (StartFever())
         {
             m_State = State.FeverGame;
             return;
@@ -646,59 +811,146 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     }
 
     /// <summary>
-    /// The in-reel feature of the game, if the result holds one.
+    /// The fever game of the title: online when the server's result starts it, offline when the
+    /// client's own check does.
     /// </summary>
-    protected virtual bool StartFeature()
-    {
-        if (m_FeatureRemote == null)
-        {
-            return false;
-        }
-        bool bHave;
-        if (m_FeatureRemote.IsClientCheckFeature)
-        {
-            bHave = m_FeatureRemote.checkClientHaveFeature(m_ResultAry);
-        }
-        else
-        {
-            int[,] featureMap = GetFeatureMap(m_SpinData);
-            bHave = featureMap != null;
-            if (bHave)
-            {
-                m_FeatureRemote.setServerResultData(featureMap, m_ResultAry);
-            }
-        }
-        if (!bHave)
-        {
-            return false;
-        }
-        int[,] map = m_FeatureRemote.IsClientCheckFeature ? m_FeatureRemote.getClientFeatureMap() : GetFeatureMap(m_SpinData);
-        m_FeatureRemote.StartFeature();
-        m_FeatureRemote.PlayPrepare();
-        m_FeatureRemote.PlayShowTimeByResult(map, m_ResultAry);
-        m_FeatureRemote.PlayEnding();
-        return true;
-    }
-
-    /// <summary>
-    /// The fever game of the title, when the server (or the client check) says it starts.
-    /// </summary>
-    protected virtual bool StartFever(bool bServerFever)
+    protected virtual bool StartFever()
     {
         if (m_FeverGame == null)
         {
             return false;
         }
-        bool bFever = m_FeverGame.IsClientCheckFever ? m_FeverGame.CheckClientHaveFever(m_ResultAry) : bServerFever;
-        // On line the server decides; the client's check only confirms its board (some titles' check always says yes).
-        bFever = bFever && (bServerFever || !GameManager.m_bIsNetworkMode);
+        bool bFever = m_FeverGame.IsClientCheckFever && m_FeverGame.CheckClientHaveFever(m_ResultAry);
+        if (GameManager.m_bIsNetworkMode)
+        {
+            IDictionary gameState = m_SpinData != null ? m_SpinData["game_state"] as IDictionary : null;
+            bFever = IsStateOn(gameState, "is_fever");
+        }
         if (!bFever)
         {
             return false;
         }
-        m_bIsFeverProcess = true;
-        m_FeverGame.EnterFeverGame(m_SpinData);
+        EnterFever(null);
         return true;
+    }
+
+    /// <summary>
+    /// Enters the fever: anew (null), or resumed from START_GAME's data (its fever_map).
+    /// </summary>
+    protected void EnterFever(IDictionary resumeData)
+    {
+        m_bIsFeverProcess = true;
+        SetPlayMode(NewAwardProcessCtrl.PlayMode.FeverGame);
+        m_FeverGame.EnterFeverGame(resumeData);
+    }
+
+    /// <summary>
+    /// A round the server kept pending when the machine was left goes on: its fever, or its free
+    /// spins.
+    /// </summary>
+    protected void ResumeRound()
+    {
+        if (m_ResumeFeverData != null && m_FeverGame != null)
+        {
+            EnableInput(false);
+            m_State = State.FeverGame;
+            EnterFever(m_ResumeFeverData);
+        }
+        else if (IsFreeSpinLeft())
+        {
+            EnableInput(false);
+            FinishRound();
+        }
+        m_ResumeFeverData = null;
+    }
+
+    /// <summary>
+    /// The server's count of free spins (game_state: is_free, free_times left of free_total_times,
+    /// free_total_win); null clears it.
+    /// </summary>
+    protected void ReadFreeState(IDictionary gameState)
+    {
+        int left = IsStateOn(gameState, "is_free") ? ToInt(gameState, "free_times") : 0;
+        gameData.FreeTotalTimes = ToInt(gameState, "free_total_times");
+        gameData.FreeRemainTimes = left;
+        gameData.FreeSpinTimes = gameData.FreeTotalTimes - left;
+        gameData.FreeTotalWin = gameState != null && gameState.Contains("free_total_win") ? Convert.ToDouble(gameState["free_total_win"]) : 0;
+    }
+
+    protected bool IsFreeSpinLeft()
+    {
+        return gameData.FreeTotalTimes > gameData.FreeSpinTimes;
+    }
+
+    /// <summary>
+    /// The free game starts or ends as the spins left say, with its scenery (FreeGameBase), music,
+    /// bar and, at its end, the result message; a free game that changes within shows it too.
+    /// </summary>
+    protected void UpdateFreeGame()
+    {
+        FreeGameBase freeGame = FreeGameAgent.Instance.FreeGame;
+        bool bFree = IsFreeSpinLeft();
+        if (bFree != m_bIsFreeGame)
+        {
+            m_bIsFreeGame = bFree;
+            SetPlayMode(bFree ? NewAwardProcessCtrl.PlayMode.FreeGame : NewAwardProcessCtrl.PlayMode.Normal);
+            showFreeGameBar(bFree, gameData.FreeSpinTimes, gameData.FreeTotalTimes);
+            if (m_AudioController != null)
+            {
+                if (bFree)
+                {
+                    m_AudioController.PlayFreeSpinMusic();
+                }
+                else
+                {
+                    m_AudioController.StopFreeSpinMusic();
+                }
+            }
+            if (!bFree && m_ResultMsg != null)
+            {
+                m_ResultMsg.setFreeGameMsgAndShow(gameData.FreeTotalTimes, gameData.FreeTotalWin);
+            }
+            if (freeGame != null)
+            {
+                if (bFree)
+                {
+                    freeGame.IsStarted = true;
+                }
+                else
+                {
+                    freeGame.IsEnding = true;
+                }
+            }
+        }
+        else if (freeGame == null || !freeGame.CheckFreeHaveChanged(m_ResultAry))
+        {
+            freeGame = null;
+        }
+        if (freeGame != null)
+        {
+            ChangeScenePicNeedSec = Mathf.Max(ChangeScenePicNeedSec, freeGame.PlayPerform(m_ResultAry));
+            SendFreeGameEffect(freeGame.IsRunning ? FreeGameFeatures.BGName.BG_FG : FreeGameFeatures.BGName.BG_MG);
+        }
+        if (bFree)
+        {
+            ChangeScenePicNeedSec = Mathf.Max(ChangeScenePicNeedSec, FreeSpinPauseSec);
+        }
+    }
+
+    protected void SetPlayMode(NewAwardProcessCtrl.PlayMode mode)
+    {
+        if (NewAwardProcessCtrl.Instance != null)
+        {
+            NewAwardProcessCtrl.Instance.GameMode = mode;
+        }
+    }
+
+    protected void EnableInput(bool bEnable)
+    {
+        if (InputController != null)
+        {
+            InputController.EnableSpinBetButtons(bEnable);
+        }
     }
 
     protected static int[,] GetFeatureMap(IDictionary data)
@@ -772,6 +1024,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected void FinishRound()
     {
+        UpdateFreeGame();
         m_State = State.StopWheelEnd;
         m_StateTimer.Reset();
     }
@@ -785,10 +1038,27 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             GameManager.Instance.LoadPassSceneForMainToBonus();
             return;
         }
-        if (InputController != null)
+        // Free spins go on by themselves until the server counts none left.
+        if (m_bIsFreeGame)
         {
-            InputController.EnableSpinBetButtons(true);
+            spinWheelRequest();
+            return;
         }
+        EnableInput(true);
+    }
+
+    /// <summary>
+    /// A game-state flag, sent as 0/1 or as a boolean.
+    /// </summary>
+    protected static bool IsStateOn(IDictionary gameState, string sKey)
+    {
+        object value = gameState != null ? gameState[sKey] : null;
+        return value is bool ? (bool)value : value != null && Convert.ToInt32(value) != 0;
+    }
+
+    protected static int ToInt(IDictionary data, string sKey)
+    {
+        return data != null && data[sKey] != null ? Convert.ToInt32(data[sKey]) : 0;
     }
 
     protected static int[] ToIntArray(IList list)
