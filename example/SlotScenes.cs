@@ -21,6 +21,8 @@ public static class SlotScenes
     static readonly float[] s_DefaultY = { 500, 250, 0, -250, -500 };
     static readonly float[] s_Ver2Y = { 600, 400, 200, 0, -200, -400 };
     static readonly float[] s_GridY = { 150, 0, -150 };
+    // The Ver2 titles of five codes a reel (three in view), as their files index the result.
+    static readonly HashSet<string> s_Ver2FiveCodes = new HashSet<string> { "G31_DataSet", "G47_DataSet" };
 
     // The inspector's symbol table where the DataSet's list lacks a paying kind (G33 pays the bonus, code 3, too).
     static readonly Dictionary<string, int[]> s_SymbolTables = new Dictionary<string, int[]>
@@ -139,7 +141,7 @@ public static class SlotScenes
         switch (stack)
         {
             case Stack.Default: BuildDefaultReels(scene, kinds); break;
-            case Stack.Ver2: BuildVer2Reels(scene, kinds); break;
+            case Stack.Ver2: BuildVer2Reels(scene, kinds, s_Ver2FiveCodes.Contains(dataSet ?? "") ? s_DefaultY : s_Ver2Y); break;
             case Stack.Grid: BuildGridReels(scene, kinds); break;
         }
 
@@ -278,7 +280,7 @@ public static class SlotScenes
         Set(host, "Wheels", Array(host, "Wheels", wheels));
     }
 
-    static void BuildVer2Reels(Scene scene, int kinds)
+    static void BuildVer2Reels(Scene scene, int kinds, float[] ys)
     {
         var manager = Root(scene, "WheelManager");
         var wheels = new List<Component>();
@@ -288,8 +290,8 @@ public static class SlotScenes
             go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
             var wheel = AddC(go, "WheelNew");
             Set(wheel, "wheelNo", i);
-            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_Ver2Y, kinds));
-            Set(wheel, "DownStopPosition", s_Ver2Y[s_Ver2Y.Length - 1]);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, ys, kinds));
+            Set(wheel, "DownStopPosition", ys[ys.Length - 1]);
             wheels.Add(wheel);
         }
         Set(manager, "Wheels", Array(manager, "Wheels", wheels));

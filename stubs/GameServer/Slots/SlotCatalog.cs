@@ -37,7 +37,7 @@ namespace GameServer.Slots
         public IEnumerable<int> VisibleRows => Layout switch
         {
             Layout.Grid => new[] { 0, 1, 2 },
-            Layout.Ver2 => new[] { 1, 2, 3, 4 },
+            Layout.Ver2 => Enumerable.Range(1, SymbolsPerReel - 2),
             _ => new[] { 1, 2, 3 },
         };
 
@@ -66,6 +66,9 @@ namespace GameServer.Slots
             [20] = "Wedding_DataSet", [22] = "Robin_DataSet", [23] = "G23_DataSet", [24] = "Xmas_DataSet",
             [25] = "Halloween_DataSet", [26] = "G26_DataSet", [27] = "Gladitor_DataSet", [32] = "G32_DataSet",
             [33] = "G33_DataSet", [35] = "G35_DataSet", [37] = "G37_DataSet", [38] = "G38_DataSet",
+            [6] = "G06_DataSet", [14] = "G14_DataSet", [19] = "G19_DataSet", [21] = "G21_DataSet", [28] = "G28_DataSet",
+            [29] = "G29_DataSet", [30] = "G30_DataSet", [31] = "G31_DataSet", [34] = "G34_DataSet", [36] = "G36_DataSet",
+            [42] = "G42_DataSet", [47] = "G47_DataSet",
         };
 
         /// <summary>The titles GameConfig maps to a main-game scene (game_id = index + 1).</summary>
@@ -88,6 +91,9 @@ namespace GameServer.Slots
             [31] = Layout.Ver2, [32] = Layout.Ver2, [33] = Layout.Ver2, [38] = Layout.Ver2, [42] = Layout.Ver2, [47] = Layout.Ver2,
             [35] = Layout.Grid, [37] = Layout.Grid,
         };
+
+        /// <summary>The Ver2 titles of five codes a reel (rows 1 to 3 in view) instead of six.</summary>
+        static readonly HashSet<int> Ver2FiveCodes = new HashSet<int> { 31, 47 };
 
         public static void Init(Assembly configured)
         {
@@ -193,7 +199,7 @@ namespace GameServer.Slots
             set.StripLength = Math.Min(set.StripLength, reelDataMax);
             switch (layout)
             {
-                case Layout.Ver2: set.Reels = 5; set.SymbolsPerReel = 6; set.Rows = 6; break;
+                case Layout.Ver2: set.Reels = 5; set.SymbolsPerReel = set.Rows = Ver2FiveCodes.Contains(gameId) ? 5 : 6; break;
                 case Layout.Grid: set.Reels = 15; set.SymbolsPerReel = 3; set.Rows = 3; break;
                 default: set.Reels = 5; set.SymbolsPerReel = 5; set.Rows = 5; break;
             }
