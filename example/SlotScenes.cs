@@ -350,6 +350,15 @@ public static class SlotScenes
         if (s_SymbolTables.TryGetValue(dataSet, out symbolTable)) kinds = symbolTable.Length;
     }
 
+    /// <summary>G36's bubble emitters, which its G36_BubbleEffecter plays by turns.</summary>
+    public static void AddBubbles(Scene scene)
+    {
+        var effecter = Root(scene, "G36_BubbleEffecter");
+        Set(effecter, "_DelayTime", 2f);
+        var bubbles = (System.Collections.IList)Get(effecter, "_Bubbles");
+        for (int i = 0; i < 2; i++) bubbles.Add(AddC(Child(effecter.gameObject, "Bubble" + i), "ParticleSystem"));
+    }
+
     /// <summary>An array of the field's element type holding the items.</summary>
     static Array Array(object owner, string field, List<Component> items)
     {
