@@ -437,7 +437,7 @@ public class BaseballBonusGame : MonoSingleton<BaseballBonusGame>
 
             NextState(GameState.END);
 
-            StartCoroutine(BaseballUtil.DelayedLambdaArg(_timeData.BACK_TO_GAME_TIME, () =>
+            StartCoroutine(HeroinesUtil.DelayedLambdaArg(_timeData.BACK_TO_GAME_TIME, () =>
             {
                 BonusGameManager.Instance.ToMainGame();
             }));
