@@ -1,6 +1,12 @@
 // The machines' bonus games (GameConfig's _BG scene names): the title's bonus core on the root object it finds
 // itself by name ("BonusGame", or the name its Instance looks for), and the scene's other root components.
+// A title's builder (added to the row's Setup) writes what its scene file holds beyond the placeholders: the pick
+// items, lives, windows, cutscenes and buttons, with the inspector values the core reads.
+using System.Collections.Generic;
+using UnityEngine;
 using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using static SceneParts;
 
 public static class BonusScenes
 {
@@ -15,5 +21,95 @@ public static class BonusScenes
                 if (go.name == typeName) go.name = objectName;
         };
         return def;
+    }
+
+    /// <summary>A button: a collider and a message to the target's function when tapped.</summary>
+    static GameObject Button(GameObject go, GameObject target, string functionName)
+    {
+        AddC(go, "UnityEngine.BoxCollider");
+        var press = AddC(go, "UIButtonMessage");
+        Set(press, "target", target);
+        Set(press, "functionName", functionName);
+        return go;
+    }
+
+    /// <summary>A cutscene fade (Cutscenes on its TweenAlpha, still until played), inactive, calling back when done.</summary>
+    static GameObject Cutscene(GameObject go, GameObject receiver, string callWhenFinished)
+    {
+        ((Behaviour)AddC(go, "TweenAlpha")).enabled = false;
+        var cut = AddC(go, "Cutscenes");
+        Set(cut, "EventReceiver", receiver);
+        Set(cut, "CallWhenFinished", callWhenFinished);
+        go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>A window that comes and goes (WindowEffect), telling the core when it is out.</summary>
+    static GameObject Window(GameObject go, GameObject core)
+    {
+        Set(AddC(go, "WindowEffect"), "_EventReceiver", core);
+        return go;
+    }
+
+    /// <summary>n sprites under the holder (lives, picks left).</summary>
+    static List<GameObject> Sprites(GameObject holder, string name, int n)
+    {
+        var list = new List<GameObject>();
+        for (int i = 0; i < n; i++)
+        {
+            var go = Child(holder, name + (i + 1));
+            AddC(go, "UISprite");
+            list.Add(go);
+        }
+        return list;
+    }
+
+    /// <summary>
+    /// G02 (OceanMain): seven treasures (TreasureBox1..7, each its shell, score and fish), one life a stage, the enter
+    /// and exit cutscenes, the change particles and the result page that is tapped to leave.
+    /// </summary>
+    public static void Ocean(Scene s)
+    {
+        var core = Root(s, "OceanMain");
+        var box = (Component)Get(core, "_TreasureBox");
+        Set(box, "Score", new List<int>(new int[7]));
+        for (int i = 1; i <= 7; i++)
+        {
+            var slot = Child(box.gameObject, "TreasureBox" + i);
+            var shell = Child(slot, "Treasure");
+            AddC(shell, "UISprite");
+            AddC(shell, "TweenAlpha");
+            AddC(shell, "UnityEngine.BoxCollider");
+            var score = Child(slot, "Score");
+            AddC(score, "UILabel");
+            AddC(score, "TweenAlpha");
+            var fish = Child(slot, "Fish");
+            AddC(fish, "UISprite");
+            AddC(fish, "TweenAlpha");
+            AddC(fish, "OceanFish");
+            var treasure = AddC(shell, "Treasure");
+            Set(treasure, "_Score", AddC(score, "OceanScore"));
+            Set(treasure, "_FishObj", fish);
+        }
+        var life = (Component)Get(core, "_Life");
+        Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
+        AddC((GameObject)Get(core, "_ChangeObj"), "UnityEngine.ParticleSystem");
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "OceanComment");
+    }
+
+    /// <summary>The result window (WindowEffect) and its page (a Comment kind) with the win and rule labels, tapped to leave.</summary>
+    static Component ResultPage(GameObject result, GameObject core, string commentClass)
+    {
+        Window(result, core);
+        var page = Button(Child(result, "Page"), core, "OnOkay");
+        var comment = AddC(page, commentClass);
+        Set(comment, "_BonusWin", AddC(Child(page, "BonusWin"), "UILabelPlus"));
+        Set(comment, "_Rule", AddC(Child(page, "Rule"), "UILabelPlus"));
+        Set(comment, "BgPayTable", result);
+        Set(comment, "BgEndTable", result);
+        return comment;
     }
 }

@@ -15,8 +15,8 @@ public class BonusGameManager
     }
 
     /// <summary>
-    /// The start-game reply says the player is inside the bonus game: the bonus is entered and not
-    /// yet over.
+    /// The player goes into the bonus game (from the main game's round, or a start-game reply that
+    /// says the player is inside one): the bonus is entered and not yet over.
     /// </summary>
     public void setPotocol()
     {

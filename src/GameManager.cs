@@ -210,6 +210,9 @@ public class GameManager
         Debug.Log("LoadBonusGame() " + machineIndex, Debug.PrintLevel.all);
 
         string sceneName = GameConfig.Instance.ConvertIndexToBGsceneName(machineIndex);
+        // The bonus game's cores are pointed at the server before its scene starts, on every way in.
+        if (m_bIsNetworkMode)
+            BonusGameManager.Instance.setPotocol();
         Debug.Log("LoadBonusGame() " + machineIndex + " - end", Debug.PrintLevel.all);
         return LoadScene(sceneName, State.BonusGame);
     }

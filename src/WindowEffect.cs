@@ -3,12 +3,14 @@ using UnityEngine;
 /// <summary>
 /// How a bonus game's comment and result windows come and go: pop (scale), fade (alpha), rotate
 /// in, or slide out to the right, each over _fWindowTime seconds. A window that goes out is
-/// deactivated when its tween ends.
+/// deactivated when its tween ends, and tells its bonus game (_EventReceiver's _CallWhenOut).
 /// </summary>
 public class WindowEffect : MonoBehaviour
 {
     public float _fWindowTime = 0.5f;
     public float _fMoveOutDistance = 1500f;
+    public GameObject _EventReceiver;
+    public string _CallWhenOut = "OnClose";
 
     public void PopIn()
     {
@@ -68,5 +70,7 @@ public class WindowEffect : MonoBehaviour
     void OnWindowOut()
     {
         gameObject.SetActive(false);
+        if (_EventReceiver != null)
+            _EventReceiver.SendMessage(_CallWhenOut, SendMessageOptions.DontRequireReceiver);
     }
 }

@@ -293,11 +293,8 @@ namespace GameServer.Commands
             var s = c.P.Slot;
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game running");
             var selection = c.D.Obj("selection") ?? new JsonObject();
-            var picks = selection.Arr("bonus_map");
-            int index = picks != null && picks.Count > 0 ? Js.ToInt((picks[0] as JsonObject)?["value"]) : -1;
-
-            int id = s.Bonus.Pick(index, out var map);
-            if (id == BonusGame.Result)
+            int id = s.Bonus.Step(selection.Int("bonus_id", 1), selection.Arr("bonus_map"), out var map);
+            if (s.Bonus.Done)
             {
                 double win = s.Bonus.Win;
                 if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, win, 0);

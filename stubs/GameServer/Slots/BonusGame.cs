@@ -13,7 +13,7 @@ namespace GameServer.Slots
     /// (key 0: total win, 1: every box's prize, -1 for a miss, 2: per-line bet). Values carry the
     /// NetData.Param type codes (INT 1, BOOL 2, FLOAT 3, INTS 4, FLOATS 5).
     /// </summary>
-    internal sealed class BonusGame
+    internal class BonusGame
     {
         public const int TInt = 1, TBool = 2, TFloat = 3, TInts = 4, TFloats = 5;
         public const int OpenOne = 1, OpenAll = 2, Recovery = 3, Result = 4;
@@ -28,8 +28,25 @@ namespace GameServer.Slots
         public double Win;
         public bool Done;
 
+        protected Random Rng;
+
+        /// <summary>The title's own bonus where its core speaks its own protocol, else the generic pick game.</summary>
         public static BonusGame Create(int gameId, double betPerLine, double totalBet, int bonusSymbols, Random rng)
         {
+            BonusGame own = gameId switch
+            {
+                2 => new OceanBonus(),
+                _ => null,
+            };
+            if (own != null)
+            {
+                own.GameId = gameId;
+                own.BetPerLine = betPerLine;
+                own.TotalBet = totalBet;
+                own.Rng = rng;
+                own.Init(bonusSymbols);
+                return own;
+            }
             int boxes = 12;
             var prizes = new int[boxes];
             for (int i = 0; i < boxes; i++)
@@ -48,9 +65,30 @@ namespace GameServer.Slots
             };
         }
 
+        /// <summary>A title's own game lays out its first stage here.</summary>
+        protected virtual void Init(int bonusSymbols) { }
+
+        /// <summary>
+        /// One ENTER_NEXT_LEVEL step: the client's bonus_id and its whole bonus_map; returns the bonus_id of the answer
+        /// and its map. The generic game reads the picked box from key 0.
+        /// </summary>
+        public virtual int Step(int bonusId, JsonArray picks, out JsonArray map)
+        {
+            int index = picks != null && picks.Count > 0 ? Js.ToInt((picks[0] as JsonObject)?["value"]) : -1;
+            return Pick(index, out map);
+        }
+
+        /// <summary>The value of the client's bonus_map entry under the key (def when it is missing).</summary>
+        protected static int Value(JsonArray picks, int key, int def = -1)
+        {
+            foreach (var e in picks ?? new JsonArray())
+                if (e is JsonObject o && o.Int("key", -1) == key) return Js.ToInt(o["value"], def);
+            return def;
+        }
+
         public JsonArray OpenedPrizes() => Js.Ints(Prizes.Select((p, i) => Opened[i] ? p : 0));
 
-        public JsonArray RecoveryMap() => new JsonArray
+        public virtual JsonArray RecoveryMap() => new JsonArray
         {
             Js.Kv(0, TInt, (int)Win),
             Js.Kv(1, TInt, Lives),

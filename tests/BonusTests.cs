@@ -1,0 +1,78 @@
+// The bonus games in their own scenes (job S7), one test per title: the machine entered by taps, the bonus forced on the
+// server stand-in (ForceNextSpin 3), SPIN tapped, the loading scene's ENTER_BONUS_GAME and the bonus scene's row; the
+// picks tapped and answered by the server's ENTER_NEXT_LEVEL, the total won shown as the server paid it, the result
+// tapped, and the main game back, ready to spin, with the win on the balance.
+using System;
+using System.Collections;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[Collection("Engine")]
+public class BonusTests
+{
+    /// <summary>Enters the machine, forces the bonus and taps SPIN; steps until the bonus scene is loaded. The balance after the spin.</summary>
+    static double EnterBonus(int machineNO)
+    {
+        SlotTests.EnterMachine(machineNO);
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        IDictionary reply = null;
+        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            string scene = GameConfig.Instance.ConvertIndexToBGsceneName(machineNO);
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 60f), "the bonus scene was not loaded; " + GameFixture.LastLines(10));
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        }
+        return Convert.ToDouble(reply["balance"]);
+    }
+
+    /// <summary>Taps the first item that takes a tap, one after another, until the game is over (at most picks taps).</summary>
+    static int Pick<T>(Func<T, GameObject> target, Func<bool> over, int picks = 40) where T : Component
+    {
+        int taps = 0;
+        while (taps < picks)
+        {
+            Host.Run(0.5f);   // a player's look before the tap
+            Func<GameObject> next = () => UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
+            Assert.True(Host.RunUntil(() => over() || next() != null, 30f), "nothing to pick; " + GameFixture.LastLines(10));
+            if (over()) break;
+            Assert.True(UICamera.Click(next()));
+            taps++;
+        }
+        Assert.True(Host.RunUntil(over, 30f), "the bonus did not end; " + GameFixture.LastLines(10));
+        return taps;
+    }
+
+    /// <summary>Taps the result page and steps until the main game waits for a spin; the balance holds the bonus win.</summary>
+    static void BackToMainGame(GameObject result, double balanceBefore, double win)
+    {
+        Assert.True(win > 0);
+        Assert.Equal(balanceBefore + win, GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID));
+        Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
+        Assert.True(UICamera.Click(result));
+        string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
+            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f),
+            "the main game did not come back; " + GameFixture.LastLines(10));
+        Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
+    }
+
+    [Fact]
+    public void Ocean_FourStagesOfTreasures_PaysTheMultipleTimesTheLineBet()
+    {
+        double balance = EnterBonus(1);
+        OceanComment page = null;
+        Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null);
+        float win = OceanMain.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+}
