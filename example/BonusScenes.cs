@@ -36,12 +36,32 @@ public static class BonusScenes
     /// <summary>A cutscene fade (Cutscenes on its TweenAlpha, still until played), inactive, calling back when done.</summary>
     static GameObject Cutscene(GameObject go, GameObject receiver, string callWhenFinished)
     {
-        ((Behaviour)AddC(go, "TweenAlpha")).enabled = false;
+        Still(go, "TweenAlpha");
         var cut = AddC(go, "Cutscenes");
         Set(cut, "EventReceiver", receiver);
         Set(cut, "CallWhenFinished", callWhenFinished);
         go.SetActive(false);
         return go;
+    }
+
+    /// <summary>A tween (or other behaviour) that waits, off, until its script plays it.</summary>
+    static Component Still(GameObject go, string className)
+    {
+        var c = AddC(go, className);
+        ((Behaviour)c).enabled = false;
+        return c;
+    }
+
+    /// <summary>A score label with its fade (and slide) tweens, reporting to the core when shown.</summary>
+    static Component ScoreLabel(GameObject go, string className, GameObject core, string callWhenFinished)
+    {
+        Still(go, "TweenAlpha");
+        Still(go, "TweenPosition");
+        var score = AddC(go, className);
+        Set(score, "_ScoreLable", AddC(go, "UILabel"));
+        Set(score, "_EventReceiver", core);
+        Set(score, "_CallWhenFinished", callWhenFinished);
+        return score;
     }
 
     /// <summary>A window that comes and goes (WindowEffect), telling the core when it is out.</summary>
@@ -78,14 +98,14 @@ public static class BonusScenes
             var slot = Child(box.gameObject, "TreasureBox" + i);
             var shell = Child(slot, "Treasure");
             AddC(shell, "UISprite");
-            AddC(shell, "TweenAlpha");
+            Still(shell, "TweenAlpha");
             AddC(shell, "UnityEngine.BoxCollider");
             var score = Child(slot, "Score");
             AddC(score, "UILabel");
-            AddC(score, "TweenAlpha");
+            Still(score, "TweenAlpha");
             var fish = Child(slot, "Fish");
             AddC(fish, "UISprite");
-            AddC(fish, "TweenAlpha");
+            Still(fish, "TweenAlpha");
             AddC(fish, "OceanFish");
             var treasure = AddC(shell, "Treasure");
             Set(treasure, "_Score", AddC(score, "OceanScore"));
@@ -98,6 +118,46 @@ public static class BonusScenes
         Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
         Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "OceanComment");
+    }
+
+    /// <summary>
+    /// G04 (BankMain): fifteen banks (Bank1..15, each its flash, points and ghost that report their reveal to the core),
+    /// three lives, the start and end cutscenes and the result page.
+    /// </summary>
+    public static void Bank(Scene s)
+    {
+        var core = Root(s, "BankMain");
+        var banks = (Component)Get(core, "_Banks");
+        Set(banks, "Score", new List<int>(new int[15]));
+        for (int i = 1; i <= 15; i++)
+        {
+            var bank = Child(banks.gameObject, "Bank" + i);
+            AddC(bank, "UISprite");
+            Still(bank, "TweenColor");
+            AddC(bank, "UnityEngine.BoxCollider");
+            var flash = Child(bank, "Flash");
+            AddC(flash, "UISprite");
+            Still(flash, "TweenAlpha");
+            var ghost = Child(bank, "Ghost");
+            AddC(ghost, "UISprite");
+            Still(ghost, "TweenAlpha");
+            Still(ghost, "UISpriteAnimationPlus");
+            var ghostC = AddC(ghost, "BankGhost");
+            Set(ghostC, "_EventReceiver", core.gameObject);
+            Set(ghostC, "_CallWhenFinished", "OnAddBonus");
+            var bonus = AddC(bank, "BankBonus");
+            Set(bonus, "IndexID", i - 1);
+            Set(bonus, "_Banks", banks);
+            Set(bonus, "_Flash", flash);
+            Set(bonus, "_Ghost", ghostC);
+            Set(bonus, "_Score", ScoreLabel(Child(bank, "Score"), "BankScore", core.gameObject, "OnAddBonus"));
+        }
+        var life = (Component)Get(core, "_Life");
+        Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 3));
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "PageComment");
     }
 
     /// <summary>The result window (WindowEffect) and its page (a Comment kind) with the win and rule labels, tapped to leave.</summary>

@@ -85,7 +85,7 @@ public static class Scenes
         // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.
         BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main");
         BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain", "AudioManager").Setup += BonusScenes.Ocean;
-        BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain");
+        BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");
         BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore");
         BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");

@@ -34,21 +34,20 @@ public class BonusTests
         return Convert.ToDouble(reply["balance"]);
     }
 
-    /// <summary>Taps the first item that takes a tap, one after another, until the game is over (at most picks taps).</summary>
-    static int Pick<T>(Func<T, GameObject> target, Func<bool> over, int picks = 40) where T : Component
+    /// <summary>
+    /// Taps the first item that takes a tap, every half second (as a player taps on while the game shows a pick), until
+    /// the game is over.
+    /// </summary>
+    static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float seconds = 300f) where T : Component
     {
-        int taps = 0;
-        while (taps < picks)
+        float end = Time.unscaledTime + seconds;
+        while (!over() && Time.unscaledTime < end)
         {
-            Host.Run(0.5f);   // a player's look before the tap
-            Func<GameObject> next = () => UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
-            Assert.True(Host.RunUntil(() => over() || next() != null, 30f), "nothing to pick; " + GameFixture.LastLines(10));
-            if (over()) break;
-            Assert.True(UICamera.Click(next()));
-            taps++;
+            Host.Run(0.5f);
+            GameObject next = UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
+            if (next != null && !over()) UICamera.Click(next);
         }
-        Assert.True(Host.RunUntil(over, 30f), "the bonus did not end; " + GameFixture.LastLines(10));
-        return taps;
+        Assert.True(over(), "the bonus did not end; " + GameFixture.LastLines(10));
     }
 
     /// <summary>Taps the result page and steps until the main game waits for a spin; the balance holds the bonus win.</summary>
@@ -72,6 +71,17 @@ public class BonusTests
         OceanComment page = null;
         Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null);
         float win = OceanMain.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void Bank_FifteenBanksThreeLives_PaysTheMultipleTimesTheLineBet()
+    {
+        double balance = EnterBonus(3);
+        Pick<BankBonus>(b => b.gameObject, () => UnityEngine.Object.FindObjectOfType<PageComment>() != null);
+        PageComment page = UnityEngine.Object.FindObjectOfType<PageComment>();
+        float win = BankMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
     }

@@ -36,6 +36,7 @@ namespace GameServer.Slots
             BonusGame own = gameId switch
             {
                 2 => new OceanBonus(),
+                4 => new MafiaBonus(),
                 _ => null,
             };
             if (own != null)
