@@ -58,11 +58,26 @@ public static class LobbyScenes
         prefabs.Add(GameIconPrefab, "GameIconControl").Build = go =>
         {
             var icon = go.GetComponent("GameIconControl");
+            // One icon per machine the game holds (machine numbers 1..48), as the prefab counts them.
+            Set(icon, "m_iGameIocnPerfabCnt", 48);
             Set(icon, "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus");
+        // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
+        prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
+    }
+
+    /// <summary>A button under the parent that sends its function to the target when tapped.</summary>
+    static GameObject Button(GameObject parent, string name, GameObject target, string function)
+    {
+        var button = Child(parent, name);
+        AddC(button, "UnityEngine.BoxCollider");
+        var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
+        message.target = target;
+        message.functionName = function;
+        return button;
     }
 
     static void Build(Scene scene)

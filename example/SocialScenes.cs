@@ -156,13 +156,15 @@ public static class SocialScenes
         Set(banners, "m_BannerBGContainer", container);
     }
 
-    /// <summary>The jackpot panel's winner list scrolls.</summary>
+    /// <summary>The jackpot panel's winner list scrolls; its pool label shows 0 until the pool arrives.</summary>
     static void BuildJackpot(Scene scene)
     {
         var jackpot = Root(scene, "JackpotInLobby");
         var list = Child(jackpot.gameObject, "WinnerRedList");
         list.AddComponent<UIScrollView>();
         Set(jackpot, "m_WinnerRedList", list);
+        // The pool's label starts with the text the scene file gives it.
+        ((UILabel)Get(jackpot, "HighestLabel")).text = "0";
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>

@@ -121,6 +121,7 @@ public class LoadScenePass : MonoBehaviour
 
         if (VIPUpCtrl.Instance != null)
             VIPUpCtrl.Instance.Reset();
+        LevelUpCtrl.Instance.Init();
 
         // The reconnect request is static so it survives the scene change. It is cleared after
         // use, so the next loading scene does not reconnect again.

@@ -486,6 +486,13 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
         bool bLevelUp = gameData.IsLvup;
         gameData.IsLvup = false;
+        // The spin's level-up (LevelUpCtrl holds it) opens the level-up message on the top bar's message panel.
+        TopBarControl topBar = BarManager.Instance.GetTopBarControl();
+        if (LevelUpCtrl.Instance.IsLvUp && topBar != null)
+        {
+            SystemMessageControl.LvUpMsgShow(topBar.m_MsgPanel);
+            bLevelUp = true;
+        }
         return bLevelUp;
     }
 

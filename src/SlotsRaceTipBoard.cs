@@ -21,16 +21,47 @@ public class SlotsRaceTipBoard : MonoBehaviour
         get { return gameObject.activeSelf; }
     }
 
+    /// <summary>The board's lines: the race's machines or its winners, one a line.</summary>
+    public UILabel m_ContentLabel;
+
+    /// <summary>
+    /// The race: its prize pool (before the start, the pool of the player's contest level) and the
+    /// player's contest level icon.
+    /// </summary>
     public virtual void Set(SlotsRaceData Data)
     {
+        double PrizePool = Data.m_dPrizePool;
+        if (PrizePool < 0 && Data.m_PreStartDataList != null && Data.m_PreStartDataList.Count > 0)
+        {
+            double[] Prizes = Data.m_PreStartDataList[0].m_PreStartPrizeAry;
+            PrizePool = Prizes[Mathf.Clamp(Data.m_iPlayerContestLevel, 0, Prizes.Length - 1)];
+        }
+        m_TitleLabel.text = Math.Max(0, PrizePool).ToString("N0");
+        m_IconSprite.spriteName = ChangeContestLevelStyleSprite(Data.m_iPlayerContestLevel, m_IconSprite.spriteName);
     }
 
+    /// <summary>The race's machines (game ids), by their names in the lobby's list.</summary>
     public virtual void Set(int[] ListData)
     {
+        string[] Names = new string[ListData.Length];
+        for (int i = 0; i < ListData.Length; i++)
+        {
+            int GameID = ListData[i];
+            GameInfo Info = GameData.Instance.m_GamesInfoList.Find(obj => obj.m_iGameID == GameID);
+            Names[i] = Info != null && !string.IsNullOrEmpty(Info.m_strGameNm) ? Info.m_strGameNm : GameConfig.Instance.ConvertIndexToMGsceneName(GameID - 1);
+        }
+        m_ContentLabel.text = string.Join("\n", Names);
     }
 
+    /// <summary>The last race's winners (data.winner_list): rank, name and prize, one a line.</summary>
     public virtual void Set(JSON Data)
     {
+        System.Text.StringBuilder Lines = new System.Text.StringBuilder();
+        foreach (JSON Winner in Data.ToArray<JSON>("winner_list"))
+        {
+            Lines.AppendLine(Winner.ToInt("rank") + ". " + Winner.ToString("nickname") + "  " + Winner.ToDouble("coin_prize").ToString("N0"));
+        }
+        m_ContentLabel.text = Lines.ToString().TrimEnd();
     }
 
     public virtual void Show(bool IsAnimation = false)

@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L18 daily bonus, L19 lucky wheel; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L18 daily bonus, L19 lucky wheel, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -169,5 +169,31 @@ public class LobbyTests
         for (int i = 0; i < low.Length; i++)
             Assert.Equal((long)low[i] * LuckyWheelNewMain.m_sBet[1], (long)high[i] * LuckyWheelNewMain.m_sBet[0]);
         Assert.Equal(1, GameData.Instance.TCBetIndex);   // remembered for the next visit
+    }
+
+    // ------------------------------------------------------------------ L21 level up
+
+    [Fact]
+    public void A_spin_that_levels_up_shows_the_old_and_new_level_and_closing_it_shows_the_new_level()
+    {
+        var host = SlotTests.EnterMachine(0);
+        int level = PlayerData.Instance.m_iLvNum;
+        // The player is brought one spin short of the next level.
+        Assert.True(GameFixture.Server.SetExp(PlayerData.Instance.m_sAutoID, PlayerData.Instance.m_dExpMax - 1));
+        LevelUpMsg message = null;
+        for (int i = 0; i < 3 && message == null; i++)
+        {
+            SlotTests.Spin(host);
+            message = Object.FindObjectOfType<LevelUpMsg>();
+        }
+        Assert.NotNull(message);
+        Host.Step(2);
+        Assert.Equal(level.ToString(), message.m_oldLvLabel.text);
+        Assert.Equal(PlayerData.Instance.m_iLvNum.ToString(), message.m_newLvLabel.text);
+        Assert.True(PlayerData.Instance.m_iLvNum > level);
+
+        Assert.True(UICamera.Click(message.transform.Find("CloseBtn").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelUpMsg>() == null, 5f), "the message stayed open");
+        Assert.Equal(PlayerData.Instance.m_iLvNum, PlayerData.Instance.m_iCurrentLvNum);
     }
 }

@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -28,18 +27,8 @@ public class SlotTests
             GameFixture.BootToLobby(Host.DeviceId, true);
         }
         GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
-        if (icon.IsAvailable)
-        {
-            Assert.True(UICamera.Click(icon.gameObject));
-        }
-        else
-        {
-            // The lobby's icon prefab counts 29 icons (m_iGameIocnPerfabCnt), so a later game (the Ver2 and grid machines)
-            // shows the N/A icon, which ignores a tap: the lobby's handler of the tap's DecideMachineEvent picks it.
-            Assert.True(machineNO + 1 > icon.m_iGameIocnPerfabCnt, "the machine's icon is not open");
-            typeof(LobbyHost).GetMethod("HandleDecideMachineEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(
-                UnityEngine.Object.FindObjectOfType<LobbyHost>(), new object[] { null, new MachineStartMenu.DecideMachineArgs(machineNO) });
-        }
+        Assert.True(icon.IsAvailable, "the machine's icon is not open");
+        Assert.True(UICamera.Click(icon.gameObject));
         Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
             && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start; " + GameFixture.LastLines(10));
         Host.Step(5);

@@ -112,6 +112,21 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A test's hook: sets a player's exp (the level stays), e.g. to bring the next level one spin near. Returns false
+        /// for an unknown player.
+        /// </summary>
+        public bool SetExp(string arkId, double exp)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.Exp = exp;
+                return true;
+            }
+        }
+
+        /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
         /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
         /// </summary>

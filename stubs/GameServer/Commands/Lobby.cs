@@ -238,10 +238,19 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["popup_info_list"] = list });
         }
 
-        static JsonObject Adverts(Ctx c) => Reply.Ok(new JsonObject
+        /// <summary>The gem advert, once a day, to a player short of gems.</summary>
+        static JsonObject Adverts(Ctx c)
         {
-            ["popup_info_list"] = new JsonArray { Popup(c, "adv_gems", "buy_gem", "GO", true) },
-        });
+            var list = new JsonArray();
+            if (c.P.Ticket < AdvertGemsBelow && c.P.AdvertDay != Player.Today)
+            {
+                c.P.AdvertDay = Player.Today;
+                list.Add(Popup(c, "adv_gems", "buy_gem", "GO", true));
+            }
+            return Reply.Ok(new JsonObject { ["popup_info_list"] = list });
+        }
+
+        const int AdvertGemsBelow = 100;
 
         /// <summary>Promo notices waiting for the player (decorations received, VIP level-ups), each shown once.</summary>
         static JsonObject Promos(Ctx c)

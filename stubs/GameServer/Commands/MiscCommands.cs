@@ -187,7 +187,19 @@ namespace GameServer.Commands
             });
         }
 
-        static JsonObject PromoReward(Ctx c) => Reply.Error(Status.NotFound, "no promo reward waiting");
+        /// <summary>Pays a waiting promo that carries a reward (the one named by promo_id, else the oldest), once.</summary>
+        static JsonObject PromoReward(Ctx c)
+        {
+            var p = c.P;
+            int id = c.D.Int("promo_id", 0);
+            var promo = p.PendingPromos.FirstOrDefault(x => x.Obj("data")?.Obj("reward") != null && (id == 0 || x.Int("promo_id") == id));
+            if (promo == null) return Reply.Error(Status.NotFound, "no promo reward waiting");
+            p.PendingPromos.Remove(promo);
+            var reward = promo.Obj("data").Obj("reward");
+            p.Balance += reward.Dbl("coin");
+            p.Ticket += reward.Int("ticket");
+            return Reply.Ok(new JsonObject { ["promo_id"] = promo.Int("promo_id"), ["reward"] = reward.Clone(), ["balance"] = p.Balance, ["ticket"] = p.Ticket });
+        }
     }
 
     /// <summary>The jackpot pools: a share of every bet goes in; a spin at or over the minimum bet may hit.</summary>

@@ -420,19 +420,24 @@ namespace GameServer.Commands
             _ => p.Exp,
         };
 
+        const int WeeklyVipLimit = 1, ContestGamesPerDay = 100;
+
         static JsonObject GlobalRank(Ctx c)
         {
             int sort = c.D.Int("sort_by");
             int range = c.D.Int("range");
             var ranked = c.W.Players.Values.OrderByDescending(p => Score(p, sort, range)).ThenBy(p => p.ArkId).ToList();
             int skip = Math.Max(0, c.D.Int("skip")), limit = c.D.Int("limit", 50);
+            if (!c.W.RanksShown.TryGetValue((sort, range), out var shown)) c.W.RanksShown[(sort, range)] = shown = new Dictionary<string, int>();
+            var before = new Dictionary<string, int>(shown);
             JsonObject Row(Player p, int rank)
             {
                 var row = p.PublicView();
                 row["rank"] = rank;
                 row["score"] = Score(p, sort, range);
                 row["join_games"] = p.ContestGames.GetValueOrDefault(Contest.ContestBook.DaySn(Player.Today));
-                row["rank_variation"] = 0;
+                row["rank_variation"] = before.TryGetValue(p.ArkId, out int was) ? was - rank : 0;   // places gained since the last answer
+                shown[p.ArkId] = rank;
                 row["today_deco_amount"] = p.TodayDecoAmount;
                 row["reward"] = new JsonObject { ["coin"] = rank <= 3 ? 100000 / rank : 0, ["ticket"] = rank <= 3 ? 10 : 0 };
                 return row;
@@ -449,8 +454,8 @@ namespace GameServer.Commands
                 ["total_time"] = 86400,
                 ["week_time_left"] = weekLeft,
                 ["week_total_time"] = 7 * 86400,
-                ["vip_limit"] = 0,
-                ["game_left"] = 0,
+                ["vip_limit"] = range == 1 ? WeeklyVipLimit : 0,   // the weekly league is for VIP players, the daily contest for all
+                ["game_left"] = Math.Max(0, ContestGamesPerDay - c.P.ContestGames.GetValueOrDefault(Contest.ContestBook.DaySn(Player.Today))),
             });
         }
 

@@ -85,7 +85,7 @@ namespace GameServer.Commands
             {
                 ["event"] = SaleEventName(evt),
                 ["ad_pic_url"] = c.W.BaseUrl + "patch/Sale/" + sale.SaleId + ".png",
-                ["left_time"] = 3600,
+                ["left_time"] = SaleLeft(World.NowSec),
                 ["left_number"] = left,
                 ["total_number"] = World.SaleStockSize,
                 ["product_content"] = new JsonArray { sale.SaleJson() },
@@ -93,6 +93,9 @@ namespace GameServer.Commands
             };
             return Reply.Ok(data);
         }
+
+        /// <summary>A sale runs for the clock hour: the seconds left until the next one starts.</summary>
+        static long SaleLeft(long now) => 3600 - now % 3600;
 
         /// <summary>The event names the client parses back into its EventKind.</summary>
         static string SaleEventName(string evt) => evt switch
@@ -298,7 +301,8 @@ namespace GameServer.Commands
         static JsonObject SmsTrans(Ctx c)
         {
             string item = c.D.Str("sms_item");
-            var product = Catalog.Coins.FirstOrDefault(p => p.PayId == item || p.ProductId == item) ?? Catalog.Coins[0];
+            var product = Catalog.Coins.FirstOrDefault(p => p.PayId == item || p.ProductId == item);
+            if (product == null) return Reply.Error(Status.NotFound, "unknown sms_item");
             var order = new Order
             {
                 Id = "S" + c.W.Serial().ToString("D8"),

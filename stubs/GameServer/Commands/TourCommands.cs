@@ -180,7 +180,7 @@ namespace GameServer.Commands
                 ["can_next_round"] = result == 1 && b.Round < b.Room.Prizes.Length,
                 ["can_get_prize"] = result == 1 && !me.PrizeTaken,
                 ["retry_pkticket"] = TicketFor(b.Room, b.Round),
-                ["retry_left_time"] = 3600,
+                ["retry_left_time"] = RetryLeft(b, me, now),
             };
             if (other != null)
             {
@@ -193,6 +193,11 @@ namespace GameServer.Commands
             }
             return data;
         }
+
+        /// <summary>A battle may be retried for an hour after the player's time in it ends (the whole hour before it begins).</summary>
+        const int RetryWindow = 3600;
+        static long RetryLeft(PkBattleState b, PkSide me, long now) =>
+            b.BeginAt == long.MaxValue ? RetryWindow : Math.Max(0, Math.Min(RetryWindow, me.EndsAt + RetryWindow - now));
 
         static JsonObject BattleStatus(Ctx c)
         {
@@ -261,7 +266,7 @@ namespace GameServer.Commands
                 view["status"] = !me.Done ? 0 : b.Finished ? 99 : 1;
                 view["resume_left_time"] = view["player_left_time"].Clone();
                 view["resume_game_id"] = b.GameId;
-                view["retry_left_time"] = 3600;
+                view["retry_left_time"] = RetryLeft(b, me, World.NowSec);
                 list.Add(view);
             }
             return Reply.Ok(new JsonObject { ["update_frequency"] = 30, ["user_battle_list"] = list });

@@ -39,6 +39,8 @@ namespace GameServer
         /// <summary>Shared jackpot pools by pool id, grown by bets and paid out on a jackpot hit.</summary>
         public readonly Dictionary<string, double> Jackpots = new Dictionary<string, double>();
         public readonly List<JackpotWin> JackpotWinners = new List<JackpotWin>();
+        // the ranks each global rank (sort, range) last answered, by player: the next answer's rank_variation
+        public readonly Dictionary<(int Sort, int Range), Dictionary<string, int>> RanksShown = new Dictionary<(int, int), Dictionary<string, int>>();
 
         /// <summary>Stock left of each sale offer (flash sale, resale ...), used up by committed purchases.</summary>
         public readonly Dictionary<string, int> SaleStocks = new Dictionary<string, int>();
