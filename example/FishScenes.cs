@@ -15,8 +15,15 @@ public static class FishScenes
     /// <summary>The bullets of the gun table (src/Resources/FishTables/GunTemplate).</summary>
     static readonly string[] s_Bullets = { "Bullet_00", "Bullet_01", "Bullet_02", "Bullet_03" };
 
+    /// <summary>The fish game's enter panel (FishHunterOpenUI opens it in the table-game lobby).</summary>
+    public const string EnterPanel = "FishHunter/EnterGameUI";
+
     public static void AddPrefabs(SceneTable prefabs)
     {
+        // The enter panel: the jackpot pool, the jackpot winners' list and the rooms' bet buttons (one a room, made from its box).
+        prefabs.Add(EnterPanel, "FishHunterEnterGameCtrl").Build = EnterGameUI;
+        prefabs.Add("FishHunter/BetBtnBox", "BetBtnBoxCtrl", "UnityEngine.BoxCollider");
+        prefabs.Add("FishHunter/JPWinnerBox", "JPWinnerBoxCtrl");
         var kinds = SceneTable.FindType("UnitySteer2D.Behaviors.Fish2D+enumFishType");
         if (kinds != null)
             foreach (var name in Enum.GetNames(kinds))
@@ -99,6 +106,24 @@ public static class FishScenes
         var managers = new GameObject("Managers");
         maintainer.gameObject.name = "FishMaintainer";
         maintainer.transform.SetParent(managers.transform, false);
+    }
+
+    static void EnterGameUI(GameObject panel)
+    {
+        var ctrl = panel.GetComponent(SceneTable.FindType("FishHunterEnterGameCtrl"));
+        SceneParts.Set(ctrl, "m_JackpotPoolCount", Part(panel, "JackpotPool", "UILabel"));
+        var winners = Part(panel, "WinnerList", "UIScrollView", "UIProgressBar", "UIGrid");
+        SceneParts.Set(ctrl, "m_WinnerListObj", winners);
+        SceneParts.Set(ctrl, "m_ButtonListObj", Part(panel, "ButtonList", "UIGrid"));
+        SceneParts.Set(ctrl, "m_WinnerBoxPrefab", Resources.Load("FishHunter/JPWinnerBox", typeof(GameObject)));
+        SceneParts.Set(ctrl, "m_ButtonBoxPrefab", Resources.Load("FishHunter/BetBtnBox", typeof(GameObject)));
+    }
+
+    static GameObject Part(GameObject parent, string name, params string[] classes)
+    {
+        var go = SceneParts.Child(parent, name);
+        foreach (var c in classes) SceneParts.AddC(go, c);
+        return go;
     }
 
     /// <summary>A fish's round body (the collider the bullets and skills hit) and its model with the sprites' layers.</summary>

@@ -4,7 +4,7 @@
 // menu TicketGameMenu, its icon and drag-page prefabs), the ticket games by the names the game loads them under
 // (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
 // boxes, "HotChilies" the scratch card), each with the ticket games' manager (and the scene's AudioManager where the
-// game plays its sounds through it), and the table-game lobby with its menu.
+// game plays its sounds through it), and the table-game lobby with its menu, its audio and the fish game's enter panel (FishHunterOpenUI).
 // Art is blank: sprites, clips and animations are placeholders.
 using System;
 using System.Reflection;
@@ -55,7 +55,8 @@ public static class TicketScenes
         Setup(table.Add("MonsterBar", "TicketMoGameCore", "TicketGameManager", "AudioManager"), "MonsterBar", BuildMonster);
         Setup(table.Add("Olympus", "Ticket_GOW_GameCore", "TicketGameManager"), "Olympus", BuildOlympus);
         Setup(table.Add("HotChilies", "ScratchGameCore", "TicketGameManager"), "HotChilies", BuildScratch);
-        table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu");
+        Setup(table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu", "MainGameAudioManager", "FishHunterOpenUI"), "TableGameLobby",
+            s => Set(Root(s, "FishHunterOpenUI"), "m_UIPrefab", Resources.Load(FishScenes.EnterPanel, typeof(GameObject))));
     }
 
     static void Setup(SceneDef def, string scene, Action<Scene> build)

@@ -13,15 +13,27 @@ using Xunit;
 [Collection("Engine")]
 public class FishGameTests
 {
-    /// <summary>Enters the fish game as the table-game lobby does and waits until the seat is taken and fish swim.</summary>
-    static GameServer.Server EnterFishTable()
+    /// <summary>
+    /// Enters the fish game as a player does: in the table-game lobby a tap on the fish game's icon opens its enter panel, a tap
+    /// on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the fish game loads; waits until the seat is
+    /// taken and fish swim.
+    /// </summary>
+    internal static GameServer.Server EnterFishTable()
     {
         var server = GameFixture.Boot();
-        GameConfig.Instance.TableGameName = "FishHunter_Init";
-        GameManager.Instance.LoadTableGame();
+        // No lobby control opens the table-game lobby; it is loaded as the fish game's exit loads it.
+        GameManager.Instance.LoadPassSceneToTableGameLobby();
+        Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
+        BetBtnBoxCtrl room = null;
+        Assert.True(Host.RunUntil(() => (room = Object.FindObjectsOfType<BetBtnBoxCtrl>().FirstOrDefault(b => !b.IsLocked)) != null, 10f), "no open room");
+        Assert.True(UICamera.Click(room.gameObject));
         Assert.True(Host.RunUntil(() => GameClient.Instance != null && GameClient.Instance.getGameSystem().getMainPlayer() != null
             && FishMaintainer.Instance != null && FishMaintainer.Instance.FishList.Any(f => f.IsAttackable()), 60f),
             "no seat at a fish table with fish in the sea; last log: " + GameFixture.LastLines(10));
+        Assert.Contains(("CLICK_TABLE_GAME", 0), GameFixture.Commands());
+        // The seat plays at the bet of the room chosen.
+        Assert.True(Host.RunUntil(() => GameClient.Instance.getGameSystem().getMainPlayer().bet_value == GameData.Instance.m_OceanKingData.iChooseBet, 5f));
         return server;
     }
 
@@ -38,12 +50,15 @@ public class FishGameTests
     }
 
     [Fact]
-    public void A_player_enters_the_fish_game_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
+    public void A_player_enters_the_fish_game_by_taps_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
     {
         var server = EnterFishTable();
         try
         {
             CatchAFish(server);
+            Assert.True(GameClient.Instance.IsConnected, "the table's socket closed");
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("DisConnectScene").isLoaded, "the lost-connection message shows");
+            Assert.Equal(GameLogic_Lobby.GameSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
         finally { LeaveToLobby(); }
     }
@@ -56,8 +71,10 @@ public class FishGameTests
         Host.RunUntil(GameFixture.InLobby, 30f);
     }
 
-    static void CatchAFish(GameServer.Server server)
+    /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
+    static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
+        float end = Time.unscaledTime + minSeconds;
         var game = GameClient.Instance.getGameSystem();
         var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
         var caught = new List<FishDieEventArgs>();
@@ -80,8 +97,8 @@ public class FishGameTests
                 if (target != null) Press(target.transform.position);
             }
             else Drag(target.transform.position);
-            return caught.Count > 0;
-        }, 120f), "no fish caught");
+            return caught.Count > 0 && Time.unscaledTime >= end;
+        }, minSeconds + 120f), "no fish caught");
         Host.RealTimePerFrame = pace;
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
 
@@ -89,7 +106,7 @@ public class FishGameTests
         Assert.True(fish.Odds > 0);
         Assert.Equal(fish.Odds * game.getMainPlayer().bet_value, fish.Wins);
         // The seat's balance follows the server's: each shot's bet off, each catch's win on.
-        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f));
+        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f), "client " + game.getMainPlayer().coin + " server " + server.BalanceOf(arkId).Value + " bet " + game.getMainPlayer().bet_value);
         Assert.True(charged, "no shot was charged");
     }
 

@@ -214,8 +214,8 @@ namespace GameServer.Fish
                 }
                 case "update_bet":
                 {
-                    int step = d.Int("value", 0);
-                    s.BetIndex = step == 0 ? (s.BetIndex + 1) % (s.BetMax + 1) : Math.Clamp(s.BetIndex + Math.Sign(step), 0, s.BetMax);
+                    // the bet's index in the seat's bet list (GameSystem.GetNextBetValue)
+                    s.BetIndex = Math.Clamp(d.Int("value"), 0, s.BetMax);
                     var v = new JsonObject { ["seat"] = SeatOf(c), ["weapon"] = s.Weapon, ["bet_value"] = Bets[s.BetIndex] };
                     Broadcast("player", "update_bet", v, except: c);
                     return v;
