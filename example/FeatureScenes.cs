@@ -60,6 +60,115 @@ public static class FeatureScenes
         Set(Get(feature, "m_StarHandler"), "m_Stars", stars);
     }
 
+    /// <summary>
+    /// G11 boats: online the server's map gives the boats and the spins each stays (the feature turns them to wilds and keeps
+    /// them shown between spins); a boat per cell shown (reel * 3 + row), whose opening ends on its loop and number.
+    /// </summary>
+    public static void G11(Scene s)
+    {
+        var feature = Root(s, "G11_FeatureRemote");
+        Set(feature, "m_bNeedChangeResult", true);
+        Set(feature, "m_bIsNeedCheckResult", true);
+        var atlas = Atlas(feature.gameObject, Frames("G12_MG_Symbol_012_", 8), Frames("G11_MG_Boat_Loop_", 8), Frames("G11_MG_Number_", 3));
+        var symbols = new List<Component>();
+        for (int i = 0; i < 15; i++)
+        {
+            var symbol = Part(feature.gameObject, "FeatureSymbol" + i, "G11_FeatureSymbol", "UISprite");
+            Set(symbol.GetComponent("UISprite"), "atlas", atlas);
+            Set(symbol, "m_AnimationPlus", AddC(symbol.gameObject, "UISpriteAnimationPlus"));
+            Set(Get(symbol, "m_AnimationPlus"), "style", Enum.Parse(SceneTable.FindType("UITweener+Style"), "Once"));
+            Set(symbol, "m_NumberSP", Part(symbol.gameObject, "Number", "UISprite"));
+            Set(Get(symbol, "m_NumberSP"), "atlas", atlas);
+            Set(symbol, "m_PrefixNumberName", "G11_MG_Number_");
+            Set(symbol, "m_PrefixBoatLoopName", "G11_MG_Boat_Loop_");
+            symbols.Add(symbol);
+        }
+        Set(feature, "m_FeatureSymolAry", Items(feature, "m_FeatureSymolAry", symbols));
+    }
+
+    /// <summary>
+    /// G20 wedding: the reels' places, a bride-and-groom animation per row shown (rows 1..3; entry 0 is the scene's
+    /// spare), the WILD letters the big wild looks up by name; the free game's midday and dusk scenery and the line-win
+    /// sounds it swaps.
+    /// </summary>
+    public static void G20(Scene s)
+    {
+        var feature = Root(s, "Wedding_FeatureRemote");
+        var data = Get(feature, "m_featureData");
+        for (int i = 0; i < 5; i++) ((List<Vector3>)Get(data, "SYMBOL_WHEEL_POS")).Add(new Vector3(-400 + 200 * i, 0, 0));
+        for (int n = 0; n < 4; n++)   // by the cells between the pair
+        {
+            ((List<Vector3>)Get(data, "BIGWILD_PORTRAIT_POS")).Add(new Vector3(0, 60, 0));
+            ((List<Vector3>)Get(data, "BIGWILD_WORD_POS")).Add(new Vector3(0, -80, 0));
+            ((List<Vector3>)Get(data, "BIGWILD_WORD_SCALE")).Add(Vector3.one);
+            ((List<Vector3>)Get(data, "FLASH_SCALE")).Add(new Vector3(n + 2, 1, 1));
+        }
+        Set(data, "SYMBOL_DEF_SCALE", new Vector3(200, 250, 1));
+        var combis = (System.Collections.IList)Get(feature, "_FeatureCombiAry");
+        for (int i = 0; i < 4; i++)
+        {
+            var combi = Part(feature.gameObject, "Combi" + i, "Wedding_CombiAnim", "UIPanel");
+            Set(combi, "_FeatureRemote", feature);
+            Set(combi, "_WomanWild", WeddingWild(combi, "Woman"));
+            Set(combi, "_ManWild", WeddingWild(combi, "Man"));
+            var big = Part(combi.gameObject, "BigWild", "Wedding_BigWild", "TweenAlpha");
+            Set(big, "_Background", Part(big.gameObject, "Background", "NGUISpriteChange", "UISprite").gameObject);
+            Set(big, "_Portarit", Part(big.gameObject, "Portrait", "UISpriteAnimationPlus", "UISprite").gameObject);
+            var word = Part(big.gameObject, "WildWord", "Animation");
+            Set(word, "clip", new AnimationClip { name = "WildWord", length = 1f });
+            Set(big, "_WildWord", word.gameObject);
+            if (i == 0) foreach (var letter in new[] { "W", "I", "L", "D" }) Part(word.gameObject, letter, "UISprite");
+            Set(combi, "_BigWild", big);
+            Set(combi, "_Flash", Part(combi.gameObject, "Flash", "TweenAlpha").gameObject);
+            Set(combi, "_LoveEffect", Child(combi.gameObject, "LoveEffect"));
+            combis.Add(combi);
+        }
+
+        var free = Root(s, "Wedding_FreeGame");
+        foreach (var list in new[] { "_Backgrounds", "_Frames" })
+            foreach (var time in new[] { "Midday", "Dusk" })
+                ((List<GameObject>)Get(free, list)).Add(Part(free.gameObject, time + list, "TweenAlpha", "UISprite").gameObject);
+        Sounds(Get(free, "_BgmMgr"), "WinLine_Normal", "WinLine_Free", "WILD_FeatureMove");
+        Set(free, "WinLineNormalID", 0);
+        Set(free, "WinLineFreeID", 1);
+    }
+
+    /// <summary>A bride's or groom's wild of the pair animation: its board widens toward the other, its effect moves over.</summary>
+    static Component WeddingWild(Component combi, string type)
+    {
+        var wild = Part(combi.gameObject, type + "Wild", "Wedding_FeatureWild", "TweenAlpha");
+        Set(wild, "_Type", Enum.Parse(Member(wild.GetType(), "_Type") is FieldInfo f ? f.FieldType : null, type));
+        Set(wild, "_WeddingCombi", combi.gameObject);
+        Set(wild, "_Board", Part(wild.gameObject, "Board", "TweenWidth", "UISprite").gameObject);
+        Set(wild, "_Background", Part(wild.gameObject, "Background", "TweenAlpha").gameObject);
+        Set(wild, "_Portrait", Child(wild.gameObject, "Portrait"));
+        Set(wild, "_Effect", Part(wild.gameObject, "Effect", "TweenPosition").gameObject);
+        return wild;
+    }
+
+    /// <summary>
+    /// G33 panda: a wild drop per reel place (reel * 6 + place from the bottom), the dark cover, the pandas and the
+    /// times each part of the show takes.
+    /// </summary>
+    public static void G33(Scene s)
+    {
+        var feature = Root(s, "FortunePandaFeatureRemote");
+        var wilds = (System.Collections.IList)Get(feature, "m_FeatureWildPos");
+        for (int i = 0; i < 30; i++)
+        {
+            var wild = Part(feature.gameObject, "FeatureWild" + i, "FortunePandaFeatureWild");
+            Set(wild, "m_SpriteChange", Part(wild.gameObject, "Wild", "NGUISpriteChange", "UISprite"));
+            wilds.Add(wild);
+        }
+        Set(feature, "m_BlackDock", Part(feature.gameObject, "BlackDock", "UISprite").gameObject);
+        Set(feature, "m_BlackShowDuration", 0.5f);
+        Set(feature, "m_BigPandaStartRunTime", 0.5f);
+        Set(feature, "m_BigPandaRunToMiddle", 0.5f);
+        Set(feature, "m_RunPandaShowDuration", 2f);
+        Set(feature, "m_BigPandaFallDuration", 1.5f);   // the last of four wilds (0.5 s apart) lands 3.2 s after the first
+        Set(feature, "m_SmallPandaShowFailDuration", 1.5f);
+    }
+
     // ------------------------------------------------------------------ parts
 
     /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name.</summary>
@@ -74,6 +183,48 @@ public static class FeatureScenes
         var go = Child(parent, name);
         foreach (var c in with) AddC(go, c);
         return AddC(go, className);
+    }
+
+    /// <summary>The sprite names of an animation's frames (prefix00, prefix01...).</summary>
+    static string[] Frames(string prefix, int count)
+    {
+        var names = new string[count];
+        for (int i = 0; i < count; i++) names[i] = prefix + i.ToString("00");
+        return names;
+    }
+
+    /// <summary>An atlas holding the named sprites (the art is not in the project: names only).</summary>
+    static Component Atlas(GameObject owner, params string[][] sprites)
+    {
+        var atlas = Part(owner, "Atlas", "UIAtlas");
+        var list = (System.Collections.IList)Get(atlas, "spriteList");
+        var entry = SceneTable.FindType("UISpriteData");
+        foreach (var names in sprites)
+            foreach (var name in names)
+            {
+                var sprite = Activator.CreateInstance(entry);
+                Set(sprite, "name", name);
+                list.Add(sprite);
+            }
+        return atlas;
+    }
+
+    /// <summary>The music and sound entries of a BgmManager, each with its source and volume tween, by id.</summary>
+    static void Sounds(object bgm, params string[] ids)
+    {
+        var field = (FieldInfo)Member(bgm.GetType(), "m_bgmAudioParamArray");
+        var entries = Array.CreateInstance(field.FieldType.GetElementType(), ids.Length);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var entry = Activator.CreateInstance(entries.GetType().GetElementType());
+            var source = Part(((Component)bgm).gameObject, ids[i], "AudioSource", "TweenVolume");
+            Set(entry, "m_id", ids[i]);
+            Set(entry, "m_audioSource", source);
+            Set(entry, "m_tweenVolume", source.GetComponent("TweenVolume"));
+            Set(entry, "m_volumeDefault", 1f);
+            entries.SetValue(entry, i);
+        }
+        field.SetValue(bgm, entries);
     }
 
     /// <summary>An array of the field's element type holding the items.</summary>

@@ -46,7 +46,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game08_LostEgypt_MG", 7, SlotScenes.Stack.Default, "G08_DataSet", "G08_FeatureRemote");
         SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote").With(FeatureScenes.G09);
         SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
-        SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote");
+        SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote").With(FeatureScenes.G11);
         SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame");
         SlotScenes.Add(table, "Game13_DragonTreasure_MG", 12, SlotScenes.Stack.Default, "G13_DataSet");
         SlotScenes.Add(table, "Game14_AfricanWildlife_MG", 13, SlotScenes.Stack.Default, null);
@@ -55,7 +55,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game17_SalonBoss_MG", 16, SlotScenes.Stack.Default, "G17_DataSet");
         SlotScenes.Add(table, "Game18_WeAreHeroines_MG", 17, SlotScenes.Stack.Default, "G18_DataSet", "Heroines_MG_FeverGame");
         SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, null, "CandyShopFeverGame");
-        SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame");
+        SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame").With(FeatureScenes.G20);
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, null, "AladdinFeatureCore", "AladdinFeverCore");
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").With(FeatureScenes.G23);
@@ -68,7 +68,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, null, "ThreePigsMgFeverMainControl");
         SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, null, "G31_FeatureGameHost", "StartGameOptionalSetUp");
         SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame");
-        SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore");
+        SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore").With(FeatureScenes.G33);
         SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, null, "G34_FeatureRemote", "G34_FeverGame");
         SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");
         SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, null);

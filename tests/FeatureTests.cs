@@ -52,4 +52,18 @@ public class FeatureTests
         IDictionary reply = Trigger(22, 1, out IMainGameHost host);
         AssertFeatureRound(host, reply);
     }
+
+    [Fact]
+    public void G11_Boats_StayWildForTheNextSpins()
+    {
+        IDictionary reply = Trigger(10, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G33_Panda_DropsWilds()
+    {
+        IDictionary reply = Trigger(32, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
 }
