@@ -1,6 +1,6 @@
 // The main-game scenes' feature and free-game parts: what each title's scene file holds for its in-reel feature, its
 // free game and G47's own rounds, with the inspector values their classes read (lists with their entries, the
-// components that the code fetches from them). A title's row in Scenes.cs adds them with .With(FeatureScenes.Gnn).
+// components that the code fetches from them). A title's row in Scenes.cs adds them to its setup (Setup += FeatureScenes.Gnn).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -11,19 +11,6 @@ using static SceneParts;
 
 public static class FeatureScenes
 {
-    /// <summary>Adds the title's parts to its main-game row, after what the row builds.</summary>
-    public static SceneDef With(this SceneDef def, Action<Scene> parts)
-    {
-        var setup = def.Setup;
-        def.Setup = s =>
-        {
-            setup?.Invoke(s);
-            try { parts(s); }
-            catch (Exception e) { Debug.LogError("[FeatureScenes] " + def.Name + ": " + e.Message); }
-        };
-        return def;
-    }
-
     /// <summary>G09 bomb: a blast per cell shown (reel * 3 + row), each with its timelines toward the eight neighbours.</summary>
     public static void G09(Scene s)
     {
