@@ -10,6 +10,18 @@ using static SceneParts;
 
 public static class FeverScenes
 {
+    /// <summary>
+    /// Sets a fever's reference to the part built for it, dropping the blank placeholder the scene load made for it (an
+    /// object named as the field, which would otherwise wake and run as a second, empty part).
+    /// </summary>
+    static void Put(object owner, string field, object value)
+    {
+        var old = Get(owner, field);
+        var go = old is Component c ? c.gameObject : old as GameObject;
+        if (go != null && go.name == field && go.transform.parent != null && !ReferenceEquals(old, value)) UnityEngine.Object.DestroyImmediate(go);
+        Set(owner, field, value);
+    }
+
     /// <summary>An object under the parent with the given components.</summary>
     static GameObject Part(GameObject parent, string name, params string[] components)
     {
@@ -26,6 +38,79 @@ public static class FeverScenes
         return AddC(go, "AudioManager");
     }
 
+    /// <summary>A blank atlas holding frames prefix00.. (the art of a sprite animation the fever waits on), and the
+    /// animation on a sprite of it, played once.</summary>
+    static Component Frames(GameObject go, string prefix, int count)
+    {
+        var atlas = (UIAtlas)AddC(new GameObject(prefix + "Atlas"), "UIAtlas");
+        for (int i = 0; i < count; i++) atlas.spriteList.Add(new UISpriteData { name = prefix + i.ToString("00") });
+        ((UISprite)AddC(go, "UISprite")).atlas = atlas;
+        var anim = AddC(go, "UISpriteAnimationPlus");
+        Set(anim, "namePrefix", prefix);
+        Set(anim, "style", UITweener.Style.Once);
+        return anim;
+    }
+
+    // G10 Alice: the fever's two sounds and its fever symbol; the clocks (three faces to pick, up to bottom, each with
+    // its body, light and hint; the three faces shown for the clocks not picked; the numbers 1..3 that move to the
+    // lines; the hint bar), and Alice (her prepare and jump animations, and the wild she stands as), hidden until
+    // she jumps in.
+    public static void G10(Scene scene)
+    {
+        var fever = Root(scene, "G10_FeverGameNew");
+        var go = fever.gameObject;
+        Set(fever, "iFeverID", 4);
+        Put(fever, "m_Sounds", new[] { (AudioSource)AddC(Part(go, "ClockAppear"), "AudioSource"), (AudioSource)AddC(Part(go, "ClockHit"), "AudioSource") });
+
+        var clock = AddC(Part(go, "Clock"), "G10_FeverClock");
+        string[] lines = { "Up", "Center", "Bottom" };
+        for (int i = 0; i < 3; i++)
+        {
+            var face = Part(clock.gameObject, "ClockFace" + lines[i], "G10_FeverClock_FI", "TweenAlpha");
+            face.transform.localPosition = new Vector3(0, 250 - 250 * i, 0);
+            Button(face, "Touch", face, "BeClick");
+            var fi = face.GetComponent("G10_FeverClock_FI");
+            Put(fi, "ClockRoot", Part(face, "ClockRoot", "UISprite", "UISpriteAnimationPlus"));
+            Put(fi, "ClockLight", Part(face, "ClockLight", "UISprite", "UISpriteAnimationPlus"));
+            Put(fi, "ClockHint", Part(face, "ClockHint", "UISprite", "TweenAlpha"));
+            face.SetActive(false);
+            Put(clock, "ClockFace" + lines[i], face);
+            var outFace = Part(clock.gameObject, "ClockFaceOut" + lines[i], "G10_FeverClock_FO");
+            outFace.transform.localPosition = face.transform.localPosition;
+            var fo = outFace.GetComponent("G10_FeverClock_FO");
+            Put(fo, "ClockRoot", Part(outFace, "ClockRoot", "UISprite", "TweenAlpha", "TweenColor"));
+            Put(fo, "ShowNumber", Part(outFace, "ShowNumber", "UISprite", "TweenAlpha"));
+            outFace.SetActive(false);
+            Put(clock, "ClockFaceOut" + lines[i], outFace);
+        }
+        var number = Part(clock.gameObject, "Number");
+        for (int n = 1; n <= 3; n++) Part(number, "NB" + n, "UISprite", "Animation", "TweenPosition");
+        Put(clock, "Number", number);
+        var hint = Part(clock.gameObject, "HintBar");
+        Part(hint, "Words", "UILabel");
+        Put(clock, "HintBar", hint);
+        Put(fever, "m_Clock", clock);
+
+        var alice = AddC(Part(go, "Alice"), "G10_FeverAlice");
+        var prepare = Part(alice.gameObject, "AlicePrepare");
+        Frames(Part(prepare, "Alice_ani"), "AlicePrepare", 4);
+        var jump = Part(alice.gameObject, "AliceJump");
+        AddC(((Component)Frames(Part(jump, "Alice_ani"), "AliceJump", 6)).gameObject, "TweenAlpha");
+        var wild = Part(alice.gameObject, "AliceWildBase");
+        Part(wild, "Sprite_Alice", "UISprite");
+        Part(wild, "Sprite_AliceEye", "UISprite");
+        Part(wild, "Sprite_BasePic", "UISprite", "TweenPosition", "TweenAlpha");
+        Part(wild, "Sprite_BaseFrame", "UISprite", "TweenPosition", "TweenAlpha");
+        Frames(Part(wild, "Sprite_BaseEff"), "AliceLight", 4);
+        Part(wild, "WILD", "Animation");
+        Put(alice, "AlicePrepare", prepare);
+        Put(alice, "AliceJump", jump);
+        Put(alice, "AliceWildBase", wild);
+        Set(alice, "WildAniNames", new[] { "Wild_In", "Wild_Loop" });
+        alice.gameObject.SetActive(false);
+        Put(fever, "m_Alice", alice);
+    }
+
     // G12 GodOfWild: the dark and normal backgrounds and frames it fades between, the spin-count bar, its music, the
     // timeline of its dark-background animation and a fever wild over each cell (wheel * 5 + row).
     public static void G12(Scene scene)
@@ -34,9 +119,9 @@ public static class FeverScenes
         var go = fever.gameObject;
         AddC(go, "UITimeLine");
         foreach (var f in new[] { "_BackgroundNormal", "_BackgroundDark", "_FrameNormal", "_FrameDark" })
-            Set(fever, f, Part(go, f, "UISprite", "TweenAlpha"));
-        Set(fever, "_FeverAudioManager", Audio(scene));
-        Set(fever, "_FeverSymbolArray", Cells(go, "FeverWild", "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
+            Put(fever, f, Part(go, f, "UISprite", "TweenAlpha"));
+        Put(fever, "_FeverAudioManager", Audio(scene));
+        Put(fever, "_FeverSymbolArray", Cells(go, "FeverWild", "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
     }
 
     /// <summary>A button that sends functionName to the target when tapped (NGUI's UIButtonMessage on a collider).</summary>
@@ -72,7 +157,7 @@ public static class FeverScenes
         var buttons = new[] { "OK", "Cancel" };
         var close = System.Array.CreateInstance(SceneTable.FindType("UIButtonMessage"), 2);
         for (int i = 0; i < 2; i++) close.SetValue(Button(panel.gameObject, buttons[i], effects.gameObject, "CloseSharePanel").GetComponent("UIButtonMessage"), i);
-        Set(panel, "m_closeBtns", close);
+        Put(panel, "m_closeBtns", close);
         panel.gameObject.SetActive(false);
     }
 
@@ -92,10 +177,10 @@ public static class FeverScenes
             cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
             var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
             for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
-            Set(cover, "Symbols", symbols);
+            Put(cover, "Symbols", symbols);
             covers.SetValue(cover, i);
         }
-        Set(controller, "m_SymbolAnimAry", covers);
+        Put(controller, "m_SymbolAnimAry", covers);
     }
 
     /// <summary>Components of a type on new objects under the parent, as an array of that type.</summary>
@@ -113,9 +198,9 @@ public static class FeverScenes
         SharePanel(scene);
         SymbolCovers(scene);
         var fever = Root(scene, "XmasFeverGame");
-        Set(fever, "m_thwartIcicleList", Many(fever.gameObject, "XmasIcicleThwart", 3));
-        Set(fever, "m_iceBreakerList", Many(fever.gameObject, "XmasIceBreaker", 3));
-        Set(fever, "m_AudioManager", Audio(scene));
+        Put(fever, "m_thwartIcicleList", Many(fever.gameObject, "XmasIcicleThwart", 3));
+        Put(fever, "m_iceBreakerList", Many(fever.gameObject, "XmasIceBreaker", 3));
+        Put(fever, "m_AudioManager", Audio(scene));
         ((Component)Get(fever, "m_defaultWizard")).gameObject.SetActive(false);
     }
 
@@ -128,10 +213,10 @@ public static class FeverScenes
         var go = fever.gameObject;
         var start = Part(go, "FeverStart");
         start.SetActive(false);
-        Set(fever, "FeverStartObj", start);
-        Set(fever, "FeverStartClickObj", Button(start, "StartButton", go, "OnMsgStartClick"));
-        foreach (var f in new[] { "FeverEndObj", "FeverDarkObj" }) Set(fever, f, Part(go, f));
-        Set(fever, "m_FeverSymbolArray", Cells(go, "FeverSymbol", "UISprite"));
-        Set(fever, "m_FeverAudioManager", Audio(scene));
+        Put(fever, "FeverStartObj", start);
+        Put(fever, "FeverStartClickObj", Button(start, "StartButton", go, "OnMsgStartClick"));
+        foreach (var f in new[] { "FeverEndObj", "FeverDarkObj" }) Put(fever, f, Part(go, f));
+        Put(fever, "m_FeverSymbolArray", Cells(go, "FeverSymbol", "UISprite"));
+        Put(fever, "m_FeverAudioManager", Audio(scene));
     }
 }

@@ -45,7 +45,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game07_WildWildWest_MG", 6, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game08_LostEgypt_MG", 7, SlotScenes.Stack.Default, "G08_DataSet", "G08_FeatureRemote");
         SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote").Setup += FeatureScenes.G09;
-        SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
+        SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet", "G10_FeverGameNew").Setup += FeverScenes.G10;
         SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote").Setup += FeatureScenes.G11;
         SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame").Setup += FeverScenes.G12;
         SlotScenes.Add(table, "Game13_DragonTreasure_MG", 12, SlotScenes.Stack.Default, "G13_DataSet");

@@ -73,6 +73,14 @@ public class FeverTests
     }
 
     [Fact]
+    public void G10_Alice_FeverClocksGiveAliceHerJumpsAcrossTheReels()
+    {
+        // Each clock stage takes a tap on a face once the faces have come in.
+        double win = RunFever(9, () => UICamera.Click(Fever<G10_FeverGameNew>().m_Clock.ClockFaceCenter.transform.Find("Touch").gameObject));
+        Assert.Equal(win, GameData.Instance.WinNum);
+    }
+
+    [Fact]
     public void G12_GodOfWild_FeverRespinsWithLockedWilds()
     {
         Assert.Equal(RunFever(11), GameData.Instance.WinNum);

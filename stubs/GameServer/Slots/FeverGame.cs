@@ -32,6 +32,7 @@ namespace GameServer.Slots
         {
             FeverGame f = gameId switch
             {
+                10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
                 24 => new XmasFever(),

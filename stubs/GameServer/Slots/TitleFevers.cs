@@ -7,6 +7,60 @@ using System.Text.Json.Nodes;
 namespace GameServer.Slots
 {
     /// <summary>
+    /// G10 Alice (G10_FeverGameNew): Alice crosses the reels from the right in five jumps, standing on each reel she
+    /// lands on as a wild (rows 1..3) while the reels spin. Her jumps are won at clock stages (at most four): the
+    /// player picks one of three clocks, each showing 1..3 jumps; the last stage gives what is left. The opening (-1)
+    /// and the recovery map are fever_id 5 / 3 {0 jumps made, 1 stages played, 2 total win, 9 jumps left}; a pick
+    /// (the clock 0..2, while no jump is left) fever_id 6 {3 the picked number, 4 the three clocks' numbers, 1, 2, 9};
+    /// a jump fever_id 2 (4 the last) {5 reels, 6 lines, 7 spin win, 8 Alice's reel, 0, 2, 9}.
+    /// </summary>
+    internal sealed class AliceFever : FeverGame
+    {
+        const int Jumps = 5, Stages = 4;
+        int _jumps, _stages, _left;
+
+        JsonArray State() => new JsonArray { Int(0, _jumps), Int(1, _stages), Float(2, Win), Int(9, _left) };
+
+        public override JsonArray OpeningMap() => State();
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, State());
+            Started = true;
+            var map = State();
+            if (_left == 0)
+            {
+                // a clock picked: its number is the jumps it gives; the last stage gives the rest
+                var numbers = Enumerable.Range(0, 3).Select(_ => rng.Next(1, 4)).ToArray();
+                int pick = Math.Clamp(choose, 0, 2);
+                _stages++;
+                numbers[pick] = _stages >= Stages ? Jumps - _jumps : Math.Min(numbers[pick], Jumps - _jumps);
+                _left = numbers[pick];
+                map = State();
+                map.Add(Int(3, _left));
+                map.Add(Ints(4, Js.Ints(numbers)));
+                return (6, map);
+            }
+            _left--;
+            _jumps++;
+            int reel = Jumps - _jumps;
+            View = Draw(rng);
+            for (int row = 1; row <= 3; row++) View[reel * Set.SymbolsPerReel + row] = Set.WildId;
+            Win += Pay(View);
+            finished = _jumps >= Jumps;
+            map = State();
+            map.Add(Ints(5, Columns(View)));
+            map.Add(Ints(6, BingoLines(LastLines)));
+            map.Add(Float(7, LastWin));
+            map.Add(Int(8, reel));
+            return (finished ? 4 : 2, map);
+        }
+    }
+
+    /// <summary>
     /// G12 GodOfWild (GodOfWild_FeverGame): three respins. The fever symbols (code 1) in the middle 3×3 stay
     /// locked as wilds, and each one that lands there joins them. The first request (any choice) answers the
     /// spin's view with 3 respins (the class starts its round on a count of 3); each next one respins.
