@@ -38,15 +38,20 @@ public static class FeverScenes
         return AddC(go, "AudioManager");
     }
 
-    /// <summary>A blank atlas holding frames prefix00.. (the art of a sprite animation the fever waits on), and the
-    /// animation on a sprite of it, played once.</summary>
-    static Component Frames(GameObject go, string prefix, int count)
+    /// <summary>A blank atlas holding the frames prefix00.. (the art of the sprite animations a fever waits on).</summary>
+    static UIAtlas Atlas(string prefix, int count)
     {
         var atlas = (UIAtlas)AddC(new GameObject(prefix + "Atlas"), "UIAtlas");
         for (int i = 0; i < count; i++) atlas.spriteList.Add(new UISpriteData { name = prefix + i.ToString("00") });
+        return atlas;
+    }
+
+    /// <summary>A sprite of the atlas on the object and its animation through the atlas's frames, played once.</summary>
+    static Component Frames(GameObject go, UIAtlas atlas)
+    {
         ((UISprite)AddC(go, "UISprite")).atlas = atlas;
         var anim = AddC(go, "UISpriteAnimationPlus");
-        Set(anim, "namePrefix", prefix);
+        Set(anim, "namePrefix", atlas.spriteList[0].name.Substring(0, atlas.spriteList[0].name.Length - 2));
         Set(anim, "style", UITweener.Style.Once);
         return anim;
     }
@@ -93,15 +98,15 @@ public static class FeverScenes
 
         var alice = AddC(Part(go, "Alice"), "G10_FeverAlice");
         var prepare = Part(alice.gameObject, "AlicePrepare");
-        Frames(Part(prepare, "Alice_ani"), "AlicePrepare", 4);
+        Frames(Part(prepare, "Alice_ani"), Atlas("AlicePrepare", 4));
         var jump = Part(alice.gameObject, "AliceJump");
-        AddC(((Component)Frames(Part(jump, "Alice_ani"), "AliceJump", 6)).gameObject, "TweenAlpha");
+        AddC(Frames(Part(jump, "Alice_ani"), Atlas("AliceJump", 6)).gameObject, "TweenAlpha");
         var wild = Part(alice.gameObject, "AliceWildBase");
         Part(wild, "Sprite_Alice", "UISprite");
         Part(wild, "Sprite_AliceEye", "UISprite");
         Part(wild, "Sprite_BasePic", "UISprite", "TweenPosition", "TweenAlpha");
         Part(wild, "Sprite_BaseFrame", "UISprite", "TweenPosition", "TweenAlpha");
-        Frames(Part(wild, "Sprite_BaseEff"), "AliceLight", 4);
+        Frames(Part(wild, "Sprite_BaseEff"), Atlas("AliceLight", 4));
         Part(wild, "WILD", "Animation");
         Put(alice, "AlicePrepare", prepare);
         Put(alice, "AliceJump", jump);
@@ -189,6 +194,53 @@ public static class FeverScenes
         var a = System.Array.CreateInstance(SceneTable.FindType(className), count);
         for (int i = 0; i < count; i++) a.SetValue(AddC(Part(parent, className + i), className), i);
         return a;
+    }
+
+    // G22 RobinHood: a disk over each reel (its symbol prefab laid by the machine's symbol pictures), and over each cell
+    // (reel * 3 + row from the bottom) the three arrow effects, each with its wild, action, lights, horn and wild
+    // spread, and a fire.
+    public static void G22(Scene scene)
+    {
+        var fever = Root(scene, "RobinHoodFeverGame");
+        var go = fever.gameObject;
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var prefab = Part(go, "RobinHoodSymbol", "RobinHoodSymbol");
+        var sprite = Part(prefab, "Sprite", "UISprite", "NGUISpriteChange");
+        var names = (List<string>)Get(sprite.GetComponent("NGUISpriteChange"), "m_sprites");
+        for (int k = 0; k < kinds; k++) names.Add("Symbol_" + k.ToString("00"));
+        Put(prefab.GetComponent("RobinHoodSymbol"), "m_spriteChange", sprite.GetComponent("NGUISpriteChange"));
+        prefab.SetActive(false);
+        var disks = Many(go, "RobinHoodWheelControl", 5);
+        for (int i = 0; i < 5; i++)
+        {
+            var disk = (Component)disks.GetValue(i);
+            disk.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            Set(disk, "m_defaultSymbolObject", prefab);
+        }
+        Put(fever, "m_WheelControls", disks);
+        var atlas = Atlas("RobinEffect", 3);
+        var features = Many(go, "RobinHoodFeature", 15);
+        var fires = Many(go, "RobinHoodFire", 15);
+        for (int c = 0; c < 15; c++)
+        {
+            var feature = (Component)features.GetValue(c);
+            feature.transform.localPosition = new Vector3(-400 + 200 * (c / 3), -250 + 250 * (c % 3), 0);
+            Set(feature, "m_index", c);
+            foreach (var (field, type) in new[] { ("m_crossEffect", "RobinHoodCrossEffect"), ("m_boxEffect", "RobinHoodBoxEffect"), ("m_xEffect", "RobinHoodXEffect") })
+            {
+                var effect = AddC(Part(feature.gameObject, type), type);
+                Set(effect, "m_wildSymbol", Part(effect.gameObject, "WildSymbol", "UISprite"));
+                foreach (var f in effect.GetType().GetFields())
+                    if (f.FieldType.Name == "UISpriteAnimationPlus") f.SetValue(effect, Frames(Part(effect.gameObject, f.Name), atlas));
+                Put(feature, field, effect);
+            }
+            var fire = (Component)fires.GetValue(c);
+            fire.transform.localPosition = feature.transform.localPosition;
+            Set(fire, "m_index", c);
+            Frames(fire.gameObject, atlas);
+        }
+        Put(fever, "m_Features", features);
+        Put(fever, "m_Fires", fires);
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

@@ -57,7 +57,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, "G19_DataSet", "CandyShopFeverGame");
         SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame").Setup += FeatureScenes.G20;
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore");
-        SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
+        SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodFeverGame").Setup += FeverScenes.G22;
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").Setup += FeatureScenes.G23;
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");

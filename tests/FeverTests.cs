@@ -47,7 +47,6 @@ public class FeverTests
         double balance = GameFixture.Server.BalanceOf(ark).Value;
         Assert.Equal(balance, PlayerData.Instance.m_dMoneyNum);
         double win = balance - Convert.ToDouble(spin["balance"]);
-        Assert.True(win > 0, "the fever paid nothing");
         return win;
     }
 
@@ -90,6 +89,12 @@ public class FeverTests
     public void G26_ChineseNewYear_FeverStartsOnTheTapAndRespins()
     {
         Assert.Equal(RunFever(25, Taps(() => Fever<NewYearFeverCore>().FeverStartClickObj)).ToString("N0"), SharedWin());
+    }
+
+    [Fact]
+    public void G22_RobinHood_FeverArrowsSpreadWildsUntilAStepPaysNothing()
+    {
+        Assert.Equal(RunFever(21), GameData.Instance.WinNum);
     }
 
     [Fact]

@@ -35,6 +35,7 @@ namespace GameServer.Slots
                 10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
+                22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
                 _ => new RespinFever(),

@@ -164,6 +164,87 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G22 RobinHood (RobinHoodFeverGame): the rows shown (reel * 3 + row from the bottom) are played as disks. The
+    /// bonus symbols that started it become arrows (4 cross, 5 X, 6 box); each step the arrows turn their pattern
+    /// wild (code 1), the lines pay, the paid cells fade and each reel's survivors fall, topped up from its strip
+    /// (a bonus drawn there is a new arrow), until a step pays nothing (at most ten steps). The opening (-1) and the
+    /// recovery map are fever_id 5 / 3 {1 cells, 6 total win}; a step fever_id 2 (4 the last) {1 cells after the
+    /// wilds, 2 arrows [cell, type], 3 wild cells, 4 lines, 5 step win, 6 total win, 7 faded cells, 8 three codes a
+    /// reel that fall in, lowest first, 9 over}.
+    /// </summary>
+    internal sealed class RobinHoodFever : FeverGame
+    {
+        const int Rows = 3, Wild = 1, MaxSteps = 10;
+        static readonly int[] Arrows = { 4, 5, 6 };
+        int[] _cells;
+        int _steps;
+
+        static IEnumerable<(int, int)> Pattern(int type) => type switch
+        {
+            4 => new[] { (0, 0), (1, 0), (-1, 0), (0, 1), (0, -1) },
+            5 => new[] { (0, 0), (1, 1), (-1, -1), (1, -1), (-1, 1) },
+            _ => from dx in new[] { -1, 0, 1 } from dy in new[] { -1, 0, 1 } select (dx, dy),
+        };
+
+        int Code(int code, Random rng) => code == Set.BonusId ? Arrows[rng.Next(Arrows.Length)] : code;
+
+        protected override void Init(Random rng)
+        {
+            _cells = new int[Set.Reels * Rows];
+            for (int c = 0; c < _cells.Length; c++) _cells[c] = Code(View[c / Rows * Set.SymbolsPerReel + Rows - c % Rows], rng);
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(1, Js.Ints(_cells)), Float(6, Win) };
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, OpeningMap());
+            Started = true;
+            _steps++;
+            // the arrows spread their wilds
+            var arrows = Enumerable.Range(0, _cells.Length).Where(c => Arrows.Contains(_cells[c])).ToList();
+            var wilds = new SortedSet<int>();
+            foreach (int a in arrows)
+                foreach (var (dx, dy) in Pattern(_cells[a]))
+                {
+                    int reel = a / Rows + dx, row = a % Rows + dy;
+                    if (reel >= 0 && reel < Set.Reels && row >= 0 && row < Rows) wilds.Add(reel * Rows + row);
+                }
+            var effects = Js.List(arrows.Select(a => (JsonNode)Js.Ints(new[] { a, _cells[a] })));
+            foreach (int w in wilds) _cells[w] = Wild;
+            var shown = (int[])_cells.Clone();
+
+            // the lines over rows 1..3 of the reels
+            var buffer = new int[Set.Reels * Set.SymbolsPerReel];
+            for (int c = 0; c < _cells.Length; c++) buffer[c / Rows * Set.SymbolsPerReel + Rows - c % Rows] = _cells[c];
+            Win += Pay(buffer);
+            var fades = LastLines.SelectMany(l => l.Rows.Select((row, reel) => row < 0 ? -1 : reel * Rows + Rows - row)).Where(c => c >= 0).Distinct().OrderBy(c => c).ToList();
+
+            // the paid cells fade and the reels are topped up from their strips
+            var prepare = new List<int>();
+            for (int reel = 0; reel < Set.Reels; reel++)
+            {
+                var column = Enumerable.Range(0, Rows).Where(row => !fades.Contains(reel * Rows + row)).Select(row => _cells[reel * Rows + row]).ToList();
+                int start = rng.Next(Set.StripLength);
+                var drop = Enumerable.Range(0, Rows).Select(i => Code(Set.Strips[reel, (start + i) % Set.StripLength], rng)).ToArray();
+                prepare.AddRange(drop);
+                column.AddRange(drop.Take(Rows - column.Count));
+                for (int row = 0; row < Rows; row++) _cells[reel * Rows + row] = column[row];
+            }
+            bool over = LastWin <= 0 || _steps >= MaxSteps;
+            finished = over;
+            return (over ? 4 : 2, new JsonArray
+            {
+                Ints(1, Js.Ints(shown)), Ints(2, effects), Ints(3, Js.Ints(wilds)), Ints(4, BingoLines(LastLines)),
+                Float(5, LastWin), Float(6, Win), Ints(7, Js.Ints(fades)), Ints(8, Js.Ints(prepare)), Bool(9, over),
+            });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
