@@ -243,6 +243,56 @@ public static class FeverScenes
         Put(fever, "m_Fires", fires);
     }
 
+    // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
+    // the origin and fever backgrounds, a lock frame and a shine over each cell, wheel * 5 + row) and a diamond over
+    // each cell that shows its amount.
+    public static void G31(Scene scene)
+    {
+        var fever = Root(scene, "G31_FeverGameHost");
+        var transit = Root(scene, "G31_FeverTransitCtrl");
+        var host = Get(transit, "m_MainGameHostVer2");
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var lamp = AddC(Part(transit.gameObject, "LampNormal", "Animation"), "G31_LampAnim");
+        Set(lamp, "m_MainGameHostVer2", host);
+        Put(transit, "m_LampNormalObj", lamp.gameObject);
+        var topBar = AddC(Part(transit.gameObject, "TopBar"), "G31_FeverTopBarTween");
+        foreach (var f in new[] { "m_FeverTopBarObj", "m_MainGameTopBarObj" }) Set(topBar, f, Part(topBar.gameObject, f, "UISprite", "TweenAlpha"));
+        foreach (var f in new[] { "m_JPWinLightObj", "m_AddJPTotalLightObj" }) Set(topBar, f, Part(topBar.gameObject, f));
+        Put(transit, "m_FeverTopBarTween", topBar);
+        foreach (var f in new[] { "m_OriginFrameSpriteChangeObj", "m_FeverFrameSpriteChangeObj" })
+        {
+            var wheels = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                var wheel = AddC(Part(transit.gameObject, f + i), "WheelNew");
+                wheel.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+                var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
+                for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(wheel.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
+                Set(wheel, "Symbols", symbols);
+                Set(wheel, "DownStopPosition", -500f);
+                wheels[i] = wheel.gameObject;
+            }
+            Put(transit, f, wheels);
+        }
+        var frameRoot = Part(transit.gameObject, "FeverFrameRoot");
+        Put(transit, "m_FeverFrameRootObj", frameRoot);
+        var atlas = Atlas("G31LockFrame", 3);
+        var frames = new GameObject[25];
+        var shines = new GameObject[25];
+        var diamonds = new GameObject[25];
+        for (int c = 0; c < 25; c++)
+        {
+            frames[c] = Frames(Part(frameRoot, "LockFrame" + c), atlas).gameObject;
+            shines[c] = Part(frameRoot, "LockShiny" + c, "UISprite");
+            diamonds[c] = Part(fever.gameObject, "Diamond" + c, "G31_DiamondSymbolCtrl");
+        }
+        Put(transit, "m_FeverLockFrameObj", frames);
+        Put(transit, "m_FeverLockShinyObj", shines);
+        var group = AddC(Part(fever.gameObject, "DiamondSymbols"), "G31_DiamondSymbolGroup");
+        Set(group, "m_DiamondSymAry", diamonds);
+        Put(fever, "m_DiamondSymbolGroup", group);
+    }
+
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel
     // that shows its total, and the reels' animation covers.
     public static void G24(Scene scene)

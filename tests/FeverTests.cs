@@ -102,4 +102,10 @@ public class FeverTests
     {
         Assert.Equal(RunFever(23).ToString("N0"), SharedWin());
     }
+
+    [Fact]
+    public void G31_IntoTheMine_FeverLocksTheDiamondsAndRespinsAroundThem()
+    {
+        Assert.Equal(RunFever(30), GameData.Instance.WinNum);
+    }
 }

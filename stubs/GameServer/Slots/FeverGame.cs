@@ -38,6 +38,7 @@ namespace GameServer.Slots
                 22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                31 => new MineFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;

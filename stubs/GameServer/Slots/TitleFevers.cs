@@ -245,6 +245,65 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G31 IntoTheMine (G31_FeverGameHost): the diamonds (code 2) in view lock, each worth 1, 2, 3, 5 or 10 times the
+    /// bet; three respins, and each new diamond locks too and gives the three respins back; all fifteen cells locked
+    /// end it with 50 times the bet more. The opening (-1) and the recovery map are fever_id 5 / 3, a respin 2 (4 the
+    /// last): {1 reels, 2 locked cells (1, flat per reel), 3 each locked cell's amount, 4 the respin's win, 5 total
+    /// win, 6 respins left}.
+    /// </summary>
+    internal sealed class MineFever : FeverGame
+    {
+        const int Diamond = 2, Respins = 3;
+        static readonly int[] Times = { 1, 2, 3, 5, 10 };
+        int[] _values;
+
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 3;
+        bool Locked(int cell) => _values[cell] > 0;
+
+        int LockNew(Random rng)
+        {
+            int total = 0;
+            for (int c = 0; c < View.Length; c++)
+                if (Shown(c) && View[c] == Diamond && !Locked(c)) total += _values[c] = (int)(TotalBet * Times[rng.Next(Times.Length)]);
+            return total;
+        }
+
+        protected override void Init(Random rng)
+        {
+            _values = new int[View.Length];
+            Win = LockNew(rng);
+            Left = Total = Respins;
+        }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, Columns(_values.Select(v => v > 0 ? 1 : 0).ToArray())), Ints(3, Columns(_values)),
+            Float(4, LastWin), Float(5, Win), Int(6, Left),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            Left--;
+            View = Draw(rng, Locked);
+            LastWin = LockNew(rng);
+            if (LastWin > 0) Left = Respins;
+            if (Enumerable.Range(0, View.Length).Where(Shown).All(Locked))
+            {
+                LastWin += 50 * TotalBet;
+                Left = 0;
+            }
+            Win += LastWin;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
