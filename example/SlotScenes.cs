@@ -131,6 +131,7 @@ public static class SlotScenes
         else if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
 
         BuildControls(scene);
+        BuildSharePanel(scene);
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
         var help = Root(scene, "GameHelp");
@@ -193,6 +194,26 @@ public static class SlotScenes
         AddC(((Component)Get(ui, "winNumber")).gameObject, "UILabel");
         var labels = new[] { "betLabelUI", "totalBetLabelUI", "lineLabelUI" };
         foreach (var l in labels) if (Get(ui, l) == null) Set(ui, l, AddC(Child(ui.gameObject, l), "UILabel"));
+    }
+
+    // The panel that shows a fever's or bonus's win (EffectManager.m_SharePanel), hidden until then: its OK and cancel
+    // buttons close it, the cancel button also when it closes by itself.
+    static void BuildSharePanel(Scene scene)
+    {
+        var effects = Root(scene, "EffectManager");
+        var share = (Component)Get(effects, "m_SharePanel");
+        var buttons = new List<Component>();
+        foreach (var name in new[] { "OK", "Cancel" })
+        {
+            var go = Child(share.gameObject, name);
+            AddC(go, "BoxCollider");
+            var press = AddC(go, "UIButtonMessage");
+            Set(press, "target", effects.gameObject);
+            Set(press, "functionName", "CloseSharePanel");
+            buttons.Add(press);
+        }
+        Set(share, "m_closeBtns", Array(share, "m_closeBtns", buttons));
+        share.gameObject.SetActive(false);
     }
 
     // One drawn line a pay line, for the award display (AwardDisplayControl.Lines).

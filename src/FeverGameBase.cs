@@ -87,15 +87,18 @@ public class FeverGameBase : MonoBehaviour
     /// </summary>
     protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
+        bool bPlayed = false;
         if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
         {
+            // A grade with an effect tells the listeners itself when it ends; a normal win has none.
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
+            bPlayed = m_EffectControl.IsEffectPlaying();
             while (m_EffectControl.IsEffectPlaying())
             {
                 yield return null;
             }
         }
-        else if (bSendFinish)
+        if (!bPlayed && bSendFinish)
         {
             EffectManager.SendFinishPlayEffect(this);
         }

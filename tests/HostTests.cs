@@ -60,4 +60,36 @@ public class HostTests
         Assert.Equal(NewAwardProcessCtrl.PlayMode.Normal, NewAwardProcessCtrl.Instance.GameMode);
         Assert.True(GameObject.Find("InputHandler").GetComponent<InputHandler>().IsButtonOn());
     }
+
+    [Fact]
+    public void PendingFever_IsResumed_OnEnteringTheMachineAgain()
+    {
+        const int machine = 25;     // G26 ChineseNewYear
+        IMainGameHost host = SlotTests.EnterMachine(machine);
+        IDictionary reply = null;
+        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        try
+        {
+            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        }
+        Assert.Equal(1, Convert.ToInt32(State(reply)["is_fever"]));
+
+        // The player leaves before the fever is played: a new login, and a tap on the machine's icon again.
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machine + 1);
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
+            && MainGameAgent.Instance.getMainGameHostInstance().IsFeverProccess(), 60f), "the fever was not resumed; " + GameFixture.LastLines(10));
+        host = MainGameAgent.Instance.getMainGameHostInstance();
+        Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 120f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(0, Convert.ToInt32(State(SlotTests.Spin(host))["is_fever"]));
+    }
 }
