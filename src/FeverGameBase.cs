@@ -90,7 +90,7 @@ public class FeverGameBase : MonoBehaviour
         bool bPlayed = false;
         if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
         {
-            // A grade with an effect tells the listeners itself when it ends; a normal win has none.
+            // Grades below BigWin have no effect to wait for; the listeners are told at once.
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
             bPlayed = m_EffectControl.IsEffectPlaying();
             while (m_EffectControl.IsEffectPlaying())

@@ -8,7 +8,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -28,18 +27,8 @@ public class SlotTests
             GameFixture.BootToLobby(Host.DeviceId, true);
         }
         GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
-        if (icon.IsAvailable)
-        {
-            Assert.True(UICamera.Click(icon.gameObject));
-        }
-        else
-        {
-            // The lobby's icon prefab counts 29 icons (m_iGameIocnPerfabCnt), so a later game (the Ver2 and grid machines)
-            // shows the N/A icon, which ignores a tap: the lobby's handler of the tap's DecideMachineEvent picks it.
-            Assert.True(machineNO + 1 > icon.m_iGameIocnPerfabCnt, "the machine's icon is not open");
-            typeof(LobbyHost).GetMethod("HandleDecideMachineEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(
-                UnityEngine.Object.FindObjectOfType<LobbyHost>(), new object[] { null, new MachineStartMenu.DecideMachineArgs(machineNO) });
-        }
+        Assert.True(icon.IsAvailable, "the machine's icon is not open");
+        Assert.True(UICamera.Click(icon.gameObject));
         Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
             && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start; " + GameFixture.LastLines(10));
         Host.Step(5);
@@ -135,6 +124,37 @@ public class SlotTests
             AssertReel(cells[i].GetWheelNowResult(), reels, i * cells[i].Symbols.Length);
         }
         AssertRound(reply, host);
+    }
+
+    /// <summary>The titles whose DataSets came later (G06 ... G47): each opens from the lobby, and its reels stop on
+    /// the server's spin (what the round starts after that is its round's own job).</summary>
+    [Fact]
+    public void LaterDataSetTitles_OpenFromTheLobby_AndStopOnTheServersSpin()
+    {
+        foreach (int machineNO in new[] { 5, 13, 18, 20, 27, 28, 29, 30, 33, 35, 41, 46 })
+        {
+            IMainGameHost host = EnterMachine(machineNO);
+            IDictionary reply = null;
+            EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            try
+            {
+                Assert.True(UICamera.Click(Button("SPIN")));
+                Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply on machine " + machineNO);
+            }
+            finally
+            {
+                NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            }
+            int[] reels = Ints(reply["reels"]);
+            GameData gd = GameData.Instance;
+            Func<int[][]> shown = host is MainGameHostVer2 ver2
+                ? () => ver2.m_WheelStateController.m_WheelManager.Wheels.Select(w => w.GetWheelNowResult()).ToArray()
+                : () => ((MainGameHost)host).WheelControl.m_WheelAry.Select(w => w.GetWheelNowResult()).ToArray();
+            Func<bool> onResult = () => shown().Select((codes, i) => codes.SequenceEqual(reels.Skip(i * codes.Length).Take(codes.Length)
+                .Select(c => gd.convertToResultIndex(gd.convertToSymbolIndex(c))))).All(b => b);
+            Assert.True(Host.RunUntil(onResult, 20f), "machine " + machineNO + " did not stop on the server's reels");
+        }
     }
 
     [Fact]
