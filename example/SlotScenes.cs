@@ -30,6 +30,11 @@ public static class SlotScenes
         { "G33_DataSet", new[] { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3 } },
     };
 
+    // The fever symbol's result code (FeverGameBase.iFeverID), by machine, for the titles whose fever class reads it (to
+    // count, frame or pay it as a wild), as each title's data gives its fever symbol: G18, G19 and G24 the scatter (2),
+    // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
+    static readonly Dictionary<int, int> s_FeverIDs = new Dictionary<int, int> { { 17, 2 }, { 18, 2 }, { 23, 2 }, { 32, 3 }, { 33, 4 }, { 37, 3 } };
+
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     /// <summary>
@@ -134,6 +139,15 @@ public static class SlotScenes
 
         BuildControls(scene);
         BuildSharePanel(scene);
+        int feverID;
+        if (s_FeverIDs.TryGetValue(machineNO, out feverID))
+        {
+            foreach (var go in scene.GetRootGameObjects())
+            {
+                var fever = go.GetComponent(SceneTable.FindType("FeverGameBase"));
+                if (fever != null) Set(fever, "iFeverID", feverID);
+            }
+        }
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
         var help = Root(scene, "GameHelp");

@@ -944,7 +944,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
     }
 
-    protected void SetPlayMode(NewAwardProcessCtrl.PlayMode mode)
+    protected virtual void SetPlayMode(NewAwardProcessCtrl.PlayMode mode)
     {
         if (NewAwardProcessCtrl.Instance != null)
         {

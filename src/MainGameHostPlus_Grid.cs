@@ -31,6 +31,15 @@ public class MainGameHostPlus_Grid : MainGameHost
         }
     }
 
+    /// <summary>
+    /// The cells spin and stop as free spins do while the free game runs.
+    /// </summary>
+    protected override void SetPlayMode(NewAwardProcessCtrl.PlayMode mode)
+    {
+        base.SetPlayMode(mode);
+        NowPlayMode = mode == NewAwardProcessCtrl.PlayMode.FreeGame ? SlotGame.GamePlayMode.FreeGame : SlotGame.GamePlayMode.Normal;
+    }
+
     protected override IDictionary GetStartGameData()
     {
         if (!GameManager.m_bIsNetworkMode)

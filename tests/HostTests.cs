@@ -18,6 +18,22 @@ public class HostTests
     }
 
     [Fact]
+    public void Feature_GetsTheMainGameBack_AndTheNextSpinRuns()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(19);     // G20 WildWedding
+        Wedding_FeatureRemote feature = UnityEngine.Object.FindObjectOfType<Wedding_FeatureRemote>();
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 1));
+        IDictionary reply = SlotTests.Spin(host);
+        Assert.True(reply.Contains("feature_map"), "the server started no feature");
+        // the wedding waits in its end for the main game to take control back, and only then ends
+        Assert.True(feature.IsMainControlBack);
+        Assert.True(feature.IsEnding);
+        Assert.False(feature.IsPlaying);
+        Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
+        SlotTests.Spin(host);
+    }
+
+    [Fact]
     public void FreeSpins_RunTheirCountWithoutTheBet_AndEndInTheMainGame()
     {
         IMainGameHost host = SlotTests.EnterMachine(0);
