@@ -19,11 +19,12 @@ public class SlotTests
     internal static IMainGameHost EnterMachine(int machineNO)
     {
         GameServer.Server server = GameFixture.Boot();
-        int level = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1).m_iLimitedLevel;
-        if (PlayerData.Instance.m_iLvNum < level)
+        GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
+        if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
         {
-            // The new player is raised to the machine's level on the server, and the device logs in again.
-            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, level));
+            // The new player is raised to the machine's level and VIP tier on the server, and the device logs in again.
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, Math.Max(game.m_iLimitedLevel, PlayerData.Instance.m_iLvNum)));
+            if (PlayerData.Instance.m_iVIPType < game.m_iVipLock) Assert.True(server.RaiseVip(PlayerData.Instance.m_sAutoID, game.m_iVipLock));
             GameFixture.BootToLobby(Host.DeviceId, true);
         }
         GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);

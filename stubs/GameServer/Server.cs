@@ -126,6 +126,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: gives the player the VIP points (as purchases and spins earn them) of a VIP tier. False for an unknown player.</summary>
+        public bool RaiseVip(string arkId, int vipType)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null || vipType < 0 || vipType >= Player.VipThresholds.Length) return false;
+                p.AddVipPoints(Player.VipThresholds[vipType] - p.VipPoint);
+                return true;
+            }
+        }
+
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
         /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
