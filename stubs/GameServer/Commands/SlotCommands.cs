@@ -75,7 +75,13 @@ namespace GameServer.Commands
             var s = c.P.Slot;
             if (s == null) return Reply.Error(Status.Failed, "no game started");
             if (s.Bonus != null) return Reply.Error(Status.Failed, "a bonus game is waiting");
-            if (s.Fever != null) return Reply.Error(Status.Failed, "a fever game is running");
+            if (s.Fever != null)
+            {
+                // a fever the client spins past (its scene has none to resume) is played out here, so it never holds the player
+                bool finished = false;
+                for (int i = 0; i < FeverPlayOutMax && !finished; i++) s.Fever.Next(c.Rng, 0, out finished);
+                EndFever(c, s);
+            }
 
             int betId = c.D.Int("bet_id", s.BetId);
             int lines = c.D.Int("bet_lines", s.Lines);
@@ -349,18 +355,24 @@ namespace GameServer.Commands
                 ["fever_id"] = kind,
                 ["fever_map"] = map,
             };
-            if (finished)
-            {
-                if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, f.Win, 0);
-                else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += f.Win; c.P.Tour.Score += f.Win; }
-                else c.P.Balance += f.Win;
-                c.P.TotalWin += f.Win;
-                c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, f.Win);
-                s.Fever = null;
-            }
+            if (finished) EndFever(c, s);
             data["user_info"] = TourUserInfo(c);
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
+        }
+
+        const int FeverPlayOutMax = 1000;
+
+        /// <summary>The fever's win is paid and the fever is over.</summary>
+        static void EndFever(Ctx c, SlotSession s)
+        {
+            var f = s.Fever;
+            if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, f.Win, 0);
+            else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += f.Win; c.P.Tour.Score += f.Win; }
+            else c.P.Balance += f.Win;
+            c.P.TotalWin += f.Win;
+            c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, f.Win);
+            s.Fever = null;
         }
 
         /// <summary>Drops a pending bonus or fever of the current title (the client's test reset).</summary>
