@@ -1,9 +1,9 @@
 /// <summary>
 /// G28 Easter's rules (the default reels, 5x3, 40 lines, Easter_FeverGame's line count): the regular
 /// symbols 10 to 19 (10 pays most; Easter_SymbolSoundController plays 10 to 12), the wild (1), the scatter (2,
-/// Easter_FeverGame's cons_nScatterID) on reels 0, 2 and 4 for the free game, and the egg (4, the symbol
-/// Easter_SymbolSoundController keeps silent), the fever symbol: on two reels in rows 1 to 3 it starts the
-/// lock-reel fever.
+/// Easter_FeverGame's cons_nScatterID) on reels 0, 2 and 4 for the free game, and the fever symbol (4, for
+/// Easter_FeverGame.FeverSymbolID; the symbol Easter_SymbolSoundController keeps silent): on two reels in rows 1
+/// to 3 it starts the lock-reel fever.
 /// </summary>
 public class G28_DataSet : SlotDataSet
 {

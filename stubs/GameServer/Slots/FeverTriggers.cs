@@ -25,7 +25,7 @@ namespace GameServer.Slots
             32 => 10,       // G32_FeverGame._FeverSymbolID (reel 0 stacked)
             34 => 4,        // G34_FeverGame.FeverSymbolID[0] (reels 2, 3, 4 look for 4, 5, 6)
             35 => -1,       // G35: any symbol on the four corners
-            28 => 4,        // Easter: the egg its strips hold (G28_DataSet)
+            28 => 4,        // Easter_FeverGame.FeverSymbolID: the 4 its strips hold (G28_DataSet)
             31 => 2,        // IntoTheMine: the diamond G31_FeverTransitCtrl locks
             _ => set.BonusId,
         };
