@@ -83,7 +83,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game48_HelloDoggy_MG", 47, SlotScenes.Stack.Default, null);
 
         // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.
-        BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main");
+        BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main").Setup += BonusCoreScenes.G01;
         BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain", "AudioManager").Setup += BonusScenes.Ocean;
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");
@@ -96,7 +96,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game16_HomeRunBaseball_BG", "BonusGame", "BaseballBonusGame");
         BonusScenes.Add(table, "Game18_WeAreHeroines_BG", "BonusGame", "Heroines_BG_GameManager");
         BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain");
-        BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager");
+        BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager").Setup += BonusCoreScenes.G21;
         BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore");
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");
         BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// A frame timeline (as a Flash movie clip): it plays frames at FrameRate from the frame it is sent
 /// to and stops at the next stop frame or at its end, disabling itself. Each frame reached is told
-/// to the object's scripts (OnTimeLineFrame) so they can start their effects.
+/// to the object's scripts (OnTimeLineFrame) so they can start their effects, and the frame's events (Events) call
+/// their receivers' methods by name.
 /// </summary>
 public class UITimeLine : MonoBehaviour
 {
@@ -13,6 +14,20 @@ public class UITimeLine : MonoBehaviour
     /// Frames where playing stops (the end of each part of the timeline).
     /// </summary>
     public int[] StopFrames = new int[0];
+    /// <summary>
+    /// Methods called when a frame is reached: the receiver (this object when unset), the method's name and the
+    /// argument it takes, if any.
+    /// </summary>
+    public FrameEvent[] Events = new FrameEvent[0];
+
+    [System.Serializable]
+    public class FrameEvent
+    {
+        public int Frame;
+        public GameObject Receiver;
+        public string Method;
+        public object Arg;
+    }
 
     private int m_iFrame;
     private float m_fDelta;
@@ -27,14 +42,14 @@ public class UITimeLine : MonoBehaviour
         m_iFrame = Mathf.Clamp(iFrame, 0, Length);
         m_fDelta = 0f;
         enabled = true;
-        SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+        Reached();
     }
 
     public void GotoAndStopFrame(int iFrame)
     {
         m_iFrame = Mathf.Clamp(iFrame, 0, Length);
         enabled = false;
-        SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+        Reached();
     }
 
     void Update()
@@ -48,10 +63,22 @@ public class UITimeLine : MonoBehaviour
         {
             m_fDelta -= 1f / FrameRate;
             m_iFrame++;
-            SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+            Reached();
             if (m_iFrame >= Length || System.Array.IndexOf(StopFrames, m_iFrame) >= 0)
             {
                 enabled = false;
+            }
+        }
+    }
+
+    private void Reached()
+    {
+        SendMessage("OnTimeLineFrame", m_iFrame, SendMessageOptions.DontRequireReceiver);
+        foreach (FrameEvent e in Events)
+        {
+            if (e.Frame == m_iFrame)
+            {
+                (e.Receiver != null ? e.Receiver : gameObject).SendMessage(e.Method, e.Arg, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

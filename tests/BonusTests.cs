@@ -14,7 +14,7 @@ using Xunit;
 public class BonusTests
 {
     /// <summary>Enters the machine, forces the bonus and taps SPIN; steps until the bonus scene is loaded. The balance after the spin.</summary>
-    static double EnterBonus(int machineNO)
+    internal static double EnterBonus(int machineNO)
     {
         SlotTests.EnterMachine(machineNO);
         Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
@@ -38,7 +38,7 @@ public class BonusTests
     /// Taps the first item that takes a tap, every half second (as a player taps on while the game shows a pick), until
     /// the game is over.
     /// </summary>
-    static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float seconds = 300f) where T : Component
+    internal static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float seconds = 300f) where T : Component
     {
         float end = Time.unscaledTime + seconds;
         while (!over() && Time.unscaledTime < end)
@@ -51,7 +51,7 @@ public class BonusTests
     }
 
     /// <summary>Taps the result page and steps until the main game waits for a spin; the balance holds the bonus win.</summary>
-    static void BackToMainGame(GameObject result, double balanceBefore, double win)
+    internal static void BackToMainGame(GameObject result, double balanceBefore, double win)
     {
         Assert.True(win > 0);
         Assert.Equal(balanceBefore + win, GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID));

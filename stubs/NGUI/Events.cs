@@ -151,6 +151,7 @@ public class UICamera : MonoBehaviour
     public static bool Click(GameObject go, Vector2 screenPos)
     {
         if (!CanReceive(go)) return false;
+        UnityEngine.Hosting.Host.Pointer = screenPos;
         currentTouch = new MouseOrTouch { pos = screenPos, lastPos = screenPos, current = go, pressed = go };
         hoveredObject = go;
         Notify(go, "OnPress", true);

@@ -37,6 +37,16 @@ namespace GameServer.Slots
             {
                 2 => new OceanBonus(),
                 4 => new MafiaBonus(),
+                1 => new ClothBonus(),
+                3 => new DishBonus(),
+                9 => new PirateBonus(),
+                13 => new DragonBonus(),
+                15 => new AirFighterBonus(),
+                16 => new BaseballBonus(),
+                18 => new HeroinesBonus(),
+                19 => new CandyBonus(),
+                21 => new ChestBonus(),
+                37 => new ZombieBonus(),
                 _ => null,
             };
             if (own != null)

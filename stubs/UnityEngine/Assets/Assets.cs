@@ -32,6 +32,20 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
         public void SampleAnimation(GameObject go, float time) { }
+        // The clip's events, sent by name to the playing object's scripts as its time passes (Animation).
+        public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
+        public void AddEvent(AnimationEvent evt) { var l = new System.Collections.Generic.List<AnimationEvent>(events) { evt }; events = l.ToArray(); }
+    }
+
+    public sealed class AnimationEvent
+    {
+        public string functionName { get; set; }
+        public float time { get; set; }
+        public string stringParameter { get; set; }
+        public float floatParameter { get; set; }
+        public int intParameter { get; set; }
+        public Object objectReferenceParameter { get; set; }
+        public SendMessageOptions messageOptions { get; set; }
     }
 
     public sealed class Font : Object

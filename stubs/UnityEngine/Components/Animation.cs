@@ -12,6 +12,7 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         internal float startedAt = -1f;
+        internal int eventsSent;
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
@@ -84,7 +85,30 @@ namespace UnityEngine
             var s = State(animation);
             s.enabled = true;
             s.startedAt = Time.time;
+            s.eventsSent = 0;
+            if (!s_playing.Contains(this)) s_playing.Add(this);
             return true;
+        }
+
+        // The clips' events (AnimationClip.AddEvent) of the states that play, sent once their time is reached (each frame).
+        static readonly List<Animation> s_playing = new List<Animation>();
+        internal static void SendEvents()
+        {
+            foreach (var a in s_playing.ToArray())
+            {
+                if (a == null) { s_playing.Remove(a); continue; }
+                if (!a.gameObject.activeInHierarchy) continue;
+                foreach (var s in a.m_states.ToArray())
+                {
+                    if (!s.enabled || s.startedAt < 0f) continue;
+                    var events = s.clip.events;
+                    while (s.eventsSent < events.Length && events[s.eventsSent].time <= s.time)
+                    {
+                        var e = events[s.eventsSent++];
+                        a.SendMessage(e.functionName, e.messageOptions);
+                    }
+                }
+            }
         }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }

@@ -37,6 +37,18 @@ namespace UnityEngine.Hosting
         // Every log line (Debug.Log..., exceptions from scripts): type, message, stack trace. Null: dropped.
         public static Action<LogType, string, string> Sink { get; set; } = ConsoleSink;
 
+        // The pointer's screen position (Input.mousePosition): where the last tap was played (UICamera.Click).
+        public static Vector3 Pointer { get; set; }
+
+        // Gives a part a scene row builds (a component it adds under the scene's roots) what loading gives the roots: blank
+        // placeholders for its unset references, the scene's root components for references of their type.
+        public static void Fill(Component c)
+        {
+            var roots = new System.Collections.Generic.List<Component>();
+            foreach (var go in SceneManagement.SceneManager.GetActiveScene().GetRootGameObjects()) roots.AddRange(go.GetComponents<Component>());
+            Placeholders.Fill(c, roots, 0);
+        }
+
         // Runs before the boot scene loads: the place to point server addresses at this machine.
         public static event Action BeforeBoot;
 

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input; there is no touch screen, and a key is down while the host holds it
+// Stand-in for the Unity engine: Input; there is no touch screen: the pointer is where the host played the last tap
+// (Host.Pointer), and a key is down while the host holds it
 // (Host.KeysHeld: the device's back key is Escape).
 namespace UnityEngine
 {
@@ -17,7 +18,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return Hosting.Host.Pointer; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }

@@ -38,6 +38,7 @@ namespace UnityEngine.Runtime
             }
             Send(running, "Update");
             Invokes.Run();
+            Animation.SendEvents();
             Coroutines.Resume(Coroutine.Phase.Update);
             Send(Running(), "LateUpdate");
             Coroutines.Resume(Coroutine.Phase.EndOfFrame);
