@@ -30,6 +30,7 @@ public class BonusCoreTests
         BonusTests.BackToMainGame(OK(page), balance, win);
     }
 
+
     [Fact]
     public void G01_ClothPanels_GhostsTakeTheLives()
     {
@@ -38,5 +39,19 @@ public class BonusCoreTests
         Assert.True(UICamera.Click(OK(core._CommentObj)));
         BonusTests.Pick<Fabric>(f => f.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
+
+    [Fact]
+    public void G21_Chests_ThreePicksOrTakeAll()
+    {
+        double balance = BonusTests.EnterBonus(20);
+        AladdinBonusCore core = Core<AladdinBonusCore>();
+        Assert.True(UICamera.Click(core._CommentObj));
+        BonusTests.Pick<AladdinChestManager>(m => core.CanPress ? m.m_SelectChestList.Where((c, i) => !m.m_bIsOpenChestAry[i]).FirstOrDefault() : null,
+            () => core._ResultObj.activeSelf);
+        AladdinPageComment page = core._ResultObj.GetComponent<AladdinPageComment>();
+        double win = core._TotalWin.m_iPoints * core.PerLineBet;
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BonusTests.BackToMainGame(core._ResultObj, balance, win);
     }
 }
