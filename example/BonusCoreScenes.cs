@@ -140,6 +140,24 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "PageComment");
     }
 
+    // G03 Fastfood: five covered dishes (ItemBox1..5, each a cover, its points and its dish), the start and result pages.
+    public static void G03(Scene s)
+    {
+        Audio();
+        var core = Root(s, "FoodMain");
+        var box = (Component)Get(core, "_ItemBox");
+        Set(box, "Score", Many(5, i => 0));
+        for (int i = 1; i <= 5; i++)
+        {
+            var item = Child(box.gameObject, "ItemBox" + i);
+            var cover = Part(item, "Cover", "UISprite", "TweenAlpha", "BoxCollider", "Cover");
+            Set(cover.GetComponent("Cover"), "_Score", Part(item, "Score", "UILabel", "Food_Score").GetComponent("Food_Score"));
+            Set(cover.GetComponent("Cover"), "_Item", Filled(Part(item, "Dish", "UISprite", "Item")).GetComponent("Item"));
+        }
+        Page(core, "_CommentObj", "OnOkay");
+        ResultPage(core, "_ResultObj", "PageComment");
+    }
+
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method)
     {
         return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method };

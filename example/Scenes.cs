@@ -84,6 +84,7 @@ public static class Scenes
 
         // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.
         BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main").Setup += BonusCoreScenes.G01;
+        BonusScenes.Add(table, "Game03_Fastfoodrestaurant_BG", "BonusGame", "FoodMain").Setup += BonusCoreScenes.G03;
         BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain", "AudioManager").Setup += BonusScenes.Ocean;
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");

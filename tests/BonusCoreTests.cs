@@ -54,4 +54,14 @@ public class BonusCoreTests
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BonusTests.BackToMainGame(core._ResultObj, balance, win);
     }
+
+    [Fact]
+    public void G03_CoveredDishes_StagesUntilABug()
+    {
+        double balance = BonusTests.EnterBonus(2);
+        FoodMain core = Core<FoodMain>();
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<Cover>(c => c.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
 }
