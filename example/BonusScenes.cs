@@ -2,6 +2,7 @@
 // itself by name ("BonusGame", or the name its Instance looks for), and the scene's other root components.
 // A title's builder (added to the row's Setup) writes what its scene file holds beyond the placeholders: the pick
 // items, lives, windows, cutscenes and buttons, with the inspector values the core reads.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -160,16 +161,71 @@ public static class BonusScenes
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "PageComment");
     }
 
-    /// <summary>The result window (WindowEffect) and its page (a Comment kind) with the win and rule labels, tapped to leave.</summary>
+    /// <summary>
+    /// G05 and G11 (MarcoPolo_GameCore, HaGameCore): five stages of one pick (the actor, three stages of multiples, the
+    /// multiplier), each its item set (Actor1..n: the grid, its light and score), no lives, the cutscenes and the result.
+    /// </summary>
+    public static Action<Scene> MarcoPolo(string coreClass) => s =>
+    {
+        var core = Root(s, coreClass);
+        int[] items = { 5, 5, 5, 5, 3 };
+        var stages = new GameObject[items.Length];
+        var sets = Array.CreateInstance(SceneTable.FindType("MarcoPolo_ItemSet"), items.Length);
+        for (int st = 0; st < items.Length; st++)
+        {
+            stages[st] = Child(core.gameObject, "Stage" + st);
+            var set = AddC(stages[st], "MarcoPolo_ItemSet");
+            Set(set, "Score", new List<int>(new int[items[st]]));
+            Set(set, "_AllItemObj", new List<GameObject>());
+            for (int i = 1; i <= items[st]; i++)
+            {
+                var actor = Child(stages[st], "Actor" + i);
+                AddC(actor, "UnityEngine.BoxCollider");
+                var grid = Child(actor, "Grid");
+                AddC(grid, "UISprite");
+                Still(grid, "TweenAlpha");
+                var light = Child(actor, "Light");
+                AddC(light, "UISprite");
+                Still(light, "UISpriteAnimationPlus");
+                var score = Child(actor, "Score");
+                AddC(score, "UILabelPlus");
+                var item = AddC(actor, "HaItem");
+                Set(item, "_ItemObj", grid);
+                Set(item, "_SelectObj", light);
+                Set(item, "_Score", AddC(score, "HaScore"));
+            }
+            sets.SetValue(set, st);
+        }
+        Set(core, "_StageObjAry", stages);
+        Set(core, "_ItemSetAry", sets);
+        Set(core, "_ItemSet", sets.GetValue(0));
+        Set(core, "GameStageOfCredit", new[] { 1, 2, 3, 4 });
+        Set(core, "_Life", null);
+        AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "MarcoPolo_Comment");
+    };
+
+    /// <summary>
+    /// The result window (WindowEffect) and its page with the win and rule labels, tapped to leave: a Comment kind sends
+    /// OnOkay through its button and closes its tables, another kind calls it itself.
+    /// </summary>
     static Component ResultPage(GameObject result, GameObject core, string commentClass)
     {
         Window(result, core);
-        var page = Button(Child(result, "Page"), core, "OnOkay");
+        var page = Child(result, "Page");
+        AddC(page, "UnityEngine.BoxCollider");
         var comment = AddC(page, commentClass);
         Set(comment, "_BonusWin", AddC(Child(page, "BonusWin"), "UILabelPlus"));
         Set(comment, "_Rule", AddC(Child(page, "Rule"), "UILabelPlus"));
-        Set(comment, "BgPayTable", result);
-        Set(comment, "BgEndTable", result);
+        if (SceneTable.FindType("Comment").IsInstanceOfType(comment))
+        {
+            Button(page, core, "OnOkay");
+            Set(comment, "BgPayTable", result);
+            Set(comment, "BgEndTable", result);
+        }
         return comment;
     }
 }

@@ -38,12 +38,12 @@ public class BonusTests
     /// Taps the first item that takes a tap, every half second (as a player taps on while the game shows a pick), until
     /// the game is over.
     /// </summary>
-    static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float seconds = 300f) where T : Component
+    static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float interval = 0.5f) where T : Component
     {
-        float end = Time.unscaledTime + seconds;
+        float end = Time.unscaledTime + 300f;
         while (!over() && Time.unscaledTime < end)
         {
-            Host.Run(0.5f);
+            Host.Run(interval);
             GameObject next = UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
             if (next != null && !over()) UICamera.Click(next);
         }
@@ -69,7 +69,7 @@ public class BonusTests
     {
         double balance = EnterBonus(1);
         OceanComment page = null;
-        Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null);
+        Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null && page._BonusWin.text != "");
         float win = OceanMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
@@ -79,10 +79,33 @@ public class BonusTests
     public void Bank_FifteenBanksThreeLives_PaysTheMultipleTimesTheLineBet()
     {
         double balance = EnterBonus(3);
-        Pick<BankBonus>(b => b.gameObject, () => UnityEngine.Object.FindObjectOfType<PageComment>() != null);
-        PageComment page = UnityEngine.Object.FindObjectOfType<PageComment>();
+        PageComment page = null;
+        Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
         float win = BankMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
+    }
+
+    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each (the player waits out each reveal).</summary>
+    static void PlayMarcoPolo(int machineNO)
+    {
+        double balance = EnterBonus(machineNO);
+        MarcoPolo_Comment page = null;
+        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 3f);
+        float win = MarcoPolo_GameCore.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void HappyHours_StagesOfOnePick_PaysTheSumTimesTheMultiplier()
+    {
+        PlayMarcoPolo(4);
+    }
+
+    [Fact]
+    public void MarcoPolo_StagesOfOnePick_PaysTheSumTimesTheMultiplier()
+    {
+        PlayMarcoPolo(10);
     }
 }

@@ -37,6 +37,7 @@ namespace GameServer.Slots
             {
                 2 => new OceanBonus(),
                 4 => new MafiaBonus(),
+                5 or 11 => new MarcoPoloBonus(),
                 _ => null,
             };
             if (own != null)
