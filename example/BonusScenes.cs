@@ -1,5 +1,6 @@
 // The machines' bonus games (GameConfig's _BG scene names): the title's bonus core on the root object it finds
-// itself by name ("BonusGame", or the name its Instance looks for), and the scene's other root components.
+// itself by name ("BonusGame", or the name its Instance looks for), with the scene's BonusGame, and the scene's other
+// root components.
 // A title's builder (added to the row's Setup) writes what its scene file holds beyond the placeholders: the pick
 // items, lives, windows, cutscenes and buttons, with the inspector values the core reads.
 using System;
@@ -19,7 +20,11 @@ public static class BonusScenes
         def.Setup = s =>
         {
             foreach (var go in s.GetRootGameObjects())
-                if (go.name == typeName) go.name = objectName;
+            {
+                if (go.name != typeName) continue;
+                go.name = objectName;
+                AddC(go, "BonusGame");   // the scene's BonusGame, alive while the bonus is shown
+            }
         };
         return def;
     }
