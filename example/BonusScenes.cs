@@ -214,6 +214,84 @@ public static class BonusScenes
     };
 
     /// <summary>
+    /// G06 (MoGameCore): the first stage's wheel (twelve slots, its spin button, the score show) and the second stage's
+    /// three items (Actor1..3, each its score and actor), the cutscenes and the result page.
+    /// </summary>
+    public static void Monster(Scene s)
+    {
+        var core = Root(s, "MoGameCore");
+        var stage1 = (GameObject)Get(core, "_StageObj");
+        var stage2 = (GameObject)Get(core, "_StageObj2");
+        var wheelSet = MoItemSet(stage1, 12);
+        AddC(wheelSet.gameObject, "UnityEngine.Animation");
+        Set(wheelSet, "ItemType", new List<int>(new int[12]));
+        Set(wheelSet, "AllType", new List<string> { "Drink0", "Drink1", "Drink2", "Drink3", "Drink4", "Drink5", "Drink6", "Drink7" });
+        var trigger = Child(wheelSet.gameObject, "Trigger");
+        AddC(trigger, "UnityEngine.BoxCollider");
+        Set(wheelSet, "Trigger", AddC(trigger, "MoTrigger"));
+        var wheel = AddC(Child(wheelSet.gameObject, "Wheel"), "MoWheel");
+        Set(wheel, "m_ItemSet", wheelSet);
+        Set(wheelSet, "Wheel", wheel);
+        var show = Child(wheelSet.gameObject, "ScoreAnimation");
+        AddC(show, "UnityEngine.Animation");
+        var anim = AddC(show, "MoAnimation");
+        Set(anim, "_Drink", AddC(Child(show, "Drink"), "UISprite"));
+        var label = Child(show, "Score");
+        AddC(label, "UILabel");
+        Set(anim, "_ScoreObj", label);
+        Set(anim, "_NextStageObj", Child(show, "NextStage"));
+        var spin = Child(show, "Wheel");
+        AddC(spin, "UISprite");
+        Still(spin, "UISpriteAnimationPlus");
+        Set(anim, "_WheelObj", spin);
+        Set(wheelSet, "ScoreAnimation", anim);
+        Set(core, "_ItemSet", wheelSet);
+
+        var pickSet = MoItemSet(stage2, 3);
+        for (int i = 1; i <= 3; i++)
+        {
+            var actor = Child(pickSet.gameObject, "Actor" + i);
+            AddC(actor, "UISprite");
+            Still(actor, "TweenAlpha");
+            AddC(actor, "UnityEngine.BoxCollider");
+            var figure = Child(actor, "Figure");
+            Set(AddC(figure, "MoActor"), "AllAct", new List<GameObject>());
+            var score = Child(actor, "Score");
+            AddC(score, "UILabel");
+            var item = AddC(actor, "MoItem");
+            Set(item, "_Score", AddC(score, "MoScore"));
+            Set(item, "_ItemObj", figure);
+        }
+        Set(core, "_ItemSet2", pickSet);
+        stage2.SetActive(false);
+
+        AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        var result = (GameObject)Get(core, "_ResultObj");
+        Window(result, core.gameObject);
+        var page = Child(result, "Page");
+        AddC(page, "UnityEngine.BoxCollider");
+        AddC(Child(page, "BonusWin"), "UILabelPlus");
+        AddC(Child(page, "Rule"), "UILabelPlus");
+        AddC(page, "MoComment");
+    }
+
+    /// <summary>A G06 item set (MoItemSet) of n scores under the stage, its lists as a scene file holds them.</summary>
+    static Component MoItemSet(GameObject stage, int n)
+    {
+        var set = AddC(Child(stage, "ItemSet"), "MoItemSet");
+        Set(set, "Score", new List<int>(new int[n]));
+        foreach (var list in new[] { "ItemType", "_AllItemObj", "AttachList", "AttachMode", "AllType" })
+        {
+            var type = ((System.Reflection.FieldInfo)Member(set.GetType(), list)).FieldType;
+            Set(set, list, Activator.CreateInstance(type));
+        }
+        return set;
+    }
+
+    /// <summary>
     /// The result window (WindowEffect) and its page with the win and rule labels, tapped to leave: a Comment kind sends
     /// OnOkay through its button and closes its tables, another kind calls it itself.
     /// </summary>

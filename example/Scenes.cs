@@ -87,7 +87,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain", "AudioManager").Setup += BonusScenes.Ocean;
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("HaGameCore");
-        BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore");
+        BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore", "AudioManager").Setup += BonusScenes.Monster;
         BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
         BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain");
         BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("MarcoPolo_GameCore");

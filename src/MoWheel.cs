@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// G06 bonus: the wheel: Part slots, each with a score and an item type. It turns from StartWheel until its
-/// spin time has run and its target slot is known (StartWheel(index) or SetTargetType), then tells its item set
+/// spin time has run and its target slot is known (StartWheel(index), or SetTargetType with the score drawn), then tells its item set
 /// (MoItemSet.OnWheelStop), which stops it on the target.
 /// </summary>
 public class MoWheel : MonoBehaviour
@@ -45,10 +45,10 @@ public class MoWheel : MonoBehaviour
         m_Score[nIndex] = nPoint;
     }
 
-    /// <summary>The slot the wheel must stop on, once the server has told it.</summary>
-    public void SetTargetType(int nTarget)
+    /// <summary>The server has drawn a score: the wheel stops on the first slot that holds it.</summary>
+    public void SetTargetType(int nScore)
     {
-        Target = nTarget;
+        Target = m_Score.IndexOf(nScore);
     }
 
     public void Reset(List<int> itemType)

@@ -4,6 +4,7 @@
 // tapped, and the main game back, ready to spin, with the win on the balance.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -40,11 +41,16 @@ public class BonusTests
     /// </summary>
     static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float interval = 0.5f) where T : Component
     {
+        Pick(() => UnityEngine.Object.FindObjectsOfType<T>().Select(target), over, interval);
+    }
+
+    static void Pick(Func<IEnumerable<GameObject>> targets, Func<bool> over, float interval = 0.5f)
+    {
         float end = Time.unscaledTime + 300f;
         while (!over() && Time.unscaledTime < end)
         {
             Host.Run(interval);
-            GameObject next = UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
+            GameObject next = targets().FirstOrDefault(UICamera.CanReceive);
             if (next != null && !over()) UICamera.Click(next);
         }
         Assert.True(over(), "the bonus did not end; " + GameFixture.LastLines(10));
@@ -107,5 +113,18 @@ public class BonusTests
     public void MarcoPolo_StagesOfOnePick_PaysTheSumTimesTheMultiplier()
     {
         PlayMarcoPolo(10);
+    }
+
+    [Fact]
+    public void Monster_WheelSpinsThenAPickOfThree_PaysTheSumTimesThePick()
+    {
+        double balance = EnterBonus(5);
+        MoComment page = null;
+        Pick(() => UnityEngine.Object.FindObjectsOfType<MoTrigger>().Select(t => t.gameObject)
+            .Concat(UnityEngine.Object.FindObjectsOfType<MoItem>().Select(i => i.gameObject)),
+            () => (page = UnityEngine.Object.FindObjectOfType<MoComment>()) != null && page._BonusWinObj.GetComponent<UILabel>().text != "", 2f);
+        float win = MoGameCore.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWinObj.GetComponent<UILabel>().text);
+        BackToMainGame(page.gameObject, balance, win);
     }
 }

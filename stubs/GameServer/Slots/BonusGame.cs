@@ -38,6 +38,7 @@ namespace GameServer.Slots
                 2 => new OceanBonus(),
                 4 => new MafiaBonus(),
                 5 or 11 => new MarcoPoloBonus(),
+                6 => new MonsterBonus(),
                 _ => null,
             };
             if (own != null)
