@@ -50,6 +50,15 @@ public static class BonusScenes
         return go;
     }
 
+    /// <summary>A child with the components a scene file gives it; its tweens and sprite animations wait, off, until played.</summary>
+    static GameObject Part(GameObject parent, string name, params string[] classes)
+    {
+        var go = Child(parent, name);
+        foreach (var c in classes)
+            if (AddC(go, c) is Behaviour b && (b is UITweener || c == "UISpriteAnimationPlus")) b.enabled = false;
+        return go;
+    }
+
     /// <summary>A tween (or other behaviour) that waits, off, until its script plays it.</summary>
     static Component Still(GameObject go, string className)
     {
@@ -292,6 +301,89 @@ public static class BonusScenes
     }
 
     /// <summary>
+    /// G25 (HalloWin_BG_BonusGameCore): three doors (each its character and fail marks) and a spider, fifteen pumpkins
+    /// under leaves (each its pumpkin, frog and gold prop), the score ladder with its tag, four lives, the three
+    /// characters, the end cutscene and the result page.
+    /// </summary>
+    public static void HalloWin(Scene s)
+    {
+        var core = Root(s, "HalloWin_BG_BonusGameCore");
+        var choose = (Component)Get(core, "_ChooseMgr");
+        var doors = (System.Collections.IList)Get(choose, "_Items");
+        for (int i = 0; i < 3; i++)
+        {
+            var door = AddC(Part(choose.gameObject, "Door" + (i + 1), "UnityEngine.BoxCollider"), "HalloWin_BG_ChooseItem");
+            Set(door, "DoorID", i);
+            Set(door, "_Mgr", choose);
+            Set(door, "_Background", Part(door.gameObject, "Background", "UISprite"));
+            Set(door, "_Character", Part(door.gameObject, "Character", "UISprite", "TweenColor"));
+            Set(door, "_Door", Part(door.gameObject, "Door", "UISprite", "UISpriteAnimationPlus"));
+            var fails = (System.Collections.IList)Get(door, "_FailIcon");
+            for (int k = 1; k <= 4; k++) fails.Add(Part(door.gameObject, "Fail" + k, "UISprite"));
+            doors.Add(door);
+        }
+        ((System.Collections.IList)Get(choose, "_Spiders")).Add(AddC(Part(choose.gameObject, "Spider", "TweenPosition", "UnityEngine.AudioSource"), "HalloWin_BG_Spider"));
+
+        var select = (Component)Get(core, "_SelectMgr");
+        var pumpkins = (System.Collections.IList)Get(select, "_AllSelectItems");
+        for (int i = 1; i <= 15; i++)
+        {
+            var item = AddC(Part(select.gameObject, "Select" + i, "UnityEngine.BoxCollider", "TweenColor"), "HalloWin_BG_SelectItem");
+            var go = item.gameObject;
+            Set(item, "_SelectMgr", select.gameObject);
+            Set(item, "TouchEffectTime", 0.5f);
+            Set(item, "_Leaf", Node(item, AddC(Part(go, "Leaf", "UISprite", "UISpriteAnimationPlus"), "HalloWin_BG_Leaf")));
+            Set(item, "_Pumpkin", Node(item, AddC(Part(go, "Pumpkin", "UISprite", "UISpriteAnimationPlus", "TweenColor", "TweenAlpha"), "HalloWin_BG_Pumpkin")));
+            var frog = Node(item, AddC(Child(go, "Frog"), "HalloWin_BG_Frog"));
+            Set(frog, "_Frog", Part(frog.gameObject, "Sprite", "UISprite", "UISpriteAnimationPlus", "TweenColor", "TweenAlpha"));
+            Set(frog, "_Fail", Part(frog.gameObject, "Fail", "TweenAlpha"));
+            Set(item, "_Frog", frog);
+            var prop = Node(item, AddC(Part(go, "Gold", "UnityEngine.Animation", "UnityEngine.AudioSource"), "HalloWin_BG_SpecialProp"));
+            Set(prop, "_PrewarmEffect", Child(prop.gameObject, "Prewarm"));
+            Set(prop, "_LoopEffect", Child(prop.gameObject, "Loop"));
+            Set(prop, "_Score", AddC(Part(prop.gameObject, "Score", "TweenColor"), "UILabel"));
+            Set(prop, "_Prop", AddC(Part(prop.gameObject, "Prop", "TweenColor"), "UISprite"));
+            Set(item, "_SpecialProp", prop);
+            pumpkins.Add(item);
+        }
+
+        var board = (Component)Get(core, "_ScoreBoard");
+        var labels = (System.Collections.IList)Get(board, "_AllScoreObj");
+        for (int i = 1; i <= 11; i++) labels.Add(AddC(Child(board.gameObject, "Score" + i), "UILabel"));
+        var tag = (Component)Get(board, "_WinTag");
+        Set(tag, "_ScoreMgr", board);
+        Set(tag, "_Frame", Part(tag.gameObject, "Frame", "TweenPosition"));
+        Set(tag, "_PumpkinIcon", Part(tag.gameObject, "PumpkinIcon", "UISprite", "TweenPosition", "UISpriteAnimationPlus"));
+
+        var lifes = (Component)Get(core, "_Lifes");
+        for (int i = 1; i <= 4; i++)
+        {
+            var life = Child(lifes.gameObject, "Life" + i);
+            ((System.Collections.IList)Get(lifes, "_AllLifeObj")).Add(life);
+            ((System.Collections.IList)Get(lifes, "_AllLifeIcon")).Add(AddC(Child(life, "Fail"), "UISprite"));
+        }
+        foreach (var name in new[] { "mummy", "sorceress", "vampire" })
+        {
+            var figure = AddC(Child(core.gameObject, name), "HalloWin_BG_Character");
+            Set(figure, "_SpriteObj", Part(figure.gameObject, "Sprite", "UISprite", "UISpriteAnimationPlus"));
+            Set(figure, "_CategoryName", name);
+            figure.gameObject.SetActive(false);
+            ((System.Collections.IList)Get(core, "_Characters")).Add(figure);
+        }
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "FIFA_BG_PageComment");
+    }
+
+    /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>
+    static Component Node(Component item, Component part)
+    {
+        if (part.GetType().GetField("_SelectNode") != null) Set(part, "_SelectNode", item);
+        return part;
+    }
+
+    /// <summary>
     /// The result window (WindowEffect) and its page with the win and rule labels, tapped to leave: a Comment kind sends
     /// OnOkay through its button and closes its tables, another kind calls it itself.
     /// </summary>
@@ -305,6 +397,7 @@ public static class BonusScenes
         Set(comment, "_Rule", AddC(Child(page, "Rule"), "UILabelPlus"));
         if (SceneTable.FindType("Comment").IsInstanceOfType(comment))
         {
+            Still(result, "TweenScale");
             Button(page, core, "OnOkay");
             Set(comment, "BgPayTable", result);
             Set(comment, "BgEndTable", result);

@@ -127,4 +127,19 @@ public class BonusTests
         Assert.Equal("$" + win.ToString("N0"), page._BonusWinObj.GetComponent<UILabel>().text);
         BackToMainGame(page.gameObject, balance, win);
     }
+
+    [Fact]
+    public void HalloWin_ADoorThenPumpkins_PaysTheLadderAndTheGold()
+    {
+        double balance = EnterBonus(24);
+        FIFA_BG_PageComment page = null;
+        // The doors stand over the pumpkins until the chosen one has opened.
+        Pick(() => UnityEngine.Object.FindObjectOfType<HalloWin_BG_ChooseManager>() != null
+            ? UnityEngine.Object.FindObjectsOfType<HalloWin_BG_ChooseItem>().Select(d => d.gameObject)
+            : UnityEngine.Object.FindObjectsOfType<HalloWin_BG_SelectItem>().Select(p => p.gameObject),
+            () => (page = UnityEngine.Object.FindObjectOfType<FIFA_BG_PageComment>()) != null && page._BonusWin.text != "", 3f);
+        float win = HalloWin_BG_BonusGameCore.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
 }

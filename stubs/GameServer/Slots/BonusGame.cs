@@ -39,6 +39,7 @@ namespace GameServer.Slots
                 4 => new MafiaBonus(),
                 5 or 11 => new MarcoPoloBonus(),
                 6 => new MonsterBonus(),
+                25 => new HalloWinBonus(),
                 _ => null,
             };
             if (own != null)
