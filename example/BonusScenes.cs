@@ -3,6 +3,7 @@
 // root components.
 // A title's builder (added to the row's Setup) writes what its scene file holds beyond the placeholders: the pick
 // items, lives, windows, cutscenes and buttons, with the inspector values the core reads.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -46,6 +47,15 @@ public static class BonusScenes
         Set(cut, "EventReceiver", receiver);
         Set(cut, "CallWhenFinished", callWhenFinished);
         go.SetActive(false);
+        return go;
+    }
+
+    /// <summary>A child with the components a scene file gives it; its tweens and sprite animations wait, off, until played.</summary>
+    static GameObject Part(GameObject parent, string name, params string[] classes)
+    {
+        var go = Child(parent, name);
+        foreach (var c in classes)
+            if (AddC(go, c) is Behaviour b && (b is UITweener || c == "UISpriteAnimationPlus")) b.enabled = false;
         return go;
     }
 
@@ -165,16 +175,233 @@ public static class BonusScenes
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "PageComment");
     }
 
-    /// <summary>The result window (WindowEffect) and its page (a Comment kind) with the win and rule labels, tapped to leave.</summary>
+    /// <summary>
+    /// G05 and G11 (MarcoPolo_GameCore, HaGameCore): five stages of one pick (the actor, three stages of multiples, the
+    /// multiplier), each its item set (Actor1..n: the grid, its light and score), no lives, the cutscenes and the result.
+    /// </summary>
+    public static Action<Scene> MarcoPolo(string coreClass) => s =>
+    {
+        var core = Root(s, coreClass);
+        int[] items = { 5, 5, 5, 5, 3 };
+        var stages = new GameObject[items.Length];
+        var sets = Array.CreateInstance(SceneTable.FindType("MarcoPolo_ItemSet"), items.Length);
+        for (int st = 0; st < items.Length; st++)
+        {
+            stages[st] = Child(core.gameObject, "Stage" + st);
+            var set = AddC(stages[st], "MarcoPolo_ItemSet");
+            Set(set, "Score", new List<int>(new int[items[st]]));
+            Set(set, "_AllItemObj", new List<GameObject>());
+            for (int i = 1; i <= items[st]; i++)
+            {
+                var actor = Child(stages[st], "Actor" + i);
+                AddC(actor, "UnityEngine.BoxCollider");
+                var grid = Child(actor, "Grid");
+                AddC(grid, "UISprite");
+                Still(grid, "TweenAlpha");
+                var light = Child(actor, "Light");
+                AddC(light, "UISprite");
+                Still(light, "UISpriteAnimationPlus");
+                var score = Child(actor, "Score");
+                AddC(score, "UILabelPlus");
+                var item = AddC(actor, "HaItem");
+                Set(item, "_ItemObj", grid);
+                Set(item, "_SelectObj", light);
+                Set(item, "_Score", AddC(score, "HaScore"));
+            }
+            sets.SetValue(set, st);
+        }
+        Set(core, "_StageObjAry", stages);
+        Set(core, "_ItemSetAry", sets);
+        Set(core, "_ItemSet", sets.GetValue(0));
+        Set(core, "GameStageOfCredit", new[] { 1, 2, 3, 4 });
+        Set(core, "_Life", null);
+        AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "MarcoPolo_Comment");
+    };
+
+    /// <summary>
+    /// G06 (MoGameCore): the first stage's wheel (twelve slots, its spin button, the score show) and the second stage's
+    /// three items (Actor1..3, each its score and actor), the cutscenes and the result page.
+    /// </summary>
+    public static void Monster(Scene s)
+    {
+        var core = Root(s, "MoGameCore");
+        var stage1 = (GameObject)Get(core, "_StageObj");
+        var stage2 = (GameObject)Get(core, "_StageObj2");
+        var wheelSet = MoItemSet(stage1, 12);
+        AddC(wheelSet.gameObject, "UnityEngine.Animation");
+        Set(wheelSet, "ItemType", new List<int>(new int[12]));
+        Set(wheelSet, "AllType", new List<string> { "Drink0", "Drink1", "Drink2", "Drink3", "Drink4", "Drink5", "Drink6", "Drink7" });
+        var trigger = Child(wheelSet.gameObject, "Trigger");
+        AddC(trigger, "UnityEngine.BoxCollider");
+        Set(wheelSet, "Trigger", AddC(trigger, "MoTrigger"));
+        var wheel = AddC(Child(wheelSet.gameObject, "Wheel"), "MoWheel");
+        Set(wheel, "m_ItemSet", wheelSet);
+        Set(wheelSet, "Wheel", wheel);
+        var show = Child(wheelSet.gameObject, "ScoreAnimation");
+        AddC(show, "UnityEngine.Animation");
+        var anim = AddC(show, "MoAnimation");
+        Set(anim, "_Drink", AddC(Child(show, "Drink"), "UISprite"));
+        var label = Child(show, "Score");
+        AddC(label, "UILabel");
+        Set(anim, "_ScoreObj", label);
+        Set(anim, "_NextStageObj", Child(show, "NextStage"));
+        var spin = Child(show, "Wheel");
+        AddC(spin, "UISprite");
+        Still(spin, "UISpriteAnimationPlus");
+        Set(anim, "_WheelObj", spin);
+        Set(wheelSet, "ScoreAnimation", anim);
+        Set(core, "_ItemSet", wheelSet);
+
+        var pickSet = MoItemSet(stage2, 3);
+        for (int i = 1; i <= 3; i++)
+        {
+            var actor = Child(pickSet.gameObject, "Actor" + i);
+            AddC(actor, "UISprite");
+            Still(actor, "TweenAlpha");
+            AddC(actor, "UnityEngine.BoxCollider");
+            var figure = Child(actor, "Figure");
+            Set(AddC(figure, "MoActor"), "AllAct", new List<GameObject>());
+            var score = Child(actor, "Score");
+            AddC(score, "UILabel");
+            var item = AddC(actor, "MoItem");
+            Set(item, "_Score", AddC(score, "MoScore"));
+            Set(item, "_ItemObj", figure);
+        }
+        Set(core, "_ItemSet2", pickSet);
+        stage2.SetActive(false);
+
+        AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        var result = (GameObject)Get(core, "_ResultObj");
+        Window(result, core.gameObject);
+        var page = Child(result, "Page");
+        AddC(page, "UnityEngine.BoxCollider");
+        AddC(Child(page, "BonusWin"), "UILabelPlus");
+        AddC(Child(page, "Rule"), "UILabelPlus");
+        AddC(page, "MoComment");
+    }
+
+    /// <summary>A G06 item set (MoItemSet) of n scores under the stage, its lists as a scene file holds them.</summary>
+    static Component MoItemSet(GameObject stage, int n)
+    {
+        var set = AddC(Child(stage, "ItemSet"), "MoItemSet");
+        Set(set, "Score", new List<int>(new int[n]));
+        foreach (var list in new[] { "ItemType", "_AllItemObj", "AttachList", "AttachMode", "AllType" })
+        {
+            var type = ((System.Reflection.FieldInfo)Member(set.GetType(), list)).FieldType;
+            Set(set, list, Activator.CreateInstance(type));
+        }
+        return set;
+    }
+
+    /// <summary>
+    /// G25 (HalloWin_BG_BonusGameCore): three doors (each its character and fail marks) and a spider, fifteen pumpkins
+    /// under leaves (each its pumpkin, frog and gold prop), the score ladder with its tag, four lives, the three
+    /// characters, the end cutscene and the result page.
+    /// </summary>
+    public static void HalloWin(Scene s)
+    {
+        var core = Root(s, "HalloWin_BG_BonusGameCore");
+        var choose = (Component)Get(core, "_ChooseMgr");
+        var doors = (System.Collections.IList)Get(choose, "_Items");
+        for (int i = 0; i < 3; i++)
+        {
+            var door = AddC(Part(choose.gameObject, "Door" + (i + 1), "UnityEngine.BoxCollider"), "HalloWin_BG_ChooseItem");
+            Set(door, "DoorID", i);
+            Set(door, "_Mgr", choose);
+            Set(door, "_Background", Part(door.gameObject, "Background", "UISprite"));
+            Set(door, "_Character", Part(door.gameObject, "Character", "UISprite", "TweenColor"));
+            Set(door, "_Door", Part(door.gameObject, "Door", "UISprite", "UISpriteAnimationPlus"));
+            var fails = (System.Collections.IList)Get(door, "_FailIcon");
+            for (int k = 1; k <= 4; k++) fails.Add(Part(door.gameObject, "Fail" + k, "UISprite"));
+            doors.Add(door);
+        }
+        ((System.Collections.IList)Get(choose, "_Spiders")).Add(AddC(Part(choose.gameObject, "Spider", "TweenPosition", "UnityEngine.AudioSource"), "HalloWin_BG_Spider"));
+
+        var select = (Component)Get(core, "_SelectMgr");
+        var pumpkins = (System.Collections.IList)Get(select, "_AllSelectItems");
+        for (int i = 1; i <= 15; i++)
+        {
+            var item = AddC(Part(select.gameObject, "Select" + i, "UnityEngine.BoxCollider", "TweenColor"), "HalloWin_BG_SelectItem");
+            var go = item.gameObject;
+            Set(item, "_SelectMgr", select.gameObject);
+            Set(item, "TouchEffectTime", 0.5f);
+            Set(item, "_Leaf", Node(item, AddC(Part(go, "Leaf", "UISprite", "UISpriteAnimationPlus"), "HalloWin_BG_Leaf")));
+            Set(item, "_Pumpkin", Node(item, AddC(Part(go, "Pumpkin", "UISprite", "UISpriteAnimationPlus", "TweenColor", "TweenAlpha"), "HalloWin_BG_Pumpkin")));
+            var frog = Node(item, AddC(Child(go, "Frog"), "HalloWin_BG_Frog"));
+            Set(frog, "_Frog", Part(frog.gameObject, "Sprite", "UISprite", "UISpriteAnimationPlus", "TweenColor", "TweenAlpha"));
+            Set(frog, "_Fail", Part(frog.gameObject, "Fail", "TweenAlpha"));
+            Set(item, "_Frog", frog);
+            var prop = Node(item, AddC(Part(go, "Gold", "UnityEngine.Animation", "UnityEngine.AudioSource"), "HalloWin_BG_SpecialProp"));
+            Set(prop, "_PrewarmEffect", Child(prop.gameObject, "Prewarm"));
+            Set(prop, "_LoopEffect", Child(prop.gameObject, "Loop"));
+            Set(prop, "_Score", AddC(Part(prop.gameObject, "Score", "TweenColor"), "UILabel"));
+            Set(prop, "_Prop", AddC(Part(prop.gameObject, "Prop", "TweenColor"), "UISprite"));
+            Set(item, "_SpecialProp", prop);
+            pumpkins.Add(item);
+        }
+
+        var board = (Component)Get(core, "_ScoreBoard");
+        var labels = (System.Collections.IList)Get(board, "_AllScoreObj");
+        for (int i = 1; i <= 11; i++) labels.Add(AddC(Child(board.gameObject, "Score" + i), "UILabel"));
+        var tag = (Component)Get(board, "_WinTag");
+        Set(tag, "_ScoreMgr", board);
+        Set(tag, "_Frame", Part(tag.gameObject, "Frame", "TweenPosition"));
+        Set(tag, "_PumpkinIcon", Part(tag.gameObject, "PumpkinIcon", "UISprite", "TweenPosition", "UISpriteAnimationPlus"));
+
+        var lifes = (Component)Get(core, "_Lifes");
+        for (int i = 1; i <= 4; i++)
+        {
+            var life = Child(lifes.gameObject, "Life" + i);
+            ((System.Collections.IList)Get(lifes, "_AllLifeObj")).Add(life);
+            ((System.Collections.IList)Get(lifes, "_AllLifeIcon")).Add(AddC(Child(life, "Fail"), "UISprite"));
+        }
+        foreach (var name in new[] { "mummy", "sorceress", "vampire" })
+        {
+            var figure = AddC(Child(core.gameObject, name), "HalloWin_BG_Character");
+            Set(figure, "_SpriteObj", Part(figure.gameObject, "Sprite", "UISprite", "UISpriteAnimationPlus"));
+            Set(figure, "_CategoryName", name);
+            figure.gameObject.SetActive(false);
+            ((System.Collections.IList)Get(core, "_Characters")).Add(figure);
+        }
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "FIFA_BG_PageComment");
+    }
+
+    /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>
+    static Component Node(Component item, Component part)
+    {
+        if (part.GetType().GetField("_SelectNode") != null) Set(part, "_SelectNode", item);
+        return part;
+    }
+
+    /// <summary>
+    /// The result window (WindowEffect) and its page with the win and rule labels, tapped to leave: a Comment kind sends
+    /// OnOkay through its button and closes its tables, another kind calls it itself.
+    /// </summary>
     static Component ResultPage(GameObject result, GameObject core, string commentClass)
     {
         Window(result, core);
-        var page = Button(Child(result, "Page"), core, "OnOkay");
+        var page = Child(result, "Page");
+        AddC(page, "UnityEngine.BoxCollider");
         var comment = AddC(page, commentClass);
         Set(comment, "_BonusWin", AddC(Child(page, "BonusWin"), "UILabelPlus"));
         Set(comment, "_Rule", AddC(Child(page, "Rule"), "UILabelPlus"));
-        Set(comment, "BgPayTable", result);
-        Set(comment, "BgEndTable", result);
+        if (SceneTable.FindType("Comment").IsInstanceOfType(comment))
+        {
+            Still(result, "TweenScale");
+            Button(page, core, "OnOkay");
+            Set(comment, "BgPayTable", result);
+            Set(comment, "BgEndTable", result);
+        }
         return comment;
     }
 }

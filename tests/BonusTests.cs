@@ -4,6 +4,7 @@
 // tapped, and the main game back, ready to spin, with the win on the balance.
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -38,13 +39,18 @@ public class BonusTests
     /// Taps the first item that takes a tap, every half second (as a player taps on while the game shows a pick), until
     /// the game is over.
     /// </summary>
-    internal static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float seconds = 300f) where T : Component
+    internal static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float interval = 0.5f) where T : Component
     {
-        float end = Time.unscaledTime + seconds;
+        Pick(() => UnityEngine.Object.FindObjectsOfType<T>().Select(target), over, interval);
+    }
+
+    static void Pick(Func<IEnumerable<GameObject>> targets, Func<bool> over, float interval = 0.5f)
+    {
+        float end = Time.unscaledTime + 300f;
         while (!over() && Time.unscaledTime < end)
         {
-            Host.Run(0.5f);
-            GameObject next = UnityEngine.Object.FindObjectsOfType<T>().Select(target).FirstOrDefault(UICamera.CanReceive);
+            Host.Run(interval);
+            GameObject next = targets().FirstOrDefault(UICamera.CanReceive);
             if (next != null && !over()) UICamera.Click(next);
         }
         Assert.True(over(), "the bonus did not end; " + GameFixture.LastLines(10));
@@ -69,7 +75,7 @@ public class BonusTests
     {
         double balance = EnterBonus(1);
         OceanComment page = null;
-        Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null);
+        Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null && page._BonusWin.text != "");
         float win = OceanMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
@@ -79,9 +85,60 @@ public class BonusTests
     public void Bank_FifteenBanksThreeLives_PaysTheMultipleTimesTheLineBet()
     {
         double balance = EnterBonus(3);
-        Pick<BankBonus>(b => b.gameObject, () => UnityEngine.Object.FindObjectOfType<PageComment>() != null);
-        PageComment page = UnityEngine.Object.FindObjectOfType<PageComment>();
+        PageComment page = null;
+        Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
         float win = BankMain.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each (the player waits out each reveal).</summary>
+    static void PlayMarcoPolo(int machineNO)
+    {
+        double balance = EnterBonus(machineNO);
+        MarcoPolo_Comment page = null;
+        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 3f);
+        float win = MarcoPolo_GameCore.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void HappyHours_StagesOfOnePick_PaysTheSumTimesTheMultiplier()
+    {
+        PlayMarcoPolo(4);
+    }
+
+    [Fact]
+    public void MarcoPolo_StagesOfOnePick_PaysTheSumTimesTheMultiplier()
+    {
+        PlayMarcoPolo(10);
+    }
+
+    [Fact]
+    public void Monster_WheelSpinsThenAPickOfThree_PaysTheSumTimesThePick()
+    {
+        double balance = EnterBonus(5);
+        MoComment page = null;
+        Pick(() => UnityEngine.Object.FindObjectsOfType<MoTrigger>().Select(t => t.gameObject)
+            .Concat(UnityEngine.Object.FindObjectsOfType<MoItem>().Select(i => i.gameObject)),
+            () => (page = UnityEngine.Object.FindObjectOfType<MoComment>()) != null && page._BonusWinObj.GetComponent<UILabel>().text != "", 2f);
+        float win = MoGameCore.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWinObj.GetComponent<UILabel>().text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void HalloWin_ADoorThenPumpkins_PaysTheLadderAndTheGold()
+    {
+        double balance = EnterBonus(24);
+        FIFA_BG_PageComment page = null;
+        // The doors stand over the pumpkins until the chosen one has opened.
+        Pick(() => UnityEngine.Object.FindObjectOfType<HalloWin_BG_ChooseManager>() != null
+            ? UnityEngine.Object.FindObjectsOfType<HalloWin_BG_ChooseItem>().Select(d => d.gameObject)
+            : UnityEngine.Object.FindObjectsOfType<HalloWin_BG_SelectItem>().Select(p => p.gameObject),
+            () => (page = UnityEngine.Object.FindObjectOfType<FIFA_BG_PageComment>()) != null && page._BonusWin.text != "", 3f);
+        float win = HalloWin_BG_BonusGameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
     }
