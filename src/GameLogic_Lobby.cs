@@ -114,6 +114,8 @@ public class GameLogic_Lobby : MonoBehaviour
         if (loaded.name != GameSceneName)
             return;
         StartCoroutine(WaitForSea());
+        // The sign-in and revive systems talk to the lobby's server over the signed-in Ark client.
+        SignMgr.Instance.SetArkClient(NetworkConnt.Instance.ArkClient);
         Global.Instance.GameClient().JoinTable(gameLevel.ToString());
     }
 

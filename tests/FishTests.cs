@@ -110,6 +110,151 @@ public class FishGameTests
         Assert.True(charged, "no shot was charged");
     }
 
+    // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)
+
+    static bool Wait(System.Func<bool> done) => Host.RunUntil(done, 10f);
+
+    [Fact]
+    public void Mail_items_go_to_the_backpack_lottery_tickets_buy_a_skill_and_an_item_is_used_at_the_table()
+    {
+        EnterFishTable();
+        try
+        {
+            var ark = NetworkConnt.Instance.ArkClient;
+            // The welcome mail: its items are taken into the backpack, and the mail is then deleted.
+            var mail = new MailSystem();
+            mail.SetArkClient(ark);
+            MailSystem.MailList list = default;
+            MailSystem.MailInfo info = default;
+            bool taken = false, deleted = false;
+            mail.SetEvent(null, l => list = l, i => info = i, () => deleted = true, () => taken = true, null);
+            mail.list(MailSystem.MailType.System, 0);
+            Assert.True(Wait(() => list.data != null && list.data.Count > 0));
+            string mid = list.data[0].mail_id;
+            mail.get(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => info.item_dict != null));
+            Assert.Contains(info.item_dict, i => i.item_id == "30041" && i.amount == 5);
+            mail.resive(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => taken));
+            mail.del(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => deleted));
+
+            // The lottery: five tickets from the mail buy a Lock (10001).
+            var lottery = new LotterySystem();
+            lottery.SetArkClient(ark);
+            LotterySystem.LotteryInfo got = default;
+            lottery.SetEvent(null, (status, l) => got = l, null);
+            lottery.exchange_lottery("10001");
+            Assert.True(Wait(() => got.item_id != null));
+            Assert.Equal("0", got.lottery);
+
+            // The backpack lists the Locks: three bound from the start and the one bought; a gem buys another, sold for coins.
+            var pack = new BackpackSystem();
+            pack.SetArkClient(ark);
+            List<BackpackSystem.Item> items = null;
+            int cost = -1, coins = -1;
+            pack.SetEvent((t, l) => items = l, null, c => cost = c, c => coins = c, null, null, null, null, null, null, null, null);
+            pack.get_items(BackpackSystem.ItemType.item);
+            Assert.True(Wait(() => items != null));
+            Assert.Equal(4, items.Where(i => i.id == 10001).Sum(i => i.qty));
+            pack.buy_item(10001, 1);
+            Assert.True(Wait(() => cost >= 0));
+            Assert.Equal(2, cost);
+            pack.sell_item(10001, false, 1);
+            Assert.True(Wait(() => coins >= 0));
+            Assert.Equal(500, coins);
+
+            // An item used at the table (the item system, over the table's socket) leaves the backpack.
+            GameClient.Instance.getGameSystem();
+            ((ItemSystem)GameClient.Instance.getSystem("item")).useItem(GameClient.Instance.getGameSystem().getMainPlayerSeat(), "lock", 10001, 0, 1);
+            items = null;
+            Host.Run(1f);
+            pack.get_items(BackpackSystem.ItemType.item, true);
+            Assert.True(Wait(() => items != null));
+            Assert.Equal(3, items.Where(i => i.id == 10001).Sum(i => i.qty));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void Sign_ins_a_broke_players_revive_and_the_pay_gifts_answer_from_the_players_state()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var ark = NetworkConnt.Instance.ArkClient;
+            // Monthly and weekly sign-in: today's sign once, a second the same day is refused.
+            var monthly = SignMgr.Instance.monthlysignSystem;
+            var signs = new List<MonthlySignSystem.Status>();
+            bool monthRead = false;
+            monthly.SetEvent(() => monthRead = true, st => signs.Add(st), null);
+            monthly.get_sign_status();
+            Assert.True(Wait(() => monthRead && monthly.CanSign));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 1));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 2));
+            Assert.Equal(new[] { MonthlySignSystem.Status.succuss, MonthlySignSystem.Status.signed }, signs);
+            var weekly = SignMgr.Instance.weeklysignSystem;
+            var weekSigns = new List<WeeklySignSystem.Status>();
+            bool weekRead = false;
+            weekly.SetEvent(() => weekRead = true, st => weekSigns.Add(st), null);
+            weekly.get_sign_status();
+            Assert.True(Wait(() => weekRead && weekly.Rewards.Count == 7));
+            weekly.sign();
+            Assert.True(Wait(() => weekSigns.Count == 1));
+            Assert.Equal(WeeklySignSystem.Status.succuss, weekSigns[0]);
+
+            // Revive: refused over the threshold; a broke player gets the credit, then cools down.
+            string arkId = PlayerData.Instance.m_sAutoID;
+            var revive = SignMgr.Instance.reviveSystem;
+            int statuses = 0;
+            var revived = new List<bool>();
+            revive.SetEvent(() => statuses++, ok => revived.Add(ok), null);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 1));
+            Assert.Equal(ReviveSystem.status.overMoney, revive.Status);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 2));
+            Assert.Equal(ReviveSystem.status.canRevive, revive.Status);
+            revive.get_revive();
+            Assert.True(Wait(() => revived.Count == 1));
+            Assert.True(revived[0]);
+            Assert.Equal(revive.Credit, server.BalanceOf(arkId).Value);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 3));
+            Assert.Equal(ReviveSystem.status.coldDown, revive.Status);
+            Assert.True(revive.GetCoolDownTime() > 0);
+
+            // Pay gifts: each gift's info is its own; the beginner gift is taken once.
+            var gifts = new GiftSystem();
+            gifts.SetArkClient(ark);
+            var infos = new List<GiftSystem.GiftData>();
+            GiftSystem.BeginnerGiftData beginner = default;
+            int read = 0;
+            gifts.SetEvent(() => read++, g => infos.Add(g), b => beginner = b, null, null, null, null);
+            gifts.get_gift_info(GiftSystem.Type.Beginner);
+            Assert.True(Wait(() => infos.Count == 1));
+            gifts.get_gift_info(GiftSystem.Type.Momthly);
+            Assert.True(Wait(() => infos.Count == 2));
+            Assert.Equal(GiftSystem.Type.Beginner, infos[0].type);
+            Assert.Equal(new[] { 10002, 10004 }, infos[0].Rewards.Select(r => r.ItemID));
+            Assert.Equal(GiftSystem.Type.Momthly, infos[1].type);
+            Assert.Equal(1 + PlayerData.Instance.m_iVIPType, infos[1].Daily_gift.Single().qty);
+            gifts.get_gift_status();
+            Assert.True(Wait(() => read == 1));
+            Assert.Equal(1, gifts.Beginner);
+            gifts.get_beginner_gift();
+            Assert.True(Wait(() => beginner.ReWards != null));
+            gifts.get_gift_status();
+            Assert.True(Wait(() => read == 2));
+            Assert.Equal(0, gifts.Beginner);
+        }
+        finally { LeaveToLobby(); }
+    }
+
     [Fact]
     public void A_swimming_fish_keeps_to_its_heading()
     {

@@ -126,6 +126,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: sets a player's coins (e.g. a broke player, whom the fish game's revive helps).</summary>
+        public bool SetBalance(string arkId, double coins)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.Balance = coins;
+                return true;
+            }
+        }
+
         /// <summary>The ids of the orders made so far, oldest first.</summary>
         public IReadOnlyList<string> OrderIds
         {

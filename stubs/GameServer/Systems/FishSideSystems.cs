@@ -298,21 +298,27 @@ namespace GameServer.Systems
                     ["monthly_gift"] = a.MonthlyDays,
                 });
             });
+            // What each gift holds (GiftSystem.Type: 1 beginner, 2 first pay, 3 monthly): what taking it gives, its price and, for
+            // the monthly package, the daily gift by the player's VIP level.
+            (int, int)[] GiftReward(string type, Player p) => type == "beginner" ? new[] { (10002, 2), (10004, 1) }
+                : type == "first_pay" ? new[] { (10004, 3) } : new[] { (30041, 30 * (1 + p.VipType)) };
             r.Add("pay_gift", "get_gift_info", (w, p, d) =>
             {
                 string type = d.Str("type");
-                int t = type == "beginner" ? 0 : type == "first_pay" ? 1 : type == "monthly" ? 2 : -1;
-                if (t < 0) return Fail(1, "no such gift");
+                int t = type == "beginner" ? 1 : type == "first_pay" ? 2 : type == "monthly" ? 3 : 0;
+                if (t == 0) return Fail(1, "no such gift");
+                var a = Account(p);
+                bool taken = t == 1 ? a.BeginnerTaken : t == 2 && a.FirstPayTaken;
                 return Ok(new JsonObject
                 {
                     ["type"] = t,
                     ["package_id"] = 100 + t,
-                    ["cost_money"] = t == 0 ? 0 : t == 1 ? 1 : 5,
+                    ["cost_money"] = t == 1 ? 0 : t == 2 ? 1 : 5,
                     ["cost_point"] = 0,
                     ["primary_title"] = type,
-                    ["secondary_title"] = string.Empty,
-                    ["reward"] = Rewards((10002, 2), (10004, 1)),
-                    ["daily_gift"] = Rewards((30041, 1)),
+                    ["secondary_title"] = taken ? "taken" : t == 3 && a.MonthlyDays > 0 ? a.MonthlyDays + " days left" : string.Empty,
+                    ["reward"] = Rewards(GiftReward(type, p)),
+                    ["daily_gift"] = t == 3 ? Rewards((30041, 1 + p.VipType)) : new JsonArray(),
                 });
             });
             r.Add("pay_gift", "get_beginner_gift", (w, p, d) =>
@@ -320,9 +326,9 @@ namespace GameServer.Systems
                 var a = Account(p);
                 if (a.BeginnerTaken) return Fail(1, "already taken");
                 a.BeginnerTaken = true;
-                a.Add(10002, 2, true);
-                a.Add(10004, 1, true);
-                return Ok(new JsonObject { ["primary_title"] = "beginner", ["secondary_title"] = string.Empty, ["reward"] = Rewards((10002, 2), (10004, 1)) });
+                var reward = GiftReward("beginner", p);
+                foreach (var (item, qty) in reward) a.Add(item, qty, true);
+                return Ok(new JsonObject { ["primary_title"] = "beginner", ["secondary_title"] = string.Empty, ["reward"] = Rewards(reward) });
             });
             // The packages are paid: a paid store order (MAKE_ORDER of pay_id "pack_<package_id>", marked paid) is needed.
             bool PaidPackage(World w, Player p, int packageId)
@@ -355,8 +361,9 @@ namespace GameServer.Systems
                 if (a.FirstPayTaken) return Fail(1, "already taken");
                 if (!PaidPackage(w, p, d.Int("package_id"))) return Fail(2, "package not paid");
                 a.FirstPayTaken = true;
-                a.Add(10004, 3, true);
-                return Ok(new JsonObject { ["reward"] = Rewards((10004, 3)) });
+                var reward = GiftReward("first_pay", p);
+                foreach (var (item, qty) in reward) a.Add(item, qty, true);
+                return Ok(new JsonObject { ["reward"] = Rewards(reward) });
             });
 
             // ---------------------------------------------------------------- lottery: tickets exchanged for items
@@ -369,9 +376,11 @@ namespace GameServer.Systems
             r.Add("lottery", "exchange_lottery", (w, p, d) =>
             {
                 var a = Account(p);
+                // LotterySystem.Status by status: -1 no item id, -2 not an item of the lottery, -4 not enough tickets
+                if (!d.Has("item_id")) return Fail(-1, "no item id");
                 var x = lotteryItems.FirstOrDefault(i => i.Id == d.Int("item_id"));
-                if (x.Id == 0) return Fail(1, "no such item");
-                if (!a.Take(30041, x.Spend)) return Fail(2, "not enough lottery tickets");
+                if (x.Id == 0) return Fail(-2, "no such item");
+                if (!a.Take(30041, x.Spend)) return Fail(-4, "not enough lottery tickets");
                 a.Add(x.Id, 1);
                 return SystemRouter.Ok(new JsonObject { ["item_id"] = x.Id.ToString(), ["gem"] = p.Ticket.ToString(), ["lottery"] = a.Count(30041).ToString() });
             });
@@ -404,7 +413,8 @@ namespace GameServer.Systems
             {
                 var a = Account(p);
                 long today = Player.Today, start = MonthStart(today);
-                if (d.Int("serial") != (int)start) return Fail(2, "the month changed");
+                // MonthlySignSystem.Status by status: 1 signed today, 2 no retroactive signs left, 3 not enough gems, 10 a new month
+                if (d.Int("serial") != (int)start) return Fail(10, "the month changed");
                 if (!a.MonthSigned.Add(today)) return Fail(1, "already signed today");
                 int i = (int)(today - start);
                 return Signed(a, i, (i % 7 == 6 ? 10004 : 30041, 1 + i / 7));
@@ -413,11 +423,11 @@ namespace GameServer.Systems
             {
                 var a = Account(p);
                 long today = Player.Today, start = MonthStart(today);
-                if (d.Int("serial") != (int)start) return Fail(2, "the month changed");
-                if (a.Retroactive >= 3) return Fail(3, "no retroactive signs left");
+                if (d.Int("serial") != (int)start) return Fail(10, "the month changed");
+                if (a.Retroactive >= 3) return Fail(2, "no retroactive signs left");
                 long missed = Enumerable.Range(0, (int)(today - start)).Select(i => start + i).Where(x => !a.MonthSigned.Contains(x)).DefaultIfEmpty(-1).First();
                 if (missed < 0) return Fail(4, "nothing to make up");
-                if (p.Ticket < 5) return Fail(5, "not enough gems");
+                if (p.Ticket < 5) return Fail(3, "not enough gems");
                 p.Ticket -= 5;
                 a.Retroactive++;
                 a.MonthSigned.Add(missed);
@@ -440,7 +450,7 @@ namespace GameServer.Systems
             {
                 var a = Account(p);
                 long today = Player.Today, start = (today + 3) / 7 * 7 - 3;
-                if (d.Int("serial") != (int)start) return Fail(2, "the week changed");
+                if (d.Int("serial") != (int)start) return Fail(10, "the week changed");
                 if (!a.WeekSigned.Add(today)) return Fail(1, "already signed today");
                 int i = (int)(today - start);
                 return Signed(a, i, (i == 6 ? 10004 : 30041, 1 + i / 3));
@@ -452,14 +462,15 @@ namespace GameServer.Systems
             r.Add("revive", "get_revive_status", (w, p, d) =>
             {
                 var a = Account(p);
-                int reason = p.Balance >= ReviveThreshold ? 1 : a.ReviveAt > World.NowSec ? 2 : 0;
+                // ReviveSystem.status by reason: 0 can revive, 1 cooling down, 3 over the threshold
+                int reason = p.Balance >= ReviveThreshold ? 3 : a.ReviveAt > World.NowSec ? 1 : 0;
                 return SystemRouter.Ok(new JsonObject { ["data"] = new JsonObject { ["reason"] = reason, ["revive_credit"] = ReviveCredit, ["revive_threshold"] = ReviveThreshold, ["colddown"] = Math.Max(0, a.ReviveAt - World.NowSec) } });
             });
             r.Add("revive", "get_revive", (w, p, d) =>
             {
                 var a = Account(p);
-                if (p.Balance >= ReviveThreshold) return Fail(1, "balance over the threshold");
-                if (a.ReviveAt > World.NowSec) return Fail(2, "cooling down");
+                if (p.Balance >= ReviveThreshold) return Fail(3, "balance over the threshold");
+                if (a.ReviveAt > World.NowSec) return Fail(1, "cooling down");
                 a.ReviveAt = World.NowSec + ReviveCooldown;
                 p.Balance += ReviveCredit;
                 return Ok(new JsonObject { ["revive_credit"] = ReviveCredit, ["coin"] = p.Balance, ["colddown"] = ReviveCooldown });
