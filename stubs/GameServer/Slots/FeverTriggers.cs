@@ -22,7 +22,6 @@ namespace GameServer.Slots
             18 => 2,        // Heroines: iFeverID
             19 or 24 => 2,  // CandyShop / Xmas: iFeverID on reels 0, 2, 4
             26 => 4,        // NewYearFeverCore.FeverSymbolID
-            31 => 2,        // G31: the diamond the fever locks (G31_FeverTransitCtrl)
             32 => 10,       // G32_FeverGame._FeverSymbolID (reel 0 stacked)
             34 => 4,        // G34_FeverGame.FeverSymbolID[0] (reels 2, 3, 4 look for 4, 5, 6)
             35 => -1,       // G35: any symbol on the four corners
