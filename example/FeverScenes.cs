@@ -293,6 +293,27 @@ public static class FeverScenes
         Put(fever, "m_DiamondSymbolGroup", group);
     }
 
+    // G32 MonsterBuster: its fever symbol and wild, the fire running down each reel (with its sound), a lock frame on
+    // each cell of rows 1..4 (reel * 4 + row - 1) and a fever symbol over each cell (reel * 6 + row).
+    public static void G32(Scene scene)
+    {
+        var fever = Root(scene, "G32_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "_FeverSymbolID", 10);
+        Set(fever, "_WIldSymbilID", 1);
+        Set(fever, "_FireFreq", 0.2f);
+        Set(fever, "_LockFreq", 0.2f);
+        var fires = (System.Collections.IList)Get(fever, "_FireAnime");
+        for (int i = 0; i < 5; i++) fires.Add(AddC(Part(go, "Fire" + i, "AudioSource"), "G32_FireEffect"));
+        var frames = new List<GameObject>();
+        for (int i = 0; i < 20; i++) frames.Add(Part(go, "LockFrame" + i, "UISprite", "G32_FireFrame"));
+        Put(fever, "_LockFrames", frames);
+        var symbols = new List<GameObject>();
+        for (int i = 0; i < 30; i++) symbols.Add(Part(go, "FeverSymbol" + i, "UISprite", "UITimeLine", "G32_FeverSymbol"));
+        foreach (var symbol in symbols) symbol.SetActive(false);
+        Put(fever, "_FeverSymbolAry", symbols);
+    }
+
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel
     // that shows its total, and the reels' animation covers.
     public static void G24(Scene scene)

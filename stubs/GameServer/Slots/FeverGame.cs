@@ -39,6 +39,7 @@ namespace GameServer.Slots
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
                 31 => new MineFever(),
+                32 => new MonsterBusterFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;

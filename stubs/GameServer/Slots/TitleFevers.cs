@@ -304,6 +304,42 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G32 MonsterBuster (G32_FeverGame): the fever symbols (code 10) and wilds (1) in rows 1..4 lock; three respins,
+    /// and each new one that lands there locks too and gives the three respins back; the last board pays its lines
+    /// with the fever symbol as a wild. The opening (-1) is fever_id 5, a respin 2 (4 the last), the recovery map 3:
+    /// {1 reels, 2 locked cells (their code, -1 elsewhere), 3 lines of the last board, 4 its win, 5 total win,
+    /// 6 respins left, 7 free mode}; reels and locks go each reel bottom row first, as the class reads them back.
+    /// </summary>
+    internal sealed class MonsterBusterFever : FeverGame
+    {
+        const int FeverSymbol = 10, Respins = 3;
+        bool Locked(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4 && (View[cell] == FeverSymbol || View[cell] == Set.WildId);
+
+        protected override void Init(Random rng) { Left = Total = Respins; }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View, true)), Ints(2, Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? View[c] : -1).ToArray(), true)),
+            Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left), Bool(7, false),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            int locked = Enumerable.Range(0, View.Length).Count(Locked);
+            View = Draw(rng, Locked);
+            Left = Enumerable.Range(0, View.Length).Count(Locked) > locked ? Respins : Left - 1;
+            if (Left <= 0) Win += Pay(View, FeverSymbol);
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
