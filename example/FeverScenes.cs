@@ -167,25 +167,29 @@ public static class FeverScenes
     }
 
     /// <summary>
-    /// The animation cover over each Default reel (WheelController.m_SymbolAnimAry): five symbols a reel, laid as the
-    /// reel's own, that the fevers reset and animate.
+    /// The animation cover over each reel (WheelController.m_SymbolAnimAry, WheelManager.SymbolAnimCovers): its symbols
+    /// laid as the reel's own (from the top, a step apart), that the fevers reset and animate.
     /// </summary>
+    static System.Array Covers(Scene scene, GameObject parent, int rows, float top, float step)
+    {
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var covers = System.Array.CreateInstance(SceneTable.FindType("SymbolAnimCover"), 5);
+        for (int i = 0; i < 5; i++)
+        {
+            var cover = AddC(Part(parent, "SymbolAnimCover" + i), "SymbolAnimCover");
+            cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), rows);
+            for (int j = 0; j < rows; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, top - step * j, kinds), j);
+            Set(cover, "Symbols", symbols);
+            covers.SetValue(cover, i);
+        }
+        return covers;
+    }
+
     static void SymbolCovers(Scene scene)
     {
         var controller = Root(scene, "WheelController");
-        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
-        var type = SceneTable.FindType("SymbolAnimCover");
-        var covers = System.Array.CreateInstance(type, 5);
-        for (int i = 0; i < 5; i++)
-        {
-            var cover = AddC(Part(controller.gameObject, "SymbolAnimCover" + i), "SymbolAnimCover");
-            cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
-            var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
-            for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
-            Put(cover, "Symbols", symbols);
-            covers.SetValue(cover, i);
-        }
-        Put(controller, "m_SymbolAnimAry", covers);
+        Put(controller, "m_SymbolAnimAry", Covers(scene, controller.gameObject, 5, 500, 250));
     }
 
     /// <summary>Components of a type on new objects under the parent, as an array of that type.</summary>
@@ -312,6 +316,34 @@ public static class FeverScenes
         for (int i = 0; i < 30; i++) symbols.Add(Part(go, "FeverSymbol" + i, "UISprite", "UITimeLine", "G32_FeverSymbol"));
         foreach (var symbol in symbols) symbol.SetActive(false);
         Put(fever, "_FeverSymbolAry", symbols);
+    }
+
+    // G33 FortunePanda: its fever symbol (the bonus), the Ver2 reels' animation covers, the fever background it fades
+    // in, the music, and one panda control (with its window pandas) shared by the fever and the panda that adds a wild.
+    public static void G33(Scene scene)
+    {
+        var fever = Root(scene, "FortunePandaFeverCore");
+        var go = fever.gameObject;
+        Set(fever, "iFeverID", 3);
+        var manager = Root(scene, "WheelManager");
+        Put(manager, "SymbolAnimCovers", Covers(scene, manager.gameObject, 6, 600, 200));
+        var bg = AddC(Part(go, "FortunePandaBG"), "FortunePandaBGCtrl");
+        Set(bg, "m_FeverBGObj", Part(bg.gameObject, "FeverBG", "UISprite", "TweenAlpha"));
+        Put(fever, "m_FortunePandaBGCtrl", bg);
+        Put(fever, "m_FeverAudioManager", Audio(scene, "FeverAudio"));
+        var panda = AddC(Part(go, "PandaCtrl"), "FortunePandaPandaCtrl");
+        Set(panda, "m_MainGameHostVer2", Get(fever, "m_MainGameHostVer2"));
+        var window = AddC(Part(panda.gameObject, "PandaWindow"), "FortunePandaPandaWindow");
+        Set(window, "m_PandaLeftObj", Part(window.gameObject, "PandaLeft", "UISprite", "UISpriteAnimationPlus"));
+        Set(window, "m_PandaRightObj", Part(window.gameObject, "PandaRight", "UISprite", "UISpriteAnimationPlus"));
+        Set(panda, "m_FortunePandaPandaWindow", window);
+        Set(panda, "m_FortunePandaPaPaObj", new GameObject[0]);
+        Put(fever, "m_FortunePandaPandaCtrl", panda);
+        var plusWild = Get(fever, "m_FortunePandaPlusWildCtrl");
+        Put(plusWild, "m_FortunePandaPandaCtrl", panda);
+        var plusWildGo = ((Component)plusWild).gameObject;
+        Put(plusWild, "m_BackGroundObj", Part(plusWildGo, "m_BackGroundObj", "UISprite", "TweenAlpha"));
+        Put(plusWild, "m_CoverSpriteObj", Part(plusWildGo, "m_CoverSpriteObj", "TweenPosition"));
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

@@ -237,7 +237,9 @@ public class AwardDisplayControl : MonoBehaviour
 
     private IEnumerator DisplaySequence(bool bLoop)
     {
-        bool bHaveLines = AwardLineIDAry != null && AwardLineIDAry.Length > 0;
+        // The lines of this display: a fever taking over the reels may clear the list meanwhile.
+        int[] lineIDs = AwardLineIDAry;
+        bool bHaveLines = lineIDs != null && lineIDs.Length > 0;
         if (bHaveLines)
         {
             ShowAll(false);
@@ -261,9 +263,9 @@ public class AwardDisplayControl : MonoBehaviour
 
         do
         {
-            for (int i = 0; bHaveLines && i < AwardLineIDAry.Length; i++)
+            for (int i = 0; bHaveLines && i < lineIDs.Length; i++)
             {
-                int lineID = AwardLineIDAry[i];
+                int lineID = lineIDs[i];
                 ShowLine(lineID, true);
                 if (Event_ShowSingleLine != null)
                 {

@@ -109,4 +109,10 @@ public class FeverTests
     {
         RunFever(31);
     }
+
+    [Fact]
+    public void G33_FortunePanda_FeverPandaAddsAWildBeforeEachFreeSpin()
+    {
+        RunFever(32);
+    }
 }

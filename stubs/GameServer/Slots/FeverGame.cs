@@ -40,6 +40,7 @@ namespace GameServer.Slots
                 26 => new NewYearFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
+                33 => new FortunePandaFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;

@@ -340,6 +340,57 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G33 FortunePanda (FortunePandaFeverCore): free spins on the title's strips, before each of which the panda adds
+    /// a wild (code 1) at place 3 of the strips of reels 1..4, so the wilds build up; three bonus symbols (code 3) in
+    /// view give three spins more. The first request answers fever_id 5 {0 spins left, 1 spins, 4 reels, 6 total win,
+    /// 15 wilds added, 99 the strips}; each next one (the class asks with -1 again) a spin, fever_id 2 (4 the last) {0
+    /// spins left (the last: spins + 1, the count the class ends on), 1, 2 lines, 4 reels, 5 spin win, 6, 7 line bet, 8
+    /// lines, 10 three bonus symbols, 15}; the recovery map fever_id 3 {0, 1, 3 reels, 6, 7, 8, 15, 99}. Reels go each
+    /// reel bottom row first, and line rows as 5 - row, as the class reads them back.
+    /// </summary>
+    internal sealed class FortunePandaFever : FeverGame
+    {
+        const int Bonus = 3, Wild = 1, PandaPlace = 3;
+        int _plus;
+
+        protected override void Init(Random rng) { Left = Total = 5 + 2 * Math.Max(0, Triggers - 3); }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Int(0, Left), Int(1, Total), Ints(3, Columns(View, true)), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Int(15, _plus), Ints(99, Strips(Set)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (5, new JsonArray { Int(0, Left), Int(1, Total), Ints(4, Columns(View, true)), Float(6, Win), Int(15, _plus), Ints(99, Strips(Set)) });
+            }
+            // the panda's wilds on reels 1..4, then a draw of the strips they stand on
+            _plus++;
+            for (int r = 0; r < Set.Reels; r++)
+            {
+                var strip = Enumerable.Range(0, Set.StripLength).Select(i => (int)Set.Strips[r, i]).ToList();
+                if (r > 0) strip.InsertRange(PandaPlace, Enumerable.Repeat(Wild, _plus));
+                int start = rng.Next(strip.Count);
+                for (int i = 0; i < Set.SymbolsPerReel; i++) View[r * Set.SymbolsPerReel + i] = strip[(start + i) % strip.Count];
+            }
+            Win += Pay(View);
+            bool again = Enumerable.Range(0, View.Length).Count(c => c % Set.SymbolsPerReel >= 1 && c % Set.SymbolsPerReel <= 4 && View[c] == Bonus) >= 3;
+            if (again) { Left += 3; Total += 3; }
+            Left--;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(0, finished ? Total + 1 : Left), Int(1, Total), Ints(2, BingoLines(LastLines, r => 5 - r)), Ints(4, Columns(View, true)),
+                Float(5, LastWin), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Int(10, again ? 1 : 0), Int(15, _plus),
+            });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
