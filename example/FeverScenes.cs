@@ -346,6 +346,31 @@ public static class FeverScenes
         Put(plusWild, "m_CoverSpriteObj", Part(plusWildGo, "m_CoverSpriteObj", "TweenPosition"));
     }
 
+    // G38 Volcano: its fever symbol (the bonus), the Ver2 reels' animation covers, the fever background it fades in,
+    // the music, a sticky wild over each cell of rows 1..4 (reel * 4 + row - 1), its start button and the share panel.
+    public static void G38(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "G38_Volcano_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "iFeverID", 3);
+        var manager = Root(scene, "WheelManager");
+        Put(manager, "SymbolAnimCovers", Covers(scene, manager.gameObject, 6, 600, 200));
+        Put(fever, "m_FeverBGObj", Part(go, "m_FeverBGObj", "UISprite", "TweenAlpha"));
+        Put(fever, "m_FeverAudioManager", Audio(scene, "FeverAudio"));
+        var wilds = new GameObject[20];
+        for (int i = 0; i < 20; i++)
+        {
+            wilds[i] = Part(go, "StickyWild" + i, "UISprite", "UISpriteAnimationPlus", "G38_Volcano_FeverGame_FeatureSymbol");
+            wilds[i].transform.localPosition = new Vector3(-400 + 200 * (i / 4), 400 - 200 * (i % 4), 0);
+            wilds[i].SetActive(false);
+        }
+        Put(fever, "m_StickyWild", wilds);
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
+    }
+
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel
     // that shows its total, and the reels' animation covers.
     public static void G24(Scene scene)

@@ -73,7 +73,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");
         SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, "G36_DataSet", "G36_BubbleEffecter").Setup += SlotScenes.AddBubbles;
         SlotScenes.Add(table, "Game37_ZombieNewYear_MG", 36, SlotScenes.Stack.Grid, "G37_DataSet");
-        SlotScenes.Add(table, "Game38_Volcano_MG", 37, SlotScenes.Stack.Ver2, "G38_DataSet", "G38_Volcano_FeverGame");
+        SlotScenes.Add(table, "Game38_Volcano_MG", 37, SlotScenes.Stack.Ver2, "G38_DataSet", "G38_Volcano_FeverGame").Setup += FeverScenes.G38;
         SlotScenes.Add(table, "Game39_DolphinNight_MG", 38, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game40_GoldenTiger_MG", 39, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game42_SexyEvil_MG", 41, SlotScenes.Stack.Ver2, "G42_DataSet");

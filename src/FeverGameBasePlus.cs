@@ -60,11 +60,41 @@ public class FeverGameBasePlus : FeverGameBase
             m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, showBingo, null, null, WheelCount);
         }
         m_AwardControl.StartFeverDisplaySequence();
+        ShowBingoAndWinNum(m_TotalWin);
     }
 
     public virtual void FinishToShowWin(float Timer)
     {
         Invoke("StopShowBingo", Timer);
+    }
+
+    /// <summary>
+    /// The win effect of the lines shown (ShowBingoAndWinNum) is over: the lines are shown to their end.
+    /// </summary>
+    public override void FinishShareCoupon()
+    {
+        FinishToShowWin(2.5f);
+    }
+
+    /// <summary>
+    /// The fever won again: its start button is shown (invoked by name) until it is tapped or
+    /// StartSpGameWaitTimeMax has passed, and then the fever goes on (WaitFeverStartBtnFinished).
+    /// </summary>
+    protected void ShowFeverStartBtn()
+    {
+        StartCoroutine(WaitFeverStartBtn());
+    }
+
+    private IEnumerator WaitFeverStartBtn()
+    {
+        ShowStartSpGameBtn(true);
+        float fEnd = Time.time + StartSpGameWaitTimeMax;
+        while (!GetIsForceStartSpGame() && Time.time < fEnd)
+        {
+            yield return null;
+        }
+        ShowStartSpGameBtn(false);
+        WaitFeverStartBtnFinished();
     }
 
     protected virtual void ShowBingoAndWinNum(double WinNum)

@@ -115,4 +115,10 @@ public class FeverTests
     {
         RunFever(32);
     }
+
+    [Fact]
+    public void G38_Volcano_FeverWildsStickForTheRestOfTheFreeSpins()
+    {
+        RunFever(37, null, true);
+    }
 }

@@ -41,6 +41,7 @@ namespace GameServer.Slots
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
                 33 => new FortunePandaFever(),
+                38 => new VolcanoFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;

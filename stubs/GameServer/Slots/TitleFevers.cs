@@ -391,6 +391,54 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G38 Volcano (G38_Volcano_FeverGame): free spins whose wilds (code 1) in rows 1..4 stick for the rest of the
+    /// fever; three bonus symbols (code 3) in view win five spins more (the fever again). The first request answers
+    /// fever_id 5 with spin 0 (the class then asks for the first spin); each spin fever_id 2 (4 the last): {0 spins
+    /// played, 1 spins, 2 lines, 3 reels, 4 the sticky wilds (1, each reel top row first), 5 spin win, 6 total win,
+    /// 7 line bet, 8 lines, 10 fever again, 99 the strips}; the recovery map fever_id 3 has the same keys. Reels go
+    /// each reel bottom row first, and line rows as 5 - row, as the class reads them back.
+    /// </summary>
+    internal sealed class VolcanoFever : FeverGame
+    {
+        const int Wild = 1, Bonus = 3, Again = 5;
+        readonly HashSet<int> _sticky = new HashSet<int>();
+        bool _again;
+
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4;
+
+        protected override void Init(Random rng) { Total = 10; }
+
+        JsonArray Map() => new JsonArray
+        {
+            Int(0, Total - Left), Int(1, Total), Ints(2, BingoLines(LastLines, r => 5 - r)), Ints(3, Columns(View, true)),
+            Ints(4, Columns(Enumerable.Range(0, View.Length).Select(c => _sticky.Contains(c) ? 1 : 0).ToArray())),
+            Float(5, LastWin), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Bool(10, _again), Ints(99, Strips(Set)),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                Left = Total;
+                return (5, Map());
+            }
+            View = Draw(rng);
+            foreach (int c in _sticky) View[c] = Wild;
+            for (int c = 0; c < View.Length; c++) if (Shown(c) && View[c] == Wild) _sticky.Add(c);
+            Win += Pay(View);
+            _again = Enumerable.Range(0, View.Length).Count(c => Shown(c) && View[c] == Bonus) >= 3;
+            if (_again) { Left += Again; Total += Again; }
+            Left--;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
