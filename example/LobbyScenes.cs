@@ -69,17 +69,6 @@ public static class LobbyScenes
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
     }
 
-    /// <summary>A button under the parent that sends its function to the target when tapped.</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string function)
-    {
-        var button = Child(parent, name);
-        AddC(button, "UnityEngine.BoxCollider");
-        var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
-        message.target = target;
-        message.functionName = function;
-        return button;
-    }
-
     static void Build(Scene scene)
     {
         var host = Root(scene, "LobbyHost");
@@ -93,6 +82,7 @@ public static class LobbyScenes
         var blank = Get(host, "m_TopBarCtrl") as Component;
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
+        topBar.tag = "TopBar";
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
         var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
@@ -135,19 +125,5 @@ public static class LobbyScenes
             var window = (Component)Get(starter, "m_luckyWheel");
             wheel.transform.SetParent(((GameObject)Get(window, "m_WheelRoot")).transform, false);
         }
-    }
-
-    // A component added here gets what a scene file gives it: its unset objects and engine/NGUI parts made, one level deep.
-    static Component FillRefs(Component c)
-    {
-        for (var t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
-            foreach (var f in t.GetFields(Any | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) as UnityEngine.Object != null) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
-                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType.Assembly != c.GetType().Assembly)
-                    f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));   // engine and NGUI parts only
-            }
-        return c;
     }
 }

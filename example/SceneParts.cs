@@ -16,6 +16,17 @@ public static class SceneParts
         return go;
     }
 
+    /// <summary>A button under the parent (its collider takes the tap) that sends its function to the target.</summary>
+    public static GameObject Button(GameObject parent, string name, GameObject target, string function)
+    {
+        var button = Child(parent, name);
+        AddC(button, "UnityEngine.BoxCollider");
+        var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
+        message.target = target;
+        message.functionName = function;
+        return button;
+    }
+
     public static Component AddC(GameObject go, string className)
     {
         var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
@@ -56,5 +67,21 @@ public static class SceneParts
     {
         var m = Member(target.GetType(), name);
         return m is FieldInfo f ? f.GetValue(target) : ((PropertyInfo)m).GetValue(target);
+    }
+
+    // A component added by a row gets what a scene file gives it: its unset objects and engine/NGUI parts made, one level
+    // deep, and empty arrays for its unset lists.
+    public static Component FillRefs(Component c)
+    {
+        for (var t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+            foreach (var f in t.GetFields(Any | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) as UnityEngine.Object != null) continue;
+                if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType.Assembly != c.GetType().Assembly)
+                    f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));   // engine and NGUI parts only
+            }
+        return c;
     }
 }

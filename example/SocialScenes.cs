@@ -6,7 +6,8 @@
 // page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button), the friend window
 // ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and coupon pages; the invite button calls
 // OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
-// carrier top-up window (BuyCoinUIAllStore).
+// carrier top-up window (BuyCoinUIAllStore); the VIP window (the top bar's gem window: VIPWindow on its VIP status page,
+// VIPStatus), the purchase result and VIP-up messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel (RotaryMainCtrl).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -79,6 +80,66 @@ public static class SocialScenes
             Set(go.GetComponent("ActivityListUI"), "m_ListItemPrefab", Resources.Load("Social/ActivityRow", typeof(GameObject)));
         prefabs.Add("Social/ActivityRow", "ActivityListItem");
 
+        // The VIP window (the top bar's gem window) and its VIP status page.
+        prefabs.Add("Social/VIPWindow", "VIPWindow");
+        prefabs.Add("Social/VIPStatus", "VIPStatus");
+        // The purchase result (VpObtainedUP_Msg: the VP it gave, closed by OK once the VP bar is filled) and the VIP-up message.
+        prefabs.Add("SystemMsg/VpObtainedUP_Msg", "VpObtainedMsg").Build = go =>
+        {
+            var msg = go.GetComponent("VpObtainedMsg");
+            // Each item's sign sits in its own box (the message hides an item's box when it gives none).
+            foreach (var sign in new[] { "m_CoinSign", "m_GemSign", "m_PKTicketSign" })
+                Set(msg, sign, Child(Child(go, sign + "Box"), sign));
+            foreach (var name in new[] { "m_CloseBtn", "m_OkBtn" })
+            {
+                var button = Button(go, name, go, "Close");
+                button.AddComponent<UIButton>();
+                Set(msg, name, button);
+            }
+        };
+        prefabs.Add("SystemMsg/VIP_UP_Msg", "VIPUpMsg").Build = go => Button(go, "CloseBtn", go, "Close");
+
+        // The rotary prize wheel (RotaryWheelMsg) offered after a purchase: its normal and special views, each with its wheel,
+        // the four steps it fades through, the spin button (which buys the wheel's deal), and its close and collect buttons.
+        prefabs.Add("SystemMsg/RotaryWheelMsg", "RotaryMainCtrl").Build = go =>
+        {
+            var views = Array.CreateInstance(SceneTable.FindType("RotaryRightUICtrl"), 2);
+            for (int v = 0; v < views.Length; v++)
+            {
+                var view = Child(go, v == 0 ? "NormalView" : "SpecialView");
+                view.SetActive(false);   // a view wakes when the wheel opens it, with its parts in place
+                var ui = FillRefs(AddC(view, "RotaryRightUICtrl"));
+                var wheel = AddC(Child(view, "Wheel"), "RotaryWheelCtrl");
+                var slots = new UILabel[16];
+                for (int i = 0; i < slots.Length; i++) slots[i] = Child(wheel.gameObject, "Slot" + i).AddComponent<UILabel>();
+                Set(wheel, "m_SlotLabels", slots);
+                Set(ui, "m_RotaryWheelCtrl", wheel);
+                var steps = new TweenAlpha[4];
+                for (int i = 0; i < steps.Length; i++) steps[i] = Child(view, "Step" + i).AddComponent<TweenAlpha>();
+                Set(ui, "m_StepTweenObjs", steps);
+                foreach (var field in new[] { "m_OriProductUIs", "m_NowProductUIs" })
+                    Set(ui, field, new[] { Child(view, field + "Coin"), Child(view, field + "Gem"), Child(view, field + "Both") });
+                var coins = (Component)AddC(Child(view, "NowCoin"), "NumberAnimation");
+                var coinArray = Array.CreateInstance(coins.GetType(), 1);
+                coinArray.SetValue(coins, 0);
+                Set(ui, "m_NowSaleCoinLabels", coinArray);
+                var clips = new AudioClip[5];
+                for (int i = 0; i < clips.Length; i++) clips[i] = new AudioClip { name = "RotarySound" + i, length = 1f };
+                Set(ui, "m_audioClip", clips);
+                foreach (var (field, function) in new[] { ("m_SpinBtn", "BuyRotarySale"), ("m_CloseBtn", "OnCloseBtnClick") })
+                {
+                    var button = ((Component)Get(ui, field)).gameObject;
+                    AddC(button, "UnityEngine.BoxCollider");
+                    var press = (UIButtonMessage)AddC(button, "UIButtonMessage");
+                    press.target = view;
+                    press.functionName = function;
+                }
+                Button(steps[3].gameObject, "CollectBtn", view, "OnCollectBtnClick");
+                views.SetValue(ui, v);
+            }
+            Set(go.GetComponent("RotaryMainCtrl"), "m_RotaryRightUICtrl", views);
+        };
+
         prefabs.Add("Social/ChatRoom", "ChatRoomWindow");
         prefabs.Add("Social/CarrierTopUp", "BuyCoinUIAllStore");
     }
@@ -136,6 +197,13 @@ public static class SocialScenes
         pages.SetValue(pass, 2);
         Set(ctrl, "m_Pages", pages);
 
+        // The gem window: the VIP window on its VIP status page (VIPWindow.st_State picks the page when it opens).
+        var vip = Make("Social/VIPWindow", bar.transform, "BuyTicketUI");
+        vip.SetActive(false);
+        var status = Make("Social/VIPStatus", vip.transform, "VIPStatusPanel");
+        Set(vip.GetComponent("VIPWindow"), "m_VIPStatusPanel", status);
+        Set(bar, "m_BuyTicketUI", vip);
+
         var tabs = (Component)Get(ctrl, "m_TabRoot");
         Set(tabs, "m_TabButtons", new[] { Child(tabs.gameObject, "CoinTab"), Child(tabs.gameObject, "GemTab"), Child(tabs.gameObject, "PassTab") });
         Set(tabs, "m_Receiver", store);
@@ -170,9 +238,8 @@ public static class SocialScenes
     /// <summary>An instance of a prefab row, under that parent.</summary>
     static GameObject Make(string prefab, Transform parent, string name)
     {
-        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab, typeof(GameObject)));
+        var go = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(prefab, typeof(GameObject)), parent);
         go.name = name;
-        go.transform.SetParent(parent, false);
         return go;
     }
 }

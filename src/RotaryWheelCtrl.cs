@@ -20,7 +20,7 @@ public class RotaryWheelCtrl : MonoBehaviour
 
     /// <summary>Degrees per second at full speed.</summary>
     public float m_fMaxSpeed = 720f;
-    /// <summary>Seconds each slow-down stage lasts; the speed halves from stage to stage.</summary>
+    /// <summary>Seconds each slow-down stage lasts; the speed halves from stage to stage, down to the last stage's.</summary>
     public float m_fStageTime = 0.5f;
     public int m_iSlowDownStages = 4;
     public UILabel[] m_SlotLabels;
@@ -126,7 +126,8 @@ public class RotaryWheelCtrl : MonoBehaviour
         if (m_State == WheelState.STOPING)
         {
             m_fStageTimeLeft -= Time.deltaTime;
-            if (m_fStageTimeLeft <= 0f)
+            // After the last slow-down stage the wheel keeps its speed until it reaches the slot.
+            if (m_fStageTimeLeft <= 0f && m_iStage < m_iSlowDownStages)
             {
                 m_iStage++;
                 m_fStageTimeLeft = m_fStageTime;

@@ -47,7 +47,8 @@ public class ShowUIManager
     }
 
     /// <summary>
-    /// Opens the top bar's store window (the gem window for gems) on the page: the window reads
+    /// Opens the top bar's store window on the page: the coin store, or for gems and the VIP status
+    /// the VIP window (its panels are the VIP status and the gem store); the window reads
     /// VIPWindow.st_State when it is made.
     /// </summary>
     private void ShowStore(VIPWindow.StatePanel page)
@@ -59,7 +60,7 @@ public class ShowUIManager
             return;
         }
         VIPWindow.st_State = page;
-        if (page == VIPWindow.StatePanel.BuyTicket)
+        if (page == VIPWindow.StatePanel.BuyTicket || page == VIPWindow.StatePanel.VIPStatus)
         {
             topBar.OpenBuyTicketUI();
         }

@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L18 daily bonus, L19 lucky wheel, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L6 rotary prize wheel, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -176,7 +176,7 @@ public class LobbyTests
     [Fact]
     public void A_spin_that_levels_up_shows_the_old_and_new_level_and_closing_it_shows_the_new_level()
     {
-        var host = SlotTests.EnterMachine(0);
+        var host = SlotTests.EnterMachine(32);   // G33: its bonus plays in the main game's scene, so the message stays
         int level = PlayerData.Instance.m_iLvNum;
         // The player is brought one spin short of the next level.
         Assert.True(GameFixture.Server.SetExp(PlayerData.Instance.m_sAutoID, PlayerData.Instance.m_dExpMax - 1));
@@ -195,5 +195,88 @@ public class LobbyTests
         Assert.True(UICamera.Click(message.transform.Find("CloseBtn").gameObject));
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelUpMsg>() == null, 5f), "the message stayed open");
         Assert.Equal(PlayerData.Instance.m_iLvNum, PlayerData.Instance.m_iCurrentLvNum);
+    }
+
+    // ------------------------------------------------------------------ L20 VIP
+
+    [Fact]
+    public void The_VIP_banner_opens_the_VIP_status_with_the_players_points_toward_the_next_level()
+    {
+        GameFixture.Boot();
+        var banners = BannerIconCtrl.Instance;
+        // Two swipes to the left show the third banner (the VIP club); a tap on it opens the VIP window on its status page.
+        for (int i = 0; i < 2; i++)
+        {
+            Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
+            Host.Run(1.5f);
+        }
+        Assert.True(UICamera.Click(banners.m_DragArea));
+        VIPStatus status = null;
+        Assert.True(Host.RunUntil(() => (status = Object.FindObjectOfType<VIPStatus>()) != null && Answered("GET_VIP_INFO", 0), 10f), "the VIP status did not open");
+        Host.Step(2);
+        Assert.Equal(PlayerData.Instance.m_iVIPPointNum + "/" + PlayerData.Instance.m_VIPInfoList[PlayerData.Instance.m_iVIPType].m_iNextLvVp, status.m_VPNumLabel.text);
+    }
+
+    /// <summary>Opens the store on its coin page from the lobby's coin banner and buys the product of that price, paid.</summary>
+    internal static void BuyPaid(GameServer.Server server, string price)
+    {
+        var banners = BannerIconCtrl.Instance;
+        Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
+        Host.Run(1.5f);
+        Assert.True(UICamera.Click(banners.m_DragArea));
+        ProductListItem row = null;
+        Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>()
+            .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("coin" + price));
+        Assert.True(UICamera.Click(row.gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order was made");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+    }
+
+    [Fact]
+    public void A_purchase_that_reaches_the_next_VIP_level_shows_the_VIP_up_message()
+    {
+        var server = GameFixture.Boot();
+        Assert.Equal(0, PlayerData.Instance.m_iVIPType);
+        BuyPaid(server, "19.99");     // 199 VP: VIP 1 opens at 100
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "no purchase result");
+        VIPUpMsg up = null;
+        Assert.True(Host.RunUntil(() => (up = Object.FindObjectOfType<VIPUpMsg>()) != null, 15f), "no VIP-up message");
+        Assert.Equal(1, PlayerData.Instance.m_iVIPType);
+        Assert.True(UICamera.Click(up.transform.Find("CloseBtn").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VIPUpMsg>() == null, 5f), "the VIP-up message stayed open");
+    }
+
+    // ------------------------------------------------------------------ L6 rotary prize wheel
+
+    [Fact]
+    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        BuyPaid(server, "0.99");
+        VpObtainedMsg result = null;
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
+                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+
+        // The purchase's commit offered the wheel: it opens when the result is closed.
+        RotaryRightUICtrl view = null;
+        Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
+        double before = server.BalanceOf(me).Value;
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec9.99"));
+        Assert.True(UICamera.Click(view.m_SpinBtn.gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the wheel");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+
+        var wheel = view.m_RotaryWheelCtrl;
+        Assert.True(Host.RunUntil(() => wheel.State == RotaryWheelCtrl.WheelState.END, 30f), "the wheel did not stop");
+        Assert.Equal(wheel.AssignNum, wheel.GetCurrentIndex());
+        Assert.True(server.BalanceOf(me) > before);
+        Assert.True(Host.RunUntil(() => view.transform.Find("Step3/CollectBtn").gameObject.activeInHierarchy, 15f), "no collect button");
+        Assert.True(UICamera.Click(view.transform.Find("Step3/CollectBtn").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the wheel's prize was not shown");
     }
 }

@@ -13,7 +13,7 @@ using Xunit;
 [Collection("Engine")]
 public class SocialTests
 {
-    static string Receipt(string sku)
+    internal static string Receipt(string sku)
     {
         return "{\"pay_type\":\"GooglePlay\",\"signature\":\"test-signature\",\"signed_data\":\"{\\\"orderId\\\":\\\"GPA.test\\\",\\\"productId\\\":\\\"" + sku + "\\\"}\",\"sku\":\"" + sku + "\"}";
     }
