@@ -15,11 +15,12 @@ public static class LobbyScenes
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Lobby/GameIcon";
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
+    public const string SalePagePrefab = "Lobby/FlashSalePage";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -65,8 +66,34 @@ public static class LobbyScenes
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus");
+        // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
+        // SaleType), each with three product places (labels, symbol, buy button).
+        prefabs.Add(SalePagePrefab, "FlashSalePage").Build = go =>
+        {
+            var page = go.GetComponent("FlashSalePage");
+            var items = Array.CreateInstance(SceneTable.FindType("FlashSaleItem"), 4);
+            for (int i = 0; i < items.Length; i++)
+            {
+                var item = FillRefs(AddC(Child(go, "SaleItem" + i), "FlashSaleItem"));
+                Set(item, "m_FlashSalePage", page);
+                foreach (var field in new[] { "CoinLabel", "GemLabel", "VPLabel", "SaleLabel" })
+                    Set(item, field, Places(item.gameObject, field, typeof(UILabel), p => p.AddComponent<UILabel>()));
+                Set(item, "ProductSymbol", Places(item.gameObject, "ProductSymbol", SceneTable.FindType("NGUISpriteChange"), p => AddC(p, "NGUISpriteChange")));
+                Set(item, "BuyItemButtons", Places(item.gameObject, "BuyItemButton", typeof(UIButton), p => { AddC(p, "UnityEngine.BoxCollider"); return p.AddComponent<UIButton>(); }));
+                items.SetValue(item, i);
+            }
+            Set(page, "SaleItems", items);
+        };
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
+    }
+
+    /// <summary>Three product places of a sale layout, each an object with its part.</summary>
+    static Array Places(GameObject item, string name, Type type, Func<GameObject, Component> part)
+    {
+        var parts = Array.CreateInstance(type, 3);
+        for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
+        return parts;
     }
 
     static void Build(Scene scene)
@@ -82,7 +109,6 @@ public static class LobbyScenes
         var blank = Get(host, "m_TopBarCtrl") as Component;
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
-        topBar.tag = "TopBar";
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
         var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;

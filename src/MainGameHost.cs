@@ -351,7 +351,9 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public virtual void ShowBuyCoinsMsg()
     {
-        BarManager.Instance.OpenTopBarBuyCoinUI();
+        // The low-balance check offers its deal or the coin store (through the top bar); the store otherwise.
+        if (!TacoCtrl.Instance.CheckTacoPopUp(PlayerData.Instance.m_dMoneyNum, gameData.TotalBet))
+            BarManager.Instance.OpenTopBarBuyCoinUI();
     }
 
     public virtual void TutorialNext()

@@ -187,6 +187,9 @@ public class MsgButtonHandler : MonoBehaviour
 
     protected void CloseEvent()
     {
+        // The lobby holds its next pop-up while one is in front (LobbyHost.ShowOneNewsMsg set it).
+        if (LobbyHostAgent.Instance != null && LobbyHostAgent.Instance.GetIsSomethingShowInFront())
+            LobbyHostAgent.Instance.SetIsSomethingShowInFront(false);
         SystemMessageControl.SystemMsgHide(true);
     }
 

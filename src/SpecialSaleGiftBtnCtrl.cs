@@ -53,7 +53,7 @@ public class SpecialSaleGiftBtnCtrl : MonoBehaviour
                 continue;
             }
             m_TopBarCtrl.ShowSpecialSaleGiftUI(info);
-            m_ShownUI = m_TopBarCtrl.m_SpecialSaleGiftUI;
+            m_ShownUI = m_TopBarCtrl.ShownPage;
             return;
         }
 

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The bar at the top of the lobby and of each game: balance, tickets, level and experience, the
-/// buy buttons and the windows they open, the treasure chest and jackpot, and the message panel.
+/// buy buttons and the windows they open, the sale pages (each showing is a copy of the page the
+/// bar holds), the treasure chest and jackpot, and the message panel.
 /// </summary>
 public class TopBarControl : MonoBehaviour
 {
@@ -28,6 +29,7 @@ public class TopBarControl : MonoBehaviour
 
     private bool m_bIsTacoCallBuyUI;
     private FlashSaleInfo m_FlashSaleInfo;
+    private GameObject m_ShownPage;
 
     /// <summary>
     /// Set when the low-balance deal opened the buy window.
@@ -49,11 +51,31 @@ public class TopBarControl : MonoBehaviour
     void Awake()
     {
         BarManager.Instance.InitObj(this);
+        TacoCtrl.s_TacoSaleInfoCallback += OnTacoSale;
     }
 
     void OnDestroy()
     {
         BarManager.Instance.ReleaseObj(this);
+        TacoCtrl.s_TacoSaleInfoCallback -= OnTacoSale;
+    }
+
+    /// <summary>
+    /// The low-balance check's answer: the low-balance deal (BuyCtrl.s_TacoSaleInfo) on the sale
+    /// page, or else the coin store.
+    /// </summary>
+    private void OnTacoSale(bool bIsTacoSale)
+    {
+        if (bIsTacoSale)
+        {
+            m_FlashSaleInfo = BuyCtrl.s_TacoSaleInfo;
+            ShowPage(m_FlashSaleUI);
+        }
+        else
+        {
+            m_bIsTacoCallBuyUI = true;
+            ShowBuyCoinUI();
+        }
     }
 
     public void OpenBuyCoinUI()
@@ -76,14 +98,32 @@ public class TopBarControl : MonoBehaviour
         Show(m_BuyTicketUI, true);
     }
 
-    public void ShowFlashSaleUI(bool bShow)
+    /// <summary>
+    /// The sale page shown now: a copy of one of the bar's sale pages (a page destroys itself when
+    /// it closes), or null once it is closed.
+    /// </summary>
+    public GameObject ShownPage
     {
-        Show(m_FlashSaleUI, bShow);
+        get { return m_ShownPage; }
+    }
+
+    /// <summary>
+    /// Shows the flash sale (BuyCtrl.s_FlashSaleInfo) on its page; bShowDark: the lobby behind is
+    /// dimmed (the lobby's own show at entry passes false).
+    /// </summary>
+    public void ShowFlashSaleUI(bool bShowDark)
+    {
+        m_FlashSaleInfo = BuyCtrl.s_FlashSaleInfo;
+        FlashSalePage page = ShowPage(m_FlashSaleUI);
+        if (page != null && page.DarkSceen != null)
+        {
+            page.DarkSceen.SetActive(bShowDark);
+        }
     }
 
     public void ShowSpecialSaleGiftUI()
     {
-        Show(m_SpecialSaleGiftUI, true);
+        ShowPage(m_SpecialSaleGiftUI);
     }
 
     public void ShowSpecialSaleGiftUI(FlashSaleInfo info)
@@ -94,18 +134,35 @@ public class TopBarControl : MonoBehaviour
 
     public void ShowReSaleCoinUI()
     {
-        Show(m_ReSaleCoinUI, true);
+        m_FlashSaleInfo = BuyCtrl.s_ReSaleCoinInfo;
+        ShowPage(m_ReSaleCoinUI);
     }
 
     public void ShowReSaleGemUI()
     {
-        Show(m_ReSaleGemUI, true);
+        m_FlashSaleInfo = BuyCtrl.s_ReSaleGemInfo;
+        ShowPage(m_ReSaleGemUI);
     }
 
     public void ShowReSaleLuckyWheel(FlashSaleInfo info)
     {
         m_FlashSaleInfo = info;
-        Show(m_ReSaleLuckyWheelUI, true);
+        ShowPage(m_ReSaleLuckyWheelUI);
+    }
+
+    /// <summary>
+    /// A new copy of the sale page under the bar's message panel; it reads GetNowFlashSaleInfo when
+    /// it starts.
+    /// </summary>
+    private FlashSalePage ShowPage(GameObject page)
+    {
+        if (page == null)
+        {
+            return null;
+        }
+        m_ShownPage = (GameObject)Instantiate(page, m_MsgPanel != null ? m_MsgPanel.transform : transform);
+        m_ShownPage.SetActive(true);
+        return m_ShownPage.GetComponent<FlashSalePage>();
     }
 
     private static void Show(GameObject obj, bool bShow)

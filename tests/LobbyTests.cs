@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L6 rotary prize wheel, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -278,5 +278,43 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => view.transform.Find("Step3/CollectBtn").gameObject.activeInHierarchy, 15f), "no collect button");
         Assert.True(UICamera.Click(view.transform.Find("Step3/CollectBtn").gameObject));
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the wheel's prize was not shown");
+    }
+
+    // ------------------------------------------------------------------ L5 sales pop-ups
+
+    /// <summary>Steps the lobby on, closing its pop-ups (news, adverts) with their OK button, until the condition holds.</summary>
+    static bool PastPopups(System.Func<bool> done, float seconds)
+    {
+        return Host.RunUntil(() =>
+        {
+            if (SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject != null)
+            {
+                var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
+                if (box != null) box.PushOKBtnUIEvent();
+            }
+            return done();
+        }, seconds);
+    }
+
+    [Fact]
+    public void After_the_lobbys_news_the_flash_sale_page_shows_the_servers_sale_and_buys_it()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        FlashSalePage page = null;
+        Assert.True(PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
+        Host.Step(2);
+        Assert.True(Answered("GET_FLASH_SALE", 0));
+        var sale = BuyCtrl.s_FlashSaleInfo.product_content[0];
+        var item = page.SaleItems.First(i => i.SaleLabel[0].text != string.Empty);
+        Assert.Equal("USD " + sale.m_dPrice, item.SaleLabel[0].text);
+
+        double before = server.BalanceOf(me).Value;
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt(sale.m_sPayID));
+        Assert.True(Host.RunUntil(() => UICamera.Click(item.BuyItemButtons[0].gameObject) && server.OrderIds.Count > orders, 10f), "no order for the sale");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
     }
 }

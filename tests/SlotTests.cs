@@ -208,7 +208,9 @@ public class SlotTests
             Assert.Equal(0, spins);
             Assert.True(host.IsReadyToSpin());
             Assert.True(Root("InputHandler").GetComponent<InputHandler>().IsButtonOn());
-            Assert.True(BarManager.Instance.GetTopBarControl().m_BuyCoinUI.activeSelf, "no offer of coins");
+            // The offer: the low-balance deal (TacoCtrl, the first time), else the coin store.
+            Assert.NotNull(BarManager.Instance.GetTopBarControl().ShownPage);
+            Assert.Same(BuyCtrl.s_TacoSaleInfo, BarManager.Instance.GetTopBarControl().GetNowFlashSaleInfo);
         }
         finally
         {

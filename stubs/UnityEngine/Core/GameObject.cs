@@ -44,7 +44,8 @@ namespace UnityEngine
             get
             {
                 if (isAsset || destroyed) return false;
-                for (var t = m_transform; t != null; t = t.parent) if (!t.gameObject.m_activeSelf) return false;
+                // the children of a prefab or placeholder asset are not in a scene either
+                for (var t = m_transform; t != null; t = t.parent) if (!t.gameObject.m_activeSelf || t.gameObject.isAsset) return false;
                 return true;
             }
         }
