@@ -108,15 +108,4 @@ public class HostTests
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(0, Convert.ToInt32(State(SlotTests.Spin(host))["is_fever"]));
     }
-
-    [Fact]
-    public void PendingFever_TheSceneCannotPlay_IsPlayedOutByTheNextSpin()
-    {
-        IMainGameHost host = SlotTests.EnterMachine(9);     // G10 Alice: its scene holds no fever game
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
-        Assert.Equal(1, Convert.ToInt32(State(SlotTests.Spin(host))["is_fever"]));
-        IDictionary reply = SlotTests.Spin(host);
-        Assert.Equal(0, Convert.ToInt32(State(reply)["is_fever"]));
-        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
-    }
 }

@@ -131,6 +131,7 @@ public class SocialTests
         Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
         Assert.True(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "no receipt was kept");
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the kept receipt was not committed");
+        Host.Run(1f);   // the commit's reply reaches the client
         Assert.False(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "the committed receipt is still kept");
     }
 
