@@ -3,7 +3,9 @@
 // they index, the buttons a player taps, the timelines and the inspector values). Each is added to the title's row in
 // Scenes.cs (BonusScenes.Add(...).Setup += BonusCoreScenes.Gnn) and runs after the row has named the core's object,
 // before the scene's objects wake. The parts built here get placeholders for what they leave unset (Host.Fill).
+using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
@@ -54,6 +56,24 @@ public static class BonusCoreScenes
         Host.Fill(AddC(go, "AudioManager"));
     }
 
+    /// <summary>Sets the owner's list or array to the items, made as the field's type.</summary>
+    static void Items(object owner, string field, IEnumerable items)
+    {
+        var m = Member(owner.GetType(), field);
+        var type = m is FieldInfo f ? f.FieldType : ((PropertyInfo)m).PropertyType;
+        var element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+        var list = (IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(element));
+        foreach (var item in items) list.Add(item);
+        if (!type.IsArray)
+        {
+            Set(owner, field, list);
+            return;
+        }
+        var array = System.Array.CreateInstance(element, list.Count);
+        list.CopyTo(array, 0);
+        Set(owner, field, array);
+    }
+
     /// <summary>A list of n parts made by the function.</summary>
     static List<T> Many<T>(int n, System.Func<int, T> make)
     {
@@ -74,7 +94,7 @@ public static class BonusCoreScenes
             Set(With(core, page, "BoxCollider", "AladdinPageComment").GetComponent("AladdinPageComment"), "_Main", core.gameObject);
         Filled(((GameObject)Get(core, "_CommentObj")));
         Filled(((GameObject)Get(core, "_ResultObj")));
-        Set(manager, "m_SelectChestList", Many(5, i =>
+        Items(manager, "m_SelectChestList", Many(5, i =>
         {
             var chest = Part(manager.gameObject, "Chest" + (i + 1), "BoxCollider", "UITimeLine", "AladdinChestAnimControl", "AladdinChestPressDarkControl");
             var timeline = chest.GetComponent("UITimeLine");
@@ -106,7 +126,7 @@ public static class BonusCoreScenes
     /// <summary>n lives (one sprite each) of a Life.</summary>
     static void Lives(Component life, string field, int n)
     {
-        Set(life, field, Many(n, i => Part(life.gameObject, "Life" + i, "UISprite")));
+        Items(life, field, Many(n, i => Part(life.gameObject, "Life" + i, "UISprite")));
     }
 
     // G01 MagicBrush: ten cloth panels (Canvas1..10), each with its cloth (Fabric), points (Score, whose fade-in tells
@@ -116,7 +136,7 @@ public static class BonusCoreScenes
         Audio();
         var core = Root(s, "Main");
         var canvas = (Component)Get(core, "_Canvas");
-        Set(canvas, "Score", Many(10, i => 0));
+        Items(canvas, "Score", Many(10, i => 0));
         for (int i = 1; i <= 10; i++)
         {
             var panel = Child(canvas.gameObject, "Canvas" + i);
@@ -146,7 +166,7 @@ public static class BonusCoreScenes
         Audio();
         var core = Root(s, "FoodMain");
         var box = (Component)Get(core, "_ItemBox");
-        Set(box, "Score", Many(5, i => 0));
+        Items(box, "Score", Many(5, i => 0));
         for (int i = 1; i <= 5; i++)
         {
             var item = Child(box.gameObject, "ItemBox" + i);
@@ -154,6 +174,61 @@ public static class BonusCoreScenes
             Set(cover.GetComponent("Cover"), "_Score", Part(item, "Score", "UILabel", "Food_Score").GetComponent("Food_Score"));
             Set(cover.GetComponent("Cover"), "_Item", Filled(Part(item, "Dish", "UISprite", "Item")).GetComponent("Item"));
         }
+        Page(core, "_CommentObj", "OnOkay");
+        ResultPage(core, "_ResultObj", "PageComment");
+    }
+
+    // G09 Pirate: the fight (a platform of three buttons, each with its sword and miss, rising and falling with the
+    // core told), the treasure stage (five treasures, each its points and ghost), both lives, the pages.
+    public static void G09(Scene s)
+    {
+        Audio();
+        var core = Root(s, "PirateMain");
+        var player = (Component)Get(core, "_PlayerLife");
+        var enemy = (Component)Get(core, "_EnemyLife");
+        Lives(player, "_AllLifeObj", 3);
+        Lives(enemy, "_AllLifeObj", 3);
+        var fight = Part(core.gameObject, "Level1", "PirateLevel").GetComponent("PirateLevel");
+        var treasure = Part(core.gameObject, "Level2", "PirateLevel").GetComponent("PirateLevel");
+        Items(core, "_Levels", Many(2, i => i == 0 ? fight : treasure));
+
+        var platform = Part(fight.gameObject, "Platform", "UITimeLine", "TweenPosition", "PirateFightPlatform").GetComponent("PirateFightPlatform");
+        ((Behaviour)platform.GetComponent("UITimeLine")).enabled = false;
+        Set(platform, "UpPos", new Vector3(0f, 0f, 0f));
+        Set(platform, "DownPos", new Vector3(0f, -400f, 0f));
+        Set(platform, "DisplayWait", 1f);
+        Items(platform, "Fights", Many(3, i => 0));
+        Items(platform, "_Buttons", Many(3, i =>
+        {
+            var button = Part(platform.gameObject, "Button" + i, "UISprite", "UISpriteAnimationPlus", "BoxCollider", "PirateFightButton");
+            var b = button.GetComponent("PirateFightButton");
+            Set(b, "ID", i);
+            Set(b, "_BtnPlatform", platform);
+            Set(b, "Sword", Part(button, "Sword", "UISprite", "UISpriteAnimationPlus", "PirateSword"));
+            Set(b, "Miss", Part(button, "Miss", "UISprite", "UISpriteAnimationPlus", "PirateGhost"));
+            return b;
+        }));
+        Set(platform, "_EnemyLife", enemy);
+        Set(platform, "_HitBonus", Part(platform.gameObject, "HitBonus", "UILabel", "PirateScore").GetComponent("PirateScore"));
+        Set(platform, "_EventReceiver", core.gameObject);
+        Set(platform, "_CallWhenFinishedUp", "OnFightUp");
+        Set(platform, "_CallWhenFinishedDown", "OnFightDown");
+        Set(platform, "_twp", platform.GetComponent("TweenPosition"));
+        Filled(platform.gameObject);
+        Set(core, "_Platform", platform);
+        Items(fight, "_Select", Many(1, i => platform.gameObject));
+        Items(fight, "_score", Many(1, i => 0));
+
+        Items(treasure, "_Select", Many(5, i =>
+        {
+            var item = Part(treasure.gameObject, "Treasure" + i, "BoxCollider", "PirateSelect");
+            var select = item.GetComponent("PirateSelect");
+            Set(select, "ID", i);
+            Set(select, "_Score", Part(item, "Score", "UILabel", "PirateScore").GetComponent("PirateScore"));
+            Set(select, "_Ghost", Part(item, "Ghost", "UISprite", "UISpriteAnimationPlus", "PirateGhost").GetComponent("PirateGhost"));
+            return item;
+        }));
+        Items(treasure, "_score", Many(5, i => 0));
         Page(core, "_CommentObj", "OnOkay");
         ResultPage(core, "_ResultObj", "PageComment");
     }

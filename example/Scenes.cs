@@ -90,7 +90,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");
         BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore");
         BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
-        BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain");
+        BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain").Setup += BonusCoreScenes.G09;
         BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore");
         BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet");
         BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore");

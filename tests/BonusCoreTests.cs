@@ -64,4 +64,16 @@ public class BonusCoreTests
         BonusTests.Pick<Cover>(c => c.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
     }
+
+    [Fact]
+    public void G09_PirateFight_ThenTreasureOrDefeat()
+    {
+        double balance = BonusTests.EnterBonus(8);
+        PirateMain core = Core<PirateMain>();
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<PirateFightButton>(b => b.gameObject, () => core.Stage == 2 || core._ResultObj.activeSelf);
+        if (!core._ResultObj.activeSelf)
+            BonusTests.Pick<PirateSelect>(t => t.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
 }

@@ -38,7 +38,7 @@ namespace GameServer.Slots
                 values = Shuffle(new[] { 50, 100, 150, 200, -1 });
                 if (values[index] > 0) Points += values[index];
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Ints(map, 1, values);
             Float(map, 2, BetPerLine);
             Int(map, 3, _player);
@@ -67,7 +67,7 @@ namespace GameServer.Slots
                 int[] gifts = Shuffle(new[] { 50, 100, 200 });
                 if (index >= gifts.Length) return 0;
                 Points += gifts[index];
-                Int(map, 0, Points);
+                Int(map, 0, Total());
                 Float(map, 1, BetPerLine);
                 Ints(map, 2, gifts);
                 return Finish();
@@ -83,7 +83,7 @@ namespace GameServer.Slots
             bool last = _life <= 0;
             if (last)
             {
-                Int(map, 0, Points);
+                Int(map, 0, Total());
                 Float(map, 1, BetPerLine);
             }
             int k = last ? 2 : 0;
@@ -126,7 +126,7 @@ namespace GameServer.Slots
                 Int(map, 1, _missiles);
                 return OpenOne;
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Int(map, 1, point);
             Float(map, 2, BetPerLine);
             return Finish();

@@ -31,7 +31,7 @@ namespace GameServer.Slots
                 Int(map, 0, _panels[index]);
                 return OpenOne;
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Ints(map, 1, _panels);
             Float(map, 2, BetPerLine);
             return Finish();
@@ -64,7 +64,7 @@ namespace GameServer.Slots
                 Ints(map, 0, dishes);
                 return OpenAll;
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Ints(map, 1, dishes);
             Float(map, 2, BetPerLine);
             return Finish();
@@ -103,7 +103,7 @@ namespace GameServer.Slots
                 Int(map, 1, _scores[index]);
                 return OpenOne;
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Ints(map, 1, _kinds);
             Ints(map, 2, _order);
             Ints(map, 3, _scores);

@@ -31,7 +31,7 @@ namespace GameServer.Slots
                 Int(map, 1, _lives);
                 return OpenAll;
             }
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Ints(map, 1, table);
             Float(map, 2, BetPerLine);
             return Finish();
@@ -121,7 +121,7 @@ namespace GameServer.Slots
             if (index < 0 || index >= _scores.Length) return 0;
             if (index < _scores.Length - 1) return EnableGamePlay;
             Points = _scores.Sum();
-            Int(map, 0, Points);
+            Int(map, 0, Total());
             Float(map, 2, BetPerLine);
             return Finish();
         }

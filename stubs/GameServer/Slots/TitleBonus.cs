@@ -22,6 +22,16 @@ namespace GameServer.Slots
         /// <summary>These cores are handed no state when the bonus is entered.</summary>
         public override JsonArray RecoveryMap() => new JsonArray();
 
+        /// <summary>
+        /// The total the result gives: the points, or for a round that won none the five a result page (Comment) pays
+        /// then (its ComfortBet).
+        /// </summary>
+        protected int Total()
+        {
+            if (Points == 0) Points = 5;
+            return Points;
+        }
+
         /// <summary>Ends the round: the win is the points times the per-line bet.</summary>
         protected int Finish()
         {
