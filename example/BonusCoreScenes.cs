@@ -233,6 +233,42 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "PageComment");
     }
 
+    /// <summary>An animation clip of that length whose end calls the method (an animation event).</summary>
+    static void Clip(GameObject go, string name, float length, string method)
+    {
+        var clip = new AnimationClip { name = name, length = length };
+        clip.AddEvent(new AnimationEvent { functionName = method, time = length });
+        (go.GetComponent<Animation>() ?? go.AddComponent<Animation>()).clip = clip;
+    }
+
+    // G13 Dragon: the game set's five cards, the three roles' attacks, the role and the dragon (whose fall's clip ends
+    // in deathLater), the three gifts (whose jump's clip ends in giftJumpLater), the pages.
+    public static void G13(Scene s)
+    {
+        Audio();
+        var core = Root(s, "DragonMain");
+        var set = Root(s, "DragonGameSet");
+        var group = (Component)Get(set, "m_playCardGroup");
+        Items(set, "m_playCardList", Many(5, i =>
+        {
+            var card = Part(group.gameObject, "Card" + i, "BoxCollider", "DragonPlayCard");
+            return Filled(card).GetComponent("DragonPlayCard");
+        }));
+        With(set, "m_role", "UISprite", "NGUISpriteChange");
+        Items(set, "m_roleAttList", Many(3, i => Filled(Part(set.gameObject, "RoleAtt" + i, "DragonRoleAtt")).GetComponent("DragonRoleAtt")));
+        Clip(((Component)Get(set, "m_dragonDeath")).gameObject, "DragonDeath", 1f, "deathLater");
+        var gifts = (Component)Get(core, "_GiftSet");
+        Items(gifts, "m_giftList", Many(3, i =>
+        {
+            var gift = Part(gifts.gameObject, "Gift" + i, "BoxCollider", "DragonGift");
+            Set(gift.GetComponent("DragonGift"), "m_score", Part(gift, "Score", "UILabelPlus"));
+            Clip(gift, "GiftJump", 0.5f, "giftJumpLater");
+            return Filled(gift).GetComponent("DragonGift");
+        }));
+        Page(core, "_CommentObj", "OnOkay");
+        ResultPage(core, "_ResultObj", "PageComment");
+    }
+
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method)
     {
         return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method };

@@ -76,4 +76,16 @@ public class BonusCoreTests
             BonusTests.Pick<PirateSelect>(t => t.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
     }
+
+    [Fact]
+    public void G13_DragonCardFight_ThenGiftOrFall()
+    {
+        double balance = BonusTests.EnterBonus(12);
+        DragonMain core = Core<DragonMain>();
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<DragonPlayCard>(c => c.gameObject, () => core._GiftSet.gameObject.activeSelf || core._ResultObj.activeSelf);
+        if (!core._ResultObj.activeSelf)
+            BonusTests.Pick<DragonGift>(g => g.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
 }
