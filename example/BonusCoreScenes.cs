@@ -269,8 +269,65 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "PageComment");
     }
 
-    static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method)
+    /// <summary>A cut scene (a fade) whose end calls the core's method.</summary>
+    static void Cut(Component core, string field, string method)
     {
-        return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method };
+        var cut = With(core, field, "TweenAlpha", "Cutscenes").GetComponent("Cutscenes");
+        Set(cut, "EventReceiver", core.gameObject);
+        Set(cut, "CallWhenFinished", method);
+        Set(cut, "Duration", 0.5f);
+    }
+
+    /// <summary>A window of the core (WindowEffect) that tells the core OnClose when it is out.</summary>
+    static void Window(Component core, string field)
+    {
+        Set(With(core, field, "WindowEffect").GetComponent("WindowEffect"), "_EventReceiver", core.gameObject);
+    }
+
+    // G15 SpinFighter: the turning platform of three fighters, the plane (the 3D camera) with its missile, the enemies,
+    // the fire button, the dashboard (its timeline shows a hit, a miss or missiles won, then reloads), the cut scenes,
+    // the mask and the pages.
+    public static void G15(Scene s)
+    {
+        Audio();
+        var core = Root(s, "AirFighter_BonusGameCore");
+        var plane = With(core, "_Camera3D", "AirFighter_FlightController").GetComponent("AirFighter_FlightController");
+        Set(plane, "MissilePrefab", Part(plane.gameObject, "Missile", "AirFighter_Missile"));
+        Filled(plane.gameObject);
+        With(core, "_MissileUI", "BoxCollider");
+        Set(Get(core, "_MissileUI"), "_Control", plane);
+        var platform = With(core, "_SelectControl", "BoxCollider", "AirFighter_SelectPlatform").GetComponent("AirFighter_SelectPlatform");
+        Items(platform, "_Fighters", Many(3, i => Part(platform.gameObject, "Fighter" + i, "UISprite")));
+        Items(platform, "_LifeLabels", Many(3, i => Part(platform.gameObject, "Life" + i, "UILabel").GetComponent("UILabel")));
+        Cut(core, "_StartCutObj", "NextStep");
+        Cut(core, "_EndCutObj", "OnClose");
+        With(core, "_MaskObj", "MaskObj");
+        Window(core, "_CommentObj");
+        Page(core, "_CommentObj", "OnOkay");
+        Window(core, "_ResultObj");
+        ResultPage(core, "_ResultObj", "PageComment");
+
+        var dashboard = Root(s, "AirFighter_Dashboard");
+        Set(dashboard, "_Control", plane);
+        With(dashboard, "_MissText", "TweenPosition");
+        var timeline = AddC(dashboard.gameObject, "UITimeLine");
+        ((Behaviour)timeline).enabled = false;
+        Set(timeline, "Length", 300);
+        Set(timeline, "StopFrames", new[] { 60, 130, 270 });
+        var on = new ArrayList { true };
+        var off = new ArrayList { false };
+        var go = dashboard.gameObject;
+        Set(timeline, "Events", new[]
+        {
+            Event(20, go, "DisplayHitNumber", on), Event(20, go, "PlayBingoVoice"), Event(60, go, "DisplayHitNumber", off), Event(60, go, "ShowEnd"),
+            Event(90, go, "DisplayMissEffect", on), Event(90, go, "DisplayMissText", on), Event(130, go, "DisplayMissEffect", off),
+            Event(130, go, "DisplayMissText", off), Event(130, go, "PlayTryAgainVoice"), Event(130, go, "ShowEnd"),
+            Event(230, go, "DisplayAddNumber", on), Event(270, go, "DisplayAddNumber", off), Event(270, go, "ShowEnd"),
+        });
+    }
+
+    static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
+    {
+        return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };
     }
 }

@@ -93,7 +93,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain").Setup += BonusCoreScenes.G09;
         BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore");
         BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet").Setup += BonusCoreScenes.G13;
-        BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore");
+        BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore", "AirFighter_Dashboard").Setup += BonusCoreScenes.G15;
         BonusScenes.Add(table, "Game16_HomeRunBaseball_BG", "BonusGame", "BaseballBonusGame");
         BonusScenes.Add(table, "Game18_WeAreHeroines_BG", "BonusGame", "Heroines_BG_GameManager");
         BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain");

@@ -88,4 +88,16 @@ public class BonusCoreTests
             BonusTests.Pick<DragonGift>(g => g.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
     }
+
+    [Fact]
+    public void G15_AirFight_FighterChosenThenMissilesFired()
+    {
+        double balance = BonusTests.EnterBonus(14);
+        AirFighter_BonusGameCore core = Core<AirFighter_BonusGameCore>();
+        Assert.True(Host.RunUntil(() => core._CommentObj.activeSelf, 10f), "no start page");
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<AirFighter_SelectPlatform>(p => p.gameObject, () => core.Stage > 0);
+        BonusTests.Pick<AirFighter_MissileUI>(m => m.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
 }
