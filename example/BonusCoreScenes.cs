@@ -326,6 +326,28 @@ public static class BonusCoreScenes
         });
     }
 
+    /// <summary>The scene's music and sound lists (BgmManager, SoundManager), found as the singletons they are.</summary>
+    static void Music()
+    {
+        Host.Fill(AddC(new GameObject("BgmManager"), "BgmManager"));
+        Host.Fill(AddC(new GameObject("SoundManager"), "SoundManager"));
+    }
+
+    // G16 HomeRunBaseball: the five direction buttons, the ball, three lives, the result page and the end cut.
+    public static void G16(Scene s)
+    {
+        Audio();
+        Music();
+        var core = Root(s, "BaseballBonusGame");
+        var round = (Component)Get(core, "_roundGameDataMgr");
+        Items(round, "m_directionBtnList", Many(5, i => Part(round.gameObject, "Direction" + i, "UISprite", "BoxCollider")));
+        var life = (Component)Get(core, "_Life");
+        Items(life, "m_lifeObjList", Many(3, i => Part(life.gameObject, "Life" + i, "UISprite")));
+        With(core, "_EndCutObj", "TweenAlpha", "Cutscenes");
+        Window(core, "_ResultObj");
+        ResultPage(core, "_ResultObj", "Baseball_BG_PageComment");
+    }
+
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
     {
         return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };

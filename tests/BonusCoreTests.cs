@@ -100,4 +100,15 @@ public class BonusCoreTests
         BonusTests.Pick<AirFighter_MissileUI>(m => m.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
     }
+
+    [Fact]
+    public void G16_Baseball_HitsUntilThreeOuts()
+    {
+        double balance = BonusTests.EnterBonus(15);
+        BaseballBonusGame core = Core<BaseballBonusGame>();
+        BonusTests.Pick<Baseball_BG_RoundGameDataManager>(
+            m => core.BonusGameNowState == BaseballBonusGame.GameState.HITTER_VS_PITCHER_BUTTON_WAIT_SELECT ? m.m_directionBtnList[2] : null,
+            () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "Baseball_BG_PageComment");
+    }
 }
