@@ -348,6 +348,35 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "Baseball_BG_PageComment");
     }
 
+    // G18 WeAreHeroines: the figures (Heroines_BG_Player order, each with its animations), the heroine and attack
+    // buttons with the attack kinds' icons, the scores, ranks and dark screens, the cut scenes, the result table and
+    // its button, the effects, the music lists.
+    public static void G18(Scene s)
+    {
+        Audio();
+        Music();
+        var core = Root(s, "Heroines_BG_GameManager");
+        var figures = (Component)Get(core, "_playerMgr");
+        Items(figures, "m_players", Many(13, i => Part(figures.gameObject, "Figure" + i, "Animation")));
+        var ui = (Component)Get(core, "_uiMgr");
+        var go = ui.gameObject;
+        Items(ui, "m_playerBtns", Many(4, i => Part(go, "Heroine" + i, "UISprite", "BoxCollider")));
+        Items(ui, "m_playerBtnLights", Many(4, i => Part(go, "HeroineLight" + i, "UISprite").GetComponent("UISprite")));
+        Items(ui, "m_playerBtnGamePos", Many(4, i => new Vector3(-300f + 200f * i, 0f, 0f)));
+        Items(ui, "m_atkBtns", Many(4, i => Part(go, "Attack" + i, "UISprite", "BoxCollider")));
+        Items(ui, "m_atkTypeIcons", Many(16, i => Part(go, "AttackKind" + i, "UISprite").GetComponent("UISprite")));
+        Items(ui, "m_gameViewScores", Many(4, i => Part(go, "Score" + i, "UILabel").GetComponent("UILabel")));
+        Items(ui, "m_inforScores", Many(4, i => Part(go, "Total" + i, "UILabel").GetComponent("UILabel")));
+        Items(ui, "m_rankUIs", Many(4, i => Part(go, "Rank" + i)));
+        Items(ui, "m_darkScreens", Many(3, i => Part(go, "Dark" + i, "UISprite").GetComponent("UISprite")));
+        With(ui, "m_startCut", "TweenAlpha", "Cutscenes");
+        With(ui, "m_endCut", "TweenAlpha", "Cutscenes");
+        Set(Part(With(ui, "m_resultTable"), "OK", "BoxCollider", "Heroines_BG_PageComment").GetComponent("Heroines_BG_PageComment"), "Type", 1);
+        var effects = (Component)Get(core, "_effectMgr");
+        foreach (var field in new[] { "m_atkBtnClickEffects", "m_bigAtkEffects", "m_normalAtkEffects" })
+            Items(effects, field, Many(4, i => Part(effects.gameObject, field + i)));
+    }
+
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
     {
         return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };

@@ -111,4 +111,18 @@ public class BonusCoreTests
             () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "Baseball_BG_PageComment");
     }
+
+    [Fact]
+    public void G18_Heroines_FiveRoundsRankedAndPaid()
+    {
+        double balance = BonusTests.EnterBonus(17);
+        Heroines_BG_GameManager core = Core<Heroines_BG_GameManager>();
+        Heroines_BG_UIManager ui = core._uiMgr;
+        BonusTests.Pick<Heroines_BG_UIManager>(m => core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_SELECT_PLAYER_BTN
+            ? m.m_playerBtns[1] : core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_SELECT_ATTACK_BTN ? m.m_atkBtns[0] : null,
+            () => core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_RESULT_BUTTON_CLICK);
+        float win = Heroines_BG_GameManager.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), ui.m_resultScore.text);
+        BonusTests.BackToMainGame(OK(ui.m_resultTable), balance, win);
+    }
 }
