@@ -38,6 +38,15 @@ public static class BonusCoreScenes
         return go;
     }
 
+    /// <summary>Points a reference the scene load had filled at the value, dropping the blank placeholder it held.</summary>
+    static void Put(object owner, string field, Component value)
+    {
+        var old = Get(owner, field) as Component;
+        if (old != null && old.gameObject.name == field && old.transform.parent == ((Component)owner).transform)
+            Object.DestroyImmediate(old.gameObject);
+        Set(owner, field, value);
+    }
+
     /// <summary>A tappable object under the parent that calls the target's method (NGUI's UIButtonMessage).</summary>
     static GameObject Button(GameObject parent, string name, GameObject target, string method)
     {
@@ -215,7 +224,7 @@ public static class BonusCoreScenes
         Set(platform, "_CallWhenFinishedDown", "OnFightDown");
         Set(platform, "_twp", platform.GetComponent("TweenPosition"));
         Filled(platform.gameObject);
-        Set(core, "_Platform", platform);
+        Put(core, "_Platform", platform);
         Items(fight, "_Select", Many(1, i => platform.gameObject));
         Items(fight, "_score", Many(1, i => 0));
 
@@ -295,7 +304,7 @@ public static class BonusCoreScenes
         Set(plane, "MissilePrefab", Part(plane.gameObject, "Missile", "AirFighter_Missile"));
         Filled(plane.gameObject);
         With(core, "_MissileUI", "BoxCollider");
-        Set(Get(core, "_MissileUI"), "_Control", plane);
+        Put(Get(core, "_MissileUI"), "_Control", plane);
         var platform = With(core, "_SelectControl", "BoxCollider", "AirFighter_SelectPlatform").GetComponent("AirFighter_SelectPlatform");
         Items(platform, "_Fighters", Many(3, i => Part(platform.gameObject, "Fighter" + i, "UISprite")));
         Items(platform, "_LifeLabels", Many(3, i => Part(platform.gameObject, "Life" + i, "UILabel").GetComponent("UILabel")));
@@ -308,7 +317,7 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "PageComment");
 
         var dashboard = Root(s, "AirFighter_Dashboard");
-        Set(dashboard, "_Control", plane);
+        Put(dashboard, "_Control", plane);
         With(dashboard, "_MissText", "TweenPosition");
         var timeline = AddC(dashboard.gameObject, "UITimeLine");
         ((Behaviour)timeline).enabled = false;
@@ -375,6 +384,34 @@ public static class BonusCoreScenes
         var effects = (Component)Get(core, "_effectMgr");
         foreach (var field in new[] { "m_atkBtnClickEffects", "m_bigAtkEffects", "m_normalAtkEffects" })
             Items(effects, field, Many(4, i => Part(effects.gameObject, field + i)));
+    }
+
+    // G19 CandyShop: seven jars, the catch (its area taken by the finger, the catcher, the candy with its sparkle and
+    // score), the candies left, the total, the cut scenes, the windows and pages.
+    public static void G19(Scene s)
+    {
+        Audio();
+        var core = Root(s, "CandyShopGameMain");
+        With(core, "_TotalWin", "UILabelPlus");
+        var jars = (Component)Get(core, "_candySelect");
+        Items(jars, "candyJarList", Many(7, i =>
+        {
+            var jar = Filled(Part(jars.gameObject, "Jar" + i, "BoxCollider", "CandyJar"));
+            jar.GetComponent<Collider>().enabled = false;   // until the jars are shown for the choice (SelectCandyJarSet.init)
+            return jar.GetComponent("CandyJar");
+        }));
+        var game = (Component)Get(core, "_candyGame");
+        Put(Get(game, "m_playBtn"), "m_gameSet", game);
+        With(game, "m_playBtn", "BoxCollider");
+        var candy = Part(game.gameObject, "Candy", "BoxCollider", "CandyObject");
+        Set(candy.GetComponent("CandyObject"), "m_getEffect", Part(candy, "GetEffect", "CandyGetEffect").GetComponent("CandyGetEffect"));
+        Put(game, "m_candy", Filled(candy).GetComponent("CandyObject"));
+        Cut(core, "_StartCutObj", "NextStep");
+        Cut(core, "_EndCutObj", "OnClose");
+        Window(core, "_CommentObj");
+        Page(core, "_CommentObj", "OnOkay");
+        Window(core, "_ResultObj");
+        ResultPage(core, "_ResultObj", "CandyComment");
     }
 
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)

@@ -96,7 +96,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore", "AirFighter_Dashboard").Setup += BonusCoreScenes.G15;
         BonusScenes.Add(table, "Game16_HomeRunBaseball_BG", "BonusGame", "BaseballBonusGame").Setup += BonusCoreScenes.G16;
         BonusScenes.Add(table, "Game18_WeAreHeroines_BG", "BonusGame", "Heroines_BG_GameManager").Setup += BonusCoreScenes.G18;
-        BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain");
+        BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain").Setup += BonusCoreScenes.G19;
         BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager").Setup += BonusCoreScenes.G21;
         BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore");
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");

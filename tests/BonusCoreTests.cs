@@ -125,4 +125,24 @@ public class BonusCoreTests
         Assert.Equal("$" + win.ToString("N0"), ui.m_resultScore.text);
         BonusTests.BackToMainGame(OK(ui.m_resultTable), balance, win);
     }
+
+    [Fact]
+    public void G19_CandyShop_JarChosenThenEveryCandyCaught()
+    {
+        double balance = BonusTests.EnterBonus(18);
+        CandyShopGameMain core = Core<CandyShopGameMain>();
+        BonusTests.Pick<CandyJar>(j => j.gameObject, () => core._candyGame.gameObject.activeSelf);
+        // The finger follows each falling candy: a tap on the catch area where the candy is (the area's middle is x 0).
+        GameObject area = core._candyGame.m_playBtn.gameObject;
+        Transform candy = core._candyGame.m_candy.transform;
+        float end = Time.unscaledTime + 200f;
+        while (!core._ResultObj.activeSelf && Time.unscaledTime < end)
+        {
+            if (core._candyGame.m_candy.state == CandyObject.CandyState.FALL && UICamera.CanReceive(area))
+                UICamera.Click(area, new Vector2(candy.localPosition.x + Screen.width / 2, 0f));
+            Host.Step();
+        }
+        Assert.Equal(0, core._life.RemainLife);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "CandyComment");
+    }
 }
