@@ -57,7 +57,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, "G19_DataSet", "CandyShopFeverGame");
         SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame").Setup += FeatureScenes.G20;
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore");
-        SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
+        SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodFeverGame").Setup += FeverScenes.G22;
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").Setup += FeatureScenes.G23;
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
@@ -66,8 +66,8 @@ public static class Scenes
         SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, "G28_DataSet", "Easter_FeverGame", "Easter_FreeGame");
         SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, "G29_DataSet");
         SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, "G30_DataSet", "ThreePigsMgFeverMainControl");
-        SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp");
-        SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame");
+        SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp", "G31_FeverTransitCtrl", "G31_FeverGameHost").Setup += FeverScenes.G31;
+        SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame").Setup += FeverScenes.G32;
         SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore").Setup += FeatureScenes.G33;
         SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame");
         SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");

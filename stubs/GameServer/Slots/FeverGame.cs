@@ -35,8 +35,11 @@ namespace GameServer.Slots
                 10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
+                22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                31 => new MineFever(),
+                32 => new MonsterBusterFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;
