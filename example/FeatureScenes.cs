@@ -156,6 +156,172 @@ public static class FeatureScenes
         Set(feature, "m_SmallPandaShowFailDuration", 1.5f);
     }
 
+    /// <summary>
+    /// G21 lamp and free spins: the scene's sound object, a lamp per middle-reel row and a smoke per cell shown (reel * 3 +
+    /// row), each playing lamp, smoke and changed symbol to their ends; the fever's free-spin cards over the 25 cells.
+    /// </summary>
+    public static void G21(Scene s)
+    {
+        AudioManager();
+        var feature = Root(s, "AladdinFeatureCore");
+        var atlas = Atlas(feature.gameObject, Frames("MG_Lamp_", 6), Frames("MG_Smoke_A", 4), Frames("MG_Smoke_B", 4));
+        var lamps = (System.Collections.IList)Get(feature, "m_LampSymAniList");
+        for (int i = 0; i < 3; i++) lamps.Add(LampSymbol(feature, "Lamp" + i, atlas));
+        var smokes = (List<GameObject>)Get(feature, "FeatureSmokeList");
+        for (int i = 0; i < 15; i++) smokes.Add(LampSymbol(feature, "Smoke" + i, atlas).gameObject);
+
+        var free = (Component)Get(Root(s, "AladdinFeverCore"), "m_AladdinFreeSpinManager");
+        foreach (var obj in new[] { "m_ScatterPlayingObj", "m_FreeSpinsBackgroundObj" }) Set(free, obj, Part(free.gameObject, obj, "TweenAlpha").gameObject);
+        var cards = (System.Collections.IList)Get(free, "m_FreeSpinSpecialSymbolList");
+        var origins = (System.Collections.IList)Get(free, "m_FreeSpinOriginSymbolList");
+        for (int i = 0; i < 25; i++)
+        {
+            cards.Add(Card(free, "Card" + i, "AladdinFreeSpinSymbolChange"));
+            origins.Add(Card(free, "OriginCard" + i, "AladdinFreeSpinMainWheelOriginSymbol"));
+        }
+    }
+
+    /// <summary>A lamp (or smoke) of the G21 feature: its animations end on the atlas's frames and call back by name.</summary>
+    static Component LampSymbol(Component feature, string name, Component atlas)
+    {
+        var lamp = Part(feature.gameObject, name, "AladdinFeatureLampSymbol");
+        Set(lamp, "m_AladdinFeatureCore", feature);
+        Set(lamp, "m_SymbolLampAnim", Anim(lamp.gameObject, "Lamp", "MG_Lamp_", atlas, "TweenAlpha"));
+        var smoke = Anim(lamp.gameObject, "Smoke", "MG_Smoke_B", atlas);
+        Set(lamp, "m_SymbolSmokeAnim", smoke);
+        var firstHalf = smoke.gameObject.AddComponent(smoke.GetType());
+        Set(firstHalf, "style", Get(smoke, "style"));
+        Set(lamp, "m_SymbolSmokeFirstHalfAnim", firstHalf);
+        Set(lamp, "m_SymbolWildAnim", Anim(lamp.gameObject, "Wild", "MG_Wild_", atlas));
+        Set(lamp, "m_SpChangeSymbolOnly", Part(lamp.gameObject, "Symbol", "NGUISpriteChange", "UISprite"));
+        Set(lamp, "m_SpChangeSymbolWithFrame", Part(lamp.gameObject, "FramedSymbol", "NGUISpriteChange", "UISprite"));
+        Set(lamp, "m_Frame", Part(lamp.gameObject, "Frame", "UISprite"));
+        return lamp;
+    }
+
+    /// <summary>A G21 free-spin card over a cell: its light and plain pictures.</summary>
+    static Component Card(Component free, string name, string className)
+    {
+        var card = Part(free.gameObject, name, className);
+        Set(card, "m_SpCardLightSymbol", Part(card.gameObject, "Light", "NGUISpriteChange", "UISprite"));
+        Set(card, "m_SpCardNormalSymbol", Part(card.gameObject, "Normal", "NGUISpriteChange", "UISprite"));
+        card.gameObject.SetActive(false);
+        return card;
+    }
+
+    /// <summary>
+    /// G31 mine cars: a car per middle-reel row with its fake reel, and a car symbol per cell shown (reel * 3 + row)
+    /// with its change to wild and its final symbol.
+    /// </summary>
+    public static void G31(Scene s)
+    {
+        var feature = Root(s, "G31_FeatureGameHost");
+        var cars = new List<Component>();
+        for (int i = 0; i < 3; i++)
+        {
+            var car = Part(feature.gameObject, "Car" + i, "G31_FeatureCarCtrl");
+            var fake = Part(car.gameObject, "FakeWheel", "G31_FeatureFakeWheelCtrl", "Animator");
+            Set(fake, "m_Animatior", fake.GetComponent("Animator"));
+            var fakeSymbols = new List<Component>();
+            for (int j = 0; j < 3; j++) fakeSymbols.Add(Part(fake.gameObject, "Symbol" + j, "Symbol", "UISprite"));
+            Set(fake, "m_Symbol", Items(fake, "m_Symbol", fakeSymbols));
+            Set(car, "m_FakeWheelCtrl", fake);
+            Set(car, "m_iMainWheelSymID", i);
+            cars.Add(car);
+        }
+        Set(feature, "m_FeatureCarCtrl", Items(feature, "m_FeatureCarCtrl", cars));
+        var symbols = new List<Component>();
+        for (int i = 0; i < 15; i++)
+        {
+            var symbol = Part(feature.gameObject, "MineCarSymbol" + i, "G31_FeatureMineCarSym");
+            Set(symbol, "m_WildChangeObjAry", new[] { Child(symbol.gameObject, "WildChange") });
+            Set(symbol, "m_fWaitTimeAry", new[] { 0.2f });
+            Set(symbol, "m_StaticSymShowAnimPlus", Part(symbol.gameObject, "StaticSymbol", "UISpriteAnimationPlus", "UISprite"));
+            symbols.Add(symbol);
+        }
+        Set(feature, "m_FeatureMineCarSymAry", Items(feature, "m_FeatureMineCarSymAry", symbols));
+        Set(feature, "m_fDelayStartFeature", 0.5f);
+    }
+
+    /// <summary>G34 knives: an animal per cell shown (reel * 3 + row) that a knife turns into a wild, and the knives' flight.</summary>
+    public static void G34(Scene s)
+    {
+        var feature = Root(s, "G34_FeatureRemote");
+        var symbols = new List<Component>();
+        for (int i = 0; i < 15; i++)
+        {
+            var symbol = Part(feature.gameObject, "FeatureSymbol" + i, "G34_FeatureSymbol");
+            Set(symbol, "_AnimalObj", Part(symbol.gameObject, "Animal", "UISpriteAnimationPlus", "UISprite").gameObject);
+            Set(symbol, "_KnifeObj", Part(symbol.gameObject, "Knife", "UISpriteAnimationPlus", "UISprite", "TweenPosition", "AudioSource").gameObject);
+            Set(symbol, "_BloodEffect", Part(symbol.gameObject, "Blood", "UISpriteAnimationPlus", "UISprite").gameObject);
+            Set(symbol, "_WildObj", Part(symbol.gameObject, "Wild", "UISpriteAnimationPlus", "UISprite", "TweenAlpha").gameObject);
+            Set(symbol, "_KnifeHitAudio", AddC(symbol.gameObject, "AudioSource"));
+            for (int k = 20; k <= 24; k++)   // by the animal's code
+            {
+                ((List<AudioClip>)Get(symbol, "_YellSounds")).Add(new AudioClip { name = "Yell" + k });
+                ((List<AudioClip>)Get(symbol, "_HitSounds")).Add(new AudioClip { name = "Hit" + k });
+            }
+            symbols.Add(symbol);
+        }
+        Set(feature, "m_FeatureSymbols", Items(feature, "m_FeatureSymbols", symbols));
+        var knives = Part(feature.gameObject, "Knifes", "G34_Knifes", "TweenPosition", "AudioSource");
+        Set(knives, "_KnifeAnim", Part(knives.gameObject, "KnifeAnim", "UISpriteAnimationPlus", "UISprite").gameObject);
+        Set(feature, "m_Knifes", knives);
+    }
+
+    /// <summary>
+    /// G47: the four jackpot pools (grand to mini) with the masks the bet level lays over them, the bars that show
+    /// which symbols the bet's level turns golden, and the egg board of the egg pick (twelve eggs that crack to a
+    /// jackpot).
+    /// </summary>
+    public static void G47(Scene s)
+    {
+        var bet = Root(s, "G47_SpecialBetLineCtrl");
+        var sound = AudioManager();
+        var display = Part(bet.gameObject, "JackpotDisplay", "G47_JackpotDisplayCtrl");
+        var pools = (System.Collections.IList)Get(display, "m_JackpotPoolList");
+        foreach (var name in new[] { "Grand", "Major", "Minor", "Mini" })
+        {
+            var pool = Part(display.gameObject, name, "G47_JackpotDisplay");
+            Set(pool, "m_HighestLabel", Part(pool.gameObject, "Amount", "UILabel", "NumberCount"));
+            Set(pool, "m_Mask", Part(pool.gameObject, "Mask", "TweenAlpha", "UISprite").gameObject);
+            ((GameObject)Get(pool, "m_Mask")).SetActive(false);
+            Set(pool, "m_Particle", Child(pool.gameObject, "Particle"));
+            Set(pool, "m_AudioManager", sound);
+            pools.Add(pool);
+        }
+        Set(bet, "m_JackpotDisplayCtrl", display);
+        var bars = Part(bet.gameObject, "SymbolChangeBar", "G47_SymbolChangeBarCtrl");
+        foreach (var size in new[] { "Big", "Small" })
+        {
+            var bar = Get(bars, "m_" + size + "Bar");
+            Set(bar, "m_Root", Child(bars.gameObject, size + "Bar"));
+            Set(bar, "m_Sprite", Part((GameObject)Get(bar, "m_Root"), "Symbols", "UISprite"));
+            Set(bar, "m_LevelSpriteNames", new[] { "MG_Bar_Level5", "MG_Bar_Level4", "MG_Bar_Level3", "MG_Bar_Level2", "MG_Bar_Level1" });
+            ((GameObject)Get(bar, "m_Root")).SetActive(false);
+        }
+        Set(bet, "m_SymbolChangeBarCtrl", bars);
+
+        var eggs = Root(s, "G47_FeverGame");
+        Set(eggs, "m_JackpotDisplayCtrl", display);
+        var board = Part(eggs.gameObject, "EggBoard", "G47_SelectItemList");
+        Set(board, "m_AudioManager", sound);
+        var list = (List<GameObject>)Get(board, "m_SelectItemList");
+        for (int i = 0; i < 12; i++)
+        {
+            var egg = Part(board.gameObject, "Egg" + i, "G47_EggCtrl", "UnityEngine.BoxCollider");
+            Set(egg, "m_EggSprite", AddC(egg.gameObject, "UISprite"));
+            Set(egg, "m_EggAnim", AddC(egg.gameObject, "UISpriteAnimationPlus"));
+            Set(egg, "m_AwardSprite", Part(egg.gameObject, "Award", "UISprite"));
+            Set(egg, "m_AwardSpriteNames", new[] { "BG_Award_Grand", "BG_Award_Major", "BG_Award_Minor", "BG_Award_Mini" });
+            Set(egg, "m_Mask", Child(egg.gameObject, "Mask"));
+            Set(egg, "m_PreWinParticle", Child(egg.gameObject, "PreWin"));
+            list.Add(egg.gameObject);
+        }
+        Set(eggs, "m_EggBoard", board.gameObject);
+        Set(eggs, "m_SelectItemList", board);
+    }
+
     // ------------------------------------------------------------------ parts
 
     /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name.</summary>
@@ -170,6 +336,16 @@ public static class FeatureScenes
         var go = Child(parent, name);
         foreach (var c in with) AddC(go, c);
         return AddC(go, className);
+    }
+
+    /// <summary>A sprite animation played once over the atlas's frames of its prefix (and the other components named).</summary>
+    static Component Anim(GameObject parent, string name, string prefix, Component atlas, params string[] with)
+    {
+        var anim = Part(parent, name, "UISpriteAnimationPlus", with);
+        Set(anim.GetComponent("UISprite") ?? AddC(anim.gameObject, "UISprite"), "atlas", atlas);
+        Set(anim, "namePrefix", prefix);
+        Set(anim, "style", Enum.Parse(SceneTable.FindType("UITweener+Style"), "Once"));
+        return anim;
     }
 
     /// <summary>The sprite names of an animation's frames (prefix00, prefix01...).</summary>

@@ -56,7 +56,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game18_WeAreHeroines_MG", 17, SlotScenes.Stack.Default, "G18_DataSet", "Heroines_MG_FeverGame");
         SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, "G19_DataSet", "CandyShopFeverGame");
         SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame").Setup += FeatureScenes.G20;
-        SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore");
+        SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore").Setup += FeatureScenes.G21;
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").Setup += FeatureScenes.G23;
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
@@ -66,10 +66,10 @@ public static class Scenes
         SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, "G28_DataSet", "Easter_FeverGame", "Easter_FreeGame");
         SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, "G29_DataSet");
         SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, "G30_DataSet", "ThreePigsMgFeverMainControl");
-        SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp");
+        SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp").Setup += FeatureScenes.G31;
         SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame");
         SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore").Setup += FeatureScenes.G33;
-        SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame");
+        SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame").Setup += FeatureScenes.G34;
         SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");
         SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, "G36_DataSet", "G36_BubbleEffecter").Setup += SlotScenes.AddBubbles;
         SlotScenes.Add(table, "Game37_ZombieNewYear_MG", 36, SlotScenes.Stack.Grid, "G37_DataSet");
@@ -79,7 +79,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game42_SexyEvil_MG", 41, SlotScenes.Stack.Ver2, "G42_DataSet");
         SlotScenes.Add(table, "Game45_MoneyMage_MG", 44, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game46_FaFaFa_MG", 45, SlotScenes.Stack.Default, null);
-        SlotScenes.Add(table, "Game47_GoldenHen_MG", 46, SlotScenes.Stack.Ver2, "G47_DataSet", "G47_SpecialBetLineCtrl");
+        SlotScenes.Add(table, "Game47_GoldenHen_MG", 46, SlotScenes.Stack.Ver2, "G47_DataSet", "G47_SpecialBetLineCtrl", "G47_FeverGame", "G47_InGameJpHandler").Setup += FeatureScenes.G47;
         SlotScenes.Add(table, "Game48_HelloDoggy_MG", 47, SlotScenes.Stack.Default, null);
 
         // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.

@@ -21,22 +21,42 @@ public class FeatureTests
     }
 
     /// <summary>
-    /// The feature turned every cell its map marks (map row r is reel row r + 1) to a wild on the reels, the round
-    /// counted the server's win and balance, and the main game spins again.
+    /// The feature turned every cell its map marks (map row r is the row r + 1 shown, a later round's rows after the
+    /// first's) into what the title makes of the map's value (a wild unless said), the round counted the server's win
+    /// and balance, and the main game spins again.
     /// </summary>
-    static void AssertFeatureRound(IMainGameHost host, IDictionary reply)
+    static void AssertFeatureRound(IMainGameHost host, IDictionary reply, Func<int, int> shownFor = null)
     {
-        Assert.True(reply.Contains("feature_map"), "the server started no feature");
+        Assert.True(reply.Contains("feature_map"), "the server started no feature: " + MiniJSON.Json.Serialize(reply));
         int[] shown = ((MainGameHost)host).GetDataBufferAry();
         int perReel = shown.Length / 5;
+        var expected = new Dictionary<int, int>();
         IList map = (IList)reply["feature_map"];
         for (int r = 0; r < map.Count; r++)
             for (int w = 0; w < 5; w++)
-                if (Convert.ToInt32(((IList)map[r])[w]) != -1)
-                    Assert.Equal(GameData.Instance.WildID, shown[w * perReel + r + 1]);
+            {
+                int value = Convert.ToInt32(((IList)map[r])[w]);
+                if (value != -1) expected[w * perReel + r % (perReel - 2) + 1] = shownFor != null ? shownFor(value) : GameData.Instance.WildID;
+            }
+        Assert.NotEmpty(expected);
+        Assert.Equal(expected.Values, expected.Keys.Select(cell => shown[cell]));
         Assert.Equal(Convert.ToDouble(reply["win"]), GameData.Instance.WinNum);
         Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
         SlotTests.Spin(host);
+    }
+
+    [Fact]
+    public void G05_Bottles_BreakRowsIntoWilds()
+    {
+        IDictionary reply = Trigger(4, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G08_Books_OpenAndShowTheirSymbol()
+    {
+        IDictionary reply = Trigger(7, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply, value => 8);
     }
 
     [Fact]
@@ -64,6 +84,27 @@ public class FeatureTests
     public void G33_Panda_DropsWilds()
     {
         IDictionary reply = Trigger(32, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G20_Wedding_TurnsTheRowFromBrideToGroomWild()
+    {
+        IDictionary reply = Trigger(19, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G21_Lamp_TurnsCellsIntoOneSymbolsLampForm()
+    {
+        IDictionary reply = Trigger(20, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply, value => value + 10);
+    }
+
+    [Fact]
+    public void G31_MineCars_TurnTheMiddleReelWild()
+    {
+        IDictionary reply = Trigger(30, 1, out IMainGameHost host);
         AssertFeatureRound(host, reply);
     }
 }

@@ -57,7 +57,7 @@ namespace GameServer.Commands
                 ["fake_reels"] = Js.List(fake.Select(r => (JsonNode)Js.Ints(r))),
                 ["wheel_num"] = set.Reels,
                 ["fake_sym_num"] = fake.Count > 0 ? fake[0].Length : 0,
-                ["extra_info"] = new JsonObject { ["gold_sym"] = set.BonusId },
+                ["extra_info"] = gameId == GoldenHen.GameId ? GoldenHen.ExtraInfo() : new JsonObject { ["gold_sym"] = set.BonusId },
                 ["option"] = new JsonObject(),
                 ["bet_id"] = s.BetId,
                 ["max_bet_id"] = c.P.MaxBetId,
@@ -133,6 +133,7 @@ namespace GameServer.Commands
             do
             {
                 buffer = SpinEngine.Draw(s.Set, c.Rng);
+                if (s.GameId == GoldenHen.GameId) GoldenHen.Swap(buffer, betId);
                 // an in-reel feature the server starts turns cells to wilds before the lines are paid
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
@@ -189,6 +190,7 @@ namespace GameServer.Commands
                 s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, trigger.FeverSymbols, buffer, c.Rng);
             else if (trigger.Bonus)
                 s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
+            if (s.Fever is GoldenHenEggs eggs) eggs.World = c.W;
 
             var data = new JsonObject
             {
@@ -213,6 +215,7 @@ namespace GameServer.Commands
                 foreach (var field in feature.Fields.ToList()) { feature.Fields.Remove(field.Key); data[field.Key] = field.Value; }
             }
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
+            if (s.GameId == GoldenHen.GameId) data["fake_reels"] = Js.List(SpinEngine.FakeReels(s.Set, c.Rng, 20).Select(r => (JsonNode)Js.Ints(r)));
             if (jackpot != null) data["jackpot"] = jackpot;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
@@ -246,7 +249,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
+            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
 
         struct SpinTrigger
         {

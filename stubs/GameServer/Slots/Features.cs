@@ -44,6 +44,8 @@ namespace GameServer.Slots
         const int ZombieMin = 20, ZombieMax = 24;     // G34_FeatureRemote.FEATURE_SYMBOL_MIN/MAX
         const int Boat = 4, BoatSpins = 2;            // G11_FeatureRemote.m_iFeatureSymbolID, FEATURE_OPENING_NUMBER
         const int Bride = 4, Groom = 5, Between = 6;  // Wedding_FeatureRemote's woman, man and feature-wild codes
+        const int Lamp = 4;                           // G21: the lamp AladdinFeatureCore looks for on the middle reel
+        const int MineCar = 17;                       // G31_FeatureGameHost.m_iMineCarID
 
         /// <summary>The feature of this spin (one of the server's feature titles, SlotCatalog.FeatureGames), or null.</summary>
         public static FeatureResult Roll(SlotSession s, int[] buffer, Random rng)
@@ -155,6 +157,28 @@ namespace GameServer.Slots
                     }
                     return any ? f : null;
                 }
+                case 21:
+                {
+                    // G21 lamp: each lamp (code 4) on the middle reel, rows 1..3, turns its cell and a few others into
+                    // one regular symbol (a round each, at most two); the map gives a round's cells three rows each,
+                    // holding the symbol's code (the cell shows its lamp form, the code plus 10) and paying as it
+                    var lamps = Enumerable.Range(1, 3).Where(row => Cell(2, row) == Lamp).Take(2).ToList();
+                    if (lamps.Count == 0) return null;
+                    f = new FeatureResult(buffer, 3 * lamps.Count);
+                    for (int k = 0; k < lamps.Count; k++)
+                    {
+                        int symbol = 10 + rng.Next(10);
+                        var cells = Enumerable.Range(0, 15).Where(c => !(c / 3 == 2 && lamps.Contains(c % 3 + 1)))
+                            .OrderBy(_ => rng.Next()).Take(2 + rng.Next(4)).Append(6 + lamps[k] - 1);
+                        foreach (int cell in cells)
+                        {
+                            int w = cell / 3, row = cell % 3 + 1;
+                            f.Map[3 * k + row - 1, w] = symbol;
+                            f.After[w * per + row] = symbol;
+                        }
+                    }
+                    return f;
+                }
                 case 23:
                 {
                     // G23 rainbow: a rainbow on a row of reel 4 and stars on reels 0..3; every marked cell becomes a wild
@@ -168,6 +192,18 @@ namespace GameServer.Slots
                         int w = cell / 3, row = cell % 3;
                         f.Map[row, w] = 1;
                         Wild(w, row + 1);
+                    }
+                    return f;
+                }
+                case 31:
+                {
+                    // G31 mine cars: with cars (code 17) at both ends of the middle reel's rows 1..3 they drive over it
+                    // and its three cells turn wild (the map marks them 1)
+                    if (Cell(2, 1) != MineCar || Cell(2, 3) != MineCar) return null;
+                    for (int row = 1; row <= 3; row++)
+                    {
+                        f.Map[row - 1, 2] = 1;
+                        Wild(2, row);
                     }
                     return f;
                 }

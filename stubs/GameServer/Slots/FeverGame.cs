@@ -36,6 +36,7 @@ namespace GameServer.Slots
                 18 => new HeroinesFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                GoldenHen.GameId => new GoldenHenEggs(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;

@@ -77,8 +77,8 @@ namespace GameServer.Slots
         /// <summary>Titles with a bonus-game scene in GameConfig.</summary>
         public static readonly HashSet<int> BonusScenes = new HashSet<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15, 16, 17, 18, 19, 21, 22, 23, 25, 26, 27, 29, 30, 35, 37 };
 
-        /// <summary>Titles with a fever game (jobs.md S6).</summary>
-        public static readonly HashSet<int> FeverGames = new HashSet<int> { 10, 12, 18, 19, 21, 22, 24, 26, 27, 28, 30, 31, 32, 33, 34, 35, 38 };
+        /// <summary>Titles with a fever game (jobs.md S6; G47's egg pick runs as its fever).</summary>
+        public static readonly HashSet<int> FeverGames = new HashSet<int> { 10, 12, 18, 19, 21, 22, 24, 26, 27, 28, 30, 31, 32, 33, 34, 35, 38, GoldenHen.GameId };
 
         /// <summary>Titles with free spins (jobs.md S5).</summary>
         public static readonly HashSet<int> FreeGames = new HashSet<int> { 20, 21, 28, 32, 42 };
