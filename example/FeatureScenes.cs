@@ -322,12 +322,50 @@ public static class FeatureScenes
         Set(eggs, "m_SelectItemList", board);
     }
 
+    /// <summary>
+    /// G42 wild reels: the free game's background and, over the reels, a wild wheel per reel (three pictures each) with
+    /// the multiplier wheel beside them.
+    /// </summary>
+    public static void G42(Scene s)
+    {
+        var free = Root(s, "G42_FreeGame");
+        var ctrl = Part(free.gameObject, "WildWheels", "G42_FSWildSymbolWheelCtrl");
+        var wheels = new List<Component>();
+        for (int i = 0; i < 5; i++)
+        {
+            var wheel = Part(ctrl.gameObject, "WildWheel" + i, "G42_FSWildSymbolWheel");
+            var pictures = new List<Component>();
+            for (int j = 0; j < 3; j++) pictures.Add(Part(wheel.gameObject, "Symbol" + j, "UISprite"));
+            Set(wheel, "m_Symbol", Items(wheel, "m_Symbol", pictures));
+            wheels.Add(wheel);
+        }
+        Set(ctrl, "m_WildSymbolWheel", Items(ctrl, "m_WildSymbolWheel", wheels));
+        Part(Part(ctrl.gameObject, "NumWheel", "G42_NumWheelParticleCtrl").gameObject, "Numbers", "G42_FSNumWheelCtrl");
+        Set(free, "m_WildWheelCtrl", ctrl);
+        Set(free, "m_WildWheelRoot", ctrl.gameObject);
+        Set(free, "m_AudioManager", AudioManager(4));   // the wheels' stop sound is the fourth
+    }
+
+    /// <summary>G28 Easter: the line-win sounds the free game swaps (WinLineNormalID, WinLineFreeID).</summary>
+    public static void G28(Scene s)
+    {
+        var free = Root(s, "Easter_FreeGame");
+        Sounds(Get(free, "_BgmMgr"), "WinLine_Normal", "WinLine_Free");
+        Set(free, "WinLineNormalID", 0);
+        Set(free, "WinLineFreeID", 1);
+    }
+
     // ------------------------------------------------------------------ parts
 
-    /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name.</summary>
-    static Component AudioManager()
+    /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name, with its sound clips.</summary>
+    static Component AudioManager(int sounds = 0)
     {
-        return AddC(new GameObject("AudioManager"), "AudioManager");
+        var go = new GameObject("AudioManager");
+        go.SetActive(false);
+        var audio = AddC(go, "AudioManager");
+        for (int i = 0; i < sounds; i++) ((List<AudioClip>)Get(audio, "SoundList")).Add(new AudioClip { name = "Sound" + i });
+        go.SetActive(true);
+        return audio;
     }
 
     /// <summary>A child holding the class (and the other components named), returned by the class.</summary>

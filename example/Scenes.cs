@@ -63,7 +63,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
         SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore").Setup += FeverScenes.G26;
         SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");
-        SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, "G28_DataSet", "Easter_FeverGame", "Easter_FreeGame");
+        SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, "G28_DataSet", "Easter_FeverGame", "Easter_FreeGame").Setup += FeatureScenes.G28;
         SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, "G29_DataSet");
         SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, "G30_DataSet", "ThreePigsMgFeverMainControl");
         SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp").Setup += FeatureScenes.G31;
@@ -76,7 +76,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game38_Volcano_MG", 37, SlotScenes.Stack.Ver2, "G38_DataSet", "G38_Volcano_FeverGame");
         SlotScenes.Add(table, "Game39_DolphinNight_MG", 38, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game40_GoldenTiger_MG", 39, SlotScenes.Stack.Default, null);
-        SlotScenes.Add(table, "Game42_SexyEvil_MG", 41, SlotScenes.Stack.Ver2, "G42_DataSet");
+        SlotScenes.Add(table, "Game42_SexyEvil_MG", 41, SlotScenes.Stack.Ver2, "G42_DataSet", "G42_FreeGame").Setup += FeatureScenes.G42;
         SlotScenes.Add(table, "Game45_MoneyMage_MG", 44, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game46_FaFaFa_MG", 45, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game47_GoldenHen_MG", 46, SlotScenes.Stack.Ver2, "G47_DataSet", "G47_SpecialBetLineCtrl", "G47_FeverGame", "G47_InGameJpHandler").Setup += FeatureScenes.G47;

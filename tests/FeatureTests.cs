@@ -107,4 +107,73 @@ public class FeatureTests
         IDictionary reply = Trigger(30, 1, out IMainGameHost host);
         AssertFeatureRound(host, reply);
     }
+
+    /// <summary>
+    /// Forces free spins on the machine and runs them: the title's free game runs with them and shows its scenery, and
+    /// is over at their end, the free game's total win is counted and the balance is the server's; the main game spins
+    /// again. The replies of the free game (the spin that won it first).
+    /// </summary>
+    static List<IDictionary> RunFreeGame(int machineNO, Func<FreeGameBase, bool> sceneryShown, out IMainGameHost host)
+    {
+        host = SlotTests.EnterMachine(machineNO);
+        IMainGameHost main = host;
+        FreeGameBase free = FreeGameAgent.Instance.FreeGame;
+        Assert.NotNull(free);
+        var replies = new List<IDictionary>();
+        EventHandler listen = (s, e) => replies.Add(((NetworkConnt.ReceiveDataArgs)e).m_Data);
+        bool running = false, shown = false;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        try
+        {
+            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2));
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            Assert.True(Host.RunUntil(() =>
+            {
+                running |= free.IsRunning;
+                shown |= free.IsRunning && sceneryShown(free);
+                return replies.Count > 1 && main.IsReadyToSpin();
+            }, 150f), "the free game did not end");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        }
+        Assert.True(running && shown, "the free game did not show");
+        Assert.False(free.IsRunning || sceneryShown(free), "the free game is still shown");
+        IDictionary last = replies[replies.Count - 1];
+        IDictionary state = (IDictionary)last["game_state"];
+        Assert.Equal(Convert.ToInt32(state["free_total_times"]), replies.Count - 1);
+        Assert.Equal(Convert.ToDouble(state["free_total_win"]), GameData.Instance.WinNum);
+        Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
+        SlotTests.Spin(host);
+        return replies;
+    }
+
+    [Fact]
+    public void G20_FreeGame_TurnsTheSceneryToDuskForTheFreeSpins()
+    {
+        RunFreeGame(19, free => ((Wedding_FreeGame)free)._Backgrounds[1].GetComponent<TweenAlpha>().value > 0.99f, out _);
+    }
+
+    [Fact]
+    public void G28_FreeGame_ShowsItsBackgroundForTheFreeSpins()
+    {
+        RunFreeGame(27, free => ((Easter_FreeGame)free)._FreeGameBG.value > 0.99f, out _);
+    }
+
+    /// <summary>G42: the wild wheels show over the reels while the free spins run, each stopping on the wild over a
+    /// reel the server's result turned wild (the last free spin's, as they stand at the end).</summary>
+    [Fact]
+    public void G42_WildReels_StopOnTheWildOverTheReelsTurnedWild()
+    {
+        List<IDictionary> replies = RunFreeGame(41, free => ((G42_FreeGame)free).m_WildWheelRoot.activeSelf && ((G42_FreeGame)free)._FreeGameBG.value > 0.99f, out _);
+        int[] reels = ((IList)replies[replies.Count - 1]["reels"]).Cast<object>().Select(Convert.ToInt32).ToArray();
+        G42_FSWildSymbolWheel[] wheels = ((G42_FreeGame)FreeGameAgent.Instance.FreeGame).m_WildWheelCtrl.m_WildSymbolWheel;
+        for (int i = 0; i < wheels.Length; i++)
+        {
+            bool wild = Enumerable.Range(1, 4).All(row => reels[i * 6 + row] == GameData.Instance.WildID);
+            UISprite middle = wheels[i].m_Symbol.OrderBy(sprite => Math.Abs(sprite.transform.localPosition.y + 40)).First();
+            Assert.Equal(wild ? "MG_Symbol_012" : "MG_Symbol_empty", middle.spriteName);
+        }
+    }
 }

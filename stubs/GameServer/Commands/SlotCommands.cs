@@ -134,6 +134,7 @@ namespace GameServer.Commands
             {
                 buffer = SpinEngine.Draw(s.Set, c.Rng);
                 if (s.GameId == GoldenHen.GameId) GoldenHen.Swap(buffer, betId);
+                if (free) FreeGames.Spin(s, buffer, c.Rng);
                 // an in-reel feature the server starts turns cells to wilds before the lines are paid
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
