@@ -40,6 +40,7 @@ namespace GameServer.Slots
                 26 => new NewYearFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
+                GoldenHen.GameId => new GoldenHenEggs(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;
