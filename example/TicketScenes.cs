@@ -20,6 +20,7 @@ public static class TicketScenes
     const string DragPagePrefab = "Ticket/DragPage";
     const string ScratchCellPrefab = "Ticket/ScratchCell";
     const string SmallPokerPrefab = "Ticket/SmallPoker";
+    const string SuperWinPrefab = "Ticket/SuperWin";
 
     /// <summary>The prefabs the ticket games load: the center menu's icon and drag page, the double-up screen, the
     /// scratch card's cell, and the triple-seven machine and the Mario game that the lobby's gem party opens.</summary>
@@ -28,8 +29,9 @@ public static class TicketScenes
         prefabs.Add(GameIconPrefab, "TicketGameMenuItem").Build = BuildIcon;
         prefabs.Add(DragPagePrefab, "UIDragPage");
         prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
-        prefabs.Add(SmallPokerPrefab, "TicketPokerManager");
-        prefabs.Add("TripleSevenMachine", "SevenSlotCore");
+        prefabs.Add(SmallPokerPrefab, "TicketPokerManager").Build = BuildCard;
+        prefabs.Add("TripleSevenMachine", "SevenSlotCore").Build = BuildSeven;
+        prefabs.Add(SuperWinPrefab, "TicketGameSuperWin");
         prefabs.Add(ScratchCellPrefab, "ScratchGameCardGrid");
         prefabs.Add("MarioGame_newOne", "MarioGameUpdater").Build = BuildMario;
     }
@@ -55,6 +57,9 @@ public static class TicketScenes
         Setup(table.Add("MonsterBar", "TicketMoGameCore", "TicketGameManager", "AudioManager"), "MonsterBar", BuildMonster);
         Setup(table.Add("Olympus", "Ticket_GOW_GameCore", "TicketGameManager"), "Olympus", BuildOlympus);
         Setup(table.Add("HotChilies", "ScratchGameCore", "TicketGameManager"), "HotChilies", BuildScratch);
+        // The triple seven and the Mario game as the ticket center enters them: the lobby's machines in scenes of their own.
+        Setup(table.Add("SuperSeven", "SevenSlotCore", "TicketGameManager"), "SuperSeven", s => BuildSeven(Root(s, "SevenSlotCore").gameObject));
+        Setup(table.Add("Wonderland", "MarioGameUpdater", "TicketGameManager"), "Wonderland", s => BuildMario(Root(s, "MarioGameUpdater").gameObject));
         Setup(table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu", "MainGameAudioManager", "FishHunterOpenUI"), "TableGameLobby",
             s => Set(Root(s, "FishHunterOpenUI"), "m_UIPrefab", Resources.Load(FishScenes.EnterPanel, typeof(GameObject))));
     }
@@ -78,10 +83,54 @@ public static class TicketScenes
         Set(prefab.GetComponent(SceneTable.FindType("TicketGameMenuItem")), "m_DownloadHintLabel", AddC(label, "UILabel"));
     }
 
-    /// <summary>The double-up screen's card shuffle (a widget with its five cards) and its row of small cards.</summary>
+    /// <summary>The suits by the card's suit number (0-based: spades, hearts, diamonds, clubs), and the card numbers (ace to king).</summary>
+    public static readonly string[] CardSuits = { "Spades", "Hearts", "Diamonds", "Clubs" };
+    public static readonly string[] CardNumbers = { "A", "2", "3", "4", "5", "6", "7", "8", "9", "10", "J", "Q", "K" };
+
+    /// <summary>A playing card (TicketPokerManager): its cover and face, number and suit sprites by index, and its flip animation.</summary>
+    static void BuildCard(GameObject card)
+    {
+        card.SetActive(false);       // it wakes once its parts are in place
+        var poker = AddC(card, "TicketPokerManager");
+        AddC(card, "Animation");
+        foreach (var part in new[] { ("m_CardNumberBlack", CardNumbers), ("m_CardNumberRed", CardNumbers), ("m_CardSuitLittle", CardSuits),
+            ("m_CardSuitBig", CardSuits), ("m_JQKSpades", CardNumbers[10..]), ("m_JQKHearts", CardNumbers[10..]), ("m_JQKDiamonds", CardNumbers[10..]), ("m_JQKClubs", CardNumbers[10..]) })
+        {
+            var go = Child(card, part.Item1.Substring(2));
+            AddC(go, "UISprite");
+            var change = AddC(go, "NGUISpriteChange");
+            ((System.Collections.Generic.List<string>)Get(change, "m_sprites")).AddRange(part.Item2);
+            Set(poker, part.Item1, change);
+        }
+        Blank(poker);
+        card.SetActive(true);
+    }
+
+    /// <summary>The double-up screen: its card, the eight buttons (four suits, red, black, take, leave) that darken as one is
+    /// chosen, the card shuffle (a widget with its five cards) and its row of small cards.</summary>
     static void BuildDoubleUp(GameObject prefab)
     {
         var core = prefab.GetComponent(SceneTable.FindType("TicketDoubleCore"));
+        var card = Child(prefab, "Poker");
+        BuildCard(card);
+        Set(core, "m_TicketPokerManager", card.GetComponent(SceneTable.FindType("TicketPokerManager")));
+        var suits = AddC(Child(prefab, "Suits"), "TicketSuitManager");
+        var buttons = new System.Collections.Generic.List<GameObject>();
+        foreach (var name in new[] { "Spades", "Hearts", "Diamonds", "Clubs", "Red", "Black", "Take", "Leave" })
+        {
+            var button = Child(suits.gameObject, name);
+            AddC(button, "BoxCollider");
+            AddC(button, "TweenColorAll");
+            buttons.Add(button);
+        }
+        Set(suits, "m_PressObjList", buttons);
+        Set(suits, "m_PressDarkObjList", new System.Collections.Generic.List<GameObject>(buttons));
+        Set(suits, "m_HoverObjList", buttons.GetRange(0, 6).ConvertAll(b => Child(b, "Hover")));
+        Blank(suits);
+        Set(core, "m_TicketSuitManager", suits);
+        var shiny = Child(prefab, "ShinyEffect");
+        AddC(shiny, "ParticleSystem");
+        Set(core, "m_PokerShinyEffectObj", shiny);
         var wash = new GameObject("WashCard");
         wash.transform.SetParent(prefab.transform, false);
         AddC(wash, "UISprite");
@@ -127,6 +176,56 @@ public static class TicketScenes
             AddC(button, "BoxCollider");
             Set(mario, name, button);
         }
+    }
+
+    /// <summary>The triple-seven machine: three reels, the paytable's ten rows with their lights, the spin, collect and
+    /// double-up buttons, the big-win screen, and the entry tween that tells the machine it stands.</summary>
+    static void BuildSeven(GameObject root)
+    {
+        var core = root.GetComponent(SceneTable.FindType("SevenSlotCore"));
+        var wheel = Child(root, "Wheel");
+        var model = AddC(wheel, "SevenWheelModel");
+        var reels = Array.CreateInstance(SceneTable.FindType("SevenWheelModel+Reel"), 3);
+        for (int i = 0; i < reels.Length; i++)
+        {
+            var reel = Activator.CreateInstance(reels.GetType().GetElementType());
+            Set(reel, "m_Drum", Child(wheel, "Drum" + i).transform);
+            reels.SetValue(reel, i);
+        }
+        Set(model, "m_Wheels", reels);
+        Set(core, "m_WheelObject", wheel);
+        var paytable = AddC(Child(root, "Paytable"), "SevenSlotPaytable");
+        var labels = Array.CreateInstance(SceneTable.FindType("UILabelPlus"), 10);
+        var lights = new GameObject[10];
+        for (int i = 0; i < lights.Length; i++)
+        {
+            labels.SetValue(AddC(Child(paytable.gameObject, "Odds" + i), "UILabelPlus"), i);
+            lights[i] = Child(paytable.gameObject, "Light" + i);
+        }
+        Set(paytable, "m_OddsLabelList", labels);
+        Set(paytable, "m_BingoLightList", lights);
+        Set(core, "m_Paytable", paytable);
+        foreach (var b in new[] { ("m_SpinBtn", "SpinPress"), ("m_CollectBtn", "OnClickCollectHandle") })
+        {
+            var button = Child(root, b.Item1.Substring(2));
+            AddC(button, "BoxCollider");
+            var message = button.AddComponent<UIButtonMessage>();
+            message.target = root;
+            message.functionName = b.Item2;
+            Set(core, b.Item1, AddC(button, "UIButton"));
+        }
+        root.transform.Find("CollectBtn").gameObject.SetActive(false);      // shown with a win
+        var doubleUp = Child(root, "DoubleUpBtn");
+        AddC(doubleUp, "BoxCollider");
+        var doubleUpBtn = AddC(doubleUp, "LuckyWheelNewBtn");
+        Set(doubleUpBtn, "m_LuckyWheelHandle", root);
+        Set(doubleUpBtn, "m_clickHandleMethod", "OnClickDoubleUpHandle");
+        Set(core, "m_DoubleUpBtn", doubleUpBtn);
+        Set(core, "SuperWinPrefabs", Resources.Load(SuperWinPrefab, typeof(GameObject)));
+        var entry = (UITweener)AddC(root, "TweenPosition");
+        entry.duration = 0.5f;
+        entry.eventReceiver = root;
+        entry.callWhenFinished = "MachineTweenPosEnd";
     }
 
     static void BuildCenter(Scene scene)
@@ -296,4 +395,11 @@ public static class TicketScenes
     }
 
     static GameObject Obj(object target, string name) { return (GameObject)Get(target, name); }
+
+    /// <summary>A part built with its prefab: its unset object fields get blank children, as the prefab file holds them.</summary>
+    static void Blank(Component c)
+    {
+        foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+            if (f.FieldType == typeof(GameObject) && f.GetValue(c) == null) f.SetValue(c, Child(c.gameObject, f.Name));
+    }
 }

@@ -583,13 +583,16 @@ public class TicketDoubleCore : MonoBehaviour {
 	
 	//離開Double
 	public void LeaveDoubleUp() {
-		// Test mode reloads its own scene; otherwise leaving is left to the exit event's
-		// listeners, and nothing happens when there are none.
+		// Test mode reloads its own scene; otherwise the exit event's listeners take the player
+		// back, and with none the ticket game is loaded again.
 		if(m_bIsTestMode) {
 			SceneManager.LoadScene ("DoubleUP");
 		} else {
 			if(DoubleUpExitEvt != null) {
 				DoubleUpExitEvt ();
+			}
+			else {
+				StartCoroutine(LoadBackToTicketGame());
 			}
 		}
 	}

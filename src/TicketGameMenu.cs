@@ -196,6 +196,7 @@ public class TicketGameMenu : MonoSingleton<TicketGameMenu> {
 
         m_PageList.Clear();
         // Init runs only after all pages and icons exist and are hooked.
+        m_DragPageManager.iStartPage = iFocusPage;
         m_DragPageManager.Init();
 
         // Patch Game List

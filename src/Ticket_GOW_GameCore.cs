@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// The god-of-wealth ticket game. Entering asks the server for the round in play (ENTER_TICKET_GOD); the bet buttons
-/// (Ticket_GOW_BetButton: "OnBetAdd", "OnBetDec", "OnStart") choose and pay a bet (START_TICKET_GOD); each box tapped
+/// (Ticket_GOW_BetButton: "OnBetAdd", "OnBetDec", "OnStart") choose and pay a bet of the server's odds table (odds_info:
+/// the bets and their type) (START_TICKET_GOD); each box tapped
 /// is opened by the server (NEXTLEVEL_TICKET_GOD; NetworkConnt hands the replies on as GodGameArgs, a failure it shows
 /// itself): a multiple of the bet, a god face (its collect item lights up,
 /// OnCollectItemOpen) or the box that ends the round. At the end the player collects the win or takes it to the
@@ -19,7 +20,7 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
     public UILabel _TotalWinLabel;
     public GameObject _CollectButton;
     public GameObject _DoubleUpButton;
-    public int[] m_BetValues = { 1, 2, 5, 10 };
+    public int[] m_BetValues = new int[0];
     public string m_sBetType = "ticket";
 
     public int m_iBetIndex = 0;
@@ -60,14 +61,14 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
 
     public void OnBetAdd()
     {
-        if (m_bIsPlaying) return;
+        if (m_bIsPlaying || m_BetValues.Length == 0) return;
         m_iBetIndex = (m_iBetIndex + 1) % m_BetValues.Length;
         ShowBet();
     }
 
     public void OnBetDec()
     {
-        if (m_bIsPlaying) return;
+        if (m_bIsPlaying || m_BetValues.Length == 0) return;
         m_iBetIndex = (m_iBetIndex + m_BetValues.Length - 1) % m_BetValues.Length;
         ShowBet();
     }
@@ -75,7 +76,7 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
     /// <summary>Pays the bet and starts a round; the server answers a start with no event (only a failure is shown).</summary>
     public void OnStart()
     {
-        if (m_bIsPlaying || m_bRoundEnd) return;
+        if (m_bIsPlaying || m_bRoundEnd || m_BetValues.Length == 0) return;
         int bet = m_BetValues[m_iBetIndex];
         if (m_sBetType == "ticket" && !TicketGameManager.Instance.CheckTicketEnough(bet)) return;
         NetworkConnt.Instance.sendStartTicketGod(m_sBetType, bet, GameName);
@@ -93,7 +94,7 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
 
     void ShowBet()
     {
-        if (_BetLabel != null) _BetLabel.text = m_BetValues[m_iBetIndex].ToString("N0");
+        if (_BetLabel != null && m_iBetIndex < m_BetValues.Length) _BetLabel.text = m_BetValues[m_iBetIndex].ToString("N0");
     }
 
     void ShowTotalWin()
@@ -132,6 +133,16 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
         NetworkConnt.GodGameArgs args = (NetworkConnt.GodGameArgs)e;
         TicketGameManager.Instance.HideLoadingCircle();
         ResetRound();
+        IDictionary odds = args.OddsInfo as IDictionary;
+        if (odds != null)
+        {
+            IList bets = (IList)odds["bet_value"];
+            m_BetValues = new int[bets.Count];
+            for (int i = 0; i < bets.Count; i++) m_BetValues[i] = Convert.ToInt32(bets[i]);
+            m_sBetType = Convert.ToString(odds["bet_type"]);
+            m_iBetIndex = Math.Max(0, Math.Min(m_iBetIndex, m_BetValues.Length - 1));
+            ShowBet();
+        }
         if (args.ProtocolID == "recover")
         {
             m_bIsPlaying = true;
@@ -172,12 +183,13 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
         }
         if (bResult)
         {
+            // A round that won nothing leaves nothing to collect: the next bet may start.
             m_bIsPlaying = false;
-            m_bRoundEnd = true;
             m_dTotalWin = Convert.ToDouble(args.TotalWin);
+            m_bRoundEnd = m_dTotalWin > 0;
             ShowTotalWin();
             OpenGods(Convert.ToInt32(args.GodCnt));
-            if (m_iCollectOpened >= m_iGodCount) ShowEndButtons(true);
+            if (m_bRoundEnd && m_iCollectOpened >= m_iGodCount) ShowEndButtons(true);
         }
         else if (item < 0)
         {

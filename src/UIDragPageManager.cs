@@ -24,6 +24,8 @@ public class UIDragPageManager : MonoBehaviour
     public Vector2 initialOffset = Vector2.zero;
     public int iPageTotalCnt;
     public bool bFirstPagePosForceZero;
+    /// <summary>The page Init starts on (the page the menu filled its pages for).</summary>
+    public int iStartPage;
     /// <summary>Set while the page must not turn (the tutorial).</summary>
     public bool NoPageChange;
     /// <summary>Set by a drag; a menu item clears it when it swallows the release that ends the drag.</summary>
@@ -55,11 +57,11 @@ public class UIDragPageManager : MonoBehaviour
 
     /// <summary>
     /// Lays the pages out from the initial offset, one page size apart (the first at the origin
-    /// when bFirstPagePosForceZero), on the first page.
+    /// when bFirstPagePosForceZero), on the start page.
     /// </summary>
     public void Init()
     {
-        m_iCurrPage = 0;
+        m_iCurrPage = Mathf.Clamp(iStartPage, 0, Mathf.Max(iPageTotalCnt - 1, 0));
         m_vecDragged = Vector3.zero;
         hasDragged = false;
         Vector3 vecStep = GetPageStep();

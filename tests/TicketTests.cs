@@ -43,7 +43,7 @@ public class TicketTests
         try
         {
             action();
-            Assert.True(Host.RunUntil(() => data != null, seconds), eventName + ": no reply");
+            Assert.True(Host.RunUntil(() => data != null, seconds), eventName + ": no reply; last log: " + GameFixture.LastLines(10));
         }
         finally
         {
@@ -52,10 +52,42 @@ public class TicketTests
         return data;
     }
 
-    /// <summary>Enters a ticket game through the loading scene, as the ticket center's menu does.</summary>
+    /// <summary>Opens the ticket center from the lobby's gem party and waits for its menu.</summary>
+    static TicketGameMenu OpenCenter()
+    {
+        Assert.True(UICamera.Click(GameObject.Find("GemPartyEnter")));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TicketCenterLobby"
+            && UnityEngine.Object.FindObjectsOfType<TicketGameMenuItem>().Length > 0, 30f), "the ticket center was not opened");
+        return UnityEngine.Object.FindObjectOfType<TicketGameMenu>();
+    }
+
+    /// <summary>The menu's icon of the game where a tap reaches it (the three middle slots), else null.</summary>
+    static TicketGameMenuItem Icon(string name)
+    {
+        return UnityEngine.Object.FindObjectsOfType<TicketGameMenuItem>().FirstOrDefault(i => i.gameObject.activeSelf && i.m_strGameName == name
+            && i.GetComponents<UIButtonEventSender>().Any(s => s.trigger == UIButtonEventSender.Trigger.OnClick && s.ID >= 1 && s.ID <= 3));
+    }
+
+    /// <summary>Pages the center's menu until the game's icon is where a tap reaches it.</summary>
+    static TicketGameMenuItem PageTo(TicketGameMenu menu, string name)
+    {
+        var games = TicketGameData.Instance.TicketGameInfoList.Select(g => g.m_strGameNm).ToList();
+        Assert.Contains(name, games);
+        var page = menu.m_DragPageManager.GetComponentInChildren<UIDragPage>();
+        for (int i = 0; i < games.Count && Icon(name) == null; i++)
+        {
+            string centre = UnityEngine.Object.FindObjectsOfType<TicketGameMenuItem>().First(g => g.GetComponent<UIButtonEventSender>().ID == 2).m_strGameName;
+            float step = menu.m_DragPageManager.pageSize.x * (games.IndexOf(name) > games.IndexOf(centre) ? -0.5f : 0.5f);
+            Assert.True(UICamera.Drag(page.gameObject, new Vector2(step, 0f)));
+        }
+        Assert.NotNull(Icon(name));
+        return Icon(name);
+    }
+
+    /// <summary>Enters a ticket game as a player does: the ticket center, its menu paged to the game, a tap on its icon.</summary>
     static void EnterTicketGame(string name)
     {
-        GameManager.Instance.LoadPassSceneToTicketGame(name);
+        Assert.True(UICamera.Click(PageTo(OpenCenter(), name).gameObject));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == name, 30f), name + " was not loaded");
     }
 
@@ -96,6 +128,17 @@ public class TicketTests
         // The menu's centre slots show the last ticket game played (an earlier test's), else the first game.
         var icons = UnityEngine.Object.FindObjectsOfType<TicketGameMenuItem>().Where(i => i.gameObject.activeSelf).Select(i => i.m_strGameName);
         Assert.Contains(listed[Math.Max(0, listed.FindIndex(g => g.m_strGameNm == GameConfig.Instance.TicketGameName))].m_strGameNm, icons);
+    }
+
+    [Fact]
+    public void TicketCenter_AGameThePlayersLevelHasNotOpenedIsOffAndATapLeavesItShut()
+    {
+        GameFixture.BootToLobby();
+        var icon = PageTo(OpenCenter(), "SuperSeven");
+        Assert.False(icon.IsCanPlay);
+        Assert.True(UICamera.Click(icon.gameObject));
+        Host.Run(2f);
+        Assert.Equal("TicketCenterLobby", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -162,17 +205,12 @@ public class TicketTests
         Assert.True(jb._ObjComment.activeSelf);
     }
 
-    [Fact]
-    public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndTheRoundEndsWithTheCollectChoice()
+    /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
+    static NetworkConnt.GodGameArgs PlayGodRound(GameServer.Server server, Ticket_GOW_GameCore gow)
     {
-        var server = GameFixture.BootToLobby();
-        EnterTicketGame("Olympus");
-        var gow = UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>();
-        Assert.True(Host.RunUntil(() => Count(server, "ENTER_TICKET_GOD") > 0, 10f));
-        Host.Run(0.5f);
-        int tickets = PlayerData.Instance.m_iTicketBalance;
+        int tickets = PlayerData.Instance.m_iTicketBalance, starts = Count(server, "START_TICKET_GOD");
         Assert.True(UICamera.Click(GameObject.Find("GOW_OnStart")));
-        Assert.True(Host.RunUntil(() => Count(server, "START_TICKET_GOD") > 0, 10f));
+        Assert.True(Host.RunUntil(() => Count(server, "START_TICKET_GOD") > starts, 10f));
         Assert.True(gow.m_bIsPlaying);
         Assert.Equal(tickets - gow.m_BetValues[gow.m_iBetIndex], PlayerData.Instance.m_iTicketBalance);
 
@@ -197,13 +235,79 @@ public class TicketTests
         Assert.False(gow.m_bIsPlaying);
         Assert.Equal("result", last.ProtocolID);
         Assert.Equal(Convert.ToDouble(last.TotalWin), gow.m_dTotalWin);
-        Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f), "no collect choice at the end");
+        return last;
+    }
+
+    /// <summary>Enters the god of wealth with the bets of the server's odds table.</summary>
+    static Ticket_GOW_GameCore EnterGod()
+    {
+        NetworkConnt.GodGameArgs enter = null;
+        EventHandler listen = (s, e) => enter = (NetworkConnt.GodGameArgs)e;
+        NetworkConnt.Instance.ReceiveEnterTicketGodEvent += listen;
+        try
+        {
+            EnterTicketGame("Olympus");
+            Assert.True(Host.RunUntil(() => enter != null, 10f));
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveEnterTicketGodEvent -= listen;
+        }
+        var gow = UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>();
+        Assert.Equal(((IList)((IDictionary)enter.OddsInfo)["bet_value"]).Cast<object>().Select(Convert.ToInt32), gow.m_BetValues);
+        Host.Run(0.5f);
+        return gow;
+    }
+
+    [Fact]
+    public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndAWinEndsWithTheCollectChoice()
+    {
+        var server = GameFixture.BootToLobby();
+        var gow = EnterGod();
+        PlayGodRound(server, gow);
+        Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
+    }
+
+    [Fact]
+    public void DoubleUp_AWinTakenToTheDoubleUpShowsTheServersCardAndTheTakenWinIsPaidInTickets()
+    {
+        var server = GameFixture.BootToLobby();
+        var gow = EnterGod();
+        while (PlayGodRound(server, gow) != null && gow.m_dTotalWin == 0) Host.Run(0.5f);
+        Assert.True(Host.RunUntil(() => gow._DoubleUpButton.activeSelf, 5f));
+
+        IDictionary enter = Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(gow._DoubleUpButton)));
+        var core = TicketDoubleCore.Instance;
+        Assert.Equal(gow.m_dTotalWin, Convert.ToDouble(enter["win_ticket"]));
+        Assert.True(Host.RunUntil(() => core.m_TicketDoubleUpTotalWin.m_TicketNumberAnimation.targetNumber == gow.m_dTotalWin, 5f));
+        Host.Run(1f);
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+
+        // Red: a heart or a diamond doubles the win, a black card loses it.
+        IDictionary hand = Reply("ReceiveNextLevelTicketDoubleUpEvent", () => Assert.True(UICamera.Click(core.m_TicketSuitManager.m_PressObjList[4])));
+        int suit = Convert.ToInt32(hand["card_suit"]);
+        Assert.Equal(suit == 1 || suit == 2 ? 2 : -1, Convert.ToInt32(hand["win_type"]));
+        var card = core.m_TicketPokerManager;
+        Assert.True(Host.RunUntil(() => card.m_CardSuitLittle.gameObject.activeSelf, 5f), "the card was not turned");
+        Assert.Equal(TicketScenes.CardSuits[suit], card.m_CardSuitLittle.GetComponent<UISprite>().spriteName);
+        var number = suit == 1 || suit == 2 ? card.m_CardNumberRed : card.m_CardNumberBlack;
+        Assert.Equal(TicketScenes.CardNumbers[Convert.ToInt32(hand["card_number"])], number.GetComponent<UISprite>().spriteName);
+        double win = Convert.ToDouble(hand["win_ticket"]);
+        Assert.True(Host.RunUntil(() => core.m_TicketDoubleUpTotalWin.m_TicketNumberAnimation.targetNumber == win, 10f), "the total does not show the hand's win");
+        if (win > 0)
+        {
+            Host.Run(3f);
+            Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(core.m_TicketSuitManager.m_PressObjList[6])));
+            Assert.True(Host.RunUntil(() => PlayerData.Instance.m_iTicketBalance == tickets + win, 5f), "the win was not paid");
+        }
+        Assert.True(Host.RunUntil(() => TicketDoubleCore.Instance == null && SceneManager.GetActiveScene().name == "Olympus", 30f), "the double-up did not go back to the game");
     }
 
     [Fact]
     public void MonsterBar_APickedTileShowsTheServersItem()
     {
-        GameFixture.BootToLobby();
+        var server = GameFixture.BootToLobby();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 3);
         EnterTicketGame("MonsterBar");
         var core = TicketMoGameCore.Instance;
         Assert.True(Host.RunUntil(() => core.bIsInitState && core._PlayButton.activeSelf, 10f));
@@ -224,9 +328,11 @@ public class TicketTests
         var scratch = UnityEngine.Object.FindObjectOfType<ScratchGameCore>();
         Assert.True(Host.RunUntil(() => scratch.m_CardList.Count > 0, 10f), "no cards on offer");
         int tickets = PlayerData.Instance.m_iTicketBalance;
+        string serial = scratch.m_CardList[1];
 
-        Assert.True(UICamera.Click(scratch.m_CardButtons[0]));
+        Assert.True(UICamera.Click(scratch.m_CardButtons[1]));
         Assert.True(Host.RunUntil(() => scratch.m_bIsPlaying, 10f), "the card was not bought");
+        Assert.Equal(serial, scratch.m_sCardSerial);
         Assert.Equal(tickets - scratch.m_iBet, PlayerData.Instance.m_iTicketBalance);
 
         NetworkConnt.ScratchSelectGridArgs cell = null;
@@ -253,10 +359,11 @@ public class TicketTests
     }
 
     [Fact]
-    public void Mario_TheGemPartysMarioLightsTheServersLampAndWaitsForTheWinToBeTaken()
+    public void Mario_TheCentersMarioLightsTheServersLampAndWaitsForTheWinToBeTaken()
     {
-        GameFixture.BootToLobby();
-        Assert.True(UICamera.Click(GameObject.Find("GemPartyMario")));
+        var server = GameFixture.BootToLobby();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 5);
+        EnterTicketGame("Wonderland");
         MarioGameUpdater mario = null;
         Assert.True(Host.RunUntil(() => (mario = UnityEngine.Object.FindObjectOfType<MarioGameUpdater>()) != null && mario.m_BetList.Count > 0, 10f));
         int tickets = PlayerData.Instance.m_iTicketBalance;
@@ -277,6 +384,28 @@ public class TicketTests
         Assert.True(mario.m_Lamps[args.HitIndex].activeSelf);
         Assert.Equal(tickets - (int)mario.m_BetList[mario.m_iBetIndex], PlayerData.Instance.m_iTicketBalance);
         Assert.Equal(args.HitAwardCoin > 0 || args.HitAwardTicket > 0, mario.m_CollectButton.activeSelf);
+    }
+
+    [Fact]
+    public void TripleSeven_ASpinStopsTheReelsOnTheServersSymbolsLightsItsRowAndCollectingPaysIt()
+    {
+        var server = GameFixture.BootToLobby();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
+        EnterTicketGame("SuperSeven");
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+
+        IDictionary spin = Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
+        Assert.True(Host.RunUntil(() => seven.m_CollectBtn.gameObject.activeSelf, 15f), "no collect choice after the spin");
+        var reels = seven.m_WheelObject.GetComponent<SevenWheelModel>().m_Wheels.Select(r => r.m_iSymbol);
+        Assert.Equal(((IList)spin["spin_reels"]).Cast<object>().Select(Convert.ToInt32), reels);
+        Assert.True(seven.m_Paytable.m_BingoLightList[Convert.ToInt32(spin["prize"])].activeSelf);
+        var win = ((IList)spin["win_amount"]).Cast<object>().Select(Convert.ToDouble).ToList();
+        int tickets = Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]);
+
+        Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(seven.m_CollectBtn.gameObject)));
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
     }
 
     // ---------------------------------------------------------------- T2 the table-game lobby

@@ -29,12 +29,16 @@ namespace GameServer.Commands
         public List<int> Opened = new List<int>();
         public int GodCount;
         public double Win;
+        // the triple seven's reels and the paytable row of its last spin; the scratch card in play and the cards on offer
+        public int[] Reels;
+        public int Prize = -1;
+        public int BetId;
+        public string Card;
+        public List<string> Offers = new List<string>();
     }
 
     internal static class TicketCommands
     {
-        public static readonly string[] Games = { "double_up", "jack_bean", "god", "vampire", "mario", "triple_seven", "lucky_wheel", "scratch" };
-
         /// <summary>The client's ticket games by the names it lists and sends (TicketGameData.Name, GameConfig.TicketGameName).</summary>
         static readonly Dictionary<string, string> ClientNames = new Dictionary<string, string>
         {
@@ -47,12 +51,20 @@ namespace GameServer.Commands
 
         static string ClientName(string game) => ClientNames.FirstOrDefault(kv => kv.Value == game).Key ?? game;
 
-        static JsonArray GameList() => Js.List(ClientNames.Keys.Select(n => (JsonNode)new JsonObject { ["game_name"] = n, ["available"] = "on" }));
+        /// <summary>The ticket center's games in its menu's order (the lucky wheel is the lobby's) and the level that opens each.</summary>
+        static readonly (string Name, int Level)[] CenterGames =
+        {
+            ("SuperSeven", 8), ("Wonderland", 5), ("Olympus", 1), ("MonsterBar", 3), ("HotChilies", 1), ("JackBeanstalk", 1),
+        };
+
+        static string Available(Ctx c, int level) => c.P.Level >= level ? "on" : "off";
+
+        static JsonArray GameList(Ctx c) => Js.List(CenterGames.Select(g => (JsonNode)new JsonObject { ["game_name"] = g.Name, ["available"] = Available(c, g.Level) }));
 
         public static void Register(CommandRouter r)
         {
             r.Add("GET_TICKET_LOBBY_INFO", c => Reply.Ok(LobbyInfo(c)));
-            r.Add("GET_TICKET_LOBBY_INFO2", c => Reply.Ok(new JsonObject { ["game_list"] = GameList() }));
+            r.Add("GET_TICKET_LOBBY_INFO2", c => Reply.Ok(new JsonObject { ["game_list"] = GameList(c) }));
             r.Add("GET_TICKET_GAME_WINNER", Winners);
             r.Add("TAKE_TICKET_GAME_REWARD", TakeReward);
 
@@ -122,11 +134,11 @@ namespace GameServer.Commands
             if (c.W.TicketWinners.Count > 100) c.W.TicketWinners.RemoveAt(0);
         }
 
+        /// <summary>Each game by name, "on" once the player's level opens it.</summary>
         static JsonObject LobbyInfo(Ctx c)
         {
             var data = new JsonObject();
-            foreach (var g in Games) data[g] = c.P.Level >= 1 ? "on" : "off";
-            data["game_list"] = GameList();
+            foreach (var g in CenterGames) data[g.Name] = Available(c, g.Level);
             return data;
         }
 
@@ -159,21 +171,27 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- double-up poker
 
-        const int MaxDoubleUps = 20;
+        const int MaxDoubleUps = 20;                 // hands a ticket win may be doubled
+        const double BetLimit = 250000000;           // coins a win may be doubled up to
+
+        /// <summary>The win may not be doubled again: a coin win at the limit, a ticket win after the last hand.</summary>
+        static bool OverLimit(TicketState t) => t.PendingCoin >= BetLimit || (t.PendingTicket > 0 && t.Rounds >= MaxDoubleUps);
 
         static JsonObject EnterDoubleUp(Ctx c)
         {
             var t = Pending(c);
             if (t == null) return Reply.Error(Status.NotFound, "nothing to double up");
             while (t.LastHands.Count < 5) t.LastHands.Add((c.Rng.Next(13), c.Rng.Next(4)));
-            return Reply.Ok(new JsonObject
+            var data = new JsonObject
             {
                 ["last_five_hand"] = Js.List(t.LastHands.TakeLast(5).Select(h => (JsonNode)new JsonObject { ["number"] = h.Number, ["suit"] = h.Suit })),
                 ["win_coin"] = t.PendingCoin,
                 ["win_ticket"] = t.PendingTicket,
                 ["play_time_count"] = t.Rounds,
-                ["bet_limit"] = MaxDoubleUps,
-            });
+                ["bet_limit"] = BetLimit,
+            };
+            if (OverLimit(t)) data["over_bet_limit"] = true;
+            return Reply.Ok(data);
         }
 
         /// <summary>selection 0-3 a suit (spades, hearts, diamonds, clubs: pays 4x), 4 red / 5 black (2x); a miss loses the reward.</summary>
@@ -181,7 +199,7 @@ namespace GameServer.Commands
         {
             var t = Pending(c);
             if (t == null) return Reply.Error(Status.NotFound, "nothing to double up");
-            if (t.Rounds >= MaxDoubleUps) return Reply.Error(Status.Locked, "double-up limit reached");
+            if (OverLimit(t)) return Reply.Error(Status.Locked, "double-up limit reached");
             int pick = c.D.Int("selection", -1);
             if (pick < 0 || pick > 5) return Reply.Error(Status.Failed, "bad selection");
             int number = c.Rng.Next(13), suit = c.Rng.Next(4);
@@ -199,7 +217,7 @@ namespace GameServer.Commands
                 t.PendingCoin = 0;
                 t.PendingTicket = 0;
             }
-            return Reply.Ok(new JsonObject
+            var data = new JsonObject
             {
                 ["win_type"] = winType,
                 ["card_number"] = number,
@@ -207,7 +225,10 @@ namespace GameServer.Commands
                 ["win_coin"] = t.PendingCoin,
                 ["win_ticket"] = t.PendingTicket,
                 ["play_time_count"] = t.Rounds,
-            });
+            };
+            if (winType > 0 && OverLimit(t)) data["over_bet_limit"] = true;
+            if (winType < 0) t.Rounds = 0;
+            return Reply.Ok(data);
         }
 
         // ---------------------------------------------------------------- jack and the bean (dice board)
@@ -296,7 +317,12 @@ namespace GameServer.Commands
 
         const int BoxCount = 12;
 
-        static JsonObject OddsInfo(string game) => new JsonObject { ["box_count"] = BoxCount, ["multiples"] = Js.Ints(new[] { 1, 2, 3, 5, 10 }), ["bet_type"] = Js.Strs(new[] { "ticket", "balance" }), ["game"] = game };
+        static readonly int[] BoxMultiples = { 1, 2, 3, 5, 10 };
+
+        /// <summary>The bets a box game takes (tickets): the god of wealth's four, the vampire's one.</summary>
+        static int[] BoxBets(string game) => game == "god" ? new[] { 1, 2, 5, 10 } : new[] { 10 };
+
+        static JsonObject OddsInfo(string game) => new JsonObject { ["box_count"] = BoxCount, ["multiples"] = Js.Ints(BoxMultiples), ["bet_type"] = "ticket", ["bet_value"] = Js.Ints(BoxBets(game)) };
 
         static JsonObject EnterBoxes(Ctx c, string game)
         {
@@ -322,6 +348,7 @@ namespace GameServer.Commands
             var bet = c.D.Obj("bet_data") ?? new JsonObject();
             string type = bet.Str("bet_type", "ticket");
             int value = bet.Int("bet_value");
+            if (type != "ticket" || !BoxBets(game).Contains(value)) return Reply.Error(Status.Failed, "bet not in the odds table");
             if (!Pay(c, type, value)) return Reply.Error(type == "balance" ? Status.NoCoins : Status.NoTickets, "cannot pay the bet");
             t.Running = true;
             t.BetType = type;
@@ -329,7 +356,7 @@ namespace GameServer.Commands
             t.Win = 0;
             t.GodCount = 0;
             t.Opened.Clear();
-            t.Boxes = Enumerable.Range(0, BoxCount).Select(i => i < 2 ? 0 : i < 4 ? -1 : new[] { 1, 2, 3, 5, 10 }[c.Rng.Next(5)]).OrderBy(_ => c.Rng.Next()).ToList();
+            t.Boxes = Enumerable.Range(0, BoxCount).Select(i => i < 2 ? 0 : i < 4 ? -1 : BoxMultiples[c.Rng.Next(BoxMultiples.Length)]).OrderBy(_ => c.Rng.Next()).ToList();
             return Reply.Ok(new JsonObject { ["game_state"] = "start_game", ["user_info"] = UserInfo(c.P) });
         }
 
@@ -417,46 +444,67 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- triple seven (3 reels)
 
-        static readonly int[] SevenBets = { 100, 500, 1000, 5000 };
-        /// <summary>Prize rows by symbol 1-6 (three in the middle row): [coins per bet, free spins, gems].</summary>
-        static readonly double[][] SevenOdds = { new double[] { 100, 0, 5 }, new double[] { 50, 0, 2 }, new double[] { 20, 0, 1 }, new double[] { 10, 0, 0 }, new double[] { 5, 0, 0 }, new double[] { 2, 0, 0 } };
+        static readonly int[] SevenBets = { 1, 2, 5, 10 };            // tickets, by bet_id 0..3
+        /// <summary>The paytable by row (SevenSlotPaytable.OddsID): [coins, free spins, gems] per ticket bet. Symbols 1-3 are the
+        /// fire, red and blue sevens, 4 the bell, 5 the bar, 6 the cherry; every spin pays at least the last row.</summary>
+        static readonly double[][] SevenOdds =
+        {
+            new double[] { 0, 0, 50 }, new double[] { 20000, 0, 0 }, new double[] { 10000, 0, 0 }, new double[] { 0, 0, 10 }, new double[] { 5000, 0, 0 },
+            new double[] { 3000, 0, 0 }, new double[] { 2000, 0, 0 }, new double[] { 1000, 0, 0 }, new double[] { 500, 0, 0 }, new double[] { 200, 0, 0 },
+        };
 
+        /// <summary>The highest bet_id the player's level allows.</summary>
+        static int MaxSevenBet(Ctx c) => Math.Min(SevenBets.Length - 1, c.P.Level / 5);
+
+        /// <summary>The paytable row three reels hit.</summary>
+        static int SevenPrize(int[] r)
+        {
+            if (r[0] == r[1] && r[1] == r[2]) return r[0] <= 3 ? r[0] - 1 : r[0];
+            if (r.All(s => s <= 3)) return 3;
+            int cherries = r.Count(s => s == 6);
+            return cherries == 2 ? 7 : cherries == 1 ? 8 : 9;
+        }
+
+        static int[] SevenReels(Ctx c) => Enumerable.Range(0, 3).Select(_ => 1 + c.Rng.Next(6)).ToArray();
+
+        /// <summary>A win not yet collected is recovered with its reels (or, once doubled, goes on in the double-up).</summary>
         static JsonObject EnterSeven(Ctx c)
         {
             var t = State(c, "triple_seven");
+            t.Reels ??= SevenReels(c);
+            string state = StateOf(t);
             var data = new JsonObject
             {
-                ["bet_info"] = Js.List(SevenBets.Select((v, i) => (JsonNode)new JsonObject { ["bet_id"] = i + 1, ["value"] = v })),
-                ["max_bet_id"] = Math.Min(SevenBets.Length, 1 + c.P.Level / 5),
+                ["bet_info"] = Js.List(SevenBets.Select((v, i) => (JsonNode)new JsonObject { ["bet_id"] = i, ["value"] = v })),
+                ["max_bet_id"] = MaxSevenBet(c),
                 ["odds"] = Js.List(SevenOdds.Select(o => (JsonNode)Js.Doubles(o))),
-                ["game_state"] = StateOf(t),
+                ["game_state"] = state == "double_up" && t.Rounds == 0 ? "recover" : state,
                 ["win_amount"] = Js.Doubles(new[] { t.PendingCoin, 0, t.PendingTicket }),
-                ["prize"] = -1,
-                ["bet_id"] = 1,
-                ["spin_reels"] = Js.Ints(Enumerable.Range(0, 9).Select(i => 1 + i % 6)),
+                ["prize"] = t.Prize,
+                ["bet_id"] = t.BetId,
+                ["spin_reels"] = Js.Ints(t.Reels),
             };
             return Reply.Ok(data);
         }
 
         static JsonObject SpinSeven(Ctx c)
         {
-            int betId = c.D.Int("bet_id", 1);
-            if (betId < 1 || betId > SevenBets.Length || betId > Math.Min(SevenBets.Length, 1 + c.P.Level / 5)) return Reply.Error(Status.Locked, "bet_id not allowed");
-            int bet = SevenBets[betId - 1];
-            if (!Pay(c, "balance", bet)) return Reply.Error(Status.NoCoins, "not enough coins");
-            var reels = Enumerable.Range(0, 9).Select(_ => 1 + c.Rng.Next(6)).ToArray();
-            int mid0 = reels[1], mid1 = reels[4], mid2 = reels[7];
-            int prize = mid0 == mid1 && mid1 == mid2 ? mid0 - 1 : -1;
-            double coin = prize >= 0 ? SevenOdds[prize][0] * bet : 0;
-            int gems = prize >= 0 ? (int)SevenOdds[prize][2] : 0;
-            c.P.Balance += coin;
-            c.P.Ticket += gems;
-            Record(c, "triple_seven", coin, gems);
+            var t = State(c, "triple_seven");
+            int betId = c.D.Int("bet_id", -1);
+            if (betId < 0 || betId > MaxSevenBet(c)) return Reply.Error(Status.Locked, "bet_id not allowed");
+            if (t.PendingCoin > 0 || t.PendingTicket > 0) return Reply.Error(Status.Failed, "take or double up the last reward first");
+            int bet = SevenBets[betId];
+            if (!Pay(c, "ticket", bet)) return Reply.Error(Status.NoTickets, "not enough gems");
+            t.Reels = SevenReels(c);
+            t.Prize = SevenPrize(t.Reels);
+            t.BetId = betId;
+            t.PendingCoin = SevenOdds[t.Prize][0] * bet;
+            t.PendingTicket = (int)SevenOdds[t.Prize][2] * bet;
             return Reply.Ok(new JsonObject
             {
-                ["spin_reels"] = Js.Ints(reels),
-                ["prize"] = prize,
-                ["win_amount"] = Js.Doubles(new[] { coin, 0, gems }),
+                ["spin_reels"] = Js.Ints(t.Reels),
+                ["prize"] = t.Prize,
+                ["win_amount"] = Js.Doubles(new[] { t.PendingCoin, 0, t.PendingTicket }),
                 ["user_info"] = UserInfo(c.P),
             });
         }
@@ -530,7 +578,7 @@ namespace GameServer.Commands
             d["collect_bonus"] = c.P.ScratchLetters;
             if (withCard && t.Running)
             {
-                d["card_serial"] = t.Game + ":" + t.BetValue;
+                d["card_serial"] = t.Card;
                 d["card_balance"] = (int)t.PendingCoin;
                 d["card_ticket"] = t.PendingTicket;
                 d["bet"] = ScratchBet;
@@ -540,7 +588,9 @@ namespace GameServer.Commands
             }
             else
             {
-                d["card_list"] = Js.Strs(new[] { "card_1", "card_2", "card_3" });
+                // three cards on offer, each kept by its serial until it is bought
+                while (t.Offers.Count < 3) t.Offers.Add("HC" + c.W.Serial().ToString("D6"));
+                d["card_list"] = Js.Strs(t.Offers);
             }
             return d;
         }
@@ -557,9 +607,12 @@ namespace GameServer.Commands
         {
             var t = State(c, "scratch");
             if (t.Running) return Reply.Error(Status.Failed, "a card is being scratched");
+            string serial = c.D.Str("serial");
+            if (!t.Offers.Contains(serial)) return Reply.Error(Status.NotFound, "no such card on offer");
             if (!Pay(c, "ticket", ScratchBet)) return Reply.Error(Status.NoTickets, "not enough gems");
+            t.Offers.Remove(serial);
             t.Running = true;
-            t.BetValue = (int)c.W.Serial();
+            t.Card = serial;
             t.PendingCoin = 0;
             t.PendingTicket = 0;
             t.Opened.Clear();
