@@ -45,7 +45,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game07_WildWildWest_MG", 6, SlotScenes.Stack.Default, null);
         SlotScenes.Add(table, "Game08_LostEgypt_MG", 7, SlotScenes.Stack.Default, "G08_DataSet", "G08_FeatureRemote");
         SlotScenes.Add(table, "Game09_Pirate_MG", 8, SlotScenes.Stack.Default, "G09_DataSet", "G09_FeatureRemote").Setup += FeatureScenes.G09;
-        SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet");
+        SlotScenes.Add(table, "Game10_ALICE_MG", 9, SlotScenes.Stack.Default, "G10_DataSet", "G10_FeverGameNew").Setup += FeverScenes.G10;
         SlotScenes.Add(table, "Game11_TheTravelsofMarcoPolo_MG", 10, SlotScenes.Stack.Default, "G11_DataSet", "G11_FeatureRemote").Setup += FeatureScenes.G11;
         SlotScenes.Add(table, "Game12_GodOfWild_MG", 11, SlotScenes.Stack.Default, "G12_DataSet", "GodOfWild_FeverGame").Setup += FeverScenes.G12;
         SlotScenes.Add(table, "Game13_DragonTreasure_MG", 12, SlotScenes.Stack.Default, "G13_DataSet");
@@ -59,7 +59,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore");
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodWheelControl");
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").Setup += FeatureScenes.G23;
-        SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame");
+        SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
         SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore").Setup += FeverScenes.G26;
         SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");
@@ -83,21 +83,22 @@ public static class Scenes
         SlotScenes.Add(table, "Game48_HelloDoggy_MG", 47, SlotScenes.Stack.Default, null);
 
         // The machines' bonus games (GameConfig's _BG scene names) with their cores; BonusScenes names the core's object.
-        BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main");
+        BonusScenes.Add(table, "Game01_MagicBrush_BG", "BonusGame", "Main").Setup += BonusCoreScenes.G01;
+        BonusScenes.Add(table, "Game03_Fastfoodrestaurant_BG", "BonusGame", "FoodMain").Setup += BonusCoreScenes.G03;
         BonusScenes.Add(table, "Game02_TheOcean_BG", "BonusGame", "OceanMain", "AudioManager").Setup += BonusScenes.Ocean;
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
-        BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore");
-        BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore");
+        BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("HaGameCore");
+        BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore", "AudioManager").Setup += BonusScenes.Monster;
         BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
         BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain");
-        BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore");
+        BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("MarcoPolo_GameCore");
         BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet");
         BonusScenes.Add(table, "Game15_SpinFighter_BG", "BonusGame", "AirFighter_BonusGameCore");
         BonusScenes.Add(table, "Game16_HomeRunBaseball_BG", "BonusGame", "BaseballBonusGame");
         BonusScenes.Add(table, "Game18_WeAreHeroines_BG", "BonusGame", "Heroines_BG_GameManager");
         BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain");
-        BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager");
-        BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore");
+        BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager").Setup += BonusCoreScenes.G21;
+        BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore", "BgmManager", "AudioManager").Setup += BonusScenes.HalloWin;
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");
         BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");
         BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgMainControl");
