@@ -21,12 +21,19 @@ public static class SlotScenes
     static readonly float[] s_DefaultY = { 500, 250, 0, -250, -500 };
     static readonly float[] s_Ver2Y = { 600, 400, 200, 0, -200, -400 };
     static readonly float[] s_GridY = { 150, 0, -150 };
+    // The Ver2 titles of five codes a reel (three in view), as their files index the result.
+    static readonly HashSet<string> s_Ver2FiveCodes = new HashSet<string> { "G31_DataSet", "G47_DataSet" };
 
     // The inspector's symbol table where the DataSet's list lacks a paying kind (G33 pays the bonus, code 3, too).
     static readonly Dictionary<string, int[]> s_SymbolTables = new Dictionary<string, int[]>
     {
         { "G33_DataSet", new[] { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3 } },
     };
+
+    // The fever symbol's result code (FeverGameBase.iFeverID), by machine, for the titles whose fever class reads it (to
+    // count, frame or pay it as a wild), as each title's data gives its fever symbol: G18, G19 and G24 the scatter (2),
+    // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
+    static readonly Dictionary<int, int> s_FeverIDs = new Dictionary<int, int> { { 17, 2 }, { 18, 2 }, { 23, 2 }, { 32, 3 }, { 33, 4 }, { 37, 3 } };
 
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
@@ -134,6 +141,16 @@ public static class SlotScenes
         else if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
 
         BuildControls(scene);
+        BuildSharePanel(scene);
+        int feverID;
+        if (s_FeverIDs.TryGetValue(machineNO, out feverID))
+        {
+            foreach (var go in scene.GetRootGameObjects())
+            {
+                var fever = go.GetComponent(SceneTable.FindType("FeverGameBase"));
+                if (fever != null) Set(fever, "iFeverID", feverID);
+            }
+        }
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
         var help = Root(scene, "GameHelp");
@@ -142,7 +159,7 @@ public static class SlotScenes
         switch (stack)
         {
             case Stack.Default: BuildDefaultReels(scene, kinds); break;
-            case Stack.Ver2: BuildVer2Reels(scene, kinds); break;
+            case Stack.Ver2: BuildVer2Reels(scene, kinds, s_Ver2FiveCodes.Contains(dataSet ?? "") ? s_DefaultY : s_Ver2Y); break;
             case Stack.Grid: BuildGridReels(scene, kinds); break;
         }
 
@@ -198,6 +215,26 @@ public static class SlotScenes
         foreach (var l in labels) if (Get(ui, l) == null) Set(ui, l, AddC(Child(ui.gameObject, l), "UILabel"));
     }
 
+    // The panel that shows a fever's or bonus's win (EffectManager.m_SharePanel), hidden until then: its OK and cancel
+    // buttons close it, the cancel button also when it closes by itself.
+    static void BuildSharePanel(Scene scene)
+    {
+        var effects = Root(scene, "EffectManager");
+        var share = (Component)Get(effects, "m_SharePanel");
+        var buttons = new List<Component>();
+        foreach (var name in new[] { "OK", "Cancel" })
+        {
+            var go = Child(share.gameObject, name);
+            AddC(go, "BoxCollider");
+            var press = AddC(go, "UIButtonMessage");
+            Set(press, "target", effects.gameObject);
+            Set(press, "functionName", "CloseSharePanel");
+            buttons.Add(press);
+        }
+        Set(share, "m_closeBtns", Array(share, "m_closeBtns", buttons));
+        share.gameObject.SetActive(false);
+    }
+
     // One drawn line a pay line, for the award display (AwardDisplayControl.Lines).
     static void BuildAwardLines(Scene scene, int lines)
     {
@@ -244,7 +281,7 @@ public static class SlotScenes
     }
 
     // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.
-    static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
+    internal static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
     {
         var go = Child(parent, name);
         go.transform.localPosition = new Vector3(0, y, 0);
@@ -281,7 +318,7 @@ public static class SlotScenes
         Set(host, "Wheels", Array(host, "Wheels", wheels));
     }
 
-    static void BuildVer2Reels(Scene scene, int kinds)
+    static void BuildVer2Reels(Scene scene, int kinds, float[] ys)
     {
         var manager = Root(scene, "WheelManager");
         var wheels = new List<Component>();
@@ -291,8 +328,8 @@ public static class SlotScenes
             go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
             var wheel = AddC(go, "WheelNew");
             Set(wheel, "wheelNo", i);
-            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_Ver2Y, kinds));
-            Set(wheel, "DownStopPosition", s_Ver2Y[s_Ver2Y.Length - 1]);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, ys, kinds));
+            Set(wheel, "DownStopPosition", ys[ys.Length - 1]);
             wheels.Add(wheel);
         }
         Set(manager, "Wheels", Array(manager, "Wheels", wheels));
@@ -349,6 +386,15 @@ public static class SlotScenes
         if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
         int[] symbolTable;
         if (s_SymbolTables.TryGetValue(dataSet, out symbolTable)) kinds = symbolTable.Length;
+    }
+
+    /// <summary>G36's bubble emitters, which its G36_BubbleEffecter plays by turns.</summary>
+    public static void AddBubbles(Scene scene)
+    {
+        var effecter = Root(scene, "G36_BubbleEffecter");
+        Set(effecter, "_DelayTime", 2f);
+        var bubbles = (System.Collections.IList)Get(effecter, "_Bubbles");
+        for (int i = 0; i < 2; i++) bubbles.Add(AddC(Child(effecter.gameObject, "Bubble" + i), "ParticleSystem"));
     }
 
     /// <summary>An array of the field's element type holding the items.</summary>

@@ -13,15 +13,27 @@ using Xunit;
 [Collection("Engine")]
 public class FishGameTests
 {
-    /// <summary>Enters the fish game as the table-game lobby does and waits until the seat is taken and fish swim.</summary>
-    static GameServer.Server EnterFishTable()
+    /// <summary>
+    /// Enters the fish game as a player does: in the table-game lobby a tap on the fish game's icon opens its enter panel, a tap
+    /// on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the fish game loads; waits until the seat is
+    /// taken and fish swim.
+    /// </summary>
+    internal static GameServer.Server EnterFishTable()
     {
         var server = GameFixture.Boot();
-        GameConfig.Instance.TableGameName = "FishHunter_Init";
-        GameManager.Instance.LoadTableGame();
+        // No lobby control opens the table-game lobby; it is loaded as the fish game's exit loads it.
+        GameManager.Instance.LoadPassSceneToTableGameLobby();
+        Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
+        BetBtnBoxCtrl room = null;
+        Assert.True(Host.RunUntil(() => (room = Object.FindObjectsOfType<BetBtnBoxCtrl>().FirstOrDefault(b => !b.IsLocked)) != null, 10f), "no open room");
+        Assert.True(UICamera.Click(room.gameObject));
         Assert.True(Host.RunUntil(() => GameClient.Instance != null && GameClient.Instance.getGameSystem().getMainPlayer() != null
             && FishMaintainer.Instance != null && FishMaintainer.Instance.FishList.Any(f => f.IsAttackable()), 60f),
             "no seat at a fish table with fish in the sea; last log: " + GameFixture.LastLines(10));
+        Assert.Contains(("CLICK_TABLE_GAME", 0), GameFixture.Commands());
+        // The seat plays at the bet of the room chosen.
+        Assert.True(Host.RunUntil(() => GameClient.Instance.getGameSystem().getMainPlayer().bet_value == GameData.Instance.m_OceanKingData.iChooseBet, 5f));
         return server;
     }
 
@@ -38,12 +50,15 @@ public class FishGameTests
     }
 
     [Fact]
-    public void A_player_enters_the_fish_game_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
+    public void A_player_enters_the_fish_game_by_taps_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
     {
         var server = EnterFishTable();
         try
         {
             CatchAFish(server);
+            Assert.True(GameClient.Instance.IsConnected, "the table's socket closed");
+            Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("DisConnectScene").isLoaded, "the lost-connection message shows");
+            Assert.Equal(GameLogic_Lobby.GameSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
         finally { LeaveToLobby(); }
     }
@@ -56,8 +71,10 @@ public class FishGameTests
         Host.RunUntil(GameFixture.InLobby, 30f);
     }
 
-    static void CatchAFish(GameServer.Server server)
+    /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
+    static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
+        float end = Time.unscaledTime + minSeconds;
         var game = GameClient.Instance.getGameSystem();
         var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
         var caught = new List<FishDieEventArgs>();
@@ -80,8 +97,8 @@ public class FishGameTests
                 if (target != null) Press(target.transform.position);
             }
             else Drag(target.transform.position);
-            return caught.Count > 0;
-        }, 120f), "no fish caught");
+            return caught.Count > 0 && Time.unscaledTime >= end;
+        }, minSeconds + 120f), "no fish caught");
         Host.RealTimePerFrame = pace;
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
 
@@ -89,8 +106,153 @@ public class FishGameTests
         Assert.True(fish.Odds > 0);
         Assert.Equal(fish.Odds * game.getMainPlayer().bet_value, fish.Wins);
         // The seat's balance follows the server's: each shot's bet off, each catch's win on.
-        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f));
+        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f), "client " + game.getMainPlayer().coin + " server " + server.BalanceOf(arkId).Value + " bet " + game.getMainPlayer().bet_value);
         Assert.True(charged, "no shot was charged");
+    }
+
+    // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)
+
+    static bool Wait(System.Func<bool> done) => Host.RunUntil(done, 10f);
+
+    [Fact]
+    public void Mail_items_go_to_the_backpack_lottery_tickets_buy_a_skill_and_an_item_is_used_at_the_table()
+    {
+        EnterFishTable();
+        try
+        {
+            var ark = NetworkConnt.Instance.ArkClient;
+            // The welcome mail: its items are taken into the backpack, and the mail is then deleted.
+            var mail = new MailSystem();
+            mail.SetArkClient(ark);
+            MailSystem.MailList list = default;
+            MailSystem.MailInfo info = default;
+            bool taken = false, deleted = false;
+            mail.SetEvent(null, l => list = l, i => info = i, () => deleted = true, () => taken = true, null);
+            mail.list(MailSystem.MailType.System, 0);
+            Assert.True(Wait(() => list.data != null && list.data.Count > 0));
+            string mid = list.data[0].mail_id;
+            mail.get(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => info.item_dict != null));
+            Assert.Contains(info.item_dict, i => i.item_id == "30041" && i.amount == 5);
+            mail.resive(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => taken));
+            mail.del(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => deleted));
+
+            // The lottery: five tickets from the mail buy a Lock (10001).
+            var lottery = new LotterySystem();
+            lottery.SetArkClient(ark);
+            LotterySystem.LotteryInfo got = default;
+            lottery.SetEvent(null, (status, l) => got = l, null);
+            lottery.exchange_lottery("10001");
+            Assert.True(Wait(() => got.item_id != null));
+            Assert.Equal("0", got.lottery);
+
+            // The backpack lists the Locks: three bound from the start and the one bought; a gem buys another, sold for coins.
+            var pack = new BackpackSystem();
+            pack.SetArkClient(ark);
+            List<BackpackSystem.Item> items = null;
+            int cost = -1, coins = -1;
+            pack.SetEvent((t, l) => items = l, null, c => cost = c, c => coins = c, null, null, null, null, null, null, null, null);
+            pack.get_items(BackpackSystem.ItemType.item);
+            Assert.True(Wait(() => items != null));
+            Assert.Equal(4, items.Where(i => i.id == 10001).Sum(i => i.qty));
+            pack.buy_item(10001, 1);
+            Assert.True(Wait(() => cost >= 0));
+            Assert.Equal(2, cost);
+            pack.sell_item(10001, false, 1);
+            Assert.True(Wait(() => coins >= 0));
+            Assert.Equal(500, coins);
+
+            // An item used at the table (the item system, over the table's socket) leaves the backpack.
+            GameClient.Instance.getGameSystem();
+            ((ItemSystem)GameClient.Instance.getSystem("item")).useItem(GameClient.Instance.getGameSystem().getMainPlayerSeat(), "lock", 10001, 0, 1);
+            items = null;
+            Host.Run(1f);
+            pack.get_items(BackpackSystem.ItemType.item, true);
+            Assert.True(Wait(() => items != null));
+            Assert.Equal(3, items.Where(i => i.id == 10001).Sum(i => i.qty));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void Sign_ins_a_broke_players_revive_and_the_pay_gifts_answer_from_the_players_state()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var ark = NetworkConnt.Instance.ArkClient;
+            // Monthly and weekly sign-in: today's sign once, a second the same day is refused.
+            var monthly = SignMgr.Instance.monthlysignSystem;
+            var signs = new List<MonthlySignSystem.Status>();
+            bool monthRead = false;
+            monthly.SetEvent(() => monthRead = true, st => signs.Add(st), null);
+            monthly.get_sign_status();
+            Assert.True(Wait(() => monthRead && monthly.CanSign));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 1));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 2));
+            Assert.Equal(new[] { MonthlySignSystem.Status.succuss, MonthlySignSystem.Status.signed }, signs);
+            var weekly = SignMgr.Instance.weeklysignSystem;
+            var weekSigns = new List<WeeklySignSystem.Status>();
+            bool weekRead = false;
+            weekly.SetEvent(() => weekRead = true, st => weekSigns.Add(st), null);
+            weekly.get_sign_status();
+            Assert.True(Wait(() => weekRead && weekly.Rewards.Count == 7));
+            weekly.sign();
+            Assert.True(Wait(() => weekSigns.Count == 1));
+            Assert.Equal(WeeklySignSystem.Status.succuss, weekSigns[0]);
+
+            // Revive: refused over the threshold; a broke player gets the credit, then cools down.
+            string arkId = PlayerData.Instance.m_sAutoID;
+            var revive = SignMgr.Instance.reviveSystem;
+            int statuses = 0;
+            var revived = new List<bool>();
+            revive.SetEvent(() => statuses++, ok => revived.Add(ok), null);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 1));
+            Assert.Equal(ReviveSystem.status.overMoney, revive.Status);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 2));
+            Assert.Equal(ReviveSystem.status.canRevive, revive.Status);
+            revive.get_revive();
+            Assert.True(Wait(() => revived.Count == 1));
+            Assert.True(revived[0]);
+            Assert.Equal(revive.Credit, server.BalanceOf(arkId).Value);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 3));
+            Assert.Equal(ReviveSystem.status.coldDown, revive.Status);
+            Assert.True(revive.GetCoolDownTime() > 0);
+
+            // Pay gifts: each gift's info is its own; the beginner gift is taken once.
+            var gifts = new GiftSystem();
+            gifts.SetArkClient(ark);
+            var infos = new List<GiftSystem.GiftData>();
+            GiftSystem.BeginnerGiftData beginner = default;
+            int read = 0;
+            gifts.SetEvent(() => read++, g => infos.Add(g), b => beginner = b, null, null, null, null);
+            gifts.get_gift_info(GiftSystem.Type.Beginner);
+            Assert.True(Wait(() => infos.Count == 1));
+            gifts.get_gift_info(GiftSystem.Type.Momthly);
+            Assert.True(Wait(() => infos.Count == 2));
+            Assert.Equal(GiftSystem.Type.Beginner, infos[0].type);
+            Assert.Equal(new[] { 10002, 10004 }, infos[0].Rewards.Select(r => r.ItemID));
+            Assert.Equal(GiftSystem.Type.Momthly, infos[1].type);
+            Assert.Equal(1 + PlayerData.Instance.m_iVIPType, infos[1].Daily_gift.Single().qty);
+            gifts.get_gift_status();
+            Assert.True(Wait(() => read == 1));
+            Assert.Equal(1, gifts.Beginner);
+            gifts.get_beginner_gift();
+            Assert.True(Wait(() => beginner.ReWards != null));
+            gifts.get_gift_status();
+            Assert.True(Wait(() => read == 2));
+            Assert.Equal(0, gifts.Beginner);
+        }
+        finally { LeaveToLobby(); }
     }
 
     [Fact]

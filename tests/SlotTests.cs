@@ -19,11 +19,12 @@ public class SlotTests
     internal static IMainGameHost EnterMachine(int machineNO)
     {
         GameServer.Server server = GameFixture.Boot();
-        int level = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1).m_iLimitedLevel;
-        if (PlayerData.Instance.m_iLvNum < level)
+        GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
+        if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
         {
-            // The new player is raised to the machine's level on the server, and the device logs in again.
-            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, level));
+            // The new player is raised to the machine's level and VIP tier on the server, and the device logs in again.
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, Math.Max(game.m_iLimitedLevel, PlayerData.Instance.m_iLvNum)));
+            if (PlayerData.Instance.m_iVIPType < game.m_iVipLock) Assert.True(server.RaiseVip(PlayerData.Instance.m_sAutoID, game.m_iVipLock));
             GameFixture.BootToLobby(Host.DeviceId, true);
         }
         GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
@@ -124,6 +125,37 @@ public class SlotTests
             AssertReel(cells[i].GetWheelNowResult(), reels, i * cells[i].Symbols.Length);
         }
         AssertRound(reply, host);
+    }
+
+    /// <summary>The titles whose DataSets came later (G06 ... G47): each opens from the lobby, and its reels stop on
+    /// the server's spin (what the round starts after that is its round's own job).</summary>
+    [Fact]
+    public void LaterDataSetTitles_OpenFromTheLobby_AndStopOnTheServersSpin()
+    {
+        foreach (int machineNO in new[] { 5, 13, 18, 20, 27, 28, 29, 30, 33, 35, 41, 46 })
+        {
+            IMainGameHost host = EnterMachine(machineNO);
+            IDictionary reply = null;
+            EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            try
+            {
+                Assert.True(UICamera.Click(Button("SPIN")));
+                Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply on machine " + machineNO);
+            }
+            finally
+            {
+                NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            }
+            int[] reels = Ints(reply["reels"]);
+            GameData gd = GameData.Instance;
+            Func<int[][]> shown = host is MainGameHostVer2 ver2
+                ? () => ver2.m_WheelStateController.m_WheelManager.Wheels.Select(w => w.GetWheelNowResult()).ToArray()
+                : () => ((MainGameHost)host).WheelControl.m_WheelAry.Select(w => w.GetWheelNowResult()).ToArray();
+            Func<bool> onResult = () => shown().Select((codes, i) => codes.SequenceEqual(reels.Skip(i * codes.Length).Take(codes.Length)
+                .Select(c => gd.convertToResultIndex(gd.convertToSymbolIndex(c))))).All(b => b);
+            Assert.True(Host.RunUntil(onResult, 20f), "machine " + machineNO + " did not stop on the server's reels");
+        }
     }
 
     [Fact]

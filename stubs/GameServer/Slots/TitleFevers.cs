@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: the fever games whose classes speak their own fever_map (Xmas wizards and icicles, Heroines cards and free spins).
+// Stand-in for the game's servers: each title's fever game, answered in the keys and fever_id kinds its fever class reads.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,6 +6,339 @@ using System.Text.Json.Nodes;
 
 namespace GameServer.Slots
 {
+    /// <summary>
+    /// G10 Alice (G10_FeverGameNew): Alice crosses the reels from the right in five jumps, standing on each reel she
+    /// lands on as a wild (rows 1..3) while the reels spin. Her jumps are won at clock stages (at most four): the
+    /// player picks one of three clocks, each showing 1..3 jumps; the last stage gives what is left. The opening (-1)
+    /// and the recovery map are fever_id 5 / 3 {0 jumps made, 1 stages played, 2 total win, 9 jumps left}; a pick
+    /// (the clock 0..2, while no jump is left) fever_id 6 {3 the picked number, 4 the three clocks' numbers, 1, 2, 9};
+    /// a jump fever_id 2 (4 the last) {5 reels, 6 lines, 7 spin win, 8 Alice's reel, 0, 2, 9}.
+    /// </summary>
+    internal sealed class AliceFever : FeverGame
+    {
+        const int Jumps = 5, Stages = 4;
+        int _jumps, _stages, _left;
+
+        JsonArray State() => new JsonArray { Int(0, _jumps), Int(1, _stages), Float(2, Win), Int(9, _left) };
+
+        public override JsonArray OpeningMap() => State();
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, State());
+            Started = true;
+            var map = State();
+            if (_left == 0)
+            {
+                // a clock picked: its number is the jumps it gives; the last stage gives the rest
+                var numbers = Enumerable.Range(0, 3).Select(_ => rng.Next(1, 4)).ToArray();
+                int pick = Math.Clamp(choose, 0, 2);
+                _stages++;
+                numbers[pick] = _stages >= Stages ? Jumps - _jumps : Math.Min(numbers[pick], Jumps - _jumps);
+                _left = numbers[pick];
+                map = State();
+                map.Add(Int(3, _left));
+                map.Add(Ints(4, Js.Ints(numbers)));
+                return (6, map);
+            }
+            _left--;
+            _jumps++;
+            int reel = Jumps - _jumps;
+            View = Draw(rng);
+            for (int row = 1; row <= 3; row++) View[reel * Set.SymbolsPerReel + row] = Set.WildId;
+            Win += Pay(View);
+            finished = _jumps >= Jumps;
+            map = State();
+            map.Add(Ints(5, Columns(View)));
+            map.Add(Ints(6, BingoLines(LastLines)));
+            map.Add(Float(7, LastWin));
+            map.Add(Int(8, reel));
+            return (finished ? 4 : 2, map);
+        }
+    }
+
+    /// <summary>
+    /// G12 GodOfWild (GodOfWild_FeverGame): three respins. The fever symbols (code 1) in the middle 3×3 stay
+    /// locked as wilds, and each one that lands there joins them. The first request (any choice) answers the
+    /// spin's view with 3 respins (the class starts its round on a count of 3); each next one respins.
+    /// fever_id 1 = a level, 4 = the last; {1 reels, 2 locked cells (1 = locked, flat per reel), 3 lines,
+    /// 4 spin win, 5 total win, 6 respins left, 7 line bet}; the recovery map (fever_id 3) has the same keys.
+    /// </summary>
+    internal sealed class GodOfWildFever : FeverGame
+    {
+        const int FeverSymbol = 1, Respins = 3;
+        static bool Middle(int cell) => cell / 5 >= 1 && cell / 5 <= 3 && cell % 5 >= 1 && cell % 5 <= 3;
+        bool Locked(int cell) => Middle(cell) && View[cell] == FeverSymbol;
+
+        protected override void Init(Random rng) { Left = Total = Respins; }
+
+        public override JsonArray OpeningMap() => Map();
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View)),
+            Ints(2, Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : -1).ToArray())),
+            Ints(3, BingoLines(LastLines)),
+            Float(4, LastWin),
+            Float(5, Win),
+            Int(6, Left),
+            Float(7, BetPerLine),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (1, Map());
+            }
+            if (Left > 0)
+            {
+                Left--;
+                View = Draw(rng, Locked);
+                Win += Pay(View, FeverSymbol);
+            }
+            finished = Left == 0;
+            return (finished ? 4 : 1, Map());
+        }
+    }
+
+    /// <summary>
+    /// G26 ChineseNewYear (NewYearFeverCore): two spins a fever symbol (code 4) that started it. The fever symbols in
+    /// the middle rows stay locked as wilds, and each one that lands there joins them. The opening request (-1)
+    /// answers fever_id 5 {6 spins, 7 total spins, 99 the reels' strips}; each spin fever_id 2 (4 the last)
+    /// {1 reels, 2 locked cells (1 = locked, flat per reel), 3 lines, 4 spin win, 5 total win, 6 spins left, 7 total
+    /// spins}; the recovery map has the reels, locks, total win, spins and strips.
+    /// </summary>
+    internal sealed class NewYearFever : FeverGame
+    {
+        const int FeverSymbol = 4;
+        bool Locked(int cell) => cell % 5 >= 1 && cell % 5 <= 3 && View[cell] == FeverSymbol;
+
+        protected override void Init(Random rng) { Left = Total = 2 * Math.Max(5, Triggers); }
+
+        JsonArray Locks() => Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : -1).ToArray());
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, Locks()), Float(5, Win), Int(6, Left), Int(7, Total), Ints(99, Strips(Set)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (5, new JsonArray { Int(6, Left), Int(7, Total), Ints(99, Strips(Set)) });
+            Started = true;
+            if (Left > 0)
+            {
+                Left--;
+                View = Draw(rng, Locked);
+                Win += Pay(View, FeverSymbol);
+            }
+            finished = Left == 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Ints(1, Columns(View)), Ints(2, Locks()), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left), Int(7, Total),
+            });
+        }
+    }
+
+    /// <summary>A fever game whose title is not answered yet: respins on the title's reels (no locks).</summary>
+    internal sealed class RespinFever : FeverGame
+    {
+        protected override void Init(Random rng) { Left = Total = 5; }
+
+        public override JsonArray OpeningMap() => new JsonArray { Int(0, Left), Float(1, Win) };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            Started = true;
+            if (Left > 0) { Left--; View = Draw(rng); Win += Pay(View); }
+            finished = Left == 0;
+            return (finished ? 4 : 2, new JsonArray { Ints(1, Columns(View)), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left) });
+        }
+    }
+
+    /// <summary>
+    /// G22 RobinHood (RobinHoodFeverGame): the rows shown (reel * 3 + row from the bottom) are played as disks. The
+    /// bonus symbols that started it become arrows (4 cross, 5 X, 6 box); each step the arrows turn their pattern
+    /// wild (code 1), the lines pay, the paid cells fade and each reel's survivors fall, topped up from its strip
+    /// (a bonus drawn there is a new arrow), until a step pays nothing (at most ten steps). The opening (-1) and the
+    /// recovery map are fever_id 5 / 3 {1 cells, 6 total win}; a step fever_id 2 (4 the last) {1 cells after the
+    /// wilds, 2 arrows [cell, type], 3 wild cells, 4 lines, 5 step win, 6 total win, 7 faded cells, 8 three codes a
+    /// reel that fall in, lowest first, 9 over}.
+    /// </summary>
+    internal sealed class RobinHoodFever : FeverGame
+    {
+        const int Rows = 3, Wild = 1, MaxSteps = 10;
+        static readonly int[] Arrows = { 4, 5, 6 };
+        int[] _cells;
+        int _steps;
+
+        static IEnumerable<(int, int)> Pattern(int type) => type switch
+        {
+            4 => new[] { (0, 0), (1, 0), (-1, 0), (0, 1), (0, -1) },
+            5 => new[] { (0, 0), (1, 1), (-1, -1), (1, -1), (-1, 1) },
+            _ => from dx in new[] { -1, 0, 1 } from dy in new[] { -1, 0, 1 } select (dx, dy),
+        };
+
+        int Code(int code, Random rng) => code == Set.BonusId ? Arrows[rng.Next(Arrows.Length)] : code;
+
+        protected override void Init(Random rng)
+        {
+            _cells = new int[Set.Reels * Rows];
+            for (int c = 0; c < _cells.Length; c++) _cells[c] = Code(View[c / Rows * Set.SymbolsPerReel + Rows - c % Rows], rng);
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(1, Js.Ints(_cells)), Float(6, Win) };
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, OpeningMap());
+            Started = true;
+            _steps++;
+            // the arrows spread their wilds
+            var arrows = Enumerable.Range(0, _cells.Length).Where(c => Arrows.Contains(_cells[c])).ToList();
+            var wilds = new SortedSet<int>();
+            foreach (int a in arrows)
+                foreach (var (dx, dy) in Pattern(_cells[a]))
+                {
+                    int reel = a / Rows + dx, row = a % Rows + dy;
+                    if (reel >= 0 && reel < Set.Reels && row >= 0 && row < Rows) wilds.Add(reel * Rows + row);
+                }
+            var effects = Js.List(arrows.Select(a => (JsonNode)Js.Ints(new[] { a, _cells[a] })));
+            foreach (int w in wilds) _cells[w] = Wild;
+            var shown = (int[])_cells.Clone();
+
+            // the lines over rows 1..3 of the reels
+            var buffer = new int[Set.Reels * Set.SymbolsPerReel];
+            for (int c = 0; c < _cells.Length; c++) buffer[c / Rows * Set.SymbolsPerReel + Rows - c % Rows] = _cells[c];
+            Win += Pay(buffer);
+            var fades = LastLines.SelectMany(l => l.Rows.Select((row, reel) => row < 0 ? -1 : reel * Rows + Rows - row)).Where(c => c >= 0).Distinct().OrderBy(c => c).ToList();
+
+            // the paid cells fade and the reels are topped up from their strips
+            var prepare = new List<int>();
+            for (int reel = 0; reel < Set.Reels; reel++)
+            {
+                var column = Enumerable.Range(0, Rows).Where(row => !fades.Contains(reel * Rows + row)).Select(row => _cells[reel * Rows + row]).ToList();
+                int start = rng.Next(Set.StripLength);
+                var drop = Enumerable.Range(0, Rows).Select(i => Code(Set.Strips[reel, (start + i) % Set.StripLength], rng)).ToArray();
+                prepare.AddRange(drop);
+                column.AddRange(drop.Take(Rows - column.Count));
+                for (int row = 0; row < Rows; row++) _cells[reel * Rows + row] = column[row];
+            }
+            bool over = LastWin <= 0 || _steps >= MaxSteps;
+            finished = over;
+            return (over ? 4 : 2, new JsonArray
+            {
+                Ints(1, Js.Ints(shown)), Ints(2, effects), Ints(3, Js.Ints(wilds)), Ints(4, BingoLines(LastLines)),
+                Float(5, LastWin), Float(6, Win), Ints(7, Js.Ints(fades)), Ints(8, Js.Ints(prepare)), Bool(9, over),
+            });
+        }
+    }
+
+    /// <summary>
+    /// G31 IntoTheMine (G31_FeverGameHost): the diamonds (code 2) in view lock, each worth 1, 2, 3, 5 or 10 times the
+    /// bet; three respins, and each new diamond locks too and gives the three respins back; all fifteen cells locked
+    /// end it with 50 times the bet more. The opening (-1) and the recovery map are fever_id 5 / 3, a respin 2 (4 the
+    /// last): {1 reels, 2 locked cells (1, flat per reel), 3 each locked cell's amount, 4 the respin's win, 5 total
+    /// win, 6 respins left}.
+    /// </summary>
+    internal sealed class MineFever : FeverGame
+    {
+        const int Diamond = 2, Respins = 3;
+        static readonly int[] Times = { 1, 2, 3, 5, 10 };
+        int[] _values;
+
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 3;
+        bool Locked(int cell) => _values[cell] > 0;
+
+        int LockNew(Random rng)
+        {
+            int total = 0;
+            for (int c = 0; c < View.Length; c++)
+                if (Shown(c) && View[c] == Diamond && !Locked(c)) total += _values[c] = (int)(TotalBet * Times[rng.Next(Times.Length)]);
+            return total;
+        }
+
+        protected override void Init(Random rng)
+        {
+            _values = new int[View.Length];
+            Win = LockNew(rng);
+            Left = Total = Respins;
+        }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, Columns(_values.Select(v => v > 0 ? 1 : 0).ToArray())), Ints(3, Columns(_values)),
+            Float(4, LastWin), Float(5, Win), Int(6, Left),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            Left--;
+            View = Draw(rng, Locked);
+            LastWin = LockNew(rng);
+            if (LastWin > 0) Left = Respins;
+            if (Enumerable.Range(0, View.Length).Where(Shown).All(Locked))
+            {
+                LastWin += 50 * TotalBet;
+                Left = 0;
+            }
+            Win += LastWin;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
+    /// G32 MonsterBuster (G32_FeverGame): the fever symbols (code 10) and wilds (1) in rows 1..4 lock; three respins,
+    /// and each new one that lands there locks too and gives the three respins back; the last board pays its lines
+    /// with the fever symbol as a wild. The opening (-1) is fever_id 5, a respin 2 (4 the last), the recovery map 3:
+    /// {1 reels, 2 locked cells (their code, -1 elsewhere), 3 lines of the last board, 4 its win, 5 total win,
+    /// 6 respins left, 7 free mode}; reels and locks go each reel bottom row first, as the class reads them back.
+    /// </summary>
+    internal sealed class MonsterBusterFever : FeverGame
+    {
+        const int FeverSymbol = 10, Respins = 3;
+        bool Locked(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4 && (View[cell] == FeverSymbol || View[cell] == Set.WildId);
+
+        protected override void Init(Random rng) { Left = Total = Respins; }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View, true)), Ints(2, Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? View[c] : -1).ToArray(), true)),
+            Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left), Bool(7, false),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            int locked = Enumerable.Range(0, View.Length).Count(Locked);
+            View = Draw(rng, Locked);
+            Left = Enumerable.Range(0, View.Length).Count(Locked) > locked ? Respins : Left - 1;
+            if (Left <= 0) Win += Pay(View, FeverSymbol);
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
     /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
@@ -69,12 +402,12 @@ namespace GameServer.Slots
             _wizards.Clear();
             foreach (var z in moved) _wizards.Add(z);
 
-            LastBuffer = SpinEngine.Draw(Set, rng);
-            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            View = Draw(rng);
+            var outcome = SpinEngine.Evaluate(Set, View, Lines, BetPerLine);
             LastLines = outcome.Lines;
             for (int w = 0; w < 5; w++)
                 for (int r = 1; r <= 3; r++)
-                    if (LastBuffer[w * Set.SymbolsPerReel + r] == WildCode) _wizards.Add((w, r));
+                    if (View[w * Set.SymbolsPerReel + r] == WildCode) _wizards.Add((w, r));
             var flags = WizardFlags(_wizards);
 
             // a wizard on reel 0 breaks its row's icicle: wizard row 0 is reel row 3, 1 is 2, 2 is 1
@@ -90,9 +423,9 @@ namespace GameServer.Slots
 
             return (KindSpin, new JsonArray
             {
-                Js.Kv(0, BonusGame.TInts, WheelReversed(LastBuffer)),
+                Js.Kv(0, BonusGame.TInts, Columns(View, true)),
                 Js.Kv(1, BonusGame.TInts, flags),
-                Js.Kv(2, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(2, BonusGame.TInts, BingoLines(outcome.Lines, r => 4 - r)),
                 Js.Kv(3, BonusGame.TFloat, outcome.Win),
                 Js.Kv(4, BonusGame.TFloats, Js.Doubles(gifts)),
                 Js.Kv(5, BonusGame.TFloat, Win),
@@ -160,8 +493,8 @@ namespace GameServer.Slots
             if (choose < 0) return (3, OpeningMap());
 
             Left = Math.Max(0, Left - 1);
-            LastBuffer = SpinEngine.Draw(Set, rng);
-            var outcome = SpinEngine.Evaluate(Set, LastBuffer, Lines, BetPerLine);
+            View = Draw(rng);
+            var outcome = SpinEngine.Evaluate(Set, View, Lines, BetPerLine);
             LastLines = outcome.Lines;
             LastWin = outcome.Win;
             _lineWins += outcome.Win;
@@ -171,8 +504,8 @@ namespace GameServer.Slots
             {
                 Js.Kv(0, BonusGame.TInt, Left),
                 Js.Kv(1, BonusGame.TInt, _times),
-                Js.Kv(2, BonusGame.TInts, WheelReversed(LastBuffer)),
-                Js.Kv(3, BonusGame.TInts, BingoLinesReversed(outcome.Lines)),
+                Js.Kv(2, BonusGame.TInts, Columns(View, true)),
+                Js.Kv(3, BonusGame.TInts, BingoLines(outcome.Lines, r => 4 - r)),
                 Js.Kv(4, BonusGame.TFloat, outcome.Win),
                 Js.Kv(5, BonusGame.TFloat, _lineWins),
             });

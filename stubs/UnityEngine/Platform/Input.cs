@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: Input; there is no touch screen or keyboard, so nothing is ever pressed.
+// Stand-in for the Unity engine: Input; there is no touch screen: the pointer is where the host played the last tap
+// (Host.Pointer), and a key is down while the host holds it
+// (Host.KeysHeld: the device's back key is Escape).
 namespace UnityEngine
 {
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
@@ -16,7 +18,7 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return Hosting.Host.Pointer; } }
         public static Vector2 mouseScrollDelta { get { return Vector2.zero; } }
         public static int touchCount { get { return 0; } }
         public static Touch[] touches { get { return new Touch[0]; } }
@@ -32,7 +34,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) { return false; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButtonUp(int button) { return false; }
-        public static bool GetKey(KeyCode key) { return false; }
+        public static bool GetKey(KeyCode key) { return Hosting.Host.KeysHeld.Contains(key); }
         public static bool GetKey(string name) { return false; }
         public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyDown(string name) { return false; }
