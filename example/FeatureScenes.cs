@@ -278,8 +278,8 @@ public static class FeatureScenes
     {
         var bet = Root(s, "G47_SpecialBetLineCtrl");
         var sound = AudioManager();
-        var display = Part(bet.gameObject, "JackpotDisplay", "G47_JackpotDisplayCtrl");
-        var pools = (System.Collections.IList)Get(display, "m_JackpotPoolList");
+        var display = (Component)Get(bet, "m_JackpotDisplayCtrl");
+        var pools = List(display, "m_JackpotPoolList");
         foreach (var name in new[] { "Grand", "Major", "Minor", "Mini" })
         {
             var pool = Part(display.gameObject, name, "G47_JackpotDisplay");
@@ -290,8 +290,7 @@ public static class FeatureScenes
             Set(pool, "m_AudioManager", sound);
             pools.Add(pool);
         }
-        Set(bet, "m_JackpotDisplayCtrl", display);
-        var bars = Part(bet.gameObject, "SymbolChangeBar", "G47_SymbolChangeBarCtrl");
+        var bars = (Component)Get(bet, "m_SymbolChangeBarCtrl");
         foreach (var size in new[] { "Big", "Small" })
         {
             var bar = Get(bars, "m_" + size + "Bar");
@@ -300,13 +299,13 @@ public static class FeatureScenes
             Set(bar, "m_LevelSpriteNames", new[] { "MG_Bar_Level5", "MG_Bar_Level4", "MG_Bar_Level3", "MG_Bar_Level2", "MG_Bar_Level1" });
             ((GameObject)Get(bar, "m_Root")).SetActive(false);
         }
-        Set(bet, "m_SymbolChangeBarCtrl", bars);
 
         var eggs = Root(s, "G47_FeverGame");
+        UnityEngine.Object.DestroyImmediate(((Component)Get(eggs, "m_JackpotDisplayCtrl")).gameObject);   // one display: the pools'
         Set(eggs, "m_JackpotDisplayCtrl", display);
-        var board = Part(eggs.gameObject, "EggBoard", "G47_SelectItemList");
+        var board = (Component)Get(eggs, "m_SelectItemList");
         Set(board, "m_AudioManager", sound);
-        var list = (List<GameObject>)Get(board, "m_SelectItemList");
+        var list = List(board, "m_SelectItemList");
         for (int i = 0; i < 12; i++)
         {
             var egg = Part(board.gameObject, "Egg" + i, "G47_EggCtrl", "UnityEngine.BoxCollider");
@@ -318,8 +317,8 @@ public static class FeatureScenes
             Set(egg, "m_PreWinParticle", Child(egg.gameObject, "PreWin"));
             list.Add(egg.gameObject);
         }
+        UnityEngine.Object.DestroyImmediate((GameObject)Get(eggs, "m_EggBoard"));
         Set(eggs, "m_EggBoard", board.gameObject);
-        Set(eggs, "m_SelectItemList", board);
     }
 
     /// <summary>
@@ -426,6 +425,13 @@ public static class FeatureScenes
             entries.SetValue(entry, i);
         }
         field.SetValue(bgm, entries);
+    }
+
+    /// <summary>The list a field holds, made when the field holds none yet (a part built here, which no placeholder filled).</summary>
+    static System.Collections.IList List(object owner, string field)
+    {
+        if (Get(owner, field) == null) Set(owner, field, Activator.CreateInstance(((FieldInfo)Member(owner.GetType(), field)).FieldType));
+        return (System.Collections.IList)Get(owner, field);
     }
 
     /// <summary>An array of the field's element type holding the items.</summary>

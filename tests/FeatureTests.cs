@@ -176,4 +176,72 @@ public class FeatureTests
             Assert.Equal(wild ? "MG_Symbol_012" : "MG_Symbol_empty", middle.spriteName);
         }
     }
+
+    /// <summary>G47's pools show what the server's in-slot jackpot status holds (the four displays and the grand's
+    /// own counter), each dimmed at the lowest bet level.</summary>
+    [Fact]
+    public void G47_JackpotPools_ShowTheServersPools_DimmedAtTheLowestBet()
+    {
+        SlotTests.EnterMachine(46);
+        double[] pools = null;
+        G47_JackpotDisplayCtrl display = G47_JackpotDisplayCtrl.Instance;
+        display.OnJPStatusCallBack += (status, init) => pools = (double[])status.Clone();
+        Host.Run(40f);   // the pools count up to what the server said, and are asked again
+        Assert.NotNull(pools);
+        Assert.True(pools[0] >= 1000000 && pools[3] >= 10000);
+        Assert.Equal(pools, display.m_JackpotPoolList.Select(pool => pool.m_HighestLabel.GetComponent<NumberCount>().currentNumber));
+        Assert.Equal(pools[0], UnityEngine.Object.FindObjectOfType<G47_InGameJpHandler>().m_GrandJpNumAnim.targetNumber);
+        Assert.All(display.m_JackpotPoolList, pool => Assert.True(pool.m_Mask.activeSelf));
+    }
+
+    /// <summary>G47: raising the bet opens the lower jackpots (their pools' masks go, the big bar shows the level) and
+    /// the spin's reels show the golden form of each open jackpot's symbol and the plain form of the others.</summary>
+    [Fact]
+    public void G47_BetLevel_OpensJackpotsAndSwapsTheirSymbols()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(46);
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
+            Host.Step(2);
+        }
+        Host.Run(1f);
+        Assert.Equal(G47_SpecialBetLineCtrl.BetLevel.Level_3, G47_SpecialBetLineCtrl.Instance.m_NowBetLevel);
+        Assert.Equal(new[] { true, true, false, false }, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList.Select(pool => pool.m_Mask.activeSelf));
+        Assert.True(G47_SpecialBetLineCtrl.Instance.m_SymbolChangeBarCtrl.m_BigBar.m_Root.activeSelf);
+        int[] reels = ((IList)SlotTests.Spin(host)["reels"]).Cast<object>().Select(Convert.ToInt32).ToArray();
+        Assert.DoesNotContain(reels, code => code == 12 || code == 13 || code == 20 || code == 21);
+        Assert.Contains(reels, code => code == 10 || code == 11 || code == 22 || code == 23);
+    }
+
+    /// <summary>G47's egg pick: three bonus symbols open the egg board; the eggs tapped crack to the server's jackpots
+    /// until one is found three times; its pool shows the win, which is counted and paid, and the main game spins.</summary>
+    [Fact]
+    public void G47_EggPick_ThreeOfAJackpotWinItsPool()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(46);
+        G47_FeverGame eggs = UnityEngine.Object.FindObjectOfType<G47_FeverGame>();
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
+        IDictionary reply = null;
+        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+        Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+        Assert.True(Host.RunUntil(() => reply != null && eggs.m_EggBoard.activeSelf, 20f), "the egg board did not open");
+        NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        G47_EggCtrl last = null;
+        foreach (GameObject egg in eggs.m_SelectItemList.m_SelectItemList)
+        {
+            if (!egg.GetComponent<BoxCollider>().enabled) break;   // the board takes no more picks once won
+            Assert.True(UICamera.Click(egg));
+            last = egg.GetComponent<G47_EggCtrl>();
+            Host.Run(1.2f);
+        }
+        Assert.True(Host.RunUntil(() => eggs.IsEnding && host.IsReadyToSpin(), 20f), "the egg pick did not end");
+        int won = last.AwardID;    // the egg that found the jackpot the third time
+        Assert.False(eggs.m_EggBoard.activeSelf);
+        Assert.Equal(GameData.Instance.WinNum, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList[won].m_HighestLabel.GetComponent<NumberCount>().targetNumber);
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(Convert.ToDouble(reply["balance"]) + GameData.Instance.WinNum, PlayerData.Instance.m_dMoneyNum);
+        SlotTests.Spin(host);
+    }
 }
