@@ -64,4 +64,85 @@ public class BonusCoreTests
         BonusTests.Pick<Cover>(c => c.gameObject, () => core._ResultObj.activeSelf);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
     }
+
+    [Fact]
+    public void G09_PirateFight_ThenTreasureOrDefeat()
+    {
+        double balance = BonusTests.EnterBonus(8);
+        PirateMain core = Core<PirateMain>();
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<PirateFightButton>(b => b.gameObject, () => core.Stage == 2 || core._ResultObj.activeSelf);
+        if (!core._ResultObj.activeSelf)
+            BonusTests.Pick<PirateSelect>(t => t.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
+
+    [Fact]
+    public void G13_DragonCardFight_ThenGiftOrFall()
+    {
+        double balance = BonusTests.EnterBonus(12);
+        DragonMain core = Core<DragonMain>();
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<DragonPlayCard>(c => c.gameObject, () => core._GiftSet.gameObject.activeSelf || core._ResultObj.activeSelf);
+        if (!core._ResultObj.activeSelf)
+            BonusTests.Pick<DragonGift>(g => g.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
+
+    [Fact]
+    public void G15_AirFight_FighterChosenThenMissilesFired()
+    {
+        double balance = BonusTests.EnterBonus(14);
+        AirFighter_BonusGameCore core = Core<AirFighter_BonusGameCore>();
+        Assert.True(Host.RunUntil(() => core._CommentObj.activeSelf, 10f), "no start page");
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<AirFighter_SelectPlatform>(p => p.gameObject, () => core.Stage > 0);
+        BonusTests.Pick<AirFighter_MissileUI>(m => m.gameObject, () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
+
+    [Fact]
+    public void G16_Baseball_HitsUntilThreeOuts()
+    {
+        double balance = BonusTests.EnterBonus(15);
+        BaseballBonusGame core = Core<BaseballBonusGame>();
+        BonusTests.Pick<Baseball_BG_RoundGameDataManager>(
+            m => core.BonusGameNowState == BaseballBonusGame.GameState.HITTER_VS_PITCHER_BUTTON_WAIT_SELECT ? m.m_directionBtnList[2] : null,
+            () => core._ResultObj.activeSelf);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "Baseball_BG_PageComment");
+    }
+
+    [Fact]
+    public void G18_Heroines_FiveRoundsRankedAndPaid()
+    {
+        double balance = BonusTests.EnterBonus(17);
+        Heroines_BG_GameManager core = Core<Heroines_BG_GameManager>();
+        Heroines_BG_UIManager ui = core._uiMgr;
+        BonusTests.Pick<Heroines_BG_UIManager>(m => core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_SELECT_PLAYER_BTN
+            ? m.m_playerBtns[1] : core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_SELECT_ATTACK_BTN ? m.m_atkBtns[0] : null,
+            () => core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_RESULT_BUTTON_CLICK);
+        float win = Heroines_BG_GameManager.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), ui.m_resultScore.text);
+        BonusTests.BackToMainGame(OK(ui.m_resultTable), balance, win);
+    }
+
+    [Fact]
+    public void G19_CandyShop_JarChosenThenEveryCandyCaught()
+    {
+        double balance = BonusTests.EnterBonus(18);
+        CandyShopGameMain core = Core<CandyShopGameMain>();
+        BonusTests.Pick<CandyJar>(j => j.gameObject, () => core._candyGame.gameObject.activeSelf);
+        // The finger follows each falling candy: a tap on the catch area where the candy is (the area's middle is x 0).
+        GameObject area = core._candyGame.m_playBtn.gameObject;
+        Transform candy = core._candyGame.m_candy.transform;
+        float end = Time.unscaledTime + 200f;
+        while (!core._ResultObj.activeSelf && Time.unscaledTime < end)
+        {
+            if (core._candyGame.m_candy.state == CandyObject.CandyState.FALL && UICamera.CanReceive(area))
+                UICamera.Click(area, new Vector2(candy.localPosition.x + Screen.width / 2, 0f));
+            Host.Step();
+        }
+        Assert.Equal(0, core._life.RemainLife);
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "CandyComment");
+    }
 }
