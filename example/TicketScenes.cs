@@ -68,6 +68,8 @@ public static class TicketScenes
     {
         def.Setup += s =>
         {
+            // The layer that system messages open on (SystemMessageControl looks it up by its tag).
+            new GameObject("Message").tag = "Message";
             try { build(s); }
             catch (Exception e) { Debug.LogError("[TicketScenes] " + scene + ": " + e.Message); }
         };
@@ -256,6 +258,9 @@ public static class TicketScenes
         var collect = new GameObject("Button_Collect");
         AddC(collect, "UIButton");
         AddC(collect, "TweenScale");
+        // The collect board, shown at a round's end, and its other choice: the double-up.
+        Obj(jb, "_ObjCollectBoard").SetActive(false);
+        Button(Obj(jb, "_ObjCollectBoard").transform, "Button_DoubleUp", jb.gameObject, "OnClickDoubleUpHandle");
         Sounds(scene, Enum.GetNames(SceneTable.FindType("SOUND_NAME")).Length, 3);
     }
 
