@@ -40,6 +40,7 @@ namespace GameServer.Slots
                 26 => new NewYearFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
+                GoldenHen.GameId => new GoldenHenEggs(),
                 33 => new FortunePandaFever(),
                 38 => new VolcanoFever(),
                 _ => new RespinFever(),
