@@ -116,6 +116,24 @@ public static class FeverScenes
         Put(fever, "m_Alice", alice);
     }
 
+    /// <summary>The scene's music and sound entries (MonoSingleton&lt;BgmManager&gt;), each with its source and volume tween.</summary>
+    static void Bgm(params string[] ids)
+    {
+        var bgm = AddC(new GameObject("BgmManager"), "BgmManager");
+        var field = (System.Reflection.FieldInfo)Member(bgm.GetType(), "m_bgmAudioParamArray");
+        var entries = System.Array.CreateInstance(field.FieldType.GetElementType(), ids.Length);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var entry = System.Activator.CreateInstance(entries.GetType().GetElementType());
+            var source = Part(bgm.gameObject, ids[i], "AudioSource", "TweenVolume");
+            Set(entry, "m_id", ids[i]);
+            Set(entry, "m_audioSource", source.GetComponent("AudioSource"));
+            Set(entry, "m_tweenVolume", source.GetComponent("TweenVolume"));
+            entries.SetValue(entry, i);
+        }
+        field.SetValue(bgm, entries);
+    }
+
     // G12 GodOfWild: the dark and normal backgrounds and frames it fades between, the spin-count bar, its music, the
     // timeline of its dark-background animation and a fever wild over each cell (wheel * 5 + row).
     public static void G12(Scene scene)
@@ -369,6 +387,35 @@ public static class FeverScenes
         var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
         start.SetActive(false);
         Put(fever, "m_StartSpGameBtn", start);
+    }
+
+    // G35 ThreeKingdoms: a fever symbol, a tip and a frame over each cell (column * 3 + row), the fever reel it drops
+    // in, the overall win board and the music.
+    public static void G35(Scene scene)
+    {
+        Bgm("FeverGameBgm", "feverBingo", "feverMarkup", "FeverResultBgm");
+        var fever = Root(scene, "G35_FeverGame");
+        var go = fever.gameObject;
+        var symbols = (System.Collections.IList)Get(fever, "_FeverSymbols");
+        var tips = (System.Collections.IList)Get(fever, "_FeverTips");
+        var frames = (System.Collections.IList)Get(fever, "_FeverFrames");
+        for (int c = 0; c < 15; c++)
+        {
+            symbols.Add(AddC(Part(go, "FeverSymbol" + c, "UISprite", "UISpriteAnimationPlus"), "G35_FeverSymbol"));
+            var tip = AddC(Part(go, "FeverTip" + c), "G35_MG_FeverTip");
+            Set(tip, "_TipSprite", Part(tip.gameObject, "Tip", "UISprite", "UISpriteAnimationPlus").GetComponent("UISprite"));
+            tips.Add(tip);
+            frames.Add(Part(go, "FeverFrame" + c, "UISprite").GetComponent("UISprite"));
+        }
+        var reel = AddC(Part(go, "FeverReel", "TweenPosition", "TweenScale"), "G35_MG_FeverReel");
+        Set(reel, "_Reel", Part(reel.gameObject, "Reel", "UISprite", "UISpriteAnimationPlus"));
+        Set(reel, "_Effect", Part(reel.gameObject, "Effect", "UISprite", "UISpriteAnimationPlus"));
+        Put(fever, "_FeverReelObj", reel);
+        var overall = AddC(Part(go, "OverallNumber", "TweenScale"), "G35_MG_OverallNumber");
+        Set(overall, "_Win", Part(overall.gameObject, "Win", "UISprite"));
+        Set(overall, "_Number", Part(overall.gameObject, "Number", "UILabel"));
+        Set(overall, "_DarkScreen", Part(overall.gameObject, "DarkScreen", "UISprite"));
+        Put(fever, "_OverNumberObj", overall);
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

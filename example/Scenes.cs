@@ -70,7 +70,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame").Setup += FeverScenes.G32;
         SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore").Setup += s => { FeatureScenes.G33(s); FeverScenes.G33(s); };
         SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame").Setup += FeatureScenes.G34;
-        SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame");
+        SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame").Setup += FeverScenes.G35;
         SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, "G36_DataSet", "G36_BubbleEffecter").Setup += SlotScenes.AddBubbles;
         SlotScenes.Add(table, "Game37_ZombieNewYear_MG", 36, SlotScenes.Stack.Grid, "G37_DataSet");
         SlotScenes.Add(table, "Game38_Volcano_MG", 37, SlotScenes.Stack.Ver2, "G38_DataSet", "G38_Volcano_FeverGame").Setup += FeverScenes.G38;

@@ -450,6 +450,8 @@ public class WheelController_Grid : MonoBehaviour
     {
         // The speed enum is passed to the wheel as its integer value.
         wheel.Spin(isFakeSpin, (int)speed, direction, IsRotate);
+        // A wheel spun again (SpinSingle: the fever's respins) is no longer stopped.
+        WheelStopConut = Mathf.Max(0, WheelStopConut - 1);
         if (Event_SpinSingleWheel != null)
             Event_SpinSingleWheel(WheelIndex);
     }

@@ -121,4 +121,10 @@ public class FeverTests
     {
         RunFever(37, null, true);
     }
+
+    [Fact]
+    public void G35_ThreeKingdoms_FeverLocksItsCornerSymbolUntilARespinLocksNothing()
+    {
+        RunFever(34);
+    }
 }

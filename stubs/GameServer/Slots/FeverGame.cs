@@ -42,6 +42,7 @@ namespace GameServer.Slots
                 32 => new MonsterBusterFever(),
                 GoldenHen.GameId => new GoldenHenEggs(),
                 33 => new FortunePandaFever(),
+                35 => new ThreeKingdomsFever(),
                 38 => new VolcanoFever(),
                 _ => new RespinFever(),
             };

@@ -439,6 +439,48 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G35 ThreeKingdoms (G35_FeverGame): the symbol on the four corners that started it locks there; the other cells
+    /// respin, each one that shows the symbol locks too, and a respin that locks nothing ends it; the last board pays
+    /// its lines, and all fifteen cells locked (the overall) pay 50 times the bet more. The opening (-1) is fever_id
+    /// 5, a respin 2 (4 the last), the recovery map 3: {1 the cells' three codes each, 2 locked cells (1), 3 tips,
+    /// 4 lines, 5 total win, 6 the symbol, 7 overall, 8 line bet}.
+    /// </summary>
+    internal sealed class ThreeKingdomsFever : FeverGame
+    {
+        const int Cells = 15;
+        int _symbol;
+        bool _overall;
+
+        int Mid(int cell) => View[cell * Set.SymbolsPerReel + Set.SymbolsPerReel / 2];
+        bool Locked(int cell) => Mid(cell) == _symbol;
+
+        protected override void Init(Random rng) { _symbol = Mid(0); }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Js.List(Enumerable.Range(0, Cells).Select(c => (JsonNode)Js.Ints(View.Skip(c * Set.SymbolsPerReel).Take(Set.SymbolsPerReel))))),
+            Ints(2, Js.Ints(Enumerable.Range(0, Cells).Select(c => Locked(c) ? 1 : 0))), Ints(3, Js.Ints(new int[Cells])),
+            Ints(4, BingoLines(LastLines)), Float(5, Win), Int(6, _symbol), Bool(7, _overall), Float(8, BetPerLine),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            var locked = Enumerable.Range(0, Cells).Where(Locked).ToList();
+            View = Draw(rng, i => locked.Contains(i / Set.SymbolsPerReel));
+            int added = Enumerable.Range(0, Cells).Count(Locked) - locked.Count;
+            _overall = Enumerable.Range(0, Cells).All(Locked);
+            finished = added == 0 || _overall;
+            if (finished) Win = Pay(View) + (_overall ? 50 * TotalBet : 0);
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
