@@ -117,7 +117,7 @@ public static class FeverScenes
     }
 
     /// <summary>The scene's music and sound entries (MonoSingleton&lt;BgmManager&gt;), each with its source and volume tween.</summary>
-    static void Bgm(params string[] ids)
+    static Component Bgm(params string[] ids)
     {
         var bgm = AddC(new GameObject("BgmManager"), "BgmManager");
         var field = (System.Reflection.FieldInfo)Member(bgm.GetType(), "m_bgmAudioParamArray");
@@ -132,6 +132,7 @@ public static class FeverScenes
             entries.SetValue(entry, i);
         }
         field.SetValue(bgm, entries);
+        return bgm;
     }
 
     // G12 GodOfWild: the dark and normal backgrounds and frames it fades between, the spin-count bar, its music, the
@@ -416,6 +417,26 @@ public static class FeverScenes
         Set(overall, "_Number", Part(overall.gameObject, "Number", "UILabel"));
         Set(overall, "_DarkScreen", Part(overall.gameObject, "DarkScreen", "UISprite"));
         Put(fever, "_OverNumberObj", overall);
+    }
+
+    // G34 MaxBoxZombies: the fever symbols of reels 2, 3, 4, the spin-count bar, the fever's opening animation and dark
+    // cover, the result page and its button, and its sounds (the win line sounds of the fever and of the main game
+    // are entries 5 and 6).
+    public static void G34(Scene scene)
+    {
+        var fever = Root(scene, "G34_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "FeverSymbolID", new[] { 4, 5, 6 });
+        var bar = AddC(Part(go, "FeverBar", "TweenPosition"), "G34_FeverBar");
+        Set(bar, "_content", Part(bar.gameObject, "Content", "UILabelPlus").GetComponent("UILabelPlus"));
+        Put(fever, "_FeverGameBar", bar);
+        Put(fever, "_FeverBeginAnim", Part(go, "_FeverBeginAnim", "UISprite", "UISpriteAnimationPlus", "TweenAlpha"));
+        Put(fever, "_DarkScreenAnim", Part(go, "_DarkScreenAnim", "UISprite", "TweenAlpha"));
+        var page = AddC(Part(go, "ResultPage"), "ResultMsg");
+        Set(page, "m_WinLabel", Part(page.gameObject, "Win", "UILabel").GetComponent("UILabel"));
+        Button(page.gameObject, "OK", go, "ClickMsgButton");
+        Put(fever, "_ResultPage", page);
+        Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

@@ -69,7 +69,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game31_IntoTheMine_MG", 30, SlotScenes.Stack.Ver2, "G31_DataSet", "G31_FeatureGameHost", "StartGameOptionalSetUp", "G31_FeverTransitCtrl", "G31_FeverGameHost").Setup += s => { FeatureScenes.G31(s); FeverScenes.G31(s); };
         SlotScenes.Add(table, "Game32_MonsterBuster_MG", 31, SlotScenes.Stack.Ver2, "G32_DataSet", "G32_FeverGame").Setup += FeverScenes.G32;
         SlotScenes.Add(table, "Game33_FortunePanda_MG", 32, SlotScenes.Stack.Ver2, "G33_DataSet", "FortunePandaFeatureRemote", "FortunePandaFeverCore").Setup += s => { FeatureScenes.G33(s); FeverScenes.G33(s); };
-        SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame").Setup += FeatureScenes.G34;
+        SlotScenes.Add(table, "Game34_MaxBoxZombies_MG", 33, SlotScenes.Stack.Default, "G34_DataSet", "G34_FeatureRemote", "G34_FeverGame").Setup += s => { FeatureScenes.G34(s); FeverScenes.G34(s); };
         SlotScenes.Add(table, "Game35_ThreeKingdoms_MG", 34, SlotScenes.Stack.Grid, "G35_DataSet", "G35_FeverGame").Setup += FeverScenes.G35;
         SlotScenes.Add(table, "Game36_Mermaid_MG", 35, SlotScenes.Stack.Default, "G36_DataSet", "G36_BubbleEffecter").Setup += SlotScenes.AddBubbles;
         SlotScenes.Add(table, "Game37_ZombieNewYear_MG", 36, SlotScenes.Stack.Grid, "G37_DataSet");

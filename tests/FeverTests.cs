@@ -127,4 +127,11 @@ public class FeverTests
     {
         RunFever(34);
     }
+
+    [Fact]
+    public void G34_MaxBoxZombies_FeverSpinsKnifeTheZombiesIntoWilds()
+    {
+        // The fever ends on its result page's button.
+        RunFever(33, () => UICamera.Click(Fever<G34_FeverGame>()._ResultPage.transform.Find("OK").gameObject));
+    }
 }

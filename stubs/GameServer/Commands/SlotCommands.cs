@@ -353,7 +353,7 @@ namespace GameServer.Commands
                 f.AddSpins(1);
             }
 
-            var (kind, map) = f.Next(c.Rng, choose, out bool finished);
+            var (kind, map) = f.Next(f.Rng, choose, out bool finished);
             var data = new JsonObject
             {
                 ["fever_id"] = kind,

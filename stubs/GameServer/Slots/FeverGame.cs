@@ -25,6 +25,7 @@ namespace GameServer.Slots
         public List<LineWin> LastLines = new List<LineWin>();
         public bool Started;
         public int Triggers;        // the fever symbols that started it
+        public Random Rng;          // the fever's own draws, so its steps leave the server's other draws as they were
 
         public double TotalBet => BetPerLine * Lines;
 
@@ -42,6 +43,7 @@ namespace GameServer.Slots
                 32 => new MonsterBusterFever(),
                 GoldenHen.GameId => new GoldenHenEggs(),
                 33 => new FortunePandaFever(),
+                34 => new ZombieFever(),
                 35 => new ThreeKingdomsFever(),
                 38 => new VolcanoFever(),
                 _ => new RespinFever(),
@@ -52,7 +54,8 @@ namespace GameServer.Slots
             f.Lines = lines;
             f.Triggers = triggerSymbols;
             f.View = (int[])view.Clone();
-            f.Init(rng);
+            f.Rng = new Random(rng.Next());
+            f.Init(f.Rng);
             return f;
         }
 

@@ -481,6 +481,50 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G34 MaxBoxZombies (G34_FeverGame): three spins; every zombie animal (codes 20..24) in rows 1..3 is knifed into a
+    /// wild before the lines pay, and the fever symbols of reels 2, 3, 4 (4, 5, 6) starting it again give three spins
+    /// more. The opening (-1) is fever_id 5 {1 the spin's reels, 2 spins left, 5, 8}; a spin 2 (4 the last) {1 reels,
+    /// 2 spins left, 3 lines, 4 spin win, 5 total win, 6 the knifed cells (rows 3 to 1, the animal's code or -1),
+    /// 7 started again, 8 spins played}; the recovery map 3 {1, 2, 5}.
+    /// </summary>
+    internal sealed class ZombieFever : FeverGame
+    {
+        const int Spins = 3, AnimalMin = 20, AnimalMax = 24;
+
+        protected override void Init(Random rng) { Left = Total = Spins; }
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(1, Columns(View)), Int(2, Left), Float(5, Win), Int(8, Total - Left) };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, OpeningMap());
+            Started = true;
+            View = Draw(rng);
+            var knifed = (int[])View.Clone();
+            var map = new JsonArray();
+            for (int row = 3; row >= 1; row--)
+                map.Add(Js.Ints(Enumerable.Range(0, 5).Select(w =>
+                {
+                    int code = View[w * Set.SymbolsPerReel + row];
+                    if (code < AnimalMin || code > AnimalMax) return -1;
+                    knifed[w * Set.SymbolsPerReel + row] = Set.WildId;
+                    return code;
+                })));
+            Win += Pay(knifed);
+            bool again = FeverTriggers.Check(GameId, Set, View, null, out _);
+            Left += again ? Spins - 1 : -1;
+            Total += again ? Spins : 0;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Ints(1, Columns(View)), Int(2, Left), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Ints(6, map),
+                Int(7, again ? 1 : 0), Int(8, Total - Left),
+            });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
