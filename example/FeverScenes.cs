@@ -439,6 +439,16 @@ public static class FeverScenes
         Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
     }
 
+    // G28 Easter: its fever symbol, the rainbow cover that locks each reel, and the share panel that shows its total.
+    public static void G28(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "Easter_FeverGame");
+        Set(fever, "FeverSymbolID", 4);
+        var covers = (System.Collections.IList)Get(fever, "_FeverCoverAry");
+        for (int i = 0; i < 5; i++) covers.Add(AddC(Part(fever.gameObject, "Cover" + i, "Animator", "SpriteRenderer"), "Easter_RainbowCover"));
+    }
+
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel
     // that shows its total, and the reels' animation covers.
     public static void G24(Scene scene)

@@ -134,4 +134,10 @@ public class FeverTests
         // The fever ends on its result page's button.
         RunFever(33, () => UICamera.Click(Fever<G34_FeverGame>()._ResultPage.transform.Find("OK").gameObject));
     }
+
+    [Fact]
+    public void G28_Easter_FeverLocksTheReelsOfItsSymbolWhileRespinsLockMore()
+    {
+        RunFever(27, null, true);
+    }
 }

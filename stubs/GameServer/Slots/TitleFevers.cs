@@ -525,6 +525,43 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G28 Easter (Easter_FeverGame): a reel showing the fever symbol (code 4) in rows 1..4 locks; the other reels respin
+    /// while each respin locks another reel, and the last board pays its lines. The opening (-1) is fever_id 5, a
+    /// respin 2 (4 the last), the recovery map 3: {1 reels, 2 the reels locked while it spun (five flags), 3 lines,
+    /// 4 the feature's wilds (rows 3 to 1, -1: none), 5 the board's win, 6 total win}.
+    /// </summary>
+    internal sealed class EasterFever : FeverGame
+    {
+        const int FeverSymbol = 4;
+        bool[] _locked;
+
+        bool Shows(int reel) => Enumerable.Range(1, 4).Any(row => View[reel * Set.SymbolsPerReel + row] == FeverSymbol);
+
+        protected override void Init(Random rng) { _locked = Enumerable.Range(0, 5).Select(Shows).ToArray(); }
+
+        JsonArray Map(bool[] locked) => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, new JsonArray(locked.Select(l => (JsonNode)l).ToArray())), Ints(3, BingoLines(LastLines)),
+            Ints(4, Js.List(Enumerable.Range(0, 3).Select(_ => (JsonNode)Js.Ints(Enumerable.Repeat(-1, 5))))), Float(5, LastWin), Float(6, Win),
+        };
+
+        public override JsonArray OpeningMap() => Map(_locked);
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map(_locked));
+            Started = true;
+            var before = (bool[])_locked.Clone();
+            View = Draw(rng, c => before[c / Set.SymbolsPerReel]);
+            _locked = Enumerable.Range(0, 5).Select(r => before[r] || Shows(r)).ToArray();
+            Win = Pay(View);
+            finished = _locked.SequenceEqual(before) || _locked.All(l => l);
+            return (finished ? 4 : 2, Map(before));
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
