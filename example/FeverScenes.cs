@@ -439,6 +439,21 @@ public static class FeverScenes
         Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
     }
 
+    // G27 Gladiator: the reels' animation covers, the music, the sword over each reel with its animation, the start
+    // button shown when the fever wins again, and the share panel that shows its total.
+    public static void G27(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "GladitorFeverMain");
+        var go = fever.gameObject;
+        Put(fever, "m_AudioManager", Audio(scene));
+        foreach (GameObject sword in (GameObject[])Get(Get(fever, "m_SwordControl"), "m_ObjSwordMain")) AddC(sword, "Animation");
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
+    }
+
     // G28 Easter: its fever symbol, the rainbow cover that locks each reel, and the share panel that shows its total.
     public static void G28(Scene scene)
     {

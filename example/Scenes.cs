@@ -62,7 +62,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;
         SlotScenes.Add(table, "Game_HalloWin_MG", 24, SlotScenes.Stack.Default, "Halloween_DataSet");
         SlotScenes.Add(table, "Game26_ChineseNewYear_MG", 25, SlotScenes.Stack.Default, "G26_DataSet", "NewYearFeverCore").Setup += FeverScenes.G26;
-        SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain");
+        SlotScenes.Add(table, "Game27_Gladiator_MG", 26, SlotScenes.Stack.Default, "Gladitor_DataSet", "GladitorFeverMain").Setup += FeverScenes.G27;
         SlotScenes.Add(table, "Game_Easter_MG", 27, SlotScenes.Stack.Default, "G28_DataSet", "Easter_FeverGame", "Easter_FreeGame").Setup += s => { FeatureScenes.G28(s); FeverScenes.G28(s); };
         SlotScenes.Add(table, "Game_FIFA_MG", 28, SlotScenes.Stack.Default, "G29_DataSet");
         SlotScenes.Add(table, "Game30_ThreePigs_MG", 29, SlotScenes.Stack.Default, "G30_DataSet", "ThreePigsMgFeverMainControl");

@@ -155,10 +155,11 @@ public class EffectManager : MonoBehaviour
         }
         CloseSharePanelCallback callback = m_SharePanelCallback;
         m_SharePanelCallback = null;
+        // The listeners hear of the close first, so the panel's own callback (a fever's end) has the last word.
+        SendFinishPlayEffect(this);
         if (callback != null)
         {
             callback();
         }
-        SendFinishPlayEffect(this);
     }
 }

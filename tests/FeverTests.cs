@@ -62,6 +62,12 @@ public class FeverTests
         };
     }
 
+    /// <summary>The OK button of the share panel a fever closes with (a tap closes it).</summary>
+    static void TapShareOK()
+    {
+        UICamera.Click(UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.transform.Find("OK").gameObject);
+    }
+
     static T Fever<T>() where T : FeverGameBase
     {
         return (T)FeverGameAgent.Instance.FeverGame;
@@ -139,5 +145,11 @@ public class FeverTests
     public void G28_Easter_FeverLocksTheReelsOfItsSymbolWhileRespinsLockMore()
     {
         RunFever(27, null, true);
+    }
+
+    [Fact]
+    public void G27_Gladiator_FeverSpinsWithTwoWildReelsEach()
+    {
+        RunFever(26, TapShareOK, true);
     }
 }

@@ -39,6 +39,7 @@ namespace GameServer.Slots
                 22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                27 => new GladiatorFever(),
                 28 => new EasterFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),

@@ -562,6 +562,53 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G27 Gladiator (GladitorFeverMain): five spins ("lives"), each with two whole reels of wilds (code 1) drawn for it
+    /// beforehand; three fever symbols (code 2) on the middle reels give three spins more (the fever again). The
+    /// opening (-1) is fever_id 5 {0 spins left, 1 spins, 9 the strips, 11 the next spin's two wild reels}; a spin 2
+    /// (4 the last) {0, 1, 2 total win, 3 reels, 4 reels after the swords, 5 lines, 10 fever again, 11}; the recovery
+    /// map 3 {0, 1, 2, 6 reels, 7 line bet, 8 lines, 9, 11}.
+    /// </summary>
+    internal sealed class GladiatorFever : FeverGame
+    {
+        const int Spins = 5, Wild = 1, FeverSymbol = 2;
+        int[] _wildReels;
+
+        int[] WildReels(Random rng) => Enumerable.Range(0, 5).OrderBy(_ => rng.Next()).Take(2).ToArray();
+
+        protected override void Init(Random rng)
+        {
+            Left = Total = Spins;
+            _wildReels = WildReels(rng);
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Int(0, Left), Int(1, Total), Int(2, (int)Win), Ints(6, Columns(View)), Float(7, BetPerLine), Int(8, Lines), Ints(9, Strips(Set)), Ints(11, Js.Ints(_wildReels)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, new JsonArray { Int(0, Left), Int(1, Total), Ints(9, Strips(Set)), Ints(11, Js.Ints(_wildReels)) });
+            Started = true;
+            View = Draw(rng);
+            foreach (int r in _wildReels)
+                for (int row = 0; row < Set.SymbolsPerReel; row++) View[r * Set.SymbolsPerReel + row] = Wild;
+            Win += Math.Round(Pay(View));
+            bool again = Enumerable.Range(1, 3).Sum(r => Enumerable.Range(1, 3).Count(row => View[r * Set.SymbolsPerReel + row] == FeverSymbol)) >= 3;
+            Left += again ? 2 : -1;
+            Total += again ? 3 : 0;
+            _wildReels = WildReels(rng);
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(0, Left), Int(1, Total), Int(2, (int)Win), Ints(3, Columns(View)), Ints(4, Columns(View)), Ints(5, BingoLines(LastLines)),
+                Int(10, again ? 1 : 0), Ints(11, Js.Ints(_wildReels)),
+            });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
