@@ -414,6 +414,47 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "CandyComment");
     }
 
+    /// <summary>A button that sends the handler's method when pressed (LuckyWheelNewBtn).</summary>
+    static Component WheelButton(GameObject parent, string name, GameObject handle, string method)
+    {
+        var button = Part(parent, name, "BoxCollider", "LuckyWheelNewBtn").GetComponent("LuckyWheelNewBtn");
+        Set(button, "m_LuckyWheelHandle", handle);
+        Set(button, "m_clickHandleMethod", method);
+        return button;
+    }
+
+    // G37 ZombieNewYear: the bonus manager with its intro's skip button, spin button, ladder lights and result table;
+    // the zombies (nine of each of their parts, each with its animations) around the wheel, the wheel's nine slots and
+    // dark covers, the ladder's free spins.
+    public static void G37(Scene s)
+    {
+        Audio();
+        var core = Root(s, "ZombieNewYearBgManager");
+        var zombies = Root(s, "ZombieManager");
+        var wheel = Root(s, "BonusWheelMain");
+        var ladder = Root(s, "FreeSpinListManager");
+        var go = core.gameObject;
+        WheelButton(go, "Skip", go, "onSkipBtnClickHandle");
+        var spin = WheelButton(go, "Spin", go, "sendSpinWheel");
+        Put(core, "SpinButton", spin);
+        Items(core, "FreeSpinListLights", Many(8, i => Part(go, "Light" + i, "TweenScale")));
+        var result = (Component)Get(core, "ResultTableController");
+        Set(result, "m_ZombieNewYearBgManager", core);
+        Set(result, "m_objResultTable", Get(core, "ResultTable"));
+        Button((GameObject)Get(core, "ResultTable"), "OK", result.gameObject, "CloseResult");
+
+        foreach (var field in new[] { "Zombies", "ZombiesPath", "ZombiesBurn", "FusesPath", "EatFuses", "FuseFires", "Explosives",
+                                      "SmokeParticle", "TrailParticle", "ZombiesDummy" })
+            Items(zombies, field, Many(9, i => Part(zombies.gameObject, field + i, "Animation")));
+        foreach (var field in new[] { "LisferMoves", "LisferFaces", "Wheel" })
+            With(zombies, field, "Animation");
+        Set(wheel, "m_Wheel", ((GameObject)Get(zombies, "Wheel")).transform);
+        Items(wheel, "m_diskList", Many(9, i => Filled(Part(wheel.gameObject, "Slot" + i, "LuckyWheelDisk")).GetComponent("LuckyWheelDisk")));
+        Items(wheel, "m_darkDisk", Many(9, i => Part(wheel.gameObject, "Dark" + i)));
+        Put(wheel, "m_SpinBtn", spin);
+        Items(ladder, "m_spinTimes", Many(8, i => Part(ladder.gameObject, "Rung" + i, "UILabelPlus").GetComponent("UILabelPlus")));
+    }
+
     static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
     {
         return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };

@@ -101,6 +101,6 @@ public static class Scenes
         BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore");
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");
         BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");
-        BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgMainControl");
+        BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgManager", "ZombieManager", "BonusWheelMain", "FreeSpinListManager").Setup += BonusCoreScenes.G37;
     }
 }

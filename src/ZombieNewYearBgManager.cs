@@ -793,6 +793,7 @@ public class ZombieNewYearBgManager : MonoBehaviour {
 		
 		// Turns off the light on the slot that was hit before the next spin starts.
 		BonusWheelMain.Instance.m_diskList[m_iWheelAnswerIndex].setLightIsOpen(false);
+		BonusWheelMain.Instance.btnSetClickEnable(false, true);
 
 		if(m_isTest) {
 			// fake request spin

@@ -6,6 +6,7 @@ using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [Collection("Engine")]
@@ -144,5 +145,26 @@ public class BonusCoreTests
         }
         Assert.Equal(0, core._life.RemainLife);
         Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet, "CandyComment");
+    }
+
+    [Fact]
+    public void G37_ZombieWheel_SpinsUntilAZombie_ThenTheLaddersFreeSpins()
+    {
+        double balance = BonusTests.EnterBonus(36);
+        ZombieNewYearBgManager core = Core<ZombieNewYearBgManager>();
+        Assert.True(UICamera.Click(core.transform.Find("Skip").gameObject));
+        BonusTests.Pick<LuckyWheelNewBtn>(b => b == core.SpinButton ? b.gameObject : null, () => core.ResultTable.activeSelf);
+        ZombieNewYearBgResultControl result = core.ResultTableController;
+        double win = double.Parse(result.m_Score.text.TrimStart('$'), System.Globalization.NumberStyles.Number);
+        Assert.Equal(result.m_Rule.text.Substring(result.m_Rule.text.LastIndexOf('$')), result.m_Score.text);
+        Assert.Equal(balance + win, GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID));
+        int freeSpins = int.Parse(result.m_FreeSpinTimes.text);
+        Assert.True(freeSpins >= 18);
+        // The main game comes back in its free game, with the ladder's free spins to play.
+        Assert.True(UICamera.Click(OK(core.ResultTable)));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game37_ZombieNewYear_MG" && MainGameAgent.Instance != null
+            && MainGameAgent.Instance.getMainGameHostInstance() != null && GameData.Instance.FreeTotalTimes == freeSpins, 60f),
+            "the main game did not come back with the free spins; " + GameFixture.LastLines(10));
+        Assert.Equal(balance + win, PlayerData.Instance.m_dMoneyNum);
     }
 }

@@ -303,6 +303,8 @@ namespace GameServer.Commands
                 else c.P.Balance += win;
                 c.P.TotalWin += win;
                 c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, win);
+                s.FreeLeft += s.Bonus.FreeSpins;
+                s.FreeTotal += s.Bonus.FreeSpins;
                 s.Bonus = null;
             }
             var data = new JsonObject

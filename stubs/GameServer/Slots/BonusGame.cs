@@ -27,6 +27,7 @@ namespace GameServer.Slots
         public int Stage = 1;
         public double Win;
         public bool Done;
+        public int FreeSpins;       // the main game's free spins the bonus gives (G37's ladder)
 
         protected Random Rng;
 

@@ -141,8 +141,6 @@ namespace GameServer.Slots
         int[] _wheel;
         int _slot, _rung;
 
-        public int FreeSpins => Ladder[_rung];
-
         protected override void Init(int bonusSymbols)
         {
             _wheel = Shuffle(new[] { 200, 100, 300, 0, 100, 300, 0, 100, 500 });
@@ -175,6 +173,7 @@ namespace GameServer.Slots
             }
             int times = _wheel.Any(v => v > 0) ? 1 : 2;
             Float(map, 4, BetPerLine);
+            FreeSpins = Ladder[_rung];
             Int(map, 5, FreeSpins);
             Float(map, 6, Points * times);
             Int(map, 7, times);
