@@ -30,6 +30,11 @@ public static class SlotScenes
         { "G33_DataSet", new[] { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3 } },
     };
 
+    // The fever symbol's result code (FeverGameBase.iFeverID), by machine, for the titles whose fever class reads it (to
+    // count, frame or pay it as a wild), as each title's data gives its fever symbol: G18, G19 and G24 the scatter (2),
+    // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
+    static readonly Dictionary<int, int> s_FeverIDs = new Dictionary<int, int> { { 17, 2 }, { 18, 2 }, { 23, 2 }, { 32, 3 }, { 33, 4 }, { 37, 3 } };
+
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     /// <summary>
@@ -93,6 +98,9 @@ public static class SlotScenes
         {
             // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
             var bar = go.GetComponent(SceneTable.FindType("TopBarControl"));
+            go.tag = "TopBar";   // the sale pages and VIP windows find the bar by its tag
+            foreach (var page in new[] { "m_FlashSaleUI", "m_SpecialSaleGiftUI", "m_ReSaleCoinUI", "m_ReSaleGemUI" })
+                Set(bar, page, Resources.Load(LobbyScenes.SalePagePrefab, typeof(GameObject)));   // the sale pages it shows a copy of
             var chest = Child(go, "TreasureChest");
             chest.SetActive(false);   // it wakes once its parts are in place
             AddC(Child(chest, "Touch"), "UnityEngine.BoxCollider");
@@ -133,6 +141,16 @@ public static class SlotScenes
         else if (symbolIndex != null && symbolIndex.IsStatic) Set(data, "SymbolIndexTable", ((int[])symbolIndex.GetValue(null)).Clone());
 
         BuildControls(scene);
+        BuildSharePanel(scene);
+        int feverID;
+        if (s_FeverIDs.TryGetValue(machineNO, out feverID))
+        {
+            foreach (var go in scene.GetRootGameObjects())
+            {
+                var fever = go.GetComponent(SceneTable.FindType("FeverGameBase"));
+                if (fever != null) Set(fever, "iFeverID", feverID);
+            }
+        }
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
         var help = Root(scene, "GameHelp");
@@ -197,6 +215,26 @@ public static class SlotScenes
         foreach (var l in labels) if (Get(ui, l) == null) Set(ui, l, AddC(Child(ui.gameObject, l), "UILabel"));
     }
 
+    // The panel that shows a fever's or bonus's win (EffectManager.m_SharePanel), hidden until then: its OK and cancel
+    // buttons close it, the cancel button also when it closes by itself.
+    static void BuildSharePanel(Scene scene)
+    {
+        var effects = Root(scene, "EffectManager");
+        var share = (Component)Get(effects, "m_SharePanel");
+        var buttons = new List<Component>();
+        foreach (var name in new[] { "OK", "Cancel" })
+        {
+            var go = Child(share.gameObject, name);
+            AddC(go, "BoxCollider");
+            var press = AddC(go, "UIButtonMessage");
+            Set(press, "target", effects.gameObject);
+            Set(press, "functionName", "CloseSharePanel");
+            buttons.Add(press);
+        }
+        Set(share, "m_closeBtns", Array(share, "m_closeBtns", buttons));
+        share.gameObject.SetActive(false);
+    }
+
     // One drawn line a pay line, for the award display (AwardDisplayControl.Lines).
     static void BuildAwardLines(Scene scene, int lines)
     {
@@ -243,7 +281,7 @@ public static class SlotScenes
     }
 
     // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.
-    static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
+    internal static Component MakeSymbol(GameObject parent, string name, float y, int kinds)
     {
         var go = Child(parent, name);
         go.transform.localPosition = new Vector3(0, y, 0);

@@ -57,7 +57,7 @@ namespace GameServer.Commands
                 ["fake_reels"] = Js.List(fake.Select(r => (JsonNode)Js.Ints(r))),
                 ["wheel_num"] = set.Reels,
                 ["fake_sym_num"] = fake.Count > 0 ? fake[0].Length : 0,
-                ["extra_info"] = new JsonObject { ["gold_sym"] = set.BonusId },
+                ["extra_info"] = gameId == GoldenHen.GameId ? GoldenHen.ExtraInfo() : new JsonObject { ["gold_sym"] = set.BonusId },
                 ["option"] = new JsonObject(),
                 ["bet_id"] = s.BetId,
                 ["max_bet_id"] = c.P.MaxBetId,
@@ -75,7 +75,13 @@ namespace GameServer.Commands
             var s = c.P.Slot;
             if (s == null) return Reply.Error(Status.Failed, "no game started");
             if (s.Bonus != null) return Reply.Error(Status.Failed, "a bonus game is waiting");
-            if (s.Fever != null) return Reply.Error(Status.Failed, "a fever game is running");
+            if (s.Fever != null)
+            {
+                // a fever the client spins past (its scene has none to resume) is played out here, so it never holds the player
+                bool finished = false;
+                for (int i = 0; i < FeverPlayOutMax && !finished; i++) s.Fever.Next(c.Rng, 0, out finished);
+                EndFever(c, s);
+            }
 
             int betId = c.D.Int("bet_id", s.BetId);
             int lines = c.D.Int("bet_lines", s.Lines);
@@ -133,6 +139,8 @@ namespace GameServer.Commands
             do
             {
                 buffer = SpinEngine.Draw(s.Set, c.Rng);
+                if (s.GameId == GoldenHen.GameId) GoldenHen.Swap(buffer, betId);
+                if (free) FreeGames.Spin(s, buffer, c.Rng);
                 // an in-reel feature the server starts turns cells to wilds before the lines are paid
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
@@ -189,6 +197,7 @@ namespace GameServer.Commands
                 s.Fever = FeverGame.Create(s.GameId, s.Set, betPerLine, lines, trigger.FeverSymbols, buffer, c.Rng);
             else if (trigger.Bonus)
                 s.Bonus = BonusGame.Create(s.GameId, betPerLine, totalBet, outcome.Bonus, c.Rng);
+            if (s.Fever is GoldenHenEggs eggs) eggs.World = c.W;
 
             var data = new JsonObject
             {
@@ -213,6 +222,7 @@ namespace GameServer.Commands
                 foreach (var field in feature.Fields.ToList()) { feature.Fields.Remove(field.Key); data[field.Key] = field.Value; }
             }
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
+            if (s.GameId == GoldenHen.GameId) data["fake_reels"] = Js.List(SpinEngine.FakeReels(s.Set, c.Rng, 20).Select(r => (JsonNode)Js.Ints(r)));
             if (jackpot != null) data["jackpot"] = jackpot;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
@@ -246,7 +256,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
+            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
 
         struct SpinTrigger
         {
@@ -351,18 +361,24 @@ namespace GameServer.Commands
                 ["fever_id"] = kind,
                 ["fever_map"] = map,
             };
-            if (finished)
-            {
-                if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, f.Win, 0);
-                else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += f.Win; c.P.Tour.Score += f.Win; }
-                else c.P.Balance += f.Win;
-                c.P.TotalWin += f.Win;
-                c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, f.Win);
-                s.Fever = null;
-            }
+            if (finished) EndFever(c, s);
             data["user_info"] = TourUserInfo(c);
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
+        }
+
+        const int FeverPlayOutMax = 1000;
+
+        /// <summary>The fever's win is paid and the fever is over.</summary>
+        static void EndFever(Ctx c, SlotSession s)
+        {
+            var f = s.Fever;
+            if (c.D.Has("pk_battle_id")) Tournament.PkBattle.Credit(c, f.Win, 0);
+            else if (s.Tour && c.P.Tour != null) { c.P.Tour.Credit += f.Win; c.P.Tour.Score += f.Win; }
+            else c.P.Balance += f.Win;
+            c.P.TotalWin += f.Win;
+            c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, f.Win);
+            s.Fever = null;
         }
 
         /// <summary>Drops a pending bonus or fever of the current title (the client's test reset).</summary>

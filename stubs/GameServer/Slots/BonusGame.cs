@@ -48,6 +48,9 @@ namespace GameServer.Slots
                 19 => new CandyBonus(),
                 21 => new ChestBonus(),
                 37 => new ZombieBonus(),
+                5 or 11 => new MarcoPoloBonus(),
+                6 => new MonsterBonus(),
+                25 => new HalloWinBonus(),
                 _ => null,
             };
             if (own != null)

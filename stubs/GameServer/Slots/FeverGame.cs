@@ -32,10 +32,16 @@ namespace GameServer.Slots
         {
             FeverGame f = gameId switch
             {
+                10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
+                22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                31 => new MineFever(),
+                32 => new MonsterBusterFever(),
+                GoldenHen.GameId => new GoldenHenEggs(),
+                33 => new FortunePandaFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;
