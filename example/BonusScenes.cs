@@ -59,6 +59,15 @@ public static class BonusScenes
         return go;
     }
 
+    /// <summary>Sets a reference that the scene load gave a blank placeholder (a child named as the field), and drops that placeholder.</summary>
+    static void Swap(Component owner, string field, object value)
+    {
+        var old = Get(owner, field);
+        var go = old is Component c ? c.gameObject : old as GameObject;
+        if (go != null && go.name == field && go.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(go);
+        Set(owner, field, value);
+    }
+
     /// <summary>A tween (or other behaviour) that waits, off, until its script plays it.</summary>
     static Component Still(GameObject go, string className)
     {
@@ -212,9 +221,9 @@ public static class BonusScenes
         }
         Set(core, "_StageObjAry", stages);
         Set(core, "_ItemSetAry", sets);
-        Set(core, "_ItemSet", sets.GetValue(0));
+        Swap(core, "_ItemSet", sets.GetValue(0));
         Set(core, "GameStageOfCredit", new[] { 1, 2, 3, 4 });
-        Set(core, "_Life", null);
+        Swap(core, "_Life", null);
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
         Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
         Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
@@ -254,7 +263,7 @@ public static class BonusScenes
         Still(spin, "UISpriteAnimationPlus");
         Set(anim, "_WheelObj", spin);
         Set(wheelSet, "ScoreAnimation", anim);
-        Set(core, "_ItemSet", wheelSet);
+        Swap(core, "_ItemSet", wheelSet);
 
         var pickSet = MoItemSet(stage2, 3);
         for (int i = 1; i <= 3; i++)
@@ -271,7 +280,7 @@ public static class BonusScenes
             Set(item, "_Score", AddC(score, "MoScore"));
             Set(item, "_ItemObj", figure);
         }
-        Set(core, "_ItemSet2", pickSet);
+        Swap(core, "_ItemSet2", pickSet);
         stage2.SetActive(false);
 
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
@@ -374,6 +383,42 @@ public static class BonusScenes
         Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
         Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "FIFA_BG_PageComment");
+    }
+
+    /// <summary>
+    /// G27 (GladiatorBgMainControl, on "MainControl"): twelve weapons on the choice board (each its sprite, value and
+    /// kind marks), the board's and the round's animations, the screen block, and the result board with its start button.
+    /// </summary>
+    public static void Gladiator(Scene s)
+    {
+        var core = Root(s, "GladiatorBgMainControl");
+        var board = (GameObject)Get(core, "m_ObjMainChoice");
+        AddC(board, "UnityEngine.Animation");
+        var objs = new GameObject[12];
+        var btns = Array.CreateInstance(SceneTable.FindType("GladiatorBgChoiceBtn"), 12);
+        for (int i = 0; i < 12; i++)
+        {
+            objs[i] = Part(board, "Choice" + (i + 1), "UnityEngine.BoxCollider");
+            var btn = AddC(objs[i], "GladiatorBgChoiceBtn");
+            Set(btn, "m_iChoiceNum", i);
+            Set(btn, "m_BtnSprite", AddC(objs[i], "UISprite"));
+            Set(btn, "m_ScoreLabel", AddC(Child(objs[i], "Score"), "UILabel"));
+            Set(btn, "m_KindObjs", new[] { Child(objs[i], "Beast"), Child(objs[i], "Win"), Child(objs[i], "Next") });
+            btns.SetValue(btn, i);
+        }
+        Set(core, "m_ObjChoiceAry", objs);
+        Set(core, "m_ChoiceBtnAry", btns);
+        Set(Get(core, "m_MainChoice"), "m_ChoiceBtns", btns);
+        AddC((GameObject)Get(Get(core, "m_RoundStage"), "m_MainRound"), "UnityEngine.Animation");
+        Still((GameObject)Get(core, "m_ObjChoiceScreenBlock"), "TweenAlpha");
+
+        var result = AddC(Child((GameObject)Get(core, "m_ObjBonusTable"), "ResultBoard"), "GladiatorBgResultBoard");
+        Set(result, "m_WindowEffect", AddC(result.gameObject, "WindowEffect"));
+        Set(result, "m_TotalWin", AddC(Child(result.gameObject, "TotalWin"), "UILabelPlus"));
+        Set(result, "m_WinRule", AddC(Child(result.gameObject, "WinRule"), "UILabelPlus"));
+        Button(Child(result.gameObject, "Start"), core.gameObject, "OnMsgStartClick");
+        Swap(core, "m_ResultBoard", result);
+        Swap(core, "m_ObjEndMessageTable", result.gameObject);
     }
 
     /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>

@@ -383,6 +383,8 @@ public class MarcoPolo_GameCore : MonoBehaviour {
 		} // func
 	public void GameEnableTouch (bool b) {
 			_EnableTouch = b;
+			_Camera.useMouse = b;
+			_Camera.useTouch = b;
     } // func
  
 	

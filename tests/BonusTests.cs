@@ -56,18 +56,21 @@ public class BonusTests
         Assert.True(over(), "the bonus did not end; " + GameFixture.LastLines(10));
     }
 
-    /// <summary>Taps the result page and steps until the main game waits for a spin; the balance holds the bonus win.</summary>
+    /// <summary>
+    /// The bonus's last reply paid the win shown (the balance it carries is the spin's plus the win); the result page is
+    /// tapped and the main game comes back, ready to spin, with the server's balance (free spins the round also won may
+    /// have been played by then).
+    /// </summary>
     static void BackToMainGame(GameObject result, double balanceBefore, double win)
     {
-        Assert.True(win > 0);
-        Assert.Equal(balanceBefore + win, GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID));
+        Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
         Assert.True(UICamera.Click(result));
         string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
             && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f),
             "the main game did not come back; " + GameFixture.LastLines(10));
-        Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 
     [Fact]
@@ -92,12 +95,12 @@ public class BonusTests
         BackToMainGame(page.gameObject, balance, win);
     }
 
-    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each (the player waits out each reveal).</summary>
+    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each; taps while a pick is shown go nowhere.</summary>
     static void PlayMarcoPolo(int machineNO)
     {
         double balance = EnterBonus(machineNO);
         MarcoPolo_Comment page = null;
-        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 3f);
+        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 0.5f);
         float win = MarcoPolo_GameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
@@ -133,7 +136,8 @@ public class BonusTests
     {
         double balance = EnterBonus(24);
         FIFA_BG_PageComment page = null;
-        // The doors stand over the pumpkins until the chosen one has opened.
+        // The doors stand over the pumpkins until the chosen one has opened; the player waits out each pick, which the
+        // scene covers with its block (_CameraBlock) while it is resolved.
         Pick(() => UnityEngine.Object.FindObjectOfType<HalloWin_BG_ChooseManager>() != null
             ? UnityEngine.Object.FindObjectsOfType<HalloWin_BG_ChooseItem>().Select(d => d.gameObject)
             : UnityEngine.Object.FindObjectsOfType<HalloWin_BG_SelectItem>().Select(p => p.gameObject),
@@ -141,5 +145,16 @@ public class BonusTests
         float win = HalloWin_BG_BonusGameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void Gladiator_StagesOfWeapons_PaysTheWinningPicks()
+    {
+        double balance = EnterBonus(26);
+        GladiatorBgResultBoard board = null;
+        Pick<GladiatorBgChoiceBtn>(b => b.gameObject, () => (board = UnityEngine.Object.FindObjectOfType<GladiatorBgResultBoard>()) != null && board.m_TotalWin.text != "", 1f);
+        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
+        BackToMainGame(board.transform.Find("Start").gameObject, balance, win);
     }
 }

@@ -40,6 +40,7 @@ namespace GameServer.Slots
                 5 or 11 => new MarcoPoloBonus(),
                 6 => new MonsterBonus(),
                 25 => new HalloWinBonus(),
+                27 => new GladiatorBonus(),
                 _ => null,
             };
             if (own != null)
