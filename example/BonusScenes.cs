@@ -421,6 +421,56 @@ public static class BonusScenes
         Swap(core, "m_ObjEndMessageTable", result.gameObject);
     }
 
+    /// <summary>
+    /// G30 (ThreePigsBgMainControl): the three houses' pieces as buttons (stage and piece number), the 3D zone's
+    /// animated objects (the wolf, the houses, the pigs, the score boxes), the score boards over the pieces with their
+    /// marks, and the result table with its button back.
+    /// </summary>
+    public static void ThreePigs(Scene s)
+    {
+        var core = Root(s, "ThreePigsBgMainControl");
+        Root(s, "AudioManager").gameObject.SetActive(true);   // the core's Awake finds it by name
+        var zone = (Component)Get(core, "m_ThreePigsBg3DZoneMain");
+        foreach (var f in new[] { "m_ObjPigAry", "m_ObjThrowOneAry", "m_ObjThrowTwoAry", "m_ObjTakeThreePigsAry", "m_ObjStage" })
+            Set(zone, f, new[] { Child(zone.gameObject, f + 0), Child(zone.gameObject, f + 1), Child(zone.gameObject, f + 2) });
+        foreach (var f in zone.GetType().GetFields())
+            foreach (var go in f.GetValue(zone) is GameObject one ? new[] { one } : f.GetValue(zone) as GameObject[] ?? new GameObject[0])
+                AddC(go, "UnityEngine.Animation");
+
+        var suit = Get(core, "m_ThreePigsBgMainSelectSuit");
+        var boardType = SceneTable.FindType("ThreePigsBgMainSelectSuit+StageBoard");
+        var boards = Array.CreateInstance(boardType, 4);
+        string[] houses = { "m_ObjGrassHouseBtnAry", "m_ObjWoodHouseBtnAry", "m_ObjBrickHouseBtnAry" };
+        for (int h = 0; h < 3; h++)
+        {
+            var btns = (GameObject[])Get(core, houses[h]);
+            var board = Activator.CreateInstance(boardType);
+            var root = Child(((Component)suit).gameObject, "Stage" + (h + 1));
+            var labels = new UILabel[btns.Length];
+            var canSelect = new GameObject[btns.Length];
+            var selected = new GameObject[btns.Length];
+            for (int i = 0; i < btns.Length; i++)
+            {
+                AddC(btns[i], "UnityEngine.BoxCollider");
+                var btn = AddC(btns[i], "ThreePigsBgChoiceBtn");
+                Set(btn, "m_iStage", h + 1);
+                Set(btn, "m_iChoiceNum", i);
+                labels[i] = (UILabel)AddC(Child(root, "Score" + i), "UILabel");
+                (canSelect[i] = Child(root, "CanSelect" + i)).SetActive(false);
+                (selected[i] = Child(root, "Selected" + i)).SetActive(false);
+            }
+            Set(board, "m_Root", root);
+            Set(board, "m_ScoreLabels", labels);
+            Set(board, "m_CanSelectMarks", canSelect);
+            Set(board, "m_SelectedMarks", selected);
+            boards.SetValue(board, h + 1);
+        }
+        Set(suit, "m_Stages", boards);
+        var table = (GameObject)Get(core, "ResultTable");
+        Set(Get(core, "m_ThreePigsBgResultControl"), "m_objResultTable", table);
+        Button(Child(table, "OK"), core.gameObject, "EndGame");
+    }
+
     /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>
     static Component Node(Component item, Component part)
     {

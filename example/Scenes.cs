@@ -99,7 +99,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager");
         BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore", "BgmManager", "AudioManager").Setup += BonusScenes.HalloWin;
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl", "AudioManager").Setup += BonusScenes.Gladiator;
-        BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");
+        BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl", "AudioManager").Setup += BonusScenes.ThreePigs;
         BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgMainControl");
     }
 }

@@ -2,9 +2,10 @@ using UnityEngine;
 
 /// <summary>
 /// G30 (and G37) bonus: the score boards over the houses, one per stage. Choices are numbered from
-/// 1; the arrays from the server are indexed by choice number - 1 (kind: -1 wolf wins, 0 points,
-/// 1 next stage; value: the points). A board shows which houses can still be picked, the picked
-/// one, and at the end of a stage the value behind every house.
+/// 0, as the house pieces are (ThreePigsBg3DZoneMain); the server's kind and value arrays follow the
+/// clickable list, entry by entry (kind: -1 wolf wins, 0 points, 1 next stage; value: the points).
+/// A board shows which houses can still be picked, the picked one, and at the end of a stage the
+/// value behind every house.
 /// </summary>
 public class ThreePigsBgMainSelectSuit : MonoBehaviour
 {
@@ -12,7 +13,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public class StageBoard
     {
         public GameObject m_Root;
-        public UILabel[] m_ScoreLabels = new UILabel[0];     // one per house, by choice number - 1
+        public UILabel[] m_ScoreLabels = new UILabel[0];     // one per piece of the house, by choice number
         public GameObject[] m_CanSelectMarks = new GameObject[0];
         public GameObject[] m_SelectedMarks = new GameObject[0];
     }
@@ -31,7 +32,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
         {
             SetActive(b.m_ScoreLabels, i, false);
             SetActive(b.m_SelectedMarks, i, false);
-            SetActive(b.m_CanSelectMarks, i, Contains(iCanSelect, i + 1));
+            SetActive(b.m_CanSelectMarks, i, Contains(iCanSelect, i));
         }
     }
 
@@ -42,10 +43,10 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
         StageBoard b = Board(iStage);
         if (b == null || iValues == null)
             return;
-        for (int i = 0; i < b.m_ScoreLabels.Length && i < iValues.Length; i++)
+        for (int p = 0; p < iCanSelect.Length && p < iValues.Length; p++)
         {
-            if (!Contains(iCanSelect, i + 1) && iValues[i] > 0)
-                SetScore(b, i, iValues[i], Color.white);
+            if (iValues[p] > 0)
+                SetScore(b, iCanSelect[p], iValues[p], Color.white);
         }
     }
 
@@ -54,15 +55,15 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
         StageBoard b = Board(iStage);
         if (b == null)
             return;
-        SetActive(b.m_CanSelectMarks, iChoice - 1, false);
-        SetActive(b.m_SelectedMarks, iChoice - 1, true);
+        SetActive(b.m_CanSelectMarks, iChoice, false);
+        SetActive(b.m_SelectedMarks, iChoice, true);
     }
 
     public void ShowScore(int iStage, int iChoice, int iKind, int iValue)
     {
         StageBoard b = Board(iStage);
         if (b != null && iKind == 0)
-            SetScore(b, iChoice - 1, iValue, Color.white);
+            SetScore(b, iChoice, iValue, Color.white);
     }
 
     /// <summary>
@@ -72,19 +73,20 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void OpenAllButThis(int iStage, int iChoice, int[] iCanSelect, int[] iKinds, int[] iValues, bool bFinish)
     {
         StageBoard b = Board(iStage);
-        if (b == null || iValues == null)
+        if (b == null || iValues == null || iCanSelect == null)
             return;
-        for (int i = 0; i < b.m_ScoreLabels.Length && i < iValues.Length; i++)
+        for (int p = 0; p < iCanSelect.Length && p < iValues.Length; p++)
         {
+            int i = iCanSelect[p];
             SetActive(b.m_CanSelectMarks, i, false);
-            if (i == iChoice - 1)
+            if (i == iChoice)
             {
-                if (bFinish && iValues[i] > 0)
-                    SetScore(b, i, iValues[i], Color.white);
+                if (bFinish && iValues[p] > 0)
+                    SetScore(b, i, iValues[p], Color.white);
                 continue;
             }
-            if (Contains(iCanSelect, i + 1) && (iKinds == null || i >= iKinds.Length || iKinds[i] == 0))
-                SetScore(b, i, iValues[i], m_OtherColor);
+            if (iKinds == null || p >= iKinds.Length || iKinds[p] == 0)
+                SetScore(b, i, iValues[p], m_OtherColor);
         }
     }
 

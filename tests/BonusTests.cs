@@ -157,4 +157,21 @@ public class BonusTests
         Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
         BackToMainGame(board.transform.Find("Start").gameObject, balance, win);
     }
+
+    [Fact]
+    public void ThreePigs_TheWolfBlowsAtThreeHouses_PaysThePiecesWon()
+    {
+        double balance = EnterBonus(29);
+        ThreePigsBgResultControl result = null;
+        // The player picks among the pieces its board marks as open to a pick.
+        Pick(() =>
+        {
+            var suit = UnityEngine.Object.FindObjectOfType<ThreePigsBgMainSelectSuit>();
+            return UnityEngine.Object.FindObjectsOfType<ThreePigsBgChoiceBtn>()
+                .Where(b => suit.m_Stages[b.m_iStage].m_CanSelectMarks[b.m_iChoiceNum].activeInHierarchy).Select(b => b.gameObject);
+        }, () => (result = UnityEngine.Object.FindObjectOfType<ThreePigsBgResultControl>()) != null && result.m_objResultTable.activeSelf, 1f);
+        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
+        BackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
+    }
 }

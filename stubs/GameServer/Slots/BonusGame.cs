@@ -41,6 +41,7 @@ namespace GameServer.Slots
                 6 => new MonsterBonus(),
                 25 => new HalloWinBonus(),
                 27 => new GladiatorBonus(),
+                30 => new ThreePigsBonus(),
                 _ => null,
             };
             if (own != null)
