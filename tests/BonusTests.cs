@@ -15,7 +15,7 @@ using Xunit;
 public class BonusTests
 {
     /// <summary>Enters the machine, forces the bonus and taps SPIN; steps until the bonus scene is loaded. The balance after the spin.</summary>
-    static double EnterBonus(int machineNO)
+    internal static double EnterBonus(int machineNO)
     {
         SlotTests.EnterMachine(machineNO);
         Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
@@ -39,7 +39,7 @@ public class BonusTests
     /// Taps the first item that takes a tap, every half second (as a player taps on while the game shows a pick), until
     /// the game is over.
     /// </summary>
-    static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float interval = 0.5f) where T : Component
+    internal static void Pick<T>(Func<T, GameObject> target, Func<bool> over, float interval = 0.5f) where T : Component
     {
         Pick(() => UnityEngine.Object.FindObjectsOfType<T>().Select(target), over, interval);
     }
@@ -61,7 +61,7 @@ public class BonusTests
     /// tapped and the main game comes back, ready to spin, with the server's balance (free spins the round also won may
     /// have been played by then).
     /// </summary>
-    static void BackToMainGame(GameObject result, double balanceBefore, double win)
+    internal static void BackToMainGame(GameObject result, double balanceBefore, double win)
     {
         Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");

@@ -7,6 +7,60 @@ using System.Text.Json.Nodes;
 namespace GameServer.Slots
 {
     /// <summary>
+    /// G10 Alice (G10_FeverGameNew): Alice crosses the reels from the right in five jumps, standing on each reel she
+    /// lands on as a wild (rows 1..3) while the reels spin. Her jumps are won at clock stages (at most four): the
+    /// player picks one of three clocks, each showing 1..3 jumps; the last stage gives what is left. The opening (-1)
+    /// and the recovery map are fever_id 5 / 3 {0 jumps made, 1 stages played, 2 total win, 9 jumps left}; a pick
+    /// (the clock 0..2, while no jump is left) fever_id 6 {3 the picked number, 4 the three clocks' numbers, 1, 2, 9};
+    /// a jump fever_id 2 (4 the last) {5 reels, 6 lines, 7 spin win, 8 Alice's reel, 0, 2, 9}.
+    /// </summary>
+    internal sealed class AliceFever : FeverGame
+    {
+        const int Jumps = 5, Stages = 4;
+        int _jumps, _stages, _left;
+
+        JsonArray State() => new JsonArray { Int(0, _jumps), Int(1, _stages), Float(2, Win), Int(9, _left) };
+
+        public override JsonArray OpeningMap() => State();
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, State());
+            Started = true;
+            var map = State();
+            if (_left == 0)
+            {
+                // a clock picked: its number is the jumps it gives; the last stage gives the rest
+                var numbers = Enumerable.Range(0, 3).Select(_ => rng.Next(1, 4)).ToArray();
+                int pick = Math.Clamp(choose, 0, 2);
+                _stages++;
+                numbers[pick] = _stages >= Stages ? Jumps - _jumps : Math.Min(numbers[pick], Jumps - _jumps);
+                _left = numbers[pick];
+                map = State();
+                map.Add(Int(3, _left));
+                map.Add(Ints(4, Js.Ints(numbers)));
+                return (6, map);
+            }
+            _left--;
+            _jumps++;
+            int reel = Jumps - _jumps;
+            View = Draw(rng);
+            for (int row = 1; row <= 3; row++) View[reel * Set.SymbolsPerReel + row] = Set.WildId;
+            Win += Pay(View);
+            finished = _jumps >= Jumps;
+            map = State();
+            map.Add(Ints(5, Columns(View)));
+            map.Add(Ints(6, BingoLines(LastLines)));
+            map.Add(Float(7, LastWin));
+            map.Add(Int(8, reel));
+            return (finished ? 4 : 2, map);
+        }
+    }
+
+    /// <summary>
     /// G12 GodOfWild (GodOfWild_FeverGame): three respins. The fever symbols (code 1) in the middle 3×3 stay
     /// locked as wilds, and each one that lands there joins them. The first request (any choice) answers the
     /// spin's view with 3 respins (the class starts its round on a count of 3); each next one respins.
@@ -106,6 +160,233 @@ namespace GameServer.Slots
             if (Left > 0) { Left--; View = Draw(rng); Win += Pay(View); }
             finished = Left == 0;
             return (finished ? 4 : 2, new JsonArray { Ints(1, Columns(View)), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left) });
+        }
+    }
+
+    /// <summary>
+    /// G22 RobinHood (RobinHoodFeverGame): the rows shown (reel * 3 + row from the bottom) are played as disks. The
+    /// bonus symbols that started it become arrows (4 cross, 5 X, 6 box); each step the arrows turn their pattern
+    /// wild (code 1), the lines pay, the paid cells fade and each reel's survivors fall, topped up from its strip
+    /// (a bonus drawn there is a new arrow), until a step pays nothing (at most ten steps). The opening (-1) and the
+    /// recovery map are fever_id 5 / 3 {1 cells, 6 total win}; a step fever_id 2 (4 the last) {1 cells after the
+    /// wilds, 2 arrows [cell, type], 3 wild cells, 4 lines, 5 step win, 6 total win, 7 faded cells, 8 three codes a
+    /// reel that fall in, lowest first, 9 over}.
+    /// </summary>
+    internal sealed class RobinHoodFever : FeverGame
+    {
+        const int Rows = 3, Wild = 1, MaxSteps = 10;
+        static readonly int[] Arrows = { 4, 5, 6 };
+        int[] _cells;
+        int _steps;
+
+        static IEnumerable<(int, int)> Pattern(int type) => type switch
+        {
+            4 => new[] { (0, 0), (1, 0), (-1, 0), (0, 1), (0, -1) },
+            5 => new[] { (0, 0), (1, 1), (-1, -1), (1, -1), (-1, 1) },
+            _ => from dx in new[] { -1, 0, 1 } from dy in new[] { -1, 0, 1 } select (dx, dy),
+        };
+
+        int Code(int code, Random rng) => code == Set.BonusId ? Arrows[rng.Next(Arrows.Length)] : code;
+
+        protected override void Init(Random rng)
+        {
+            _cells = new int[Set.Reels * Rows];
+            for (int c = 0; c < _cells.Length; c++) _cells[c] = Code(View[c / Rows * Set.SymbolsPerReel + Rows - c % Rows], rng);
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(1, Js.Ints(_cells)), Float(6, Win) };
+
+        public override void AddSpins(int n) { }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, OpeningMap());
+            Started = true;
+            _steps++;
+            // the arrows spread their wilds
+            var arrows = Enumerable.Range(0, _cells.Length).Where(c => Arrows.Contains(_cells[c])).ToList();
+            var wilds = new SortedSet<int>();
+            foreach (int a in arrows)
+                foreach (var (dx, dy) in Pattern(_cells[a]))
+                {
+                    int reel = a / Rows + dx, row = a % Rows + dy;
+                    if (reel >= 0 && reel < Set.Reels && row >= 0 && row < Rows) wilds.Add(reel * Rows + row);
+                }
+            var effects = Js.List(arrows.Select(a => (JsonNode)Js.Ints(new[] { a, _cells[a] })));
+            foreach (int w in wilds) _cells[w] = Wild;
+            var shown = (int[])_cells.Clone();
+
+            // the lines over rows 1..3 of the reels
+            var buffer = new int[Set.Reels * Set.SymbolsPerReel];
+            for (int c = 0; c < _cells.Length; c++) buffer[c / Rows * Set.SymbolsPerReel + Rows - c % Rows] = _cells[c];
+            Win += Pay(buffer);
+            var fades = LastLines.SelectMany(l => l.Rows.Select((row, reel) => row < 0 ? -1 : reel * Rows + Rows - row)).Where(c => c >= 0).Distinct().OrderBy(c => c).ToList();
+
+            // the paid cells fade and the reels are topped up from their strips
+            var prepare = new List<int>();
+            for (int reel = 0; reel < Set.Reels; reel++)
+            {
+                var column = Enumerable.Range(0, Rows).Where(row => !fades.Contains(reel * Rows + row)).Select(row => _cells[reel * Rows + row]).ToList();
+                int start = rng.Next(Set.StripLength);
+                var drop = Enumerable.Range(0, Rows).Select(i => Code(Set.Strips[reel, (start + i) % Set.StripLength], rng)).ToArray();
+                prepare.AddRange(drop);
+                column.AddRange(drop.Take(Rows - column.Count));
+                for (int row = 0; row < Rows; row++) _cells[reel * Rows + row] = column[row];
+            }
+            bool over = LastWin <= 0 || _steps >= MaxSteps;
+            finished = over;
+            return (over ? 4 : 2, new JsonArray
+            {
+                Ints(1, Js.Ints(shown)), Ints(2, effects), Ints(3, Js.Ints(wilds)), Ints(4, BingoLines(LastLines)),
+                Float(5, LastWin), Float(6, Win), Ints(7, Js.Ints(fades)), Ints(8, Js.Ints(prepare)), Bool(9, over),
+            });
+        }
+    }
+
+    /// <summary>
+    /// G31 IntoTheMine (G31_FeverGameHost): the diamonds (code 2) in view lock, each worth 1, 2, 3, 5 or 10 times the
+    /// bet; three respins, and each new diamond locks too and gives the three respins back; all fifteen cells locked
+    /// end it with 50 times the bet more. The opening (-1) and the recovery map are fever_id 5 / 3, a respin 2 (4 the
+    /// last): {1 reels, 2 locked cells (1, flat per reel), 3 each locked cell's amount, 4 the respin's win, 5 total
+    /// win, 6 respins left}.
+    /// </summary>
+    internal sealed class MineFever : FeverGame
+    {
+        const int Diamond = 2, Respins = 3;
+        static readonly int[] Times = { 1, 2, 3, 5, 10 };
+        int[] _values;
+
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 3;
+        bool Locked(int cell) => _values[cell] > 0;
+
+        int LockNew(Random rng)
+        {
+            int total = 0;
+            for (int c = 0; c < View.Length; c++)
+                if (Shown(c) && View[c] == Diamond && !Locked(c)) total += _values[c] = (int)(TotalBet * Times[rng.Next(Times.Length)]);
+            return total;
+        }
+
+        protected override void Init(Random rng)
+        {
+            _values = new int[View.Length];
+            Win = LockNew(rng);
+            Left = Total = Respins;
+        }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, Columns(_values.Select(v => v > 0 ? 1 : 0).ToArray())), Ints(3, Columns(_values)),
+            Float(4, LastWin), Float(5, Win), Int(6, Left),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            Left--;
+            View = Draw(rng, Locked);
+            LastWin = LockNew(rng);
+            if (LastWin > 0) Left = Respins;
+            if (Enumerable.Range(0, View.Length).Where(Shown).All(Locked))
+            {
+                LastWin += 50 * TotalBet;
+                Left = 0;
+            }
+            Win += LastWin;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
+    /// G32 MonsterBuster (G32_FeverGame): the fever symbols (code 10) and wilds (1) in rows 1..4 lock; three respins,
+    /// and each new one that lands there locks too and gives the three respins back; the last board pays its lines
+    /// with the fever symbol as a wild. The opening (-1) is fever_id 5, a respin 2 (4 the last), the recovery map 3:
+    /// {1 reels, 2 locked cells (their code, -1 elsewhere), 3 lines of the last board, 4 its win, 5 total win,
+    /// 6 respins left, 7 free mode}; reels and locks go each reel bottom row first, as the class reads them back.
+    /// </summary>
+    internal sealed class MonsterBusterFever : FeverGame
+    {
+        const int FeverSymbol = 10, Respins = 3;
+        bool Locked(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4 && (View[cell] == FeverSymbol || View[cell] == Set.WildId);
+
+        protected override void Init(Random rng) { Left = Total = Respins; }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Columns(View, true)), Ints(2, Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? View[c] : -1).ToArray(), true)),
+            Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Int(6, Left), Bool(7, false),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            int locked = Enumerable.Range(0, View.Length).Count(Locked);
+            View = Draw(rng, Locked);
+            Left = Enumerable.Range(0, View.Length).Count(Locked) > locked ? Respins : Left - 1;
+            if (Left <= 0) Win += Pay(View, FeverSymbol);
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
+    /// G33 FortunePanda (FortunePandaFeverCore): free spins on the title's strips, before each of which the panda adds
+    /// a wild (code 1) at place 3 of the strips of reels 1..4, so the wilds build up; three bonus symbols (code 3) in
+    /// view give three spins more. The first request answers fever_id 5 {0 spins left, 1 spins, 4 reels, 6 total win,
+    /// 15 wilds added, 99 the strips}; each next one (the class asks with -1 again) a spin, fever_id 2 (4 the last) {0
+    /// spins left (the last: spins + 1, the count the class ends on), 1, 2 lines, 4 reels, 5 spin win, 6, 7 line bet, 8
+    /// lines, 10 three bonus symbols, 15}; the recovery map fever_id 3 {0, 1, 3 reels, 6, 7, 8, 15, 99}. Reels go each
+    /// reel bottom row first, and line rows as 5 - row, as the class reads them back.
+    /// </summary>
+    internal sealed class FortunePandaFever : FeverGame
+    {
+        const int Bonus = 3, Wild = 1, PandaPlace = 3;
+        int _plus;
+
+        protected override void Init(Random rng) { Left = Total = 5 + 2 * Math.Max(0, Triggers - 3); }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Int(0, Left), Int(1, Total), Ints(3, Columns(View, true)), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Int(15, _plus), Ints(99, Strips(Set)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (5, new JsonArray { Int(0, Left), Int(1, Total), Ints(4, Columns(View, true)), Float(6, Win), Int(15, _plus), Ints(99, Strips(Set)) });
+            }
+            // the panda's wilds on reels 1..4, then a draw of the strips they stand on
+            _plus++;
+            for (int r = 0; r < Set.Reels; r++)
+            {
+                var strip = Enumerable.Range(0, Set.StripLength).Select(i => (int)Set.Strips[r, i]).ToList();
+                if (r > 0) strip.InsertRange(PandaPlace, Enumerable.Repeat(Wild, _plus));
+                int start = rng.Next(strip.Count);
+                for (int i = 0; i < Set.SymbolsPerReel; i++) View[r * Set.SymbolsPerReel + i] = strip[(start + i) % strip.Count];
+            }
+            Win += Pay(View);
+            bool again = Enumerable.Range(0, View.Length).Count(c => c % Set.SymbolsPerReel >= 1 && c % Set.SymbolsPerReel <= 4 && View[c] == Bonus) >= 3;
+            if (again) { Left += 3; Total += 3; }
+            Left--;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(0, finished ? Total + 1 : Left), Int(1, Total), Ints(2, BingoLines(LastLines, r => 5 - r)), Ints(4, Columns(View, true)),
+                Float(5, LastWin), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Int(10, again ? 1 : 0), Int(15, _plus),
+            });
         }
     }
 
