@@ -51,6 +51,8 @@ namespace GameServer.Slots
                 5 or 11 => new MarcoPoloBonus(),
                 6 => new MonsterBonus(),
                 25 => new HalloWinBonus(),
+                27 => new GladiatorBonus(),
+                30 => new ThreePigsBonus(),
                 _ => null,
             };
             if (own != null)
