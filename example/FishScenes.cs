@@ -38,6 +38,26 @@ public static class FishScenes
         foreach (var stage in new[] { "Standard", "Elite", "Master", "Epic" })
             prefabs.Add(stage + "StageBackGround", "OceanTreasure." + stage + "EnviromentHandler").Build = Backgrounds;
         prefabs.Add("InGameAudio", "OceanTreasure.AudioStocker");
+        // The skills (SkillSystem.AddSkill loads "Skill_" + the skill's name from the games bundle).
+        foreach (var skill in new[] { "Lock", "Summon", "Freeze", "Laser", "Drill", "Electric", "Bomb", "Flash", "Wind" })
+            prefabs.Add("Skill_" + skill, "OceanTreasure.Skill" + skill).Build = Skill;
+        // The boards a special catch or skill declares (PlayerDeclaredBoard: its animated board with the foreground, and the money).
+        foreach (var board in new[] { "Drill", "Electric", "Vortex", "Flash", "Bomb", "BlazingDragon" })
+            prefabs.Add("SpecialDeclare_" + board, "UnityEngine.RectTransform", "OceanTreasure.PlayerDeclaredBoard", "AnimationEvents").Build = DeclaredBoard;
+        // A fish a skill kills burns (FishBurnEffect).
+        prefabs.Add("FireExplosionEffect", "OceanTreasure.FishBurnEffect");
+        // The skills' own guns (gun table 54001 the drill, 55001 the electric gun); the electric gun's bullet takes the fish its
+        // round field covers.
+        prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents");
+        prefabs.Add("Bullet_Drill", "OceanTreasure.BulletDrill", "UnityEngine.Rigidbody2D").Build = Body(40f);
+        prefabs.Add("Gun_Electric", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents", "OceanTreasure.BulletElectricContainer").Build = gun =>
+        {
+            var bullet = Part(gun, "Bullet", "OceanTreasure.BulletElectric");
+            Body(300f)(bullet);
+            SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
+        };
+        // The skills' effects that are measured by their sprite.
+        prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
             prefabs.Add(bullet, "OceanTreasure.BulletNormal", "UnityEngine.Rigidbody2D").Build = Body(12f);
     }
@@ -101,6 +121,38 @@ public static class FishScenes
                 .SetValue(bundle, sprites.ToArray());
         }
 
+        // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
+        var bar = new GameObject("SkillBar");
+        var skills = AddComponent(bar, "OceanTreasure.SkillUIManager");
+        foreach (var skill in new[] { "Lock", "Summon", "Freeze", "Laser" })
+        {
+            var item = SceneParts.Child(bar, "Skill" + skill);
+            var icon = AddComponent(item, "OceanTreasure.SkillIcon");
+            SceneParts.Set(icon, "IconID", Enum.Parse(SceneTable.FindType("OceanTreasure.ESkillType"), skill));
+            var diamond = new GameObject("Diamond", typeof(RectTransform));
+            diamond.transform.SetParent(item.transform, false);
+            SceneParts.Set(icon, "m_DimondObject", diamond);
+            SceneParts.Set(icon, "m_DimondLabel", Part(diamond, "Price", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
+            SceneParts.Set(icon, "m_CountLabel", Part(item, "Count", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
+            SceneParts.Set(icon, "m_CDMask", Part(item, "CDMask", "UnityEngine.UI.Image").GetComponent<UnityEngine.UI.Image>());
+            item.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => skills.SendMessage("OnClickItem", icon));
+        }
+
+        // Each seat panel's shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
+        // for each side of the table.
+        foreach (var seat in Root(scene, "PlayerUIManager").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.PlayerUICtrl"), true))
+        {
+            // the shoot button of a skill's own weapon (the drill, the electric gun)
+            var shoot = SceneParts.Child(seat.gameObject, "SpecialWeaponShoot");
+            var ctrl = seat;
+            shoot.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("SpecialShoot"));
+            shoot.SetActive(false);
+            SceneParts.Set(seat, "m_BtnSpecialWeaponShoot", shoot);
+            var blocking = SceneParts.Get(seat, "m_BlockingPanel");
+            foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
+                SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
+        }
+
         // FishMaintainer is found by its path (/Managers/FishMaintainer) until it starts.
         var maintainer = Root(scene, "FishMaintainer");
         var managers = new GameObject("Managers");
@@ -118,6 +170,30 @@ public static class FishScenes
         SceneParts.Set(ctrl, "m_WinnerBoxPrefab", Resources.Load("FishHunter/JPWinnerBox", typeof(GameObject)));
         SceneParts.Set(ctrl, "m_ButtonBoxPrefab", Resources.Load("FishHunter/BetBtnBox", typeof(GameObject)));
     }
+
+    static void DeclaredBoard(GameObject board)
+    {
+        var animated = Part(board, "Board", "UnityEngine.Animator");
+        Part(animated, "Foreground");
+        var component = board.GetComponent(SceneTable.FindType("OceanTreasure.PlayerDeclaredBoard"));
+        SceneParts.Set(component, "m_Animator", animated.GetComponent<Animator>());
+        SceneParts.Set(component, "m_MoneyText", Part(animated, "Money", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
+    }
+
+    /// <summary>A skill's beams and lines (ThunderLine) stretch a sprite of their own.</summary>
+    static void Skill(GameObject skill)
+    {
+        var component = skill.GetComponents<Component>()[1];
+        foreach (var field in component.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
+        {
+            if (field.FieldType.Name != "ThunderLine") continue;
+            var line = Part(skill, field.Name, "UnityEngine.SpriteRenderer");
+            line.GetComponent<SpriteRenderer>().sprite = Blank();
+            field.SetValue(component, AddComponent(line, "OceanTreasure.ThunderLine"));
+        }
+    }
+
+    static Sprite Blank() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
 
     static GameObject Part(GameObject parent, string name, params string[] classes)
     {

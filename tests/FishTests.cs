@@ -50,12 +50,13 @@ public class FishGameTests
     }
 
     [Fact]
-    public void A_player_enters_the_fish_game_by_taps_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
+    public void A_player_enters_the_fish_game_by_taps_plays_at_a_table_for_minutes_and_a_caught_fish_pays_its_odds()
     {
         var server = EnterFishTable();
         try
         {
-            CatchAFish(server);
+            // The table plays on for minutes: no lost connection, the socket kept alive.
+            CatchAFish(server, 180f);
             Assert.True(GameClient.Instance.IsConnected, "the table's socket closed");
             Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("DisConnectScene").isLoaded, "the lost-connection message shows");
             Assert.Equal(GameLogic_Lobby.GameSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -106,8 +107,132 @@ public class FishGameTests
         Assert.True(fish.Odds > 0);
         Assert.Equal(fish.Odds * game.getMainPlayer().bet_value, fish.Wins);
         // The seat's balance follows the server's: each shot's bet off, each catch's win on.
-        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f), "client " + game.getMainPlayer().coin + " server " + server.BalanceOf(arkId).Value + " bet " + game.getMainPlayer().bet_value);
+        AssertCoinsInStep(server);
         Assert.True(charged, "no shot was charged");
+    }
+
+    // ------------------------------------------------------------------ skills
+
+    /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
+    static SkillModel RunningSkill(string skill)
+    {
+        string name = SkillSystem.GetObjectName(skill, GameClient.Instance.getGameSystem().getMainPlayerSeat());
+        return GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().FirstOrDefault(m => m.name == name);
+    }
+
+    /// <summary>The seat's coins come to the server's once what is pending settles (a skill's last answer, or the client's own
+    /// 60-second expiry of a charge it holds).</summary>
+    static void AssertCoinsInStep(GameServer.Server server)
+    {
+        var me = GameClient.Instance.getGameSystem().getMainPlayer();
+        string arkId = PlayerData.Instance.m_sAutoID;
+        Assert.True(Host.RunUntil(() => me.coin == server.BalanceOf(arkId).Value, 70f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
+    }
+
+    /// <summary>A skill weapon that waits for the player (the drill, the electric gun) is fired by a tap on its shoot button.</summary>
+    static void TapSpecialShoot()
+    {
+        var shoot = GameObject.Find("SpecialWeaponShoot");
+        if (shoot != null) shoot.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
+    static void CatchReleased(GameServer.Server server, int type, int feature = 0)
+    {
+        int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
+        Fish2D fish = null;
+        Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come");
+        // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
+        // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
+        // fires a skill weapon that waits for one).
+        int frames = 0;
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (!fish.IsAttackable()) return true;
+            if (frames++ % 30 == 0)
+            {
+                TapSpecialShoot();
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                Press(fish.transform.position);
+            }
+            else Drag(fish.transform.position);
+            return false;
+        }, 40f), "the released fish " + type + "/" + feature + " was not caught");
+        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+    }
+
+    [Fact]
+    public void The_skill_bars_lock_freeze_summon_and_laser_are_used_by_taps_and_charged_by_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
+            foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+            {
+                Host.Run(1f);     // taps apart, as a player's are
+                var icon = GameObject.Find("Skill" + skill);
+                icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
+                if (skill == "Lock" || skill == "Freeze")
+                    Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+            Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
+            // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
+            // the client holds for the laser's hits settle at a shot after their minute).
+            Host.Run(75f);
+            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+            Host.Step(3);
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            AssertCoinsInStep(server);
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_caught_drill_bomb_or_laser_crab_runs_its_skill_and_pays_with_its_last_answer()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
+            foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+            {
+                CatchReleased(server, type);
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                // The drill and the electric gun fire at a tap on the seat's shoot button.
+                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
+                AssertCoinsInStep(server);
+            }
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_caught_wind_fish_flash_fish_or_flash_shark_sweeps_the_sea_and_pays()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
+            foreach (var (type, feature, skill) in new[] { (3, 1, "Wind"), (3, 2, "Flash"), (54, 0, "Flash") })
+            {
+                CatchReleased(server, type, feature);
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                AssertCoinsInStep(server);
+            }
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
     }
 
     // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)

@@ -654,9 +654,10 @@ namespace OceanTreasure
             }
             for (int i = 0; i < colliders.Count; i++)
             {
+                Collider2D burst = colliders[i];
                 SourceManager.Instance.SpawnEffect("DragonCoinBurstPrefab", (GameObject _Prefab) =>
                 {
-                    _Prefab.transform.position = colliders[i].transform.position;
+                    _Prefab.transform.position = burst.transform.position;
                     _Prefab.transform.localScale = new Vector2(2f, 2f);
                     SourceManager.Instance.EffectDespawn(_Prefab, 1.5f);
                 });

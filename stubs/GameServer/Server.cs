@@ -138,6 +138,17 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: a fish of the given type (Fish2D.enumFishType) and special feature enters the sea of the
+        /// player's fish table and dies at the next bullet's hit there. Gives its id, 0 when the player sits at no table.</summary>
+        public int ReleaseFish(string arkId, int type, int feature = 0)
+        {
+            lock (World.Sync)
+            {
+                var table = World.FishTableList.FirstOrDefault(t => t.Players.Any(c => c.Player?.ArkId == arkId));
+                return table == null ? 0 : table.Release(type, feature);
+            }
+        }
+
         /// <summary>The ids of the orders made so far, oldest first.</summary>
         public IReadOnlyList<string> OrderIds
         {

@@ -15,6 +15,7 @@ namespace GameServer.Fish
         public int Feature, Position, Size = 1;
         public long Born;          // table time (s) the fish entered
         public long Leaves;
+        public bool Doomed;        // dies at the next bullet's hit at the table (a test's released fish)
     }
 
     internal sealed class SeatState
@@ -28,6 +29,11 @@ namespace GameServer.Fish
         public SeaFish FlashCaught;
         public List<int> FlashRange;
         public long FlashRangeAt;
+        // the seat's coins and gems as the table has been told them (play moves them; reflash tells the changes made elsewhere)
+        public double Coin;
+        public int Gem;
+        // the skill crabs this seat caught, by skill: their own coins, paid at the catch, come to the client with the skill's last answer
+        public Dictionary<string, SeaFish> Crabs = new Dictionary<string, SeaFish>();
     }
 
     internal sealed partial class FishTable
@@ -67,7 +73,9 @@ namespace GameServer.Fish
 
         partial void OnJoin(FishConnection c, int seat)
         {
-            S(c);
+            var s = S(c);
+            s.Coin = c.Player.Balance;
+            s.Gem = c.Player.Ticket;
             c.Player.MiniGames["fish_table"] = new JsonObject { ["table"] = Id, ["level_up_reward"] = 0 };
             Broadcast("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat, ["id"] = Js.ToInt(c.Player.ArkId) }, except: c);
             c.Push("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat });
@@ -132,6 +140,17 @@ namespace GameServer.Fish
             };
             _sea[f.Id] = f;
             return f;
+        }
+
+        /// <summary>A test's hook: a fish of this type (and special feature) enters the sea, told to every seat, and dies at the
+        /// next bullet's hit at the table, wherever it lands. Gives its id.</summary>
+        public int Release(int type, int feature)
+        {
+            var f = Spawn(_world.Rng, Now, type);
+            f.Feature = feature;
+            f.Doomed = true;
+            Broadcast("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
+            return f.Id;
         }
 
         // ---------------------------------------------------------------- dispatch
@@ -221,7 +240,18 @@ namespace GameServer.Fish
                     return v;
                 }
                 case "reflash":
-                    return new JsonObject { ["seat"] = SeatOf(c), ["coin"] = c.Player.Balance, ["gem"] = c.Player.Ticket, ["vip_lv"] = c.Player.VipType, ["change_coin"] = 0, ["change_gem"] = 0 };
+                {
+                    // what changed away from the table (prizes, mail, the backpack, revive...) since the table was last told
+                    var v = new JsonObject
+                    {
+                        ["seat"] = SeatOf(c), ["coin"] = c.Player.Balance, ["gem"] = c.Player.Ticket, ["vip_lv"] = c.Player.VipType,
+                        ["change_coin"] = c.Player.Balance - s.Coin, ["change_gem"] = c.Player.Ticket - s.Gem,
+                    };
+                    s.Coin = c.Player.Balance;
+                    s.Gem = c.Player.Ticket;
+                    Broadcast("player", "reflash", v, except: c);
+                    return v;
+                }
                 default: return Unknown("player", cmd);
             }
         }
@@ -236,7 +266,7 @@ namespace GameServer.Fish
             string id = d.Str("1");
             if (string.IsNullOrEmpty(id)) return new JsonObject { ["status"] = 1, ["msg"] = "no bullet id" };
             if (c.Player.Balance < bet) return new JsonObject { ["status"] = 3, ["msg"] = "not enough coins", ["3"] = c.Player.Balance };
-            c.Player.Balance -= bet;
+            Charge(c, -bet);
             _jackpot += bet * 0.01;
             s.Shots.Add(id);
             if (s.Shots.Count > 200) s.Shots.Remove(s.Shots.First());
@@ -258,7 +288,7 @@ namespace GameServer.Fish
             foreach (int fid in fishIds.Distinct().Take(30))
             {
                 if (!_sea.TryGetValue(fid, out var f)) continue;
-                if (_world.Rng.NextDouble() >= Math.Min(1, Rtp * boost / f.Odds))
+                if (!f.Doomed && _world.Rng.NextDouble() >= Math.Min(1, Rtp * boost / f.Odds))
                 {
                     if (f.Feature == FeatureTreasure) TreasureDrop(c, f, bet);
                     continue;
@@ -282,7 +312,11 @@ namespace GameServer.Fish
                 // a crab that carries a skill gives it to the seat that caught it (Fish2D.enumFishType: 21 bomb crab, 34 multi-bomb
                 // crab, 23 drill crab; 22 laser crab: the chain-lightning skill is the stand-in's choice), told to the whole table
                 string skill = f.Type == 21 || f.Type == 34 ? "sk_bomb" : f.Type == 23 ? "sk_drill" : f.Type == 22 ? "sk_electric" : null;
-                if (skill != null) Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
+                if (skill != null)
+                {
+                    S(c).Crabs[skill] = f;
+                    Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
+                }
             }
             Pay(c, win);
             TryJackpot(c, bet);
@@ -297,11 +331,21 @@ namespace GameServer.Fish
 
         void Pay(FishConnection c, double win)
         {
-            c.Player.Balance += win;
+            Charge(c, win);
             S(c).Won += win;
             var dayKey = (Player.Today, c.Player.ArkId);
             _world.FishDaily[dayKey] = _world.FishDaily.GetValueOrDefault(dayKey) + win;
             c.Player.TotalWin += win;
+        }
+
+        /// <summary>Coins and gems moved by play at the table (the table is told of them as they happen).</summary>
+        void Charge(FishConnection c, double coin, int gem = 0)
+        {
+            var s = S(c);
+            c.Player.Balance += coin;
+            c.Player.Ticket += gem;
+            s.Coin += coin;
+            s.Gem += gem;
         }
 
         /// <summary>The fish nearest to where this one swam in (spawn spots), for the lightning.</summary>
@@ -358,6 +402,8 @@ namespace GameServer.Fish
                 Lightning(c, shark, s.FlashRange.Where(_sea.ContainsKey).Select(id => _sea[id]), bet);
                 s.FlashRange = null;
             }
+            // a released shark (a test's, caught by a hit elsewhere) gets no range from the client: it strikes its neighbours
+            else if (shark.Doomed) Lightning(c, shark, Nearest(shark, LightningMax), bet);
             else s.FlashCaught = shark;
         }
 
@@ -372,10 +418,10 @@ namespace GameServer.Fish
                 case "w2":
                 {
                     string id = d.Str("1");
-                    if (!s.Shots.Remove(id)) return new JsonObject { ["status"] = 1, ["msg"] = "unknown bullet", ["1"] = id, ["2"] = SeatOf(c), ["3"] = c.Player.Balance };
+                    if (!s.Shots.Remove(id)) return new JsonObject { ["status"] = 1, ["msg"] = "unknown bullet", ["1"] = id, ["2"] = SeatOf(c), ["3"] = c.Player.Balance, ["8"] = new JsonObject() };
                     double bet = Bets[s.BetIndex];
                     var list = d.Arr("7")?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>();
-                    var hit = Hit(c, list, bet);
+                    var hit = Hit(c, list.Concat(_sea.Values.Where(f => f.Doomed).Select(f => f.Id)), bet);
                     var reply = new JsonObject { ["1"] = id, ["2"] = SeatOf(c), ["9"] = bet, ["3"] = c.Player.Balance, ["8"] = hit.Dead };
                     Broadcast("weapon", "w2", reply, except: c);
                     return reply;
@@ -384,7 +430,7 @@ namespace GameServer.Fish
                 {
                     int cost = 5 * (s.BetMax + 1);
                     if (s.BetMax + 1 >= Bets.Length || c.Player.Ticket < cost) return new JsonObject { ["ok"] = false, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
-                    c.Player.Ticket -= cost;
+                    Charge(c, 0, -cost);
                     s.BetMax++;
                     return new JsonObject { ["ok"] = true, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
                 }
@@ -439,7 +485,7 @@ namespace GameServer.Fish
                 if (!acc.Take(item, 1))
                 {
                     if (c.Player.Ticket < price) return new JsonObject { ["status"] = 4, ["msg"] = "no item and not enough gems", ["seat"] = seat };
-                    c.Player.Ticket -= price;
+                    Charge(c, 0, -price);
                 }
                 var reply = new JsonObject { ["status"] = 0, ["id"] = item, ["seat"] = seat, ["time"] = 10, ["gem"] = c.Player.Ticket, ["speed"] = 1.0 };
                 if (cmd == "sk_freeze") reply["fishes"] = Js.Ints(_sea.Keys);
@@ -483,6 +529,22 @@ namespace GameServer.Fish
                     return new JsonObject { ["status"] = 7, ["seat"] = seat, ["msg"] = "no flash fish caught" };
                 }
                 case "sk_hit":
+                {
+                    // a laser's hit costs two bets (SkillSystem.SendHitWithMoney) and is answered as a bullet's hit (weapon/w2)
+                    double cost = bet * 2;
+                    var reply = new JsonObject { ["1"] = d.Str("1"), ["2"] = seat, ["9"] = bet };
+                    if (c.Player.Balance < cost)
+                    {
+                        reply["status"] = 3; reply["3"] = c.Player.Balance; reply["8"] = new JsonObject();
+                        return reply;
+                    }
+                    Charge(c, -cost);
+                    var hit = Hit(c, d.Arr("7")?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>(), bet);
+                    reply["3"] = c.Player.Balance;
+                    reply["8"] = hit.Dead;
+                    Broadcast("skill", cmd, reply, except: c);
+                    return reply;
+                }
                 case "sk_bomb_range":
                 case "sk_electric_hit":
                 case "sk_drill_hit":
@@ -492,17 +554,24 @@ namespace GameServer.Fish
                     // "fish" is a list, or one fish id (sk_drill_hit)
                     var list = (d.Arr("fish") ?? d.Arr("fish_id"))?.Select(n => Js.ToInt(n))
                         ?? (d["fish"] is JsonValue one ? new[] { Js.ToInt(one) } : Enumerable.Empty<int>());
-                    var hit = Hit(c, list, bet, boost: 3);
+                    // the skill's last answer (the bomb's range, the electric gun's hit, the drill's explosion) counts the crab too:
+                    // the client leaves a skill crab out of the payout of the hit that caught it
+                    string crabSkill = cmd == "sk_bomb_range" ? "sk_bomb" : cmd == "sk_electric_hit" ? "sk_electric" : cmd == "sk_drill_bomb" ? "sk_drill" : null;
+                    SeaFish crab = null;
+                    if (crabSkill != null && s.Crabs.TryGetValue(crabSkill, out crab)) s.Crabs.Remove(crabSkill);
+                    int crabOdds = crab?.Odds ?? 0;
+                    double crabWin = bet * crabOdds;
+                    var hit = Hit(c, list, bet, boost: 3);     // may catch another skill crab, whose skill follows
                     var reply = new JsonObject
                     {
                         ["status"] = 0,
                         ["seat"] = seat,
-                        ["id"] = d.Int("id"),
+                        ["id"] = cmd == "sk_bomb_range" ? crab?.Id ?? 0 : d.Int("id"),
                         ["fish"] = Js.Ints(hit.Ids),
                         ["fish_id"] = Js.Ints(hit.Ids),
                         ["odds"] = Js.Ints(hit.Odds),
-                        ["total_odds"] = hit.Odds.Sum(),
-                        ["total_win"] = hit.Win,
+                        ["total_odds"] = hit.Odds.Sum() + crabOdds,
+                        ["total_win"] = hit.Win + crabWin,
                         ["win"] = hit.Win,
                         ["bet"] = bet,
                         ["coin"] = hit.Win,
@@ -546,7 +615,7 @@ namespace GameServer.Fish
             if (bet < JackpotBetGate || _world.Rng.NextDouble() >= bet / 20000000.0) return;
             double win = Math.Round(_jackpot);
             _jackpot = 1000000;
-            c.Player.Balance += win;
+            Charge(c, win);
             var info = new JsonObject { ["get_reward"] = win, ["nickname"] = c.Player.Nickname, ["vip_level"] = c.Player.VipType, ["time"] = World.NowSec };
             _jackpotHistory.Add(info);
             _world.JackpotWinners.Add(new JackpotWin { ArkId = c.Player.ArkId, Nickname = c.Player.Nickname, JpType = "fish", Award = win, Time = World.NowSec });

@@ -48,7 +48,7 @@ namespace UnityEngine
         // A prefab row of the host's table: its root components on one blank asset object, unset references as placeholders.
         internal static Object Prefab(SceneDef row, Type type, string name)
         {
-            var go = new GameObject(name, true);
+            var go = new GameObject(name, true, row.Roots.Contains(typeof(RectTransform)));
             var made = new List<Component>();
             foreach (var t in row.Roots) { var c = go.AddComponent(t); if (c != null) made.Add(c); }
             row.Build?.Invoke(go);
