@@ -267,6 +267,8 @@ public static class FeatureScenes
         var knives = Part(feature.gameObject, "Knifes", "G34_Knifes", "TweenPosition", "AudioSource");
         Set(knives, "_KnifeAnim", Part(knives.gameObject, "KnifeAnim", "UISpriteAnimationPlus", "UISprite").gameObject);
         Set(feature, "m_Knifes", knives);
+        // The fever's symbols on reels 2, 3 and 4 (its check of the result runs after every round, the feature's too).
+        Set(Root(s, "G34_FeverGame"), "FeverSymbolID", new[] { 4, 5, 6 });
     }
 
     /// <summary>

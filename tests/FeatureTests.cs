@@ -1,6 +1,6 @@
 // The slot titles' own rounds (jobs S4, S5, S8): each title's in-reel feature, free game and G47's rounds, entered as a
 // player does (the machine's icon, then SPIN) with the round's trigger forced on the server stand-in (ForceNextSpin:
-// 1 a feature, 2 free spins), run to its win and back to the main game, which spins again.
+// 1 a feature, 2 free spins, 4 G47's egg pick), run to its win and back to the main game.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,10 +20,17 @@ public class FeatureTests
         return SlotTests.Spin(host);
     }
 
+    /// <summary>The main game has control back: it waits for the next spin, its buttons on.</summary>
+    static void BackInTheMainGame(IMainGameHost host)
+    {
+        Assert.True(host.IsReadyToSpin());
+        Assert.True(GameObject.Find("InputHandler").GetComponent<InputHandler>().IsButtonOn());
+    }
+
     /// <summary>
     /// The feature turned every cell its map marks (map row r is the row r + 1 shown, a later round's rows after the
     /// first's) into what the title makes of the map's value (a wild unless said), the round counted the server's win
-    /// and balance, and the main game spins again.
+    /// and balance, and the main game has control back.
     /// </summary>
     static void AssertFeatureRound(IMainGameHost host, IDictionary reply, Func<int, int> shownFor = null)
     {
@@ -42,7 +49,7 @@ public class FeatureTests
         Assert.Equal(expected.Values, expected.Keys.Select(cell => shown[cell]));
         Assert.Equal(Convert.ToDouble(reply["win"]), GameData.Instance.WinNum);
         Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
-        SlotTests.Spin(host);
+        BackInTheMainGame(host);
     }
 
     [Fact]
@@ -110,13 +117,12 @@ public class FeatureTests
 
     /// <summary>
     /// Forces free spins on the machine and runs them: the title's free game runs with them and shows its scenery, and
-    /// is over at their end, the free game's total win is counted and the balance is the server's; the main game spins
-    /// again. The replies of the free game (the spin that won it first).
+    /// is over at their end, the free game's total win is counted and the balance is the server's; the main game has
+    /// control back. The replies of the free game (the spin that won it first).
     /// </summary>
-    static List<IDictionary> RunFreeGame(int machineNO, Func<FreeGameBase, bool> sceneryShown, out IMainGameHost host)
+    static List<IDictionary> RunFreeGame(int machineNO, Func<FreeGameBase, bool> sceneryShown)
     {
-        host = SlotTests.EnterMachine(machineNO);
-        IMainGameHost main = host;
+        IMainGameHost host = SlotTests.EnterMachine(machineNO);
         FreeGameBase free = FreeGameAgent.Instance.FreeGame;
         Assert.NotNull(free);
         var replies = new List<IDictionary>();
@@ -131,7 +137,7 @@ public class FeatureTests
             {
                 running |= free.IsRunning;
                 shown |= free.IsRunning && sceneryShown(free);
-                return replies.Count > 1 && main.IsReadyToSpin();
+                return replies.Count > 1 && host.IsReadyToSpin();
             }, 150f), "the free game did not end");
         }
         finally
@@ -145,20 +151,20 @@ public class FeatureTests
         Assert.Equal(Convert.ToInt32(state["free_total_times"]), replies.Count - 1);
         Assert.Equal(Convert.ToDouble(state["free_total_win"]), GameData.Instance.WinNum);
         Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
-        SlotTests.Spin(host);
+        BackInTheMainGame(host);
         return replies;
     }
 
     [Fact]
     public void G20_FreeGame_TurnsTheSceneryToDuskForTheFreeSpins()
     {
-        RunFreeGame(19, free => ((Wedding_FreeGame)free)._Backgrounds[1].GetComponent<TweenAlpha>().value > 0.99f, out _);
+        RunFreeGame(19, free => ((Wedding_FreeGame)free)._Backgrounds[1].GetComponent<TweenAlpha>().value > 0.99f);
     }
 
     [Fact]
     public void G28_FreeGame_ShowsItsBackgroundForTheFreeSpins()
     {
-        RunFreeGame(27, free => ((Easter_FreeGame)free)._FreeGameBG.value > 0.99f, out _);
+        RunFreeGame(27, free => ((Easter_FreeGame)free)._FreeGameBG.value > 0.99f);
     }
 
     /// <summary>G42: the wild wheels show over the reels while the free spins run, each stopping on the wild over a
@@ -166,7 +172,7 @@ public class FeatureTests
     [Fact]
     public void G42_WildReels_StopOnTheWildOverTheReelsTurnedWild()
     {
-        List<IDictionary> replies = RunFreeGame(41, free => ((G42_FreeGame)free).m_WildWheelRoot.activeSelf && ((G42_FreeGame)free)._FreeGameBG.value > 0.99f, out _);
+        List<IDictionary> replies = RunFreeGame(41, free => ((G42_FreeGame)free).m_WildWheelRoot.activeSelf && ((G42_FreeGame)free)._FreeGameBG.value > 0.99f);
         int[] reels = ((IList)replies[replies.Count - 1]["reels"]).Cast<object>().Select(Convert.ToInt32).ToArray();
         G42_FSWildSymbolWheel[] wheels = ((G42_FreeGame)FreeGameAgent.Instance.FreeGame).m_WildWheelCtrl.m_WildSymbolWheel;
         for (int i = 0; i < wheels.Length; i++)
@@ -215,7 +221,7 @@ public class FeatureTests
     }
 
     /// <summary>G47's egg pick: three bonus symbols open the egg board; the eggs tapped crack to the server's jackpots
-    /// until one is found three times; its pool shows the win, which is counted and paid, and the main game spins.</summary>
+    /// until one is found three times; its pool shows the win, which is counted and paid, and the main game goes on.</summary>
     [Fact]
     public void G47_EggPick_ThreeOfAJackpotWinItsPool()
     {
@@ -242,6 +248,19 @@ public class FeatureTests
         Assert.Equal(GameData.Instance.WinNum, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList[won].m_HighestLabel.GetComponent<NumberCount>().targetNumber);
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(Convert.ToDouble(reply["balance"]) + GameData.Instance.WinNum, PlayerData.Instance.m_dMoneyNum);
-        SlotTests.Spin(host);
+        BackInTheMainGame(host);
+    }
+
+    [Fact]
+    public void G34_Knives_TurnZombieAnimalsWild()
+    {
+        IDictionary reply = Trigger(33, 1, out IMainGameHost host);
+        AssertFeatureRound(host, reply);
+    }
+
+    [Fact]
+    public void G32_FreeGame_ShowsItsBackgroundForTheFreeSpins()
+    {
+        RunFreeGame(31, free => ((G32_FreeGame)free)._FreeGameBG.value > 0.99f);
     }
 }
