@@ -41,6 +41,7 @@ namespace GameServer.Slots
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
                 GoldenHen.GameId => new GoldenHenEggs(),
+                33 => new FortunePandaFever(),
                 _ => new RespinFever(),
             };
             f.GameId = gameId;
