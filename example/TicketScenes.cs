@@ -3,8 +3,9 @@
 // gem-party entrance (GemPartyHost with its buttons), the ticket center lobby (TicketCenterLobby with the paged
 // menu TicketGameMenu, its icon and drag-page prefabs), the ticket games by the names the game loads them under
 // (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
-// boxes, "HotChilies" the scratch card), each with the ticket games' manager (and the scene's AudioManager where the
-// game plays its sounds through it), and the table-game lobby with its menu, its audio and the fish game's enter panel (FishHunterOpenUI).
+// boxes, "HotChilies" the scratch card, "SuperSeven" the triple seven, "Wonderland" the Mario game), each with the ticket
+// games' manager (and the scene's AudioManager where the game plays its sounds through it) and the layer system messages
+// open on, the double-up screen they open, and the table-game lobby with its menu, its audio and the fish game's enter panel (FishHunterOpenUI).
 // Art is blank: sprites, clips and animations are placeholders.
 using System;
 using System.Reflection;

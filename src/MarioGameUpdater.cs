@@ -4,10 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The "Mario" light-around ticket game that the lobby's gem party opens (prefab MarioGame_newOne). Entering asks the
-/// server for the bets and the award of each lamp (ENTER_TICKET_MARIO); a spin pays the bet in tickets and asks the
-/// server which lamp wins (SPIN_TICKET_MARIO): the light runs round the lamps and stops on it. A win waits to be
-/// collected (TAKE_TICKET_GAME_REWARD) or taken to the double-up; closing gives the lobby its music back.
+/// The "Mario" light-around ticket game that the lobby's gem party opens (prefab MarioGame_newOne) or the ticket center
+/// enters (scene Wonderland). Entering asks the server for the bets and the award of each lamp (ENTER_TICKET_MARIO); a
+/// spin pays the bet in tickets and asks the server which lamp wins (SPIN_TICKET_MARIO): the light runs round the lamps
+/// and stops on it. A win waits to be collected (TAKE_TICKET_GAME_REWARD) or taken to the double-up; closing gives the
+/// lobby its music back.
 /// </summary>
 public class MarioGameUpdater : MonoBehaviour
 {

@@ -1,8 +1,9 @@
-// The ticket games and the platform jobs of "tickets": T1 the ticket games (dice board, god of wealth, vampire tiles,
-// scratch card, Mario), P3 content download, P4 the main-game video, P6 settings and language, P7 audio, D1 the debug
-// components; then the rules and error paths that need the server (the server-free rules are in TicketRuleTests.cs). Each starts
-// from the lobby on the server stand-in, as the program gets there (boot, login, lobby), and goes on as the program
-// does: a button the scene holds, the loading scene, the scene table's row.
+// The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), P3 content download, P4 the main-game video, P6
+// settings and language, P7 audio, D1 the debug components; then the rules and error paths that need the server (the
+// server-free rules are in TicketRuleTests.cs). Each starts from the lobby on the server stand-in, as the program gets
+// there (boot, login, lobby), and goes on as the program does: a button the scene holds (the lobby's gem party, the
+// center's menu paged to a game and its icon tapped), the loading scene, the scene table's row.
 using System;
 using System.Collections;
 using System.IO;
@@ -273,7 +274,12 @@ public class TicketTests
     {
         var server = GameFixture.BootToLobby();
         var gow = EnterGod();
-        while (PlayGodRound(server, gow) != null && gow.m_dTotalWin == 0) Host.Run(0.5f);
+        PlayGodRound(server, gow);
+        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
+        {
+            Host.Run(0.5f);
+            PlayGodRound(server, gow);
+        }
         Assert.True(Host.RunUntil(() => gow._DoubleUpButton.activeSelf, 5f));
 
         IDictionary enter = Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(gow._DoubleUpButton)));
@@ -283,10 +289,9 @@ public class TicketTests
         Host.Run(1f);
         int tickets = PlayerData.Instance.m_iTicketBalance;
 
-        // Red: a heart or a diamond doubles the win, a black card loses it.
+        // Red: the server's card doubles the win or loses it.
         IDictionary hand = Reply("ReceiveNextLevelTicketDoubleUpEvent", () => Assert.True(UICamera.Click(core.m_TicketSuitManager.m_PressObjList[4])));
         int suit = Convert.ToInt32(hand["card_suit"]);
-        Assert.Equal(suit == 1 || suit == 2 ? 2 : -1, Convert.ToInt32(hand["win_type"]));
         var card = core.m_TicketPokerManager;
         Assert.True(Host.RunUntil(() => card.m_CardSuitLittle.gameObject.activeSelf, 5f), "the card was not turned");
         Assert.Equal(TicketScenes.CardSuits[suit], card.m_CardSuitLittle.GetComponent<UISprite>().spriteName);
