@@ -38,15 +38,20 @@ public static class FeverScenes
         return AddC(go, "AudioManager");
     }
 
-    /// <summary>A blank atlas holding frames prefix00.. (the art of a sprite animation the fever waits on), and the
-    /// animation on a sprite of it, played once.</summary>
-    static Component Frames(GameObject go, string prefix, int count)
+    /// <summary>A blank atlas holding the frames prefix00.. (the art of the sprite animations a fever waits on).</summary>
+    static UIAtlas Atlas(string prefix, int count)
     {
         var atlas = (UIAtlas)AddC(new GameObject(prefix + "Atlas"), "UIAtlas");
         for (int i = 0; i < count; i++) atlas.spriteList.Add(new UISpriteData { name = prefix + i.ToString("00") });
+        return atlas;
+    }
+
+    /// <summary>A sprite of the atlas on the object and its animation through the atlas's frames, played once.</summary>
+    static Component Frames(GameObject go, UIAtlas atlas)
+    {
         ((UISprite)AddC(go, "UISprite")).atlas = atlas;
         var anim = AddC(go, "UISpriteAnimationPlus");
-        Set(anim, "namePrefix", prefix);
+        Set(anim, "namePrefix", atlas.spriteList[0].name.Substring(0, atlas.spriteList[0].name.Length - 2));
         Set(anim, "style", UITweener.Style.Once);
         return anim;
     }
@@ -93,15 +98,15 @@ public static class FeverScenes
 
         var alice = AddC(Part(go, "Alice"), "G10_FeverAlice");
         var prepare = Part(alice.gameObject, "AlicePrepare");
-        Frames(Part(prepare, "Alice_ani"), "AlicePrepare", 4);
+        Frames(Part(prepare, "Alice_ani"), Atlas("AlicePrepare", 4));
         var jump = Part(alice.gameObject, "AliceJump");
-        AddC(((Component)Frames(Part(jump, "Alice_ani"), "AliceJump", 6)).gameObject, "TweenAlpha");
+        AddC(Frames(Part(jump, "Alice_ani"), Atlas("AliceJump", 6)).gameObject, "TweenAlpha");
         var wild = Part(alice.gameObject, "AliceWildBase");
         Part(wild, "Sprite_Alice", "UISprite");
         Part(wild, "Sprite_AliceEye", "UISprite");
         Part(wild, "Sprite_BasePic", "UISprite", "TweenPosition", "TweenAlpha");
         Part(wild, "Sprite_BaseFrame", "UISprite", "TweenPosition", "TweenAlpha");
-        Frames(Part(wild, "Sprite_BaseEff"), "AliceLight", 4);
+        Frames(Part(wild, "Sprite_BaseEff"), Atlas("AliceLight", 4));
         Part(wild, "WILD", "Animation");
         Put(alice, "AlicePrepare", prepare);
         Put(alice, "AliceJump", jump);
@@ -162,25 +167,29 @@ public static class FeverScenes
     }
 
     /// <summary>
-    /// The animation cover over each Default reel (WheelController.m_SymbolAnimAry): five symbols a reel, laid as the
-    /// reel's own, that the fevers reset and animate.
+    /// The animation cover over each reel (WheelController.m_SymbolAnimAry, WheelManager.SymbolAnimCovers): its symbols
+    /// laid as the reel's own (from the top, a step apart), that the fevers reset and animate.
     /// </summary>
+    static System.Array Covers(Scene scene, GameObject parent, int rows, float top, float step)
+    {
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var covers = System.Array.CreateInstance(SceneTable.FindType("SymbolAnimCover"), 5);
+        for (int i = 0; i < 5; i++)
+        {
+            var cover = AddC(Part(parent, "SymbolAnimCover" + i), "SymbolAnimCover");
+            cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), rows);
+            for (int j = 0; j < rows; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, top - step * j, kinds), j);
+            Set(cover, "Symbols", symbols);
+            covers.SetValue(cover, i);
+        }
+        return covers;
+    }
+
     static void SymbolCovers(Scene scene)
     {
         var controller = Root(scene, "WheelController");
-        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
-        var type = SceneTable.FindType("SymbolAnimCover");
-        var covers = System.Array.CreateInstance(type, 5);
-        for (int i = 0; i < 5; i++)
-        {
-            var cover = AddC(Part(controller.gameObject, "SymbolAnimCover" + i), "SymbolAnimCover");
-            cover.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
-            var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
-            for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(cover.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
-            Put(cover, "Symbols", symbols);
-            covers.SetValue(cover, i);
-        }
-        Put(controller, "m_SymbolAnimAry", covers);
+        Put(controller, "m_SymbolAnimAry", Covers(scene, controller.gameObject, 5, 500, 250));
     }
 
     /// <summary>Components of a type on new objects under the parent, as an array of that type.</summary>
@@ -189,6 +198,152 @@ public static class FeverScenes
         var a = System.Array.CreateInstance(SceneTable.FindType(className), count);
         for (int i = 0; i < count; i++) a.SetValue(AddC(Part(parent, className + i), className), i);
         return a;
+    }
+
+    // G22 RobinHood: a disk over each reel (its symbol prefab laid by the machine's symbol pictures), and over each cell
+    // (reel * 3 + row from the bottom) the three arrow effects, each with its wild, action, lights, horn and wild
+    // spread, and a fire.
+    public static void G22(Scene scene)
+    {
+        var fever = Root(scene, "RobinHoodFeverGame");
+        var go = fever.gameObject;
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var prefab = Part(go, "RobinHoodSymbol", "RobinHoodSymbol");
+        var sprite = Part(prefab, "Sprite", "UISprite", "NGUISpriteChange");
+        var names = (List<string>)Get(sprite.GetComponent("NGUISpriteChange"), "m_sprites");
+        for (int k = 0; k < kinds; k++) names.Add("Symbol_" + k.ToString("00"));
+        Put(prefab.GetComponent("RobinHoodSymbol"), "m_spriteChange", sprite.GetComponent("NGUISpriteChange"));
+        prefab.SetActive(false);
+        var disks = Many(go, "RobinHoodWheelControl", 5);
+        for (int i = 0; i < 5; i++)
+        {
+            var disk = (Component)disks.GetValue(i);
+            disk.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+            Set(disk, "m_defaultSymbolObject", prefab);
+        }
+        Put(fever, "m_WheelControls", disks);
+        var atlas = Atlas("RobinEffect", 3);
+        var features = Many(go, "RobinHoodFeature", 15);
+        var fires = Many(go, "RobinHoodFire", 15);
+        for (int c = 0; c < 15; c++)
+        {
+            var feature = (Component)features.GetValue(c);
+            feature.transform.localPosition = new Vector3(-400 + 200 * (c / 3), -250 + 250 * (c % 3), 0);
+            Set(feature, "m_index", c);
+            foreach (var (field, type) in new[] { ("m_crossEffect", "RobinHoodCrossEffect"), ("m_boxEffect", "RobinHoodBoxEffect"), ("m_xEffect", "RobinHoodXEffect") })
+            {
+                var effect = AddC(Part(feature.gameObject, type), type);
+                Set(effect, "m_wildSymbol", Part(effect.gameObject, "WildSymbol", "UISprite"));
+                foreach (var f in effect.GetType().GetFields())
+                    if (f.FieldType.Name == "UISpriteAnimationPlus") f.SetValue(effect, Frames(Part(effect.gameObject, f.Name), atlas));
+                Put(feature, field, effect);
+            }
+            var fire = (Component)fires.GetValue(c);
+            fire.transform.localPosition = feature.transform.localPosition;
+            Set(fire, "m_index", c);
+            Frames(fire.gameObject, atlas);
+        }
+        Put(fever, "m_Features", features);
+        Put(fever, "m_Fires", fires);
+    }
+
+    // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
+    // the origin and fever backgrounds, a lock frame and a shine over each cell, wheel * 5 + row) and a diamond over
+    // each cell that shows its amount.
+    public static void G31(Scene scene)
+    {
+        var fever = Root(scene, "G31_FeverGameHost");
+        var transit = Root(scene, "G31_FeverTransitCtrl");
+        var host = Get(transit, "m_MainGameHostVer2");
+        int kinds = (int)Get(Get(Root(scene, "GameSceneDataLoader"), "sceneInitalData"), "TotalOfSymbolKind");
+        var lamp = AddC(Part(transit.gameObject, "LampNormal", "Animation"), "G31_LampAnim");
+        Set(lamp, "m_MainGameHostVer2", host);
+        Put(transit, "m_LampNormalObj", lamp.gameObject);
+        var topBar = AddC(Part(transit.gameObject, "TopBar"), "G31_FeverTopBarTween");
+        foreach (var f in new[] { "m_FeverTopBarObj", "m_MainGameTopBarObj" }) Set(topBar, f, Part(topBar.gameObject, f, "UISprite", "TweenAlpha"));
+        foreach (var f in new[] { "m_JPWinLightObj", "m_AddJPTotalLightObj" }) Set(topBar, f, Part(topBar.gameObject, f));
+        Put(transit, "m_FeverTopBarTween", topBar);
+        foreach (var f in new[] { "m_OriginFrameSpriteChangeObj", "m_FeverFrameSpriteChangeObj" })
+        {
+            var wheels = new GameObject[5];
+            for (int i = 0; i < 5; i++)
+            {
+                var wheel = AddC(Part(transit.gameObject, f + i), "WheelNew");
+                wheel.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
+                var symbols = System.Array.CreateInstance(SceneTable.FindType("Symbol"), 5);
+                for (int j = 0; j < 5; j++) symbols.SetValue(SlotScenes.MakeSymbol(wheel.gameObject, "Symbol" + j, 500 - 250 * j, kinds), j);
+                Set(wheel, "Symbols", symbols);
+                Set(wheel, "DownStopPosition", -500f);
+                wheels[i] = wheel.gameObject;
+            }
+            Put(transit, f, wheels);
+        }
+        var frameRoot = Part(transit.gameObject, "FeverFrameRoot");
+        Put(transit, "m_FeverFrameRootObj", frameRoot);
+        var atlas = Atlas("G31LockFrame", 3);
+        var frames = new GameObject[25];
+        var shines = new GameObject[25];
+        var diamonds = new GameObject[25];
+        for (int c = 0; c < 25; c++)
+        {
+            frames[c] = Frames(Part(frameRoot, "LockFrame" + c), atlas).gameObject;
+            shines[c] = Part(frameRoot, "LockShiny" + c, "UISprite");
+            diamonds[c] = Part(fever.gameObject, "Diamond" + c, "G31_DiamondSymbolCtrl");
+        }
+        Put(transit, "m_FeverLockFrameObj", frames);
+        Put(transit, "m_FeverLockShinyObj", shines);
+        var group = AddC(Part(fever.gameObject, "DiamondSymbols"), "G31_DiamondSymbolGroup");
+        Set(group, "m_DiamondSymAry", diamonds);
+        Put(fever, "m_DiamondSymbolGroup", group);
+    }
+
+    // G32 MonsterBuster: its fever symbol and wild, the fire running down each reel (with its sound), a lock frame on
+    // each cell of rows 1..4 (reel * 4 + row - 1) and a fever symbol over each cell (reel * 6 + row).
+    public static void G32(Scene scene)
+    {
+        var fever = Root(scene, "G32_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "_FeverSymbolID", 10);
+        Set(fever, "_WIldSymbilID", 1);
+        Set(fever, "_FireFreq", 0.2f);
+        Set(fever, "_LockFreq", 0.2f);
+        var fires = (System.Collections.IList)Get(fever, "_FireAnime");
+        for (int i = 0; i < 5; i++) fires.Add(AddC(Part(go, "Fire" + i, "AudioSource"), "G32_FireEffect"));
+        var frames = new List<GameObject>();
+        for (int i = 0; i < 20; i++) frames.Add(Part(go, "LockFrame" + i, "UISprite", "G32_FireFrame"));
+        Put(fever, "_LockFrames", frames);
+        var symbols = new List<GameObject>();
+        for (int i = 0; i < 30; i++) symbols.Add(Part(go, "FeverSymbol" + i, "UISprite", "UITimeLine", "G32_FeverSymbol"));
+        foreach (var symbol in symbols) symbol.SetActive(false);
+        Put(fever, "_FeverSymbolAry", symbols);
+    }
+
+    // G33 FortunePanda: its fever symbol (the bonus), the Ver2 reels' animation covers, the fever background it fades
+    // in, the music, and one panda control (with its window pandas) shared by the fever and the panda that adds a wild.
+    public static void G33(Scene scene)
+    {
+        var fever = Root(scene, "FortunePandaFeverCore");
+        var go = fever.gameObject;
+        Set(fever, "iFeverID", 3);
+        var manager = Root(scene, "WheelManager");
+        Put(manager, "SymbolAnimCovers", Covers(scene, manager.gameObject, 6, 600, 200));
+        var bg = AddC(Part(go, "FortunePandaBG"), "FortunePandaBGCtrl");
+        Set(bg, "m_FeverBGObj", Part(bg.gameObject, "FeverBG", "UISprite", "TweenAlpha"));
+        Put(fever, "m_FortunePandaBGCtrl", bg);
+        Put(fever, "m_FeverAudioManager", Audio(scene, "FeverAudio"));
+        var panda = AddC(Part(go, "PandaCtrl"), "FortunePandaPandaCtrl");
+        Set(panda, "m_MainGameHostVer2", Get(fever, "m_MainGameHostVer2"));
+        var window = AddC(Part(panda.gameObject, "PandaWindow"), "FortunePandaPandaWindow");
+        Set(window, "m_PandaLeftObj", Part(window.gameObject, "PandaLeft", "UISprite", "UISpriteAnimationPlus"));
+        Set(window, "m_PandaRightObj", Part(window.gameObject, "PandaRight", "UISprite", "UISpriteAnimationPlus"));
+        Set(panda, "m_FortunePandaPandaWindow", window);
+        Set(panda, "m_FortunePandaPaPaObj", new GameObject[0]);
+        Put(fever, "m_FortunePandaPandaCtrl", panda);
+        var plusWild = Get(fever, "m_FortunePandaPlusWildCtrl");
+        Put(plusWild, "m_FortunePandaPandaCtrl", panda);
+        var plusWildGo = ((Component)plusWild).gameObject;
+        Put(plusWild, "m_BackGroundObj", Part(plusWildGo, "m_BackGroundObj", "UISprite", "TweenAlpha"));
+        Put(plusWild, "m_CoverSpriteObj", Part(plusWildGo, "m_CoverSpriteObj", "TweenPosition"));
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

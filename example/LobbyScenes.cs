@@ -15,11 +15,12 @@ public static class LobbyScenes
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Lobby/GameIcon";
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
+    public const string SalePagePrefab = "Lobby/FlashSalePage";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -65,19 +66,34 @@ public static class LobbyScenes
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus");
+        // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
+        // SaleType), each with three product places (labels, symbol, buy button).
+        prefabs.Add(SalePagePrefab, "FlashSalePage").Build = go =>
+        {
+            var page = go.GetComponent("FlashSalePage");
+            var items = Array.CreateInstance(SceneTable.FindType("FlashSaleItem"), 4);
+            for (int i = 0; i < items.Length; i++)
+            {
+                var item = FillRefs(AddC(Child(go, "SaleItem" + i), "FlashSaleItem"));
+                Set(item, "m_FlashSalePage", page);
+                foreach (var field in new[] { "CoinLabel", "GemLabel", "VPLabel", "SaleLabel" })
+                    Set(item, field, Places(item.gameObject, field, typeof(UILabel), p => p.AddComponent<UILabel>()));
+                Set(item, "ProductSymbol", Places(item.gameObject, "ProductSymbol", SceneTable.FindType("NGUISpriteChange"), p => AddC(p, "NGUISpriteChange")));
+                Set(item, "BuyItemButtons", Places(item.gameObject, "BuyItemButton", typeof(UIButton), p => { AddC(p, "UnityEngine.BoxCollider"); return p.AddComponent<UIButton>(); }));
+                items.SetValue(item, i);
+            }
+            Set(page, "SaleItems", items);
+        };
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
     }
 
-    /// <summary>A button under the parent that sends its function to the target when tapped.</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string function)
+    /// <summary>Three product places of a sale layout, each an object with its part.</summary>
+    static Array Places(GameObject item, string name, Type type, Func<GameObject, Component> part)
     {
-        var button = Child(parent, name);
-        AddC(button, "UnityEngine.BoxCollider");
-        var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
-        message.target = target;
-        message.functionName = function;
-        return button;
+        var parts = Array.CreateInstance(type, 3);
+        for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
+        return parts;
     }
 
     static void Build(Scene scene)
@@ -135,19 +151,5 @@ public static class LobbyScenes
             var window = (Component)Get(starter, "m_luckyWheel");
             wheel.transform.SetParent(((GameObject)Get(window, "m_WheelRoot")).transform, false);
         }
-    }
-
-    // A component added here gets what a scene file gives it: its unset objects and engine/NGUI parts made, one level deep.
-    static Component FillRefs(Component c)
-    {
-        for (var t = c.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
-            foreach (var f in t.GetFields(Any | BindingFlags.DeclaredOnly))
-            {
-                if (f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(c) as UnityEngine.Object != null) continue;
-                if (f.FieldType == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
-                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && f.FieldType.Assembly != c.GetType().Assembly)
-                    f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(f.FieldType));   // engine and NGUI parts only
-            }
-        return c;
     }
 }
