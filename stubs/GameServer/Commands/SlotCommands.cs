@@ -157,6 +157,9 @@ namespace GameServer.Commands
                 trigger = Triggers(s, buffer, outcome);
             }
             Features.Keep(s, feature);
+            // free spins a test forced run alone: they start no other round (and no more free spins)
+            if (dev == 2) s.ForcedFree = true;
+            else if (free && s.ForcedFree) trigger = default;
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
             s.LastBuffer = buffer;
@@ -168,6 +171,7 @@ namespace GameServer.Commands
             if (free)
             {
                 s.FreeLeft--;
+                s.ForcedFree &= s.FreeLeft > 0;
                 s.FreeWin += win;
             }
             else if (tour == null)
@@ -256,7 +260,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
+            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus : t.Fever;
 
         struct SpinTrigger
         {

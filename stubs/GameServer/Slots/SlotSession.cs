@@ -19,6 +19,7 @@ namespace GameServer.Slots
         public int FreeLeft;
         public int FreeTotal;
         public double FreeWin;
+        public bool ForcedFree;     // a test's hook forced them (ForceNextSpin 2): they start no other round
 
         // G11's boat wilds that stay: buffer cell -> spins left
         public Dictionary<int, int> Sticky = new Dictionary<int, int>();
