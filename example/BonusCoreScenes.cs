@@ -13,7 +13,7 @@ using static SceneParts;
 
 public static class BonusCoreScenes
 {
-    /// <summary>An object under the parent with the components named; its unset references get placeholders.</summary>
+    /// <summary>An object under the parent with the components named.</summary>
     static GameObject Part(GameObject parent, string name, params string[] components)
     {
         var go = Child(parent, name);
@@ -91,33 +91,6 @@ public static class BonusCoreScenes
         return l;
     }
 
-    // G21 Aladdin: five chests, each a timeline (its frame 30 opens it and shows its prize), the start and result pages
-    // (AladdinPageComment sends OnMsgStartClick to the core when pressed) and the total.
-    public static void G21(Scene s)
-    {
-        Audio();
-        var core = Root(s, "AladdinBonusCore");
-        var manager = Root(s, "AladdinChestManager");
-        With(core, "_TotalWin", "UILabel");
-        foreach (var page in new[] { "_CommentObj", "_ResultObj" })
-            Set(With(core, page, "BoxCollider", "AladdinPageComment").GetComponent("AladdinPageComment"), "_Main", core.gameObject);
-        Filled(((GameObject)Get(core, "_CommentObj")));
-        Filled(((GameObject)Get(core, "_ResultObj")));
-        Items(manager, "m_SelectChestList", Many(5, i =>
-        {
-            var chest = Part(manager.gameObject, "Chest" + (i + 1), "BoxCollider", "UITimeLine", "AladdinChestAnimControl", "AladdinChestPressDarkControl");
-            var timeline = chest.GetComponent("UITimeLine");
-            Set(timeline, "Length", 60);
-            Set(timeline, "StopFrames", new[] { 20, 60 });
-            Set(timeline, "Events", new[] { Event(10, chest, "ShowChestWait"), Event(30, chest, "DisableChestWait"), Event(30, chest, "ShowChestOpenWin") });
-            ((Behaviour)timeline).enabled = false;
-            Set(chest.GetComponent("AladdinChestAnimControl"), "m_ChestUITimeLine", timeline);
-            Filled(chest);
-            With(chest.GetComponent("AladdinChestPressDarkControl"), "m_ChestPressDarkParentObj", "TweenColorAll");
-            return chest;
-        }));
-    }
-
     /// <summary>A page (start or result) of the core: its OK button calls the core's method.</summary>
     static GameObject Page(Component core, string field, string method, params string[] components)
     {
@@ -136,6 +109,51 @@ public static class BonusCoreScenes
     static void Lives(Component life, string field, int n)
     {
         Items(life, field, Many(n, i => Part(life.gameObject, "Life" + i, "UISprite")));
+    }
+
+    /// <summary>An animation clip of that length whose end calls the method (an animation event).</summary>
+    static void Clip(GameObject go, string name, float length, string method)
+    {
+        var clip = new AnimationClip { name = name, length = length };
+        clip.AddEvent(new AnimationEvent { functionName = method, time = length });
+        (go.GetComponent<Animation>() ?? go.AddComponent<Animation>()).clip = clip;
+    }
+
+    /// <summary>A cut scene (a fade) whose end calls the core's method.</summary>
+    static void Cut(Component core, string field, string method)
+    {
+        var cut = With(core, field, "TweenAlpha", "Cutscenes").GetComponent("Cutscenes");
+        Set(cut, "EventReceiver", core.gameObject);
+        Set(cut, "CallWhenFinished", method);
+        Set(cut, "Duration", 0.5f);
+    }
+
+    /// <summary>A window of the core (WindowEffect) that tells the core OnClose when it is out.</summary>
+    static void Window(Component core, string field)
+    {
+        Set(With(core, field, "WindowEffect").GetComponent("WindowEffect"), "_EventReceiver", core.gameObject);
+    }
+
+    /// <summary>The scene's music and sound lists (BgmManager, SoundManager), found as the singletons they are.</summary>
+    static void Music()
+    {
+        Host.Fill(AddC(new GameObject("BgmManager"), "BgmManager"));
+        Host.Fill(AddC(new GameObject("SoundManager"), "SoundManager"));
+    }
+
+    /// <summary>A button that sends the handler's method when pressed (LuckyWheelNewBtn).</summary>
+    static Component WheelButton(GameObject parent, string name, GameObject handle, string method)
+    {
+        var button = Part(parent, name, "BoxCollider", "LuckyWheelNewBtn").GetComponent("LuckyWheelNewBtn");
+        Set(button, "m_LuckyWheelHandle", handle);
+        Set(button, "m_clickHandleMethod", method);
+        return button;
+    }
+
+    /// <summary>A timeline's frame event: the method of the receiver called at the frame, with the argument if any.</summary>
+    static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
+    {
+        return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };
     }
 
     // G01 MagicBrush: ten cloth panels (Canvas1..10), each with its cloth (Fabric), points (Score, whose fade-in tells
@@ -242,14 +260,6 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "PageComment");
     }
 
-    /// <summary>An animation clip of that length whose end calls the method (an animation event).</summary>
-    static void Clip(GameObject go, string name, float length, string method)
-    {
-        var clip = new AnimationClip { name = name, length = length };
-        clip.AddEvent(new AnimationEvent { functionName = method, time = length });
-        (go.GetComponent<Animation>() ?? go.AddComponent<Animation>()).clip = clip;
-    }
-
     // G13 Dragon: the game set's five cards, the three roles' attacks, the role and the dragon (whose fall's clip ends
     // in deathLater), the three gifts (whose jump's clip ends in giftJumpLater), the pages.
     public static void G13(Scene s)
@@ -276,21 +286,6 @@ public static class BonusCoreScenes
         }));
         Page(core, "_CommentObj", "OnOkay");
         ResultPage(core, "_ResultObj", "PageComment");
-    }
-
-    /// <summary>A cut scene (a fade) whose end calls the core's method.</summary>
-    static void Cut(Component core, string field, string method)
-    {
-        var cut = With(core, field, "TweenAlpha", "Cutscenes").GetComponent("Cutscenes");
-        Set(cut, "EventReceiver", core.gameObject);
-        Set(cut, "CallWhenFinished", method);
-        Set(cut, "Duration", 0.5f);
-    }
-
-    /// <summary>A window of the core (WindowEffect) that tells the core OnClose when it is out.</summary>
-    static void Window(Component core, string field)
-    {
-        Set(With(core, field, "WindowEffect").GetComponent("WindowEffect"), "_EventReceiver", core.gameObject);
     }
 
     // G15 SpinFighter: the turning platform of three fighters, the plane (the 3D camera) with its missile, the enemies,
@@ -333,13 +328,6 @@ public static class BonusCoreScenes
             Event(130, go, "DisplayMissText", off), Event(130, go, "PlayTryAgainVoice"), Event(130, go, "ShowEnd"),
             Event(230, go, "DisplayAddNumber", on), Event(270, go, "DisplayAddNumber", off), Event(270, go, "ShowEnd"),
         });
-    }
-
-    /// <summary>The scene's music and sound lists (BgmManager, SoundManager), found as the singletons they are.</summary>
-    static void Music()
-    {
-        Host.Fill(AddC(new GameObject("BgmManager"), "BgmManager"));
-        Host.Fill(AddC(new GameObject("SoundManager"), "SoundManager"));
     }
 
     // G16 HomeRunBaseball: the five direction buttons, the ball, three lives, the result page and the end cut.
@@ -414,13 +402,31 @@ public static class BonusCoreScenes
         ResultPage(core, "_ResultObj", "CandyComment");
     }
 
-    /// <summary>A button that sends the handler's method when pressed (LuckyWheelNewBtn).</summary>
-    static Component WheelButton(GameObject parent, string name, GameObject handle, string method)
+    // G21 Aladdin: five chests, each a timeline (its frame 30 opens it and shows its prize), the start and result pages
+    // (AladdinPageComment sends OnMsgStartClick to the core when pressed) and the total.
+    public static void G21(Scene s)
     {
-        var button = Part(parent, name, "BoxCollider", "LuckyWheelNewBtn").GetComponent("LuckyWheelNewBtn");
-        Set(button, "m_LuckyWheelHandle", handle);
-        Set(button, "m_clickHandleMethod", method);
-        return button;
+        Audio();
+        var core = Root(s, "AladdinBonusCore");
+        var manager = Root(s, "AladdinChestManager");
+        With(core, "_TotalWin", "UILabel");
+        foreach (var page in new[] { "_CommentObj", "_ResultObj" })
+            Set(With(core, page, "BoxCollider", "AladdinPageComment").GetComponent("AladdinPageComment"), "_Main", core.gameObject);
+        Filled(((GameObject)Get(core, "_CommentObj")));
+        Filled(((GameObject)Get(core, "_ResultObj")));
+        Items(manager, "m_SelectChestList", Many(5, i =>
+        {
+            var chest = Part(manager.gameObject, "Chest" + (i + 1), "BoxCollider", "UITimeLine", "AladdinChestAnimControl", "AladdinChestPressDarkControl");
+            var timeline = chest.GetComponent("UITimeLine");
+            Set(timeline, "Length", 60);
+            Set(timeline, "StopFrames", new[] { 20, 60 });
+            Set(timeline, "Events", new[] { Event(10, chest, "ShowChestWait"), Event(30, chest, "DisableChestWait"), Event(30, chest, "ShowChestOpenWin") });
+            ((Behaviour)timeline).enabled = false;
+            Set(chest.GetComponent("AladdinChestAnimControl"), "m_ChestUITimeLine", timeline);
+            Filled(chest);
+            With(chest.GetComponent("AladdinChestPressDarkControl"), "m_ChestPressDarkParentObj", "TweenColorAll");
+            return chest;
+        }));
     }
 
     // G37 ZombieNewYear: the bonus manager with its intro's skip button, spin button, ladder lights and result table;
@@ -453,10 +459,5 @@ public static class BonusCoreScenes
         Items(wheel, "m_darkDisk", Many(9, i => Part(wheel.gameObject, "Dark" + i)));
         Put(wheel, "m_SpinBtn", spin);
         Items(ladder, "m_spinTimes", Many(8, i => Part(ladder.gameObject, "Rung" + i, "UILabelPlus").GetComponent("UILabelPlus")));
-    }
-
-    static UITimeLine.FrameEvent Event(int frame, GameObject receiver, string method, object arg = null)
-    {
-        return new UITimeLine.FrameEvent { Frame = frame, Receiver = receiver, Method = method, Arg = arg };
     }
 }
