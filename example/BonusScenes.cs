@@ -471,6 +471,98 @@ public static class BonusScenes
         Button(Child(table, "OK"), core.gameObject, "EndGame");
     }
 
+    /// <summary>
+    /// G08 (LostMain): the board's sixteen squares (each its points), the player with its balloon and the thief (both
+    /// stepping by clips), the four events (a scale tween, then a fade that calls the core back), the three move buttons
+    /// on their platform, the final chests on their timeline, one life, the cutscenes and the result page.
+    /// </summary>
+    public static void Lost(Scene s)
+    {
+        var core = Root(s, "LostMain");
+        var go = core.gameObject;
+        var bonus = (Component)Get(core, "_Bonus");
+        for (int i = 0; i <= 15; i++)
+        {
+            ((System.Collections.IList)Get(bonus, "_AllBonusObj")).Add(ScoreLabel(Child(bonus.gameObject, "Square" + i), "LostScore", go, "OnAddBonus").gameObject);
+            ((System.Collections.IList)Get(bonus, "Score")).Add(0);
+        }
+        var player = (Component)Get(core, "_Player");
+        AddC(player.gameObject, "UnityEngine.Animation");
+        Set(player, "_Player", Part(player.gameObject, "Icon", "UISprite"));
+        var balloon = Part(player.gameObject, "Balloon", "TweenPosition");
+        AddC(Child(balloon, "Sprite"), "UISprite");
+        Set(player, "_AirBallon", balloon);
+        var thief = (Component)Get(core, "_Thief");
+        AddC(thief.gameObject, "UnityEngine.Animation");
+        Set(thief, "_Thief", Part(thief.gameObject, "Icon", "UISprite"));
+
+        var events = (Component)Get(core, "_Events");
+        foreach (var (field, end) in new[] { ("_START", "OnStartEventEnd"), ("_STAR", "OnStarEventEnd"), ("_BADEND", "OnBadEnd"), ("_HAPPYEND", "OnHappyEnd") })
+        {
+            var ev = (GameObject)Get(events, field);
+            var tweens = field == "_BADEND" ? Child(ev, "Tweens") : ev;   // the bad end keeps its tweens on a child
+            var scale = Still(tweens, "TweenScale");
+            Set(scale, "eventReceiver", events.gameObject);
+            Set(scale, "callWhenFinished", "OnEventEnd");
+            var fade = Still(tweens, "TweenAlphaTo");
+            Set(fade, "eventReceiver", go);
+            Set(fade, "callWhenFinished", end);
+            ev.SetActive(false);
+        }
+
+        var platform = (Component)Get(core, "_ButtonPlatform");
+        var buttons = (Array)Get(platform, "_Buttons");
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            var button = (Component)buttons.GetValue(i);
+            AddC(button.gameObject, "UnityEngine.BoxCollider");
+            Set(button, "ID", i);
+            Set(button, "_Platform", platform);
+            AddC((GameObject)Get(button, "_Image"), "UISprite");
+            var label = (GameObject)Get(button, "_Label");
+            AddC(label, "UILabel");
+            Still(label, "TweenAlpha");
+        }
+
+        // The final chests: a timeline whose part for each chest plays its opening and ends the bonus (OnBonusEnd).
+        var final = (GameObject)Get(core, "_FinalBonus");
+        var timeline = Still(final, "UITimeLine");
+        Set(timeline, "Length", 700);
+        Set(timeline, "StopFrames", new[] { 220, 440, 660 });
+        var frameType = SceneTable.FindType("UITimeLine+FrameEvent");
+        var frames = Array.CreateInstance(frameType, 6);
+        for (int i = 0; i < 6; i++)
+        {
+            var e = Activator.CreateInstance(frameType);
+            Set(e, "Frame", i < 3 ? 60 + 220 * i : 220 * (i - 2));
+            Set(e, "Method", i < 3 ? "OpenChestSE" : "OnBonusEnd");
+            frames.SetValue(e, i);
+        }
+        Set(timeline, "Events", frames);
+        var finalBonus = AddC(final, "LostFinalBonus");
+        var chests = (System.Collections.IList)Activator.CreateInstance(((System.Reflection.FieldInfo)Member(finalBonus.GetType(), "_TreasureChests")).FieldType);
+        for (int i = 0; i < 3; i++)
+        {
+            var chest = AddC(Part(final, "Chest" + (i + 1), "UnityEngine.BoxCollider"), "LostChest");
+            Set(chest, "_BonusLabel", AddC(Child(chest.gameObject, "Bonus"), "UILabel"));
+            Set(chest, "_Treasure", AddC(Child(chest.gameObject, "Treasure"), "UISprite"));
+            chests.Add(chest);
+        }
+        Set(finalBonus, "_TreasureChests", chests);
+        final.SetActive(false);
+
+        var life = (Component)Get(core, "_Life");
+        Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
+        Window((GameObject)Get(core, "_CommentObj"), go);
+        Cutscene((GameObject)Get(core, "_StartCutObj"), go, "NextStep");
+        Cutscene((GameObject)Get(core, "_EndCutObj"), go, "OnClose");
+        var music = (System.Collections.IList)Get(Root(s, "AudioManager"), "BGMList");   // a piece for each state, as SELECT logs it
+        for (int i = 0; i <= 10; i++) music.Add(Activator.CreateInstance(typeof(AudioClip), true));
+        var result = (GameObject)Get(core, "_ResultObj");
+        Set(ResultPage(result, go, "LostPageComment"), "_Main", go);
+        AddC(Child(result, "Ending"), "NGUISpriteChange");
+    }
+
     /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>
     static Component Node(Component item, Component part)
     {

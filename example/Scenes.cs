@@ -89,7 +89,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("HaGameCore");
         BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore", "AudioManager").Setup += BonusScenes.Monster;
-        BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
+        BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain", "AudioManager").Setup += BonusScenes.Lost;
         BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain").Setup += BonusCoreScenes.G09;
         BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("MarcoPolo_GameCore");
         BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet").Setup += BonusCoreScenes.G13;

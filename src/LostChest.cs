@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// G08 final bonus: a treasure chest. SetChestBonus gives it its points and treasure type (0 the
 /// highest, 4 the lowest, 2 the others; the sprite in m_TreasureSprites by type); a press picks it
-/// (LostMain.OnTouchChest with its place in the chest list).
+/// (LostMain.OnTouchChest with its place in the chest list) and, once the server has answered,
+/// opens it (LostFinalBonus.GetTouchChest).
 /// </summary>
 public class LostChest : MonoBehaviour
 {
@@ -34,6 +35,18 @@ public class LostChest : MonoBehaviour
         LostFinalBonus final = GetComponentInParent<LostFinalBonus>();
         int index = final != null ? final._TreasureChests.IndexOf(this) : -1;
         if (index >= 0)
+        {
             LostMain.Instance.OnTouchChest(index);
+            InvokeRepeating("OpenWhenChosen", 0.1f, 0.1f);
+        }
+    }
+
+    /// <summary>Once the server's answer has set the chest chosen, the final bonus plays its opening.</summary>
+    void OpenWhenChosen()
+    {
+        LostFinalBonus final = GetComponentInParent<LostFinalBonus>();
+        final.GetTouchChest();
+        if (final.GetComponent<UITimeLine>().enabled)
+            CancelInvoke("OpenWhenChosen");
     }
 }

@@ -174,4 +174,17 @@ public class BonusTests
         Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
         BackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
     }
+
+    [Fact]
+    public void Lost_TheChaseOnTheBoardThenAChest_PaysTheSquaresAndTheChest()
+    {
+        double balance = EnterBonus(7);
+        LostPageComment page = null;
+        Pick(() => UnityEngine.Object.FindObjectsOfType<LostMoveButton>().Select(b => b.gameObject)
+            .Concat(UnityEngine.Object.FindObjectsOfType<LostChest>().Select(c => c.gameObject)),
+            () => (page = UnityEngine.Object.FindObjectOfType<LostPageComment>()) != null && page._BonusWin.text != "", 1f);
+        float win = LostMain.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
 }

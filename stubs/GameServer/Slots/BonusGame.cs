@@ -49,6 +49,7 @@ namespace GameServer.Slots
                 37 => new ZombieBonus(),
                 5 or 11 => new MarcoPoloBonus(),
                 6 => new MonsterBonus(),
+                8 => new EgyptBonus(),
                 25 => new HalloWinBonus(),
                 27 => new GladiatorBonus(),
                 30 => new ThreePigsBonus(),
