@@ -146,6 +146,7 @@ namespace GameServer.Commands
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
             }
+            // a forced round is drawn alone: the spin starts no other round with it
             while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
             {
@@ -260,7 +261,8 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus : t.Fever;
+            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+                : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
         {
