@@ -187,4 +187,16 @@ public class BonusTests
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
     }
+
+    /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
+    [Fact]
+    public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(16);
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        IDictionary reply = SlotTests.Spin(host);
+        Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
+        Assert.NotNull(SlotTests.Spin(host));
+        Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
+    }
 }

@@ -74,8 +74,11 @@ namespace GameServer.Slots
         /// <summary>The titles GameConfig maps to a main-game scene (game_id = index + 1).</summary>
         public static readonly int[] AllGameIds = Enumerable.Range(1, 40).Where(i => i != 41).Concat(new[] { 42, 45, 46, 47, 48 }).ToArray();
 
-        /// <summary>Titles with a bonus-game scene in GameConfig.</summary>
-        public static readonly HashSet<int> BonusScenes = new HashSet<int> { 1, 2, 3, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15, 16, 17, 18, 19, 21, 22, 23, 25, 26, 27, 29, 30, 35, 37 };
+        /// <summary>
+        /// Titles whose bonus-game scene (GameConfig) holds a bonus game. G07, G12, G14, G17, G22, G23, G26, G29 and G35 name
+        /// a scene that holds none in the project (G29 and G35 only some of its parts), so their bonus symbols start nothing.
+        /// </summary>
+        public static readonly HashSet<int> BonusScenes = new HashSet<int> { 1, 2, 3, 4, 5, 6, 8, 9, 11, 13, 15, 16, 18, 19, 21, 25, 27, 30, 37 };
 
         /// <summary>Titles with a fever game (jobs.md S6; G47's egg pick runs as its fever).</summary>
         public static readonly HashSet<int> FeverGames = new HashSet<int> { 10, 12, 18, 19, 21, 22, 24, 26, 27, 28, 30, 31, 32, 33, 34, 35, 38, GoldenHen.GameId };
