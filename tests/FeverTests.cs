@@ -115,4 +115,16 @@ public class FeverTests
     {
         RunFever(32);
     }
+
+    [Fact]
+    public void G38_Volcano_FeverWildsStickForTheRestOfTheFreeSpins()
+    {
+        RunFever(37, null, true);
+    }
+
+    [Fact]
+    public void G35_ThreeKingdoms_FeverLocksItsCornerSymbolUntilARespinLocksNothing()
+    {
+        RunFever(34);
+    }
 }

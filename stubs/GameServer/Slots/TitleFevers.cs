@@ -391,6 +391,96 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G38 Volcano (G38_Volcano_FeverGame): free spins whose wilds (code 1) in rows 1..4 stick for the rest of the
+    /// fever; three bonus symbols (code 3) in view win five spins more (the fever again). The first request answers
+    /// fever_id 5 with spin 0 (the class then asks for the first spin); each spin fever_id 2 (4 the last): {0 spins
+    /// played, 1 spins, 2 lines, 3 reels, 4 the sticky wilds (1, each reel top row first), 5 spin win, 6 total win,
+    /// 7 line bet, 8 lines, 10 fever again, 99 the strips}; the recovery map fever_id 3 has the same keys. Reels go
+    /// each reel bottom row first, and line rows as 5 - row, as the class reads them back.
+    /// </summary>
+    internal sealed class VolcanoFever : FeverGame
+    {
+        const int Wild = 1, Bonus = 3, Again = 5;
+        readonly HashSet<int> _sticky = new HashSet<int>();
+        bool _again;
+
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4;
+
+        protected override void Init(Random rng) { Total = 10; }
+
+        JsonArray Map() => new JsonArray
+        {
+            Int(0, Total - Left), Int(1, Total), Ints(2, BingoLines(LastLines, r => 5 - r)), Ints(3, Columns(View, true)),
+            Ints(4, Columns(Enumerable.Range(0, View.Length).Select(c => _sticky.Contains(c) ? 1 : 0).ToArray())),
+            Float(5, LastWin), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Bool(10, _again), Ints(99, Strips(Set)),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                Left = Total;
+                return (5, Map());
+            }
+            View = Draw(rng);
+            foreach (int c in _sticky) View[c] = Wild;
+            for (int c = 0; c < View.Length; c++) if (Shown(c) && View[c] == Wild) _sticky.Add(c);
+            Win += Pay(View);
+            _again = Enumerable.Range(0, View.Length).Count(c => Shown(c) && View[c] == Bonus) >= 3;
+            if (_again) { Left += Again; Total += Again; }
+            Left--;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
+    /// G35 ThreeKingdoms (G35_FeverGame): the symbol on the four corners that started it locks there; the other cells
+    /// respin, each one that shows the symbol locks too, and a respin that locks nothing ends it; the last board pays
+    /// its lines, and all fifteen cells locked (the overall) pay 50 times the bet more. The opening (-1) is fever_id
+    /// 5, a respin 2 (4 the last), the recovery map 3: {1 the cells' three codes each, 2 locked cells (1), 3 tips,
+    /// 4 lines, 5 total win, 6 the symbol, 7 overall, 8 line bet}.
+    /// </summary>
+    internal sealed class ThreeKingdomsFever : FeverGame
+    {
+        const int Cells = 15;
+        int _symbol;
+        bool _overall;
+
+        int Mid(int cell) => View[cell * Set.SymbolsPerReel + Set.SymbolsPerReel / 2];
+        bool Locked(int cell) => Mid(cell) == _symbol;
+
+        protected override void Init(Random rng) { _symbol = Mid(0); }
+
+        JsonArray Map() => new JsonArray
+        {
+            Ints(1, Js.List(Enumerable.Range(0, Cells).Select(c => (JsonNode)Js.Ints(View.Skip(c * Set.SymbolsPerReel).Take(Set.SymbolsPerReel))))),
+            Ints(2, Js.Ints(Enumerable.Range(0, Cells).Select(c => Locked(c) ? 1 : 0))), Ints(3, Js.Ints(new int[Cells])),
+            Ints(4, BingoLines(LastLines)), Float(5, Win), Int(6, _symbol), Bool(7, _overall), Float(8, BetPerLine),
+        };
+
+        public override JsonArray OpeningMap() => Map();
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map());
+            Started = true;
+            var locked = Enumerable.Range(0, Cells).Where(Locked).ToList();
+            View = Draw(rng, i => locked.Contains(i / Set.SymbolsPerReel));
+            int added = Enumerable.Range(0, Cells).Count(Locked) - locked.Count;
+            _overall = Enumerable.Range(0, Cells).All(Locked);
+            finished = added == 0 || _overall;
+            if (finished) Win = Pay(View) + (_overall ? 50 * TotalBet : 0);
+            return (finished ? 4 : 2, Map());
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
