@@ -199,4 +199,22 @@ public class BonusTests
         Assert.NotNull(SlotTests.Spin(host));
         Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
     }
+
+    /// <summary>
+    /// A player who leaves the bonus midway comes back to it from the machine's icon (the start-game reply says the bonus
+    /// waits): its scene starts again from the beginning, and so does the server's game, which pays what the result shows.
+    /// </summary>
+    [Fact]
+    public void BonusLeftMidway_IsPlayedAgainFromTheMachine()
+    {
+        EnterBonus(3);
+        Pick<BankBonus>(b => b.gameObject, () => GameFixture.Commands().Any(c => c.Name == "ENTER_NEXT_LEVEL"));
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 4).gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game04_AnimalMafia_BG", 60f), "the bonus did not come back");
+        double balance = PlayerData.Instance.m_dMoneyNum;
+        PageComment page = null;
+        Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
+        BackToMainGame(page.gameObject, balance, BankMain.GetBonusWin());
+    }
 }

@@ -293,6 +293,8 @@ namespace GameServer.Commands
         {
             var s = c.P.Slot;
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game won");
+            // the bonus scene starts from its beginning: a bonus left midway is dealt again, so client and server stay in step
+            if (s.Bonus.Played) s.Bonus = BonusGame.Create(s.GameId, s.Bonus.BetPerLine, s.Bonus.TotalBet, s.Bonus.Symbols, c.Rng);
             var data = new JsonObject
             {
                 ["bonus_id"] = BonusGame.Recovery,
@@ -309,6 +311,7 @@ namespace GameServer.Commands
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game running");
             var selection = c.D.Obj("selection") ?? new JsonObject();
             int id = s.Bonus.Step(selection.Int("bonus_id", 1), selection.Arr("bonus_map"), out var map);
+            s.Bonus.Played = true;
             if (s.Bonus.Done)
             {
                 double win = s.Bonus.Win;

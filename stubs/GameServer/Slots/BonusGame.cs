@@ -27,6 +27,8 @@ namespace GameServer.Slots
         public int Stage = 1;
         public double Win;
         public bool Done;
+        public int Symbols;           // the bonus symbols that started it
+        public bool Played;           // a step has been answered
         public int FreeSpins;       // the main game's free spins the bonus gives (G37's ladder)
 
         protected Random Rng;
@@ -62,6 +64,7 @@ namespace GameServer.Slots
                 own.BetPerLine = betPerLine;
                 own.TotalBet = totalBet;
                 own.Rng = rng;
+                own.Symbols = bonusSymbols;
                 own.Init(bonusSymbols);
                 return own;
             }
@@ -80,6 +83,7 @@ namespace GameServer.Slots
                 Prizes = prizes,
                 Opened = new bool[boxes],
                 Lives = Math.Max(1, bonusSymbols - 2),
+                Symbols = bonusSymbols,
             };
         }
 
