@@ -16,11 +16,12 @@ public static class LobbyScenes
     const string GameIconPrefab = "Lobby/GameIcon";
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
+    const string HonorListPrefab = "Lobby/HonorWinners";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -84,6 +85,25 @@ public static class LobbyScenes
             }
             Set(page, "SaleItems", items);
         };
+        // The honor roll's list of winners (the bar rolls two copies): the ranking's title and three winners, each with
+        // its name, flag and picture, tapped for the winner's profile.
+        prefabs.Add(HonorListPrefab, typeof(TweenTransform));   // NGUI parts by type: a class name finds only loaded assemblies
+        prefabs.Add(HonorListPrefab, "HonorWinnerItemList").Build = go =>
+        {
+            go.SetActive(false);   // saved idle: the bar shows one copy and keeps the other for the next roll
+            var list = go.GetComponent("HonorWinnerItemList");
+            Set(list, "m_TitleLabel", AddC(Child(go, "Title"), "UILabelPlus"));
+            var items = (System.Collections.IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(SceneTable.FindType("HonorWinnerItem")));
+            for (int i = 0; i < 3; i++)
+            {
+                var row = Child(go, "Winner" + i);
+                var item = FillRefs(AddC(row, "HonorWinnerItem"));
+                Set(item, "m_UserNameLabel", AddC(((GameObject)Get(item, "m_NameObj")), "UILabelPlus"));
+                AddC(row, "UnityEngine.BoxCollider");
+                items.Add(item);
+            }
+            Set(list, "m_WinnerItemList", items);
+        };
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
     }
@@ -117,6 +137,12 @@ public static class LobbyScenes
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);
+
+        // The honor roll: its list prefab and the three places a list moves through when the bar rolls.
+        var honor = Root(scene, "HonorRollBar");
+        Set(honor, "m_WinnersPrefab", Resources.Load(HonorListPrefab, typeof(GameObject)));
+        foreach (var place in new[] { "m_MoveTopTransform", "m_MoveMidTransform", "m_MoveBottomTransform" })
+            Set(honor, place, Child(honor.gameObject, place).transform);
 
         // The menu: a scroll view over one grid of icons.
         var builder = Root(scene, "MachineMenuBuilder_NoPage");

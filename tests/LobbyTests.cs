@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -316,5 +316,19 @@ public class LobbyTests
         Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
+    }
+
+    // ------------------------------------------------------------------ L16 honor roll
+
+    [Fact]
+    public void The_honor_roll_shows_the_servers_rankings_one_after_another()
+    {
+        GameFixture.Boot();
+        System.Func<string> shown = () => string.Join(",", Object.FindObjectsOfType<HonorWinnerItemList>().Select(l => l.m_TitleLabel.text));
+        Assert.True(Host.RunUntil(() => Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
+        var first = Object.FindObjectOfType<HonorWinnerItemList>();
+        Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
+        // After its display time (the server's delay_time) the next ranking rolls in.
+        Assert.True(Host.RunUntil(() => shown().Contains("total_win"), 10f), "the roll did not move on: " + shown());
     }
 }
