@@ -29,7 +29,10 @@ public static class SocialScenes
         prefabs.Add("Social/ProductRow", "ProductListItem");
         prefabs.Add("Social/ProductRow", typeof(UIButton));
         prefabs.Add("Social/PassPage", "PurchaseUIPass");
-        prefabs.Add("Social/PassRow", "ProductWeeklyPassItem");
+        prefabs.Add("Social/PassRow", "ProductWeeklyPassItem").Build = go => Button(go, "BuyButton", go, "OnBuy");
+        // The promo reward boards (period rewards and the like: MONA_StringMsg) with their OK button.
+        prefabs.Add("SystemMsg/MONA_StringMsg", "MsgButtonHandler").Build = go =>
+            Set(go.GetComponent("MsgButtonHandler"), "m_OKButton", Button(go, "OK", go, "PushOKBtnUIEvent"));
 
         prefabs.Add("GiftUIBasic", typeof(UIPanel));
         prefabs.Add("GiftUIBasic", "LobbyGiftUIMgr").Build += go =>
@@ -181,6 +184,7 @@ public static class SocialScenes
                 var flags = new TweenAlpha[4];    // one per ProductTag
                 for (int f = 0; f < flags.Length; f++) flags[f] = Child(row, "Tag" + f).AddComponent<TweenAlpha>();
                 Set(item, "BestFlagObj", flags);
+                UnityEngine.Object.DestroyImmediate(((Component)Get(item, "m_purchaseUICtrl")).gameObject);   // the row's blank store
                 Set(item, "m_purchaseUICtrl", ctrl);
                 var click = (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), item, "OnBuyBtnClicked");
                 EventDelegate.Add(row.GetComponent<UIButton>().onClick, click);
@@ -193,6 +197,7 @@ public static class SocialScenes
         var passRows = Array.CreateInstance(SceneTable.FindType("ProductWeeklyPassItem"), 1);
         passRows.SetValue(Make("Social/PassRow", pass.transform, "Pass0").GetComponent("ProductWeeklyPassItem"), 0);
         Set(pass, "m_ItemList", passRows);
+        UnityEngine.Object.DestroyImmediate(((Component)Get(pass, "m_PurchaseCtrl")).gameObject);   // the page's blank store
         Set(pass, "m_PurchaseCtrl", ctrl);
         pages.SetValue(pass, 2);
         Set(ctrl, "m_Pages", pages);

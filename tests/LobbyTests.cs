@@ -287,12 +287,13 @@ public class LobbyTests
     {
         return Host.RunUntil(() =>
         {
+            if (done()) return true;
             if (SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject != null)
             {
                 var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
                 if (box != null) box.PushOKBtnUIEvent();
             }
-            return done();
+            return false;
         }, seconds);
     }
 
@@ -330,5 +331,31 @@ public class LobbyTests
         Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
         // After its display time (the server's delay_time) the next ranking rolls in.
         Assert.True(Host.RunUntil(() => shown().Contains("total_win"), 10f), "the roll did not move on: " + shown());
+    }
+
+    // ------------------------------------------------------------------ L22 missions and period rewards
+
+    [Fact]
+    public void A_week_card_bought_pays_its_daily_reward_at_the_next_login()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        ShowUIManager.Instance.ShowWeekCardUI();     // as the week-card banner does
+        ProductWeeklyPassItem card = null;
+        Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec4.99"));
+        Assert.True(UICamera.Click(card.transform.Find("BuyButton").gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the week card");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
+
+        // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        MsgButtonHandler board = null;
+        Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
+        Assert.True(Answered("GET_PERIOD_REWARD", 0));
+        Assert.True(UICamera.Click(board.m_OKButton));
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
     }
 }

@@ -262,35 +262,32 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["promo_info_list"] = list });
         }
 
-        /// <summary>Once a day: the period pass the player bought pays its daily coins (plus a small login reward).</summary>
+        /// <summary>Once a day, from the day it is bought: each period pass the player bought pays its daily coins.</summary>
         static JsonObject PeriodReward(Ctx c)
         {
             var p = c.P;
             var list = new JsonArray();
             long today = Player.Today;
-            if (p.PeriodRewardDay != today)
+            foreach (var pass in p.PeriodPasses.Where(x => x.DaysLeft > 0 && x.LastDay != today))
             {
-                p.PeriodRewardDay = today;
-                foreach (var pass in p.PeriodPasses.Where(x => x.DaysLeft > 0))
+                pass.LastDay = today;
+                pass.DaysLeft--;
+                p.Balance += pass.DailyCoin;
+                p.Ticket += pass.DailyTicket;
+                list.Add(new JsonObject
                 {
-                    pass.DaysLeft--;
-                    p.Balance += pass.DailyCoin;
-                    p.Ticket += pass.DailyTicket;
-                    list.Add(new JsonObject
+                    ["view_type"] = "PERIOD_REWARD",
+                    ["data"] = new JsonObject
                     {
-                        ["view_type"] = "WEEK_CARD",
-                        ["data"] = new JsonObject
-                        {
-                            ["title"] = "Week card",
-                            ["msg"] = pass.DaysLeft + " days left",
-                            ["desc"] = pass.DailyCoin + " coins",
-                            ["btn"] = "OK",
-                            ["reward"] = new JsonObject { ["coin"] = pass.DailyCoin, ["ticket"] = pass.DailyTicket, ["vip_point"] = 0 },
-                        },
-                    });
-                }
-                p.PeriodPasses.RemoveAll(x => x.DaysLeft <= 0);
+                        ["title"] = "Week card",
+                        ["msg"] = pass.DaysLeft + " days left",
+                        ["desc"] = pass.DailyCoin + " coins",
+                        ["btn"] = "OK",
+                        ["reward"] = new JsonObject { ["coin"] = pass.DailyCoin, ["ticket"] = pass.DailyTicket, ["vip_point"] = 0 },
+                    },
+                });
             }
+            p.PeriodPasses.RemoveAll(x => x.DaysLeft <= 0);
             return Reply.Ok(new JsonObject { ["period_reward_list"] = list });
         }
 

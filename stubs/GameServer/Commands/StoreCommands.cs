@@ -57,7 +57,7 @@ namespace GameServer.Commands
             var wc = Catalog.WeekCard;
             var pass = c.P.PeriodPasses.FirstOrDefault(x => x.DaysLeft > 0);
             var item = wc.SaleJson();
-            item["sale_type"] = 0;
+            item["sale_type"] = 1;   // the store's first pass slot (sale types count from 1)
             if (pass == null)
             {
                 item["status"] = "product";
@@ -68,7 +68,7 @@ namespace GameServer.Commands
                 item["status"] = "baught";
                 item["left_take_times"] = pass.DaysLeft;
                 long now = World.NowSec;
-                item["next_take_timestamp"] = (Player.Today + 1) * 86400;
+                item["next_take_timestamp"] = pass.LastDay == Player.Today ? (Player.Today + 1) * 86400 : now;   // paid today: tomorrow
                 item["server_timestamp"] = now;
             }
             return Reply.Ok(new JsonObject { ["product_content"] = new JsonArray { item }, ["user_info"] = BuyerInfo(c.P) });

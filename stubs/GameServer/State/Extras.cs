@@ -6,6 +6,7 @@ namespace GameServer
         public int DaysLeft;
         public double DailyCoin;
         public int DailyTicket;
+        public long LastDay = -1;     // the day it last paid (it pays once a day, the day it is bought included)
     }
 
     internal sealed class TourReward

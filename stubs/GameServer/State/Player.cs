@@ -86,7 +86,6 @@ namespace GameServer
         // --- notices, passes, sessions ---
         public List<JsonObject> PendingPromos = new List<JsonObject>();
         public List<PeriodPass> PeriodPasses = new List<PeriodPass>();
-        public long PeriodRewardDay = -1;
         public long AdvertDay = -1;              // day number the gem advert was last shown
         public List<TourReward> TourRewards = new List<TourReward>();
         public Dictionary<string, JackpotWin> JackpotCards = new Dictionary<string, JackpotWin>();
