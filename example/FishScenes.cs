@@ -138,7 +138,7 @@ public static class FishScenes
             item.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => skills.SendMessage("OnClickItem", icon));
         }
 
-        // Each seat panel's shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
+        // Each seat panel's bet buttons, shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
         // for each side of the table.
         foreach (var seat in Root(scene, "PlayerUIManager").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.PlayerUICtrl"), true))
         {
@@ -148,6 +148,13 @@ public static class FishScenes
             shoot.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("SpecialShoot"));
             shoot.SetActive(false);
             SceneParts.Set(seat, "m_BtnSpecialWeaponShoot", shoot);
+            // the bet's up and down buttons
+            var add = SceneParts.Child(seat.gameObject, "AddBet");
+            add.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("OnBtnClickAddBet"));
+            var minus = SceneParts.Child(seat.gameObject, "MinusBet");
+            minus.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("OnBtnClickMinusBet", false));
+            SceneParts.Set(seat, "m_BetBtnAdd", add);
+            SceneParts.Set(seat, "m_BetBtnMinus", minus);
             var blocking = SceneParts.Get(seat, "m_BlockingPanel");
             foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });

@@ -111,6 +111,46 @@ public class FishGameTests
         Assert.True(charged, "no shot was charged");
     }
 
+    // ------------------------------------------------------------------ weapons
+
+    /// <summary>A tap on a button of the player's own seat panel.</summary>
+    static void TapSeat(string name)
+    {
+        var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+        seat.transform.Find(name).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    [Fact]
+    public void The_bet_buttons_a_bet_upgrade_for_gems_and_the_weapon_list_run_against_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The seat's bet buttons step through its bet list (the server answers the bet, and keeps it).
+            TapSeat("AddBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 20, 5f));
+            TapSeat("MinusBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
+
+            // A bet upgrade takes gems for the next level and pays its gold; the weapon list shows it open.
+            var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
+            int level = -1;
+            JSON[] list = null;
+            weapons.BetUpgradeEvent += l => level = l;
+            weapons.WeaponListEvent += l => list = l;
+            weapons.onPressBetUpgrade();
+            Assert.True(Host.RunUntil(() => level >= 0, 5f));
+            Assert.Equal(4, level);
+            Assert.Equal(50 - 20, me.gem);
+            AssertCoinsInStep(server);
+            weapons.onGunInfo();
+            Assert.True(Host.RunUntil(() => list != null, 5f));
+            Assert.Equal(5, list.Count(w => w.ToBoolean("unlocked")));
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
@@ -126,14 +166,18 @@ public class FishGameTests
     {
         var me = GameClient.Instance.getGameSystem().getMainPlayer();
         string arkId = PlayerData.Instance.m_sAutoID;
-        Assert.True(Host.RunUntil(() => me.coin == server.BalanceOf(arkId).Value, 70f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
+        // (A skill crab of the sea caught on the way has its weapon fired by a tap, and its skill runs out first.)
+        Assert.True(Host.RunUntil(() =>
+        {
+            TapSpecialShoot();
+            return me.coin == server.BalanceOf(arkId).Value && new[] { "Drill", "Electric", "Bomb" }.All(k => RunningSkill(k) == null);
+        }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
     }
 
     /// <summary>A skill weapon that waits for the player (the drill, the electric gun) is fired by a tap on its shoot button.</summary>
     static void TapSpecialShoot()
     {
-        var shoot = GameObject.Find("SpecialWeaponShoot");
-        if (shoot != null) shoot.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        TapSeat("SpecialWeaponShoot");
     }
 
     /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>

@@ -430,8 +430,9 @@ namespace GameServer.Fish
                 {
                     int cost = 5 * (s.BetMax + 1);
                     if (s.BetMax + 1 >= Bets.Length || c.Player.Ticket < cost) return new JsonObject { ["ok"] = false, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
-                    Charge(c, 0, -cost);
+                    // the new level's gold reward (the client's bet level table: ten times the level's bet)
                     s.BetMax++;
+                    Charge(c, Bets[s.BetMax] * 10, -cost);
                     return new JsonObject { ["ok"] = true, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
                 }
                 case "weapon_info":
