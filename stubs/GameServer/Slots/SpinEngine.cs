@@ -55,7 +55,7 @@ namespace GameServer.Slots
 
         /// <summary>
         /// Line pays as GameData.GetBingoLineData: the first symbol sets the run (bonus/scatter first:
-        /// no pay), wilds extend it (a leading wild takes the next real symbol), bonus/scatter end it,
+        /// no pay either way), wilds extend it (a leading wild takes the next real symbol), bonus/scatter end it,
         /// the run pays betPerLine × odds[count-1]. Grid titles also pay right to left for runs under five.
         /// </summary>
         public static SpinOutcome Evaluate(ReelSet set, int[] buffer, int lineCount, double betPerLine, int featureWild = -1)
@@ -87,7 +87,7 @@ namespace GameServer.Slots
                         }
                     }
                 }
-                if (set.Bilateral)
+                if (set.Bilateral && n != set.BonusId && n != set.ScatterId)
                 {
                     var back = Enumerable.Repeat(-1, cols).ToArray();
                     int nb = Sym(i, cols - 1);
