@@ -89,7 +89,7 @@ public static class Scenes
         BonusScenes.Add(table, "Game04_AnimalMafia_BG", "BonusGame", "BankMain", "AudioManager").Setup += BonusScenes.Bank;
         BonusScenes.Add(table, "Game05_HappyHours_BG", "BonusGame", "HaGameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("HaGameCore");
         BonusScenes.Add(table, "Game06_MonsterFamily_BG", "BonusGame", "MoGameCore", "AudioManager").Setup += BonusScenes.Monster;
-        BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain");
+        BonusScenes.Add(table, "Game08_LostEgypt_BG", "BonusGame", "LostMain", "AudioManager").Setup += BonusScenes.Lost;
         BonusScenes.Add(table, "Game09_Pirate_BG", "BonusGame", "PirateMain").Setup += BonusCoreScenes.G09;
         BonusScenes.Add(table, "Game11_TheTravelsofMarcoPolo_BG", "BonusGame", "MarcoPolo_GameCore", "AudioManager").Setup += BonusScenes.MarcoPolo("MarcoPolo_GameCore");
         BonusScenes.Add(table, "Game13_DragonTreasure_BG", "BonusGame", "DragonMain", "DragonGameSet").Setup += BonusCoreScenes.G13;
@@ -99,8 +99,8 @@ public static class Scenes
         BonusScenes.Add(table, "Game19_CandyShop_BG", "BonusGame", "CandyShopGameMain").Setup += BonusCoreScenes.G19;
         BonusScenes.Add(table, "Game21_AladdinGod_BG", "BonusGame", "AladdinBonusCore", "AladdinChestManager").Setup += BonusCoreScenes.G21;
         BonusScenes.Add(table, "Game_HalloWin_BG", "BonusGame", "HalloWin_BG_BonusGameCore", "BgmManager", "AudioManager").Setup += BonusScenes.HalloWin;
-        BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl");
-        BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl");
-        BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgMainControl");
+        BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl", "AudioManager").Setup += BonusScenes.Gladiator;
+        BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl", "AudioManager").Setup += BonusScenes.ThreePigs;
+        BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgManager", "ZombieManager", "BonusWheelMain", "FreeSpinListManager").Setup += BonusCoreScenes.G37;
     }
 }

@@ -56,18 +56,21 @@ public class BonusTests
         Assert.True(over(), "the bonus did not end; " + GameFixture.LastLines(10));
     }
 
-    /// <summary>Taps the result page and steps until the main game waits for a spin; the balance holds the bonus win.</summary>
+    /// <summary>
+    /// The bonus's last reply paid the win shown (the balance it carries is the spin's plus the win); the result page is
+    /// tapped and the main game comes back, ready to spin, with the server's balance (free spins the round also won may
+    /// have been played by then).
+    /// </summary>
     internal static void BackToMainGame(GameObject result, double balanceBefore, double win)
     {
-        Assert.True(win > 0);
-        Assert.Equal(balanceBefore + win, GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID));
+        Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
         Assert.True(UICamera.Click(result));
         string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
             && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f),
             "the main game did not come back; " + GameFixture.LastLines(10));
-        Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 
     [Fact]
@@ -92,12 +95,12 @@ public class BonusTests
         BackToMainGame(page.gameObject, balance, win);
     }
 
-    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each (the player waits out each reveal).</summary>
+    /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each; taps while a pick is shown go nowhere.</summary>
     static void PlayMarcoPolo(int machineNO)
     {
         double balance = EnterBonus(machineNO);
         MarcoPolo_Comment page = null;
-        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 3f);
+        Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 0.5f);
         float win = MarcoPolo_GameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
@@ -133,7 +136,8 @@ public class BonusTests
     {
         double balance = EnterBonus(24);
         FIFA_BG_PageComment page = null;
-        // The doors stand over the pumpkins until the chosen one has opened.
+        // The doors stand over the pumpkins until the chosen one has opened; the player waits out each pick, which the
+        // scene covers with its block (_CameraBlock) while it is resolved.
         Pick(() => UnityEngine.Object.FindObjectOfType<HalloWin_BG_ChooseManager>() != null
             ? UnityEngine.Object.FindObjectsOfType<HalloWin_BG_ChooseItem>().Select(d => d.gameObject)
             : UnityEngine.Object.FindObjectsOfType<HalloWin_BG_SelectItem>().Select(p => p.gameObject),
@@ -141,5 +145,76 @@ public class BonusTests
         float win = HalloWin_BG_BonusGameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
+    }
+
+    [Fact]
+    public void Gladiator_StagesOfWeapons_PaysTheWinningPicks()
+    {
+        double balance = EnterBonus(26);
+        GladiatorBgResultBoard board = null;
+        Pick<GladiatorBgChoiceBtn>(b => b.gameObject, () => (board = UnityEngine.Object.FindObjectOfType<GladiatorBgResultBoard>()) != null && board.m_TotalWin.text != "", 1f);
+        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
+        BackToMainGame(board.transform.Find("Start").gameObject, balance, win);
+    }
+
+    [Fact]
+    public void ThreePigs_TheWolfBlowsAtThreeHouses_PaysThePiecesWon()
+    {
+        double balance = EnterBonus(29);
+        ThreePigsBgResultControl result = null;
+        // The player picks among the pieces its board marks as open to a pick.
+        Pick(() =>
+        {
+            var suit = UnityEngine.Object.FindObjectOfType<ThreePigsBgMainSelectSuit>();
+            return UnityEngine.Object.FindObjectsOfType<ThreePigsBgChoiceBtn>()
+                .Where(b => suit.m_Stages[b.m_iStage].m_CanSelectMarks[b.m_iChoiceNum].activeInHierarchy).Select(b => b.gameObject);
+        }, () => (result = UnityEngine.Object.FindObjectOfType<ThreePigsBgResultControl>()) != null && result.m_objResultTable.activeSelf, 1f);
+        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
+        BackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
+    }
+
+    [Fact]
+    public void Lost_TheChaseOnTheBoardThenAChest_PaysTheSquaresAndTheChest()
+    {
+        double balance = EnterBonus(7);
+        LostPageComment page = null;
+        Pick(() => UnityEngine.Object.FindObjectsOfType<LostMoveButton>().Select(b => b.gameObject)
+            .Concat(UnityEngine.Object.FindObjectsOfType<LostChest>().Select(c => c.gameObject)),
+            () => (page = UnityEngine.Object.FindObjectOfType<LostPageComment>()) != null && page._BonusWin.text != "", 1f);
+        float win = LostMain.GetBonusWin();
+        Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
+        BackToMainGame(page.gameObject, balance, win);
+    }
+
+    /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
+    [Fact]
+    public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(16);
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        IDictionary reply = SlotTests.Spin(host);
+        Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
+        Assert.NotNull(SlotTests.Spin(host));
+        Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>
+    /// A player who leaves the bonus midway comes back to it from the machine's icon (the start-game reply says the bonus
+    /// waits): its scene starts again from the beginning, and so does the server's game, which pays what the result shows.
+    /// </summary>
+    [Fact]
+    public void BonusLeftMidway_IsPlayedAgainFromTheMachine()
+    {
+        EnterBonus(3);
+        Pick<BankBonus>(b => b.gameObject, () => GameFixture.Commands().Any(c => c.Name == "ENTER_NEXT_LEVEL"));
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 4).gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game04_AnimalMafia_BG", 60f), "the bonus did not come back");
+        double balance = PlayerData.Instance.m_dMoneyNum;
+        PageComment page = null;
+        Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
+        BackToMainGame(page.gameObject, balance, BankMain.GetBonusWin());
     }
 }

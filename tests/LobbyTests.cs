@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -287,12 +287,13 @@ public class LobbyTests
     {
         return Host.RunUntil(() =>
         {
+            if (done()) return true;
             if (SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject != null)
             {
                 var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
                 if (box != null) box.PushOKBtnUIEvent();
             }
-            return done();
+            return false;
         }, seconds);
     }
 
@@ -316,5 +317,45 @@ public class LobbyTests
         Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
+    }
+
+    // ------------------------------------------------------------------ L16 honor roll
+
+    [Fact]
+    public void The_honor_roll_shows_the_servers_rankings_one_after_another()
+    {
+        GameFixture.Boot();
+        System.Func<string> shown = () => string.Join(",", Object.FindObjectsOfType<HonorWinnerItemList>().Select(l => l.m_TitleLabel.text));
+        Assert.True(Host.RunUntil(() => Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
+        var first = Object.FindObjectOfType<HonorWinnerItemList>();
+        Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
+        // After its display time (the server's delay_time) the next ranking rolls in.
+        Assert.True(Host.RunUntil(() => shown().Contains("total_win"), 10f), "the roll did not move on: " + shown());
+    }
+
+    // ------------------------------------------------------------------ L22 missions and period rewards
+
+    [Fact]
+    public void A_week_card_bought_pays_its_daily_reward_at_the_next_login()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        ShowUIManager.Instance.ShowWeekCardUI();     // as the week-card banner does
+        ProductWeeklyPassItem card = null;
+        Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec4.99"));
+        Assert.True(UICamera.Click(card.transform.Find("BuyButton").gameObject));
+        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the week card");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
+
+        // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        MsgButtonHandler board = null;
+        Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
+        Assert.True(Answered("GET_PERIOD_REWARD", 0));
+        Assert.True(UICamera.Click(board.m_OKButton));
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
     }
 }
