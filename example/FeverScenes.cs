@@ -266,6 +266,18 @@ public static class FeverScenes
         Put(fever, "m_Fires", fires);
     }
 
+    // G30 ThreePigs: the fever's own spin button (a tap spins) and unlock button, the swipe area that also spins, the
+    // music and the share panel.
+    public static void G30(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "ThreePigsMgFeverMainControl");
+        var go = fever.gameObject;
+        foreach (var f in new[] { "m_ObjSpinButton", "m_ObjUnlockedWildButton" }) Put(fever, f, Part(go, f, "BoxCollider"));
+        Put(fever, "m_SliceInput", AddC(Part(go, "SliceInput", "BoxCollider"), "SliceInputHandler"));
+        Put(fever, "m_AudioManager", Audio(scene));
+    }
+
     // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
     // the origin and fever backgrounds, a lock frame and a shine over each cell, wheel * 5 + row) and a diamond over
     // each cell that shows its amount.

@@ -14,9 +14,10 @@ public class FeverTests
     /// <summary>
     /// Runs a machine's fever from a forced spin back to its main game; tap is called each frame while the fever runs
     /// (the player's picks). The total the server paid is what the title shows when the fever ends: the win label, or
-    /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won).
+    /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won). Where
+    /// the player buys the fever's spins (bought), each step after the first cost the bet.
     /// </summary>
-    static void RunFever(int machineNO, Action tap = null, bool shared = false)
+    static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
         IMainGameHost host = SlotTests.EnterMachine(machineNO);
         string ark = PlayerData.Instance.m_sAutoID;
@@ -43,7 +44,7 @@ public class FeverTests
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
         Assert.True(steps > 1, "the fever sent no steps");
-        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]);
+        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? (steps - 1) * GameData.Instance.TotalBet : 0);
         if (shared)
             Assert.Equal(win.ToString("N0"), UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.m_dWinNumLabel.text);
         else
@@ -151,5 +152,11 @@ public class FeverTests
     public void G27_Gladiator_FeverSpinsWithTwoWildReelsEach()
     {
         RunFever(26, TapShareOK, true);
+    }
+
+    [Fact]
+    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing()
+    {
+        RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
     }
 }

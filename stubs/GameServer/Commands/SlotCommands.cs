@@ -364,6 +364,9 @@ namespace GameServer.Commands
                 f.AddSpins(1);
             }
 
+            double cost = f.Cost(choose);
+            if (cost > c.P.Balance) return Reply.Error(Status.NoCoins, "not enough coins");
+            c.P.Balance -= cost;
             var (kind, map) = f.Next(f.Rng, choose, out bool finished);
             var data = new JsonObject
             {

@@ -41,6 +41,7 @@ namespace GameServer.Slots
                 26 => new NewYearFever(),
                 27 => new GladiatorFever(),
                 28 => new EasterFever(),
+                30 => new ThreePigsFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
                 GoldenHen.GameId => new GoldenHenEggs(),
@@ -68,6 +69,9 @@ namespace GameServer.Slots
 
         /// <summary>The recovery map: sent with START_GAME, SPIN and ENTER_FEVER_GAME while the fever waits.</summary>
         public abstract JsonArray OpeningMap();
+
+        /// <summary>What the player pays for a step of the fever (the titles whose fever spins are bought).</summary>
+        public virtual double Cost(int choose) => 0;
 
         /// <summary>A props item played in the fever: one more spin.</summary>
         public virtual void AddSpins(int n) { Left += n; Total += n; }

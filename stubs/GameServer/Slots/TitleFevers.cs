@@ -609,6 +609,51 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G30 ThreePigs (ThreePigsMgFeverMainControl): the player buys each spin at the bet; the wilds and fever symbols
+    /// (codes 1, 2) of rows 1..3 lock as wilds, and a spin that locks nothing more (or locks every cell) ends it,
+    /// paying the board's lines; unlocking (999) ends it at once. The first request answers fever_id 5 {4 the locked
+    /// cells (1, each reel's five cells)}; a spin 2 while it goes on, 4 when it ends: {2 total win, 3 reels, 4, 5
+    /// lines}; the recovery map 3 {3, 4}.
+    /// </summary>
+    internal sealed class ThreePigsFever : FeverGame
+    {
+        const int Wild = 1, FeverSymbol = 2, Unlock = 999;
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 3;
+        bool Locked(int cell) => Shown(cell) && View[cell] == Wild;
+
+        void Lock() { for (int c = 0; c < View.Length; c++) if (Shown(c) && View[c] == FeverSymbol) View[c] = Wild; }
+
+        protected override void Init(Random rng) => Lock();
+
+        JsonArray Locks() => Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : 0).ToArray());
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(3, Columns(View)), Ints(4, Locks()) };
+
+        public override double Cost(int choose) => Started && choose != Unlock ? TotalBet : 0;
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (5, new JsonArray { Ints(4, Locks()) });
+            }
+            if (choose != Unlock)
+            {
+                int locked = Enumerable.Range(0, View.Length).Count(Locked);
+                View = Draw(rng, Locked);
+                Lock();
+                int now = Enumerable.Range(0, View.Length).Count(Locked);
+                finished = now == locked || Enumerable.Range(0, View.Length).Where(Shown).All(Locked);
+            }
+            else finished = true;
+            if (finished) Win = Math.Round(Pay(View));
+            return (finished ? 4 : 2, new JsonArray { Int(2, (int)Win), Ints(3, Columns(View)), Ints(4, Locks()), Ints(5, BingoLines(finished ? LastLines : new List<LineWin>())) });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
