@@ -219,6 +219,17 @@ public static class FeverScenes
         return a;
     }
 
+    // G18 Heroines: the three cards to pick (a tap on one picks it), the result table's button that ends the fever, and
+    // the music it plays through MonoSingleton<BgmManager>.
+    public static void G18(Scene scene)
+    {
+        Bgm("bgm_freemenu", "bgm_free01", "bgm_freeresult");
+        var fever = Root(scene, "Heroines_MG_FeverGame");
+        var cards = (System.Collections.IList)Get(fever, "m_feverItemList");
+        for (int i = 0; i < 3; i++) cards.Add(AddC(Part(fever.gameObject, "Card" + i, "BoxCollider"), "Heroines_MG_FeverItemController"));
+        Button(((Component)Get(fever, "m_resultTableTwn")).gameObject, "OK", fever.gameObject, "EndFeverGame");
+    }
+
     // G22 RobinHood: a disk over each reel (its symbol prefab laid by the machine's symbol pictures), and over each cell
     // (reel * 3 + row from the bottom) the three arrow effects, each with its wild, action, lights, horn and wild
     // spread, and a fire.

@@ -94,6 +94,19 @@ public class FeverTests
     }
 
     [Fact]
+    public void G18_Heroines_FeverCardPickedThenItsFreeSpinsTimesItsMultiplier()
+    {
+        // While the fever waits for the player: a card of the pick table, then the result table's button.
+        RunFever(17, () =>
+        {
+            Heroines_MG_FeverGame fever = Fever<Heroines_MG_FeverGame>();
+            if (fever.GameStatus != Heroines_MG_FeverGame.GameStatus_.WAIT_PLAYER) return;
+            UICamera.Click(fever.m_feverItemList[1].gameObject);
+            UICamera.Click(fever.m_resultTableTwn.transform.Find("OK").gameObject);
+        });
+    }
+
+    [Fact]
     public void G22_RobinHood_FeverArrowsSpreadWildsUntilAStepPaysNothing()
     {
         RunFever(21);
