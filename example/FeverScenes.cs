@@ -230,6 +230,56 @@ public static class FeverScenes
         Button(((Component)Get(fever, "m_resultTableTwn")).gameObject, "OK", fever.gameObject, "EndFeverGame");
     }
 
+    /// <summary>The object's animation: one clip whose end sends functionName to the object (an animation event).</summary>
+    static void Clip(GameObject go, string functionName)
+    {
+        var clip = new AnimationClip { name = functionName, length = 0.5f };
+        clip.AddEvent(new AnimationEvent { functionName = functionName, time = 0.5f });
+        ((Animation)AddC(go, "Animation")).clip = clip;
+    }
+
+    // G19 CandyShop: the reels' animation covers; the candy jar (its opening animation sends the candy flying, with
+    // the candy's pictures), the word that rises with each reward (its animation hands back), a candy key over each
+    // cell of rows 1..3 (its unlock animation opens the jar) and the share panel.
+    public static void G19(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "CandyShopFeverGame");
+        var go = fever.gameObject;
+        var jar = AddC(Part(go, "CandyJar"), "FeverCandyJar");
+        Clip(jar.gameObject, "disappearLater");
+        var fly = Part(jar.gameObject, "Fly", "UISprite", "NGUISpriteChange");
+        ((List<string>)Get(fly.GetComponent("NGUISpriteChange"), "m_sprites")).AddRange(new[] { "Candy_Spins", "Candy_Rate", "Candy_Win" });
+        Set(jar, "m_candyFly", fly);
+        Set(jar, "m_candyPassOff", Part(jar.gameObject, "PassOff", "UISprite"));
+        foreach (var f in new[] { "m_twinkStar", "m_dialog" }) Set(jar, f, Part(jar.gameObject, f, "UISprite"));
+        foreach (var f in new[] { "m_getNumerLabel", "m_getTypeLabel" }) Set(jar, f, Part(jar.gameObject, f, "UILabelPlus").GetComponent("UILabelPlus"));
+        Put(fever, "m_CandyJar", jar);
+        var word = Part(go, "WordUp", "FreverCandyWordAnimation");
+        Clip(word, "wordAnimationLater");
+        Put(fever, "m_aniWordUp", word.GetComponent("Animation"));
+        Put(fever, "m_wordUpLabel", Part(word, "Word", "UILabelPlus", "UIWidgetColorAnimation").GetComponent("UILabelPlus"));
+        var atlas = Atlas("CandyKey", 3);
+        var lines = System.Array.CreateInstance(SceneTable.FindType("FeverCandyKeyLine"), 5);
+        for (int r = 0; r < 5; r++)
+        {
+            var line = AddC(Part(go, "KeyLine" + r), "FeverCandyKeyLine");
+            var keys = System.Array.CreateInstance(SceneTable.FindType("FeverCandyKey"), 3);
+            for (int k = 0; k < 3; k++)
+            {
+                var keyGo = Frames(Part(line.gameObject, "Key" + k), atlas).gameObject;
+                var key = AddC(keyGo, "FeverCandyKey");
+                Set(key, "m_receiveGameObj", go);
+                Set(key, "m_receiveMethodName", "keyAnimationLater");
+                keys.SetValue(key, k);
+            }
+            Set(line, "m_keyList", keys);
+            lines.SetValue(line, r);
+        }
+        Put(fever, "m_keyLineList", lines);
+    }
+
     // G22 RobinHood: a disk over each reel (its symbol prefab laid by the machine's symbol pictures), and over each cell
     // (reel * 3 + row from the bottom) the three arrow effects, each with its wild, action, lights, horn and wild
     // spread, and a fire.

@@ -81,9 +81,9 @@ public class FeverGameBase : MonoBehaviour
     }
 
     /// <summary>
-    /// Plays the big-win effect of the graded win and waits until it is over; bSendFinish then
-    /// tells the listeners of EffectManager.FinishPlayEffectEvent, as the effect itself does.
-    /// (Parameter names as the Ver2 fevers call them.)
+    /// Plays the effect of a win graded above NormalWin and waits until it is over; its end tells
+    /// the listeners of EffectManager.FinishPlayEffectEvent (the callers wait for it then, and go on
+    /// by themselves below that grade). (Parameter names as the Ver2 fevers call them.)
     /// </summary>
     protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
@@ -99,10 +99,6 @@ public class FeverGameBase : MonoBehaviour
             {
                 yield return null;
             }
-        }
-        else if (bSendFinish)
-        {
-            EffectManager.SendFinishPlayEffect(this);
         }
     }
 

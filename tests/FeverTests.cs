@@ -107,6 +107,12 @@ public class FeverTests
     }
 
     [Fact]
+    public void G19_CandyShop_FeverFreeSpinsOpenTheCandyJarsOfTheirKeys()
+    {
+        RunFever(18, null, true);
+    }
+
+    [Fact]
     public void G22_RobinHood_FeverArrowsSpreadWildsUntilAStepPaysNothing()
     {
         RunFever(21);

@@ -36,6 +36,7 @@ namespace GameServer.Slots
                 10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
+                19 => new CandyFever(),
                 22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),

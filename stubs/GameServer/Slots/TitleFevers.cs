@@ -164,6 +164,54 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G19 CandyShop (CandyShopFeverGame): five free spins at a multiplier of 1; each candy key (code 4) in rows 1..3
+    /// opens a jar: 1..2 spins more (type 1), +1 to the multiplier (type 2) or 1..5 times the bet (type 3); the lines
+    /// pay times the multiplier. The first request answers fever_id 5 {0 multiplier, 1 spins, 2 total win, 3 jars,
+    /// 8 spins given, 99 the strips}; a spin 2 (4 the last) {0, 1, 2, 3 reels, 4 lines, 5 each key's jar as "type" +
+    /// "value", 6 the spin's line win}; reels and jars go each reel bottom row first, as the class reads them.
+    /// </summary>
+    internal sealed class CandyFever : FeverGame
+    {
+        const int Spins = 5, Key = 4;
+        int _rate = 1;
+
+        protected override void Init(Random rng) { Left = Total = Spins; }
+
+        public override JsonArray OpeningMap() => new JsonArray { Int(0, _rate), Int(1, Left), Float(2, Win), Int(3, 3), Int(8, Total), Ints(99, Strips(Set)) };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (5, OpeningMap());
+            }
+            View = Draw(rng);
+            var jars = new string[View.Length];
+            for (int c = 0; c < View.Length; c++)
+            {
+                int row = c % Set.SymbolsPerReel;
+                jars[c] = "0";
+                if (row < 1 || row > 3 || View[c] != Key) continue;
+                int type = 1 + rng.Next(3), value = type == 1 ? 1 + rng.Next(2) : type == 2 ? 1 : 1 + rng.Next(5);
+                jars[c] = type.ToString() + value;
+                if (type == 1) { Left += value; Total += value; }
+                else if (type == 2) _rate += value;
+                else Win += value * TotalBet;
+            }
+            Win += Pay(View, -1, _rate);
+            Left--;
+            finished = Left <= 0;
+            var bottomFirst = Enumerable.Range(0, Set.Reels).Select(r => (JsonNode)Js.Strs(Enumerable.Range(0, Set.SymbolsPerReel).Reverse().Select(i => jars[r * Set.SymbolsPerReel + i])));
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(0, _rate), Int(1, Left), Float(2, Win), Ints(3, Columns(View, true)), Ints(4, BingoLines(LastLines)), Ints(5, Js.List(bottomFirst)), Float(6, LastWin),
+            });
+        }
+    }
+
+    /// <summary>
     /// G22 RobinHood (RobinHoodFeverGame): the rows shown (reel * 3 + row from the bottom) are played as disks. The
     /// bonus symbols that started it become arrows (4 cross, 5 X, 6 box); each step the arrows turn their pattern
     /// wild (code 1), the lines pay, the paid cells fade and each reel's survivors fall, topped up from its strip
