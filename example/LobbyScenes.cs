@@ -2,7 +2,7 @@
 // as a scene file names it (component classes and serialized field values by name), so the rows may name classes whose
 // files are not in the build yet. Each holds LobbyHost with the machine picker (MachineStartMenu) and the menu it lays out
 // (MachineMenuBuilder_NoPage: a scroll view of icon grids, one game icon prefab per machine), the top bar, and the
-// lobby's panels with the components LobbyHost reads from them.
+// lobby's panels with the components LobbyHost reads from them, the honor roll, the flash sale and the company-account panel.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -21,7 +21,7 @@ public static class LobbyScenes
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -104,6 +104,8 @@ public static class LobbyScenes
             }
             Set(list, "m_WinnerItemList", items);
         };
+        // The login pop-up's company-account button (it opens the account panel, LoginMsg).
+        prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
     }
@@ -143,6 +145,13 @@ public static class LobbyScenes
         Set(honor, "m_WinnersPrefab", Resources.Load(HonorListPrefab, typeof(GameObject)));
         foreach (var place in new[] { "m_MoveTopTransform", "m_MoveMidTransform", "m_MoveBottomTransform" })
             Set(honor, place, Child(honor.gameObject, place).transform);
+
+        // The company-account panel (closed at first) with its register and login buttons.
+        var account = Root(scene, "LoginMsg");
+        var accountPanel = (GameObject)Get(account, "m_IGSIDLoginPanel");
+        Button(accountPanel, "RegisterButton", account.gameObject, "PushRegisterBtnUIEvent");
+        Button(accountPanel, "LoginButton", account.gameObject, "PushLoginBtnUIEvent");
+        accountPanel.SetActive(false);
 
         // The menu: a scroll view over one grid of icons.
         var builder = Root(scene, "MachineMenuBuilder_NoPage");

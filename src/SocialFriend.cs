@@ -84,6 +84,11 @@ public class SocialFriend : MonoBehaviour
 	void OnDestroy()
 	{
 		Instance = null;
+		TwitterManager.twitterInitializedEvent -= twitterInitializedEvent;
+		TwitterManager.loginSucceededEvent -= twloginSucceededEvent;
+		TwitterManager.loginFailedEvent -= twloginFailedEvent;
+		TwitterManager.requestDidFinishEvent -= twrequestDidFinishEvent;
+		TwitterManager.requestDidFailEvent -= twrequestDidFailEvent;
 	}
 	
 	// This is a simple example to show it's easy to get a Go style error return from a P31.Net call.  It simply logs
@@ -350,6 +355,13 @@ public class SocialFriend : MonoBehaviour
 	
 	void Start () {
 		Application.targetFrameRate = 60;
+		// The Twitter plug-in answers through its manager's events (the tw* handlers below).
+		TwitterManager.twitterInitializedEvent += twitterInitializedEvent;
+		TwitterManager.loginSucceededEvent += twloginSucceededEvent;
+		TwitterManager.loginFailedEvent += twloginFailedEvent;
+		TwitterManager.requestDidFinishEvent += twrequestDidFinishEvent;
+		TwitterManager.requestDidFailEvent += twrequestDidFailEvent;
+		TwitterAndroid.init(con_sTWITTER_ConsumerKey, con_sTWITTER_ConsumerSecret);
 		m_bIsTwitterInited = true;
 		Instance = this;
 		m_bIsFirstBuild = true;
@@ -873,6 +885,7 @@ public class SocialFriend : MonoBehaviour
 		m_pNetwork.setTryLoginType(LoginType.TWITTERIDLogin);
 		
 		m_bIsLoggingTWITTER = true;
+		TwitterAndroid.showLoginDialog();
 	}
 	
 	public void LogoutTWITTER()
@@ -895,6 +908,8 @@ public class SocialFriend : MonoBehaviour
 			Debug.LogWarning("Not Twitter Login");
 			return;
 		}
+		// The account's id, screen name and picture: twrequestDidFinishEvent connects with them.
+		TwitterAndroid.performRequest("get", "/1.1/account/verify_credentials.json", null);
 	}
 	
 	public void DownloadTWPic(string sTWPicURL, string sScreenName, bool bForce = false)
@@ -1085,6 +1100,7 @@ public class SocialFriend : MonoBehaviour
 		else if (status == 1)
 		{
 			m_bIsWECHATLogin = true;
+			userData.m_bIsWeChatLogin = true;   // the player's sign-in, as Twitter's sets m_bIsTwitterLogin
 			StartCoroutine(RetrieveToken(result));
 		}
 	}

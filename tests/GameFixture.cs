@@ -93,6 +93,8 @@ public static class GameFixture
             LoadScenePass.SetReconnectType(LoginType.GuestLogin);
             GameManager.Instance.changeStatusWithoutLoadScene(GameManager.State.Lobby);
             typeof(NetworkConnt).GetField("m_bIsTokenAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
+            // Nor the server site yet: the boot's new network objects (the company-account client) take it again.
+            typeof(NetworkConnt).GetField("m_bIsGetServerWebSite", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
         }
         s_booted = true;
         Host.Boot();

@@ -62,6 +62,62 @@ public class NetworkTests
         Assert.Equal(dalverex.ark.SocialNetworks.FACEBOOK, LoginData.Instance.GetLastConnectType());
     }
 
+    /// <summary>The lobby's settings button opens the settings panel.</summary>
+    static ToolPanelUI OpenSettings()
+    {
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("ToolButton").gameObject));
+        ToolPanelUI panel = null;
+        Assert.True(Host.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ToolPanelUI>()) != null, 5f), "no settings panel");
+        Host.Step(2);
+        return panel;
+    }
+
+    [Fact]
+    public void The_settings_Twitter_login_signs_in_the_Twitter_account_and_logs_in_again()
+    {
+        GameFixture.Boot();
+        int logins = Count("LOGIN");
+        Assert.True(UICamera.Click(OpenSettings().m_TwitterButton.gameObject));
+        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(PlayerData.Instance.m_bIsTwitterLogin);
+        Assert.NotEqual(string.Empty, PlayerData.Instance.m_sTwitterScreenName);
+        Assert.Equal(dalverex.ark.SocialNetworks.TWITTER, LoginData.Instance.GetLastConnectType());
+    }
+
+    [Fact]
+    public void The_settings_WeChat_login_signs_in_the_WeChat_account_and_logs_in_again()
+    {
+        GameFixture.Boot();
+        int logins = Count("LOGIN");
+        Assert.True(UICamera.Click(OpenSettings().m_WeChatButton.gameObject));
+        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(PlayerData.Instance.m_bIsWeChatLogin);
+        Assert.NotEqual(string.Empty, PlayerData.Instance.m_sWeChatOpenId);
+        Assert.Equal(dalverex.ark.SocialNetworks.WECHAT, LoginData.Instance.GetLastConnectType());
+    }
+
+    [Fact]
+    public void After_a_failed_login_a_new_company_account_registers_and_logs_in()
+    {
+        GameFixture.Boot();
+        int logins = Count("LOGIN");
+        // A failed sign-in brings up the login pop-up; its company-account button opens the account panel.
+        NetworkConnt.Instance.SetLoginFailMsg(true);
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login pop-up");
+        Assert.True(UICamera.Click(popup.transform.Find("IGSIDButton").gameObject));
+        var account = LoginMsg.Instance;
+        Assert.True(account.m_IGSIDLoginPanel.activeInHierarchy);
+
+        string email = "player" + PlayerData.Instance.m_sAutoID + "@example.com";
+        account.m_AccountInput.value = email;
+        account.m_PasswordInput.value = "secret-1";
+        Assert.True(UICamera.Click(account.m_IGSIDLoginPanel.transform.Find("RegisterButton").gameObject));
+        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.NotEqual(string.Empty, PlayerData.Instance.m_sIGSID);
+        Assert.Equal(email, PlayerData.Instance.m_sDALVEREXEmail);
+    }
+
     // ------------------------------------------------------------------ P5 resume and reconnect
 
     [Fact]

@@ -80,7 +80,7 @@ namespace GameServer.Config
                 ["del_assetbundle_info_link"] = _world.BaseUrl + "patch/info/assetbundle",
                 ["coupon_website_link"] = _world.BaseUrl + "patch/web/coupon",
                 ["ranking_website_link"] = _world.BaseUrl + "patch/web/ranking",
-                ["twitter_enable"] = false,
+                ["twitter_enable"] = true,
                 ["week_btn_enable"] = true,
                 ["PatchUrl_S3"] = patch,
                 ["PatchUrl_TS"] = patch,
