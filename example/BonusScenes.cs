@@ -138,9 +138,7 @@ public static class BonusScenes
         var life = (Component)Get(core, "_Life");
         Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
         AddC((GameObject)Get(core, "_ChangeObj"), "UnityEngine.ParticleSystem");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "OceanComment");
     }
 
@@ -178,9 +176,7 @@ public static class BonusScenes
         }
         var life = (Component)Get(core, "_Life");
         Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 3));
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        Frame(core, "_StartCutObj", "_EndCutObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "PageComment");
     }
 
@@ -225,9 +221,7 @@ public static class BonusScenes
         Set(core, "GameStageOfCredit", new[] { 1, 2, 3, 4 });
         Swap(core, "_Life", null);
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "MarcoPolo_Comment");
     };
 
@@ -284,9 +278,7 @@ public static class BonusScenes
         stage2.SetActive(false);
 
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         var result = (GameObject)Get(core, "_ResultObj");
         Window(result, core.gameObject);
         var page = Child(result, "Page");
@@ -379,9 +371,7 @@ public static class BonusScenes
             figure.gameObject.SetActive(false);
             ((System.Collections.IList)Get(core, "_Characters")).Add(figure);
         }
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        Frame(core, "_StartCutObj", "_EndCutObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "FIFA_BG_PageComment");
     }
 
@@ -553,9 +543,7 @@ public static class BonusScenes
 
         var life = (Component)Get(core, "_Life");
         Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
-        Window((GameObject)Get(core, "_CommentObj"), go);
-        Cutscene((GameObject)Get(core, "_StartCutObj"), go, "NextStep");
-        Cutscene((GameObject)Get(core, "_EndCutObj"), go, "OnClose");
+        Frame(core, "_StartCutObj", "_EndCutObj");
         var music = (System.Collections.IList)Get(Root(s, "AudioManager"), "BGMList");   // a piece for each state, as SELECT logs it
         for (int i = 0; i <= 10; i++) music.Add(Activator.CreateInstance(typeof(AudioClip), true));
         var result = (GameObject)Get(core, "_ResultObj");
@@ -568,6 +556,14 @@ public static class BonusScenes
     {
         if (part.GetType().GetField("_SelectNode") != null) Set(part, "_SelectNode", item);
         return part;
+    }
+
+    /// <summary>The bonus's frame: its comment window and its enter and exit cutscenes, which move the core on.</summary>
+    static void Frame(Component core, string enterCut, string exitCut)
+    {
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, enterCut), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, exitCut), core.gameObject, "OnClose");
     }
 
     /// <summary>
