@@ -56,6 +56,11 @@ public static class FishScenes
             Body(300f)(bullet);
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
         };
+        // The jackpot panel's winner rows, and the board of one's own jackpot win (JackpotWinner: the award counted up, its
+        // collect button).
+        prefabs.Add("JackpotListBox", "UnityEngine.RectTransform", "OceanTreasure.JackpotListBox");
+        prefabs.Add("JACKPOT", "OceanTreasure.JackpotWinner", "UnityEngine.Animator").Build = board =>
+            Part(Part(board, "Get", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool"), "Text", "UnityEngine.UI.Text");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
@@ -121,6 +126,23 @@ public static class FishScenes
                 .SetValue(bundle, sprites.ToArray());
         }
 
+        // The jackpot panel (JackpotManager finds its parts by name): the pool (on and off), the winners' list that its button
+        // opens (the first row and the grid of the others), its messages and the board that tells another player's win.
+        var jackpot = new GameObject("Jackpot", typeof(RectTransform));
+        Part(jackpot, "Disable");
+        Part(Part(jackpot, "Enable"), "Text", "UnityEngine.UI.Text");
+        var open = Part(jackpot, "Open", "UnityEngine.RectTransform", "UnityEngine.UI.GridLayoutGroup");
+        ListBox(Part(open, "First", "UnityEngine.RectTransform"));
+        var messages = Part(jackpot, "Msg");
+        foreach (var msg in new[] { "warning", "normal" })
+            Part(Part(messages, msg), "Text", "UnityEngine.UI.Text");
+        ListBox(Part(jackpot, "WinnerBoard", "UnityEngine.RectTransform"));
+        var jackpotManager = AddComponent(jackpot, "OceanTreasure.JackpotManager");
+        SceneParts.Set(jackpotManager, "m_JackpotBoxPrefabs", ((GameObject)Resources.Load("JackpotListBox", typeof(GameObject))).GetComponent(SceneTable.FindType("OceanTreasure.JackpotListBox")));
+        SceneParts.Set(jackpotManager, "m_ClickUICollider", Part(jackpot, "ClickToHide"));
+        Part(jackpot, "JackpotButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => jackpotManager.SendMessage("OnJackpotClick"));
+        SceneParts.Set(Root(scene, "PlayerUIManager"), "m_JackPotPanel", jackpot);
+
         // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
         var bar = new GameObject("SkillBar");
         var skills = AddComponent(bar, "OceanTreasure.SkillUIManager");
@@ -178,6 +200,16 @@ public static class FishScenes
         SceneParts.Set(ctrl, "m_ButtonBoxPrefab", Resources.Load("FishHunter/BetBtnBox", typeof(GameObject)));
     }
 
+    /// <summary>A winner's row: name, award, picture, flag and VIP badge.</summary>
+    static void ListBox(GameObject row)
+    {
+        var box = AddComponent(row, "OceanTreasure.JackpotListBox");
+        foreach (var text in new[] { "m_NameText", "m_AwardText" })
+            SceneParts.Set(box, text, Part(row, text, "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
+        foreach (var image in new[] { "m_HeadImage", "m_Flag", "m_Vip" })
+            SceneParts.Set(box, image, Part(row, image, "UnityEngine.UI.Image").GetComponent<UnityEngine.UI.Image>());
+    }
+
     static void DeclaredBoard(GameObject board)
     {
         var animated = Part(board, "Board", "UnityEngine.Animator");
@@ -204,8 +236,9 @@ public static class FishScenes
 
     static GameObject Part(GameObject parent, string name, params string[] classes)
     {
-        var go = SceneParts.Child(parent, name);
-        foreach (var c in classes) SceneParts.AddC(go, c);
+        var go = Array.IndexOf(classes, "UnityEngine.RectTransform") >= 0 ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (var c in classes) if (c != "UnityEngine.RectTransform") SceneParts.AddC(go, c);
         return go;
     }
 

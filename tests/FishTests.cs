@@ -151,6 +151,51 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    // ------------------------------------------------------------------ jackpots
+
+    [Fact]
+    public void A_jackpot_won_at_the_table_shows_in_its_history_and_among_the_enter_panels_winners()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
+            for (int i = 0; i < 6 && me.bet_value < 100; i++)
+            {
+                TapSeat("AddBet");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(100, me.bet_value);
+            int won = 0;
+            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+            Press(target.transform.position);
+            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            // One's own win shows its board; the panel's button opens the winners' list, this player first.
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
+            Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
+            Assert.Equal(me.name, first.transform.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(won.ToString("N0"), first.transform.Find("m_AwardText").GetComponent<UnityEngine.UI.Text>().text);
+
+            // Back in the table-game lobby the fish game's enter panel lists the winner (GET_TS_JP_WINNER).
+            GameLogic_Lobby.Instance.GotoUnloadScene();
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f));
+            Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
+            Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<JPWinnerBoxCtrl>().Length > 0, 10f), "no winners on the enter panel");
+            Assert.Contains(("GET_TS_JP_WINNER", 0), GameFixture.Commands());
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
@@ -268,7 +313,7 @@ public class FishGameTests
             var pace = Host.RealTimePerFrame;
             Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
             // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-            foreach (var (type, feature, skill) in new[] { (3, 1, "Wind"), (3, 2, "Flash"), (54, 0, "Flash") })
+            foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
             {
                 CatchReleased(server, type, feature);
                 Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");

@@ -149,6 +149,12 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: the player's next hit at a fish table, at a bet over its jackpot's gate, wins its jackpot.</summary>
+        public bool WinFishJackpotNext(string arkId)
+        {
+            lock (World.Sync) return World.FishTableList.Any(t => t.WinJackpotNext(arkId));
+        }
+
         /// <summary>The ids of the orders made so far, oldest first.</summary>
         public IReadOnlyList<string> OrderIds
         {

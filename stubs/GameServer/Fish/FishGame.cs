@@ -34,6 +34,7 @@ namespace GameServer.Fish
         public int Gem;
         // the skill crabs this seat caught, by skill: their own coins, paid at the catch, come to the client with the skill's last answer
         public Dictionary<string, SeaFish> Crabs = new Dictionary<string, SeaFish>();
+        public bool JackpotNext;   // a test's hook: the next hit at a bet over the gate wins the jackpot
     }
 
     internal sealed partial class FishTable
@@ -140,6 +141,15 @@ namespace GameServer.Fish
             };
             _sea[f.Id] = f;
             return f;
+        }
+
+        /// <summary>A test's hook: the player's next hit at a bet over the jackpot's gate wins the table's jackpot.</summary>
+        public bool WinJackpotNext(string arkId)
+        {
+            var c = Players.FirstOrDefault(x => x.Player?.ArkId == arkId);
+            if (c == null) return false;
+            S(c).JackpotNext = true;
+            return true;
         }
 
         /// <summary>A test's hook: a fish of this type (and special feature) enters the sea, told to every seat, and dies at the
@@ -613,11 +623,23 @@ namespace GameServer.Fish
 
         void TryJackpot(FishConnection c, double bet)
         {
-            if (bet < JackpotBetGate || _world.Rng.NextDouble() >= bet / 20000000.0) return;
+            var s = S(c);
+            if (bet < JackpotBetGate || (!s.JackpotNext && _world.Rng.NextDouble() >= bet / 20000000.0)) return;
+            s.JackpotNext = false;
             double win = Math.Round(_jackpot);
             _jackpot = 1000000;
             Charge(c, win);
-            var info = new JsonObject { ["get_reward"] = win, ["nickname"] = c.Player.Nickname, ["vip_level"] = c.Player.VipType, ["time"] = World.NowSec };
+            // a winner as the table's players are told (JackpotInfo: the award and the winner's user info)
+            var p = c.Player;
+            var info = new JsonObject
+            {
+                ["get_reward"] = win, ["time"] = World.NowSec,
+                ["user_info"] = new JsonObject
+                {
+                    ["user_id"] = p.ArkId, ["nickname"] = p.Nickname, ["country"] = p.Country, ["vip_lv"] = p.VipType, ["level"] = p.Level,
+                    ["coin"] = p.Balance, ["ticket"] = p.Ticket, ["third_party_info"] = p.ThirdPartyInfo(),
+                },
+            };
             _jackpotHistory.Add(info);
             _world.JackpotWinners.Add(new JackpotWin { ArkId = c.Player.ArkId, Nickname = c.Player.Nickname, JpType = "fish", Award = win, Time = World.NowSec });
             Broadcast("jackpot", "win_jackpot", new JsonObject { ["win"] = win, ["jp"] = (int)_jackpot, ["seat"] = SeatOf(c), ["win_info"] = info });
