@@ -154,7 +154,7 @@ public class FishGameTests
     // ------------------------------------------------------------------ jackpots
 
     [Fact]
-    public void A_jackpot_won_at_the_table_shows_in_its_history_and_among_the_enter_panels_winners()
+    public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
     {
         var server = EnterFishTable();
         try
@@ -181,6 +181,14 @@ public class FishGameTests
             Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
             Assert.Equal(me.name, first.transform.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(won.ToString("N0"), first.transform.Find("m_AwardText").GetComponent<UnityEngine.UI.Text>().text);
+            // The marquee's board tells the win.
+            var marquee = new MarqueeSystem();
+            marquee.SetArkClient(NetworkConnt.Instance.ArkClient);
+            System.Collections.Queue lines = null;
+            marquee.SetEvent(q => lines = q, null, null);
+            marquee.get_board_marq();
+            Assert.True(Host.RunUntil(() => lines != null, 5f));
+            Assert.Contains(me.name + " won " + won.ToString("N0"), lines.Cast<string>());
 
             // Back in the table-game lobby the fish game's enter panel lists the winner (GET_TS_JP_WINNER).
             GameLogic_Lobby.Instance.GotoUnloadScene();
