@@ -266,6 +266,18 @@ public static class FeverScenes
         Put(fever, "m_Fires", fires);
     }
 
+    // G30 ThreePigs: the fever's own spin button (a tap spins) and unlock button, the swipe area that also spins, the
+    // music and the share panel.
+    public static void G30(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "ThreePigsMgFeverMainControl");
+        var go = fever.gameObject;
+        foreach (var f in new[] { "m_ObjSpinButton", "m_ObjUnlockedWildButton" }) Put(fever, f, Part(go, f, "BoxCollider"));
+        Put(fever, "m_SliceInput", AddC(Part(go, "SliceInput", "BoxCollider"), "SliceInputHandler"));
+        Put(fever, "m_AudioManager", Audio(scene));
+    }
+
     // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
     // the origin and fever backgrounds, a lock frame and a shine over each cell, wheel * 5 + row) and a diamond over
     // each cell that shows its amount.
@@ -437,6 +449,21 @@ public static class FeverScenes
         Button(page.gameObject, "OK", go, "ClickMsgButton");
         Put(fever, "_ResultPage", page);
         Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
+    }
+
+    // G27 Gladiator: the reels' animation covers, the music, the sword over each reel with its animation, the start
+    // button shown when the fever wins again, and the share panel that shows its total.
+    public static void G27(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "GladitorFeverMain");
+        var go = fever.gameObject;
+        Put(fever, "m_AudioManager", Audio(scene));
+        foreach (GameObject sword in (GameObject[])Get(Get(fever, "m_SwordControl"), "m_ObjSwordMain")) AddC(sword, "Animation");
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
     }
 
     // G28 Easter: its fever symbol, the rainbow cover that locks each reel, and the share panel that shows its total.
