@@ -59,6 +59,15 @@ public static class BonusScenes
         return go;
     }
 
+    /// <summary>Sets a reference that the scene load gave a blank placeholder (a child named as the field), and drops that placeholder.</summary>
+    static void Swap(Component owner, string field, object value)
+    {
+        var old = Get(owner, field);
+        var go = old is Component c ? c.gameObject : old as GameObject;
+        if (go != null && go.name == field && go.transform.parent == owner.transform) UnityEngine.Object.DestroyImmediate(go);
+        Set(owner, field, value);
+    }
+
     /// <summary>A tween (or other behaviour) that waits, off, until its script plays it.</summary>
     static Component Still(GameObject go, string className)
     {
@@ -129,9 +138,7 @@ public static class BonusScenes
         var life = (Component)Get(core, "_Life");
         Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
         AddC((GameObject)Get(core, "_ChangeObj"), "UnityEngine.ParticleSystem");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "OceanComment");
     }
 
@@ -169,9 +176,7 @@ public static class BonusScenes
         }
         var life = (Component)Get(core, "_Life");
         Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 3));
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        Frame(core, "_StartCutObj", "_EndCutObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "PageComment");
     }
 
@@ -212,13 +217,11 @@ public static class BonusScenes
         }
         Set(core, "_StageObjAry", stages);
         Set(core, "_ItemSetAry", sets);
-        Set(core, "_ItemSet", sets.GetValue(0));
+        Swap(core, "_ItemSet", sets.GetValue(0));
         Set(core, "GameStageOfCredit", new[] { 1, 2, 3, 4 });
-        Set(core, "_Life", null);
+        Swap(core, "_Life", null);
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "MarcoPolo_Comment");
     };
 
@@ -254,7 +257,7 @@ public static class BonusScenes
         Still(spin, "UISpriteAnimationPlus");
         Set(anim, "_WheelObj", spin);
         Set(wheelSet, "ScoreAnimation", anim);
-        Set(core, "_ItemSet", wheelSet);
+        Swap(core, "_ItemSet", wheelSet);
 
         var pickSet = MoItemSet(stage2, 3);
         for (int i = 1; i <= 3; i++)
@@ -271,13 +274,11 @@ public static class BonusScenes
             Set(item, "_Score", AddC(score, "MoScore"));
             Set(item, "_ItemObj", figure);
         }
-        Set(core, "_ItemSet2", pickSet);
+        Swap(core, "_ItemSet2", pickSet);
         stage2.SetActive(false);
 
         AddC(Child(((Component)Get(core, "_TotalWin")).gameObject, "Label"), "UILabelPlus");
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_EnterSceneObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_ExitSceneObj"), core.gameObject, "OnClose");
+        Frame(core, "_EnterSceneObj", "_ExitSceneObj");
         var result = (GameObject)Get(core, "_ResultObj");
         Window(result, core.gameObject);
         var page = Child(result, "Page");
@@ -370,10 +371,184 @@ public static class BonusScenes
             figure.gameObject.SetActive(false);
             ((System.Collections.IList)Get(core, "_Characters")).Add(figure);
         }
-        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
-        Cutscene((GameObject)Get(core, "_StartCutObj"), core.gameObject, "NextStep");
-        Cutscene((GameObject)Get(core, "_EndCutObj"), core.gameObject, "OnClose");
+        Frame(core, "_StartCutObj", "_EndCutObj");
         ResultPage((GameObject)Get(core, "_ResultObj"), core.gameObject, "FIFA_BG_PageComment");
+    }
+
+    /// <summary>
+    /// G27 (GladiatorBgMainControl, on "MainControl"): twelve weapons on the choice board (each its sprite, value and
+    /// kind marks), the board's and the round's animations, the screen block, and the result board with its start button.
+    /// </summary>
+    public static void Gladiator(Scene s)
+    {
+        var core = Root(s, "GladiatorBgMainControl");
+        var board = (GameObject)Get(core, "m_ObjMainChoice");
+        AddC(board, "UnityEngine.Animation");
+        var objs = new GameObject[12];
+        var btns = Array.CreateInstance(SceneTable.FindType("GladiatorBgChoiceBtn"), 12);
+        for (int i = 0; i < 12; i++)
+        {
+            objs[i] = Part(board, "Choice" + (i + 1), "UnityEngine.BoxCollider");
+            var btn = AddC(objs[i], "GladiatorBgChoiceBtn");
+            Set(btn, "m_iChoiceNum", i);
+            Set(btn, "m_BtnSprite", AddC(objs[i], "UISprite"));
+            Set(btn, "m_ScoreLabel", AddC(Child(objs[i], "Score"), "UILabel"));
+            Set(btn, "m_KindObjs", new[] { Child(objs[i], "Beast"), Child(objs[i], "Win"), Child(objs[i], "Next") });
+            btns.SetValue(btn, i);
+        }
+        Set(core, "m_ObjChoiceAry", objs);
+        Set(core, "m_ChoiceBtnAry", btns);
+        Set(Get(core, "m_MainChoice"), "m_ChoiceBtns", btns);
+        AddC((GameObject)Get(Get(core, "m_RoundStage"), "m_MainRound"), "UnityEngine.Animation");
+        Still((GameObject)Get(core, "m_ObjChoiceScreenBlock"), "TweenAlpha");
+
+        var result = AddC(Child((GameObject)Get(core, "m_ObjBonusTable"), "ResultBoard"), "GladiatorBgResultBoard");
+        Set(result, "m_WindowEffect", AddC(result.gameObject, "WindowEffect"));
+        Set(result, "m_TotalWin", AddC(Child(result.gameObject, "TotalWin"), "UILabelPlus"));
+        Set(result, "m_WinRule", AddC(Child(result.gameObject, "WinRule"), "UILabelPlus"));
+        Button(Child(result.gameObject, "Start"), core.gameObject, "OnMsgStartClick");
+        Swap(core, "m_ResultBoard", result);
+        Swap(core, "m_ObjEndMessageTable", result.gameObject);
+    }
+
+    /// <summary>
+    /// G30 (ThreePigsBgMainControl): the three houses' pieces as buttons (stage and piece number), the 3D zone's
+    /// animated objects (the wolf, the houses, the pigs, the score boxes), the score boards over the pieces with their
+    /// marks, and the result table with its button back.
+    /// </summary>
+    public static void ThreePigs(Scene s)
+    {
+        var core = Root(s, "ThreePigsBgMainControl");
+        Root(s, "AudioManager").gameObject.SetActive(true);   // the core's Awake finds it by name
+        var zone = (Component)Get(core, "m_ThreePigsBg3DZoneMain");
+        foreach (var f in new[] { "m_ObjPigAry", "m_ObjThrowOneAry", "m_ObjThrowTwoAry", "m_ObjTakeThreePigsAry", "m_ObjStage" })
+            Set(zone, f, new[] { Child(zone.gameObject, f + 0), Child(zone.gameObject, f + 1), Child(zone.gameObject, f + 2) });
+        foreach (var f in zone.GetType().GetFields())
+            foreach (var go in f.GetValue(zone) is GameObject one ? new[] { one } : f.GetValue(zone) as GameObject[] ?? new GameObject[0])
+                AddC(go, "UnityEngine.Animation");
+
+        var suit = Get(core, "m_ThreePigsBgMainSelectSuit");
+        var boardType = SceneTable.FindType("ThreePigsBgMainSelectSuit+StageBoard");
+        var boards = Array.CreateInstance(boardType, 4);
+        string[] houses = { "m_ObjGrassHouseBtnAry", "m_ObjWoodHouseBtnAry", "m_ObjBrickHouseBtnAry" };
+        for (int h = 0; h < 3; h++)
+        {
+            var btns = (GameObject[])Get(core, houses[h]);
+            var board = Activator.CreateInstance(boardType);
+            var root = Child(((Component)suit).gameObject, "Stage" + (h + 1));
+            var labels = new UILabel[btns.Length];
+            var canSelect = new GameObject[btns.Length];
+            var selected = new GameObject[btns.Length];
+            for (int i = 0; i < btns.Length; i++)
+            {
+                AddC(btns[i], "UnityEngine.BoxCollider");
+                var btn = AddC(btns[i], "ThreePigsBgChoiceBtn");
+                Set(btn, "m_iStage", h + 1);
+                Set(btn, "m_iChoiceNum", i);
+                labels[i] = (UILabel)AddC(Child(root, "Score" + i), "UILabel");
+                (canSelect[i] = Child(root, "CanSelect" + i)).SetActive(false);
+                (selected[i] = Child(root, "Selected" + i)).SetActive(false);
+            }
+            Set(board, "m_Root", root);
+            Set(board, "m_ScoreLabels", labels);
+            Set(board, "m_CanSelectMarks", canSelect);
+            Set(board, "m_SelectedMarks", selected);
+            boards.SetValue(board, h + 1);
+        }
+        Set(suit, "m_Stages", boards);
+        var table = (GameObject)Get(core, "ResultTable");
+        Set(Get(core, "m_ThreePigsBgResultControl"), "m_objResultTable", table);
+        Button(Child(table, "OK"), core.gameObject, "EndGame");
+    }
+
+    /// <summary>
+    /// G08 (LostMain): the board's sixteen squares (each its points), the player with its balloon and the thief (both
+    /// stepping by clips), the four events (a scale tween, then a fade that calls the core back), the three move buttons
+    /// on their platform, the final chests on their timeline, one life, the cutscenes and the result page.
+    /// </summary>
+    public static void Lost(Scene s)
+    {
+        var core = Root(s, "LostMain");
+        var go = core.gameObject;
+        var bonus = (Component)Get(core, "_Bonus");
+        for (int i = 0; i <= 15; i++)
+        {
+            ((System.Collections.IList)Get(bonus, "_AllBonusObj")).Add(ScoreLabel(Child(bonus.gameObject, "Square" + i), "LostScore", go, "OnAddBonus").gameObject);
+            ((System.Collections.IList)Get(bonus, "Score")).Add(0);
+        }
+        var player = (Component)Get(core, "_Player");
+        AddC(player.gameObject, "UnityEngine.Animation");
+        Set(player, "_Player", Part(player.gameObject, "Icon", "UISprite"));
+        var balloon = Part(player.gameObject, "Balloon", "TweenPosition");
+        AddC(Child(balloon, "Sprite"), "UISprite");
+        Set(player, "_AirBallon", balloon);
+        var thief = (Component)Get(core, "_Thief");
+        AddC(thief.gameObject, "UnityEngine.Animation");
+        Set(thief, "_Thief", Part(thief.gameObject, "Icon", "UISprite"));
+
+        var events = (Component)Get(core, "_Events");
+        foreach (var (field, end) in new[] { ("_START", "OnStartEventEnd"), ("_STAR", "OnStarEventEnd"), ("_BADEND", "OnBadEnd"), ("_HAPPYEND", "OnHappyEnd") })
+        {
+            var ev = (GameObject)Get(events, field);
+            var tweens = field == "_BADEND" ? Child(ev, "Tweens") : ev;   // the bad end keeps its tweens on a child
+            var scale = Still(tweens, "TweenScale");
+            Set(scale, "eventReceiver", events.gameObject);
+            Set(scale, "callWhenFinished", "OnEventEnd");
+            var fade = Still(tweens, "TweenAlphaTo");
+            Set(fade, "eventReceiver", go);
+            Set(fade, "callWhenFinished", end);
+            ev.SetActive(false);
+        }
+
+        var platform = (Component)Get(core, "_ButtonPlatform");
+        var buttons = (Array)Get(platform, "_Buttons");
+        for (int i = 0; i < buttons.Length; i++)
+        {
+            var button = (Component)buttons.GetValue(i);
+            AddC(button.gameObject, "UnityEngine.BoxCollider");
+            Set(button, "ID", i);
+            Set(button, "_Platform", platform);
+            AddC((GameObject)Get(button, "_Image"), "UISprite");
+            var label = (GameObject)Get(button, "_Label");
+            AddC(label, "UILabel");
+            Still(label, "TweenAlpha");
+        }
+
+        // The final chests: a timeline whose part for each chest plays its opening and ends the bonus (OnBonusEnd).
+        var final = (GameObject)Get(core, "_FinalBonus");
+        var timeline = Still(final, "UITimeLine");
+        Set(timeline, "Length", 700);
+        Set(timeline, "StopFrames", new[] { 220, 440, 660 });
+        var frameType = SceneTable.FindType("UITimeLine+FrameEvent");
+        var frames = Array.CreateInstance(frameType, 6);
+        for (int i = 0; i < 6; i++)
+        {
+            var e = Activator.CreateInstance(frameType);
+            Set(e, "Frame", i < 3 ? 60 + 220 * i : 220 * (i - 2));
+            Set(e, "Method", i < 3 ? "OpenChestSE" : "OnBonusEnd");
+            frames.SetValue(e, i);
+        }
+        Set(timeline, "Events", frames);
+        var finalBonus = AddC(final, "LostFinalBonus");
+        var chests = (System.Collections.IList)Activator.CreateInstance(((System.Reflection.FieldInfo)Member(finalBonus.GetType(), "_TreasureChests")).FieldType);
+        for (int i = 0; i < 3; i++)
+        {
+            var chest = AddC(Part(final, "Chest" + (i + 1), "UnityEngine.BoxCollider"), "LostChest");
+            Set(chest, "_BonusLabel", AddC(Child(chest.gameObject, "Bonus"), "UILabel"));
+            Set(chest, "_Treasure", AddC(Child(chest.gameObject, "Treasure"), "UISprite"));
+            chests.Add(chest);
+        }
+        Set(finalBonus, "_TreasureChests", chests);
+        final.SetActive(false);
+
+        var life = (Component)Get(core, "_Life");
+        Set(life, "_AllLifeObj", Sprites(life.gameObject, "Life", 1));
+        Frame(core, "_StartCutObj", "_EndCutObj");
+        var music = (System.Collections.IList)Get(Root(s, "AudioManager"), "BGMList");   // a piece for each state, as SELECT logs it
+        for (int i = 0; i <= 10; i++) music.Add(Activator.CreateInstance(typeof(AudioClip), true));
+        var result = (GameObject)Get(core, "_ResultObj");
+        Set(ResultPage(result, go, "LostPageComment"), "_Main", go);
+        AddC(Child(result, "Ending"), "NGUISpriteChange");
     }
 
     /// <summary>A pumpkin's part, pointed at its pumpkin (_SelectNode).</summary>
@@ -381,6 +556,14 @@ public static class BonusScenes
     {
         if (part.GetType().GetField("_SelectNode") != null) Set(part, "_SelectNode", item);
         return part;
+    }
+
+    /// <summary>The bonus's frame: its comment window and its enter and exit cutscenes, which move the core on.</summary>
+    static void Frame(Component core, string enterCut, string exitCut)
+    {
+        Window((GameObject)Get(core, "_CommentObj"), core.gameObject);
+        Cutscene((GameObject)Get(core, enterCut), core.gameObject, "NextStep");
+        Cutscene((GameObject)Get(core, exitCut), core.gameObject, "OnClose");
     }
 
     /// <summary>

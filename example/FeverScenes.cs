@@ -116,6 +116,25 @@ public static class FeverScenes
         Put(fever, "m_Alice", alice);
     }
 
+    /// <summary>The scene's music and sound entries (MonoSingleton&lt;BgmManager&gt;), each with its source and volume tween.</summary>
+    static Component Bgm(params string[] ids)
+    {
+        var bgm = AddC(new GameObject("BgmManager"), "BgmManager");
+        var field = (System.Reflection.FieldInfo)Member(bgm.GetType(), "m_bgmAudioParamArray");
+        var entries = System.Array.CreateInstance(field.FieldType.GetElementType(), ids.Length);
+        for (int i = 0; i < ids.Length; i++)
+        {
+            var entry = System.Activator.CreateInstance(entries.GetType().GetElementType());
+            var source = Part(bgm.gameObject, ids[i], "AudioSource", "TweenVolume");
+            Set(entry, "m_id", ids[i]);
+            Set(entry, "m_audioSource", source.GetComponent("AudioSource"));
+            Set(entry, "m_tweenVolume", source.GetComponent("TweenVolume"));
+            entries.SetValue(entry, i);
+        }
+        field.SetValue(bgm, entries);
+        return bgm;
+    }
+
     // G12 GodOfWild: the dark and normal backgrounds and frames it fades between, the spin-count bar, its music, the
     // timeline of its dark-background animation and a fever wild over each cell (wheel * 5 + row).
     public static void G12(Scene scene)
@@ -247,6 +266,18 @@ public static class FeverScenes
         Put(fever, "m_Fires", fires);
     }
 
+    // G30 ThreePigs: the fever's own spin button (a tap spins) and unlock button, the swipe area that also spins, the
+    // music and the share panel.
+    public static void G30(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "ThreePigsMgFeverMainControl");
+        var go = fever.gameObject;
+        foreach (var f in new[] { "m_ObjSpinButton", "m_ObjUnlockedWildButton" }) Put(fever, f, Part(go, f, "BoxCollider"));
+        Put(fever, "m_SliceInput", AddC(Part(go, "SliceInput", "BoxCollider"), "SliceInputHandler"));
+        Put(fever, "m_AudioManager", Audio(scene));
+    }
+
     // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
     // the origin and fever backgrounds, a lock frame and a shine over each cell, wheel * 5 + row) and a diamond over
     // each cell that shows its amount.
@@ -344,6 +375,105 @@ public static class FeverScenes
         var plusWildGo = ((Component)plusWild).gameObject;
         Put(plusWild, "m_BackGroundObj", Part(plusWildGo, "m_BackGroundObj", "UISprite", "TweenAlpha"));
         Put(plusWild, "m_CoverSpriteObj", Part(plusWildGo, "m_CoverSpriteObj", "TweenPosition"));
+    }
+
+    // G38 Volcano: its fever symbol (the bonus), the Ver2 reels' animation covers, the fever background it fades in,
+    // the music, a sticky wild over each cell of rows 1..4 (reel * 4 + row - 1), its start button and the share panel.
+    public static void G38(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "G38_Volcano_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "iFeverID", 3);
+        var manager = Root(scene, "WheelManager");
+        Put(manager, "SymbolAnimCovers", Covers(scene, manager.gameObject, 6, 600, 200));
+        Put(fever, "m_FeverBGObj", Part(go, "m_FeverBGObj", "UISprite", "TweenAlpha"));
+        Put(fever, "m_FeverAudioManager", Audio(scene, "FeverAudio"));
+        var wilds = new GameObject[20];
+        for (int i = 0; i < 20; i++)
+        {
+            wilds[i] = Part(go, "StickyWild" + i, "UISprite", "UISpriteAnimationPlus", "G38_Volcano_FeverGame_FeatureSymbol");
+            wilds[i].transform.localPosition = new Vector3(-400 + 200 * (i / 4), 400 - 200 * (i % 4), 0);
+            wilds[i].SetActive(false);
+        }
+        Put(fever, "m_StickyWild", wilds);
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
+    }
+
+    // G35 ThreeKingdoms: a fever symbol, a tip and a frame over each cell (column * 3 + row), the fever reel it drops
+    // in, the overall win board and the music.
+    public static void G35(Scene scene)
+    {
+        Bgm("FeverGameBgm", "feverBingo", "feverMarkup", "FeverResultBgm");
+        var fever = Root(scene, "G35_FeverGame");
+        var go = fever.gameObject;
+        var symbols = (System.Collections.IList)Get(fever, "_FeverSymbols");
+        var tips = (System.Collections.IList)Get(fever, "_FeverTips");
+        var frames = (System.Collections.IList)Get(fever, "_FeverFrames");
+        for (int c = 0; c < 15; c++)
+        {
+            symbols.Add(AddC(Part(go, "FeverSymbol" + c, "UISprite", "UISpriteAnimationPlus"), "G35_FeverSymbol"));
+            var tip = AddC(Part(go, "FeverTip" + c), "G35_MG_FeverTip");
+            Set(tip, "_TipSprite", Part(tip.gameObject, "Tip", "UISprite", "UISpriteAnimationPlus").GetComponent("UISprite"));
+            tips.Add(tip);
+            frames.Add(Part(go, "FeverFrame" + c, "UISprite").GetComponent("UISprite"));
+        }
+        var reel = AddC(Part(go, "FeverReel", "TweenPosition", "TweenScale"), "G35_MG_FeverReel");
+        Set(reel, "_Reel", Part(reel.gameObject, "Reel", "UISprite", "UISpriteAnimationPlus"));
+        Set(reel, "_Effect", Part(reel.gameObject, "Effect", "UISprite", "UISpriteAnimationPlus"));
+        Put(fever, "_FeverReelObj", reel);
+        var overall = AddC(Part(go, "OverallNumber", "TweenScale"), "G35_MG_OverallNumber");
+        Set(overall, "_Win", Part(overall.gameObject, "Win", "UISprite"));
+        Set(overall, "_Number", Part(overall.gameObject, "Number", "UILabel"));
+        Set(overall, "_DarkScreen", Part(overall.gameObject, "DarkScreen", "UISprite"));
+        Put(fever, "_OverNumberObj", overall);
+    }
+
+    // G34 MaxBoxZombies: the fever symbols of reels 2, 3, 4, the spin-count bar, the fever's opening animation and dark
+    // cover, the result page and its button, and its sounds (the win line sounds of the fever and of the main game
+    // are entries 5 and 6).
+    public static void G34(Scene scene)
+    {
+        var fever = Root(scene, "G34_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "FeverSymbolID", new[] { 4, 5, 6 });
+        var bar = AddC(Part(go, "FeverBar", "TweenPosition"), "G34_FeverBar");
+        Set(bar, "_content", Part(bar.gameObject, "Content", "UILabelPlus").GetComponent("UILabelPlus"));
+        Put(fever, "_FeverGameBar", bar);
+        Put(fever, "_FeverBeginAnim", Part(go, "_FeverBeginAnim", "UISprite", "UISpriteAnimationPlus", "TweenAlpha"));
+        Put(fever, "_DarkScreenAnim", Part(go, "_DarkScreenAnim", "UISprite", "TweenAlpha"));
+        var page = AddC(Part(go, "ResultPage"), "ResultMsg");
+        Set(page, "m_WinLabel", Part(page.gameObject, "Win", "UILabel").GetComponent("UILabel"));
+        Button(page.gameObject, "OK", go, "ClickMsgButton");
+        Put(fever, "_ResultPage", page);
+        Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
+    }
+
+    // G27 Gladiator: the reels' animation covers, the music, the sword over each reel with its animation, the start
+    // button shown when the fever wins again, and the share panel that shows its total.
+    public static void G27(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "GladitorFeverMain");
+        var go = fever.gameObject;
+        Put(fever, "m_AudioManager", Audio(scene));
+        foreach (GameObject sword in (GameObject[])Get(Get(fever, "m_SwordControl"), "m_ObjSwordMain")) AddC(sword, "Animation");
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
+    }
+
+    // G28 Easter: its fever symbol, the rainbow cover that locks each reel, and the share panel that shows its total.
+    public static void G28(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "Easter_FeverGame");
+        Set(fever, "FeverSymbolID", 4);
+        var covers = (System.Collections.IList)Get(fever, "_FeverCoverAry");
+        for (int i = 0; i < 5; i++) covers.Add(AddC(Part(fever.gameObject, "Cover" + i, "Animator", "SpriteRenderer"), "Easter_RainbowCover"));
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

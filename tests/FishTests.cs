@@ -50,12 +50,13 @@ public class FishGameTests
     }
 
     [Fact]
-    public void A_player_enters_the_fish_game_by_taps_sits_at_a_table_shoots_and_a_caught_fish_pays_its_odds()
+    public void A_player_enters_the_fish_game_by_taps_plays_at_a_table_for_minutes_and_a_caught_fish_pays_its_odds()
     {
         var server = EnterFishTable();
         try
         {
-            CatchAFish(server);
+            // The table plays on for minutes: no lost connection, the socket kept alive.
+            CatchAFish(server, 180f);
             Assert.True(GameClient.Instance.IsConnected, "the table's socket closed");
             Assert.False(UnityEngine.SceneManagement.SceneManager.GetSceneByName("DisConnectScene").isLoaded, "the lost-connection message shows");
             Assert.Equal(GameLogic_Lobby.GameSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
@@ -106,8 +107,229 @@ public class FishGameTests
         Assert.True(fish.Odds > 0);
         Assert.Equal(fish.Odds * game.getMainPlayer().bet_value, fish.Wins);
         // The seat's balance follows the server's: each shot's bet off, each catch's win on.
-        Assert.True(Host.RunUntil(() => game.getMainPlayer().coin == server.BalanceOf(arkId).Value, 10f), "client " + game.getMainPlayer().coin + " server " + server.BalanceOf(arkId).Value + " bet " + game.getMainPlayer().bet_value);
+        AssertCoinsInStep(server);
         Assert.True(charged, "no shot was charged");
+    }
+
+    // ------------------------------------------------------------------ weapons
+
+    /// <summary>A tap on a button of the player's own seat panel.</summary>
+    static void TapSeat(string name)
+    {
+        var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+        seat.transform.Find(name).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    [Fact]
+    public void The_bet_buttons_a_bet_upgrade_for_gems_and_the_weapon_list_run_against_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The seat's bet buttons step through its bet list (the server answers the bet, and keeps it).
+            TapSeat("AddBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 20, 5f));
+            TapSeat("MinusBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
+
+            // A bet upgrade takes gems for the next level and pays its gold; the weapon list shows it open.
+            var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
+            int level = -1;
+            JSON[] list = null;
+            weapons.BetUpgradeEvent += l => level = l;
+            weapons.WeaponListEvent += l => list = l;
+            weapons.onPressBetUpgrade();
+            Assert.True(Host.RunUntil(() => level >= 0, 5f));
+            Assert.Equal(4, level);
+            Assert.Equal(50 - 20, me.gem);
+            AssertCoinsInStep(server);
+            weapons.onGunInfo();
+            Assert.True(Host.RunUntil(() => list != null, 5f));
+            Assert.Equal(5, list.Count(w => w.ToBoolean("unlocked")));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    // ------------------------------------------------------------------ jackpots
+
+    [Fact]
+    public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
+            for (int i = 0; i < 6 && me.bet_value < 100; i++)
+            {
+                TapSeat("AddBet");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(100, me.bet_value);
+            int won = 0;
+            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+            Press(target.transform.position);
+            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            // One's own win shows its board; the panel's button opens the winners' list, this player first.
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
+            Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
+            Assert.Equal(me.name, first.transform.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(won.ToString("N0"), first.transform.Find("m_AwardText").GetComponent<UnityEngine.UI.Text>().text);
+            // The marquee's board tells the win.
+            var marquee = new MarqueeSystem();
+            marquee.SetArkClient(NetworkConnt.Instance.ArkClient);
+            System.Collections.Queue lines = null;
+            marquee.SetEvent(q => lines = q, null, null);
+            marquee.get_board_marq();
+            Assert.True(Host.RunUntil(() => lines != null, 5f));
+            Assert.Contains(me.name + " won " + won.ToString("N0"), lines.Cast<string>());
+
+            // Back in the table-game lobby the fish game's enter panel lists the winner (GET_TS_JP_WINNER).
+            GameLogic_Lobby.Instance.GotoUnloadScene();
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f));
+            Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
+            Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<JPWinnerBoxCtrl>().Length > 0, 10f), "no winners on the enter panel");
+            Assert.Contains(("GET_TS_JP_WINNER", 0), GameFixture.Commands());
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
+    // ------------------------------------------------------------------ skills
+
+    /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
+    static SkillModel RunningSkill(string skill)
+    {
+        string name = SkillSystem.GetObjectName(skill, GameClient.Instance.getGameSystem().getMainPlayerSeat());
+        return GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().FirstOrDefault(m => m.name == name);
+    }
+
+    /// <summary>The seat's coins come to the server's once what is pending settles (a skill's last answer, or the client's own
+    /// 60-second expiry of a charge it holds).</summary>
+    static void AssertCoinsInStep(GameServer.Server server)
+    {
+        var me = GameClient.Instance.getGameSystem().getMainPlayer();
+        string arkId = PlayerData.Instance.m_sAutoID;
+        // (A skill crab of the sea caught on the way has its weapon fired by a tap, and its skill runs out first.)
+        Assert.True(Host.RunUntil(() =>
+        {
+            TapSpecialShoot();
+            return me.coin == server.BalanceOf(arkId).Value && new[] { "Drill", "Electric", "Bomb" }.All(k => RunningSkill(k) == null);
+        }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
+    }
+
+    /// <summary>A skill weapon that waits for the player (the drill, the electric gun) is fired by a tap on its shoot button.</summary>
+    static void TapSpecialShoot()
+    {
+        TapSeat("SpecialWeaponShoot");
+    }
+
+    /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
+    static void CatchReleased(GameServer.Server server, int type, int feature = 0)
+    {
+        int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
+        Fish2D fish = null;
+        Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come");
+        // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
+        // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
+        // fires a skill weapon that waits for one).
+        int frames = 0;
+        Assert.True(Host.RunUntil(() =>
+        {
+            if (!fish.IsAttackable()) return true;
+            if (frames++ % 30 == 0)
+            {
+                TapSpecialShoot();
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                Press(fish.transform.position);
+            }
+            else Drag(fish.transform.position);
+            return false;
+        }, 40f), "the released fish " + type + "/" + feature + " was not caught");
+        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+    }
+
+    [Fact]
+    public void The_skill_bars_lock_freeze_summon_and_laser_are_used_by_taps_and_charged_by_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
+            foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+            {
+                Host.Run(1f);     // taps apart, as a player's are
+                var icon = GameObject.Find("Skill" + skill);
+                icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
+                if (skill == "Lock" || skill == "Freeze")
+                    Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+            }
+            var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+            Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
+            // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
+            // the client holds for the laser's hits settle at a shot after their minute).
+            Host.Run(75f);
+            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+            Host.Step(3);
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            AssertCoinsInStep(server);
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_caught_drill_bomb_or_laser_crab_runs_its_skill_and_pays_with_its_last_answer()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
+            foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+            {
+                CatchReleased(server, type);
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                // The drill and the electric gun fire at a tap on the seat's shoot button.
+                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
+                AssertCoinsInStep(server);
+            }
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_caught_wind_fish_flash_fish_or_flash_shark_sweeps_the_sea_and_pays()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var pace = Host.RealTimePerFrame;
+            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+            // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
+            foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+            {
+                CatchReleased(server, type, feature);
+                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                AssertCoinsInStep(server);
+            }
+            Host.RealTimePerFrame = pace;
+        }
+        finally { LeaveToLobby(); }
     }
 
     // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)

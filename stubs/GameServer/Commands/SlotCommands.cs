@@ -146,6 +146,7 @@ namespace GameServer.Commands
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
             }
+            // a forced round is drawn alone: the spin starts no other round with it
             while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
             {
@@ -157,6 +158,9 @@ namespace GameServer.Commands
                 trigger = Triggers(s, buffer, outcome);
             }
             Features.Keep(s, feature);
+            // free spins a test forced run alone: they start no other round (and no more free spins)
+            if (dev == 2) s.ForcedFree = true;
+            else if (free && s.ForcedFree) trigger = default;
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
             s.LastBuffer = buffer;
@@ -168,6 +172,7 @@ namespace GameServer.Commands
             if (free)
             {
                 s.FreeLeft--;
+                s.ForcedFree &= s.FreeLeft > 0;
                 s.FreeWin += win;
             }
             else if (tour == null)
@@ -256,7 +261,8 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 : dev == 3 ? t.Bonus : t.Fever;
+            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+                : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
         {
@@ -289,6 +295,8 @@ namespace GameServer.Commands
         {
             var s = c.P.Slot;
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game won");
+            // the bonus scene starts from its beginning: a bonus left midway is dealt again, so client and server stay in step
+            if (s.Bonus.Played) s.Bonus = BonusGame.Create(s.GameId, s.Bonus.BetPerLine, s.Bonus.TotalBet, s.Bonus.Symbols, c.Rng);
             var data = new JsonObject
             {
                 ["bonus_id"] = BonusGame.Recovery,
@@ -305,6 +313,7 @@ namespace GameServer.Commands
             if (s?.Bonus == null) return Reply.Error(Status.Failed, "no bonus game running");
             var selection = c.D.Obj("selection") ?? new JsonObject();
             int id = s.Bonus.Step(selection.Int("bonus_id", 1), selection.Arr("bonus_map"), out var map);
+            s.Bonus.Played = true;
             if (s.Bonus.Done)
             {
                 double win = s.Bonus.Win;
@@ -313,6 +322,8 @@ namespace GameServer.Commands
                 else c.P.Balance += win;
                 c.P.TotalWin += win;
                 c.P.MaxBonusWin = Math.Max(c.P.MaxBonusWin, win);
+                s.FreeLeft += s.Bonus.FreeSpins;
+                s.FreeTotal += s.Bonus.FreeSpins;
                 s.Bonus = null;
             }
             var data = new JsonObject
@@ -353,7 +364,10 @@ namespace GameServer.Commands
                 f.AddSpins(1);
             }
 
-            var (kind, map) = f.Next(c.Rng, choose, out bool finished);
+            double cost = f.Cost(choose);
+            if (cost > c.P.Balance) return Reply.Error(Status.NoCoins, "not enough coins");
+            c.P.Balance -= cost;
+            var (kind, map) = f.Next(f.Rng, choose, out bool finished);
             var data = new JsonObject
             {
                 ["fever_id"] = kind,
