@@ -67,10 +67,11 @@ public class BonusTests
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
         Assert.True(UICamera.Click(result));
         string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
-            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f),
-            "the main game did not come back; " + GameFixture.LastLines(10));
-        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+        Func<bool> back = () => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
+            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin();
+        Assert.True(Host.RunUntil(back, 60f), "the main game did not come back; " + GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => back() && GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID) == PlayerData.Instance.m_dMoneyNum, 60f),
+            "the main game's balance is not the server's");
     }
 
     [Fact]
