@@ -117,7 +117,7 @@ public static class FeverScenes
     }
 
     /// <summary>The scene's music and sound entries (MonoSingleton&lt;BgmManager&gt;), each with its source and volume tween.</summary>
-    static void Bgm(params string[] ids)
+    static Component Bgm(params string[] ids)
     {
         var bgm = AddC(new GameObject("BgmManager"), "BgmManager");
         var field = (System.Reflection.FieldInfo)Member(bgm.GetType(), "m_bgmAudioParamArray");
@@ -132,6 +132,7 @@ public static class FeverScenes
             entries.SetValue(entry, i);
         }
         field.SetValue(bgm, entries);
+        return bgm;
     }
 
     // G12 GodOfWild: the dark and normal backgrounds and frames it fades between, the spin-count bar, its music, the
@@ -263,6 +264,18 @@ public static class FeverScenes
         }
         Put(fever, "m_Features", features);
         Put(fever, "m_Fires", fires);
+    }
+
+    // G30 ThreePigs: the fever's own spin button (a tap spins) and unlock button, the swipe area that also spins, the
+    // music and the share panel.
+    public static void G30(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "ThreePigsMgFeverMainControl");
+        var go = fever.gameObject;
+        foreach (var f in new[] { "m_ObjSpinButton", "m_ObjUnlockedWildButton" }) Put(fever, f, Part(go, f, "BoxCollider"));
+        Put(fever, "m_SliceInput", AddC(Part(go, "SliceInput", "BoxCollider"), "SliceInputHandler"));
+        Put(fever, "m_AudioManager", Audio(scene));
     }
 
     // G31 IntoTheMine: the fever's transit (the lamp it crossfades, the top bars it fades between, the reels drawn on
@@ -416,6 +429,51 @@ public static class FeverScenes
         Set(overall, "_Number", Part(overall.gameObject, "Number", "UILabel"));
         Set(overall, "_DarkScreen", Part(overall.gameObject, "DarkScreen", "UISprite"));
         Put(fever, "_OverNumberObj", overall);
+    }
+
+    // G34 MaxBoxZombies: the fever symbols of reels 2, 3, 4, the spin-count bar, the fever's opening animation and dark
+    // cover, the result page and its button, and its sounds (the win line sounds of the fever and of the main game
+    // are entries 5 and 6).
+    public static void G34(Scene scene)
+    {
+        var fever = Root(scene, "G34_FeverGame");
+        var go = fever.gameObject;
+        Set(fever, "FeverSymbolID", new[] { 4, 5, 6 });
+        var bar = AddC(Part(go, "FeverBar", "TweenPosition"), "G34_FeverBar");
+        Set(bar, "_content", Part(bar.gameObject, "Content", "UILabelPlus").GetComponent("UILabelPlus"));
+        Put(fever, "_FeverGameBar", bar);
+        Put(fever, "_FeverBeginAnim", Part(go, "_FeverBeginAnim", "UISprite", "UISpriteAnimationPlus", "TweenAlpha"));
+        Put(fever, "_DarkScreenAnim", Part(go, "_DarkScreenAnim", "UISprite", "TweenAlpha"));
+        var page = AddC(Part(go, "ResultPage"), "ResultMsg");
+        Set(page, "m_WinLabel", Part(page.gameObject, "Win", "UILabel").GetComponent("UILabel"));
+        Button(page.gameObject, "OK", go, "ClickMsgButton");
+        Put(fever, "_ResultPage", page);
+        Put(fever, "_BgmManager", Bgm("FEVER_BeginSE", "FEVER_SpinSE", "FEVER_ResultSE", "3", "4", "WinLineFree", "WinLineNormal"));
+    }
+
+    // G27 Gladiator: the reels' animation covers, the music, the sword over each reel with its animation, the start
+    // button shown when the fever wins again, and the share panel that shows its total.
+    public static void G27(Scene scene)
+    {
+        SharePanel(scene);
+        SymbolCovers(scene);
+        var fever = Root(scene, "GladitorFeverMain");
+        var go = fever.gameObject;
+        Put(fever, "m_AudioManager", Audio(scene));
+        foreach (GameObject sword in (GameObject[])Get(Get(fever, "m_SwordControl"), "m_ObjSwordMain")) AddC(sword, "Animation");
+        var start = Button(go, "StartButton", go, "OnStartSpGameBtnClick");
+        start.SetActive(false);
+        Put(fever, "m_StartSpGameBtn", start);
+    }
+
+    // G28 Easter: its fever symbol, the rainbow cover that locks each reel, and the share panel that shows its total.
+    public static void G28(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "Easter_FeverGame");
+        Set(fever, "FeverSymbolID", 4);
+        var covers = (System.Collections.IList)Get(fever, "_FeverCoverAry");
+        for (int i = 0; i < 5; i++) covers.Add(AddC(Part(fever.gameObject, "Cover" + i, "Animator", "SpriteRenderer"), "Easter_RainbowCover"));
     }
 
     // G24 Xmas: the icicle flashes across the rows, a gift at the left end of each row, the music, the share panel

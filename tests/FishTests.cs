@@ -111,6 +111,99 @@ public class FishGameTests
         Assert.True(charged, "no shot was charged");
     }
 
+    // ------------------------------------------------------------------ weapons
+
+    /// <summary>A tap on a button of the player's own seat panel.</summary>
+    static void TapSeat(string name)
+    {
+        var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+        seat.transform.Find(name).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+    }
+
+    [Fact]
+    public void The_bet_buttons_a_bet_upgrade_for_gems_and_the_weapon_list_run_against_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The seat's bet buttons step through its bet list (the server answers the bet, and keeps it).
+            TapSeat("AddBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 20, 5f));
+            TapSeat("MinusBet");
+            Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
+
+            // A bet upgrade takes gems for the next level and pays its gold; the weapon list shows it open.
+            var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
+            int level = -1;
+            JSON[] list = null;
+            weapons.BetUpgradeEvent += l => level = l;
+            weapons.WeaponListEvent += l => list = l;
+            weapons.onPressBetUpgrade();
+            Assert.True(Host.RunUntil(() => level >= 0, 5f));
+            Assert.Equal(4, level);
+            Assert.Equal(50 - 20, me.gem);
+            AssertCoinsInStep(server);
+            weapons.onGunInfo();
+            Assert.True(Host.RunUntil(() => list != null, 5f));
+            Assert.Equal(5, list.Count(w => w.ToBoolean("unlocked")));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    // ------------------------------------------------------------------ jackpots
+
+    [Fact]
+    public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
+            for (int i = 0; i < 6 && me.bet_value < 100; i++)
+            {
+                TapSeat("AddBet");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(100, me.bet_value);
+            int won = 0;
+            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+            Press(target.transform.position);
+            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            // One's own win shows its board; the panel's button opens the winners' list, this player first.
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
+            Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
+            Assert.Equal(me.name, first.transform.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(won.ToString("N0"), first.transform.Find("m_AwardText").GetComponent<UnityEngine.UI.Text>().text);
+            // The marquee's board tells the win.
+            var marquee = new MarqueeSystem();
+            marquee.SetArkClient(NetworkConnt.Instance.ArkClient);
+            System.Collections.Queue lines = null;
+            marquee.SetEvent(q => lines = q, null, null);
+            marquee.get_board_marq();
+            Assert.True(Host.RunUntil(() => lines != null, 5f));
+            Assert.Contains(me.name + " won " + won.ToString("N0"), lines.Cast<string>());
+
+            // Back in the table-game lobby the fish game's enter panel lists the winner (GET_TS_JP_WINNER).
+            GameLogic_Lobby.Instance.GotoUnloadScene();
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f));
+            Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
+            Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<JPWinnerBoxCtrl>().Length > 0, 10f), "no winners on the enter panel");
+            Assert.Contains(("GET_TS_JP_WINNER", 0), GameFixture.Commands());
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
@@ -126,14 +219,18 @@ public class FishGameTests
     {
         var me = GameClient.Instance.getGameSystem().getMainPlayer();
         string arkId = PlayerData.Instance.m_sAutoID;
-        Assert.True(Host.RunUntil(() => me.coin == server.BalanceOf(arkId).Value, 70f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
+        // (A skill crab of the sea caught on the way has its weapon fired by a tap, and its skill runs out first.)
+        Assert.True(Host.RunUntil(() =>
+        {
+            TapSpecialShoot();
+            return me.coin == server.BalanceOf(arkId).Value && new[] { "Drill", "Electric", "Bomb" }.All(k => RunningSkill(k) == null);
+        }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
     }
 
     /// <summary>A skill weapon that waits for the player (the drill, the electric gun) is fired by a tap on its shoot button.</summary>
     static void TapSpecialShoot()
     {
-        var shoot = GameObject.Find("SpecialWeaponShoot");
-        if (shoot != null) shoot.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        TapSeat("SpecialWeaponShoot");
     }
 
     /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
@@ -224,7 +321,7 @@ public class FishGameTests
             var pace = Host.RealTimePerFrame;
             Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
             // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-            foreach (var (type, feature, skill) in new[] { (3, 1, "Wind"), (3, 2, "Flash"), (54, 0, "Flash") })
+            foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
             {
                 CatchReleased(server, type, feature);
                 Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");

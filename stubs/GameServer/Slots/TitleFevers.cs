@@ -481,6 +481,179 @@ namespace GameServer.Slots
     }
 
     /// <summary>
+    /// G34 MaxBoxZombies (G34_FeverGame): three spins; every zombie animal (codes 20..24) in rows 1..3 is knifed into a
+    /// wild before the lines pay, and the fever symbols of reels 2, 3, 4 (4, 5, 6) starting it again give three spins
+    /// more. The opening (-1) is fever_id 5 {1 the spin's reels, 2 spins left, 5, 8}; a spin 2 (4 the last) {1 reels,
+    /// 2 spins left, 3 lines, 4 spin win, 5 total win, 6 the knifed cells (rows 3 to 1, the animal's code or -1),
+    /// 7 started again, 8 spins played}; the recovery map 3 {1, 2, 5}.
+    /// </summary>
+    internal sealed class ZombieFever : FeverGame
+    {
+        const int Spins = 3, AnimalMin = 20, AnimalMax = 24;
+
+        protected override void Init(Random rng) { Left = Total = Spins; }
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(1, Columns(View)), Int(2, Left), Float(5, Win), Int(8, Total - Left) };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, OpeningMap());
+            Started = true;
+            View = Draw(rng);
+            var knifed = (int[])View.Clone();
+            var map = new JsonArray();
+            for (int row = 3; row >= 1; row--)
+                map.Add(Js.Ints(Enumerable.Range(0, 5).Select(w =>
+                {
+                    int code = View[w * Set.SymbolsPerReel + row];
+                    if (code < AnimalMin || code > AnimalMax) return -1;
+                    knifed[w * Set.SymbolsPerReel + row] = Set.WildId;
+                    return code;
+                })));
+            Win += Pay(knifed);
+            bool again = FeverTriggers.Check(GameId, Set, View, null, out _);
+            Left += again ? Spins - 1 : -1;
+            Total += again ? Spins : 0;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Ints(1, Columns(View)), Int(2, Left), Ints(3, BingoLines(LastLines)), Float(4, LastWin), Float(5, Win), Ints(6, map),
+                Int(7, again ? 1 : 0), Int(8, Total - Left),
+            });
+        }
+    }
+
+    /// <summary>
+    /// G28 Easter (Easter_FeverGame): a reel showing the fever symbol (code 4) in rows 1..4 locks; the other reels respin
+    /// while each respin locks another reel, and the last board pays its lines. The opening (-1) is fever_id 5, a
+    /// respin 2 (4 the last), the recovery map 3: {1 reels, 2 the reels locked while it spun (five flags), 3 lines,
+    /// 4 the feature's wilds (rows 3 to 1, -1: none), 5 the board's win, 6 total win}.
+    /// </summary>
+    internal sealed class EasterFever : FeverGame
+    {
+        const int FeverSymbol = 4;
+        bool[] _locked;
+
+        bool Shows(int reel) => Enumerable.Range(1, 4).Any(row => View[reel * Set.SymbolsPerReel + row] == FeverSymbol);
+
+        protected override void Init(Random rng) { _locked = Enumerable.Range(0, 5).Select(Shows).ToArray(); }
+
+        JsonArray Map(bool[] locked) => new JsonArray
+        {
+            Ints(1, Columns(View)), Ints(2, new JsonArray(locked.Select(l => (JsonNode)l).ToArray())), Ints(3, BingoLines(LastLines)),
+            Ints(4, Js.List(Enumerable.Range(0, 3).Select(_ => (JsonNode)Js.Ints(Enumerable.Repeat(-1, 5))))), Float(5, LastWin), Float(6, Win),
+        };
+
+        public override JsonArray OpeningMap() => Map(_locked);
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, Map(_locked));
+            Started = true;
+            var before = (bool[])_locked.Clone();
+            View = Draw(rng, c => before[c / Set.SymbolsPerReel]);
+            _locked = Enumerable.Range(0, 5).Select(r => before[r] || Shows(r)).ToArray();
+            Win = Pay(View);
+            finished = _locked.SequenceEqual(before) || _locked.All(l => l);
+            return (finished ? 4 : 2, Map(before));
+        }
+    }
+
+    /// <summary>
+    /// G27 Gladiator (GladitorFeverMain): five spins ("lives"), each with two whole reels of wilds (code 1) drawn for it
+    /// beforehand; three fever symbols (code 2) on the middle reels give three spins more (the fever again). The
+    /// opening (-1) is fever_id 5 {0 spins left, 1 spins, 9 the strips, 11 the next spin's two wild reels}; a spin 2
+    /// (4 the last) {0, 1, 2 total win, 3 reels, 4 reels after the swords, 5 lines, 10 fever again, 11}; the recovery
+    /// map 3 {0, 1, 2, 6 reels, 7 line bet, 8 lines, 9, 11}.
+    /// </summary>
+    internal sealed class GladiatorFever : FeverGame
+    {
+        const int Spins = 5, Wild = 1, FeverSymbol = 2;
+        int[] _wildReels;
+
+        int[] WildReels(Random rng) => Enumerable.Range(0, 5).OrderBy(_ => rng.Next()).Take(2).ToArray();
+
+        protected override void Init(Random rng)
+        {
+            Left = Total = Spins;
+            _wildReels = WildReels(rng);
+        }
+
+        public override JsonArray OpeningMap() => new JsonArray
+        {
+            Int(0, Left), Int(1, Total), Int(2, (int)Win), Ints(6, Columns(View)), Float(7, BetPerLine), Int(8, Lines), Ints(9, Strips(Set)), Ints(11, Js.Ints(_wildReels)),
+        };
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (choose < 0) return (Started ? 3 : 5, new JsonArray { Int(0, Left), Int(1, Total), Ints(9, Strips(Set)), Ints(11, Js.Ints(_wildReels)) });
+            Started = true;
+            View = Draw(rng);
+            foreach (int r in _wildReels)
+                for (int row = 0; row < Set.SymbolsPerReel; row++) View[r * Set.SymbolsPerReel + row] = Wild;
+            Win += Math.Round(Pay(View));
+            bool again = Enumerable.Range(1, 3).Sum(r => Enumerable.Range(1, 3).Count(row => View[r * Set.SymbolsPerReel + row] == FeverSymbol)) >= 3;
+            Left += again ? 2 : -1;
+            Total += again ? 3 : 0;
+            _wildReels = WildReels(rng);
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(0, Left), Int(1, Total), Int(2, (int)Win), Ints(3, Columns(View)), Ints(4, Columns(View)), Ints(5, BingoLines(LastLines)),
+                Int(10, again ? 1 : 0), Ints(11, Js.Ints(_wildReels)),
+            });
+        }
+    }
+
+    /// <summary>
+    /// G30 ThreePigs (ThreePigsMgFeverMainControl): the player buys each spin at the bet; the wilds and fever symbols
+    /// (codes 1, 2) of rows 1..3 lock as wilds, and a spin that locks nothing more (or locks every cell) ends it,
+    /// paying the board's lines; unlocking (999) ends it at once. The first request answers fever_id 5 {4 the locked
+    /// cells (1, each reel's five cells)}; a spin 2 while it goes on, 4 when it ends: {2 total win, 3 reels, 4, 5
+    /// lines}; the recovery map 3 {3, 4}.
+    /// </summary>
+    internal sealed class ThreePigsFever : FeverGame
+    {
+        const int Wild = 1, FeverSymbol = 2, Unlock = 999;
+        bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 3;
+        bool Locked(int cell) => Shown(cell) && View[cell] == Wild;
+
+        void Lock() { for (int c = 0; c < View.Length; c++) if (Shown(c) && View[c] == FeverSymbol) View[c] = Wild; }
+
+        protected override void Init(Random rng) => Lock();
+
+        JsonArray Locks() => Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : 0).ToArray());
+
+        public override JsonArray OpeningMap() => new JsonArray { Ints(3, Columns(View)), Ints(4, Locks()) };
+
+        public override double Cost(int choose) => Started && choose != Unlock ? TotalBet : 0;
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started)
+            {
+                Started = true;
+                return (5, new JsonArray { Ints(4, Locks()) });
+            }
+            if (choose != Unlock)
+            {
+                int locked = Enumerable.Range(0, View.Length).Count(Locked);
+                View = Draw(rng, Locked);
+                Lock();
+                int now = Enumerable.Range(0, View.Length).Count(Locked);
+                finished = now == locked || Enumerable.Range(0, View.Length).Where(Shown).All(Locked);
+            }
+            else finished = true;
+            if (finished) Win = Math.Round(Pay(View));
+            return (finished ? 4 : 2, new JsonArray { Int(2, (int)Win), Ints(3, Columns(View)), Ints(4, Locks()), Ints(5, BingoLines(finished ? LastLines : new List<LineWin>())) });
+        }
+    }
+
+    /// <summary>
     /// G24 Xmas (XmasFeverGame): ten spins. A wild (code 1) in rows 1..3 puts a wizard there; every
     /// spin the wizards step one reel to the left; a wizard on reel 0 breaks its row's icicle and
     /// pays that row's gift. fever_id 2 = a spin {0 result reels, 1 wizard flags, 2 lines, 3 line
