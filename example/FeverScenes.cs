@@ -565,4 +565,79 @@ public static class FeverScenes
         Put(fever, "m_FeverSymbolArray", Cells(go, "FeverSymbol", "UISprite"));
         Put(fever, "m_FeverAudioManager", Audio(scene));
     }
+
+    // G21 AladdinGod: the fever's sounds; the boxes over the three fever symbols (reel * 3 + 3 - row, each with its
+    // faces) and the nine cards to pick (their back, symbol, dark tint and turning animation) on the selecting board; the
+    // picked card's flight to the free spins (a card per place); the free spins' card, dark screen and spin-count bar
+    // (the free spins' own cards over the cells are the feature row's); the share panel the total is shown on.
+    public static void G21(Scene scene)
+    {
+        SharePanel(scene);
+        var fever = Root(scene, "AladdinFeverCore");
+        var go = fever.gameObject;
+        var audio = Audio(scene, "FeverAudioManager");
+        Put(fever, "m_FeverAudioManager", audio);
+
+        var selecting = Part(go, "FeverUIWhileSelecting");
+        var three = Part(selecting, "ScatterThreeChooseOne");
+        var boxes = (Component)AddC(Part(three, "ScatterBoxManager"), "AladdinScatterBoxManager");
+        Set(boxes, "m_FeverAudioManager", audio);
+        var boxList = (List<GameObject>)Get(boxes, "m_ScatterObjectList");
+        for (int i = 0; i < 15; i++)
+        {
+            var box = FillRefs(AddC(Part(three, "ScatterBox" + i, "BoxCollider"), "AladdinScatterBox"));
+            AddC((GameObject)Get(box, "m_PressDarkObj"), "TweenColorAll");
+            boxList.Add(box.gameObject);
+        }
+        Put(fever, "m_ScatterThreeChooseOneObj", three);
+        Put(fever, "m_AladdinScatterBoxManager", boxes);
+
+        var nine = Part(selecting, "ScatterNineChooseOne", "TweenAlpha");
+        var cards = AddC(Part(nine, "ScatterCardManager"), "AladdinScatterCardManager");
+        Set(cards, "m_StageTwoParentObj", nine);
+        Set(cards, "m_FeverAudioManager", audio);
+        var cardList = (List<GameObject>)Get(cards, "m_ScatterCardObjList");
+        for (int i = 0; i < 9; i++)
+        {
+            var card = AddC(Part(nine, "ScatterCard" + i, "BoxCollider", "TweenColorAll", "Animation"), "AladdinScatterCard");
+            card.transform.localPosition = new Vector3(-300 + 300 * (i % 3), 200 - 200 * (i / 3), 0);
+            Set(card, "m_CardBackObj", Part(card.gameObject, "CardBack", "UISprite"));
+            Set(card, "m_SpCardSymbol", CardSymbol(card.gameObject));
+            Set(card, "m_PressDarkColor", new Color32(90, 90, 90, 255));
+            cardList.Add(card.gameObject);
+        }
+        Put(fever, "m_ScatterNineChooseOneObj", nine);
+        Put(fever, "m_AladdinScatterCardManager", cards);
+
+        var free = (Component)Get(fever, "m_AladdinFreeSpinManager");
+        var playing = (GameObject)Get(free, "m_ScatterPlayingObj");
+        var flight = Part(go, "ScatterNineChooseOneTweenEffect");
+        var tween = AddC(Part(go, "CardTweenCtrl"), "AladdinCardTweenCtrl");
+        Set(tween, "m_StageTwoTweenEffectObj", flight);
+        Set(tween, "m_FeverUIWhileSelectingObj", selecting);
+        Set(tween, "m_FeverUIWhilePlayingObj", playing);
+        var flights = (List<GameObject>)Get(tween, "m_ScatterCardTweenObjList");
+        for (int i = 0; i < 9; i++)
+        {
+            var card = AddC(Part(flight, "TweenCard" + i, "TweenPosition", "TweenScale"), "AladdinCardTweenEffect");
+            Set(card, "m_SpCardSymbol", CardSymbol(card.gameObject));
+            flights.Add(card.gameObject);
+        }
+        Put(fever, "m_ScatterNineChooseOneTweenEffectObj", flight);
+        Put(fever, "m_AladdinCardTweenCtrl", tween);
+
+        Put(fever, "m_ScatterPlayingObj", playing);
+        Set(free, "m_SpCardSymbol", CardSymbol(playing));
+        var bar = AddC(Part(playing, "FeverBar"), "AladdinFeverBar");
+        Set(bar, "_content", AddC(Part(bar.gameObject, "Content"), "UILabelPlus"));
+        Put(fever, "m_AladdinFeverBar", bar);
+    }
+
+    /// <summary>A G21 card's symbol: the sprites of the nine card symbols (10..18), picked by code - 10.</summary>
+    static Component CardSymbol(GameObject card)
+    {
+        var symbol = AddC(Part(card, "CardSymbol", "UISprite"), "NGUISpriteChange");
+        for (int i = 0; i < 10; i++) ((List<string>)Get(symbol, "m_sprites")).Add("Card_" + (10 + i));
+        return symbol;
+    }
 }

@@ -56,7 +56,7 @@ public static class Scenes
         SlotScenes.Add(table, "Game18_WeAreHeroines_MG", 17, SlotScenes.Stack.Default, "G18_DataSet", "Heroines_MG_FeverGame").Setup += FeverScenes.G18;
         SlotScenes.Add(table, "Game19_CandyShop_MG", 18, SlotScenes.Stack.Default, "G19_DataSet", "CandyShopFeverGame").Setup += FeverScenes.G19;
         SlotScenes.Add(table, "Game_WildWedding_MG", 19, SlotScenes.Stack.Default, "Wedding_DataSet", "Wedding_FeatureRemote", "Wedding_FreeGame").Setup += FeatureScenes.G20;
-        SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore").Setup += FeatureScenes.G21;
+        SlotScenes.Add(table, "Game21_AladdinGod_MG", 20, SlotScenes.Stack.Default, "G21_DataSet", "AladdinFeatureCore", "AladdinFeverCore").Setup += s => { FeatureScenes.G21(s); FeverScenes.G21(s); };
         SlotScenes.Add(table, "Game22_RobinHood_MG", 21, SlotScenes.Stack.Default, "Robin_DataSet", "RobinHoodFeverGame").Setup += FeverScenes.G22;
         SlotScenes.Add(table, "Game23_LrishLuck_MG", 22, SlotScenes.Stack.Default, "G23_DataSet", "RainbowLuckFeatureRemote").Setup += FeatureScenes.G23;
         SlotScenes.Add(table, "Game_Xmas_MG", 23, SlotScenes.Stack.Default, "Xmas_DataSet", "XmasFeverGame").Setup += FeverScenes.G24;

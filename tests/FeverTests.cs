@@ -113,6 +113,13 @@ public class FeverTests
     }
 
     [Fact]
+    public void G21_Aladdin_FeverCardPickedByTapIsTheFreeSpinsExpandingSymbol()
+    {
+        // The class opens the first box itself; the player taps a card of the nine once they are shown.
+        RunFever(20, Taps(() => Fever<AladdinFeverCore>().m_AladdinScatterCardManager.m_ScatterCardObjList[4]), true);
+    }
+
+    [Fact]
     public void G22_RobinHood_FeverArrowsSpreadWildsUntilAStepPaysNothing()
     {
         RunFever(21);

@@ -283,6 +283,7 @@ namespace GameServer.Commands
             {
                 t.Fever = true;
                 t.FeverSymbols = feverSymbols;
+                if (FeverTriggers.SymbolOf(s.GameId, s.Set) == s.Set.ScatterId) t.FreeSpins = 0;   // G21: its free spins are the fever's
             }
             // titles with a fever and a bonus scene: the bonus symbols start the bonus when the fever has another symbol
             else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId)

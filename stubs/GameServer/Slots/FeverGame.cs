@@ -37,6 +37,7 @@ namespace GameServer.Slots
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
                 19 => new CandyFever(),
+                21 => new AladdinFever(),
                 22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),

@@ -52,8 +52,9 @@ namespace GameServer.Slots
                     count = Enumerable.Range(0, 5).Sum(w => Enumerable.Range(1, 3).Count(r => Cell(w, r) == sym));
                     return count >= 3;
                 case 19:
+                case 21:
                 case 24:
-                    // CandyShop / Xmas: three or more in rows 1..3 of reels 0, 2 and 4
+                    // CandyShop / AladdinGod / Xmas: three or more in rows 1..3 of reels 0, 2 and 4
                     count = new[] { 0, 2, 4 }.Sum(w => Enumerable.Range(1, 3).Count(r => Cell(w, r) == sym));
                     return count >= 3;
                 case 26:
@@ -106,6 +107,7 @@ namespace GameServer.Slots
             {
                 case 12: for (int r = 1; r <= 3; r++) Put(1, r, sym); break;
                 case 19:
+                case 21:
                 case 24: foreach (int w in new[] { 0, 2, 4 }) Put(w, 2, sym); break;
                 case 26: for (int r = 1; r <= 3; r++) Put(0, r, sym); Put(1, 2, sym); Put(2, 2, sym); break;
                 case 32: for (int r = 1; r <= 4; r++) Put(0, r, sym); break;

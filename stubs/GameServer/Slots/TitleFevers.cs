@@ -147,6 +147,105 @@ namespace GameServer.Slots
         }
     }
 
+    /// <summary>
+    /// G21 AladdinGod (AladdinFeverCore): the three fever symbols (code 2 on reels 0, 2, 4) stand as boxes, the first of
+    /// which the class opens itself; it leads to nine cards, one the player picks: its symbol (10..18) is the chosen
+    /// card of ten free spins. In a spin, a chosen symbol shown on three or more reels turns every cell shown of those
+    /// reels into its card, which then pays on every line for the reels it covers (side by side or not) as well. The opening (-1)
+    /// answers fever_id 5 {0 the boxes (reel * 3 + 3 - row), 7 spins}; the box fever_id 2 {1 step 1, 2 its value (-1:
+    /// the cards), 3 the three boxes' values, 7, 17 the value not chosen}; the card {1 step 2, 4 its symbol, 5 the nine
+    /// cards, 6 spins left, 7, 99 the strips}; a spin (4 the last) {1 step 3, 6, 7, 8 first win, 9 second win, 10 reels,
+    /// 11 the cells turned (1), 12 first lines, 13 second lines, 14 total win, 15 lines, 16 line bet}. Reels and cells
+    /// go each reel bottom row first and line rows as 4 - row, as AladdinFeverData reads them. The recovery map gives
+    /// the step to go on from (1 open the box, 2 pick a card, 3 spin) with the keys that step reads.
+    /// </summary>
+    internal sealed class AladdinFever : FeverGame
+    {
+        const int Spins = 10, Box = 2;
+        int _step, _symbol = 10;
+        int[] _boxes, _cards = Enumerable.Range(10, 9).ToArray(), _change;
+        double _first, _second;
+        List<LineWin> _firstLines = new List<LineWin>(), _secondLines = new List<LineWin>();
+
+        protected override void Init(Random rng)
+        {
+            Left = Total = Spins;
+            // the box of each fever symbol on reels 0, 2 and 4 (the class shows the symbol back at row 3 - box % 3)
+            _boxes = new[] { 0, 2, 4 }.Select(w =>
+            {
+                int row = Enumerable.Range(1, 3).Where(r => View[w * Set.SymbolsPerReel + r] == Box).DefaultIfEmpty(2).First();
+                return w * 3 + 3 - row;
+            }).ToArray();
+            _change = new int[View.Length];
+        }
+
+        public override JsonArray OpeningMap()
+        {
+            var map = new JsonArray { Ints(0, Js.Ints(_boxes)), Int(1, Math.Min(_step + 1, 3)), Int(2, -1), Ints(3, Js.Ints(new[] { -1, -1, -1 })), Int(7, Total), Float(17, 0) };
+            if (_step < 2) return map;
+            map.Add(Int(4, _symbol));
+            map.Add(Ints(5, Js.Ints(_cards)));
+            map.Add(Int(6, Left));
+            map.Add(Float(14, Win));
+            map.Add(Ints(99, Strips(Set)));
+            return map;
+        }
+
+        public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
+        {
+            finished = false;
+            if (!Started && choose < 0)
+            {
+                Started = true;
+                return (5, new JsonArray { Ints(0, Js.Ints(_boxes)), Int(7, Total) });
+            }
+            Started = true;
+            if (_step == 0)
+            {
+                _step = 1;
+                return (2, new JsonArray { Int(1, 1), Int(2, -1), Ints(3, Js.Ints(new[] { -1, -1, -1 })), Int(7, Total), Float(17, 0) });
+            }
+            if (_step == 1)
+            {
+                _step = 2;
+                _cards = _cards.OrderBy(_ => rng.Next()).ToArray();
+                _symbol = _cards[Math.Clamp(choose, 0, _cards.Length - 1)];
+                return (2, new JsonArray { Int(1, 2), Int(4, _symbol), Ints(5, Js.Ints(_cards)), Int(6, Left), Int(7, Total), Ints(99, Strips(Set)) });
+            }
+            _step = 3;
+            int per = Set.SymbolsPerReel;
+            View = Draw(rng);
+            _first = Pay(View);
+            _firstLines = LastLines;
+            _change = new int[View.Length];
+            var reels = Enumerable.Range(0, Set.Reels).Where(w => Enumerable.Range(1, 3).Any(r => View[w * per + r] == _symbol)).ToList();
+            _second = 0;
+            _secondLines = new List<LineWin>();
+            if (reels.Count >= 3)
+            {
+                foreach (int w in reels)
+                    for (int r = 1; r <= 3; r++) _change[w * per + r] = 1;
+                // the card pays on every line on the reels it covers, side by side or not
+                int odds = Set.Odds_(_symbol, reels.Count);
+                if (odds > 0)
+                    _secondLines = Enumerable.Range(0, Math.Min(Lines, Set.LinesMax)).Select(i => new LineWin
+                    {
+                        Line = i, Symbol = _symbol, Count = reels.Count, Odds = odds, Win = BetPerLine * odds,
+                        Rows = Enumerable.Range(0, Set.Reels).Select(w => reels.Contains(w) ? Set.Lines[i, w] : -1).ToArray(),
+                    }).ToList();
+                _second = _secondLines.Sum(l => l.Win);
+            }
+            Win += _first + _second;
+            Left--;
+            finished = Left <= 0;
+            return (finished ? 4 : 2, new JsonArray
+            {
+                Int(1, 3), Int(6, Left), Int(7, Total), Float(8, _first), Float(9, _second), Ints(10, Columns(View, true)), Ints(11, Columns(_change, true)),
+                Ints(12, BingoLines(_firstLines, r => 4 - r)), Ints(13, BingoLines(_secondLines, r => 4 - r)), Float(14, Win), Int(15, Lines), Float(16, BetPerLine),
+            });
+        }
+    }
+
     /// <summary>A fever game whose title is not answered yet: respins on the title's reels (no locks).</summary>
     internal sealed class RespinFever : FeverGame
     {
