@@ -569,7 +569,7 @@ public static class FeverScenes
     // G21 AladdinGod: the fever's sounds; the boxes over the three fever symbols (reel * 3 + 3 - row, each with its
     // faces) and the nine cards to pick (their back, symbol, dark tint and turning animation) on the selecting board; the
     // picked card's flight to the free spins (a card per place); the free spins' card, dark screen and spin-count bar
-    // (the free spins' own cards over the cells are the feature row's); the share panel the total is shown on.
+    // (the free spins' own cards over the cells are the feature row's: their card pictures); the share panel the total is shown on.
     public static void G21(Scene scene)
     {
         SharePanel(scene);
@@ -628,15 +628,22 @@ public static class FeverScenes
 
         Put(fever, "m_ScatterPlayingObj", playing);
         Set(free, "m_SpCardSymbol", CardSymbol(playing));
+        foreach (var list in new[] { "m_FreeSpinSpecialSymbolList", "m_FreeSpinOriginSymbolList" })
+            foreach (Component card in (System.Collections.IList)Get(free, list))
+                foreach (var face in new[] { "m_SpCardLightSymbol", "m_SpCardNormalSymbol" }) CardSprites((Component)Get(card, face));
         var bar = AddC(Part(playing, "FeverBar"), "AladdinFeverBar");
         Set(bar, "_content", AddC(Part(bar.gameObject, "Content"), "UILabelPlus"));
         Put(fever, "m_AladdinFeverBar", bar);
     }
 
-    /// <summary>A G21 card's symbol: the sprites of the nine card symbols (10..18), picked by code - 10.</summary>
+    /// <summary>A G21 card's symbol: the sprites of the card symbols (10..19), picked by code - 10.</summary>
     static Component CardSymbol(GameObject card)
     {
-        var symbol = AddC(Part(card, "CardSymbol", "UISprite"), "NGUISpriteChange");
+        return CardSprites(AddC(Part(card, "CardSymbol", "UISprite"), "NGUISpriteChange"));
+    }
+
+    static Component CardSprites(Component symbol)
+    {
         for (int i = 0; i < 10; i++) ((List<string>)Get(symbol, "m_sprites")).Add("Card_" + (10 + i));
         return symbol;
     }

@@ -4,6 +4,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
 using Xunit;
@@ -117,6 +118,52 @@ public class FeverTests
     {
         // The class opens the first box itself; the player taps a card of the nine once they are shown.
         RunFever(20, Taps(() => Fever<AladdinFeverCore>().m_AladdinScatterCardManager.m_ScatterCardObjList[4]), true);
+    }
+
+    [Fact]
+    public void G21_Aladdin_FreeSpinsRunTheirCountAndShowThePickedCardOverTheCellsItTurns()
+    {
+        // The fever's stage 3 (AladdinFreeSpinManager): once the card is picked, the server makes the first free spin
+        // turn cells; the picked card shows over each of them, then stands on the main reels (card code + 20) until the
+        // next spin. Every free spin is asked for and answered, to the last, before the total is handed back.
+        var answers = new List<Dictionary<int, object>>();
+        int shown = 0, onReels = 0;
+        string sprite = null;
+        EventHandler onStep = (s, e) =>
+        {
+            var map = new Dictionary<int, object>();
+            foreach (IDictionary kv in (IList)((NetworkConnt.ReceiveFeverNextLevelArgs)e).m_FeverData["fever_map"]) map[Convert.ToInt32(kv["key"])] = kv["value"];
+            if (map.ContainsKey(1)) answers.Add(map);
+            if (map.ContainsKey(1) && Convert.ToInt32(map[1]) == 2) GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2);
+        };
+        Action pick = Taps(() => Fever<AladdinFeverCore>().m_AladdinScatterCardManager.m_ScatterCardObjList[4]);
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            RunFever(20, () =>
+            {
+                pick();
+                AladdinFreeSpinManager free = Fever<AladdinFeverCore>().m_AladdinFreeSpinManager;
+                var cards = free.m_FreeSpinSpecialSymbolList.Where(c => c.gameObject.activeSelf).Select(c => c.m_SpCardNormalSymbol)
+                    .Concat(free.m_FreeSpinOriginSymbolList.Where(c => c.gameObject.activeSelf).Select(c => c.m_SpCardNormalSymbol)).ToList();
+                if (shown == 0 && cards.Count > 0) { shown = cards.Count; sprite = cards[0].GetComponent<UISprite>().spriteName; }
+                if (shown > 0 && onReels == 0 && cards.Count == 0)
+                    onReels = ((MainGameHost)MainGameAgent.Instance.getMainGameHostInstance()).GetDataBufferAry().Count(v => v == Symbol() + 20);
+            }, true);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        int Symbol() => Convert.ToInt32(answers.First(a => Convert.ToInt32(a[1]) == 2)[4]);
+        var spins = answers.Where(a => Convert.ToInt32(a[1]) == 3).ToList();
+        Assert.Equal(Convert.ToInt32(spins[0][7]), spins.Count);
+        Assert.Equal(0, Convert.ToInt32(spins.Last()[6]));
+        int turned = ((IList)spins[0][11]).Cast<IList>().Sum(reel => reel.Cast<object>().Count(v => Convert.ToInt32(v) == 1));
+        Assert.True(turned >= 9, "the forced free spin turned no cells");
+        Assert.Equal(turned, shown);
+        Assert.Equal("Card_" + Symbol(), sprite);
+        Assert.Equal(turned, onReels);
     }
 
     [Fact]

@@ -368,6 +368,8 @@ namespace GameServer.Commands
             double cost = f.Cost(choose);
             if (cost > c.P.Balance) return Reply.Error(Status.NoCoins, "not enough coins");
             c.P.Balance -= cost;
+            f.Forced = c.P.ForcedTrigger == 2;
+            if (f.Forced) c.P.ForcedTrigger = 0;
             var (kind, map) = f.Next(f.Rng, choose, out bool finished);
             var data = new JsonObject
             {

@@ -213,12 +213,17 @@ namespace GameServer.Slots
                 return (2, new JsonArray { Int(1, 2), Int(4, _symbol), Ints(5, Js.Ints(_cards)), Int(6, Left), Int(7, Total), Ints(99, Strips(Set)) });
             }
             _step = 3;
-            int per = Set.SymbolsPerReel;
-            View = Draw(rng);
+            int per = Set.SymbolsPerReel, tries = 0;
+            List<int> reels;
+            do
+            {
+                View = Draw(rng);
+                reels = Enumerable.Range(0, Set.Reels).Where(w => Enumerable.Range(1, 3).Any(r => View[w * per + r] == _symbol)).ToList();
+            }
+            while (Forced && reels.Count < 3 && ++tries < 5000);   // a test's forced spin is drawn until the card turns cells
             _first = Pay(View);
             _firstLines = LastLines;
             _change = new int[View.Length];
-            var reels = Enumerable.Range(0, Set.Reels).Where(w => Enumerable.Range(1, 3).Any(r => View[w * per + r] == _symbol)).ToList();
             _second = 0;
             _secondLines = new List<LineWin>();
             if (reels.Count >= 3)
