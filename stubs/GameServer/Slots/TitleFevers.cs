@@ -594,7 +594,8 @@ namespace GameServer.Slots
     /// G35 ThreeKingdoms (G35_FeverGame): the symbol on the four corners that started it locks there; the other cells
     /// respin, each one that shows the symbol locks too, and a respin that locks nothing ends it; the last board pays
     /// its lines, and all fifteen cells locked (the overall) pay 50 times the bet more. The opening (-1) is fever_id
-    /// 5, a respin 2 (4 the last), the recovery map 3: {1 the cells' three codes each, 2 locked cells (1), 3 tips,
+    /// 5, a respin 2 (4 the last), the recovery map 3: {1 the cells' three codes each, 2 locked cells (the symbol, else
+    /// -1: the recovery locks the cells that hold it), 3 tips,
     /// 4 lines, 5 total win, 6 the symbol, 7 overall, 8 line bet}.
     /// </summary>
     internal sealed class ThreeKingdomsFever : FeverGame
@@ -611,7 +612,7 @@ namespace GameServer.Slots
         JsonArray Map() => new JsonArray
         {
             Ints(1, Js.List(Enumerable.Range(0, Cells).Select(c => (JsonNode)Js.Ints(View.Skip(c * Set.SymbolsPerReel).Take(Set.SymbolsPerReel))))),
-            Ints(2, Js.Ints(Enumerable.Range(0, Cells).Select(c => Locked(c) ? 1 : 0))), Ints(3, Js.Ints(new int[Cells])),
+            Ints(2, Js.Ints(Enumerable.Range(0, Cells).Select(c => Locked(c) ? _symbol : -1))), Ints(3, Js.Ints(new int[Cells])),
             Ints(4, BingoLines(LastLines)), Float(5, Win), Int(6, _symbol), Bool(7, _overall), Float(8, BetPerLine),
         };
 
@@ -903,10 +904,10 @@ namespace GameServer.Slots
     /// <summary>
     /// G18 Heroines (Heroines_MG_FeverGame): three cards of [free spins, multiplier]; the player
     /// picks one, plays its free spins, and the line wins are paid times the multiplier. fever_id
-    /// 5 = the cards {0 six ints: spins and multiplier of card 0, 1, 2}; 6 = the pick {0 spins,
+    /// 5 = the cards {0 six ints: spins and multiplier of card 0, 1, 2; 99 the strips}; 6 = the pick {0 spins,
     /// 1 multiplier}; 2 = a spin and 4 = the last spin {0 spins left, 1 multiplier, 2 result reels,
     /// 3 lines, 4 spin win, 5 line wins so far}; the opening (recovery) map {0 multiplier (0 before
-    /// the pick), 1 spins left, 2 line wins, 3 card spins, 4 cards}. Reels bottom row first; p = 4 - row.
+    /// the pick), 1 spins left, 2 line wins, 3 card spins, 4 cards, 99 the strips}. Reels bottom row first; p = 4 - row.
     /// </summary>
     internal sealed class HeroinesFever : FeverGame
     {
@@ -940,6 +941,7 @@ namespace GameServer.Slots
             Js.Kv(2, BonusGame.TFloat, _lineWins),
             Js.Kv(3, BonusGame.TInt, _cardSpins),
             Js.Kv(4, BonusGame.TInts, Js.Ints(_cards)),
+            Ints(99, Strips(Set)),
         };
 
         public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
@@ -948,7 +950,7 @@ namespace GameServer.Slots
             if (_chosen < 0)
             {
                 if (choose < 0 || choose >= Cards.Length)
-                    return (KindCards, new JsonArray { Js.Kv(0, BonusGame.TInts, Js.Ints(_cards)) });
+                    return (KindCards, new JsonArray { Js.Kv(0, BonusGame.TInts, Js.Ints(_cards)), Ints(99, Strips(Set)) });
                 _chosen = choose;
                 _cardSpins = _cards[2 * choose];
                 _times = _cards[2 * choose + 1];

@@ -62,7 +62,9 @@ namespace UnityEngine.Hosting
         // A fresh engine: no objects, time zero, no pending work, PlayerPrefs read again from RootFolder.
         public static void Reset()
         {
-            foreach (var go in World.Snapshot()) if (!go.destroyed && go.transform.parent == null) Lifecycle.DestroyNow(go);
+            var roots = System.Array.FindAll(World.Snapshot(), go => !go.destroyed && go.transform.parent == null);
+            foreach (var go in roots) Lifecycle.DisableForDestroy(go);   // as the engine quits: every object is disabled before any is destroyed
+            foreach (var go in roots) Lifecycle.DestroyNow(go);
             World.Clear();
             Lifecycle.Clear();
             Coroutines.Clear();
@@ -131,7 +133,9 @@ namespace UnityEngine.Hosting
         {
             Frame.Broadcast("OnApplicationQuit", null, false);
             PlayerPrefs.Save();
-            foreach (var go in World.Snapshot()) if (!go.destroyed && go.transform.parent == null) Lifecycle.DestroyNow(go);
+            var roots = System.Array.FindAll(World.Snapshot(), go => !go.destroyed && go.transform.parent == null);
+            foreach (var go in roots) Lifecycle.DisableForDestroy(go);   // as the engine quits: every object is disabled before any is destroyed
+            foreach (var go in roots) Lifecycle.DestroyNow(go);
         }
 
         // Raises Application.lowMemory.

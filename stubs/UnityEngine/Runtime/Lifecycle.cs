@@ -145,6 +145,11 @@ namespace UnityEngine.Runtime
             else obj.destroyed = true;
         }
 
+        internal static void DisableForDestroy(GameObject go)
+        {
+            if (!go.destroyed && go.activeInHierarchy) Apply(go, false, true);
+        }
+
         static void DestroyObject(GameObject go)
         {
             if (go.activeInHierarchy) Apply(go, false, true);
