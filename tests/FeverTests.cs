@@ -75,6 +75,51 @@ public class FeverTests
         return (T)FeverGameAgent.Instance.FeverGame;
     }
 
+    /// <summary>
+    /// A fever won on the last spin before the player left, resumed from START_GAME's map when the machine is entered
+    /// again (a new login, the machine's icon); it runs to its end and the main game goes on with the server's balance.
+    /// </summary>
+    static void ResumeFever(int machineNO, Action tap = null)
+    {
+        SlotTests.EnterMachine(machineNO);
+        IDictionary spin = null;
+        EventHandler onSpin = (s, e) => spin = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+        NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
+        try
+        {
+            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            Assert.True(Host.RunUntil(() => spin != null, 20f), "no SPIN reply");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= onSpin;
+        }
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1).gameObject));
+        Assert.True(Host.RunUntil(() => MainGameAgent.Instance?.getMainGameHostInstance()?.IsFeverProccess() == true, 60f), "the fever was not resumed; " + GameFixture.LastLines(10));
+        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
+        Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
+    }
+
+    [Fact]
+    public void ResumedFevers_RecoverTheirPicksLocksAndSpinsToTheEnd()
+    {
+        // G18 starts again at its cards, whose strips the recovery map carries; G35 locks again the cells the map
+        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins.
+        ResumeFever(17, () =>
+        {
+            Heroines_MG_FeverGame fever = Fever<Heroines_MG_FeverGame>();
+            if (fever.GameStatus != Heroines_MG_FeverGame.GameStatus_.WAIT_PLAYER) return;
+            UICamera.Click(fever.m_feverItemList[1].gameObject);
+            UICamera.Click(fever.m_resultTableTwn.transform.Find("OK").gameObject);
+        });
+        ResumeFever(34, TapShareOK);
+        ResumeFever(29, () => { UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton); TapShareOK(); });
+        ResumeFever(32, TapShareOK);
+    }
+
     [Fact]
     public void G10_Alice_FeverClocksGiveAliceHerJumpsAcrossTheReels()
     {

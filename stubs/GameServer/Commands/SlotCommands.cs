@@ -64,7 +64,7 @@ namespace GameServer.Commands
                 ["user_info"] = TourUserInfo(c),
                 ["igt_hint_enable"] = false,
             };
-            if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
+            if (s.Fever != null) { data["fever_map"] = s.Fever.OpeningMap(); s.Fever.Resumed(); }
             if (s.Bonus != null) data["bonus_map"] = s.Bonus.RecoveryMap();
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);

@@ -73,6 +73,9 @@ namespace GameServer.Slots
         /// <summary>The recovery map: sent with START_GAME, SPIN and ENTER_FEVER_GAME while the fever waits.</summary>
         public abstract JsonArray OpeningMap();
 
+        /// <summary>START_GAME gave the recovery map: the client resumes the fever from it.</summary>
+        public virtual void Resumed() { }
+
         /// <summary>What the player pays for a step of the fever (the titles whose fever spins are bought).</summary>
         public virtual double Cost(int choose) => 0;
 

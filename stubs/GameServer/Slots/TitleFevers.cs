@@ -512,6 +512,8 @@ namespace GameServer.Slots
             Int(0, Left), Int(1, Total), Ints(3, Columns(View, true)), Float(6, Win), Float(7, BetPerLine), Int(8, Lines), Int(15, _plus), Ints(99, Strips(Set)),
         };
 
+        public override void Resumed() => Started = true;   // the class resumes straight to its spins (asked with -1)
+
         public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
         {
             finished = false;
@@ -781,6 +783,8 @@ namespace GameServer.Slots
         JsonArray Locks() => Columns(Enumerable.Range(0, View.Length).Select(c => Locked(c) ? 1 : 0).ToArray());
 
         public override JsonArray OpeningMap() => new JsonArray { Ints(3, Columns(View)), Ints(4, Locks()) };
+
+        public override void Resumed() => Started = true;   // the class resumes straight to its spins
 
         public override double Cost(int choose) => Started && choose != Unlock ? TotalBet : 0;
 
