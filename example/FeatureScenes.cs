@@ -325,7 +325,7 @@ public static class FeatureScenes
 
     /// <summary>
     /// G42 wild reels: the free game's background and, over the reels, a wild wheel per reel (three pictures each) with
-    /// the multiplier wheel beside them.
+    /// the multiplier wheel beside them (its number, the numbers it turns through and its frame).
     /// </summary>
     public static void G42(Scene s)
     {
@@ -341,7 +341,14 @@ public static class FeatureScenes
             wheels.Add(wheel);
         }
         Set(ctrl, "m_WildSymbolWheel", Items(ctrl, "m_WildSymbolWheel", wheels));
-        Part(Part(ctrl.gameObject, "NumWheel", "G42_NumWheelParticleCtrl").gameObject, "Numbers", "G42_FSNumWheelCtrl");
+        var numbers = Part(Part(ctrl.gameObject, "NumWheel", "G42_NumWheelParticleCtrl").gameObject, "Numbers", "G42_FSNumWheelCtrl");
+        var frame = Part(numbers.gameObject, "Frame", "G42_FrameEF");
+        Set(frame, "m_ShineEffect", Child(frame.gameObject, "Shine"));
+        Set(frame, "m_NumResult", Items(frame, "m_NumResult", new List<Component> { Part(frame.gameObject, "Num", "UILabelPlus") }));
+        Set(numbers, "m_NumLabel", Part(numbers.gameObject, "Num", "UILabel"));
+        Set(numbers, "m_FrameEF", frame);
+        Set(numbers, "m_iNumArr", new[] { 1, 2, 3, 5 });
+        Set(free, "m_NumWheelCtrl", numbers);
         Set(free, "m_WildWheelCtrl", ctrl);
         Set(free, "m_WildWheelRoot", ctrl.gameObject);
         Set(free, "m_AudioManager", AudioManager(4));   // the wheels' stop sound is the fourth

@@ -6,12 +6,13 @@ using UnityEngine;
 /// G42's free game, the wild reels: when the free spins start the free-game background fades in and a wild wheel
 /// stands over each reel (G42_FSWildSymbolWheelCtrl, beside the multiplier wheel G42_FSNumWheelCtrl); each free
 /// spin turns them with the reels, and they stop on the wild over every reel the server's result turns wild, blank
-/// over the others. When the free spins end the wheels go and the background fades out. PlayPerform returns how
+/// over the others, the multiplier wheel on the number the server multiplied the spin's win by (free_multiple). When the free spins end the wheels go and the background fades out. PlayPerform returns how
 /// long the change takes.
 /// </summary>
 public class G42_FreeGame : FreeGameBase
 {
     public G42_FSWildSymbolWheelCtrl m_WildWheelCtrl;
+    public G42_FSNumWheelCtrl m_NumWheelCtrl;
     public GameObject m_WildWheelRoot;
     public TweenAlpha _FreeGameBG;
     public AudioManager m_AudioManager;
@@ -83,10 +84,12 @@ public class G42_FreeGame : FreeGameBase
             fake[i] = new int[] { BLANK, WILD, BLANK, BLANK, WILD, BLANK };
         }
         m_WildWheelCtrl.SpinAllWheel(fake);
+        m_NumWheelCtrl.SpinWheel();
     }
 
     /// <summary>
-    /// The free spin's result: each wild wheel stops on the wild when the rows shown of its reel are all wild.
+    /// The free spin's result: each wild wheel stops on the wild when the rows shown of its reel are all wild, the
+    /// multiplier wheel on the spin's multiplier.
     /// </summary>
     private void OnReceiveSpin(object sender, EventArgs e)
     {
@@ -111,6 +114,7 @@ public class G42_FreeGame : FreeGameBase
             }
         }
         m_WildWheelCtrl.StopAllWheel(stops);
+        m_NumWheelCtrl.StopWheel(Convert.ToInt32(args.m_Data["free_multiple"]));
     }
 
     private void FadeFreeGameBG(float fFrom, float fTo)

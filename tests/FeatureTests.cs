@@ -168,7 +168,8 @@ public class FeatureTests
     }
 
     /// <summary>G42: the wild wheels show over the reels while the free spins run, each stopping on the wild over a
-    /// reel the server's result turned wild (the last free spin's, as they stand at the end).</summary>
+    /// reel the server's result turned wild (the last free spin's, as they stand at the end); the multiplier wheel stops
+    /// on the number each free spin's line wins were multiplied by, which its frame shows.</summary>
     [Fact]
     public void G42_WildReels_StopOnTheWildOverTheReelsTurnedWild()
     {
@@ -181,6 +182,9 @@ public class FeatureTests
             UISprite middle = wheels[i].m_Symbol.OrderBy(sprite => Math.Abs(sprite.transform.localPosition.y + 40)).First();
             Assert.Equal(wild ? "MG_Symbol_012" : "MG_Symbol_empty", middle.spriteName);
         }
+        foreach (IDictionary free in replies.Skip(1))
+            Assert.Equal(((IList)free["line_wins"]).Cast<IDictionary>().Sum(line => Convert.ToDouble(line["win"])) * Convert.ToInt32(free["free_multiple"]), Convert.ToDouble(free["win"]));
+        Assert.Equal("x" + replies[replies.Count - 1]["free_multiple"], ((G42_FreeGame)FreeGameAgent.Instance.FreeGame).m_NumWheelCtrl.m_FrameEF.GetComponentInChildren<UILabelPlus>(true).text);
     }
 
     /// <summary>G47's pools show what the server's in-slot jackpot status holds (the four displays and the grand's

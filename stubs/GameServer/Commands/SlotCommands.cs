@@ -163,6 +163,8 @@ namespace GameServer.Commands
             else if (free && s.ForcedFree) trigger = default;
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
+            int multiple = free ? FreeGames.Multiple(s, c.Rng) : 0;
+            if (multiple > 0) win *= multiple;
             s.LastBuffer = buffer;
 
             if (pk) Tournament.PkBattle.Credit(c, win, totalBet);
@@ -229,6 +231,7 @@ namespace GameServer.Commands
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (s.GameId == GoldenHen.GameId) data["fake_reels"] = Js.List(SpinEngine.FakeReels(s.Set, c.Rng, 20).Select(r => (JsonNode)Js.Ints(r)));
             if (jackpot != null) data["jackpot"] = jackpot;
+            if (multiple > 0) data["free_multiple"] = multiple;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }

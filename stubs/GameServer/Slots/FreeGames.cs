@@ -1,4 +1,4 @@
-// Stand-in for the game's servers: what a title's free spins add to the draw (G42's wild reels).
+// Stand-in for the game's servers: what a title's free spins add to the draw (G42's wild reels and multiplier wheel).
 using System;
 using System.Linq;
 
@@ -15,5 +15,11 @@ namespace GameServer.Slots
             foreach (int w in Enumerable.Range(1, 3).OrderBy(_ => rng.Next()).Take(rng.Next(3)))
                 for (int i = 0; i < per; i++) buffer[w * per + i] = s.Set.WildId;
         }
+
+        /// <summary>G42's multiplier wheel: the numbers a free spin's win may be multiplied by.</summary>
+        static readonly int[] Multiples = { 1, 2, 3, 5 };
+
+        /// <summary>What the free spin's win is multiplied by (free_multiple), 0 for a title without a multiplier.</summary>
+        public static int Multiple(SlotSession s, Random rng) => s.GameId == 42 ? Multiples[rng.Next(Multiples.Length)] : 0;
     }
 }
