@@ -17,11 +17,12 @@ public static class LobbyScenes
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
+    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg", "SlotsRaceParseData");
         def.Setup += s =>
         {
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
@@ -104,6 +105,41 @@ public static class LobbyScenes
             }
             Set(list, "m_WinnerItemList", items);
         };
+        // The slots race's machine menu (as the lobby's, built for the race's notice board; saved idle, so a copy wakes
+        // only with the board that holds it).
+        prefabs.Add(RaceMenuPrefab, "MachineStartMenu", "MachineMenuBuilder_NoPage").Build = go =>
+        {
+            go.SetActive(false);
+            Set(go.GetComponent("MachineMenuBuilder_NoPage"), "m_buildType", Enum.Parse(SceneTable.FindType("MachineMenuBuilder_NoPage").GetNestedType("BuildType"), "SRTipBoard"));
+        };
+        // The slots race's notice: its contest-info, machine-choice and winners boards (SlotsRaceTipCtrl.BoardType order),
+        // each with its close button; the contest info's second button opens the machine choice.
+        prefabs.Add(RaceNoticePrefab, "SlotsRaceTipCtrl").Build = go =>
+        {
+            var boards = Array.CreateInstance(SceneTable.FindType("SlotsRaceTipBoard"), 3);
+            string[] classes = { "SlotsRaceTipBoard", "SlotsRaceChooseGameBoard", "SlotsRaceTipBoard" };
+            for (int i = 0; i < boards.Length; i++)
+            {
+                var box = Child(go, "Board" + i);
+                // the machine choice starts awake, slid out of sight (its Start clears its machine list, so it must not first
+                // wake when it is shown); the others start closed
+                if (i == 1) box.transform.localPosition = new Vector3(0, 500, 0);
+                else box.SetActive(false);
+                var board = FillRefs(AddC(box, classes[i]));
+                ((UISprite)Get(board, "m_IconSprite")).spriteName = "SlotsRace_Level1";   // the contest level's icon
+                Set(board, "m_Buttons", new[] { Button(box, "Button0", box, "OnClickButton"), Button(box, "Button1", box, "OnClickButton") });
+                Button(box, "CloseButton", box, "OnClickClose");
+                boards.SetValue(board, i);
+            }
+            var choose = (Component)boards.GetValue(1);
+            AddC(((Component)Get(choose, "m_TitleLabel")).gameObject, "NumberAnimation");
+            Set(choose, "m_TimeLeft", FillRefs(AddC(Child(choose.gameObject, "TimeLeft"), "SlotsRaceTimeLeft")));
+            var menu = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(RaceMenuPrefab, typeof(GameObject)), ((GameObject)Get(choose, "m_GamesGroup")).transform);
+            Menu(menu.GetComponent("MachineMenuBuilder_NoPage"), menu.GetComponent("MachineStartMenu"));
+            menu.SetActive(true);   // it wakes with the board's copy
+            Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
+            Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
+        };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
@@ -116,6 +152,17 @@ public static class LobbyScenes
         var parts = Array.CreateInstance(type, 3);
         for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
         return parts;
+    }
+
+    /// <summary>A machine menu: a scroll view over one grid of icons, and its picker's download dialog.</summary>
+    static void Menu(Component builder, Component picker)
+    {
+        AddC(builder.gameObject, "UIScrollView");
+        var grid = Child(builder.gameObject, "DragGrid_00");
+        AddC(grid, "UIGrid");
+        Set(builder, "m_DragGrids", new[] { grid });
+        Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
     }
 
     static void Build(Scene scene)
@@ -153,17 +200,10 @@ public static class LobbyScenes
         Button(accountPanel, "LoginButton", account.gameObject, "PushLoginBtnUIEvent");
         accountPanel.SetActive(false);
 
-        // The menu: a scroll view over one grid of icons.
-        var builder = Root(scene, "MachineMenuBuilder_NoPage");
-        AddC(builder.gameObject, "UIScrollView");
-        var grid = new GameObject("DragGrid_00");
-        grid.transform.SetParent(builder.transform, false);
-        AddC(grid, "UIGrid");
-        Set(builder, "m_DragGrids", new[] { grid });
-        Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+        Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
 
-        var picker = Root(scene, "MachineStartMenu");
-        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+        // The slots race's notice board.
+        Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
 
         // The lucky wheel (twenty slices) inside the wheel window that SocialUIStarter opens.
         var wheel = Root(scene, "LuckyWheelNewMain");

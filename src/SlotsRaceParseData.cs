@@ -107,6 +107,8 @@ public class SlotsRaceParseData : MonoBehaviour {
 		SendCheckRank(IsSendNormalRank);
 		// SlotsRace game setting
 		if(GameManager.Instance.Status == GameManager.State.Lobby){SendGetContestSettingCmd();}
+		// The lobby holds its messages until the races ended since the last visit are paid and shown (m_IsNoMsgShowing).
+		if(GameManager.Instance.Status == GameManager.State.Lobby){NetworkConnt.Instance.SendGetContestResult();}
 	}
 
 	public void SendCheckRank(bool SendMainRank)

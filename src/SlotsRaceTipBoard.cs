@@ -11,7 +11,7 @@ public class SlotsRaceTipBoard : MonoBehaviour
     public UILabel m_TitleLabel;
     public UISprite m_IconSprite;
 
-    /// <summary>Raised by the board's buttons with the button's index.</summary>
+    /// <summary>Raised by the board's buttons with the button's index (its place in m_Buttons).</summary>
     public Action<SlotsRaceTipBoard, int> Event_ClickButton;
     /// <summary>Raised when the player closes the board.</summary>
     public Action<SlotsRaceTipBoard> Event_Close;
@@ -103,11 +103,14 @@ public class SlotsRaceTipBoard : MonoBehaviour
         }
     }
 
-    public void OnClickButton(int Index)
+    /// <summary>The board's buttons; a press sends the button, and the event its place here.</summary>
+    public GameObject[] m_Buttons;
+
+    public void OnClickButton(GameObject Button)
     {
         if (Event_ClickButton != null)
         {
-            Event_ClickButton(this, Index);
+            Event_ClickButton(this, Array.IndexOf(m_Buttons, Button));
         }
     }
 

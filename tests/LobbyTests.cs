@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -357,5 +357,38 @@ public class LobbyTests
         Assert.True(Answered("GET_PERIOD_REWARD", 0));
         Assert.True(UICamera.Click(board.m_OKButton));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
+    }
+
+    // ------------------------------------------------------------------ L13 slots race
+
+    [Fact]
+    public void When_the_slots_race_starts_its_board_shows_the_race_and_a_tap_on_one_of_its_machines_enters_it()
+    {
+        var server = GameFixture.Server;
+        server.SetClockInHour(4 * 60);      // the hour's race waits to start (minutes 0-4)
+        try
+        {
+            GameFixture.Boot();
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, 50));   // every race machine open
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            // the race is asked for (its tip, or its rank where the last race seen was running)
+            Assert.True(Host.RunUntil(() => Answered("GET_CONTEST_RANK_TIP", 0) || Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
+
+            server.SetClockInHour(10 * 60);  // the race has started: the next poll shows its board
+            SlotsRaceTipCtrl notice = null;
+            Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<SlotsRaceTipCtrl>()) != null
+                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
+            var info = notice.GetComponentsInChildren<SlotsRaceTipBoard>()[0];
+            Host.Step(2);
+            Assert.NotEqual(string.Empty, info.m_ContentLabel.text);   // the race's machines
+
+            Assert.True(UICamera.Click(info.m_Buttons[1]));
+            GameIconControl icon = null;
+            Assert.True(Host.RunUntil(() => (icon = notice.GetComponentsInChildren<GameIconControl>().FirstOrDefault(i => i.CanPlay)) != null, 5f), "the race's machines are not shown");
+            string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
+            Assert.True(UICamera.Click(icon.gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
+        }
+        finally { server.SetClockInHour(-1); }
     }
 }

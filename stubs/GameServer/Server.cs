@@ -139,6 +139,19 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A test's hook: sets the server's clock to that second of the current hour (the hourly slots race's phase);
+        /// a negative second sets the real clock again.
+        /// </summary>
+        public void SetClockInHour(int second)
+        {
+            lock (World.Sync)
+            {
+                long real = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                World.ClockShift = second < 0 ? 0 : second - real % 3600;
+            }
+        }
+
+        /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
         /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
         /// </summary>

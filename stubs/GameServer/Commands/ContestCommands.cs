@@ -30,6 +30,10 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- slots race
 
+        /// <summary>The race's contest levels (0-based, one every 20 player levels), each with its own prize pool.</summary>
+        const int ContestLevels = 3;
+        static int ContestLevel(Player p) => Math.Min(ContestLevels - 1, p.Level / 20);
+
         /// <summary>The race the player sees: the running one, or the one just finished while it is being awarded.</summary>
         static JsonObject RaceState(Ctx c, bool withLists)
         {
@@ -45,10 +49,11 @@ namespace GameServer.Commands
                 ["update_frequency"] = 30,
                 ["show_rank_button"] = true,
                 ["status"] = status,
-                ["player_contest_level"] = Math.Min(3, 1 + c.P.Level / 20),
+                ["player_contest_level"] = ContestLevel(c.P),
                 ["contest_game_list"] = Js.Ints(games),
-                ["coin_limit_list"] = Js.Ints(games.Select(_ => 0)),
-                ["pre_start_prize_list"] = Js.Doubles(games.Select(_ => ContestBook.Prizes[0])),
+                // per contest level (the client reads them at the player's level): the level's bet floor and its prize pool
+                ["coin_limit_list"] = Js.Ints(Enumerable.Range(0, ContestLevels).Select(l => l * 1000)),
+                ["pre_start_prize_list"] = Js.Doubles(Enumerable.Range(0, ContestLevels).Select(l => ContestBook.Prizes[0] * (l + 1))),
                 ["contest_sn"] = status == RaceStatus.Awarding ? string.Empty : sn,
                 ["total_player_num"] = ranking.Count,
                 ["player_rank"] = myRank,
@@ -96,7 +101,14 @@ namespace GameServer.Commands
                 double prize = rank >= 1 && rank <= ContestBook.Prizes.Length ? ContestBook.Prizes[rank - 1] : 0;
                 p.Balance += prize;
                 p.RacePaid.Add(sn);
-                results.Add(new JsonObject { ["contest_sn"] = sn, ["rank"] = rank, ["coin_prize"] = prize, ["player_contest_level"] = Math.Min(3, 1 + p.Level / 20) });
+                results.Add(new JsonObject
+                {
+                    ["contest_sn"] = sn, ["rank"] = rank, ["coin_prize"] = prize, ["player_contest_level"] = ContestLevel(p),
+                    ["top_list"] = Js.List(ranking.Take(3).Select((x, i) => (JsonNode)new JsonObject
+                    {
+                        ["user_id"] = x.P.ArkId, ["rank"] = i + 1, ["country"] = x.P.Country, ["nickname"] = x.P.Nickname, ["third_party_info"] = x.P.ThirdPartyInfo(),
+                    })),
+                });
             }
             if (results.Count == 0) return Reply.Error(Status.NotFound, "no race result");
             return Reply.Ok(new JsonObject { ["result_list"] = results, ["balance"] = p.Balance });

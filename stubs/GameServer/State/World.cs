@@ -95,8 +95,10 @@ namespace GameServer
 
         public long Serial() => NextSerial++;
 
-        public static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        public static long NowSec => DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        public static long NowMs => DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + ClockShift * 1000;
+        public static long NowSec => DateTimeOffset.UtcNow.ToUnixTimeSeconds() + ClockShift;
+        // Seconds the server's clock runs ahead of (or behind) the real one: Server.SetClockInHour, a test's hook.
+        public static long ClockShift;
 
         public Player CreatePlayer(string fromType, string fromId)
         {
