@@ -102,5 +102,8 @@ public static class Scenes
         BonusScenes.Add(table, "Game27_Gladiator_BG", "MainControl", "GladiatorBgMainControl", "AudioManager").Setup += BonusScenes.Gladiator;
         BonusScenes.Add(table, "Game30_ThreePigs_BG", "BonusGame", "ThreePigsBgMainControl", "AudioManager").Setup += BonusScenes.ThreePigs;
         BonusScenes.Add(table, "Game37_ZombieNewYear_BG", "BonusGame", "ZombieNewYearBgManager", "ZombieManager", "BonusWheelMain", "FreeSpinListManager").Setup += BonusCoreScenes.G37;
+
+        // The tutorial's panels, and their places in the lobbies and main games above; TutorialScenes builds them.
+        TutorialScenes.Add(table, Host.Prefabs);
     }
 }

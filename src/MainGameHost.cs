@@ -45,6 +45,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     // The pause between free spins, so each one's result is seen.
     private const float FreeSpinPauseSec = 1f;
+    // The tutorial's main-game part (Tutorial_Step2_*), a prefab the steps find by this name.
+    private const string TutorialPanelName = "Panel Tutorial Step2";
 
     public InputHandler InputController;
     public AwardDisplayControl AwardController;
@@ -117,11 +119,13 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
         ReadFreeState(null);
         ApplyStartGameData();
+        ShowTutorial();
     }
 
     protected virtual void OnDestroy()
     {
         NetworkConnt.Instance.ReceiveSpinEvent -= OnReceiveSpin;
+        NetworkConnt.Instance.ReceiveGUIDE_NEXT_STEP -= OnReceiveGuideNextStep;
         if (FeverGameAgent.Instance.FeverGame == m_FeverGame)
         {
             FeverGameAgent.Instance.FeverGame = null;
@@ -247,6 +251,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             return;
         }
+        // The tutorial's spin steps wait for the player's spin.
+        TutorialNext();
 
         double totalBet = gameData.sceneData.MaxWays != -1 ? gameData.MaxWaysTotalBet : gameData.TotalBet;
         bool bFree = IsFreeSpinLeft();
@@ -421,8 +427,56 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             BarManager.Instance.OpenTopBarBuyCoinUI();
     }
 
+    /// <summary>
+    /// The player did what the tutorial's current step asked (a spin, a bet): the step moves on, and the server counts it.
+    /// </summary>
     public virtual void TutorialNext()
     {
+        GameObject panel = GameObject.Find(TutorialPanelName);
+        if (panel == null)
+        {
+            return;
+        }
+        panel.GetComponent<FlowLine>().m_currentFlow.SetCondition_BOOL("condition", true);
+        NetworkConnt.Instance.sendGUIDE_NEXT_STEP();
+    }
+
+    /// <summary>
+    /// The tutorial's main-game part, when the player comes from the lobby's tutorial and has not done it yet: shown on
+    /// the message panel from its first step. The lobby's part is done once the player is here.
+    /// </summary>
+    protected void ShowTutorial()
+    {
+        PlayerData user = PlayerData.Instance;
+        if (!user.m_isTutorialOn || !(user.m_tutorialStateID == 1 || (user.m_tutorialStateID == 2 && user.m_tutorialStepID < 3)))
+        {
+            return;
+        }
+        GameObject panel = Instantiate(Resources.Load(TutorialPanelName) as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+        panel.name = TutorialPanelName;
+        panel.transform.parent = getMsgShowPanel().transform;
+        panel.transform.localPosition = Vector3.zero;
+        panel.transform.localScale = Vector3.one;
+        NetworkConnt.Instance.ReceiveGUIDE_NEXT_STEP += OnReceiveGuideNextStep;
+        if (user.m_tutorialStateID == 1)
+        {
+            NetworkConnt.Instance.sendGUIDE_NEXT_STEP();
+        }
+        panel.GetComponent<FlowLine>().SetStartState("step1_1");
+    }
+
+    /// <summary>
+    /// The server's tutorial part and step, which the next step is sent from and the lobby shows the tutorial by.
+    /// </summary>
+    private void OnReceiveGuideNextStep(object sender, EventArgs e)
+    {
+        NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
+        IDictionary guide = args != null && args.m_Data != null ? args.m_Data["guide"] as IDictionary : null;
+        if (guide != null)
+        {
+            PlayerData.Instance.m_tutorialStateID = Convert.ToInt32(guide["state"]);
+            PlayerData.Instance.m_tutorialStepID = Convert.ToInt32(guide["step"]);
+        }
     }
 
     public bool IsFeverProccess()

@@ -153,6 +153,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: puts a player at a tutorial part and step (1, 0 is its start), read at the next login.</summary>
+        public bool SetTutorial(string arkId, int state, int step)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.TutorialState = state;
+                p.TutorialStep = step;
+                return true;
+            }
+        }
+
         /// <summary>A test's hook: sets a player's coins (e.g. a broke player, whom the fish game's revive helps).</summary>
         public bool SetBalance(string arkId, double coins)
         {

@@ -461,15 +461,22 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["user_info"] = c.P.UserInfo() });
         }
 
-        /// <summary>The tutorial moves on one step from where the player is; the last step of a state opens the next state.</summary>
+        /// <summary>
+        /// The tutorial moves on one step from where the player is. Its parts (states) as the client shows them: 1 the
+        /// lobby's, done as the player enters a machine from it, when the main game's follows; 2 the main game's, three
+        /// steps (spin, bet, spin), after which the lobby's tour is not open (LobbyHost.PlayTutorialStep3); 3 the tour,
+        /// left or finished at once. A finished tutorial is at 0.
+        /// </summary>
         static JsonObject GuideNextStep(Ctx c)
         {
             var p = c.P;
             int state = c.D.Int("state", p.TutorialState), step = c.D.Int("step", p.TutorialStep);
-            if (state != p.TutorialState || step != p.TutorialStep) return Reply.Error(Status.Failed, "tutorial is elsewhere", new JsonObject { ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep } });
-            const int StepsPerState = 9;
-            if (step + 1 >= StepsPerState) { p.TutorialState++; p.TutorialStep = 0; }
-            else p.TutorialStep = step + 1;
+            var guide = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep };
+            if (state != p.TutorialState || step != p.TutorialStep) return Reply.Error(Status.Failed, "tutorial is elsewhere", new JsonObject { ["guide"] = guide });
+            if (state == 1) { p.TutorialState = 2; p.TutorialStep = 0; }
+            else if (state == 2 && step < 3) p.TutorialStep = step + 1;
+            else if (state == 3) { p.TutorialState = 0; p.TutorialStep = 0; }
+            else return Reply.Error(Status.Failed, "no tutorial step left", new JsonObject { ["guide"] = guide });
             return Reply.Ok(new JsonObject { ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep } });
         }
 

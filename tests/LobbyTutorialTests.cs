@@ -1,0 +1,56 @@
+// The lobby's jobs a new user meets on the way: L24 the tutorial (the lobby's part, then the main game's), L23 the treasure
+// game. Each starts from the lobby on the server stand-in, as the program gets there, and goes on by the user's taps.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+[Collection("Engine")]
+public class LobbyTutorialTests
+{
+    // ------------------------------------------------------------------ L24 tutorial
+
+    static FlowObj Step(string panel)
+    {
+        GameObject go = GameObject.Find(panel);
+        return go != null ? go.GetComponent<FlowLine>().m_currentFlow : null;
+    }
+
+    static void WaitForStep<T>(string panel) where T : FlowObj
+    {
+        Assert.True(Host.RunUntil(() => Step(panel) is T, 30f), "the tutorial is not at " + typeof(T).Name + " but " + Step(panel) + "; " + GameFixture.LastLines(10));
+    }
+
+    [Fact]
+    public void A_new_players_tutorial_goes_from_the_special_bonus_into_a_machine_through_spin_bet_and_spin()
+    {
+        var server = GameFixture.Boot();
+        Assert.True(server.SetTutorial(PlayerData.Instance.m_sAutoID, 1, 0));   // where a player new to it starts
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        const string lobby = "Panel Tutorial Step1", game = "Panel Tutorial Step2";
+        WaitForStep<Tutorial_Step1_2_1>(lobby);   // the arrow at the special bonus
+        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
+        WaitForStep<Tutorial_Step1_3_2>(lobby);
+        Assert.True(UICamera.Click(GameObject.Find(lobby).transform.Find("Tutorial panel/step3_2/Btn").gameObject));
+        WaitForStep<Tutorial_Step1_5_1>(lobby);   // the arrow at a machine
+        Assert.True(UICamera.Click(Object.FindObjectsOfType<GameIconControl>().First(i => i.CanPlay).gameObject));
+
+        WaitForStep<Tutorial_Step2_2_1>(game);    // the arrow at SPIN
+        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
+        Assert.True(Host.RunUntil(() => host.IsReadyToSpin() && PlayerData.Instance.m_tutorialStateID == 2, 20f));
+        Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+        WaitForStep<Tutorial_Step2_4_3>(game);    // the arrow at BET+
+        Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f));
+        Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
+        WaitForStep<Tutorial_Step2_5_1>(game);
+        Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+        WaitForStep<Tutorial_Step2_7_1>(game);
+        Assert.True(UICamera.Click(GameObject.Find(game).transform.Find("Group/Tutorial panel/step7_1/Btn").gameObject));
+        Host.Step(2);
+        Assert.Null(GameObject.Find(game));
+        // The server counted the lobby's part and the three steps here, so the lobby shows no more of it.
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_tutorialStepID == 3, 10f));
+        Assert.Equal(2, PlayerData.Instance.m_tutorialStateID);
+        Assert.Equal(4, GameFixture.Commands().Count(c => c.Name == "GUIDE_NEXT_STEP" && c.Status == 0));
+    }
+}
