@@ -1,5 +1,5 @@
-// The lobby's jobs a new user meets on the way: L24 the tutorial (the lobby's part, then the main game's), L23 the treasure
-// game. Each starts from the lobby on the server stand-in, as the program gets there, and goes on by the user's taps.
+// The lobby's jobs a new user meets on the way: L24 the tutorial (the lobby's part, then the main game's), L22 the missions
+// (KnockSys, reported through the device plug-in), L23 the treasure game. Each starts from the lobby on the server stand-in, as the program gets there, and goes on by the user's taps.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -38,11 +38,13 @@ public class LobbyTutorialTests
         WaitForStep<Tutorial_Step2_2_1>(game);    // the arrow at SPIN
         IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin() && PlayerData.Instance.m_tutorialStateID == 2, 20f));
+        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));   // the tutorial's spins start no other round
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_4_3>(game);    // the arrow at BET+
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f));
         Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
         WaitForStep<Tutorial_Step2_5_1>(game);
+        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_7_1>(game);
         Assert.True(UICamera.Click(GameObject.Find(game).transform.Find("Group/Tutorial panel/step7_1/Btn").gameObject));
@@ -52,5 +54,25 @@ public class LobbyTutorialTests
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_tutorialStepID == 3, 10f));
         Assert.Equal(2, PlayerData.Instance.m_tutorialStateID);
         Assert.Equal(4, GameFixture.Commands().Count(c => c.Name == "GUIDE_NEXT_STEP" && c.Status == 0));
+    }
+
+    // ------------------------------------------------------------------ L22 missions (KnockSys)
+
+    static int Knocks(string code)
+    {
+        return Device.AndroidActivity.Calls.Count(c => c.Key == "sendKnockEvent" && (string)c.Value[2] == PlayerData.Instance.m_sAutoID && (string)c.Value[3] == code);
+    }
+
+    [Fact]
+    public void The_special_bonus_collected_a_seventh_day_in_a_row_reports_the_login_streak_mission()
+    {
+        GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.Equal(1, Knocks("YOUR_FIRST_LOGIN_EVENT_CODE"));   // the first login's mission
+        // Yesterday's collect was the sixth day in a row, as the mission's record on the device holds it.
+        LoginData.Instance.SaveLocalFlag("GetSpecialBonus_InARow7Days", "{\"" + me + "\":{\"LastDay\":\"" + System.DateTime.Today.AddDays(-1) + "\",\"GetSpecialBonus_InARow7Days\":6}}");
+        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
+        Assert.True(Host.RunUntil(() => Knocks("YOUR_LOGIN_STREAK_EVENT_CODE") == 1, 10f), "no streak mission; " + GameFixture.LastLines(10));
+        Assert.Contains("\"GetSpecialBonus_InARow7Days\":7", LoginData.Instance.GetLocalFlag("GetSpecialBonus_InARow7Days"));
     }
 }

@@ -140,7 +140,7 @@ namespace GameServer
 
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
+        /// 3 bonus game, 4 fever; 5 a plain spin that starts none), once. Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)
         {

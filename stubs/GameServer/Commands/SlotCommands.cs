@@ -127,7 +127,7 @@ namespace GameServer.Commands
             s.Lines = lines;
             s.BetPerLine = betPerLine;
 
-            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever — the reels are
+            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever (a test's 5: none) — the reels are
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
             int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
             c.P.ForcedTrigger = 0;
@@ -147,7 +147,7 @@ namespace GameServer.Commands
                 trigger = Triggers(s, buffer, outcome);
             }
             // a forced round is drawn alone: the spin starts no other round with it
-            while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
+            while (dev >= 1 && dev <= 5 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
             {
                 // the strips never show it: the trigger is written over the last draw
@@ -261,7 +261,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+            dev == 5 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
                 : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
