@@ -153,7 +153,7 @@ namespace GameServer
 
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
+        /// 3 bonus game, 4 fever; 5 a plain spin that starts none), once. Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)
         {
@@ -162,6 +162,19 @@ namespace GameServer
                 var p = World.Find(arkId);
                 if (p == null) return false;
                 p.ForcedTrigger = trigger;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: puts a player at a tutorial part and step (1, 0 is its start), read at the next login.</summary>
+        public bool SetTutorial(string arkId, int state, int step)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.TutorialState = state;
+                p.TutorialStep = step;
                 return true;
             }
         }
