@@ -23,6 +23,8 @@ public static class LobbyScenes
                             "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl");
         def.Setup += s =>
         {
+            // The layer that system messages open on (SystemMessageControl looks it up by its tag).
+            new GameObject("Message").tag = "Message";
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[LobbyScenes] " + scene + ": " + e.Message); }

@@ -60,6 +60,8 @@ public static class SlotScenes
         table.Add(scene, typeof(UICamera));   // by type: NGUI's assembly may not be loaded yet when the table is filled
         def.Setup = s =>
         {
+            // The layer that system messages open on (SystemMessageControl looks it up by its tag).
+            new GameObject("Message").tag = "Message";
             // A scene whose framework classes are not in the build yet is left as the placeholders made it.
             try { Build(s, machineNO, stack, dataSet); }
             catch (Exception e) { Debug.LogError("[SlotScenes] " + scene + ": " + e.Message); }
