@@ -67,10 +67,11 @@ public class BonusTests
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
         Assert.True(UICamera.Click(result));
         string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
-            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f),
-            "the main game did not come back; " + GameFixture.LastLines(10));
-        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+        Func<bool> back = () => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
+            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin();
+        Assert.True(Host.RunUntil(back, 60f), "the main game did not come back; " + GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => back() && GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID) == PlayerData.Instance.m_dMoneyNum, 60f),
+            "the main game's balance is not the server's");
     }
 
     [Fact]
@@ -186,5 +187,35 @@ public class BonusTests
         float win = LostMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
+    }
+
+    /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
+    [Fact]
+    public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
+    {
+        IMainGameHost host = SlotTests.EnterMachine(16);
+        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        IDictionary reply = SlotTests.Spin(host);
+        Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
+        Assert.NotNull(SlotTests.Spin(host));
+        Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
+    }
+
+    /// <summary>
+    /// A player who leaves the bonus midway comes back to it from the machine's icon (the start-game reply says the bonus
+    /// waits): its scene starts again from the beginning, and so does the server's game, which pays what the result shows.
+    /// </summary>
+    [Fact]
+    public void BonusLeftMidway_IsPlayedAgainFromTheMachine()
+    {
+        EnterBonus(3);
+        Pick<BankBonus>(b => b.gameObject, () => GameFixture.Commands().Any(c => c.Name == "ENTER_NEXT_LEVEL"));
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 4).gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game04_AnimalMafia_BG", 60f), "the bonus did not come back");
+        double balance = PlayerData.Instance.m_dMoneyNum;
+        PageComment page = null;
+        Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
+        BackToMainGame(page.gameObject, balance, BankMain.GetBonusWin());
     }
 }

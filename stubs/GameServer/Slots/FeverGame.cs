@@ -25,6 +25,7 @@ namespace GameServer.Slots
         public List<LineWin> LastLines = new List<LineWin>();
         public bool Started;
         public int Triggers;        // the fever symbols that started it
+        public Random Rng;          // the fever's own draws, so its steps leave the server's other draws as they were
 
         public double TotalBet => BetPerLine * Lines;
 
@@ -35,13 +36,18 @@ namespace GameServer.Slots
                 10 => new AliceFever(),
                 12 => new GodOfWildFever(),
                 18 => new HeroinesFever(),
+                19 => new CandyFever(),
                 22 => new RobinHoodFever(),
                 24 => new XmasFever(),
                 26 => new NewYearFever(),
+                27 => new GladiatorFever(),
+                28 => new EasterFever(),
+                30 => new ThreePigsFever(),
                 31 => new MineFever(),
                 32 => new MonsterBusterFever(),
                 GoldenHen.GameId => new GoldenHenEggs(),
                 33 => new FortunePandaFever(),
+                34 => new ZombieFever(),
                 35 => new ThreeKingdomsFever(),
                 38 => new VolcanoFever(),
                 _ => new RespinFever(),
@@ -52,7 +58,8 @@ namespace GameServer.Slots
             f.Lines = lines;
             f.Triggers = triggerSymbols;
             f.View = (int[])view.Clone();
-            f.Init(rng);
+            f.Rng = new Random(rng.Next());
+            f.Init(f.Rng);
             return f;
         }
 
@@ -63,6 +70,9 @@ namespace GameServer.Slots
 
         /// <summary>The recovery map: sent with START_GAME, SPIN and ENTER_FEVER_GAME while the fever waits.</summary>
         public abstract JsonArray OpeningMap();
+
+        /// <summary>What the player pays for a step of the fever (the titles whose fever spins are bought).</summary>
+        public virtual double Cost(int choose) => 0;
 
         /// <summary>A props item played in the fever: one more spin.</summary>
         public virtual void AddSpins(int n) { Left += n; Total += n; }
