@@ -603,8 +603,10 @@ public class AirFighter_BonusGameCore : MonoSingleton<AirFighter_BonusGameCore>
 	public void SetResult(int totalWin, int content, float perLineBet)
 	{
 		// Setting HP to 0 makes the next PLAY update take the mission-end path after the last
-		// missile's score is shown.
+		// missile's score is shown; no missiles are left on the server either (a last missile that
+		// misses resyncs HP to that count).
 		_Life.SetHP(0);
+		_nMissileNumber = 0;
 		_nTotalWin = totalWin;
 		PerLineBet = perLineBet;
 		SetData(content);
