@@ -14,6 +14,9 @@ public class BonusGameManager
         get { return _instance; }
     }
 
+    // The balance when the bonus game was entered: what it has added on the way back is its total.
+    public double BalanceAtEntry;
+
     /// <summary>
     /// The player goes into the bonus game (from the main game's round, or a start-game reply that
     /// says the player is inside one): the bonus is entered and not yet over.
@@ -23,6 +26,7 @@ public class BonusGameManager
         GameData.Instance.m_bIsEnteredBonus = true;
         GameData.Instance.m_bIsBonusNowEnd = false;
         GameData.Instance.m_bIsBonusEnd = false;
+        BalanceAtEntry = PlayerData.Instance.m_dMoneyNum;
         ConnectBonusCores();
     }
 

@@ -117,6 +117,21 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
         ReadFreeState(null);
         ApplyStartGameData();
+        // Back from the bonus game: its total is shown and counted into the round's win.
+        if (gameData.m_bIsEnteredBonus && gameData.m_bIsBonusNowEnd)
+        {
+            gameData.m_bIsEnteredBonus = false;
+            gameData.BonusWinNum = PlayerData.Instance.m_dMoneyNum - BonusGameManager.Instance.BalanceAtEntry;
+            gameData.WinNum += gameData.BonusWinNum;
+            if (AwardController != null)
+            {
+                AwardController.UpdateWinNumbers(false, false);
+            }
+            if (m_ResultMsg != null)
+            {
+                m_ResultMsg.setBonusGameMsgAndShow(gameData.BonusWinNum);
+            }
+        }
     }
 
     protected virtual void OnDestroy()

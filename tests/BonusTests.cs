@@ -89,11 +89,15 @@ public class BonusTests
     public void Bank_FifteenBanksThreeLives_PaysTheMultipleTimesTheLineBet()
     {
         double balance = EnterBonus(3);
+        double spinWin = GameData.Instance.WinNum;
         PageComment page = null;
         Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
         float win = BankMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         BackToMainGame(page.gameObject, balance, win);
+        // Back in the main game, the bonus's total is shown in its result message and counted into the round's win.
+        Assert.Equal(win.ToString("N0"), ((MainGameHost)MainGameAgent.Instance.getMainGameHostInstance()).m_ResultMsg.m_WinLabel.text);
+        Assert.Equal(spinWin + win, GameData.Instance.WinNum);
     }
 
     /// <summary>G05 and G11: the actor, three stages of multiples and the multiplier, one pick each; taps while a pick is shown go nowhere.</summary>
