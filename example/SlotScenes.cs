@@ -165,6 +165,9 @@ public static class SlotScenes
 
         // The host sits under MainGameAgent, which finds the Ver2 and grid hosts among its children.
         var agent = Root(scene, "MainGameAgent");
+        // Nor does a Ver2 or grid scene hold a MainGameHostPlus: the agent's reference to one is left unset, not a second
+        // host that runs the free spins of START_GAME beside the scene's own.
+        if (stack != Stack.Default) UnityEngine.Object.DestroyImmediate(((Component)Get(agent, "m_MainGameHostPlus")).gameObject);
         var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
         host.transform.SetParent(agent.transform, false);
     }

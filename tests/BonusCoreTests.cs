@@ -166,5 +166,10 @@ public class BonusCoreTests
             && MainGameAgent.Instance.getMainGameHostInstance() != null && GameData.Instance.FreeTotalTimes == freeSpins, 60f),
             "the main game did not come back with the free spins; " + GameFixture.LastLines(10));
         Assert.Equal(balance + win, PlayerData.Instance.m_dMoneyNum);
+        // The free spins run their count on the grid and end back in the main game with the server's balance.
+        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
+        Assert.True(Host.RunUntil(() => GameData.Instance.FreeSpinTimes == freeSpins && host.IsReadyToSpin(), 300f),
+            "the free spins did not run; " + GameFixture.LastLines(10));
+        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 }
