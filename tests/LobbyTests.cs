@@ -283,7 +283,7 @@ public class LobbyTests
     // ------------------------------------------------------------------ L5 sales pop-ups
 
     /// <summary>Steps the lobby on, closing its pop-ups (news, adverts) with their OK button, until the condition holds.</summary>
-    static bool PastPopups(System.Func<bool> done, float seconds)
+    internal static bool PastPopups(System.Func<bool> done, float seconds)
     {
         return Host.RunUntil(() =>
         {
