@@ -254,7 +254,7 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["game_id"] = b.GameId, ["round_no"] = b.Round });
         }
 
-        /// <summary>MatchState per battle: 0 not finished, 1 waiting for the opponent, 99 finished.</summary>
+        /// <summary>MatchState per battle: 0 not finished, 1 waiting for the opponent, 3 not won and still open to a retry, 99 finished.</summary>
         static JsonObject UserBattles(Ctx c)
         {
             PkBattle.Refresh(c.W, World.NowSec);
@@ -263,7 +263,7 @@ namespace GameServer.Commands
             {
                 var me = b.SideOf(c.P.ArkId);
                 var view = BattleView(c, b, me);
-                view["status"] = !me.Done ? 0 : b.Finished ? 99 : 1;
+                view["status"] = !me.Done ? 0 : !b.Finished ? 1 : PkBattle.Result(b, me) != 1 && RetryLeft(b, me, World.NowSec) > 0 ? 3 : 99;
                 view["resume_left_time"] = view["player_left_time"].Clone();
                 view["resume_game_id"] = b.GameId;
                 view["retry_left_time"] = RetryLeft(b, me, World.NowSec);
