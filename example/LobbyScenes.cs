@@ -140,6 +140,12 @@ public static class LobbyScenes
             Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
             Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
         };
+        // The tournament lobby's offer to enter a tournament, with its enter and cancel buttons.
+        prefabs.Add("SystemMsg/EnterTourGame2BtnMsg", "TourEnterButtonHandler").Build = go =>
+        {
+            Button(go, "EnterButton", go, "PushEnterBtnUIEvent");
+            Button(go, "CancelButton", go, "PushCancelBtnUIEvent");
+        };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
@@ -201,6 +207,8 @@ public static class LobbyScenes
         accountPanel.SetActive(false);
 
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
+        // The credit tournament's button (it opens the tournament lobby).
+        Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
 
         // The slots race's notice board.
         Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));

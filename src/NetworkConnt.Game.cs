@@ -490,7 +490,10 @@ public partial class NetworkConnt
 		sendCmd(CMD.TOURNAMENT_FEVER_NEXT_LEVEL, sSndData, CmdData.LEVEL.NORMAL, TourFeverNextLevelCallback);
 	}
 
-	/// <summary>Asks whether the tournament tab is open; the reply is kept by TournamentTapCallback.</summary>
+	/// <summary>
+	/// Asks whether the tournament tab is open; TournamentTapCallback keeps the running tournament it
+	/// offers as the tournament lobby's room (GameData.m_RoomDataList).
+	/// </summary>
 	public void sendGetTournamentTap()
 	{
 		if (GameManager.m_bIsNetworkMode == false)
@@ -512,6 +515,19 @@ public partial class NetworkConnt
 			return;
 		}
 		Debug.Log("TournamentTapCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
+		JSON data = cmdData.ToJSON("data");
+		gameData.m_RoomDataList = new List<TournamentRoomData>();
+		if (data != null && data.ToBoolean("enable"))
+		{
+			TournamentRoomData room = new TournamentRoomData();
+			room.m_sTourID = data.ToString("tournament_id");
+			room.m_iGameID = data.ToInt("game_id");
+			room.m_dEntryFee = data.ToDouble("entry_fee");
+			room.m_dTimeLeft = data.ToDouble("time_left");
+			room.m_iPlayers = data.ToInt("player_num");
+			room.m_iMaxPlayers = data.ToInt("max_player_num");
+			gameData.m_RoomDataList.Add(room);
+		}
 		m_bIsTournamentTapReceived = true;
 	}
 	#endregion

@@ -12,9 +12,38 @@ public class TournamentLobbyHost : MonoBehaviour
 
     private bool m_bIsSomethingShowInFront;
 
+    /// <summary>The room the lobby offers to enter.</summary>
+    private TournamentRoomData m_Room;
+
     void Awake()
     {
         Instance = this;
+    }
+
+    /// <summary>Offers the tab's running tournament: its entry fee, time left and players.</summary>
+    void Start()
+    {
+        if (GameData.Instance.m_RoomDataList == null || GameData.Instance.m_RoomDataList.Count == 0)
+            return;
+        m_Room = GameData.Instance.m_RoomDataList[0];
+        SystemMessageControl.EnterTourGameMsgShow(m_MsgLayerObj != null ? m_MsgLayerObj : gameObject, gameObject, "EnterTourGame", "LeaveTourLobby",
+            m_Room.m_dEntryFee, 0, m_Room.m_sTourID, m_Room.m_dTimeLeft, m_Room.m_iPlayers, m_Room.m_iMaxPlayers, m_Room.m_iGameID);
+    }
+
+    /// <summary>The offer's OK: pays the entry with a new ticket and plays the tournament's machine.</summary>
+    void EnterTourGame()
+    {
+        IsLoading = true;
+        TourUserGameData.Instance.TourID = m_Room.m_sTourID;
+        GameData.Instance.IsTournament = true;
+        GameData.Instance.sceneData.MachineNO = m_Room.m_iGameID - 1;
+        TourGameManager.Instance.RequestEnterTourGame(true);
+    }
+
+    /// <summary>The offer's cancel: back to the lobby.</summary>
+    void LeaveTourLobby()
+    {
+        GameManager.Instance.LoadPassSceneToLobby();
     }
 
     void OnDestroy()

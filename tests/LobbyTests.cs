@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -388,6 +388,34 @@ public class LobbyTests
             string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
             Assert.True(UICamera.Click(icon.gameObject));
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    // ------------------------------------------------------------------ L14 credit tournament
+
+    [Fact]
+    public void The_tournament_button_opens_the_tournament_lobby_whose_offer_pays_the_entry_and_plays_the_tournament_machine_on_its_credit()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);      // the hour's tournament runs for 50 more minutes
+        try
+        {
+            string me = PlayerData.Instance.m_sAutoID;
+            double balance = server.BalanceOf(me).Value;
+            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
+            TourEnterButtonHandler offer = null;
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
+                && (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            Assert.NotEqual(0, offer.GameID);
+            Assert.Equal("10,000", offer.m_MoneyLabel.text);   // the server's entry fee
+
+            string scene = GameConfig.Instance.ConvertIndexToMGsceneName(offer.GameID - 1);
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the tournament machine did not load");
+            Assert.True(GameData.Instance.IsTournament);
+            Assert.Equal(balance - 10000, server.BalanceOf(me));
+            Assert.Equal(100000, PlayerData.Instance.m_dTournamentCredit);   // the ticket's credit
         }
         finally { server.SetClockInHour(-1); }
     }

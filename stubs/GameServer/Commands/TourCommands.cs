@@ -32,7 +32,7 @@ namespace GameServer.Commands
             r.Add("TOURNAMENT_GIVE_UP_CREDIT", TourGiveUp);
             r.Add("TOURNAMENT_ENTER_BONUS_GAME", c => TourStep(c, SlotCommands.EnterBonus));
             r.Add("TOURNAMENT_FEVER_NEXT_LEVEL", c => TourStep(c, SlotCommands.FeverNextLevel));
-            r.Add("TOURNAMENT_GET_TAP", c => Reply.Ok(new JsonObject { ["enable"] = true, ["tournament_id"] = Tours.Current(World.NowSec), ["time_left"] = 3600 - World.NowSec % 3600 }));
+            r.Add("TOURNAMENT_GET_TAP", TourTap);
         }
 
         static PkRoom Room(string id) => PkBattle.Rooms.FirstOrDefault(r => r.Id == id);
@@ -300,7 +300,7 @@ namespace GameServer.Commands
         /// TOURNAMENT_ENTER_GAME buys a ticket for the running hourly tournament (entry fee in coins,
         /// tournament credit to play with); TOURNAMENT_ENTER_MAIN_GAME goes back into a ticket bought
         /// before. Both answer like START_GAME, plus ticket_serial_id. Codes: 401 no such tournament,
-        /// 402 closed, 406 entry fee not covered, 410 ticket over.
+        /// 402 closed, 404 full, 406 entry fee not covered, 410 ticket over.
         /// </summary>
         static JsonObject TourEnter(Ctx c, bool fresh)
         {
@@ -313,6 +313,7 @@ namespace GameServer.Commands
             if (fresh)
             {
                 if (p.Balance < Tours.EntryFee) return Reply.Error(406, "entry fee not covered");
+                if (!p.TourHistory.Any(t => t.TourId == id) && Tours.Ranking(c.W, id).Count >= Tours.MaxPlayers) return Reply.Error(404, "tournament full");
                 p.Balance -= Tours.EntryFee;
                 p.Tour = new TourState { TourId = id, TicketSerialId = (int)c.W.Serial(), Credit = Tours.StartCredit, GameId = Tours.GameOf(id) };
                 p.TourHistory.Add(p.Tour);
@@ -334,6 +335,18 @@ namespace GameServer.Commands
                 data["user_info"] = SlotCommands.TourUserInfo(c);
             }
             return reply;
+        }
+
+        /// <summary>The tab: the running hourly tournament, its machine, entry fee, time left and players.</summary>
+        static JsonObject TourTap(Ctx c)
+        {
+            long now = World.NowSec;
+            string id = Tours.Current(now);
+            return Reply.Ok(new JsonObject
+            {
+                ["enable"] = true, ["tournament_id"] = id, ["game_id"] = Tours.GameOf(id), ["entry_fee"] = Tours.EntryFee,
+                ["time_left"] = 3600 - now % 3600, ["player_num"] = Tours.Ranking(c.W, id).Count, ["max_player_num"] = Tours.MaxPlayers,
+            });
         }
 
         static JsonObject TourGiveUp(Ctx c)

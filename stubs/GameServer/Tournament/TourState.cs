@@ -20,6 +20,7 @@ namespace GameServer.Tournament
     {
         public const double EntryFee = 10000;
         public const double StartCredit = 100000;
+        public const int MaxPlayers = 100;
         public static readonly double[] CoinPrizes = { 100000, 50000, 20000 };
         public static readonly int[] TicketPrizes = { 10, 5, 2 };
 
