@@ -105,5 +105,7 @@ public static class Scenes
 
         // The tutorial's panels, and their places in the lobbies and main games above; TutorialScenes builds them.
         TutorialScenes.Add(table, Host.Prefabs);
+        // The treasure game the top bar's chest opens; TreasureScenes builds it.
+        TreasureScenes.AddPrefabs(Host.Prefabs);
     }
 }

@@ -1,29 +1,22 @@
 using UnityEngine;
 
 /// <summary>
-/// Points the player at a target (the treasure chest): shows the pointer over it for a while.
+/// Opens its target (the treasure game, from the top bar's chest): a copy of the target's prefab on the lobby's top
+/// panel, where the lobby looks it up, or elsewhere on this object's UI root; once, while that copy is shown.
 /// </summary>
 public class Caller : MonoBehaviour
 {
     public GameObject m_Target;
-    public float m_fShowSeconds = 3f;
+
+    private GameObject m_Shown;
 
     public void ShowTarget()
     {
-        if (m_Target == null)
+        if (m_Target == null || m_Shown != null)
         {
             return;
         }
-        m_Target.SetActive(true);
-        CancelInvoke("HideTarget");
-        Invoke("HideTarget", m_fShowSeconds);
-    }
-
-    public void HideTarget()
-    {
-        if (m_Target != null)
-        {
-            m_Target.SetActive(false);
-        }
+        GameObject parent = LobbyHost.Instance != null ? LobbyHost.Instance.DisconnectPanel.gameObject : transform.root.gameObject;
+        m_Shown = NGUITools.AddChild(parent, m_Target);
     }
 }

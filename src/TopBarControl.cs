@@ -30,6 +30,7 @@ public class TopBarControl : MonoBehaviour
     private bool m_bIsTacoCallBuyUI;
     private FlashSaleInfo m_FlashSaleInfo;
     private GameObject m_ShownPage;
+    private TreasureGame.TopData m_TreasureData;
 
     /// <summary>
     /// Set when the low-balance deal opened the buy window.
@@ -52,6 +53,21 @@ public class TopBarControl : MonoBehaviour
     {
         BarManager.Instance.InitObj(this);
         TacoCtrl.s_TacoSaleInfoCallback += OnTacoSale;
+    }
+
+    /// <summary>
+    /// The chest shows the treasure game's level and state from the player's data, again each time the server sends them.
+    /// </summary>
+    void Update()
+    {
+        if (TreasureChest != null && m_TreasureData != GameData.Instance.m_TreasureGameData)
+        {
+            m_TreasureData = GameData.Instance.m_TreasureGameData;
+            if (m_TreasureData != null)
+            {
+                TreasureChest.Set(m_TreasureData);
+            }
+        }
     }
 
     void OnDestroy()

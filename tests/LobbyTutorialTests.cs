@@ -75,4 +75,34 @@ public class LobbyTutorialTests
         Assert.True(Host.RunUntil(() => Knocks("YOUR_LOGIN_STREAK_EVENT_CODE") == 1, 10f), "no streak mission; " + GameFixture.LastLines(10));
         Assert.Contains("\"GetSpecialBonus_InARow7Days\":7", LoginData.Instance.GetLocalFlag("GetSpecialBonus_InARow7Days"));
     }
+
+    // ------------------------------------------------------------------ L23 treasure game
+
+    [Fact]
+    public void The_top_bars_chest_opens_the_treasure_game_whose_draw_pays_the_three_prizes_picked()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.True(server.FillTreasureKeys(me));   // as winning spins would
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameObject chest = BarManager.Instance.GetTopBarControl().TreasureChest.transform.Find("Touch").gameObject;
+        Assert.True(Host.RunUntil(() => UICamera.Click(chest), 10f), "the chest takes no tap");
+        TreasureGame.TreasureController game = null;
+        GameObject draw = null;
+        Assert.True(Host.RunUntil(() => (game = Object.FindObjectOfType<TreasureGame.TreasureController>()) != null
+            && (draw = game.transform.Find("DrawButtonBoard/DrawButton").gameObject).GetComponentInChildren<UILabel>(true).text == "5/5", 10f), "the draw is not open; " + GameFixture.LastLines(10));
+        Assert.True(draw.GetComponent<Collider>().enabled);   // the server's keys open the chest
+        Assert.True(UICamera.Click(draw));
+        for (int pick = 0; pick < 3; pick++)
+        {
+            TreasureGame.TreasurePrize card = null;
+            Assert.True(Host.RunUntil(() => (card = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no card to pick; " + GameFixture.LastLines(10));
+            Assert.True(UICamera.Click(card.gameObject));
+            Assert.True(Host.RunUntil(() => card.IsOpen, 10f), "the card picked did not turn");
+        }
+        // The three prizes are paid by the server and shown; the offers of more picks follow.
+        Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf, 10f), "no extra picks offered");
+        Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(3, GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0));
+    }
 }

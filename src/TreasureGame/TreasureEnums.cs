@@ -1,14 +1,15 @@
 namespace TreasureGame
 {
     /// <summary>
-    /// State of the player's treasure draw, as the server numbers it.
+    /// State of the player's treasure draw, as the server numbers it: a draw that may start comes before the draw
+    /// under way (the controller and the top bar's chest compare them in this order).
     /// </summary>
     public enum EGameStatus
     {
         NONE,
+        CAN_DRAW,
         GAMING,
         GAMING_WAIT_BUY,
-        CAN_DRAW,
         END,
         ERROR
     }

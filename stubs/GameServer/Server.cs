@@ -166,6 +166,19 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: gives a player the keys a treasure draw needs, as winning spins would.</summary>
+        public bool FillTreasureKeys(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.Treasure ??= new Treasure.TreasureState();
+                p.Treasure.Keys = p.Treasure.NeedKeys;
+                return true;
+            }
+        }
+
         /// <summary>A test's hook: sets a player's coins (e.g. a broke player, whom the fish game's revive helps).</summary>
         public bool SetBalance(string arkId, double coins)
         {

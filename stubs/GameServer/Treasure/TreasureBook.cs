@@ -57,7 +57,7 @@ namespace GameServer.Treasure
         static List<Prize> MakePrizes(int level, Random rng)
         {
             var list = new List<Prize>();
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < 6; i++)   // the six cards the screen lays out
             {
                 bool coin = rng.Next(4) != 0;
                 list.Add(new Prize { Coin = coin, Amount = coin ? 5000.0 * level * (1 + rng.Next(10)) : level * (1 + rng.Next(5)), Rank = rng.Next(3) });
@@ -71,7 +71,7 @@ namespace GameServer.Treasure
 
         static JsonArray Products(Ctx c, TreasureState t) => new JsonArray
         {
-            new JsonObject { ["type"] = "GEM", ["price"] = 10 * t.Level, ["times"] = 1, ["pay_data"] = new JsonObject() },
+            new JsonObject { ["type"] = "Gems", ["price"] = 10 * t.Level, ["times"] = 1, ["pay_data"] = new JsonObject() },
             new JsonObject { ["type"] = "USD", ["price"] = 0.99, ["times"] = 3, ["pay_data"] = TreasureProduct(t).SaleJson() },
         };
 
