@@ -110,7 +110,7 @@ namespace GameServer.Commands
             ["bonus_win_amount"] = Js.Doubles(new[] { p.MaxBonusWin }),
             ["sp_bonus_state"] = p.SpBonusState(),
             ["props_list"] = Js.List(p.Props.Where(kv => kv.Value > 0).Select(kv => (JsonNode)new JsonObject { ["props_id"] = kv.Key, ["amount"] = kv.Value })),
-            ["treasure"] = new JsonObject { ["lv"] = p.Treasure?.Level ?? 1, ["status"] = p.Treasure?.Status ?? 0 },
+            ["treasure"] = new JsonObject { ["lv"] = (p.Treasure?.Level ?? 1) - 1, ["status"] = p.Treasure?.Status ?? 0 },   // lv from 0, as ENTER_TREASURE_GAME's box_lv
             ["today_deco_amount"] = p.TodayDecoAmount,
             ["total_send_deco"] = p.TotalSendDeco,
             ["total_rec_deco"] = p.TotalRecDeco,
