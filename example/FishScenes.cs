@@ -61,6 +61,8 @@ public static class FishScenes
         prefabs.Add("JackpotListBox", "UnityEngine.RectTransform", "OceanTreasure.JackpotListBox");
         prefabs.Add("JACKPOT", "OceanTreasure.JackpotWinner", "UnityEngine.Animator").Build = board =>
             Part(Part(board, "Get", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool"), "Text", "UnityEngine.UI.Text");
+        // A row of the daily rank's list.
+        prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
@@ -143,6 +145,53 @@ public static class FishScenes
         Part(jackpot, "JackpotButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => jackpotManager.SendMessage("OnJackpotClick"));
         SceneParts.Set(Root(scene, "PlayerUIManager"), "m_JackPotPanel", jackpot);
 
+        // The profile card that the rank and jackpot lists open.
+        var card = Part(new GameObject("Cards"), "PlayerInfo", "UnityEngine.RectTransform", "OceanTreasure.PlayerProfileUI");
+        Parts(card.GetComponent(SceneTable.FindType("OceanTreasure.PlayerProfileUI")));
+        card.SetActive(false);
+        SceneParts.Set(Root(scene, "PlayerUIManager"), "m_PlayerInfo", card.GetComponent(SceneTable.FindType("OceanTreasure.PlayerProfileUI")));
+
+        // The daily rank (DailyRankManager, closed until its button opens it): the now and last tabs, the top three, one's own
+        // place, the list of the others, the time left, and the prize board of a settled day.
+        var rank = new GameObject("DailyRank", typeof(RectTransform));
+        var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
+        Parts(rankManager);
+        foreach (var tab in new[] { "m_NowButton", "m_NowImage", "m_LastButton", "m_LastImage" })
+        {
+            var part = SceneParts.Get(rankManager, tab);
+            Part(part is Component c ? c.gameObject : (GameObject)part, "Image", "UnityEngine.UI.Image");
+        }
+        var rows = SceneTable.FindType("OceanTreasure.DailyRankObj");
+        var top = Array.CreateInstance(rows, 3);
+        for (int i = 0; i < 3; i++)
+        {
+            var row = Part(rank, "Top" + i, "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj").GetComponent(rows);
+            // a tap on a row's picture opens its player's profile card
+            var photo = Part(row.gameObject, "m_PhotoImg", "UnityEngine.RectTransform", "UnityEngine.UI.Image");
+            photo.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => row.SendMessage("OpenProfile"));
+            SceneParts.Set(row, "m_PhotoImg", photo.GetComponent<UnityEngine.UI.Image>());
+            Parts(row);
+            top.SetValue(row, i);
+        }
+        SceneParts.Set(rankManager, "m_LeaderTopThree", top);
+        Parts((Component)SceneParts.Get(rankManager, "m_MyRankObj"));
+        var list = (Component)SceneParts.Get(rankManager, "m_ScrollViewContrl");
+        list.gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+        SceneParts.Set(list, "m_Obj", Resources.Load("DailyRankRow", typeof(GameObject)));
+        SceneParts.Set(list, "m_ContentObj", Part(list.gameObject, "Content", "UnityEngine.RectTransform"));
+        var prize = (Component)SceneParts.Get(rankManager, "m_DailyRankWinAward");
+        Parts(prize);
+        foreach (var field in new[] { "m_RankFlag", "m_RankPic", "m_RankName" })
+        {
+            var type = SceneParts.Member(prize.GetType(), field) is System.Reflection.FieldInfo f ? f.FieldType.GetElementType() : null;
+            var slots = Array.CreateInstance(type, 3);
+            for (int i = 0; i < 3; i++) slots.SetValue(Part(prize.gameObject, field + i, type.FullName).GetComponent(type), i);
+            SceneParts.Set(prize, field, slots);
+        }
+        SceneParts.Set(prize, "TitleLang", new[] { Blank(), Blank() });
+        rank.SetActive(false);
+        Part(new GameObject("RankBar"), "RankButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => rankManager.SendMessage("Open"));
+
         // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
         var bar = new GameObject("SkillBar");
         var skills = AddComponent(bar, "OceanTreasure.SkillUIManager");
@@ -170,6 +219,9 @@ public static class FishScenes
             shoot.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("SpecialShoot"));
             shoot.SetActive(false);
             SceneParts.Set(seat, "m_BtnSpecialWeaponShoot", shoot);
+            // a tap on the seat's picture opens its player's profile card
+            seat.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("ShowPlayerInfo"));
+            Parts((Component)SceneParts.Get(seat, "m_ProfileBoard"));
             // the bet's up and down buttons
             var add = SceneParts.Child(seat.gameObject, "AddBet");
             add.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => ctrl.SendMessage("OnBtnClickAddBet"));
@@ -198,6 +250,21 @@ public static class FishScenes
         SceneParts.Set(ctrl, "m_ButtonListObj", Part(panel, "ButtonList", "UIGrid"));
         SceneParts.Set(ctrl, "m_WinnerBoxPrefab", Resources.Load("FishHunter/JPWinnerBox", typeof(GameObject)));
         SceneParts.Set(ctrl, "m_ButtonBoxPrefab", Resources.Load("FishHunter/BetBtnBox", typeof(GameObject)));
+    }
+
+    /// <summary>What a panel's scene file holds under it: a child of its own for each of its parts (objects, texts, images,
+    /// buttons, sub-panels) not set yet.</summary>
+    static void Parts(Component panel)
+    {
+        const System.Reflection.BindingFlags Fields = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        for (var t = panel.GetType(); t != null && t.Assembly != typeof(Component).Assembly; t = t.BaseType)
+            foreach (var field in t.GetFields(Fields | System.Reflection.BindingFlags.DeclaredOnly))
+            {
+                if (field.IsNotSerialized || (!field.IsPublic && !field.IsDefined(typeof(SerializeField), false)) || field.GetValue(panel) as UnityEngine.Object != null) continue;
+                if (field.FieldType == typeof(GameObject)) field.SetValue(panel, Part(panel.gameObject, field.Name, "UnityEngine.RectTransform"));
+                else if (typeof(Component).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract && field.FieldType != typeof(MonoBehaviour))
+                    field.SetValue(panel, Part(panel.gameObject, field.Name, "UnityEngine.RectTransform", field.FieldType.FullName).GetComponent(field.FieldType));
+            }
     }
 
     /// <summary>A winner's row: name, award, picture, flag and VIP badge.</summary>

@@ -204,6 +204,103 @@ public class FishGameTests
         }
     }
 
+    // ------------------------------------------------------------------ another player at the table
+
+    /// <summary>A second player at the fish table, played by the test over the table's socket as another device would.</summary>
+    sealed class OtherSeat : System.IDisposable
+    {
+        readonly System.Net.Sockets.TcpClient m_Tcp;
+        readonly System.Net.Sockets.NetworkStream m_Stream;
+        long m_Sn;
+        public readonly OtherPlayer Player;
+        public readonly int Seat;
+
+        public OtherSeat(GameServer.Server server, string device, string table)
+        {
+            Player = OtherPlayer.Login(server, device);
+            m_Tcp = new System.Net.Sockets.TcpClient("127.0.0.1", server.SocketPort);
+            m_Stream = m_Tcp.GetStream();
+            Send(null, "auth", new System.Text.Json.Nodes.JsonObject { ["ark_id"] = Player.Id, ["ark_token"] = Player.Token });
+            Seat = (int)Send("table", "join", new System.Text.Json.Nodes.JsonObject { ["id"] = table })["seat"];
+        }
+
+        /// <summary>Sends a command (plain JSON, framed by its length) and reads until its answer, past the table's pushes.</summary>
+        public System.Text.Json.Nodes.JsonObject Send(string sys, string cmd, System.Text.Json.Nodes.JsonObject data)
+        {
+            long sn = ++m_Sn;
+            var message = new System.Text.Json.Nodes.JsonObject { ["cmd"] = cmd, ["sn"] = sn, ["data"] = data };
+            if (sys != null) message["sys"] = sys;
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(message.ToJsonString());
+            m_Stream.Write(new[] { (byte)(body.Length >> 24), (byte)(body.Length >> 16), (byte)(body.Length >> 8), (byte)body.Length });
+            m_Stream.Write(body);
+            while (true)
+            {
+                var header = Read(4);
+                var reply = System.Text.Json.Nodes.JsonNode.Parse(Read((header[0] << 24) | (header[1] << 16) | (header[2] << 8) | header[3])).AsObject();
+                if ((string)reply["ret"] == cmd && (long?)reply["sn"] == sn) return reply["data"].AsObject();
+            }
+        }
+
+        byte[] Read(int count)
+        {
+            var buffer = new byte[count];
+            for (int read = 0; read < count; ) read += m_Stream.Read(buffer, read, count - read);
+            return buffer;
+        }
+
+        public void Dispose() { m_Tcp.Close(); }
+    }
+
+    [Fact]
+    public void Another_player_at_the_table_its_profile_card_its_coins_told_by_reflash_and_the_daily_rank()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            using (var other = new OtherSeat(server, "fish-other-" + PlayerData.Instance.m_sAutoID, GameClient.Instance.getGameSystem().GameInfo().id))
+            {
+                var panel = PlayerUIManager.Instance.GetPlayerUICtrl(other.Seat);
+                Assert.True(Host.RunUntil(() => GameClient.Instance.getGameSystem().getPlayer(other.Seat) != null, 10f), "the other player did not sit down");
+
+                // A tap on the other seat's picture opens its player's card.
+                panel.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                var card = panel.transform.Find("m_ProfileBoard");
+                Assert.True(card.gameObject.activeSelf, "no profile card from the seat");
+                string name = GameClient.Instance.getGameSystem().getPlayer(other.Seat).name;
+                Assert.Equal(name, card.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text);
+
+                // Coins the other player gets away from the table reach this table when it asks for a reflash.
+                server.SetBalance(other.Player.Id, 777777);
+                other.Send("player", "reflash", new System.Text.Json.Nodes.JsonObject());
+                Assert.True(Host.RunUntil(() => panel.GetUiMoney() == 777777, 10f), "the other seat shows " + panel.GetUiMoney());
+
+                // The other player catches a big fish (odds 250, at its bet of 100): today's rank (the board's button) lists it
+                // among the first; its row opens its card.
+                other.Send("player", "update_bet", new System.Text.Json.Nodes.JsonObject { ["value"] = 3 });
+                server.ReleaseFish(other.Player.Id, 24);
+                other.Send("weapon", "w1", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["4"] = 0, ["5"] = 0 });
+                other.Send("weapon", "w2", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["7"] = new System.Text.Json.Nodes.JsonArray() });
+                GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                var rank = GameObject.Find("DailyRank");
+                Transform row = null;
+                Assert.True(Host.RunUntil(() => (rank = rank ?? GameObject.Find("DailyRank")) != null
+                    && (row = new[] { "Top0", "Top1", "Top2" }.Select(t => rank.transform.Find(t)).FirstOrDefault(t => t.Find("m_NameTxt").GetComponent<UnityEngine.UI.Text>().text == name)) != null, 10f),
+                    "the daily rank does not list the other player");
+                var left = rank.transform.Find("m_RemainTimeTxt").GetComponent<UnityEngine.UI.Text>();
+                Assert.True(Host.RunUntil(() => left.text != string.Empty, 3f), "no time left shown");     // the day's session (info)
+                // Yesterday's tab (last) lists no one yet.
+                rank.transform.Find("m_LastButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(Host.RunUntil(() => rank.transform.Find("m_LastImage").gameObject.activeSelf
+                    && rank.transform.Find("Top0/m_NameTxt").GetComponent<UnityEngine.UI.Text>().text == string.Empty, 5f), "yesterday's tab");
+                rank.transform.Find("m_NowButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                var info = GameObject.Find("Cards").transform.Find("PlayerInfo");
+                row.Find("m_PhotoImg").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(Host.RunUntil(() => info.gameObject.activeSelf && info.Find("m_NameText").GetComponent<UnityEngine.UI.Text>().text == name, 10f), "no profile card from the rank");
+            }
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>

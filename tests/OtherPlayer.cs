@@ -15,6 +15,7 @@ sealed class OtherPlayer
     int m_sn;
 
     public string Id { get; }
+    public string Token => m_token;
 
     OtherPlayer(string ark, string key, string id, string token)
     {

@@ -16,6 +16,7 @@ namespace GameServer.Fish
         public long Born;          // table time (s) the fish entered
         public long Leaves;
         public bool Doomed;        // dies at the next bullet's hit at the table (a test's released fish)
+        public bool AreaCaught;    // caught by a skill's area, whose answer paid its own coins
     }
 
     internal sealed class SeatState
@@ -32,8 +33,9 @@ namespace GameServer.Fish
         // the seat's coins and gems as the table has been told them (play moves them; reflash tells the changes made elsewhere)
         public double Coin;
         public int Gem;
-        // the skill crabs this seat caught, by skill: their own coins, paid at the catch, come to the client with the skill's last answer
-        public Dictionary<string, SeaFish> Crabs = new Dictionary<string, SeaFish>();
+        // the skill crabs this seat caught, by skill, first caught first: their own coins, paid at the catch, come to the client
+        // with the skill's last answer
+        public Dictionary<string, List<SeaFish>> Crabs = new Dictionary<string, List<SeaFish>>();
         public bool JackpotNext;   // a test's hook: the next hit at a bet over the gate wins the jackpot
     }
 
@@ -78,8 +80,9 @@ namespace GameServer.Fish
             s.Coin = c.Player.Balance;
             s.Gem = c.Player.Ticket;
             c.Player.MiniGames["fish_table"] = new JsonObject { ["table"] = Id, ["level_up_reward"] = 0 };
-            Broadcast("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat, ["id"] = Js.ToInt(c.Player.ArkId) }, except: c);
+            // the newcomer is told its seat (game/join_table); the others learn of it as the seats are (player/update_player)
             c.Push("game", "join_table", new JsonObject { ["game_id"] = Id, ["seat"] = seat });
+            Broadcast("player", "update_player", AllPlayers(), except: c);
         }
 
         partial void OnLeave(FishConnection c, int seat)
@@ -222,6 +225,13 @@ namespace GameServer.Fish
             };
         }
 
+        JsonObject AllPlayers()
+        {
+            var all = new JsonObject();
+            foreach (var other in Players) all[SeatOf(other).ToString()] = PlayerView(other);
+            return all;
+        }
+
         JsonObject PlayerSys(FishConnection c, string cmd, JsonObject d)
         {
             var s = S(c);
@@ -236,11 +246,7 @@ namespace GameServer.Fish
                 }
                 case "init_account": return new JsonObject { ["status"] = 0, ["coin"] = c.Player.Balance, ["gem"] = c.Player.Ticket };
                 case "update_player":
-                {
-                    var all = new JsonObject();
-                    foreach (var other in Players) all[SeatOf(other).ToString()] = PlayerView(other);
-                    return all;
-                }
+                    return AllPlayers();
                 case "update_bet":
                 {
                     // the bet's index in the seat's bet list (GameSystem.GetNextBetValue)
@@ -288,7 +294,7 @@ namespace GameServer.Fish
         }
 
         /// <summary>Each listed fish dies with probability RTP / odds; a dead fish pays bet × odds.</summary>
-        (JsonObject Dead, double Win, List<int> Ids, List<int> Odds) Hit(FishConnection c, IEnumerable<int> fishIds, double bet, double boost = 1)
+        (JsonObject Dead, double Win, List<int> Ids, List<int> Odds) Hit(FishConnection c, IEnumerable<int> fishIds, double bet, double boost = 1, bool bullet = true)
         {
             var dead = new JsonObject();
             var ids = new List<int>();
@@ -304,6 +310,7 @@ namespace GameServer.Fish
                     continue;
                 }
                 _sea.Remove(fid);
+                f.AreaCaught = !bullet;
                 if (f.Feature == FeatureWind || f.Feature == FeatureFlash || f.Type == FlashShark) specials.Add(f);
                 double coin = bet * f.Odds;
                 win += coin;
@@ -324,7 +331,8 @@ namespace GameServer.Fish
                 string skill = f.Type == 21 || f.Type == 34 ? "sk_bomb" : f.Type == 23 ? "sk_drill" : f.Type == 22 ? "sk_electric" : null;
                 if (skill != null)
                 {
-                    S(c).Crabs[skill] = f;
+                    // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest
+                    if (bullet) (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
                     Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
                 }
             }
@@ -373,12 +381,12 @@ namespace GameServer.Fish
         }
 
         /// <summary>A caught wind fish sweeps up the fish of its kind (skill/sk_wind); win and odds count the wind fish too
-        /// (the client leaves a special fish out of the hit's own payout).</summary>
+        /// (the client leaves a special fish out of a bullet's payout), unless a skill's area paid it.</summary>
         void Wind(FishConnection c, SeaFish wind, double bet)
         {
             var swept = _sea.Values.Where(x => x.Type == wind.Type).Take(WindMax).ToList();
             foreach (var x in swept) _sea.Remove(x.Id);
-            int odds = wind.Odds + swept.Sum(x => x.Odds);
+            int odds = (wind.AreaCaught ? 0 : wind.Odds) + swept.Sum(x => x.Odds);
             Pay(c, bet * swept.Sum(x => x.Odds));
             Broadcast("skill", "sk_wind", new JsonObject
             {
@@ -393,8 +401,8 @@ namespace GameServer.Fish
             foreach (var x in struck) _sea.Remove(x.Id);
             double win = bet * struck.Sum(x => x.Odds);
             Pay(c, win);
-            // the client leaves a flash shark (a special fish) out of the hit's payout: its own coins come with the lightning
-            int own = flash.Type == FlashShark ? flash.Odds : 0;
+            // the client leaves a flash shark (a special fish) out of a bullet's payout: its own coins come with the lightning
+            int own = flash.Type == FlashShark && !flash.AreaCaught ? flash.Odds : 0;
             Broadcast("skill", "sk_flash", new JsonObject
             {
                 ["id"] = flash.Id, ["seat"] = SeatOf(c), ["fish"] = Js.Ints(struck.Select(x => x.Id)), ["odds"] = Js.Ints(struck.Select(x => x.Odds)),
@@ -568,11 +576,15 @@ namespace GameServer.Fish
                     // the skill's last answer (the bomb's range, the electric gun's hit, the drill's explosion) counts the crab too:
                     // the client leaves a skill crab out of the payout of the hit that caught it
                     string crabSkill = cmd == "sk_bomb_range" ? "sk_bomb" : cmd == "sk_electric_hit" ? "sk_electric" : cmd == "sk_drill_bomb" ? "sk_drill" : null;
-                    SeaFish crab = null;
-                    if (crabSkill != null && s.Crabs.TryGetValue(crabSkill, out crab)) s.Crabs.Remove(crabSkill);
-                    int crabOdds = crab?.Odds ?? 0;
+                    // a bomb's range is its own crab's (bombs go off apart, the first caught first); the seat's one drill or
+                    // electric gun also ends the crabs of its kind caught while it ran (the client starts no second one)
+                    var crabs = crabSkill != null && s.Crabs.TryGetValue(crabSkill, out var pending) ? pending : new List<SeaFish>();
+                    var ended = crabs.Take(cmd == "sk_bomb_range" ? 1 : crabs.Count).ToList();
+                    crabs.RemoveRange(0, ended.Count);
+                    var crab = ended.FirstOrDefault();
+                    int crabOdds = ended.Sum(x => x.Odds);
                     double crabWin = bet * crabOdds;
-                    var hit = Hit(c, list, bet, boost: 3);     // may catch another skill crab, whose skill follows
+                    var hit = Hit(c, list, bet, boost: 3, bullet: false);     // may catch another skill crab, whose skill follows
                     var reply = new JsonObject
                     {
                         ["status"] = 0,
