@@ -158,13 +158,22 @@ public class SlotTests
         }
     }
 
+    /// <summary>
+    /// On G17, whose bonus symbols start no game that waits for taps; free spins that a draw wins are played on their
+    /// own and not counted (a spin is free while the reply before it left free spins).
+    /// </summary>
     [Fact]
     public void AutoPlay_SpinsTheChosenTimesThenStops()
     {
-        IMainGameHost host = EnterMachine(0);
-        int spins = 0;
+        IMainGameHost host = EnterMachine(16);
+        int spins = 0, freeLeft = 0;
         IDictionary last = null;
-        EventHandler listen = (s, e) => { spins++; last = ((NetworkConnt.ReceiveDataArgs)e).m_Data; };
+        EventHandler listen = (s, e) =>
+        {
+            if (freeLeft == 0) spins++;
+            last = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            freeLeft = Convert.ToInt32(((IDictionary)last["game_state"])["free_times"]);
+        };
         NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
         try
         {
