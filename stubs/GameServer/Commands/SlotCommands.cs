@@ -145,18 +145,18 @@ namespace GameServer.Commands
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
+                if (dev >= 2 && dev <= 4 && tries >= DevModeTries / 2 && !DevDone(dev, feature, trigger))
+                {
+                    // the strips seldom show it alone: the trigger is written over the draw
+                    if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
+                    else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
+                    feature = null;
+                    outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
+                    trigger = Triggers(s, buffer, outcome);
+                }
             }
             // a forced round is drawn alone: the spin starts no other round with it
             while (dev >= 1 && dev <= 5 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
-            if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
-            {
-                // the strips never show it: the trigger is written over the last draw
-                if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
-                else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
-                feature = null;
-                outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
-                trigger = Triggers(s, buffer, outcome);
-            }
             Features.Keep(s, feature);
             // free spins a test forced run alone: they start no other round (and no more free spins)
             if (dev == 2) s.ForcedFree = true;
