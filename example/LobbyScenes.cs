@@ -18,6 +18,7 @@ public static class LobbyScenes
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
     const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu";
+    const string TourLowerPrefab = "Tour/TourLowerPart", TourRankingPrefab = "Tour/TourRanking";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
@@ -140,6 +141,19 @@ public static class LobbyScenes
             Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
             Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
         };
+        // The tournament machine's lower bar (LowerPartController.BTN_ID order; the result button is aimed by TourSceneManager),
+        // its score and credit counters, and the ranking panel beside it (blank).
+        prefabs.Add(TourLowerPrefab, "LowerPartController").Build = go =>
+        {
+            var bar = FillRefs(go.GetComponent("LowerPartController"));
+            string[] presses = { "OnMaxLineButtonPress", "GameHelpShowSwitch", "OnSpinButtonPress", "AddBetButtonsPress", "DecBetButtonsPress",
+                                 "AddLineButtonsPress", "DecLineButtonsPress", null };
+            var buttons = Array.CreateInstance(SceneTable.FindType("UIComboButton"), presses.Length);
+            for (int i = 0; i < presses.Length; i++) buttons.SetValue(AddC(Button(go, "Button" + i, go, presses[i]), "UIComboButton"), i);
+            Set(bar, "m_ControlButton", buttons);
+            foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
+        };
+        prefabs.Add(TourRankingPrefab, new string[0]);
         // The tournament lobby's offer to enter a tournament, with its enter and cancel buttons.
         prefabs.Add("SystemMsg/EnterTourGame2BtnMsg", "TourEnterButtonHandler").Build = go =>
         {
@@ -158,6 +172,22 @@ public static class LobbyScenes
         var parts = Array.CreateInstance(type, 3);
         for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
         return parts;
+    }
+
+    /// <summary>
+    /// A main-game scene's tournament parts (TourSceneManager, awake only in a tournament): the places of its lower bar and
+    /// game, the prefabs it swaps in and the UniPanel anchor its ranking goes under.
+    /// </summary>
+    public static void BuildTourParts(Scene scene)
+    {
+        var tour = Root(scene, "TourSceneManager");
+        Set(tour, "m_GameTempleTransform", Child(tour.gameObject, "GameTemple").transform);
+        Set(tour, "m_LowerParentTransform", Child(tour.gameObject, "LowerParent").transform);
+        Set(tour, "m_sNewLowerPrefabName", TourLowerPrefab);
+        Set(tour, "m_sRankingPrefabName", TourRankingPrefab);
+        var uni = Child(tour.gameObject, "UniPanel");
+        uni.tag = "UniPanel";
+        AddC(Child(uni, "Panel"), "UIPanel");
     }
 
     /// <summary>A machine menu: a scroll view over one grid of icons, and its picker's download dialog.</summary>

@@ -46,7 +46,7 @@ public static class SlotScenes
         var roots = new List<string>
         {
             "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
-            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp",
+            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp", "TourSceneManager",
         };
         switch (stack)
         {
@@ -167,6 +167,7 @@ public static class SlotScenes
         var agent = Root(scene, "MainGameAgent");
         var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
         host.transform.SetParent(agent.transform, false);
+        LobbyScenes.BuildTourParts(scene);
     }
 
     // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.

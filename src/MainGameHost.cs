@@ -733,6 +733,12 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             PlayerData.Instance.m_dMoneyNum = m_dBalance;
         }
+        // A tournament round plays on the ticket's credit, which the reply's user_info gives.
+        IDictionary userInfo = m_SpinData != null ? m_SpinData["user_info"] as IDictionary : null;
+        if (gameData.IsTournament && userInfo != null && userInfo.Contains("tournament_balance"))
+        {
+            PlayerData.Instance.m_dTournamentCredit = Convert.ToDouble(userInfo["tournament_balance"]);
+        }
         BarManager.Instance.UpdateMoneyNumbers(true);
     }
 

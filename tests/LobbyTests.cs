@@ -416,6 +416,20 @@ public class LobbyTests
             Assert.True(GameData.Instance.IsTournament);
             Assert.Equal(balance - 10000, server.BalanceOf(me));
             Assert.Equal(100000, PlayerData.Instance.m_dTournamentCredit);   // the ticket's credit
+
+            // the tournament's lower bar: its SPIN plays on the ticket's credit, which the bar shows as the server answers it
+            var bar = TourSceneManager.Instance.m_LowerPartController;
+            var host = MainGameAgent.Instance.getMainGameHostInstance();
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 60f), "the tournament machine did not start");
+            System.Collections.IDictionary reply = null;
+            System.EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            Assert.True(UICamera.Click(bar.m_ControlButton[2].gameObject));
+            Assert.True(Host.RunUntil(() => reply != null && host.IsReadyToSpin(), 30f), "the tournament spin did not end");
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            double credit = System.Convert.ToDouble(((System.Collections.IDictionary)reply["user_info"])["tournament_balance"]);
+            Assert.Equal(credit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
+            Assert.Equal(balance - 10000, server.BalanceOf(me));   // the coins are not bet
         }
         finally { server.SetClockInHour(-1); }
     }
