@@ -153,7 +153,8 @@ namespace GameServer
 
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once. Returns false for an unknown player.
+        /// 3 bonus game, 4 fever; 5 a plain spin that starts none), once; 2 while a fever runs: its next free spin wins its feature.
+        /// Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)
         {
@@ -162,6 +163,32 @@ namespace GameServer
                 var p = World.Find(arkId);
                 if (p == null) return false;
                 p.ForcedTrigger = trigger;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: puts a player at a tutorial part and step (1, 0 is its start), read at the next login.</summary>
+        public bool SetTutorial(string arkId, int state, int step)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.TutorialState = state;
+                p.TutorialStep = step;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: gives a player the keys a treasure draw needs, as winning spins would.</summary>
+        public bool FillTreasureKeys(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.Treasure ??= new Treasure.TreasureState();
+                p.Treasure.Keys = p.Treasure.NeedKeys;
                 return true;
             }
         }

@@ -127,7 +127,7 @@ namespace GameServer.Commands
             s.Lines = lines;
             s.BetPerLine = betPerLine;
 
-            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever — the reels are
+            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever (a test's 5: none) — the reels are
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
             int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
             c.P.ForcedTrigger = 0;
@@ -147,7 +147,7 @@ namespace GameServer.Commands
                 trigger = Triggers(s, buffer, outcome);
             }
             // a forced round is drawn alone: the spin starts no other round with it
-            while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
+            while (dev >= 1 && dev <= 5 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
             {
                 // the strips never show it: the trigger is written over the last draw
@@ -163,6 +163,8 @@ namespace GameServer.Commands
             else if (free && s.ForcedFree) trigger = default;
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
+            int multiple = free ? FreeGames.Multiple(s, c.Rng) : 0;
+            if (multiple > 0) win *= multiple;
             s.LastBuffer = buffer;
 
             if (pk) Tournament.PkBattle.Credit(c, win, totalBet);
@@ -229,6 +231,7 @@ namespace GameServer.Commands
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (s.GameId == GoldenHen.GameId) data["fake_reels"] = Js.List(SpinEngine.FakeReels(s.Set, c.Rng, 20).Select(r => (JsonNode)Js.Ints(r)));
             if (jackpot != null) data["jackpot"] = jackpot;
+            if (multiple > 0) data["free_multiple"] = multiple;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }
@@ -261,7 +264,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+            dev == 5 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
                 : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
@@ -283,6 +286,7 @@ namespace GameServer.Commands
             {
                 t.Fever = true;
                 t.FeverSymbols = feverSymbols;
+                if (FeverTriggers.SymbolOf(s.GameId, s.Set) == s.Set.ScatterId) t.FreeSpins = 0;   // G21: its free spins are the fever's
             }
             // titles with a fever and a bonus scene: the bonus symbols start the bonus when the fever has another symbol
             else if (outcome.Bonus >= 3 && SlotCatalog.BonusScenes.Contains(s.GameId)
@@ -367,6 +371,8 @@ namespace GameServer.Commands
             double cost = f.Cost(choose);
             if (cost > c.P.Balance) return Reply.Error(Status.NoCoins, "not enough coins");
             c.P.Balance -= cost;
+            f.Forced = c.P.ForcedTrigger == 2;
+            if (f.Forced) c.P.ForcedTrigger = 0;
             var (kind, map) = f.Next(f.Rng, choose, out bool finished);
             var data = new JsonObject
             {
