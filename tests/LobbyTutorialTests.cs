@@ -79,7 +79,7 @@ public class LobbyTutorialTests
     // ------------------------------------------------------------------ L23 treasure game
 
     [Fact]
-    public void The_top_bars_chest_opens_the_treasure_game_whose_draw_pays_the_prizes_picked_and_sells_one_more_pick()
+    public void The_top_bars_chest_opens_the_treasure_game_whose_draw_pays_the_prizes_picked_and_sells_more_picks_for_gems_or_a_purchase()
     {
         var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
@@ -104,13 +104,25 @@ public class LobbyTutorialTests
         Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf, 10f), "no extra picks offered");
         Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(3, GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0));
-        // One more pick bought with gems, and picked.
-        var gemOffer = game.transform.Find("ProductBoard/Gems/Buy").gameObject;
-        Assert.True(Host.RunUntil(() => gemOffer.GetComponent<Collider>().enabled, 5f), "the gem offer takes no tap");
-        Assert.True(UICamera.Click(gemOffer));
-        TreasureGame.TreasurePrize more = null;
-        Assert.True(Host.RunUntil(() => (more = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no pick bought; " + GameFixture.LastLines(10));
-        Assert.True(UICamera.Click(more.gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0) == 4, 10f), "the pick bought was not paid");
+        // One more pick bought with gems, then three more with a purchase, each picked.
+        int picks = 3;
+        foreach (var offer in new[] { "Gems", "USD" })
+        {
+            var buy = game.transform.Find("ProductBoard/" + offer + "/Buy").gameObject;
+            Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf && buy.GetComponent<Collider>().enabled, 10f), "the " + offer + " offer takes no tap");
+            int orders = server.OrderIds.Count;
+            if (offer == "USD") Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("treasure_box"));
+            Assert.True(UICamera.Click(buy));
+            if (offer == "USD")
+            {
+                Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the picks");
+                Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+            }
+            TreasureGame.TreasurePrize more = null;
+            Assert.True(Host.RunUntil(() => (more = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no pick bought with " + offer + "; " + GameFixture.LastLines(10));
+            Assert.True(UICamera.Click(more.gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0) == picks + 1, 10f), "the pick bought was not paid");
+            picks++;
+        }
     }
 }

@@ -172,7 +172,6 @@ namespace GameServer.Commands
                 return CommitFailed(302, "order not paid", commitData);
 
             order.Committed = true;
-            var game = Grant(c, order);
             var data = new JsonObject
             {
                 ["status"] = 0,
@@ -180,10 +179,11 @@ namespace GameServer.Commands
                 ["commit_data"] = commitData,
                 ["purchase_id"] = order.Id,
                 ["give"] = true,
-                ["game"] = game,
             };
+            // a treasure chest's order buys its extra picks alone (the client reads "treasure" or "game")
             if (!string.IsNullOrEmpty(order.BoxId))
                 data["treasure"] = Treasure.TreasureBook.Bought(c, order);
+            else data["game"] = Grant(c, order);
             // a purchase (other than the wheel itself) is followed by the lucky wheel's offer
             if (order.Event != LuckyWheel.Event && LuckyWheel.Offer(c.W) is JsonObject offer) data["flash_sale"] = offer;
             return Reply.Ok(data);

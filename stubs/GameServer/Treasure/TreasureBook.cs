@@ -170,14 +170,25 @@ namespace GameServer.Treasure
             if (p.Ticket < price) return Reply.Error(Status.NoTickets, "not enough gems");
             p.Ticket -= price;
             t.Times += add;
+            LayOutAgain(t);
             return Reply.Ok(new JsonObject { ["box_id"] = t.BoxId, ["remain_times"] = t.Times, ["user_ticket"] = p.Ticket });
+        }
+
+        /// <summary>
+        /// Picks bought: the screen lays its cards out again with the first prize taken in the last place (the card there
+        /// in its place), so the chest's prizes follow and the next pick's index names the same card.
+        /// </summary>
+        static void LayOutAgain(TreasureState t)
+        {
+            int taken = t.Prizes.FindIndex(x => x.State == 1), last = t.Prizes.Count - 1;
+            if (taken >= 0) (t.Prizes[taken], t.Prizes[last]) = (t.Prizes[last], t.Prizes[taken]);
         }
 
         /// <summary>A paid purchase of extra picks (the store's commit passes it here).</summary>
         public static JsonObject Bought(Ctx c, Order order)
         {
             var t = Of(c.P);
-            if (t.Drawing && order.BoxId == t.BoxId.ToString()) t.Times += 3;
+            if (t.Drawing && order.BoxId == t.BoxId.ToString()) { t.Times += 3; LayOutAgain(t); }
             return new JsonObject { ["box_id"] = t.BoxId, ["remain_times"] = t.Times, ["user_ticket"] = c.P.Ticket };
         }
 
