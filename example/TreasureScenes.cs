@@ -1,6 +1,6 @@
 // The treasure game as its prefabs hold it: the game (TreasureController) that the top bar's chest opens through its Caller,
-// with its five chests' tabs and sprites, the prize board and its card prefab (TreasurePrize, a tap turns it), the draw and
-// close buttons and the extra-picks offers; the other boards and labels are the placeholders a prefab load gives.
+// with its five chests' tabs and sprites, the prize board and its card prefab (TreasurePrize, a tap turns it), the draw,
+// close and tip buttons and the extra-picks offers; the other boards and labels are the placeholders a prefab load gives.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -23,6 +23,10 @@ public static class TreasureScenes
             touch.target = chest;
             touch.functionName = "OnCallTreasureGame";
             ((Caller)AddC(Child(chest, "Caller"), "Caller")).m_Target = (GameObject)Resources.Load("TreasureGame", typeof(GameObject));
+            // Its sounds and the tip it shows when the chest levels up or opens.
+            var top = chest.GetComponent<TreasureTop>();
+            Set(top, "m_AudioManager", AddC(Child(chest, "Sounds"), "AudioManager"));
+            FillRefs(top);
         };
     }
 
@@ -55,6 +59,15 @@ public static class TreasureScenes
         Set(game, "m_DrawButtonBoard", drawBoard);
         Set(game, "m_DrawButton", FillRefs(drawButton));
         Button(go, "CloseButton", go, "OnClickClose");
+        // Leaving while more picks are offered asks first; the rules' tip opens and closes.
+        var closeTip = Child(go, "CloseTipBoard");
+        Button(closeTip, "Close", go, "OnClickCheckClose");
+        Button(closeTip, "Stay", go, "OnClickCheckDontClose");
+        Set(game, "m_CloseTipBoard", closeTip);
+        Set(game, "m_TipButton", Button(go, "TipButton", go, "OnClickTip"));
+        var tips = FillRefs(AddC(Child(go, "TipBoard"), "TreasureGame.TreasureTips"));
+        Button(tips.gameObject, "Back", go, "OnClickTipBack");
+        Set(game, "m_TipBoard", tips);
 
         // The extra picks' offers: for gems, and for a purchase.
         var products = AddC(Child(go, "ProductBoard"), "TreasureGame.TreasureProduct");

@@ -124,5 +124,8 @@ public class LobbyTutorialTests
             Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0) == picks + 1, 10f), "the pick bought was not paid");
             picks++;
         }
+        // Closed with picks left: the server ends the draw and the game leaves the lobby.
+        Assert.True(UICamera.Click(game.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => game == null && GameFixture.Commands().Any(c => c.Name == "END_TREASURE_GAME" && c.Status == 0), 10f), "the game did not close");
     }
 }
