@@ -301,6 +301,38 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void A_new_day_settles_the_daily_rank_and_its_prize_board_pays_yesterdays_first()
+    {
+        var server = EnterFishTable();
+        // The server's clock a number of days on (at this second of the hour).
+        int DaysOn(int days) => days * 86400 + (int)(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600);
+        try
+        {
+            GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            GameObject rank = null;
+            Assert.True(Host.RunUntil(() => (rank = GameObject.Find("DailyRank")) != null, 10f), "the daily rank did not open");
+            var board = rank.transform.Find("m_DailyRankWinAward");
+            // A day of its own: the player's catch is its only one.
+            server.SetClockInHour(DaysOn(1));
+            CatchReleased(server, 24);
+            Host.Run(1f);
+            // The next day the table settles it: the prize board shows the first place's prize, its button takes it.
+            server.SetClockInHour(DaysOn(2));
+            var coin = board.Find("m_WinCoinTxt").GetComponent<UnityEngine.UI.Text>();
+            Assert.True(Host.RunUntil(() => board.gameObject.activeInHierarchy && coin.text == "400,000", 10f), "no prize board: " + coin.text);
+            Assert.Contains(("GET_TIGER_SHARK_RANK_REWARD", 0), GameFixture.Commands());
+            board.Find("m_OkBtn").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.False(board.gameObject.activeSelf);
+            AssertCoinsInStep(server);
+        }
+        finally
+        {
+            server.SetClockInHour(-1);
+            LeaveToLobby();
+        }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>

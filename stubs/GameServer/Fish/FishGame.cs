@@ -57,7 +57,9 @@ namespace GameServer.Fish
         const double SpecialChance = 0.06, TreasureDropChance = 0.3;
         const int LightningMax = 10, WindMax = 10;
 
-        readonly long _start = World.NowSec;
+        // the sea's clock runs from the table's opening, apart from the server's calendar (which a test may set)
+        readonly System.Diagnostics.Stopwatch _clock = System.Diagnostics.Stopwatch.StartNew();
+        long _day = Player.Today;
         long _spawnedUntil;
         int _nextFishId = 1;
         readonly Dictionary<int, SeaFish> _sea = new Dictionary<int, SeaFish>();
@@ -65,7 +67,7 @@ namespace GameServer.Fish
         double _jackpot = 1000000;
         readonly List<JsonObject> _jackpotHistory = new List<JsonObject>();
 
-        long Now => World.NowSec - _start;
+        long Now => _clock.ElapsedMilliseconds / 1000;
         int Scene => (int)(Now / SceneSeconds % 4);
 
         SeatState S(FishConnection c)
@@ -99,9 +101,11 @@ namespace GameServer.Fish
             ["6"] = f.Feature, ["7"] = f.Position, ["8"] = f.Size, ["9"] = (int)f.Born,
         };
 
-        /// <summary>Time moves the sea: fish past their life leave, one new fish a second enters (pushed to every seat).</summary>
+        /// <summary>Time moves the sea: fish past their life leave, one new fish a second enters (pushed to every seat). A new
+        /// day settles the last one's daily rank: every seat is told (rank/settle) and asks for its prize.</summary>
         void Advance(Random rng)
         {
+            if (Player.Today != _day) Broadcast("rank", "settle", new JsonObject { ["day"] = (_day = Player.Today) - 1 });
             long now = Now;
             foreach (var id in _sea.Values.Where(f => f.Leaves <= now).Select(f => f.Id).ToList()) _sea.Remove(id);
             if (_spawnedUntil == 0 && _sea.Count == 0)
