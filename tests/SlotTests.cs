@@ -15,10 +15,14 @@ using Xunit;
 [Collection("Engine")]
 public class SlotTests
 {
-    /// <summary>Taps the machine's icon in the lobby and steps until its main game waits for a spin.</summary>
+    /// <summary>
+    /// Taps the machine's icon in the lobby and steps until its main game waits for a spin. The player's spins start only
+    /// the rounds a test forces (a drawn bonus, fever or free spins would lead a test of another round astray).
+    /// </summary>
     internal static IMainGameHost EnterMachine(int machineNO)
     {
         GameServer.Server server = GameFixture.Boot();
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
         GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
         if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
         {
@@ -158,22 +162,13 @@ public class SlotTests
         }
     }
 
-    /// <summary>
-    /// On G17, whose bonus symbols start no game that waits for taps; free spins that a draw wins are played on their
-    /// own and not counted (a spin is free while the reply before it left free spins).
-    /// </summary>
     [Fact]
     public void AutoPlay_SpinsTheChosenTimesThenStops()
     {
-        IMainGameHost host = EnterMachine(16);
-        int spins = 0, freeLeft = 0;
+        IMainGameHost host = EnterMachine(0);
+        int spins = 0;
         IDictionary last = null;
-        EventHandler listen = (s, e) =>
-        {
-            if (freeLeft == 0) spins++;
-            last = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-            freeLeft = Convert.ToInt32(((IDictionary)last["game_state"])["free_times"]);
-        };
+        EventHandler listen = (s, e) => { spins++; last = ((NetworkConnt.ReceiveDataArgs)e).m_Data; };
         NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
         try
         {

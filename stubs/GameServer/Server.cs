@@ -153,6 +153,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// A test's hook: from now on the player's spins that start no forced round start none drawn either (no feature,
+        /// free spins, bonus or fever), so a test of one round is not led into another. Free spins already won still run.
+        /// </summary>
+        public bool PlainSpins(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.PlainSpins = true;
+                return true;
+            }
+        }
+
         /// <summary>A test's hook: sets a player's coins (e.g. a broke player, whom the fish game's revive helps).</summary>
         public bool SetBalance(string arkId, double coins)
         {

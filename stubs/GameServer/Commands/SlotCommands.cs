@@ -131,6 +131,7 @@ namespace GameServer.Commands
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
             int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
             c.P.ForcedTrigger = 0;
+            bool plain = dev == 0 && c.P.PlainSpins && !free;
             int[] buffer;
             FeatureResult feature;
             SpinOutcome outcome;
@@ -147,7 +148,7 @@ namespace GameServer.Commands
                 trigger = Triggers(s, buffer, outcome);
             }
             // a forced round is drawn alone: the spin starts no other round with it
-            while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
+            while ((plain || dev >= 1 && dev <= 4) && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
             {
                 // the strips never show it: the trigger is written over the last draw
@@ -261,7 +262,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+            dev == 0 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
                 : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
