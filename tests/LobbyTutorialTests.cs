@@ -38,13 +38,12 @@ public class LobbyTutorialTests
         WaitForStep<Tutorial_Step2_2_1>(game);    // the arrow at SPIN
         IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin() && PlayerData.Instance.m_tutorialStateID == 2, 20f));
-        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));   // the tutorial's spins start no other round
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));   // the tutorial's spins start no other round
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_4_3>(game);    // the arrow at BET+
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f));
         Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
         WaitForStep<Tutorial_Step2_5_1>(game);
-        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_7_1>(game);
         Assert.True(UICamera.Click(GameObject.Find(game).transform.Find("Group/Tutorial panel/step7_1/Btn").gameObject));
