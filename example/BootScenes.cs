@@ -33,15 +33,20 @@ public static class BootScenes
         table.Add("DisConnectScene", "MsgButtonHandler").Setup += s =>
         {
             foreach (var go in s.GetRootGameObjects())
-                if (go.GetComponent("MsgButtonHandler") is MsgButtonHandler box) box.setPushBtnEventType(PushBtnEventType.ReconnetAndBackToLobby);
+                if (go.GetComponent("MsgButtonHandler") is MsgButtonHandler box)
+                {
+                    box.setPushBtnEventType(PushBtnEventType.ReconnetAndBackToLobby);
+                    box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
+                }
         };
     }
 
     /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
-        prefabs.Add("SystemMsg/TextMsg", "MsgButtonHandler");
-        prefabs.Add("SystemMsg/NewsMsg", "MsgButtonHandler");
+        // each with its OK button
+        foreach (var box in new[] { "SystemMsg/TextMsg", "SystemMsg/NewsMsg" })
+            prefabs.Add(box, "MsgButtonHandler").Build = go => go.GetComponent<MsgButtonHandler>().m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler");
     }
 }

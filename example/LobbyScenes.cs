@@ -23,6 +23,9 @@ public static class LobbyScenes
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
                             "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg", "SlotsRaceParseData");
+        // The rank contests' entrance icon, and the UI camera that its window opens under.
+        table.Add(scene, "ContestEntrance");
+        table.Add(scene, typeof(UICamera));
         def.Setup += s =>
         {
             // The layer that system messages open on (SystemMessageControl looks it up by its tag).
@@ -69,7 +72,25 @@ public static class LobbyScenes
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
-        prefabs.Add("DailyBonus", "DailyBonus");
+        prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
+        // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
+        // contest info: ContestControl's order), hidden until the server opens them, and its close button.
+        prefabs.Add("ContestRank", "ContestControl").Build = go =>
+        {
+            var contest = go.GetComponent("ContestControl");
+            var tabs = new UIToggle[5];
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                tabs[i] = Child(go, "Tab" + i).AddComponent<UIToggle>();
+                AddC(tabs[i].gameObject, "UnityEngine.BoxCollider");
+                tabs[i].gameObject.SetActive(false);
+            }
+            Set(contest, "m_TabToggle", tabs);
+            Set(contest, "m_TabGO", Array.ConvertAll(tabs, t => t.gameObject));
+            var close = Child(go, "CloseButton");
+            AddC(close, "UnityEngine.BoxCollider");
+            Set(contest, "m_CloseButton", close);
+        };
         // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
         // SaleType), each with three product places (labels, symbol, buy button).
         prefabs.Add(SalePagePrefab, "FlashSalePage").Build = go =>
@@ -188,6 +209,17 @@ public static class LobbyScenes
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);
+        // The special bonus's button, and the PK battle's.
+        var bonus = (GameObject)Get(host, "SpecialBonusBtnOn");
+        AddC(bonus, "UnityEngine.BoxCollider");
+        var press = (UIButtonMessage)AddC(bonus, "UIButtonMessage");
+        press.target = host.gameObject;
+        press.functionName = "PushSpecialBonusBtn";
+        Button(host.gameObject, "BattleButton", host.gameObject, "ToBattleTournament");
+        // The rank contests' icon, hidden until the server opens a contest page.
+        var contestIcon = (GameObject)Get(Root(scene, "ContestEntrance"), "m_ContestIcon");
+        AddC(contestIcon, "UnityEngine.BoxCollider");
+        contestIcon.SetActive(false);
 
         // The honor roll: its list prefab and the three places a list moves through when the bar rolls.
         var honor = Root(scene, "HonorRollBar");

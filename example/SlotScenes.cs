@@ -116,6 +116,7 @@ public static class SlotScenes
             var buyCoins = Child(go, "BuyCoinUI");
             buyCoins.SetActive(false);
             Set(bar, "m_BuyCoinUI", buyCoins);
+            Set(bar, "m_BuyCoinsOption", Button(go, "BuyCoinsOption", go, "OpenBuyCoinUI"));   // and the buy button that opens it
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
             Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
             Set(hint, "m_HintHidePos", new Vector3[2]);

@@ -50,24 +50,22 @@ public class LobbyServerTests
     [Fact]
     public void A_spin_counts_one_of_the_days_contest_games_and_a_rival_passing_shows_as_places_lost()
     {
-        var host = SlotTests.EnterMachine(0);
-        ContestData Rank()
-        {
-            var net = new ContestNet();
-            ContestData got = null;
-            net.ReceiveContestRankData = a => got = (ContestData)a;
-            net.SendGetContestRank(ContestRankType.Today);
-            Assert.True(Host.RunUntil(() => got != null, 10f), "no contest rank arrived");
-            return got;
-        }
+        GameFixture.Boot();
         var rival = OtherPlayer.Login(GameFixture.Server, "contest-rival-" + Guid.NewGuid());   // behind the player while neither has points
-        var before = Rank();
-        SlotTests.Spin(host);
+        var before = LobbyTests.OpenContest();
+        int gamesLeft = int.Parse(before.m_RemainingLabel.text), place = int.Parse(before.m_RaceItem.m_RankNoLabel.text);
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 1).gameObject));
+        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
+            && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start");
+        SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());
         Assert.Equal(0, rival.Send("START_GAME", new JsonObject { ["game_id"] = 1 }));
         Assert.Equal(0, rival.Send("SPIN", new JsonObject { ["bet_id"] = 3 }));   // a bet that scores contest points
-        var after = Rank();
-        Assert.Equal(before.game_left - 1, after.game_left);
-        Assert.True(after.me.rank > before.me.rank, before.me.rank + " " + after.me.rank);
-        Assert.Equal(before.me.rank - after.me.rank, after.me.rank_variation);
+
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        var after = LobbyTests.OpenContest().m_RaceItem;
+        Assert.Equal(gamesLeft - 1, int.Parse(after.m_ContestControl.m_RemainingLabel.text));
+        Assert.True(int.Parse(after.m_RankNoLabel.text) > place, place + " " + after.m_RankNoLabel.text);
+        Assert.True(after.m_RankUpGO.gameObject.activeSelf);
+        Assert.Equal("WeeklyRank_o_02", after.m_RankUpGO.spriteName);   // places lost
     }
 }

@@ -75,15 +75,26 @@ public class LobbyTests
     public void The_contest_rank_shows_the_players_place_from_the_servers_global_rank()
     {
         GameFixture.Boot();
-        var net = new ContestNet();
-        ContestData got = null;
-        net.ReceiveContestRankData = a => got = (ContestData)a;
-        net.SendGetContestRank(ContestRankType.Today);
-        Assert.True(Host.RunUntil(() => got != null, 10f), "no contest rank arrived");
-        Assert.Equal(PlayerData.Instance.m_sAutoID, got.me.user_id);
-        Assert.True(got.me.rank >= 1);
-        Assert.NotEmpty(got.rank_list);
+        var contest = OpenContest();
         Assert.True(Answered("GET_GLOBAL_RANK", 0));
+        Assert.Equal(PlayerData.Instance.m_sAutoID, contest.m_RaceItem.m_sUsetID);
+        Assert.True(int.TryParse(contest.m_RaceItem.m_RankNoLabel.text, out int place) && place >= 1, contest.m_RaceItem.m_RankNoLabel.text);
+        Assert.NotEqual(0, contest.m_TopThreeParent.transform.childCount + contest.m_NormalParent.transform.childCount);   // the ranking's rows
+
+        Assert.True(UICamera.Click(contest.m_CloseButton));
+        Host.Step();
+        Assert.Null(Object.FindObjectOfType<ContestControl>());
+    }
+
+    /// <summary>Taps the lobby's contest icon and steps until its window shows the server's ranking; the window.</summary>
+    internal static ContestControl OpenContest()
+    {
+        var icon = Object.FindObjectOfType<ContestEntrance>().m_ContestIcon;
+        Assert.True(Host.RunUntil(() => icon.activeInHierarchy, 10f), "no contest icon");
+        Assert.True(UICamera.Click(icon));
+        ContestControl contest = null;
+        Assert.True(Host.RunUntil(() => (contest = Object.FindObjectOfType<ContestControl>()) != null && contest.m_RemainingLabel.text != string.Empty, 10f), "the contest rank did not open; " + GameFixture.LastLines(15));
+        return contest;
     }
 
     // ------------------------------------------------------------------ L15 PK battle tournament
@@ -92,7 +103,7 @@ public class LobbyTests
     public void The_battle_button_opens_the_PK_lobby_with_the_servers_rooms()
     {
         GameFixture.Boot();
-        LobbyHost.Instance.ToBattleTournament();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName
                                         && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
@@ -105,7 +116,7 @@ public class LobbyTests
     {
         var server = GameFixture.Boot();
         double balance = PlayerData.Instance.m_dMoneyNum;
-        LobbyHost.Instance.PushSpecialBonusBtn();
+        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
         Assert.True(Host.RunUntil(() => Answered("GET_SPECIAL_BONUS", 0), 10f));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
         Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
@@ -126,7 +137,7 @@ public class LobbyTests
         Assert.Equal("1", window.m_DayLabel.text);
         Assert.True(PlayerData.Instance.m_dMoneyNum > balance, "the bonus was not paid");
 
-        window.OnClickClose();
+        Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
         Host.Step();
         Assert.Null(Object.FindObjectOfType<DailyBonus>());
         Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
@@ -291,7 +302,7 @@ public class LobbyTests
             if (SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject != null)
             {
                 var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-                if (box != null) box.PushOKBtnUIEvent();
+                if (box != null) UICamera.Click(box.m_OKButton);
             }
             return false;
         }, seconds);

@@ -172,7 +172,7 @@ public class NetworkTests
         var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
         Assert.Contains(box.PromoID, new[] { "welcome", "adv_gems", "low_balance_deal" });
 
-        box.PushOKBtnUIEvent();
+        Assert.True(UICamera.Click(box.m_OKButton));
         Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
     }
 
@@ -195,7 +195,7 @@ public class NetworkTests
 
         var message = SceneManager.GetSceneByName("DisConnectScene").GetRootGameObjects()
             .Select(go => go.GetComponent<MsgButtonHandler>()).First(h => h != null);
-        message.PushOKBtnUIEvent();
+        Assert.True(UICamera.Click(message.m_OKButton));
         Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
         Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
     }

@@ -22,7 +22,7 @@ public class SocialTests
     static ProductListItem OpenStore()
     {
         VIPWindow.st_State = VIPWindow.StatePanel.BuyCoin;
-        LobbyHost.Instance.m_TopBarCtrl.OpenBuyCoinUI();
+        Assert.True(UICamera.Click(LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinsOption));
         ProductListItem row = null;
         Assert.True(Host.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<ProductListItem>()
             .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.m_iProductID >= 0)) != null, 10f), "the store shows no product");
