@@ -17,13 +17,20 @@ public static class LobbyScenes
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
+    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu";
+    const string TourLowerPrefab = "Tour/TourLowerPart", TourRankingPrefab = "Tour/TourRanking";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
-                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg");
+                            "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg", "SlotsRaceParseData");
+        // The rank contests' entrance icon, and the UI camera that its window opens under.
+        table.Add(scene, "ContestEntrance");
+        table.Add(scene, typeof(UICamera));
         def.Setup += s =>
         {
+            // The layer that system messages open on (SystemMessageControl looks it up by its tag).
+            new GameObject("Message").tag = "Message";
             // A lobby whose classes are not in the build yet is left as the placeholders made it.
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[LobbyScenes] " + scene + ": " + e.Message); }
@@ -66,7 +73,25 @@ public static class LobbyScenes
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
-        prefabs.Add("DailyBonus", "DailyBonus");
+        prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
+        // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
+        // contest info: ContestControl's order), hidden until the server opens them, and its close button.
+        prefabs.Add("ContestRank", "ContestControl").Build = go =>
+        {
+            var contest = go.GetComponent("ContestControl");
+            var tabs = new UIToggle[5];
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                tabs[i] = Child(go, "Tab" + i).AddComponent<UIToggle>();
+                AddC(tabs[i].gameObject, "UnityEngine.BoxCollider");
+                tabs[i].gameObject.SetActive(false);
+            }
+            Set(contest, "m_TabToggle", tabs);
+            Set(contest, "m_TabGO", Array.ConvertAll(tabs, t => t.gameObject));
+            var close = Child(go, "CloseButton");
+            AddC(close, "UnityEngine.BoxCollider");
+            Set(contest, "m_CloseButton", close);
+        };
         // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
         // SaleType), each with three product places (labels, symbol, buy button).
         prefabs.Add(SalePagePrefab, "FlashSalePage").Build = go =>
@@ -104,6 +129,60 @@ public static class LobbyScenes
             }
             Set(list, "m_WinnerItemList", items);
         };
+        // The slots race's machine menu (as the lobby's, built for the race's notice board; saved idle, so a copy wakes
+        // only with the board that holds it).
+        prefabs.Add(RaceMenuPrefab, "MachineStartMenu", "MachineMenuBuilder_NoPage").Build = go =>
+        {
+            go.SetActive(false);
+            Set(go.GetComponent("MachineMenuBuilder_NoPage"), "m_buildType", Enum.Parse(SceneTable.FindType("MachineMenuBuilder_NoPage").GetNestedType("BuildType"), "SRTipBoard"));
+        };
+        // The slots race's notice: its contest-info, machine-choice and winners boards (SlotsRaceTipCtrl.BoardType order),
+        // each with its close button; the contest info's second button opens the machine choice.
+        prefabs.Add(RaceNoticePrefab, "SlotsRaceTipCtrl").Build = go =>
+        {
+            var boards = Array.CreateInstance(SceneTable.FindType("SlotsRaceTipBoard"), 3);
+            string[] classes = { "SlotsRaceTipBoard", "SlotsRaceChooseGameBoard", "SlotsRaceTipBoard" };
+            for (int i = 0; i < boards.Length; i++)
+            {
+                var box = Child(go, "Board" + i);
+                // the machine choice starts awake, slid out of sight (its Start clears its machine list, so it must not first
+                // wake when it is shown); the others start closed
+                if (i == 1) box.transform.localPosition = new Vector3(0, 500, 0);
+                else box.SetActive(false);
+                var board = FillRefs(AddC(box, classes[i]));
+                ((UISprite)Get(board, "m_IconSprite")).spriteName = "SlotsRace_Level1";   // the contest level's icon
+                Set(board, "m_Buttons", new[] { Button(box, "Button0", box, "OnClickButton"), Button(box, "Button1", box, "OnClickButton") });
+                Button(box, "CloseButton", box, "OnClickClose");
+                boards.SetValue(board, i);
+            }
+            var choose = (Component)boards.GetValue(1);
+            AddC(((Component)Get(choose, "m_TitleLabel")).gameObject, "NumberAnimation");
+            Set(choose, "m_TimeLeft", FillRefs(AddC(Child(choose.gameObject, "TimeLeft"), "SlotsRaceTimeLeft")));
+            var menu = (GameObject)UnityEngine.Object.Instantiate(Resources.Load(RaceMenuPrefab, typeof(GameObject)), ((GameObject)Get(choose, "m_GamesGroup")).transform);
+            Menu(menu.GetComponent("MachineMenuBuilder_NoPage"), menu.GetComponent("MachineStartMenu"));
+            menu.SetActive(true);   // it wakes with the board's copy
+            Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
+            Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
+        };
+        // The tournament machine's lower bar (LowerPartController.BTN_ID order; the result button is aimed by TourSceneManager),
+        // its score and credit counters, and the ranking panel beside it (blank).
+        prefabs.Add(TourLowerPrefab, "LowerPartController").Build = go =>
+        {
+            var bar = FillRefs(go.GetComponent("LowerPartController"));
+            string[] presses = { "OnMaxLineButtonPress", "GameHelpShowSwitch", "OnSpinButtonPress", "AddBetButtonsPress", "DecBetButtonsPress",
+                                 "AddLineButtonsPress", "DecLineButtonsPress", null };
+            var buttons = Array.CreateInstance(SceneTable.FindType("UIComboButton"), presses.Length);
+            for (int i = 0; i < presses.Length; i++) buttons.SetValue(AddC(Button(go, "Button" + i, go, presses[i]), "UIComboButton"), i);
+            Set(bar, "m_ControlButton", buttons);
+            foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
+        };
+        prefabs.Add(TourRankingPrefab, new string[0]);
+        // The tournament lobby's offer to enter a tournament, with its enter and cancel buttons.
+        prefabs.Add("SystemMsg/EnterTourGame2BtnMsg", "TourEnterButtonHandler").Build = go =>
+        {
+            Button(go, "EnterButton", go, "PushEnterBtnUIEvent");
+            Button(go, "CancelButton", go, "PushCancelBtnUIEvent");
+        };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
@@ -116,6 +195,33 @@ public static class LobbyScenes
         var parts = Array.CreateInstance(type, 3);
         for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
         return parts;
+    }
+
+    /// <summary>
+    /// A main-game scene's tournament parts (TourSceneManager, awake only in a tournament): the places of its lower bar and
+    /// game, the prefabs it swaps in and the UniPanel anchor its ranking goes under.
+    /// </summary>
+    public static void BuildTourParts(Scene scene)
+    {
+        var tour = Root(scene, "TourSceneManager");
+        Set(tour, "m_GameTempleTransform", Child(tour.gameObject, "GameTemple").transform);
+        Set(tour, "m_LowerParentTransform", Child(tour.gameObject, "LowerParent").transform);
+        Set(tour, "m_sNewLowerPrefabName", TourLowerPrefab);
+        Set(tour, "m_sRankingPrefabName", TourRankingPrefab);
+        var uni = Child(tour.gameObject, "UniPanel");
+        uni.tag = "UniPanel";
+        AddC(Child(uni, "Panel"), "UIPanel");
+    }
+
+    /// <summary>A machine menu: a scroll view over one grid of icons, and its picker's download dialog.</summary>
+    static void Menu(Component builder, Component picker)
+    {
+        AddC(builder.gameObject, "UIScrollView");
+        var grid = Child(builder.gameObject, "DragGrid_00");
+        AddC(grid, "UIGrid");
+        Set(builder, "m_DragGrids", new[] { grid });
+        Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
     }
 
     static void Build(Scene scene)
@@ -139,6 +245,17 @@ public static class LobbyScenes
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);
+        // The special bonus's button, and the PK battle's.
+        var bonus = (GameObject)Get(host, "SpecialBonusBtnOn");
+        AddC(bonus, "UnityEngine.BoxCollider");
+        var press = (UIButtonMessage)AddC(bonus, "UIButtonMessage");
+        press.target = host.gameObject;
+        press.functionName = "PushSpecialBonusBtn";
+        Button(host.gameObject, "BattleButton", host.gameObject, "ToBattleTournament");
+        // The rank contests' icon, hidden until the server opens a contest page.
+        var contestIcon = (GameObject)Get(Root(scene, "ContestEntrance"), "m_ContestIcon");
+        AddC(contestIcon, "UnityEngine.BoxCollider");
+        contestIcon.SetActive(false);
 
         // The honor roll: its list prefab and the three places a list moves through when the bar rolls.
         var honor = Root(scene, "HonorRollBar");
@@ -153,17 +270,12 @@ public static class LobbyScenes
         Button(accountPanel, "LoginButton", account.gameObject, "PushLoginBtnUIEvent");
         accountPanel.SetActive(false);
 
-        // The menu: a scroll view over one grid of icons.
-        var builder = Root(scene, "MachineMenuBuilder_NoPage");
-        AddC(builder.gameObject, "UIScrollView");
-        var grid = new GameObject("DragGrid_00");
-        grid.transform.SetParent(builder.transform, false);
-        AddC(grid, "UIGrid");
-        Set(builder, "m_DragGrids", new[] { grid });
-        Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
+        Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
+        // The credit tournament's button (it opens the tournament lobby).
+        Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
 
-        var picker = Root(scene, "MachineStartMenu");
-        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+        // The slots race's notice board.
+        Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
 
         // The lucky wheel (twenty slices) inside the wheel window that SocialUIStarter opens.
         var wheel = Root(scene, "LuckyWheelNewMain");

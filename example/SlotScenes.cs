@@ -46,7 +46,7 @@ public static class SlotScenes
         var roots = new List<string>
         {
             "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
-            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp",
+            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp", "TourSceneManager",
         };
         switch (stack)
         {
@@ -60,6 +60,8 @@ public static class SlotScenes
         table.Add(scene, typeof(UICamera));   // by type: NGUI's assembly may not be loaded yet when the table is filled
         def.Setup = s =>
         {
+            // The layer that system messages open on (SystemMessageControl looks it up by its tag).
+            new GameObject("Message").tag = "Message";
             // A scene whose framework classes are not in the build yet is left as the placeholders made it.
             try { Build(s, machineNO, stack, dataSet); }
             catch (Exception e) { Debug.LogError("[SlotScenes] " + scene + ": " + e.Message); }
@@ -114,6 +116,7 @@ public static class SlotScenes
             var buyCoins = Child(go, "BuyCoinUI");
             buyCoins.SetActive(false);
             Set(bar, "m_BuyCoinUI", buyCoins);
+            Set(bar, "m_BuyCoinsOption", Button(go, "BuyCoinsOption", go, "OpenBuyCoinUI"));   // and the buy button that opens it
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
             Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
             Set(hint, "m_HintHidePos", new Vector3[2]);
@@ -165,8 +168,12 @@ public static class SlotScenes
 
         // The host sits under MainGameAgent, which finds the Ver2 and grid hosts among its children.
         var agent = Root(scene, "MainGameAgent");
+        // Nor does a Ver2 or grid scene hold a MainGameHostPlus: the agent's reference to one is left unset, not a second
+        // host that runs the free spins of START_GAME beside the scene's own.
+        if (stack != Stack.Default) UnityEngine.Object.DestroyImmediate(((Component)Get(agent, "m_MainGameHostPlus")).gameObject);
         var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
         host.transform.SetParent(agent.transform, false);
+        LobbyScenes.BuildTourParts(scene);
     }
 
     // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.

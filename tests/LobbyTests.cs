@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -75,15 +75,26 @@ public class LobbyTests
     public void The_contest_rank_shows_the_players_place_from_the_servers_global_rank()
     {
         GameFixture.Boot();
-        var net = new ContestNet();
-        ContestData got = null;
-        net.ReceiveContestRankData = a => got = (ContestData)a;
-        net.SendGetContestRank(ContestRankType.Today);
-        Assert.True(Host.RunUntil(() => got != null, 10f), "no contest rank arrived");
-        Assert.Equal(PlayerData.Instance.m_sAutoID, got.me.user_id);
-        Assert.True(got.me.rank >= 1);
-        Assert.NotEmpty(got.rank_list);
+        var contest = OpenContest();
         Assert.True(Answered("GET_GLOBAL_RANK", 0));
+        Assert.Equal(PlayerData.Instance.m_sAutoID, contest.m_RaceItem.m_sUsetID);
+        Assert.True(int.TryParse(contest.m_RaceItem.m_RankNoLabel.text, out int place) && place >= 1, contest.m_RaceItem.m_RankNoLabel.text);
+        Assert.NotEqual(0, contest.m_TopThreeParent.transform.childCount + contest.m_NormalParent.transform.childCount);   // the ranking's rows
+
+        Assert.True(UICamera.Click(contest.m_CloseButton));
+        Host.Step();
+        Assert.Null(Object.FindObjectOfType<ContestControl>());
+    }
+
+    /// <summary>Taps the lobby's contest icon and steps until its window shows the server's ranking; the window.</summary>
+    internal static ContestControl OpenContest()
+    {
+        var icon = Object.FindObjectOfType<ContestEntrance>().m_ContestIcon;
+        Assert.True(Host.RunUntil(() => icon.activeInHierarchy, 10f), "no contest icon");
+        Assert.True(UICamera.Click(icon));
+        ContestControl contest = null;
+        Assert.True(Host.RunUntil(() => (contest = Object.FindObjectOfType<ContestControl>()) != null && contest.m_RemainingLabel.text != string.Empty, 10f), "the contest rank did not open; " + GameFixture.LastLines(15));
+        return contest;
     }
 
     // ------------------------------------------------------------------ L15 PK battle tournament
@@ -92,7 +103,7 @@ public class LobbyTests
     public void The_battle_button_opens_the_PK_lobby_with_the_servers_rooms()
     {
         GameFixture.Boot();
-        LobbyHost.Instance.ToBattleTournament();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName
                                         && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
@@ -105,7 +116,7 @@ public class LobbyTests
     {
         var server = GameFixture.Boot();
         double balance = PlayerData.Instance.m_dMoneyNum;
-        LobbyHost.Instance.PushSpecialBonusBtn();
+        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
         Assert.True(Host.RunUntil(() => Answered("GET_SPECIAL_BONUS", 0), 10f));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
         Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
@@ -126,7 +137,7 @@ public class LobbyTests
         Assert.Equal("1", window.m_DayLabel.text);
         Assert.True(PlayerData.Instance.m_dMoneyNum > balance, "the bonus was not paid");
 
-        window.OnClickClose();
+        Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
         Host.Step();
         Assert.Null(Object.FindObjectOfType<DailyBonus>());
         Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
@@ -283,7 +294,7 @@ public class LobbyTests
     // ------------------------------------------------------------------ L5 sales pop-ups
 
     /// <summary>Steps the lobby on, closing its pop-ups (news, adverts) with their OK button, until the condition holds.</summary>
-    static bool PastPopups(System.Func<bool> done, float seconds)
+    internal static bool PastPopups(System.Func<bool> done, float seconds)
     {
         return Host.RunUntil(() =>
         {
@@ -291,7 +302,7 @@ public class LobbyTests
             if (SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject != null)
             {
                 var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-                if (box != null) box.PushOKBtnUIEvent();
+                if (box != null) UICamera.Click(box.m_OKButton);
             }
             return false;
         }, seconds);
@@ -357,5 +368,80 @@ public class LobbyTests
         Assert.True(Answered("GET_PERIOD_REWARD", 0));
         Assert.True(UICamera.Click(board.m_OKButton));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
+    }
+
+    // ------------------------------------------------------------------ L13 slots race
+
+    [Fact]
+    public void When_the_slots_race_starts_its_board_shows_the_race_and_a_tap_on_one_of_its_machines_enters_it()
+    {
+        var server = GameFixture.Server;
+        server.SetClockInHour(4 * 60);      // the hour's race waits to start (minutes 0-4)
+        try
+        {
+            GameFixture.Boot();
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, 50));   // every race machine open
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            // the race is asked for (its tip, or its rank where the last race seen was running)
+            Assert.True(Host.RunUntil(() => Answered("GET_CONTEST_RANK_TIP", 0) || Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
+
+            server.SetClockInHour(10 * 60);  // the race has started: the next poll shows its board
+            SlotsRaceTipCtrl notice = null;
+            Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<SlotsRaceTipCtrl>()) != null
+                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
+            var info = notice.GetComponentsInChildren<SlotsRaceTipBoard>()[0];
+            Host.Step(2);
+            Assert.NotEqual(string.Empty, info.m_ContentLabel.text);   // the race's machines
+
+            Assert.True(UICamera.Click(info.m_Buttons[1]));
+            GameIconControl icon = null;
+            Assert.True(Host.RunUntil(() => (icon = notice.GetComponentsInChildren<GameIconControl>().FirstOrDefault(i => i.CanPlay)) != null, 5f), "the race's machines are not shown");
+            string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
+            Assert.True(UICamera.Click(icon.gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    // ------------------------------------------------------------------ L14 credit tournament
+
+    [Fact]
+    public void The_tournament_button_opens_the_tournament_lobby_whose_offer_pays_the_entry_and_plays_the_tournament_machine_on_its_credit()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);      // the hour's tournament runs for 50 more minutes
+        try
+        {
+            string me = PlayerData.Instance.m_sAutoID;
+            double balance = server.BalanceOf(me).Value;
+            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
+            TourEnterButtonHandler offer = null;
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
+                && (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            Assert.NotEqual(0, offer.GameID);
+            Assert.Equal("10,000", offer.m_MoneyLabel.text);   // the server's entry fee
+
+            string scene = GameConfig.Instance.ConvertIndexToMGsceneName(offer.GameID - 1);
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the tournament machine did not load");
+            Assert.True(GameData.Instance.IsTournament);
+            Assert.Equal(balance - 10000, server.BalanceOf(me));
+            Assert.Equal(100000, PlayerData.Instance.m_dTournamentCredit);   // the ticket's credit
+
+            // the tournament's lower bar: its SPIN plays on the ticket's credit, which the bar shows as the server answers it
+            var bar = TourSceneManager.Instance.m_LowerPartController;
+            var host = MainGameAgent.Instance.getMainGameHostInstance();
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 60f), "the tournament machine did not start");
+            System.Collections.IDictionary reply = null;
+            System.EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            Assert.True(UICamera.Click(bar.m_ControlButton[2].gameObject));
+            Assert.True(Host.RunUntil(() => reply != null && host.IsReadyToSpin(), 30f), "the tournament spin did not end");
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            double credit = System.Convert.ToDouble(((System.Collections.IDictionary)reply["user_info"])["tournament_balance"]);
+            Assert.Equal(credit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
+            Assert.Equal(balance - 10000, server.BalanceOf(me));   // the coins are not bet
+        }
+        finally { server.SetClockInHour(-1); }
     }
 }

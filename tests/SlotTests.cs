@@ -15,10 +15,14 @@ using Xunit;
 [Collection("Engine")]
 public class SlotTests
 {
-    /// <summary>Taps the machine's icon in the lobby and steps until its main game waits for a spin.</summary>
+    /// <summary>
+    /// Taps the machine's icon in the lobby and steps until its main game waits for a spin. The player's spins start only
+    /// the rounds a test forces (a drawn bonus, fever or free spins would lead a test of another round astray).
+    /// </summary>
     internal static IMainGameHost EnterMachine(int machineNO)
     {
         GameServer.Server server = GameFixture.Boot();
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
         GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
         if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
         {

@@ -139,8 +139,22 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A test's hook: sets the server's clock to that second of the current hour (the hourly slots race's phase);
+        /// a negative second sets the real clock again.
+        /// </summary>
+        public void SetClockInHour(int second)
+        {
+            lock (World.Sync)
+            {
+                long real = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                World.ClockShift = second < 0 ? 0 : second - real % 3600;
+            }
+        }
+
+        /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature. Returns false for an unknown player.
+        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature.
+        /// Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)
         {
@@ -149,6 +163,47 @@ namespace GameServer
                 var p = World.Find(arkId);
                 if (p == null) return false;
                 p.ForcedTrigger = trigger;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: puts a player at a tutorial part and step (1, 0 is its start), read at the next login.</summary>
+        public bool SetTutorial(string arkId, int state, int step)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.TutorialState = state;
+                p.TutorialStep = step;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: gives a player the keys a treasure draw needs, as winning spins would.</summary>
+        public bool FillTreasureKeys(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.Treasure ??= new Treasure.TreasureState();
+                p.Treasure.Keys = p.Treasure.NeedKeys;
+                return true;
+            }
+        }
+
+        /// <summary>
+        /// A test's hook: from now on the player's spins that start no forced round start none drawn either (no feature,
+        /// free spins, bonus or fever), so a test of one round is not led into another. Free spins already won still run.
+        /// </summary>
+        public bool PlainSpins(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.PlainSpins = true;
                 return true;
             }
         }

@@ -131,6 +131,7 @@ namespace GameServer.Commands
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
             int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
             c.P.ForcedTrigger = 0;
+            bool plain = dev == 0 && c.P.PlainSpins && !free;
             int[] buffer;
             FeatureResult feature;
             SpinOutcome outcome;
@@ -145,24 +146,26 @@ namespace GameServer.Commands
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
+                if (dev >= 2 && dev <= 4 && tries >= DevModeTries / 2 && !DevDone(dev, feature, trigger))
+                {
+                    // the strips seldom show it alone: the trigger is written over the draw
+                    if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
+                    else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
+                    feature = null;
+                    outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
+                    trigger = Triggers(s, buffer, outcome);
+                }
             }
             // a forced round is drawn alone: the spin starts no other round with it
-            while (dev >= 1 && dev <= 4 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
-            if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
-            {
-                // the strips never show it: the trigger is written over the last draw
-                if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
-                else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
-                feature = null;
-                outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
-                trigger = Triggers(s, buffer, outcome);
-            }
+            while ((plain || dev >= 1 && dev <= 4) && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             Features.Keep(s, feature);
             // free spins a test forced run alone: they start no other round (and no more free spins)
             if (dev == 2) s.ForcedFree = true;
             else if (free && s.ForcedFree) trigger = default;
             double win = outcome.Win;
             if (propsId > 0 && win > 0) win *= 2;   // a props item doubles the spin's win
+            int multiple = free ? FreeGames.Multiple(s, c.Rng) : 0;
+            if (multiple > 0) win *= multiple;
             s.LastBuffer = buffer;
 
             if (pk) Tournament.PkBattle.Credit(c, win, totalBet);
@@ -229,6 +232,7 @@ namespace GameServer.Commands
             if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
             if (s.GameId == GoldenHen.GameId) data["fake_reels"] = Js.List(SpinEngine.FakeReels(s.Set, c.Rng, 20).Select(r => (JsonNode)Js.Ints(r)));
             if (jackpot != null) data["jackpot"] = jackpot;
+            if (multiple > 0) data["free_multiple"] = multiple;
             if (pk) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
         }
@@ -261,7 +265,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+            dev == 0 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
                 : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger

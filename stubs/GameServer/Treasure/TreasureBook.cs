@@ -57,7 +57,7 @@ namespace GameServer.Treasure
         static List<Prize> MakePrizes(int level, Random rng)
         {
             var list = new List<Prize>();
-            for (int i = 0; i < 9; i++)
+            for (int i = 0; i < 6; i++)   // the six cards the screen lays out
             {
                 bool coin = rng.Next(4) != 0;
                 list.Add(new Prize { Coin = coin, Amount = coin ? 5000.0 * level * (1 + rng.Next(10)) : level * (1 + rng.Next(5)), Rank = rng.Next(3) });
@@ -71,7 +71,7 @@ namespace GameServer.Treasure
 
         static JsonArray Products(Ctx c, TreasureState t) => new JsonArray
         {
-            new JsonObject { ["type"] = "GEM", ["price"] = 10 * t.Level, ["times"] = 1, ["pay_data"] = new JsonObject() },
+            new JsonObject { ["type"] = "Gems", ["price"] = 10 * t.Level, ["times"] = 1, ["pay_data"] = new JsonObject() },
             new JsonObject { ["type"] = "USD", ["price"] = 0.99, ["times"] = 3, ["pay_data"] = TreasureProduct(t).SaleJson() },
         };
 
@@ -170,14 +170,25 @@ namespace GameServer.Treasure
             if (p.Ticket < price) return Reply.Error(Status.NoTickets, "not enough gems");
             p.Ticket -= price;
             t.Times += add;
+            LayOutAgain(t);
             return Reply.Ok(new JsonObject { ["box_id"] = t.BoxId, ["remain_times"] = t.Times, ["user_ticket"] = p.Ticket });
+        }
+
+        /// <summary>
+        /// Picks bought: the screen lays its cards out again with the first prize taken in the last place (the card there
+        /// in its place), so the chest's prizes follow and the next pick's index names the same card.
+        /// </summary>
+        static void LayOutAgain(TreasureState t)
+        {
+            int taken = t.Prizes.FindIndex(x => x.State == 1), last = t.Prizes.Count - 1;
+            if (taken >= 0) (t.Prizes[taken], t.Prizes[last]) = (t.Prizes[last], t.Prizes[taken]);
         }
 
         /// <summary>A paid purchase of extra picks (the store's commit passes it here).</summary>
         public static JsonObject Bought(Ctx c, Order order)
         {
             var t = Of(c.P);
-            if (t.Drawing && order.BoxId == t.BoxId.ToString()) t.Times += 3;
+            if (t.Drawing && order.BoxId == t.BoxId.ToString()) { t.Times += 3; LayOutAgain(t); }
             return new JsonObject { ["box_id"] = t.BoxId, ["remain_times"] = t.Times, ["user_ticket"] = c.P.Ticket };
         }
 
