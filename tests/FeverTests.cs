@@ -81,7 +81,7 @@ public class FeverTests
     /// </summary>
     static void ResumeFever(int machineNO, Action tap = null)
     {
-        SlotTests.EnterMachine(machineNO);
+        IMainGameHost left = SlotTests.EnterMachine(machineNO);
         IDictionary spin = null;
         EventHandler onSpin = (s, e) => spin = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
         NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
@@ -97,8 +97,9 @@ public class FeverTests
         }
         GameFixture.BootToLobby(Host.DeviceId, true);
         Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1).gameObject));
-        Assert.True(Host.RunUntil(() => MainGameAgent.Instance?.getMainGameHostInstance()?.IsFeverProccess() == true, 60f), "the fever was not resumed; " + GameFixture.LastLines(10));
-        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
+        IMainGameHost host = null;
+        Assert.True(Host.RunUntil(() => (host = MainGameAgent.Instance?.getMainGameHostInstance()) != left && host?.IsFeverProccess() == true, 60f),
+            "the fever was not resumed; " + GameFixture.LastLines(10));
         Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
     }
