@@ -261,6 +261,10 @@ public static class LobbyScenes
         AddC(spin.gameObject, "UnityEngine.BoxCollider");
         Set(spin, "m_LuckyWheelHandle", wheel.gameObject);
         Set(spin, "m_clickHandleMethod", "OnSpin");
+        var betUp = AddC(Child(wheel.gameObject, "BetUpBtn"), "LuckyWheelNewBtn");   // and the bet chooser's up button
+        AddC(betUp.gameObject, "UnityEngine.BoxCollider");
+        Set(betUp, "m_LuckyWheelHandle", wheel.gameObject);
+        Set(betUp, "m_clickHandleMethod", "OnBetUp");
         foreach (var go in scene.GetRootGameObjects())
         {
             var starter = go.GetComponent("SocialUIStarter");

@@ -152,7 +152,7 @@ public static class SocialScenes
     {
         table.Add(scene, "BannerIconCtrl", "JackpotInLobby").Setup += s =>
         {
-            foreach (Action<Scene> build in new Action<Scene>[] { BuildStore, BuildBanners, BuildJackpot })
+            foreach (Action<Scene> build in new Action<Scene>[] { BuildStore, BuildBanners, BuildJackpot, BuildSocialButtons })
             {
                 try { build(s); }
                 catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
@@ -238,6 +238,14 @@ public static class SocialScenes
         Set(jackpot, "m_WinnerRedList", list);
         // The pool's label starts with the text the scene file gives it.
         ((UILabel)Get(jackpot, "HighestLabel")).text = "0";
+    }
+
+    /// <summary>The lobby's gift, friend and lucky-wheel buttons (SocialUIStarter opens their windows).</summary>
+    static void BuildSocialButtons(Scene scene)
+    {
+        var starter = Root(scene, "SocialUIStarter").gameObject;
+        foreach (var (name, function) in new[] { ("GiftButton", "StartGiftUI"), ("FriendButton", "StartFriendUI"), ("LuckyWheelButton", "startLuckyWheel") })
+            Button(starter, name, starter, function);
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>

@@ -149,7 +149,7 @@ public class LobbyTests
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
         GameFixture.Boot();
-        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
@@ -168,14 +168,14 @@ public class LobbyTests
     public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
     {
         GameFixture.Boot();
-        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
         var wheel = LuckyWheelNewMain.Instance;
         wheel.SelectBet = 0;
         wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
         int[] low = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
 
-        wheel.SendMessage("OnBetUp");
+        Assert.True(UICamera.Click(wheel.transform.Find("BetUpBtn").gameObject));
         int[] high = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
         for (int i = 0; i < low.Length; i++)
             Assert.Equal((long)low[i] * LuckyWheelNewMain.m_sBet[1], (long)high[i] * LuckyWheelNewMain.m_sBet[0]);

@@ -171,7 +171,7 @@ public class SocialTests
         Assert.Equal(0, other.Send("SEND_GIFT", new JsonObject { ["friend_id"] = new JsonArray { me } }));
         double before = server.BalanceOf(me).Value;
 
-        UnityEngine.Object.FindObjectOfType<SocialUIStarter>().StartGiftUI();
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("GiftButton").gameObject));
         GiftCollectListItem gift = null;
         Assert.True(Host.RunUntil(() => (gift = UnityEngine.Object.FindObjectsOfType<GiftCollectListItem>().FirstOrDefault(g => g.CanCollect)) != null, 10f), "no gift is listed");
         Assert.Equal(other.Id, gift.SenderID);
@@ -277,7 +277,7 @@ public class SocialTests
         double before = server.BalanceOf(me).Value;
 
         LobbyFriendUIMgr.st_initFriendTapGroup = LobbyFriendUIMgr.FriendTapGroup.ActivityUI;
-        UnityEngine.Object.FindObjectOfType<SocialUIStarter>().StartFriendUI();
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
         ActivityListItem coupon = null;
         Assert.True(Host.RunUntil(() => (coupon = UnityEngine.Object.FindObjectsOfType<ActivityListItem>().FirstOrDefault(i => i.gameObject.activeInHierarchy)) != null, 10f), "no coupon is listed");
 

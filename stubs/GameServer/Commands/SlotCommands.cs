@@ -148,9 +148,10 @@ namespace GameServer.Commands
             }
             // a forced round is drawn alone: the spin starts no other round with it
             while (dev >= 1 && dev <= 5 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
-            if (dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger))
+            // the strips never show it: the trigger is written over the last draw, drawn again while that draw starts another round
+            for (int again = 0; dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger) && again < DevModeTries; again++)
             {
-                // the strips never show it: the trigger is written over the last draw
+                if (again > 0) buffer = SpinEngine.Draw(s.Set, c.Rng);
                 if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
                 else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
                 feature = null;
