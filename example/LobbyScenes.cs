@@ -17,7 +17,7 @@ public static class LobbyScenes
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
-    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu";
+    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu", RacePointsPrefab = "Lobby/SlotsRacePoints";
     const string TourLowerPrefab = "Tour/TourLowerPart", TourRankingPrefab = "Tour/TourRanking";
 
     public static SceneDef Add(SceneTable table, string scene)
@@ -143,6 +143,14 @@ public static class LobbyScenes
             Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
             Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
         };
+        // The slots race's points message: a points, rank and machines-left label per race kind (daily, weekly), and its close button.
+        prefabs.Add(RacePointsPrefab, "SlotsRaceScoreMsg").Build = go =>
+        {
+            var msg = go.GetComponent("SlotsRaceScoreMsg");
+            foreach (var field in new[] { "m_PointsLabels", "m_RankLabels", "m_GamesLeftLabels" })
+                Set(msg, field, new[] { (UILabel)AddC(Child(go, field + "0"), "UILabel"), (UILabel)AddC(Child(go, field + "1"), "UILabel") });
+            Button(go, "CloseButton", go, "OnClickClose");
+        };
         // The tournament machine's lower bar (LowerPartController.BTN_ID order; the result button is aimed by TourSceneManager),
         // its score and credit counters, and the ranking panel beside it (blank).
         prefabs.Add(TourLowerPrefab, "LowerPartController").Build = go =>
@@ -242,8 +250,13 @@ public static class LobbyScenes
         // The credit tournament's button (it opens the tournament lobby).
         Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
 
-        // The slots race's notice board.
-        Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
+        // The slots race's notice board, its points message and its award window (closed until a result comes) with its collect button.
+        var race = Root(scene, "SlotsRaceParseData");
+        Set(race, "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
+        Set(race, "m_PointsBoardPrefabs", Resources.Load(RacePointsPrefab, typeof(GameObject)));
+        var award = FillRefs(AddC(Child(race.gameObject, "SlotsRaceAward"), "SlotsRaceAwardCtrl")).gameObject;
+        Button(award, "CollectButton", award, "OnClickCollect");
+        award.SetActive(false);
 
         // The lucky wheel (twenty slices) inside the wheel window that SocialUIStarter opens.
         var wheel = Root(scene, "LuckyWheelNewMain");

@@ -392,6 +392,35 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
+    [Fact]
+    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on()
+    {
+        var server = GameFixture.Server;
+        server.SetClockInHour(10 * 60);      // the race is running
+        try
+        {
+            GameFixture.Boot();
+            Assert.True(Host.RunUntil(() => SlotsRaceParseData.Instance != null && SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList != null, 10f), "no race");
+            int game = SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList[0].m_iGameIDAry[0];
+            SlotTests.Spin(SlotTests.EnterMachine(game - 1));
+            string me = PlayerData.Instance.m_sAutoID;
+
+            server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
+            Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
+            Assert.True(Answered("GET_CONTEST_RESULT", 0));
+            Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);   // the prize is in the balance shown
+            Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
+            SlotsRaceScoreMsg points = null;
+            Assert.True(Host.RunUntil(() => (points = Object.FindObjectOfType<SlotsRaceScoreMsg>()) != null, 10f), "no race points");
+            Assert.False(SlotsRaceParseData.Instance.m_IsNoMsgShowing);             // the lobby waits for the message
+            Assert.True(UICamera.Click(points.transform.Find("CloseButton").gameObject));
+            Assert.True(SlotsRaceParseData.Instance.m_IsNoMsgShowing);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
     // ------------------------------------------------------------------ L14 credit tournament
 
     [Fact]
