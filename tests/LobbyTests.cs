@@ -403,6 +403,35 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
+    [Fact]
+    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on()
+    {
+        var server = GameFixture.Server;
+        server.SetClockInHour(10 * 60);      // the race is running
+        try
+        {
+            GameFixture.Boot();
+            Assert.True(Host.RunUntil(() => SlotsRaceParseData.Instance != null && SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList != null, 10f), "no race");
+            int game = SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList[0].m_iGameIDAry[0];
+            SlotTests.Spin(SlotTests.EnterMachine(game - 1));
+            string me = PlayerData.Instance.m_sAutoID;
+
+            server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
+            Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
+            Assert.True(Answered("GET_CONTEST_RESULT", 0));
+            Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);   // the prize is in the balance shown
+            Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
+            SlotsRaceScoreMsg points = null;
+            Assert.True(Host.RunUntil(() => (points = Object.FindObjectOfType<SlotsRaceScoreMsg>()) != null, 10f), "no race points");
+            Assert.False(SlotsRaceParseData.Instance.m_IsNoMsgShowing);             // the lobby waits for the message
+            Assert.True(UICamera.Click(points.transform.Find("CloseButton").gameObject));
+            Assert.True(SlotsRaceParseData.Instance.m_IsNoMsgShowing);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
     // ------------------------------------------------------------------ L14 credit tournament
 
     [Fact]
@@ -427,6 +456,20 @@ public class LobbyTests
             Assert.True(GameData.Instance.IsTournament);
             Assert.Equal(balance - 10000, server.BalanceOf(me));
             Assert.Equal(100000, PlayerData.Instance.m_dTournamentCredit);   // the ticket's credit
+
+            // the tournament's lower bar: its SPIN plays on the ticket's credit, which the bar shows as the server answers it
+            var bar = TourSceneManager.Instance.m_LowerPartController;
+            var host = MainGameAgent.Instance.getMainGameHostInstance();
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 60f), "the tournament machine did not start");
+            System.Collections.IDictionary reply = null;
+            System.EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            Assert.True(UICamera.Click(bar.m_ControlButton[2].gameObject));
+            Assert.True(Host.RunUntil(() => reply != null && host.IsReadyToSpin(), 30f), "the tournament spin did not end");
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            double credit = System.Convert.ToDouble(((System.Collections.IDictionary)reply["user_info"])["tournament_balance"]);
+            Assert.Equal(credit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
+            Assert.Equal(balance - 10000, server.BalanceOf(me));   // the coins are not bet
         }
         finally { server.SetClockInHour(-1); }
     }

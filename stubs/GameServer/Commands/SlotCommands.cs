@@ -64,7 +64,7 @@ namespace GameServer.Commands
                 ["user_info"] = TourUserInfo(c),
                 ["igt_hint_enable"] = false,
             };
-            if (s.Fever != null) data["fever_map"] = s.Fever.OpeningMap();
+            if (s.Fever != null) { data["fever_map"] = s.Fever.OpeningMap(); s.Fever.Resumed(); }
             if (s.Bonus != null) data["bonus_map"] = s.Bonus.RecoveryMap();
             if (c.D.Has("pk_battle_id")) data["pk_data"] = Tournament.PkBattle.Data(c);
             return Reply.Ok(data);
@@ -127,10 +127,11 @@ namespace GameServer.Commands
             s.Lines = lines;
             s.BetPerLine = betPerLine;
 
-            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever (a test's 5: none) — the reels are
+            // dev_mode (SPIN's own field): 1 feature, 2 free spins, 3 bonus game, 4 fever — the reels are
             // drawn again until the spin starts it (a real draw from the strips; given up after many tries)
             int dev = c.P.ForcedTrigger > 0 ? c.P.ForcedTrigger : c.D.Int("dev_mode", 0);
             c.P.ForcedTrigger = 0;
+            bool plain = dev == 0 && c.P.PlainSpins && !free;
             int[] buffer;
             FeatureResult feature;
             SpinOutcome outcome;
@@ -145,19 +146,18 @@ namespace GameServer.Commands
                 feature = Features.Roll(s, buffer, c.Rng);
                 outcome = SpinEngine.Evaluate(s.Set, feature?.After ?? buffer, lines, betPerLine);
                 trigger = Triggers(s, buffer, outcome);
+                if (dev >= 2 && dev <= 4 && tries >= DevModeTries / 2 && !DevDone(dev, feature, trigger))
+                {
+                    // the strips seldom show it alone: the trigger is written over the draw
+                    if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
+                    else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
+                    feature = null;
+                    outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
+                    trigger = Triggers(s, buffer, outcome);
+                }
             }
             // a forced round is drawn alone: the spin starts no other round with it
-            while (dev >= 1 && dev <= 5 && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
-            // the strips never show it: the trigger is written over the last draw, drawn again while that draw starts another round
-            for (int again = 0; dev >= 2 && dev <= 4 && !DevDone(dev, feature, trigger) && again < DevModeTries; again++)
-            {
-                if (again > 0) buffer = SpinEngine.Draw(s.Set, c.Rng);
-                if (dev == 4) FeverTriggers.Force(s.GameId, s.Set, buffer, c.Rng);
-                else FeverTriggers.ForceSymbols(s.Set, buffer, dev == 3 ? s.Set.BonusId : s.Set.ScatterId);
-                feature = null;
-                outcome = SpinEngine.Evaluate(s.Set, buffer, lines, betPerLine);
-                trigger = Triggers(s, buffer, outcome);
-            }
+            while ((plain || dev >= 1 && dev <= 4) && ++tries < DevModeTries && !DevDone(dev, feature, trigger));
             Features.Keep(s, feature);
             // free spins a test forced run alone: they start no other round (and no more free spins)
             if (dev == 2) s.ForcedFree = true;
@@ -265,7 +265,7 @@ namespace GameServer.Commands
         const int DevModeTries = 5000;
 
         static bool DevDone(int dev, FeatureResult feature, SpinTrigger t) =>
-            dev == 5 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
+            dev == 0 ? feature == null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 1 ? feature != null && t.FreeSpins == 0 && !t.Fever && !t.Bonus : dev == 2 ? t.FreeSpins > 0 && !t.Fever && !t.Bonus : dev == 3 ? t.Bonus && !t.Fever && t.FreeSpins == 0
                 : t.Fever && !t.Bonus && t.FreeSpins == 0;
 
         struct SpinTrigger
