@@ -149,7 +149,7 @@ public class LobbyTests
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
         GameFixture.Boot();
-        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
@@ -168,14 +168,14 @@ public class LobbyTests
     public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
     {
         GameFixture.Boot();
-        Object.FindObjectOfType<SocialUIStarter>().startLuckyWheel();
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
         var wheel = LuckyWheelNewMain.Instance;
         wheel.SelectBet = 0;
         wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
         int[] low = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
 
-        wheel.SendMessage("OnBetUp");
+        Assert.True(UICamera.Click(wheel.transform.Find("BetUpBtn").gameObject));
         int[] high = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
         for (int i = 0; i < low.Length; i++)
             Assert.Equal((long)low[i] * LuckyWheelNewMain.m_sBet[1], (long)high[i] * LuckyWheelNewMain.m_sBet[0]);
@@ -399,6 +399,35 @@ public class LobbyTests
             string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
             Assert.True(UICamera.Click(icon.gameObject));
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
+    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on()
+    {
+        var server = GameFixture.Server;
+        server.SetClockInHour(10 * 60);      // the race is running
+        try
+        {
+            GameFixture.Boot();
+            Assert.True(Host.RunUntil(() => SlotsRaceParseData.Instance != null && SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList != null, 10f), "no race");
+            int game = SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList[0].m_iGameIDAry[0];
+            SlotTests.Spin(SlotTests.EnterMachine(game - 1));
+            string me = PlayerData.Instance.m_sAutoID;
+
+            server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
+            Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
+            Assert.True(Answered("GET_CONTEST_RESULT", 0));
+            Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);   // the prize is in the balance shown
+            Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
+            SlotsRaceScoreMsg points = null;
+            Assert.True(Host.RunUntil(() => (points = Object.FindObjectOfType<SlotsRaceScoreMsg>()) != null, 10f), "no race points");
+            Assert.False(SlotsRaceParseData.Instance.m_IsNoMsgShowing);             // the lobby waits for the message
+            Assert.True(UICamera.Click(points.transform.Find("CloseButton").gameObject));
+            Assert.True(SlotsRaceParseData.Instance.m_IsNoMsgShowing);
         }
         finally { server.SetClockInHour(-1); }
     }
