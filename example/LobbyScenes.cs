@@ -250,6 +250,13 @@ public static class LobbyScenes
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
         if (giftBar != null) UnityEngine.Object.DestroyImmediate(giftBar.gameObject);
         Set(giftBtn, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        // The special-sale gifts' controllers (VIP up, level up, birthday): each asks the server for its gift and shows it on the bar.
+        foreach (var kind in new[] { "vip_level_up", "game_level_up", "birthday" })
+        {
+            var gift = AddC(new GameObject("SpecialSaleGift_" + kind), "SpecialSaleGiftCtrl");
+            Set(gift, "m_eventType", Enum.Parse(((FieldInfo)Member(gift.GetType(), "m_eventType")).FieldType, kind));
+            Set(gift, "_topBarCtrl", topBar.GetComponent("TopBarControl"));
+        }
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);

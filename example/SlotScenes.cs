@@ -101,7 +101,7 @@ public static class SlotScenes
             // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
             var bar = go.GetComponent(SceneTable.FindType("TopBarControl"));
             go.tag = "TopBar";   // the sale pages and VIP windows find the bar by its tag
-            foreach (var page in new[] { "m_FlashSaleUI", "m_SpecialSaleGiftUI", "m_ReSaleCoinUI", "m_ReSaleGemUI" })
+            foreach (var page in new[] { "m_FlashSaleUI", "m_SpecialSaleGiftUI", "m_ReSaleCoinUI", "m_ReSaleGemUI", "m_ReSaleLuckyWheelUI" })
                 Set(bar, page, Resources.Load(LobbyScenes.SalePagePrefab, typeof(GameObject)));   // the sale pages it shows a copy of
             var chest = Child(go, "TreasureChest");
             chest.SetActive(false);   // it wakes once its parts are in place

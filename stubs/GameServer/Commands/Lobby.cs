@@ -434,7 +434,7 @@ namespace GameServer.Commands
                 p.Nickname = nick.Trim();
             }
             if (c.D.Has("gender")) p.Gender = c.D.Int("gender");
-            p.Birthday = c.D.Str("birthday", p.Birthday);
+            p.Birthday = c.D.Str("birth", c.D.Str("birthday", p.Birthday));   // the client sends "birth" (yyyyMMdd)
             if (c.D.Has("guide"))
             {
                 var g = c.D.Obj("guide");

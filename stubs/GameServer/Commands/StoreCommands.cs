@@ -78,21 +78,43 @@ namespace GameServer.Commands
         static JsonObject FlashSale(Ctx c)
         {
             string evt = c.D.Str("event", "flash_sale");
+            if (IsGift(evt) && c.P.GiftSaleLeft(evt) <= 0) return Reply.Ok();   // no gift open: the empty answer
+            var data = SaleData(c, evt);
+            return data == null ? Reply.Error(Status.NotReady, "sale sold out") : Reply.Ok(data);
+        }
+
+        /// <summary>A sale event's offer while it has stock (else null): its countdown, stock and products.</summary>
+        static JsonObject SaleData(Ctx c, string evt)
+        {
             var sale = Catalog.Sale(evt);
             int left = c.W.SaleStock(sale.SaleId);
-            if (left <= 0) return Reply.Error(Status.NotReady, "sale sold out");
-            var data = new JsonObject
+            if (left <= 0) return null;
+            return new JsonObject
             {
                 ["event"] = SaleEventName(evt),
                 ["ad_pic_url"] = c.W.BaseUrl + "patch/Sale/" + sale.SaleId + ".png",
-                ["left_time"] = SaleLeft(World.NowSec),
+                ["left_time"] = IsGift(evt) ? c.P.GiftSaleLeft(evt) : SaleLeft(World.NowSec),
                 ["left_number"] = left,
                 ["total_number"] = World.SaleStockSize,
                 ["product_content"] = new JsonArray { sale.SaleJson() },
                 ["update_frequency"] = 60,
             };
-            return Reply.Ok(data);
         }
+
+        /// <summary>The wheel's resale, offered when the wheel is closed unbought: one sale product, flat, its items as base_item.</summary>
+        static JsonObject WheelResale(Ctx c)
+        {
+            var offer = SaleData(c, LuckyWheel.ResaleEvent);
+            if (offer == null) return null;
+            var sale = Catalog.Sale(LuckyWheel.ResaleEvent);
+            var d = sale.SaleJson();
+            d["base_item"] = sale.TotalItem();
+            foreach (var k in new[] { "event", "ad_pic_url", "left_time", "left_number", "total_number" }) d[k] = offer[k].DeepClone();
+            return d;
+        }
+
+        /// <summary>The special-sale gifts, open while the player's state says (Player.GiftSaleLeft).</summary>
+        static bool IsGift(string evt) => evt == "vip_level_up" || evt == "game_level_up" || evt == "birthday";
 
         /// <summary>A sale runs for the clock hour: the seconds left until the next one starts.</summary>
         static long SaleLeft(long now) => 3600 - now % 3600;
@@ -185,7 +207,11 @@ namespace GameServer.Commands
                 data["treasure"] = Treasure.TreasureBook.Bought(c, order);
             else data["game"] = Grant(c, order);
             // a purchase (other than the wheel itself) is followed by the lucky wheel's offer
-            if (order.Event != LuckyWheel.Event && LuckyWheel.Offer(c.W) is JsonObject offer) data["flash_sale"] = offer;
+            if (order.Event != LuckyWheel.Event && LuckyWheel.Offer(c.W) is JsonObject offer)
+            {
+                data["flash_sale"] = offer;
+                if (WheelResale(c) is JsonObject resale) data["flash_resale"] = resale;
+            }
             return Reply.Ok(data);
         }
 

@@ -141,8 +141,23 @@ namespace GameServer
 
         public void AddVipPoints(int points)
         {
+            int before = VipType;
             VipPoint += Math.Max(0, points);
             while (VipType + 1 < VipThresholds.Length && VipPoint >= VipThresholds[VipType + 1]) VipType++;
+            if (VipType > before) GiftSaleEnds["vip_level_up"] = World.NowSec + 86400;
+        }
+
+        /// <summary>The special-sale gifts a level-up opens for a day: event (vip_level_up, game_level_up) to the second it ends.</summary>
+        public readonly Dictionary<string, long> GiftSaleEnds = new Dictionary<string, long>();
+
+        /// <summary>Seconds left of the player's special-sale gift of the event (the birthday's lasts the day); 0: none open.</summary>
+        public long GiftSaleLeft(string evt)
+        {
+            long now = World.NowSec;
+            if (evt == "birthday")
+                return DateTime.TryParseExact(Birthday, "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out var day)
+                    && day.ToString("MMdd") == DateTimeOffset.FromUnixTimeSeconds(now).ToString("MMdd") ? 86400 - now % 86400 : 0;
+            return GiftSaleEnds.TryGetValue(evt, out var end) ? Math.Max(0, end - now) : 0;
         }
 
         /// <summary>Adds exp; returns the levels gained (each pays its level reward into the balance).</summary>
@@ -155,6 +170,7 @@ namespace GameServer
                 Level++;
                 gained.Add(Level);
                 Balance += LevelReward(Level);
+                GiftSaleEnds["game_level_up"] = World.NowSec + 86400;
             }
             return gained;
         }

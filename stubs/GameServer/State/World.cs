@@ -42,13 +42,15 @@ namespace GameServer
         // the ranks each global rank (sort, range) last answered, by player: the next answer's rank_variation
         public readonly Dictionary<(int Sort, int Range), Dictionary<string, int>> RanksShown = new Dictionary<(int, int), Dictionary<string, int>>();
 
-        /// <summary>Stock left of each sale offer (flash sale, resale ...), used up by committed purchases.</summary>
+        /// <summary>Stock left of each sale offer (flash sale, resale ...) in this clock hour, the hour a sale runs for; used up by committed purchases.</summary>
         public readonly Dictionary<string, int> SaleStocks = new Dictionary<string, int>();
         public const int SaleStockSize = 100;
+        long _saleHour;
 
         public int SaleStock(string saleId)
         {
             if (string.IsNullOrEmpty(saleId)) return 0;
+            if (_saleHour != NowSec / 3600) { _saleHour = NowSec / 3600; SaleStocks.Clear(); }   // a new hour's sale: full stock
             return SaleStocks.TryGetValue(saleId, out var n) ? n : SaleStockSize;
         }
 

@@ -8,7 +8,7 @@ namespace GameServer.Store
 {
     internal static class LuckyWheel
     {
-        public const string Event = "lucky_wheel";
+        public const string Event = "lucky_wheel", ResaleEvent = "resale_lucky_wheel";
         static readonly double[] Rates = { 1, 1.2, 1.5, 2, 3, 5 };
         static readonly int[] Weights = { 30, 25, 20, 15, 7, 3 };
 

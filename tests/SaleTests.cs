@@ -1,0 +1,84 @@
+// The sales pop-ups' paths the server offers from the player's state (L5): the prize wheel's resale, shown when the wheel
+// is closed unbought, and the special-sale gifts (VIP up, level up, birthday) that the lobby shows on entry.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+[Collection("Engine")]
+public class SaleTests
+{
+    /// <summary>Taps the shown sale page's first product, pays it, and waits for the server's grant and its result.</summary>
+    static void BuyShownSale(GameServer.Server server, FlashSalePage page, ProductInfo product)
+    {
+        string me = PlayerData.Instance.m_sAutoID;
+        FlashSaleItem item = null;
+        Assert.True(Host.RunUntil(() => (item = page.SaleItems.FirstOrDefault(i => i.SaleLabel[0].text != string.Empty)) != null, 5f), "the sale page shows no product");
+        Assert.Equal("USD " + product.m_dPrice, item.SaleLabel[0].text);
+        double before = server.BalanceOf(me).Value;
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt(product.m_sPayID));
+        Assert.True(Host.RunUntil(() => UICamera.Click(item.BuyItemButtons[0].gameObject) && server.OrderIds.Count > orders, 10f), "no order for the sale");
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
+    }
+
+    [Fact]
+    public void A_prize_wheel_closed_unbought_offers_its_resale_which_buys_its_coins()
+    {
+        var server = GameFixture.Boot();
+        LobbyTests.BuyPaid(server, "0.99");
+        VpObtainedMsg result = null;
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
+                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+        RotaryRightUICtrl view = null;
+        Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
+
+        Assert.True(UICamera.Click(view.m_CloseBtn.gameObject));
+        var bar = ShowUIManager.Instance.GetTopbarCtrl();
+        Assert.True(Host.RunUntil(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.Resale_Lucky_Wheel, 5f), "no resale page");
+        BuyShownSale(server, bar.ShownPage.GetComponent<FlashSalePage>(), bar.GetNowFlashSaleInfo.product_content[0]);
+    }
+
+    [Fact]
+    public void After_a_VIP_level_up_the_next_lobby_shows_the_VIP_up_gift_which_buys_its_coins()
+    {
+        var server = GameFixture.Boot();
+        LobbyTests.BuyPaid(server, "19.99");     // 199 VP: VIP 1 opens at 100
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "no purchase result");
+
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        var bar = ShowUIManager.Instance.GetTopbarCtrl();
+        Assert.True(LobbyTests.PastPopups(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.vip_level_up, 30f), "no VIP-up gift");
+        BuyShownSale(server, bar.ShownPage.GetComponent<FlashSalePage>(), bar.GetNowFlashSaleInfo.product_content[0]);
+    }
+
+    static FlashSalePage FlashSalePageShown()
+    {
+        FlashSalePage page = null;
+        Assert.True(LobbyTests.PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
+        return page;
+    }
+
+    [Fact]
+    public void A_sale_bought_this_hour_has_one_less_left_and_the_next_hours_sale_is_full()
+    {
+        var server = GameFixture.Boot();
+        var page = FlashSalePageShown();
+        int left = BuyCtrl.s_FlashSaleInfo.left_number;
+        BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        FlashSalePageShown();
+        Assert.Equal(left - 1, BuyCtrl.s_FlashSaleInfo.left_number);
+        try
+        {
+            server.SetClockInHour(3600 + 60);   // the next hour's sale
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            FlashSalePageShown();
+            Assert.Equal(BuyCtrl.s_FlashSaleInfo.total_number, BuyCtrl.s_FlashSaleInfo.left_number);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+}
