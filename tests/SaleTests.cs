@@ -46,11 +46,14 @@ public class SaleTests
     public void After_a_VIP_level_up_the_next_lobby_shows_the_VIP_up_gift_which_buys_its_coins()
     {
         var server = GameFixture.Boot();
+        var bar = ShowUIManager.Instance.GetTopbarCtrl();
+        Assert.True(LobbyTests.PastPopups(() => bar.ShownPage != null, 30f), "no sale page");
+        Assert.Equal(ProductInfo.EventKind.Flash_Sale, bar.GetNowFlashSaleInfo.m_EventType);   // no gift before a level-up
         LobbyTests.BuyPaid(server, "19.99");     // 199 VP: VIP 1 opens at 100
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "no purchase result");
 
         GameFixture.BootToLobby(Host.DeviceId, true);
-        var bar = ShowUIManager.Instance.GetTopbarCtrl();
+        bar = ShowUIManager.Instance.GetTopbarCtrl();
         Assert.True(LobbyTests.PastPopups(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.vip_level_up, 30f), "no VIP-up gift");
         BuyShownSale(server, bar.ShownPage.GetComponent<FlashSalePage>(), bar.GetNowFlashSaleInfo.product_content[0]);
     }
@@ -80,5 +83,16 @@ public class SaleTests
             Assert.Equal(BuyCtrl.s_FlashSaleInfo.total_number, BuyCtrl.s_FlashSaleInfo.left_number);
         }
         finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
+    public void The_lobbys_super_deal_button_counts_down_the_servers_sale_and_shows_its_stock()
+    {
+        GameFixture.Boot();
+        SuperDealBtnCtrl button = null;
+        Assert.True(LobbyTests.PastPopups(() => (button = Object.FindObjectOfType<SuperDealBtnCtrl>()) != null
+                                                && button.CheckHaveFlashSale() && button.LeftTimeLabel_Rush.text != string.Empty, 30f), "no super deal button");
+        Assert.InRange(System.TimeSpan.Parse(button.LeftTimeLabel_Rush.text).TotalSeconds, 0, 3600);
+        Assert.Equal(BuyCtrl.s_FlashSaleInfo.total_number.ToString(), button.LeftNumLabel_Rush.text);
     }
 }
