@@ -30,6 +30,10 @@ public static class SlotScenes
         { "G33_DataSet", new[] { 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 1, 2, 3 } },
     };
 
+    // The inspector's symbol kinds for the DataSets whose pay table holds more rows than their symbol indexes (SetPayTable
+    // writes rows 0..12 in G12, 0..10 in G35, 0..13 in G38).
+    static readonly Dictionary<string, int> s_SymbolKinds = new Dictionary<string, int> { { "G12_DataSet", 13 }, { "G35_DataSet", 11 }, { "G38_DataSet", 14 } };
+
     // The fever symbol's result code (FeverGameBase.iFeverID), by machine, for the titles whose fever class reads it (to
     // count, frame or pay it as a wild), as each title's data gives its fever symbol: G18, G19 and G24 the scatter (2),
     // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
@@ -393,6 +397,8 @@ public static class SlotScenes
         if (symbolField != null && symbolField.GetValue(symbolField.IsStatic ? null : instance) is int[] symbols) kinds = symbols.Length;
         int[] symbolTable;
         if (s_SymbolTables.TryGetValue(dataSet, out symbolTable)) kinds = symbolTable.Length;
+        int rows;
+        if (s_SymbolKinds.TryGetValue(dataSet, out rows)) kinds = rows;
     }
 
     /// <summary>G36's bubble emitters, which its G36_BubbleEffecter plays by turns.</summary>

@@ -156,7 +156,7 @@ namespace GameServer
             long now = World.NowSec;
             if (evt == "birthday")
                 return DateTime.TryParseExact(Birthday, "yyyyMMdd", null, System.Globalization.DateTimeStyles.None, out var day)
-                    && day.ToString("MMdd") == DateTimeOffset.FromUnixTimeSeconds(now).ToString("MMdd") ? 86400 - now % 86400 : 0;
+                    && day.Year > 1 && day.ToString("MMdd") == DateTimeOffset.FromUnixTimeSeconds(now).ToString("MMdd") ? 86400 - now % 86400 : 0;
             return GiftSaleEnds.TryGetValue(evt, out var end) ? Math.Max(0, end - now) : 0;
         }
 
