@@ -51,19 +51,27 @@ public class LobbyServerTests
     public void A_spin_counts_one_of_the_days_contest_games_and_a_rival_passing_shows_as_places_lost()
     {
         GameFixture.Boot();
+        Assert.True(GameFixture.Server.PlainSpins(PlayerData.Instance.m_sAutoID));
         var rival = OtherPlayer.Login(GameFixture.Server, "contest-rival-" + Guid.NewGuid());   // behind the player while neither has points
         var before = LobbyTests.OpenContest();
-        int gamesLeft = int.Parse(before.m_RemainingLabel.text), place = int.Parse(before.m_RaceItem.m_RankNoLabel.text);
+        int gamesLeft = int.Parse(before.m_RemainingLabel.text);
         Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 1).gameObject));
         Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
             && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start");
         SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());
+        // the place the player's spin won (its win may score points too) is the one the rival then passes
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        var spun = LobbyTests.OpenContest();
+        Assert.Equal(gamesLeft - 1, int.Parse(spun.m_RemainingLabel.text));
+        int place = int.Parse(spun.m_RaceItem.m_RankNoLabel.text);
         Assert.Equal(0, rival.Send("START_GAME", new JsonObject { ["game_id"] = 1 }));
-        Assert.Equal(0, rival.Send("SPIN", new JsonObject { ["bet_id"] = 3 }));   // a bet that scores contest points
+        // spins at a bet that scores contest points, past what the player's one spin won (a drawn round would make them
+        // free, scoring none)
+        Assert.True(GameFixture.Server.PlainSpins(rival.Id));
+        for (int i = 0; i < 50; i++) Assert.Equal(0, rival.Send("SPIN", new JsonObject { ["bet_id"] = 3 }));
 
         GameFixture.BootToLobby(Host.DeviceId, true);
         var after = LobbyTests.OpenContest().m_RaceItem;
-        Assert.Equal(gamesLeft - 1, int.Parse(after.m_ContestControl.m_RemainingLabel.text));
         Assert.True(int.Parse(after.m_RankNoLabel.text) > place, place + " " + after.m_RankNoLabel.text);
         Assert.True(after.m_RankUpGO.gameObject.activeSelf);
         Assert.Equal("WeeklyRank_o_02", after.m_RankUpGO.spriteName);   // places lost
