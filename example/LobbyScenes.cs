@@ -185,6 +185,19 @@ public static class LobbyScenes
             foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
         };
         prefabs.Add(TourRankingPrefab, new string[0]);
+        // TourGameManager's parts on the tournament machine: its time left, the give-up question (its buttons aimed by the
+        // manager) and the result window, whose button goes back to the tournament lobby.
+        prefabs.Add("TimeLeft", "TourRankTimeLeft").Build = go => FillRefs(go.GetComponent("TourRankTimeLeft"));
+        prefabs.Add("GiveUpConfirmMsg", "Msg2ButtonHandler").Build = go =>
+        {
+            Set(go.GetComponent("Msg2ButtonHandler"), "m_OKButton", Button(go, "OKButton", null, null));
+            Set(go.GetComponent("Msg2ButtonHandler"), "m_NOButton", Button(go, "NOButton", null, null));
+        };
+        prefabs.Add("GameFinished", "TourGameFinishedWin").Build = go =>
+        {
+            FillRefs(go.GetComponent("TourGameFinishedWin"));
+            Button(go, "BackButton", go, "BackToTourLobby");
+        };
         // The tournament lobby's offer to enter a tournament, with its enter and cancel buttons.
         prefabs.Add("SystemMsg/EnterTourGame2BtnMsg", "TourEnterButtonHandler").Build = go =>
         {

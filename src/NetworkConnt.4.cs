@@ -850,7 +850,7 @@ public partial class NetworkConnt
 		} else {
 			sSndData = "{\"cmd\":\"" + sActionName + "\", \"bet_lines\":" + iLinesCount + ", \"bet_id\":" + iBetID + ", \"dev_mode\":" + iIsDevMode + ", \"props_id\":" + (int)iPropsIndex + sProp + "}";
 		}
-        sendCmd(CMD.SPIN, sSndData, CmdData.LEVEL.NORMAL, SpinCmdCallback);
+        sendCmd(CMD.SPIN, sSndData, CmdData.LEVEL.NORMAL, gameData.IsTournament ? (Ark.ArkClient.ArkCallback)TourSpinCallback : SpinCmdCallback);
 		
 		// Fires right after the request is queued, before any reply arrives.
 		if (SendSpinEvent != null)

@@ -526,6 +526,7 @@ public partial class NetworkConnt
 			room.m_dTimeLeft = data.ToDouble("time_left");
 			room.m_iPlayers = data.ToInt("player_num");
 			room.m_iMaxPlayers = data.ToInt("max_player_num");
+			gameData.m_bIsTourGameCanGiveUp = data.ToBoolean("can_give_up");
 			gameData.m_RoomDataList.Add(room);
 		}
 		m_bIsTournamentTapReceived = true;

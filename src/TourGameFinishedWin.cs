@@ -47,6 +47,14 @@ public class TourGameFinishedWin : MonoBehaviour
     }
 
     /// <summary>
+    /// The back button: to the tournament lobby.
+    /// </summary>
+    public void BackToTourLobby()
+    {
+        TourGameManager.Instance.BackToTourLobby();
+    }
+
+    /// <summary>
     /// The close button.
     /// </summary>
     public void OnCloseClick()

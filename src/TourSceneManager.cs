@@ -87,6 +87,7 @@ public class TourSceneManager : MonoBehaviour
 			m_bIsNeedBundle = false;
 
 			SetupWinObject();
+			TourGameManager.Instance.GameReset();
 
 			OpenResultBtn(GameData.Instance.m_bIsTourGameCanGiveUp);
 		}
@@ -277,6 +278,7 @@ public class TourSceneManager : MonoBehaviour
 		SetWinNumber(OBJ.m_dWin);
 
 		m_LowerPartController.UpdateScore(m_PlayerData.m_dTournamentScore, OBJ.m_bUseAnimation);
+		TourTimeCtrl.Instance.GetLiveDataByNet();
 	}
 
 	public void UpdateCreditNumbers(object sender, System.EventArgs e)

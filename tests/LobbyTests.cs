@@ -461,15 +461,26 @@ public class LobbyTests
             var bar = TourSceneManager.Instance.m_LowerPartController;
             var host = MainGameAgent.Instance.getMainGameHostInstance();
             Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 60f), "the tournament machine did not start");
-            System.Collections.IDictionary reply = null;
-            System.EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
             Assert.True(UICamera.Click(bar.m_ControlButton[2].gameObject));
-            Assert.True(Host.RunUntil(() => reply != null && host.IsReadyToSpin(), 30f), "the tournament spin did not end");
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-            double credit = System.Convert.ToDouble(((System.Collections.IDictionary)reply["user_info"])["tournament_balance"]);
-            Assert.Equal(credit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
+            Assert.False(host.IsReadyToSpin());
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the tournament spin did not end");
+            Assert.Equal(PlayerData.Instance.m_dTournamentCredit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
             Assert.Equal(balance - 10000, server.BalanceOf(me));   // the coins are not bet
+
+            // the hour ends: the next spin finds the tournament closed, the result window shows the player's place and
+            // score, and its button goes back to the tournament lobby, which collects the prize of that place
+            server.SetClockInHour(3600 + 10);
+            Assert.True(UICamera.Click(bar.m_ControlButton[2].gameObject));
+            TourGameFinishedWin result = null;
+            Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<TourGameFinishedWin>()) != null, 30f), "no result window");
+            Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded, "the closed tournament's spin lost the connection");
+            int rank = int.Parse(result.m_RankLabel.text);
+            Assert.InRange(rank, 1, 3);
+            Assert.Equal(PlayerData.Instance.m_dTournamentScore.ToString("N0"), result.m_ScoreLabel.text);
+            Assert.True(UICamera.Click(result.transform.Find("BackButton").gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
+                && Object.FindObjectOfType<TourEnterButtonHandler>() != null, 30f), "not back in the tournament lobby");
+            Assert.Equal(balance - 10000 + new[] { 100000, 50000, 20000 }[rank - 1], server.BalanceOf(me));
         }
         finally { server.SetClockInHour(-1); }
     }

@@ -301,7 +301,11 @@ namespace GameServer.Commands
             {
                 p.Balance += r.Coin;
                 p.Ticket += r.Ticket;
-                list.Add(new JsonObject { ["tournament_id"] = r.TourId, ["rank"] = r.Rank, ["coin"] = r.Coin, ["ticket"] = r.Ticket });
+                list.Add(new JsonObject
+                {
+                    ["tournament_id"] = r.TourId, ["rank"] = r.Rank, ["players"] = Tournament.Tours.Ranking(c.W, r.TourId).Count,
+                    ["items"] = new JsonArray(new JsonObject { ["type"] = 0, ["value"] = r.Coin }, new JsonObject { ["type"] = 1, ["value"] = r.Ticket }),
+                });
             }
             p.TourRewards.Clear();
             return Reply.Ok(new JsonObject { ["reward_list"] = list, ["balance"] = p.Balance, ["ticket"] = p.Ticket });

@@ -91,7 +91,7 @@ namespace GameServer.Commands
             bool pk = c.D.Has("pk_battle_id");
             var tour = s.Tour ? c.P.Tour : null;
             if (s.Tour && (tour == null || tour.GaveUp || Tournament.Tours.HourOf(tour.TourId) != World.NowSec / 3600))
-                return Reply.Error(410, "tournament ended");
+                return Reply.Error(402, "tournament closed");
             double betPerLine = pk ? Tournament.PkBattle.LineBet(c) ?? Player.BetValue(betId) : Player.BetValue(betId);
             bool free = s.FreeLeft > 0;
             if (free)

@@ -345,7 +345,7 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject
             {
                 ["enable"] = true, ["tournament_id"] = id, ["game_id"] = Tours.GameOf(id), ["entry_fee"] = Tours.EntryFee,
-                ["time_left"] = 3600 - now % 3600, ["player_num"] = Tours.Ranking(c.W, id).Count, ["max_player_num"] = Tours.MaxPlayers,
+                ["time_left"] = 3600 - now % 3600, ["player_num"] = Tours.Ranking(c.W, id).Count, ["max_player_num"] = Tours.MaxPlayers, ["can_give_up"] = true,
             });
         }
 
@@ -359,7 +359,12 @@ namespace GameServer.Commands
             t.Credit = 0;
             if (p.Slot?.Tour == true) p.Slot = null;
             var ranking = Tours.Ranking(c.W, t.TourId);
-            return Reply.Ok(new JsonObject { ["tournament_id"] = t.TourId, ["ticket_serial_id"] = t.TicketSerialId, ["tournament_score"] = t.Score, ["rank_number"] = ranking.IndexOf(p) + 1 });
+            return Reply.Ok(new JsonObject
+            {
+                ["tournament_id"] = t.TourId, ["ticket_serial_id"] = t.TicketSerialId,
+                ["time_left"] = Math.Max(0, (Tours.HourOf(t.TourId) + 1) * 3600 - World.NowSec),
+                ["ranking_info"] = new JsonObject { ["neighbor"] = new JsonObject { ["yours"] = new JsonObject { ["rank_number"] = ranking.IndexOf(p) + 1, ["tournament_score"] = t.Score } } },
+            });
         }
 
         static JsonObject TourStep(Ctx c, Handler step)
