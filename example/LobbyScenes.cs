@@ -173,7 +173,7 @@ public static class LobbyScenes
             Button(go, "CloseButton", go, "OnClickClose");
         };
         // The tournament machine's lower bar (LowerPartController.BTN_ID order; the result button is aimed by TourSceneManager),
-        // its score and credit counters, and the ranking panel beside it (blank).
+        // its score and credit counters, and the ranking panel beside it.
         prefabs.Add(TourLowerPrefab, "LowerPartController").Build = go =>
         {
             var bar = FillRefs(go.GetComponent("LowerPartController"));
@@ -184,7 +184,25 @@ public static class LobbyScenes
             Set(bar, "m_ControlButton", buttons);
             foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
         };
-        prefabs.Add(TourRankingPrefab, new string[0]);
+        prefabs.Add(TourRankingPrefab, "TourRankManager", "TourPlayerRank").Build = go =>
+        {
+            // the live rank: the player's row, the rows around it (named and numbered by place from the top) and the top three
+            var manager = go.GetComponent("TourRankManager");
+            Set(go.GetComponent("TourPlayerRank"), "m_TourRankManager", manager);
+            Func<string, GameObject> row = name =>
+            {
+                var item = Child(go, name);
+                FillRefs(AddC(item, "TourRankingItem"));
+                AddC(item, "TourRankMovement");
+                return item;
+            };
+            Set(manager, "m_PlayItem", row("Player"));
+            var rows = new System.Collections.Generic.List<GameObject>();
+            for (int i = 1; i <= 6; i++) { rows.Add(row(i.ToString())); Set(rows[i - 1].GetComponent("TourRankMovement"), "m_iID", i); }
+            Set(manager, "m_RankItemList", rows);
+            Set(manager, "m_TopItemList", new System.Collections.Generic.List<GameObject> { row("Top1"), row("Top2"), row("Top3") });
+            FillRefs(manager);
+        };
         // TourGameManager's parts on the tournament machine: its time left, the give-up question (its buttons aimed by the
         // manager) and the result window, whose button goes back to the tournament lobby.
         prefabs.Add("TimeLeft", "TourRankTimeLeft").Build = go => FillRefs(go.GetComponent("TourRankTimeLeft"));

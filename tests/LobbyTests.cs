@@ -466,6 +466,9 @@ public class LobbyTests
             Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the tournament spin did not end");
             Assert.Equal(PlayerData.Instance.m_dTournamentCredit, bar.m_CreditLabel.GetComponent<NumberAnimation>().targetNumber);
             Assert.Equal(balance - 10000, server.BalanceOf(me));   // the coins are not bet
+            var mine = TourSceneManager.Instance.m_RankingPart.GetComponent<TourRankManager>().m_PlayItem.GetComponent<TourRankingItem>();
+            Assert.True(Host.RunUntil(() => mine.m_RankLabel.text != "" && mine.m_RankLabel.text != "0", 10f), "the live rank shows no place");
+            Assert.Equal(TourRankCtrl.Instance.GetUserRankNO().ToString(), mine.m_RankLabel.text);
 
             // the hour ends: the next spin finds the tournament closed, the result window shows the player's place and
             // score, and its button goes back to the tournament lobby, which collects the prize of that place
@@ -481,6 +484,35 @@ public class LobbyTests
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
                 && Object.FindObjectOfType<TourEnterButtonHandler>() != null, 30f), "not back in the tournament lobby");
             Assert.Equal(balance - 10000 + new[] { 100000, 50000, 20000 }[rank - 1], server.BalanceOf(me));
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
+    public void Giving_up_the_tournament_credit_asks_first_then_shows_the_players_place_and_score()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);
+        try
+        {
+            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
+            TourEnterButtonHandler offer = null;
+            Assert.True(Host.RunUntil(() => (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => TourSceneManager.Instance != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f));
+            var giveUp = TourSceneManager.Instance.m_LowerPartController.m_ControlButton[7].gameObject;   // the tab allows a give-up
+            Host.Step();
+            Assert.True(giveUp.activeSelf);
+
+            Assert.True(UICamera.Click(giveUp));
+            Msg2ButtonHandler ask = null;
+            Assert.True(Host.RunUntil(() => (ask = Object.FindObjectOfType<Msg2ButtonHandler>()) != null, 5f), "no give-up question");
+            Assert.True(UICamera.Click(ask.m_OKButton));
+            TourGameFinishedWin result = null;
+            Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<TourGameFinishedWin>()) != null, 30f), "no result window");
+            Assert.True(int.Parse(result.m_RankLabel.text) >= 1, "the server's place was not read");
+            Assert.Equal(PlayerData.Instance.m_dTournamentScore.ToString("N0"), result.m_ScoreLabel.text);
+            Assert.True(Answered("TOURNAMENT_GIVE_UP_CREDIT", 0));
         }
         finally { server.SetClockInHour(-1); }
     }
