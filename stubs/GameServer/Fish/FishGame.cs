@@ -297,8 +297,9 @@ namespace GameServer.Fish
             return reply;
         }
 
-        /// <summary>Each listed fish dies with probability RTP / odds; a dead fish pays bet × odds.</summary>
-        (JsonObject Dead, double Win, List<int> Ids, List<int> Odds) Hit(FishConnection c, IEnumerable<int> fishIds, double bet, double boost = 1, bool bullet = true)
+        /// <summary>Each listed fish dies with probability RTP / odds; a dead fish pays bet × odds. The area is the skill whose
+        /// area hits (null for a bullet's hit).</summary>
+        (JsonObject Dead, double Win, List<int> Ids, List<int> Odds) Hit(FishConnection c, IEnumerable<int> fishIds, double bet, double boost = 1, string area = null)
         {
             var dead = new JsonObject();
             var ids = new List<int>();
@@ -314,7 +315,7 @@ namespace GameServer.Fish
                     continue;
                 }
                 _sea.Remove(fid);
-                f.AreaCaught = !bullet;
+                f.AreaCaught = area != null;
                 if (f.Feature == FeatureWind || f.Feature == FeatureFlash || f.Type == FlashShark) specials.Add(f);
                 double coin = bet * f.Odds;
                 win += coin;
@@ -336,8 +337,11 @@ namespace GameServer.Fish
                 if (skill != null)
                 {
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest
-                    if (bullet) (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
-                    Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
+                    if (area == null) (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
+                    // the seat's one drill or electric gun runs on: a crab of its kind in its area starts no second one (the
+                    // client would drop it, and its start clears the running one's totals)
+                    if (area != skill || skill == "sk_bomb")
+                        Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
                 }
             }
             Pay(c, win);
@@ -588,7 +592,8 @@ namespace GameServer.Fish
                     var crab = ended.FirstOrDefault();
                     int crabOdds = ended.Sum(x => x.Odds);
                     double crabWin = bet * crabOdds;
-                    var hit = Hit(c, list, bet, boost: 3, bullet: false);     // may catch another skill crab, whose skill follows
+                    string area = cmd.StartsWith("sk_bomb") ? "sk_bomb" : cmd.StartsWith("sk_electric") ? "sk_electric" : "sk_drill";
+                    var hit = Hit(c, list, bet, boost: 3, area: area);     // may catch another skill crab, whose skill follows
                     var reply = new JsonObject
                     {
                         ["status"] = 0,
