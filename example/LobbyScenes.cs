@@ -17,12 +17,16 @@ public static class LobbyScenes
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
-    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu";
+    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu", RacePointsPrefab = "Lobby/SlotsRacePoints";
+    const string TourLowerPrefab = "Tour/TourLowerPart", TourRankingPrefab = "Tour/TourRanking";
 
     public static SceneDef Add(SceneTable table, string scene)
     {
         var def = table.Add(scene, "LobbyHost", "MachineStartMenu", "MachineMenuBuilder_NoPage",
                             "LuckyWheelManager", "LuckyWheelNewMain", "FlashSaleCtrl", "HonorRollBar", "LoginMsg", "SlotsRaceParseData");
+        // The rank contests' entrance icon, and the UI camera that its window opens under.
+        table.Add(scene, "ContestEntrance");
+        table.Add(scene, typeof(UICamera));
         def.Setup += s =>
         {
             // The layer that system messages open on (SystemMessageControl looks it up by its tag).
@@ -69,7 +73,25 @@ public static class LobbyScenes
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
-        prefabs.Add("DailyBonus", "DailyBonus");
+        prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
+        // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
+        // contest info: ContestControl's order), hidden until the server opens them, and its close button.
+        prefabs.Add("ContestRank", "ContestControl").Build = go =>
+        {
+            var contest = go.GetComponent("ContestControl");
+            var tabs = new UIToggle[5];
+            for (int i = 0; i < tabs.Length; i++)
+            {
+                tabs[i] = Child(go, "Tab" + i).AddComponent<UIToggle>();
+                AddC(tabs[i].gameObject, "UnityEngine.BoxCollider");
+                tabs[i].gameObject.SetActive(false);
+            }
+            Set(contest, "m_TabToggle", tabs);
+            Set(contest, "m_TabGO", Array.ConvertAll(tabs, t => t.gameObject));
+            var close = Child(go, "CloseButton");
+            AddC(close, "UnityEngine.BoxCollider");
+            Set(contest, "m_CloseButton", close);
+        };
         // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
         // SaleType), each with three product places (labels, symbol, buy button).
         prefabs.Add(SalePagePrefab, "FlashSalePage").Build = go =>
@@ -142,6 +164,33 @@ public static class LobbyScenes
             Set(choose, "m_GameMenu", menu.GetComponent("MachineStartMenu"));
             Set(go.GetComponent("SlotsRaceTipCtrl"), "m_Boards", boards);
         };
+        // The slots race's points message: a points, rank and machines-left label per race kind (daily, weekly), and its close button.
+        prefabs.Add(RacePointsPrefab, "SlotsRaceScoreMsg").Build = go =>
+        {
+            var msg = go.GetComponent("SlotsRaceScoreMsg");
+            foreach (var field in new[] { "m_PointsLabels", "m_RankLabels", "m_GamesLeftLabels" })
+                Set(msg, field, new[] { (UILabel)AddC(Child(go, field + "0"), "UILabel"), (UILabel)AddC(Child(go, field + "1"), "UILabel") });
+            Button(go, "CloseButton", go, "OnClickClose");
+        };
+        // The tournament machine's lower bar (LowerPartController.BTN_ID order; the result button is aimed by TourSceneManager),
+        // its score and credit counters, and the ranking panel beside it (blank).
+        prefabs.Add(TourLowerPrefab, "LowerPartController").Build = go =>
+        {
+            var bar = FillRefs(go.GetComponent("LowerPartController"));
+            string[] presses = { "OnMaxLineButtonPress", "GameHelpShowSwitch", "OnSpinButtonPress", "AddBetButtonsPress", "DecBetButtonsPress",
+                                 "AddLineButtonsPress", "DecLineButtonsPress", null };
+            var buttons = Array.CreateInstance(SceneTable.FindType("UIComboButton"), presses.Length);
+            for (int i = 0; i < presses.Length; i++) buttons.SetValue(AddC(Button(go, "Button" + i, go, presses[i]), "UIComboButton"), i);
+            Set(bar, "m_ControlButton", buttons);
+            foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
+        };
+        prefabs.Add(TourRankingPrefab, new string[0]);
+        // The tournament lobby's offer to enter a tournament, with its enter and cancel buttons.
+        prefabs.Add("SystemMsg/EnterTourGame2BtnMsg", "TourEnterButtonHandler").Build = go =>
+        {
+            Button(go, "EnterButton", go, "PushEnterBtnUIEvent");
+            Button(go, "CancelButton", go, "PushCancelBtnUIEvent");
+        };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
@@ -154,6 +203,22 @@ public static class LobbyScenes
         var parts = Array.CreateInstance(type, 3);
         for (int i = 0; i < parts.Length; i++) parts.SetValue(part(Child(item, name + i)), i);
         return parts;
+    }
+
+    /// <summary>
+    /// A main-game scene's tournament parts (TourSceneManager, awake only in a tournament): the places of its lower bar and
+    /// game, the prefabs it swaps in and the UniPanel anchor its ranking goes under.
+    /// </summary>
+    public static void BuildTourParts(Scene scene)
+    {
+        var tour = Root(scene, "TourSceneManager");
+        Set(tour, "m_GameTempleTransform", Child(tour.gameObject, "GameTemple").transform);
+        Set(tour, "m_LowerParentTransform", Child(tour.gameObject, "LowerParent").transform);
+        Set(tour, "m_sNewLowerPrefabName", TourLowerPrefab);
+        Set(tour, "m_sRankingPrefabName", TourRankingPrefab);
+        var uni = Child(tour.gameObject, "UniPanel");
+        uni.tag = "UniPanel";
+        AddC(Child(uni, "Panel"), "UIPanel");
     }
 
     /// <summary>A machine menu: a scroll view over one grid of icons, and its picker's download dialog.</summary>
@@ -188,6 +253,17 @@ public static class LobbyScenes
         var bars = Array.CreateInstance(SceneTable.FindType("UIFilledSprite"), 5);
         for (int i = 0; i < bars.Length; i++) bars.SetValue(AddC(new GameObject("SpBonusBar" + i), "UIFilledSprite"), i);
         Set(host, "m_SpBonusBarSp1", bars);
+        // The special bonus's button, and the PK battle's.
+        var bonus = (GameObject)Get(host, "SpecialBonusBtnOn");
+        AddC(bonus, "UnityEngine.BoxCollider");
+        var press = (UIButtonMessage)AddC(bonus, "UIButtonMessage");
+        press.target = host.gameObject;
+        press.functionName = "PushSpecialBonusBtn";
+        Button(host.gameObject, "BattleButton", host.gameObject, "ToBattleTournament");
+        // The rank contests' icon, hidden until the server opens a contest page.
+        var contestIcon = (GameObject)Get(Root(scene, "ContestEntrance"), "m_ContestIcon");
+        AddC(contestIcon, "UnityEngine.BoxCollider");
+        contestIcon.SetActive(false);
 
         // The honor roll: its list prefab and the three places a list moves through when the bar rolls.
         var honor = Root(scene, "HonorRollBar");
@@ -203,9 +279,16 @@ public static class LobbyScenes
         accountPanel.SetActive(false);
 
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
+        // The credit tournament's button (it opens the tournament lobby).
+        Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
 
-        // The slots race's notice board.
-        Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
+        // The slots race's notice board, its points message and its award window (closed until a result comes) with its collect button.
+        var race = Root(scene, "SlotsRaceParseData");
+        Set(race, "m_NoticeBoardPrefabs", Resources.Load(RaceNoticePrefab, typeof(GameObject)));
+        Set(race, "m_PointsBoardPrefabs", Resources.Load(RacePointsPrefab, typeof(GameObject)));
+        var award = FillRefs(AddC(Child(race.gameObject, "SlotsRaceAward"), "SlotsRaceAwardCtrl")).gameObject;
+        Button(award, "CollectButton", award, "OnClickCollect");
+        award.SetActive(false);
 
         // The lucky wheel (twenty slices) inside the wheel window that SocialUIStarter opens.
         var wheel = Root(scene, "LuckyWheelNewMain");
@@ -221,6 +304,10 @@ public static class LobbyScenes
         AddC(spin.gameObject, "UnityEngine.BoxCollider");
         Set(spin, "m_LuckyWheelHandle", wheel.gameObject);
         Set(spin, "m_clickHandleMethod", "OnSpin");
+        var betUp = AddC(Child(wheel.gameObject, "BetUpBtn"), "LuckyWheelNewBtn");   // and the bet chooser's up button
+        AddC(betUp.gameObject, "UnityEngine.BoxCollider");
+        Set(betUp, "m_LuckyWheelHandle", wheel.gameObject);
+        Set(betUp, "m_clickHandleMethod", "OnBetUp");
         foreach (var go in scene.GetRootGameObjects())
         {
             var starter = go.GetComponent("SocialUIStarter");

@@ -46,7 +46,7 @@ public static class SlotScenes
         var roots = new List<string>
         {
             "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
-            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp",
+            "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp", "TourSceneManager",
         };
         switch (stack)
         {
@@ -116,6 +116,7 @@ public static class SlotScenes
             var buyCoins = Child(go, "BuyCoinUI");
             buyCoins.SetActive(false);
             Set(bar, "m_BuyCoinUI", buyCoins);
+            Set(bar, "m_BuyCoinsOption", Button(go, "BuyCoinsOption", go, "OpenBuyCoinUI"));   // and the buy button that opens it
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
             Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
             Set(hint, "m_HintHidePos", new Vector3[2]);
@@ -172,6 +173,7 @@ public static class SlotScenes
         if (stack != Stack.Default) UnityEngine.Object.DestroyImmediate(((Component)Get(agent, "m_MainGameHostPlus")).gameObject);
         var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
         host.transform.SetParent(agent.transform, false);
+        LobbyScenes.BuildTourParts(scene);
     }
 
     // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.

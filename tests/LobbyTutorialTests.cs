@@ -38,13 +38,12 @@ public class LobbyTutorialTests
         WaitForStep<Tutorial_Step2_2_1>(game);    // the arrow at SPIN
         IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin() && PlayerData.Instance.m_tutorialStateID == 2, 20f));
-        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));   // the tutorial's spins start no other round
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));   // the tutorial's spins start no other round
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_4_3>(game);    // the arrow at BET+
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f));
         Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
         WaitForStep<Tutorial_Step2_5_1>(game);
-        Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 5));
         Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
         WaitForStep<Tutorial_Step2_7_1>(game);
         Assert.True(UICamera.Click(GameObject.Find(game).transform.Find("Group/Tutorial panel/step7_1/Btn").gameObject));
@@ -74,5 +73,58 @@ public class LobbyTutorialTests
         Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
         Assert.True(Host.RunUntil(() => Knocks("YOUR_LOGIN_STREAK_EVENT_CODE") == 1, 10f), "no streak mission; " + GameFixture.LastLines(10));
         Assert.Contains("\"GetSpecialBonus_InARow7Days\":7", LoginData.Instance.GetLocalFlag("GetSpecialBonus_InARow7Days"));
+    }
+
+    // ------------------------------------------------------------------ L23 treasure game
+
+    [Fact]
+    public void The_top_bars_chest_opens_the_treasure_game_whose_draw_pays_the_prizes_picked_and_sells_more_picks_for_gems_or_a_purchase()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.True(server.FillTreasureKeys(me));   // as winning spins would
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameObject chest = BarManager.Instance.GetTopBarControl().TreasureChest.transform.Find("Touch").gameObject;
+        Assert.True(Host.RunUntil(() => UICamera.Click(chest), 10f), "the chest takes no tap");
+        TreasureGame.TreasureController game = null;
+        GameObject draw = null;
+        Assert.True(Host.RunUntil(() => (game = Object.FindObjectOfType<TreasureGame.TreasureController>()) != null
+            && (draw = game.transform.Find("DrawButtonBoard/DrawButton").gameObject).GetComponentInChildren<UILabel>(true).text == "5/5", 10f), "the draw is not open; " + GameFixture.LastLines(10));
+        Assert.True(draw.GetComponent<Collider>().enabled);   // the server's keys open the chest
+        Assert.True(UICamera.Click(draw));
+        for (int pick = 0; pick < 3; pick++)
+        {
+            TreasureGame.TreasurePrize card = null;
+            Assert.True(Host.RunUntil(() => (card = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no card to pick; " + GameFixture.LastLines(10));
+            Assert.True(UICamera.Click(card.gameObject));
+            Assert.True(Host.RunUntil(() => card.IsOpen, 10f), "the card picked did not turn");
+        }
+        // The three prizes are paid by the server and shown; the offers of more picks follow.
+        Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf, 10f), "no extra picks offered");
+        Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(3, GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0));
+        // One more pick bought with gems, then three more with a purchase, each picked.
+        int picks = 3;
+        foreach (var offer in new[] { "Gems", "USD" })
+        {
+            var buy = game.transform.Find("ProductBoard/" + offer + "/Buy").gameObject;
+            Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf && buy.GetComponent<Collider>().enabled, 10f), "the " + offer + " offer takes no tap");
+            int orders = server.OrderIds.Count;
+            if (offer == "USD") Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("treasure_box"));
+            Assert.True(UICamera.Click(buy));
+            if (offer == "USD")
+            {
+                Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the picks");
+                Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+            }
+            TreasureGame.TreasurePrize more = null;
+            Assert.True(Host.RunUntil(() => (more = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no pick bought with " + offer + "; " + GameFixture.LastLines(10));
+            Assert.True(UICamera.Click(more.gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c.Name == "SELECT_TREASURE" && c.Status == 0) == picks + 1, 10f), "the pick bought was not paid");
+            picks++;
+        }
+        // Closed with picks left: the server ends the draw and the game leaves the lobby.
+        Assert.True(UICamera.Click(game.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => game == null && GameFixture.Commands().Any(c => c.Name == "END_TREASURE_GAME" && c.Status == 0), 10f), "the game did not close");
     }
 }

@@ -26,6 +26,7 @@ namespace GameServer.Slots
         public bool Started;
         public int Triggers;        // the fever symbols that started it
         public Random Rng;          // the fever's own draws, so its steps leave the server's other draws as they were
+        public bool Forced;         // a test's hook (ForceNextSpin 2 while it runs): its next free spin wins its feature (G21)
 
         public double TotalBet => BetPerLine * Lines;
 
@@ -71,6 +72,9 @@ namespace GameServer.Slots
 
         /// <summary>The recovery map: sent with START_GAME, SPIN and ENTER_FEVER_GAME while the fever waits.</summary>
         public abstract JsonArray OpeningMap();
+
+        /// <summary>START_GAME gave the recovery map: the client resumes the fever from it.</summary>
+        public virtual void Resumed() { }
 
         /// <summary>What the player pays for a step of the fever (the titles whose fever spins are bought).</summary>
         public virtual double Cost(int choose) => 0;
