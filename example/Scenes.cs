@@ -15,6 +15,9 @@ public static class Scenes
         LobbyScenes.Add(table, "Lobby");
         LobbyScenes.Add(table, "VIP_LOBBY");
         LobbyScenes.AddFeatureScenes(table);
+        // The PK battle lobby's rooms, history and windows; BattleScenes builds them.
+        BattleScenes.AddPrefabs(Host.Prefabs);
+        BattleScenes.Add(table);
         // The lobbies' sound and settings button, and the settings panel; PlatformScenes builds them.
         PlatformScenes.AddPrefabs(Host.Prefabs);
         PlatformScenes.Add(table, "Lobby");

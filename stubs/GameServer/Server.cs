@@ -138,6 +138,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: gives a player PK tickets, as a ticket purchase would. False for an unknown player.</summary>
+        public bool GivePkTickets(string arkId, int count)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.PkTicket += count;
+                return true;
+            }
+        }
+
         /// <summary>
         /// A test's hook: sets the server's clock to that second of the current hour (the hourly slots race's phase);
         /// a negative second sets the real clock again.

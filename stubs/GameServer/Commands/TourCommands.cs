@@ -117,7 +117,10 @@ namespace GameServer.Commands
                     int result = PkBattle.Result(prev, side);
                     if (next && result != 1) return Reply.Error(Status.Locked, "only a won battle goes on");
                     if (!next && result == 1) return Reply.Error(Status.Failed, "a won battle is not retried");
+                    if (!next && RetryLeft(prev, side, World.NowSec) <= 0) return Reply.Error(Status.Expired, "retry time over");
                     if (next && prev.Round >= prev.Room.Prizes.Length) return Reply.Error(Status.Failed, "last round already won");
+                    if (next && side.PrizeTaken) return Reply.Error(Status.NotReady, "prize already taken");
+                    side.PrizeTaken |= next;    // the won prize goes on at stake in the next round
                     room = prev.Room;
                     round = next ? prev.Round + 1 : prev.Round;
                     if (!next)
@@ -177,7 +180,7 @@ namespace GameServer.Commands
                 ["pre_prize"] = b.Round > 1 ? b.Room.Prizes[b.Round - 2] : 0,
                 ["cur_prize"] = b.Room.Prizes[b.Round - 1],
                 ["total_prize"] = b.Room.Prizes[b.Room.Prizes.Length - 1],
-                ["can_next_round"] = result == 1 && b.Round < b.Room.Prizes.Length,
+                ["can_next_round"] = result == 1 && !me.PrizeTaken && b.Round < b.Room.Prizes.Length,
                 ["can_get_prize"] = result == 1 && !me.PrizeTaken,
                 ["retry_pkticket"] = TicketFor(b.Room, b.Round),
                 ["retry_left_time"] = RetryLeft(b, me, now),
@@ -240,8 +243,9 @@ namespace GameServer.Commands
             var me = b?.SideOf(c.P.ArkId);
             if (me == null) return Reply.Error(Status.NotFound, "no such battle");
             int result = PkBattle.Result(b, me);
-            if (next && (result != 1 || b.Round >= b.Room.Prizes.Length)) return Reply.Error(Status.Locked, "no next round");
+            if (next && (result != 1 || me.PrizeTaken || b.Round >= b.Room.Prizes.Length)) return Reply.Error(Status.Locked, "no next round");
             if (!next && result == 1) return Reply.Error(Status.Failed, "a won battle is not retried");
+            if (!next && RetryLeft(b, me, World.NowSec) <= 0) return Reply.Error(Status.Expired, "retry time over");
             int round = next ? b.Round + 1 : b.Round;
             return Reply.Ok(new JsonObject { ["game_id"] = PkBattle.GameFor(b.Room, round), ["round_no"] = round, ["pkticket"] = next ? 0 : TicketFor(b.Room, round) });
         }
@@ -254,7 +258,7 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["game_id"] = b.GameId, ["round_no"] = b.Round });
         }
 
-        /// <summary>MatchState per battle: 0 not finished, 1 waiting for the opponent, 3 not won and still open to a retry, 99 finished.</summary>
+        /// <summary>MatchState per battle: 0 not finished, 1 waiting for the opponent, 2 won with the prize neither collected nor taken on, 3 not won and still open to a retry, 99 finished.</summary>
         static JsonObject UserBattles(Ctx c)
         {
             PkBattle.Refresh(c.W, World.NowSec);
@@ -263,7 +267,8 @@ namespace GameServer.Commands
             {
                 var me = b.SideOf(c.P.ArkId);
                 var view = BattleView(c, b, me);
-                view["status"] = !me.Done ? 0 : !b.Finished ? 1 : PkBattle.Result(b, me) != 1 && RetryLeft(b, me, World.NowSec) > 0 ? 3 : 99;
+                view["status"] = !me.Done ? 0 : !b.Finished ? 1 : PkBattle.Result(b, me) != 1 && RetryLeft(b, me, World.NowSec) > 0 ? 3
+                    : PkBattle.Result(b, me) == 1 && !me.PrizeTaken ? 2 : 99;
                 view["resume_left_time"] = view["player_left_time"].Clone();
                 view["resume_game_id"] = b.GameId;
                 view["retry_left_time"] = RetryLeft(b, me, World.NowSec);

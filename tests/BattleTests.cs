@@ -1,0 +1,73 @@
+// L15 PK battle tournament past its lobby: a room joined by taps (the ticket payment's round one), the battle's game, its
+// result and the battle history's state. Each starts from the lobby on the server stand-in, as the program gets there.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.SceneManagement;
+using Xunit;
+using BattleTournament;
+
+[Collection("Engine")]
+public class BattleTests
+{
+    const int PkSpins = 20;   // the spins each side plays in a battle
+
+    static int Count(string command)
+    {
+        return GameFixture.Commands().Count(c => c.Name == command);
+    }
+
+    static bool Answered(string command, int status)
+    {
+        return GameFixture.Commands().Any(c => c.Name == command && c.Status == status);
+    }
+
+    [Fact]
+    public void A_room_joined_by_taps_plays_its_battle_against_the_house_and_the_history_shows_its_result()
+    {
+        var server = GameFixture.Boot();
+        Assert.True(server.GivePkTickets(PlayerData.Instance.m_sAutoID, 5));
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));   // no drawn free spins or bonus in the battle's twenty
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
+        var rooms = (BattleTourRoomsCtrl)null;
+        Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf
+                                        && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
+        Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
+        BattleTourMsgTicketPay pay = null;
+        Assert.True(Host.RunUntil(() => (pay = Object.FindObjectOfType<BattleTourMsgTicketPay>()) != null && pay.gameObject.activeInHierarchy, 5f), GameFixture.LastLines(10));
+        Assert.Equal("5", pay.m_PlayerCureentTicketsNum.text);
+        Assert.True(UICamera.Click(pay.m_JoinRoundOneBtn.gameObject));
+        Assert.True(Host.RunUntil(() => Answered("PK_JOIN_ROUND", 0), 30f), GameFixture.LastLines(15));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO), 30f), GameFixture.LastLines(15));
+        // The house takes the empty seat after a wait, and the battle begins after a countdown: the server's clock runs on past both.
+        long start = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600;
+        server.SetClockInHour((int)start + 15);
+        try
+        {
+            var host = MainGameAgent.Instance.getMainGameHostInstance();
+            Assert.True(Host.RunUntil(() => Answered("PK_GET_BATTLE_STATUS", 0), 30f), GameFixture.LastLines(15));
+            server.SetClockInHour((int)start + 30);
+            Assert.True(Host.RunUntil(() => Count("PK_GET_BATTLE_STATUS") >= 2 && host.IsReadyToSpin(), 30f), GameFixture.LastLines(15));
+            Host.Step(5);
+            for (int i = 0; i < PkSpins; i++) SlotTests.Spin(host);
+            // The last spin ends the player's side; the house has played: the server's result shows in its window.
+            BattleTourMsgBattleResult result = null;
+            Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<BattleTourMsgBattleResult>()) != null && result.gameObject.activeInHierarchy, 40f), GameFixture.LastLines(15));
+            var shown = result.m_Window.Single(w => w.gameObject.activeSelf);
+            Assert.True(shown is BattleTourWindowWin || shown is BattleTourWindowLose || shown is BattleTourWindowTie, shown.GetType().Name);
+
+            // Back in the PK lobby the history shows the battle: won, its result waits to be confirmed (collected or taken
+            // on to the next round); not won, it counts down the time left to retry.
+            int lists = Count("PK_UPDATE_USER_BATTLE_LIST");
+            Assert.True(UICamera.Click(shown.transform.Find("m_LobbyBtn").gameObject));
+            BattleTourMatchStateItem item = null;
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName && Count("PK_UPDATE_USER_BATTLE_LIST") > lists
+                                            && (item = Object.FindObjectOfType<BattleTourMatchStateItem>()) != null, 30f), GameFixture.LastLines(15));
+            Host.Step(2);
+            bool won = shown is BattleTourWindowWin;
+            Assert.Equal(won, item.m_ResultBtn.m_BtnNormalObj.activeSelf);
+            Assert.Equal(!won, item.m_ResultBtn.m_BtnCDObj.activeSelf);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+}
