@@ -170,6 +170,7 @@ public static class BonusCoreScenes
             var fabric = Part(panel, "Fabric", "UISprite", "TweenAlpha", "TweenColor", "BoxCollider", "Fabric");
             var score = Part(panel, "Score", "UILabel", "TweenAlpha", "TweenPosition", "Score");
             var ghost = Part(panel, "Ghost", "UISprite", "TweenAlpha", "Ghost");
+            ((Behaviour)ghost.GetComponent("TweenAlpha")).enabled = false;   // Ghost.ShowGhost turns its fade on
             Set(score.GetComponent("Score"), "_ScoreLable", score.GetComponent("UILabel"));
             Set(score.GetComponent("Score"), "_EventReceiver", core.gameObject);
             Set(score.GetComponent("Score"), "_CallWhenFinished", "OnDisplay");
