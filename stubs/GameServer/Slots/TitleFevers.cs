@@ -680,7 +680,7 @@ namespace GameServer.Slots
     }
 
     /// <summary>
-    /// G28 Easter (Easter_FeverGame): a reel showing the fever symbol (code 4) in rows 1..4 locks; the other reels respin
+    /// G28 Easter (Easter_FeverGame): a reel showing the fever symbol (code 4) in rows 1..3 (as IsHaveRespin counts) locks; the other reels respin
     /// while each respin locks another reel, and the last board pays its lines. The opening (-1) is fever_id 5, a
     /// respin 2 (4 the last), the recovery map 3: {1 reels, 2 the reels locked while it spun (five flags), 3 lines,
     /// 4 the feature's wilds (rows 3 to 1, -1: none), 5 the board's win, 6 total win}.
@@ -690,7 +690,7 @@ namespace GameServer.Slots
         const int FeverSymbol = 4;
         bool[] _locked;
 
-        bool Shows(int reel) => Enumerable.Range(1, 4).Any(row => View[reel * Set.SymbolsPerReel + row] == FeverSymbol);
+        bool Shows(int reel) => Enumerable.Range(1, 3).Any(row => View[reel * Set.SymbolsPerReel + row] == FeverSymbol);
 
         protected override void Init(Random rng) { _locked = Enumerable.Range(0, 5).Select(Shows).ToArray(); }
 
