@@ -367,7 +367,10 @@ public class FishGameTests
     {
         int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
         Fish2D fish = null;
-        Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come");
+        var pace = Host.RealTimePerFrame;
+        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);   // the table's socket keeps up with the frames
+        try { Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"); }
+        finally { Host.RealTimePerFrame = pace; }
         // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
         // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
         // fires a skill weapon that waits for one).
