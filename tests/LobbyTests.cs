@@ -312,22 +312,11 @@ public class LobbyTests
     public void After_the_lobbys_news_the_flash_sale_page_shows_the_servers_sale_and_buys_it()
     {
         var server = GameFixture.Boot();
-        string me = PlayerData.Instance.m_sAutoID;
         FlashSalePage page = null;
         Assert.True(PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
         Host.Step(2);
         Assert.True(Answered("GET_FLASH_SALE", 0));
-        var sale = BuyCtrl.s_FlashSaleInfo.product_content[0];
-        var item = page.SaleItems.First(i => i.SaleLabel[0].text != string.Empty);
-        Assert.Equal("USD " + sale.m_dPrice, item.SaleLabel[0].text);
-
-        double before = server.BalanceOf(me).Value;
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt(sale.m_sPayID));
-        Assert.True(Host.RunUntil(() => UICamera.Click(item.BuyItemButtons[0].gameObject) && server.OrderIds.Count > orders, 10f), "no order for the sale");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
-        Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
-        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
+        SaleTests.BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
     }
 
     // ------------------------------------------------------------------ L16 honor roll

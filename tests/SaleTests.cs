@@ -9,7 +9,7 @@ using Xunit;
 public class SaleTests
 {
     /// <summary>Taps the shown sale page's first product, pays it, and waits for the server's grant and its result.</summary>
-    static void BuyShownSale(GameServer.Server server, FlashSalePage page, ProductInfo product)
+    internal static void BuyShownSale(GameServer.Server server, FlashSalePage page, ProductInfo product)
     {
         string me = PlayerData.Instance.m_sAutoID;
         FlashSaleItem item = null;
