@@ -24,6 +24,7 @@ namespace GameServer.Treasure
         public int BoxId;
         public int Times;              // picks left
         public List<Prize> Prizes = new List<Prize>();
+        public Dictionary<int, List<Prize>> Chests = new Dictionary<int, List<Prize>>();   // by level: the chest's cards as shown, dealt until it is drawn
         public double DrawCoin;
         public int DrawTicket;
     }
@@ -65,6 +66,9 @@ namespace GameServer.Treasure
             return list;
         }
 
+        /// <summary>The player's chest of that level as shown: its cards, dealt from the server's stream once, until the chest is drawn.</summary>
+        static List<Prize> Chest(Ctx c, TreasureState t, int level) => t.Chests.TryGetValue(level, out var cards) ? cards : t.Chests[level] = MakePrizes(level, c.Rng);
+
         static JsonObject PrizeItem(Prize x) => x.Coin ? new JsonObject { ["coin"] = x.Amount, ["bg"] = x.Rank } : new JsonObject { ["ticket"] = x.Amount, ["bg"] = x.Rank };
 
         static JsonArray Awards(TreasureState t) => Js.List(t.Prizes.Select(x => (JsonNode)new JsonObject { ["state"] = x.State, ["item"] = PrizeItem(x) }));
@@ -105,8 +109,7 @@ namespace GameServer.Treasure
             var boxes = new JsonArray();
             for (int lv = 1; lv <= 5; lv++)
             {
-                var sample = MakePrizes(lv, new Random(lv));
-                boxes.Add(new JsonObject { ["box_lv"] = lv, ["total_win"] = Standard(lv), ["award"] = Js.List(sample.Select(x => (JsonNode)PrizeItem(x))) });
+                boxes.Add(new JsonObject { ["box_lv"] = lv, ["total_win"] = Standard(lv), ["award"] = Js.List(Chest(c, t, lv).Select(x => (JsonNode)PrizeItem(x))) });
             }
             return Reply.Ok(new JsonObject
             {
@@ -133,7 +136,8 @@ namespace GameServer.Treasure
             t.Times = 3;
             t.DrawCoin = 0;
             t.DrawTicket = 0;
-            t.Prizes = MakePrizes(t.Level, c.Rng);
+            t.Prizes = Chest(c, t, t.Level).OrderBy(x => c.Rng.Next()).ToList();   // the shown cards, face down in a new order
+            t.Chests.Remove(t.Level);
             return Reply.Ok(new JsonObject { ["box_id"] = t.BoxId, ["remain_times"] = t.Times });
         }
 
