@@ -47,6 +47,7 @@ namespace GameServer.Commands
             p.LoginCount++;
             p.Cookie = c.W.RandomHex(12);
             p.Lang = c.D.Str("app_lang", p.Lang);
+            if (!string.IsNullOrEmpty(c.D.Str("dev_country"))) p.Country = c.D.Str("dev_country");   // the country the device reports
             if (c.D.Has("third_party_type") && c.D.Str("third_party_type") == "facebook")
             {
                 var info = c.D.Obj("third_party_info");
