@@ -376,7 +376,10 @@ namespace GameServer.Commands
             });
         }
 
-        /// <summary>A reward link (deep link) pays once per link id; ids over 1000 are expired campaigns.</summary>
+        /// <summary>
+        /// A reward link (deep link) pays once per link id; ids over 1000 are expired campaigns. The id's last digit gives
+        /// the campaign's size in shares (1-10); a share is the player's level reward in coins and a gem.
+        /// </summary>
         static JsonObject LinkReward(Ctx c)
         {
             var p = c.P;
@@ -384,8 +387,8 @@ namespace GameServer.Commands
             if (string.IsNullOrEmpty(id)) return Reply.Error(Status.Failed, "no link_act_id");
             if (int.TryParse(id, out int n) && n > 1000) return Reply.Error(Status.Expired, "link reward expired");
             if (!p.TakenLinkRewards.Add(id)) return Reply.Error(Status.NotReady, "link reward already collected");
-            double coin = 5000;
-            int ticket = 5;
+            int ticket = 1 + n % 10;
+            double coin = Player.LevelReward(p.Level) * ticket;
             p.Balance += coin;
             p.Ticket += ticket;
             return Reply.Ok(new JsonObject
