@@ -473,7 +473,11 @@ namespace GameServer.Commands
 
     internal static class SpWheel
     {
-        public static int[] Symbols(Player p) => new[] { 1, 2, 3, 5, 1, 2, 4, 10 };
+        /// <summary>
+        /// A player's wheel: the daily game's 22 boxes, each a multiple of the base; its two top boxes grow with the
+        /// player's VIP tier.
+        /// </summary>
+        public static int[] Symbols(Player p) => Enumerable.Range(0, 22).Select(i => i % 11 == 0 ? 10 * (1 + p.VipType) : 1 + i % 5).ToArray();
         public static double Base(Player p) => 1000 + 200.0 * p.Level;
     }
 }
