@@ -12,16 +12,6 @@ public class BattleTests
 {
     const int PkSpins = 20;   // the spins each side plays in a battle
 
-    static int Count(string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
-    static bool Answered(string command, int status)
-    {
-        return GameFixture.Commands().Any(c => c.Name == command && c.Status == status);
-    }
-
     [Fact]
     public void A_room_joined_by_taps_plays_its_battle_against_the_house_and_the_history_shows_its_result()
     {
@@ -31,13 +21,13 @@ public class BattleTests
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         var rooms = (BattleTourRoomsCtrl)null;
         Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf
-                                        && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
+                                        && GameFixture.Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
         BattleTourMsgTicketPay pay = null;
         Assert.True(Host.RunUntil(() => (pay = Object.FindObjectOfType<BattleTourMsgTicketPay>()) != null && pay.gameObject.activeInHierarchy, 5f), GameFixture.LastLines(10));
         Assert.Equal("5", pay.m_PlayerCureentTicketsNum.text);
         Assert.True(UICamera.Click(pay.m_JoinRoundOneBtn.gameObject));
-        Assert.True(Host.RunUntil(() => Answered("PK_JOIN_ROUND", 0), 30f), GameFixture.LastLines(15));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("PK_JOIN_ROUND", 0), 30f), GameFixture.LastLines(15));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO), 30f), GameFixture.LastLines(15));
         // The house takes the empty seat after a wait, and the battle begins after a countdown: the server's clock runs on past both.
         long start = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600;
@@ -45,9 +35,9 @@ public class BattleTests
         try
         {
             var host = MainGameAgent.Instance.getMainGameHostInstance();
-            Assert.True(Host.RunUntil(() => Answered("PK_GET_BATTLE_STATUS", 0), 30f), GameFixture.LastLines(15));
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("PK_GET_BATTLE_STATUS", 0), 30f), GameFixture.LastLines(15));
             server.SetClockInHour((int)start + 30);
-            Assert.True(Host.RunUntil(() => Count("PK_GET_BATTLE_STATUS") >= 2 && host.IsReadyToSpin(), 30f), GameFixture.LastLines(15));
+            Assert.True(Host.RunUntil(() => GameFixture.CommandCount("PK_GET_BATTLE_STATUS") >= 2 && host.IsReadyToSpin(), 30f), GameFixture.LastLines(15));
             Host.Step(5);
             for (int i = 0; i < PkSpins; i++) SlotTests.Spin(host);
             // The last spin ends the player's side; the house has played: the server's result shows in its window.
@@ -58,10 +48,10 @@ public class BattleTests
 
             // Back in the PK lobby the history shows the battle: won, its result waits to be confirmed (collected or taken
             // on to the next round); not won, it counts down the time left to retry.
-            int lists = Count("PK_UPDATE_USER_BATTLE_LIST");
+            int lists = GameFixture.CommandCount("PK_UPDATE_USER_BATTLE_LIST");
             Assert.True(UICamera.Click(shown.transform.Find("m_LobbyBtn").gameObject));
             BattleTourMatchStateItem item = null;
-            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName && Count("PK_UPDATE_USER_BATTLE_LIST") > lists
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName && GameFixture.CommandCount("PK_UPDATE_USER_BATTLE_LIST") > lists
                                             && (item = Object.FindObjectOfType<BattleTourMatchStateItem>()) != null, 30f), GameFixture.LastLines(15));
             Host.Step(2);
             bool won = shown is BattleTourWindowWin;

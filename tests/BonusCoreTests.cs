@@ -28,7 +28,7 @@ public class BonusCoreTests
         double win = points * perLineBet;
         Comment text = (Comment)page.GetComponentInChildren(Type.GetType(textClass + ", Assembly-CSharp"));
         Assert.Equal("$" + win.ToString("N0"), text._BonusWin.text);
-        BonusTests.BackToMainGame(OK(page), balance, win);
+        BonusTests.TapResultBackToMainGame(OK(page), balance, win);
     }
 
 
@@ -53,7 +53,7 @@ public class BonusCoreTests
         AladdinPageComment page = core._ResultObj.GetComponent<AladdinPageComment>();
         double win = core._TotalWin.m_iPoints * core.PerLineBet;
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BonusTests.BackToMainGame(core._ResultObj, balance, win);
+        BonusTests.TapResultBackToMainGame(core._ResultObj, balance, win);
     }
 
     [Fact]
@@ -124,7 +124,7 @@ public class BonusCoreTests
             () => core.BonusGameNowState == Heroines_BG_GameManager.GameState.WAITING_RESULT_BUTTON_CLICK);
         float win = Heroines_BG_GameManager.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), ui.m_resultScore.text);
-        BonusTests.BackToMainGame(OK(ui.m_resultTable), balance, win);
+        BonusTests.TapResultBackToMainGame(OK(ui.m_resultTable), balance, win);
     }
 
     [Fact]

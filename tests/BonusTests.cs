@@ -17,20 +17,13 @@ public class BonusTests
     /// <summary>Enters the machine, forces the bonus and taps SPIN; steps until the bonus scene is loaded. The balance after the spin.</summary>
     internal static double EnterBonus(int machineNO)
     {
-        SlotTests.EnterMachine(machineNO);
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        GameFixture.EnterMachine(machineNO, 3);
         IDictionary reply = null;
-        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
+        using (GameFixture.ListenToSpinReplies(r => reply = r))
         {
             Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
             string scene = GameConfig.Instance.ConvertIndexToBGsceneName(machineNO);
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 60f), "the bonus scene was not loaded; " + GameFixture.LastLines(10));
-        }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
         }
         return Convert.ToDouble(reply["balance"]);
     }
@@ -58,20 +51,15 @@ public class BonusTests
 
     /// <summary>
     /// The bonus's last reply paid the win shown (the balance it carries is the spin's plus the win); the result page is
-    /// tapped and the main game comes back, ready to spin, with the server's balance (free spins the round also won may
-    /// have been played by then).
+    /// tapped and the main game gets control back with the server's balance (free spins the round also won may have been
+    /// played by then).
     /// </summary>
-    internal static void BackToMainGame(GameObject result, double balanceBefore, double win)
+    internal static void TapResultBackToMainGame(GameObject result, double balanceBefore, double win)
     {
         Assert.Equal(balanceBefore + win, PlayerData.Instance.m_dMoneyNum);
         Assert.True(Host.RunUntil(() => UICamera.CanReceive(result), 20f), "the result page takes no tap");
         Assert.True(UICamera.Click(result));
-        string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
-        Func<bool> back = () => SceneManager.GetActiveScene().name == scene && MainGameAgent.Instance != null
-            && MainGameAgent.Instance.getMainGameHostInstance() != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin();
-        Assert.True(Host.RunUntil(back, 60f), "the main game did not come back; " + GameFixture.LastLines(10));
-        Assert.True(Host.RunUntil(() => back() && GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID) == PlayerData.Instance.m_dMoneyNum, 60f),
-            "the main game's balance is not the server's");
+        GameFixture.BackInTheMainGame();
     }
 
     [Fact]
@@ -82,7 +70,7 @@ public class BonusTests
         Pick<Treasure>(t => t.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<OceanComment>()) != null && page._BonusWin.text != "");
         float win = OceanMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
     [Fact]
@@ -94,7 +82,7 @@ public class BonusTests
         Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
         float win = BankMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
         // Back in the main game, the bonus's total is shown in its result message and counted into the round's win.
         Assert.Equal(win.ToString("N0"), ((MainGameHost)MainGameAgent.Instance.getMainGameHostInstance()).m_ResultMsg.m_WinLabel.text);
         Assert.Equal(spinWin + win, GameData.Instance.WinNum);
@@ -108,7 +96,7 @@ public class BonusTests
         Pick<HaItem>(i => i.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<MarcoPolo_Comment>()) != null && page._BonusWin.text != "", 0.5f);
         float win = MarcoPolo_GameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
     [Fact]
@@ -133,7 +121,7 @@ public class BonusTests
             () => (page = UnityEngine.Object.FindObjectOfType<MoComment>()) != null && page._BonusWinObj.GetComponent<UILabel>().text != "", 2f);
         float win = MoGameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWinObj.GetComponent<UILabel>().text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
     [Fact]
@@ -149,7 +137,7 @@ public class BonusTests
             () => (page = UnityEngine.Object.FindObjectOfType<FIFA_BG_PageComment>()) != null && page._BonusWin.text != "", 3f);
         float win = HalloWin_BG_BonusGameCore.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
     [Fact]
@@ -160,7 +148,7 @@ public class BonusTests
         Pick<GladiatorBgChoiceBtn>(b => b.gameObject, () => (board = UnityEngine.Object.FindObjectOfType<GladiatorBgResultBoard>()) != null && board.m_TotalWin.text != "", 1f);
         double win = PlayerData.Instance.m_dMoneyNum - balance;
         Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
-        BackToMainGame(board.transform.Find("Start").gameObject, balance, win);
+        TapResultBackToMainGame(board.transform.Find("Start").gameObject, balance, win);
     }
 
     [Fact]
@@ -177,7 +165,7 @@ public class BonusTests
         }, () => (result = UnityEngine.Object.FindObjectOfType<ThreePigsBgResultControl>()) != null && result.m_objResultTable.activeSelf, 1f);
         double win = PlayerData.Instance.m_dMoneyNum - balance;
         Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
-        BackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
+        TapResultBackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
     }
 
     [Fact]
@@ -190,15 +178,14 @@ public class BonusTests
             () => (page = UnityEngine.Object.FindObjectOfType<LostPageComment>()) != null && page._BonusWin.text != "", 1f);
         float win = LostMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
-        BackToMainGame(page.gameObject, balance, win);
+        TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
     /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
     [Fact]
     public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
     {
-        IMainGameHost host = SlotTests.EnterMachine(16);
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 3));
+        IMainGameHost host = GameFixture.EnterMachine(16, 3);
         IDictionary reply = SlotTests.Spin(host);
         Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
         Assert.NotNull(SlotTests.Spin(host));
@@ -213,13 +200,13 @@ public class BonusTests
     public void BonusLeftMidway_IsPlayedAgainFromTheMachine()
     {
         EnterBonus(3);
-        Pick<BankBonus>(b => b.gameObject, () => GameFixture.Commands().Any(c => c.Name == "ENTER_NEXT_LEVEL"));
+        Pick<BankBonus>(b => b.gameObject, () => GameFixture.CommandCount("ENTER_NEXT_LEVEL") > 0);
         GameFixture.BootToLobby(Host.DeviceId, true);
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 4).gameObject));
+        GameFixture.TapMachineIcon(3);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game04_AnimalMafia_BG", 60f), "the bonus did not come back");
         double balance = PlayerData.Instance.m_dMoneyNum;
         PageComment page = null;
         Pick<BankBonus>(b => b.gameObject, () => (page = UnityEngine.Object.FindObjectOfType<PageComment>()) != null && page._BonusWin.text != "");
-        BackToMainGame(page.gameObject, balance, BankMain.GetBonusWin());
+        TapResultBackToMainGame(page.gameObject, balance, BankMain.GetBonusWin());
     }
 }

@@ -12,21 +12,6 @@ using Xunit;
 [Collection("Engine")]
 public class FeatureTests
 {
-    /// <summary>Enters the machine, makes the server start the round on the next spin and taps SPIN; the SPIN reply.</summary>
-    static IDictionary Trigger(int machineNO, int trigger, out IMainGameHost host)
-    {
-        host = SlotTests.EnterMachine(machineNO);
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, trigger));
-        return SlotTests.Spin(host);
-    }
-
-    /// <summary>The main game has control back: it waits for the next spin, its buttons on.</summary>
-    static void BackInTheMainGame(IMainGameHost host)
-    {
-        Assert.True(host.IsReadyToSpin());
-        Assert.True(GameObject.Find("InputHandler").GetComponent<InputHandler>().IsButtonOn());
-    }
-
     /// <summary>
     /// The feature turned every cell its map marks (map row r is the row r + 1 shown, a later round's rows after the
     /// first's) into what the title makes of the map's value (a wild unless said), the round counted the server's win
@@ -49,70 +34,70 @@ public class FeatureTests
         Assert.Equal(expected.Values, expected.Keys.Select(cell => shown[cell]));
         Assert.Equal(Convert.ToDouble(reply["win"]), GameData.Instance.WinNum);
         Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
-        BackInTheMainGame(host);
+        GameFixture.BackInTheMainGame();
     }
 
     [Fact]
     public void G05_Bottles_BreakRowsIntoWilds()
     {
-        IDictionary reply = Trigger(4, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(4, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G08_Books_OpenAndShowTheirSymbol()
     {
-        IDictionary reply = Trigger(7, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply, value => 8);
+        IMainGameHost host = GameFixture.EnterMachine(7, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host), value => 8);
     }
 
     [Fact]
     public void G09_Bomb_BlowsNeighboursIntoWilds()
     {
-        IDictionary reply = Trigger(8, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(8, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G23_Rainbow_TurnsStarsWild()
     {
-        IDictionary reply = Trigger(22, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(22, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G11_Boats_StayWildForTheNextSpins()
     {
-        IDictionary reply = Trigger(10, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(10, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G33_Panda_DropsWilds()
     {
-        IDictionary reply = Trigger(32, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(32, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G20_Wedding_TurnsTheRowFromBrideToGroomWild()
     {
-        IDictionary reply = Trigger(19, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(19, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]
     public void G21_Lamp_TurnsCellsIntoOneSymbolsLampForm()
     {
-        IDictionary reply = Trigger(20, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply, value => value + 10);
+        IMainGameHost host = GameFixture.EnterMachine(20, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host), value => value + 10);
     }
 
     [Fact]
     public void G31_MineCars_TurnTheMiddleReelWild()
     {
-        IDictionary reply = Trigger(30, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(30, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     /// <summary>
@@ -122,16 +107,13 @@ public class FeatureTests
     /// </summary>
     static List<IDictionary> RunFreeGame(int machineNO, Func<FreeGameBase, bool> sceneryShown)
     {
-        IMainGameHost host = SlotTests.EnterMachine(machineNO);
+        IMainGameHost host = GameFixture.EnterMachine(machineNO, 2);
         FreeGameBase free = FreeGameAgent.Instance.FreeGame;
         Assert.NotNull(free);
         var replies = new List<IDictionary>();
-        EventHandler listen = (s, e) => replies.Add(((NetworkConnt.ReceiveDataArgs)e).m_Data);
         bool running = false, shown = false;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
+        using (GameFixture.ListenToSpinReplies(replies.Add))
         {
-            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2));
             Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
             Assert.True(Host.RunUntil(() =>
             {
@@ -140,10 +122,6 @@ public class FeatureTests
                 return replies.Count > 1 && host.IsReadyToSpin();
             }, 150f), "the free game did not end");
         }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-        }
         Assert.True(running && shown, "the free game did not show");
         Assert.False(free.IsRunning || sceneryShown(free), "the free game is still shown");
         IDictionary last = replies[replies.Count - 1];
@@ -151,7 +129,7 @@ public class FeatureTests
         Assert.Equal(Convert.ToInt32(state["free_total_times"]), replies.Count - 1);
         Assert.Equal(Convert.ToDouble(state["free_total_win"]), GameData.Instance.WinNum);
         Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
-        BackInTheMainGame(host);
+        GameFixture.BackInTheMainGame();
         return replies;
     }
 
@@ -192,7 +170,7 @@ public class FeatureTests
     [Fact]
     public void G47_JackpotPools_ShowTheServersPools_DimmedAtTheLowestBet()
     {
-        SlotTests.EnterMachine(46);
+        GameFixture.EnterMachine(46);
         double[] pools = null;
         G47_JackpotDisplayCtrl display = G47_JackpotDisplayCtrl.Instance;
         display.OnJPStatusCallBack += (status, init) => pools = (double[])status.Clone();
@@ -209,7 +187,7 @@ public class FeatureTests
     [Fact]
     public void G47_BetLevel_OpensJackpotsAndSwapsTheirSymbols()
     {
-        IMainGameHost host = SlotTests.EnterMachine(46);
+        IMainGameHost host = GameFixture.EnterMachine(46);
         for (int i = 0; i < 3; i++)
         {
             Assert.True(UICamera.Click(SlotTests.Button("BET Button+")));
@@ -229,15 +207,14 @@ public class FeatureTests
     [Fact]
     public void G47_EggPick_ThreeOfAJackpotWinItsPool()
     {
-        IMainGameHost host = SlotTests.EnterMachine(46);
+        IMainGameHost host = GameFixture.EnterMachine(46, 4);
         G47_FeverGame eggs = UnityEngine.Object.FindObjectOfType<G47_FeverGame>();
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
         IDictionary reply = null;
-        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-        Assert.True(Host.RunUntil(() => reply != null && eggs.m_EggBoard.activeSelf, 20f), "the egg board did not open");
-        NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+        using (GameFixture.ListenToSpinReplies(r => reply = r))
+        {
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            Assert.True(Host.RunUntil(() => reply != null && eggs.m_EggBoard.activeSelf, 20f), "the egg board did not open");
+        }
         G47_EggCtrl last = null;
         foreach (GameObject egg in eggs.m_SelectItemList.m_SelectItemList)
         {
@@ -252,14 +229,14 @@ public class FeatureTests
         Assert.Equal(GameData.Instance.WinNum, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList[won].m_HighestLabel.GetComponent<NumberCount>().targetNumber);
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(Convert.ToDouble(reply["balance"]) + GameData.Instance.WinNum, PlayerData.Instance.m_dMoneyNum);
-        BackInTheMainGame(host);
+        GameFixture.BackInTheMainGame();
     }
 
     [Fact]
     public void G34_Knives_TurnZombieAnimalsWild()
     {
-        IDictionary reply = Trigger(33, 1, out IMainGameHost host);
-        AssertFeatureRound(host, reply);
+        IMainGameHost host = GameFixture.EnterMachine(33, 1);
+        AssertFeatureRound(host, SlotTests.Spin(host));
     }
 
     [Fact]

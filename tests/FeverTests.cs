@@ -20,28 +20,27 @@ public class FeverTests
     /// </summary>
     static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
-        IMainGameHost host = SlotTests.EnterMachine(machineNO);
+        IMainGameHost host = GameFixture.EnterMachine(machineNO, 4);
         string ark = PlayerData.Instance.m_sAutoID;
-        Assert.True(GameFixture.Server.ForceNextSpin(ark, 4));
         IDictionary spin = null;
         int steps = 0;
-        EventHandler onSpin = (s, e) => spin = spin ?? ((NetworkConnt.ReceiveDataArgs)e).m_Data;
         EventHandler onStep = (s, e) => steps++;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
         NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
         try
         {
-            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-            Assert.True(Host.RunUntil(() => host.IsFeverProccess(), 30f), "the fever did not start; " + GameFixture.LastLines(10));
-            Assert.True(Host.RunUntil(() =>
+            using (GameFixture.ListenToSpinReplies(r => spin = spin ?? r))
             {
-                if (tap != null) tap();
-                return !host.IsFeverProccess();
-            }, 300f), "the fever did not end; " + GameFixture.LastLines(10));
+                Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+                Assert.True(Host.RunUntil(() => host.IsFeverProccess(), 30f), "the fever did not start; " + GameFixture.LastLines(10));
+                Assert.True(Host.RunUntil(() =>
+                {
+                    if (tap != null) tap();
+                    return !host.IsFeverProccess();
+                }, 300f), "the fever did not end; " + GameFixture.LastLines(10));
+            }
         }
         finally
         {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= onSpin;
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
         Assert.True(steps > 1, "the fever sent no steps");
@@ -81,25 +80,11 @@ public class FeverTests
     /// </summary>
     static void ResumeFever(int machineNO, Action tap = null)
     {
-        IMainGameHost left = SlotTests.EnterMachine(machineNO);
-        IDictionary spin = null;
-        EventHandler onSpin = (s, e) => spin = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
-        try
-        {
-            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
-            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-            Assert.True(Host.RunUntil(() => spin != null, 20f), "no SPIN reply");
-        }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= onSpin;
-        }
+        IMainGameHost left = GameFixture.EnterMachine(machineNO, 4);
+        SlotTests.TapSpin();
         GameFixture.BootToLobby(Host.DeviceId, true);
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1).gameObject));
-        IMainGameHost host = null;
-        Assert.True(Host.RunUntil(() => (host = MainGameAgent.Instance?.getMainGameHostInstance()) != left && host?.IsFeverProccess() == true, 60f),
-            "the fever was not resumed; " + GameFixture.LastLines(10));
+        GameFixture.TapMachineIcon(machineNO);
+        IMainGameHost host = GameFixture.WaitForMainGame(h => h != left && h.IsFeverProccess(), "the fever was not resumed");
         Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
     }

@@ -72,6 +72,18 @@ public class FishGameTests
         Host.RunUntil(GameFixture.InLobby, 30f);
     }
 
+    /// <summary>
+    /// Runs the steps with frames that keep a little real time, and the test's pace again after, failed or not: the table
+    /// talks to the server over a real socket, whose replies so keep up with game time.
+    /// </summary>
+    static void AtTheSocketsPace(System.Action steps)
+    {
+        var pace = Host.RealTimePerFrame;
+        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+        try { steps(); }
+        finally { Host.RealTimePerFrame = pace; }
+    }
+
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
     static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
@@ -86,10 +98,7 @@ public class FishGameTests
         // Fire held on a fish until one dies (a hit fish dies with a chance of about 1/odds).
         Fish2D target = null;
         bool charged = false;
-        // The table talks to the server over a real socket: frames keep a little real time so replies keep up with game time.
-        var pace = Host.RealTimePerFrame;
-        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-        Assert.True(Host.RunUntil(() =>
+        AtTheSocketsPace(() => Assert.True(Host.RunUntil(() =>
         {
             charged |= server.BalanceOf(arkId).Value != before;
             if (target == null || !target.IsAttackable())
@@ -99,8 +108,7 @@ public class FishGameTests
             }
             else Drag(target.transform.position);
             return caught.Count > 0 && Time.unscaledTime >= end;
-        }, minSeconds + 120f), "no fish caught");
-        Host.RealTimePerFrame = pace;
+        }, minSeconds + 120f), "no fish caught"));
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
 
         var fish = caught[0].DieFishDataList[0];
@@ -367,10 +375,7 @@ public class FishGameTests
     {
         int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
         Fish2D fish = null;
-        var pace = Host.RealTimePerFrame;
-        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);   // the table's socket keeps up with the frames
-        try { Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"); }
-        finally { Host.RealTimePerFrame = pace; }
+        AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"));
         // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
         // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
         // fires a skill weapon that waits for one).
@@ -396,28 +401,28 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
-            foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+            AtTheSocketsPace(() =>
             {
-                Host.Run(1f);     // taps apart, as a player's are
-                var icon = GameObject.Find("Skill" + skill);
-                icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
-                if (skill == "Lock" || skill == "Freeze")
-                    Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
-            }
-            var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
-            Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
-            // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
-            // the client holds for the laser's hits settle at a shot after their minute).
-            Host.Run(75f);
-            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
-            Host.Step(3);
-            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
-            AssertCoinsInStep(server);
-            Host.RealTimePerFrame = pace;
+                // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
+                foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+                {
+                    Host.Run(1f);     // taps apart, as a player's are
+                    var icon = GameObject.Find("Skill" + skill);
+                    icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
+                    if (skill == "Lock" || skill == "Freeze")
+                        Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+                }
+                var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+                Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
+                // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
+                // the client holds for the laser's hits settle at a shot after their minute).
+                Host.Run(75f);
+                Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+                Host.Step(3);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                AssertCoinsInStep(server);
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -428,18 +433,18 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
-            foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+            AtTheSocketsPace(() =>
             {
-                CatchReleased(server, type);
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
-                // The drill and the electric gun fire at a tap on the seat's shoot button.
-                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
-                AssertCoinsInStep(server);
-            }
-            Host.RealTimePerFrame = pace;
+                // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
+                foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+                {
+                    CatchReleased(server, type);
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                    // The drill and the electric gun fire at a tap on the seat's shoot button.
+                    Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
+                    AssertCoinsInStep(server);
+                }
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -450,16 +455,16 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-            foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+            AtTheSocketsPace(() =>
             {
-                CatchReleased(server, type, feature);
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
-                AssertCoinsInStep(server);
-            }
-            Host.RealTimePerFrame = pace;
+                // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
+                foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+                {
+                    CatchReleased(server, type, feature);
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                    AssertCoinsInStep(server);
+                }
+            });
         }
         finally { LeaveToLobby(); }
     }

@@ -3,8 +3,10 @@
 // until the lobby scene is loaded. Each Boot() is a fresh install on a new device (a new guest player); a later boot in
 // the same process logs in again through the game's own reconnect path (LoadScenePass.SetReconnectType).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -29,11 +31,6 @@ public static class GameFixture
     public static GameServer.Server Boot()
     {
         return BootToLobby("test-device-" + (++s_devices), true);
-    }
-
-    public static GameServer.Server BootToLobby()
-    {
-        return Boot();
     }
 
     /// <summary>
@@ -110,6 +107,18 @@ public static class GameFixture
         return since;
     }
 
+    /// <summary>How often the server answered the command since the last boot began.</summary>
+    public static int CommandCount(string name)
+    {
+        return Commands().Count(c => c.Name == name);
+    }
+
+    /// <summary>Whether the server answered the command with the status since the last boot began.</summary>
+    public static bool Answered(string name, int status)
+    {
+        return Commands().Contains((name, status));
+    }
+
     /// <summary>The requests the server answered since the last boot began (e.g. "GET /config/website.sc 200").</summary>
     public static List<string> Requests()
     {
@@ -123,6 +132,97 @@ public static class GameFixture
     {
         string scene = SceneManager.GetActiveScene().name;
         return scene == GameConfig.Instance.LobbySceneName || scene == GameConfig.Instance.VIPLobbySceneName;
+    }
+
+    /// <summary>
+    /// A fresh player enters the machine: its spins start only the rounds a test forces (a drawn bonus, fever or free spins
+    /// would lead a test of another round astray); a machine that opens at a higher level or VIP tier than a new player's is
+    /// entered after the server has raised the player to it and the device has logged in again. Taps the machine's icon and
+    /// steps until its main game waits for a spin; its host. Where forceNextSpin is given, the server starts that round on
+    /// the player's next spin (ForceNextSpin: 1 a feature, 2 free spins, 3 the bonus game, 4 the fever).
+    /// </summary>
+    public static IMainGameHost EnterMachine(int machineNO, int forceNextSpin = 0)
+    {
+        GameServer.Server server = Boot();
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
+        GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
+        if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
+        {
+            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, Math.Max(game.m_iLimitedLevel, PlayerData.Instance.m_iLvNum)));
+            if (PlayerData.Instance.m_iVIPType < game.m_iVipLock) Assert.True(server.RaiseVip(PlayerData.Instance.m_sAutoID, game.m_iVipLock));
+            BootToLobby(Host.DeviceId, true);
+        }
+        TapMachineIcon(machineNO);
+        IMainGameHost host = WaitForMainGame();
+        Host.Step(5);
+        if (forceNextSpin != 0) Assert.True(server.ForceNextSpin(PlayerData.Instance.m_sAutoID, forceNextSpin));
+        return host;
+    }
+
+    /// <summary>Taps the machine's icon in the lobby (it must be open).</summary>
+    public static void TapMachineIcon(int machineNO)
+    {
+        GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
+        Assert.True(icon.IsAvailable, "the machine's icon is not open");
+        Assert.True(UICamera.Click(icon.gameObject));
+    }
+
+    /// <summary>Steps until the machine's main game is there and ready (by default: it waits for a spin); its host.</summary>
+    public static IMainGameHost WaitForMainGame(Func<IMainGameHost, bool> ready = null, string failure = "the machine's main game did not start")
+    {
+        IMainGameHost host = null;
+        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && (host = MainGameAgent.Instance.getMainGameHostInstance()) != null
+            && (ready == null ? host.IsReadyToSpin() : ready(host)), 60f), failure + "; " + LastLines(10));
+        return host;
+    }
+
+    /// <summary>
+    /// Steps until the main game has control back: its machine's scene, ready to spin, its buttons on and the server's
+    /// balance shown; its host.
+    /// </summary>
+    public static IMainGameHost BackInTheMainGame()
+    {
+        string scene = GameConfig.Instance.ConvertIndexToMGsceneName(GameData.Instance.sceneData.MachineNO);
+        Func<IMainGameHost, bool> back = host => SceneManager.GetActiveScene().name == scene && host.IsReadyToSpin();
+        WaitForMainGame(back, "the main game did not come back");
+        return WaitForMainGame(host => back(host) && GameObject.Find("InputHandler").GetComponent<InputHandler>().IsButtonOn()
+            && Server.BalanceOf(PlayerData.Instance.m_sAutoID) == PlayerData.Instance.m_dMoneyNum, "the main game's buttons are off or its balance is not the server's");
+    }
+
+    /// <summary>Hands each SPIN reply the server sends to onReply, until the listener returned is disposed.</summary>
+    public static IDisposable ListenToSpinReplies(Action<IDictionary> onReply)
+    {
+        NetworkConnt network = NetworkConnt.Instance;
+        EventHandler listen = (s, e) => onReply(((NetworkConnt.ReceiveDataArgs)e).m_Data);
+        network.ListenSpinCallbackEvent += listen;
+        return new Unlisten(() => network.ListenSpinCallbackEvent -= listen);
+    }
+
+    sealed class Unlisten : IDisposable
+    {
+        readonly Action m_Undo;
+        public Unlisten(Action undo) { m_Undo = undo; }
+        public void Dispose() { m_Undo(); }
+    }
+
+    /// <summary>The store's receipt for a purchase of the product (its pay id) paid on Google Play.</summary>
+    public static string Receipt(string sku)
+    {
+        return "{\"pay_type\":\"GooglePlay\",\"signature\":\"test-signature\",\"signed_data\":\"{\\\"orderId\\\":\\\"GPA.test\\\",\\\"productId\\\":\\\"" + sku + "\\\"}\",\"sku\":\"" + sku + "\"}";
+    }
+
+    /// <summary>
+    /// A purchase paid: the store answers the next purchase paid with the product's receipt, the tap on the button starts it
+    /// (repeated until the server has the order where the button takes its first taps before it buys), and the billing side
+    /// marks the order paid.
+    /// </summary>
+    public static void PaidPurchase(GameServer.Server server, string sku, GameObject button, bool tapUntilOrdered = false)
+    {
+        int orders = server.OrderIds.Count;
+        Billing.StorePlugins.SetNextPurchasePaid(Receipt(sku));
+        if (!tapUntilOrdered) Assert.True(UICamera.Click(button));
+        Assert.True(Host.RunUntil(() => (!tapUntilOrdered || UICamera.Click(button)) && server.OrderIds.Count > orders, 10f), "no order for " + sku);
+        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
     }
 
     /// <summary>The last lines of the game's log, for failure messages.</summary>

@@ -20,9 +20,8 @@ public class HostTests
     [Fact]
     public void Feature_GetsTheMainGameBack_AndTheNextSpinRuns()
     {
-        IMainGameHost host = SlotTests.EnterMachine(19);     // G20 WildWedding
+        IMainGameHost host = GameFixture.EnterMachine(19, 1);     // G20 WildWedding
         Wedding_FeatureRemote feature = UnityEngine.Object.FindObjectOfType<Wedding_FeatureRemote>();
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 1));
         IDictionary reply = SlotTests.Spin(host);
         Assert.True(reply.Contains("feature_map"), "the server started no feature");
         // the wedding waits in its end for the main game to take control back, and only then ends
@@ -36,30 +35,19 @@ public class HostTests
     [Fact]
     public void FreeSpins_RunTheirCountWithoutTheBet_AndEndInTheMainGame()
     {
-        IMainGameHost host = SlotTests.EnterMachine(0);
+        IMainGameHost host = GameFixture.EnterMachine(0, 2);
         double bet = GameData.Instance.TotalBet;
         double start = PlayerData.Instance.m_dMoneyNum;
         var replies = new List<IDictionary>();
         var shown = new List<double>();     // the balance shown while each spin waits for its reply
-        EventHandler listen = (s, e) =>
+        using (GameFixture.ListenToSpinReplies(r => { replies.Add(r); shown.Add(PlayerData.Instance.m_dMoneyNum); }))
         {
-            replies.Add(((NetworkConnt.ReceiveDataArgs)e).m_Data);
-            shown.Add(PlayerData.Instance.m_dMoneyNum);
-        };
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
-        {
-            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2));
             Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
             Assert.True(Host.RunUntil(() => replies.Count > 0, 20f), "no SPIN reply");
             Assert.Equal(1, Convert.ToInt32(State(replies[0])["is_free"]));
             Assert.True(Host.RunUntil(() => replies.Count > 1, 20f), "the free spins did not start");
             Assert.Equal(NewAwardProcessCtrl.PlayMode.FreeGame, NewAwardProcessCtrl.Instance.GameMode);
             Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 150f), "the free game did not end");
-        }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
         }
         IDictionary last = replies[replies.Count - 1];
         Assert.Equal(0, Convert.ToInt32(State(last)["is_free"]));
@@ -81,29 +69,13 @@ public class HostTests
     public void PendingFever_IsResumed_OnEnteringTheMachineAgain()
     {
         const int machine = 25;     // G26 ChineseNewYear
-        IMainGameHost host = SlotTests.EnterMachine(machine);
-        IDictionary reply = null;
-        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
-        {
-            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
-            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-            Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
-        }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-        }
-        Assert.Equal(1, Convert.ToInt32(State(reply)["is_fever"]));
+        GameFixture.EnterMachine(machine, 4);
+        Assert.Equal(1, Convert.ToInt32(State(SlotTests.TapSpin())["is_fever"]));
 
         // The player leaves before the fever is played: a new login, and a tap on the machine's icon again.
         GameFixture.BootToLobby(Host.DeviceId, true);
-        GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machine + 1);
-        Assert.True(UICamera.Click(icon.gameObject));
-        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
-            && MainGameAgent.Instance.getMainGameHostInstance().IsFeverProccess(), 60f), "the fever was not resumed; " + GameFixture.LastLines(10));
-        host = MainGameAgent.Instance.getMainGameHostInstance();
+        GameFixture.TapMachineIcon(machine);
+        IMainGameHost host = GameFixture.WaitForMainGame(h => h.IsFeverProccess(), "the fever was not resumed");
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 120f), "the resumed fever did not end; " + GameFixture.LastLines(10));
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(0, Convert.ToInt32(State(SlotTests.Spin(host))["is_fever"]));

@@ -55,10 +55,8 @@ public class LobbyServerTests
         var rival = OtherPlayer.Login(GameFixture.Server, "contest-rival-" + Guid.NewGuid());   // behind the player while neither has points
         var before = LobbyTests.OpenContest();
         int gamesLeft = int.Parse(before.m_RemainingLabel.text);
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == 1).gameObject));
-        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
-            && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start");
-        SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());
+        GameFixture.TapMachineIcon(0);
+        SlotTests.Spin(GameFixture.WaitForMainGame());
         // the place the player's spin won (its win may score points too) is the one the rival then passes
         GameFixture.BootToLobby(Host.DeviceId, true);
         var spun = LobbyTests.OpenContest();

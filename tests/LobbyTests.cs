@@ -11,24 +11,13 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyTests
 {
-    /// <summary>How often the server answered the command since this test's boot.</summary>
-    static int Count(string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
-    static bool Answered(string command, int status)
-    {
-        return GameFixture.Commands().Any(c => c.Name == command && c.Status == status);
-    }
-
     // ------------------------------------------------------------------ L1 lobby
 
     [Fact]
     public void The_lobby_lists_the_servers_machines_and_a_tap_on_one_loads_its_game_through_the_loading_scene()
     {
         GameFixture.Boot();
-        Assert.True(Answered("GET_GAMES_INFO", 0));
+        Assert.True(GameFixture.Answered("GET_GAMES_INFO", 0));
         var games = GameData.Instance.m_GamesInfoList;
         Assert.NotEmpty(games);
         var menu = MachineStartMenu.Instance != null ? MachineStartMenu.Instance : Object.FindObjectOfType<MachineStartMenu>();
@@ -52,7 +41,7 @@ public class LobbyTests
 
         Assert.Equal(new[] { "LoadingScene", gameScene }, loaded.ToArray());
         Assert.Equal(machine, GameData.Instance.sceneData.MachineNO);
-        Assert.True(Answered("START_GAME", 0));
+        Assert.True(GameFixture.Answered("START_GAME", 0));
     }
 
     [Fact]
@@ -66,7 +55,7 @@ public class LobbyTests
         Assert.True(UICamera.Click(locked.gameObject));
         Host.Run(2f);
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-        Assert.Equal(0, Count("START_GAME"));
+        Assert.Equal(0, GameFixture.CommandCount("START_GAME"));
     }
 
     // ------------------------------------------------------------------ L12 rank contests
@@ -76,7 +65,7 @@ public class LobbyTests
     {
         GameFixture.Boot();
         var contest = OpenContest();
-        Assert.True(Answered("GET_GLOBAL_RANK", 0));
+        Assert.True(GameFixture.Answered("GET_GLOBAL_RANK", 0));
         Assert.Equal(PlayerData.Instance.m_sAutoID, contest.m_RaceItem.m_sUsetID);
         Assert.True(int.TryParse(contest.m_RaceItem.m_RankNoLabel.text, out int place) && place >= 1, contest.m_RaceItem.m_RankNoLabel.text);
         Assert.NotEqual(0, contest.m_TopThreeParent.transform.childCount + contest.m_NormalParent.transform.childCount);   // the ranking's rows
@@ -105,7 +94,7 @@ public class LobbyTests
         GameFixture.Boot();
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName
-                                        && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
+                                        && GameFixture.Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
     }
 
@@ -117,7 +106,7 @@ public class LobbyTests
         var server = GameFixture.Boot();
         double balance = PlayerData.Instance.m_dMoneyNum;
         Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
-        Assert.True(Host.RunUntil(() => Answered("GET_SPECIAL_BONUS", 0), 10f));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
         Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
     }
@@ -132,7 +121,7 @@ public class LobbyTests
         LobbyHost.Instance.SetIsSomethingShowInFront(true);   // as the lobby's DaliyBonus state does before it opens the window
         LobbyHost.Instance.DailyBonusShow();
         DailyBonus window = null;
-        Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<DailyBonus>()) != null && Answered("GET_DAILY_BONUS", 0), 10f));
+        Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<DailyBonus>()) != null && GameFixture.Answered("GET_DAILY_BONUS", 0), 10f));
         Host.Step();
         Assert.Equal("1", window.m_DayLabel.text);
         Assert.True(PlayerData.Instance.m_dMoneyNum > balance, "the bonus was not paid");
@@ -150,13 +139,13 @@ public class LobbyTests
     {
         GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
         int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
 
         Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
         var lit = wheel.m_Disks.Where(d => d.m_light.activeSelf).ToArray();
         Assert.Single(lit);
         // A gem slice pays gems (the bet was paid in gems), a coin slice pays coins.
@@ -169,7 +158,7 @@ public class LobbyTests
     {
         GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
         var wheel = LuckyWheelNewMain.Instance;
         wheel.SelectBet = 0;
         wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
@@ -187,7 +176,7 @@ public class LobbyTests
     [Fact]
     public void A_spin_that_levels_up_shows_the_old_and_new_level_and_closing_it_shows_the_new_level()
     {
-        var host = SlotTests.EnterMachine(32);   // G33: its bonus plays in the main game's scene, so the message stays
+        var host = GameFixture.EnterMachine(32);   // G33: its bonus plays in the main game's scene, so the message stays
         int level = PlayerData.Instance.m_iLvNum;
         // The player is brought one spin short of the next level.
         Assert.True(GameFixture.Server.SetExp(PlayerData.Instance.m_sAutoID, PlayerData.Instance.m_dExpMax - 1));
@@ -223,7 +212,7 @@ public class LobbyTests
         }
         Assert.True(UICamera.Click(banners.m_DragArea));
         VIPStatus status = null;
-        Assert.True(Host.RunUntil(() => (status = Object.FindObjectOfType<VIPStatus>()) != null && Answered("GET_VIP_INFO", 0), 10f), "the VIP status did not open");
+        Assert.True(Host.RunUntil(() => (status = Object.FindObjectOfType<VIPStatus>()) != null && GameFixture.Answered("GET_VIP_INFO", 0), 10f), "the VIP status did not open");
         Host.Step(2);
         Assert.Equal(PlayerData.Instance.m_iVIPPointNum + "/" + PlayerData.Instance.m_VIPInfoList[PlayerData.Instance.m_iVIPType].m_iNextLvVp, status.m_VPNumLabel.text);
     }
@@ -238,11 +227,7 @@ public class LobbyTests
         ProductListItem row = null;
         Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>()
             .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("coin" + price));
-        Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order was made");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, "coin" + price, row.gameObject);
     }
 
     [Fact]
@@ -276,11 +261,7 @@ public class LobbyTests
         RotaryRightUICtrl view = null;
         Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
         double before = server.BalanceOf(me).Value;
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec9.99"));
-        Assert.True(UICamera.Click(view.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the wheel");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, "spec9.99", view.m_SpinBtn.gameObject);
 
         var wheel = view.m_RotaryWheelCtrl;
         Assert.True(Host.RunUntil(() => wheel.State == RotaryWheelCtrl.WheelState.END, 30f), "the wheel did not stop");
@@ -315,7 +296,7 @@ public class LobbyTests
         FlashSalePage page = null;
         Assert.True(PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
         Host.Step(2);
-        Assert.True(Answered("GET_FLASH_SALE", 0));
+        Assert.True(GameFixture.Answered("GET_FLASH_SALE", 0));
         SaleTests.BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
     }
 
@@ -326,7 +307,7 @@ public class LobbyTests
     {
         GameFixture.Boot();
         System.Func<string> shown = () => string.Join(",", Object.FindObjectsOfType<HonorWinnerItemList>().Select(l => l.m_TitleLabel.text));
-        Assert.True(Host.RunUntil(() => Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
         var first = Object.FindObjectOfType<HonorWinnerItemList>();
         Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
         // After its display time (the server's delay_time) the next ranking rolls in.
@@ -343,18 +324,14 @@ public class LobbyTests
         ShowUIManager.Instance.ShowWeekCardUI();     // as the week-card banner does
         ProductWeeklyPassItem card = null;
         Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec4.99"));
-        Assert.True(UICamera.Click(card.transform.Find("BuyButton").gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the week card");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
-        Assert.True(Host.RunUntil(() => Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
+        GameFixture.PaidPurchase(server, "spec4.99", card.transform.Find("BuyButton").gameObject);
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
 
         // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
         GameFixture.BootToLobby(Host.DeviceId, true);
         MsgButtonHandler board = null;
         Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
-        Assert.True(Answered("GET_PERIOD_REWARD", 0));
+        Assert.True(GameFixture.Answered("GET_PERIOD_REWARD", 0));
         Assert.True(UICamera.Click(board.m_OKButton));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
     }
@@ -372,12 +349,12 @@ public class LobbyTests
             Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, 50));   // every race machine open
             GameFixture.BootToLobby(Host.DeviceId, true);
             // the race is asked for (its tip, or its rank where the last race seen was running)
-            Assert.True(Host.RunUntil(() => Answered("GET_CONTEST_RANK_TIP", 0) || Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_CONTEST_RANK_TIP", 0) || GameFixture.Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
 
             server.SetClockInHour(10 * 60);  // the race has started: the next poll shows its board
             SlotsRaceTipCtrl notice = null;
             Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<SlotsRaceTipCtrl>()) != null
-                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
+                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && GameFixture.Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
             var info = notice.GetComponentsInChildren<SlotsRaceTipBoard>()[0];
             Host.Step(2);
             Assert.NotEqual(string.Empty, info.m_ContentLabel.text);   // the race's machines
@@ -402,14 +379,14 @@ public class LobbyTests
             GameFixture.Boot();
             Assert.True(Host.RunUntil(() => SlotsRaceParseData.Instance != null && SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList != null, 10f), "no race");
             int game = SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList[0].m_iGameIDAry[0];
-            SlotTests.Spin(SlotTests.EnterMachine(game - 1));
+            SlotTests.Spin(GameFixture.EnterMachine(game - 1));
             string me = PlayerData.Instance.m_sAutoID;
 
             server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
             GameFixture.BootToLobby(Host.DeviceId, true);
             var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
             Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
-            Assert.True(Answered("GET_CONTEST_RESULT", 0));
+            Assert.True(GameFixture.Answered("GET_CONTEST_RESULT", 0));
             Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);   // the prize is in the balance shown
             Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
             SlotsRaceScoreMsg points = null;
@@ -501,7 +478,7 @@ public class LobbyTests
             Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<TourGameFinishedWin>()) != null, 30f), "no result window");
             Assert.True(int.Parse(result.m_RankLabel.text) >= 1, "the server's place was not read");
             Assert.Equal(PlayerData.Instance.m_dTournamentScore.ToString("N0"), result.m_ScoreLabel.text);
-            Assert.True(Answered("TOURNAMENT_GIVE_UP_CREDIT", 0));
+            Assert.True(GameFixture.Answered("TOURNAMENT_GIVE_UP_CREDIT", 0));
         }
         finally { server.SetClockInHour(-1); }
     }

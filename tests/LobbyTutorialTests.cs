@@ -109,14 +109,8 @@ public class LobbyTutorialTests
         {
             var buy = game.transform.Find("ProductBoard/" + offer + "/Buy").gameObject;
             Assert.True(Host.RunUntil(() => game.transform.Find("ProductBoard").gameObject.activeSelf && buy.GetComponent<Collider>().enabled, 10f), "the " + offer + " offer takes no tap");
-            int orders = server.OrderIds.Count;
-            if (offer == "USD") Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("treasure_box"));
-            Assert.True(UICamera.Click(buy));
-            if (offer == "USD")
-            {
-                Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the picks");
-                Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
-            }
+            if (offer == "USD") GameFixture.PaidPurchase(server, "treasure_box", buy);
+            else Assert.True(UICamera.Click(buy));
             TreasureGame.TreasurePrize more = null;
             Assert.True(Host.RunUntil(() => (more = game.GetComponentsInChildren<TreasureGame.TreasurePrize>().FirstOrDefault(c => c.IsCanClick)) != null, 10f), "no pick bought with " + offer + "; " + GameFixture.LastLines(10));
             Assert.True(UICamera.Click(more.gameObject));
@@ -125,6 +119,6 @@ public class LobbyTutorialTests
         }
         // Closed with picks left: the server ends the draw and the game leaves the lobby.
         Assert.True(UICamera.Click(game.transform.Find("CloseButton").gameObject));
-        Assert.True(Host.RunUntil(() => game == null && GameFixture.Commands().Any(c => c.Name == "END_TREASURE_GAME" && c.Status == 0), 10f), "the game did not close");
+        Assert.True(Host.RunUntil(() => game == null && GameFixture.Answered("END_TREASURE_GAME", 0), 10f), "the game did not close");
     }
 }

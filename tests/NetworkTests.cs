@@ -10,11 +10,6 @@ using Xunit;
 
 public class NetworkTests
 {
-    static int Count(string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
     // ------------------------------------------------------------------ P1 boot
 
     [Fact]
@@ -53,10 +48,10 @@ public class NetworkTests
     {
         var server = GameFixture.Boot();
         string guest = PlayerData.Instance.m_sAutoID;
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
         SocialFriend.Instance.LoginFB();     // the settings panel's Facebook button
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(guest, PlayerData.Instance.m_sAutoID);
         Assert.Contains(PlayerData.Instance.m_sAutoID, server.PlayerIds);
         Assert.Equal(dalverex.ark.SocialNetworks.FACEBOOK, LoginData.Instance.GetLastConnectType());
@@ -76,9 +71,9 @@ public class NetworkTests
     public void The_settings_Twitter_login_signs_in_the_Twitter_account_and_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         Assert.True(UICamera.Click(OpenSettings().m_TwitterButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.True(PlayerData.Instance.m_bIsTwitterLogin);
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sTwitterScreenName);
         Assert.Equal(dalverex.ark.SocialNetworks.TWITTER, LoginData.Instance.GetLastConnectType());
@@ -88,9 +83,9 @@ public class NetworkTests
     public void The_settings_WeChat_login_signs_in_the_WeChat_account_and_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         Assert.True(UICamera.Click(OpenSettings().m_WeChatButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.True(PlayerData.Instance.m_bIsWeChatLogin);
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sWeChatOpenId);
         Assert.Equal(dalverex.ark.SocialNetworks.WECHAT, LoginData.Instance.GetLastConnectType());
@@ -100,7 +95,7 @@ public class NetworkTests
     public void After_a_failed_login_a_new_company_account_registers_and_logs_in()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         // A failed sign-in brings up the login pop-up; its company-account button opens the account panel.
         NetworkConnt.Instance.SetLoginFailMsg(true);
         GuestOrFacebookButtonHandler popup = null;
@@ -113,7 +108,7 @@ public class NetworkTests
         account.m_AccountInput.value = email;
         account.m_PasswordInput.value = "secret-1";
         Assert.True(UICamera.Click(account.m_IGSIDLoginPanel.transform.Find("RegisterButton").gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sIGSID);
         Assert.Equal(email, PlayerData.Instance.m_sDALVEREXEmail);
     }
@@ -124,7 +119,7 @@ public class NetworkTests
     public void Coming_back_after_ten_minutes_in_the_background_logs_in_again_and_reopens_the_lobby()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
         Host.Pause(true);
         // The app stays in the background for eleven minutes.
@@ -133,7 +128,7 @@ public class NetworkTests
         Host.Pause(false);
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "no reconnect through the loading scene");
-        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && GameFixture.CommandCount("LOGIN") > logins, 60f), GameFixture.LastLines(10));
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands().Skip(GameFixture.Commands().FindLastIndex(c => c.Name == "LOGIN")));
     }
 
@@ -155,7 +150,7 @@ public class NetworkTests
     {
         GameFixture.BootToLobby("session-device", true);
         Host.Pause(true);               // the session's end is saved
-        Assert.Equal(0, Count("SEND_SESSION_LENGTH"));
+        Assert.Equal(0, GameFixture.CommandCount("SEND_SESSION_LENGTH"));
 
         GameFixture.BootToLobby("session-device", true);
         Assert.Contains(("SEND_SESSION_LENGTH", 0), GameFixture.Commands());
@@ -182,7 +177,7 @@ public class NetworkTests
     public void A_command_the_server_does_not_know_disconnects_with_its_code_is_reported_and_the_message_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
         NetworkConnt.Instance.sendCmd(CMD.DEFAULT, "{\"cmd\":\"NO_SUCH_COMMAND\"}", CmdData.LEVEL.NORMAL);
         Assert.True(Host.RunUntil(() => SceneManager.GetSceneByName("DisConnectScene").isLoaded, 10f), "no lost-connection message");
@@ -190,13 +185,13 @@ public class NetworkTests
 
         // Going to the background sends the queued error report.
         Host.Pause(true);
-        Assert.True(Host.RunUntil(() => Count("SEND_ERROR_LOG") > 0, 10f), "no error report");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("SEND_ERROR_LOG") > 0, 10f), "no error report");
         Host.Pause(false);
 
         var message = SceneManager.GetSceneByName("DisConnectScene").GetRootGameObjects()
             .Select(go => go.GetComponent<MsgButtonHandler>()).First(h => h != null);
         Assert.True(UICamera.Click(message.m_OKButton));
-        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && GameFixture.CommandCount("LOGIN") > logins, 60f), GameFixture.LastLines(10));
         Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
     }
 
@@ -205,7 +200,7 @@ public class NetworkTests
     [Fact]
     public void The_table_game_lobby_loads_through_the_loading_scene_and_lists_the_servers_table_games_by_name()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         GameManager.Instance.LoadPassSceneToTableGameLobby();     // as the fish game's exit does
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null

@@ -16,10 +16,7 @@ public class SaleTests
         Assert.True(Host.RunUntil(() => (item = page.SaleItems.FirstOrDefault(i => i.SaleLabel[0].text != string.Empty)) != null, 5f), "the sale page shows no product");
         Assert.Equal("USD " + product.m_dPrice, item.SaleLabel[0].text);
         double before = server.BalanceOf(me).Value;
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt(product.m_sPayID));
-        Assert.True(Host.RunUntil(() => UICamera.Click(item.BuyItemButtons[0].gameObject) && server.OrderIds.Count > orders, 10f), "no order for the sale");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, product.m_sPayID, item.BuyItemButtons[0].gameObject, true);
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
     }

@@ -1,6 +1,6 @@
 // The slot machines' jobs: S1 a spin on each reel stack (Default, Ver2, grid), S2 auto play, S3 the pay table and
 // help; then the rules they rest on: reel stop order and the spin's error path (line evaluation: SlotRuleTests).
-// Each job test enters the machine as the program does: lobby, a tap on the machine's icon (EnterMachine), the loading scene's
+// Each job test enters the machine as the program does: lobby, a tap on the machine's icon (GameFixture.EnterMachine), the loading scene's
 // START_GAME, the scene table's row, the host's start; it then taps SPIN and steps frames against the server stand-in.
 // A machine that opens at a higher level than a new player's (the Ver2 G33 and grid G37) is entered after the server
 // has raised the player to it.
@@ -15,51 +15,32 @@ using Xunit;
 [Collection("Engine")]
 public class SlotTests
 {
-    /// <summary>
-    /// Taps the machine's icon in the lobby and steps until its main game waits for a spin. The player's spins start only
-    /// the rounds a test forces (a drawn bonus, fever or free spins would lead a test of another round astray).
-    /// </summary>
-    internal static IMainGameHost EnterMachine(int machineNO)
-    {
-        GameServer.Server server = GameFixture.Boot();
-        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
-        GameInfo game = GameData.Instance.m_GamesInfoList.First(g => g.m_iGameID == machineNO + 1);
-        if (PlayerData.Instance.m_iLvNum < game.m_iLimitedLevel || PlayerData.Instance.m_iVIPType < game.m_iVipLock)
-        {
-            // The new player is raised to the machine's level and VIP tier on the server, and the device logs in again.
-            Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, Math.Max(game.m_iLimitedLevel, PlayerData.Instance.m_iLvNum)));
-            if (PlayerData.Instance.m_iVIPType < game.m_iVipLock) Assert.True(server.RaiseVip(PlayerData.Instance.m_sAutoID, game.m_iVipLock));
-            GameFixture.BootToLobby(Host.DeviceId, true);
-        }
-        GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
-        Assert.True(icon.IsAvailable, "the machine's icon is not open");
-        Assert.True(UICamera.Click(icon.gameObject));
-        Assert.True(Host.RunUntil(() => MainGameAgent.Instance != null && MainGameAgent.Instance.getMainGameHostInstance() != null
-            && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f), "the machine's main game did not start; " + GameFixture.LastLines(10));
-        Host.Step(5);
-        return MainGameAgent.Instance.getMainGameHostInstance();
-    }
-
     internal static GameObject Button(string name)
     {
         return UnityEngine.Object.FindObjectsOfType<UIComboButton>().First(b => b.name == name).gameObject;
+    }
+
+    /// <summary>Taps SPIN and steps until the server's SPIN reply has come; the reply.</summary>
+    internal static IDictionary TapSpin()
+    {
+        IDictionary reply = null;
+        using (GameFixture.ListenToSpinReplies(r => reply = r))
+        {
+            Assert.True(UICamera.Click(Button("SPIN")));
+            Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
+        }
+        return reply;
     }
 
     /// <summary>Taps SPIN and steps until the round is over; the SPIN reply the server sent.</summary>
     internal static IDictionary Spin(IMainGameHost host)
     {
         IDictionary reply = null;
-        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
+        using (GameFixture.ListenToSpinReplies(r => reply = r))
         {
             Assert.True(UICamera.Click(Button("SPIN")));
             Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
             Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the round did not end");
-        }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
         }
         return reply;
     }
@@ -92,7 +73,7 @@ public class SlotTests
     [Fact]
     public void DefaultReels_StopOnTheServersResult()
     {
-        MainGameHost host = (MainGameHost)EnterMachine(0);
+        MainGameHost host = (MainGameHost)GameFixture.EnterMachine(0);
         IDictionary reply = Spin(host);
         int[] reels = Ints(reply["reels"]);
         Wheel[] wheels = host.WheelControl.m_WheelAry;
@@ -106,7 +87,7 @@ public class SlotTests
     [Fact]
     public void Ver2Reels_StopOnTheServersResult()
     {
-        MainGameHostVer2 host = (MainGameHostVer2)EnterMachine(32);
+        MainGameHostVer2 host = (MainGameHostVer2)GameFixture.EnterMachine(32);
         IDictionary reply = Spin(host);
         int[] reels = Ints(reply["reels"]);
         WheelNew[] wheels = host.m_WheelStateController.m_WheelManager.Wheels;
@@ -120,7 +101,7 @@ public class SlotTests
     [Fact]
     public void GridReels_StopOnTheServersResult()
     {
-        MainGameHostPlus_Grid host = (MainGameHostPlus_Grid)EnterMachine(36);
+        MainGameHostPlus_Grid host = (MainGameHostPlus_Grid)GameFixture.EnterMachine(36);
         IDictionary reply = Spin(host);
         int[] reels = Ints(reply["reels"]);
         Wheel_Grid[] cells = host.WheelController.Wheels;
@@ -138,20 +119,8 @@ public class SlotTests
     {
         foreach (int machineNO in new[] { 5, 13, 18, 20, 27, 28, 29, 30, 33, 35, 41, 46 })
         {
-            IMainGameHost host = EnterMachine(machineNO);
-            IDictionary reply = null;
-            EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-            try
-            {
-                Assert.True(UICamera.Click(Button("SPIN")));
-                Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply on machine " + machineNO);
-            }
-            finally
-            {
-                NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-            }
-            int[] reels = Ints(reply["reels"]);
+            IMainGameHost host = GameFixture.EnterMachine(machineNO);
+            int[] reels = Ints(TapSpin()["reels"]);
             GameData gd = GameData.Instance;
             Func<int[][]> shown = host is MainGameHostVer2 ver2
                 ? () => ver2.m_WheelStateController.m_WheelManager.Wheels.Select(w => w.GetWheelNowResult()).ToArray()
@@ -168,7 +137,7 @@ public class SlotTests
         // G12, G35 and G38 write more pay-table rows than their symbol indexes count; a short table stopped their set-up
         foreach (int machineNO in new[] { 11, 34, 37 })
         {
-            EnterMachine(machineNO);
+            GameFixture.EnterMachine(machineNO);
             var data = GameData.Instance.sceneData;
             Assert.True(data.PayTable.Length > 10 && data.PayTable.Last().iOdds != null, "machine " + machineNO);
             Assert.True(data.ReelDataMax > 0, "machine " + machineNO + " built no reel data");
@@ -178,12 +147,10 @@ public class SlotTests
     [Fact]
     public void AutoPlay_SpinsTheChosenTimesThenStops()
     {
-        IMainGameHost host = EnterMachine(0);
+        IMainGameHost host = GameFixture.EnterMachine(0);
         int spins = 0;
         IDictionary last = null;
-        EventHandler listen = (s, e) => { spins++; last = ((NetworkConnt.ReceiveDataArgs)e).m_Data; };
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        try
+        using (GameFixture.ListenToSpinReplies(r => { spins++; last = r; }))
         {
             AutoPlayHandler auto = Button("SPIN").GetComponent<AutoPlayHandler>();
             auto.m_TimesOptions = new[] { 3, 10 };
@@ -196,16 +163,12 @@ public class SlotTests
             Assert.Equal(0, GameData.Instance.m_iAutoPlayTImes);
             Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
         }
-        finally
-        {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-        }
     }
 
     [Fact]
     public void PayTableAndHelp_OpenOnTheirFirstPage_TurnPages_AndClose()
     {
-        EnterMachine(0);
+        GameFixture.EnterMachine(0);
         PayTableControl pay = UnityEngine.Object.FindObjectOfType<PayTableControl>();
         Assert.True(UICamera.Click(Button("PAY TABLE")));
         Host.Step();
@@ -245,7 +208,7 @@ public class SlotTests
     [Fact]
     public void Spin_WithTooLittleBalance_SendsNoSpinAndOffersCoins()
     {
-        IMainGameHost host = EnterMachine(0);
+        IMainGameHost host = GameFixture.EnterMachine(0);
         int spins = 0;
         EventHandler listen = (s, e) => spins++;
         NetworkConnt.Instance.SendSpinEvent += listen;
@@ -275,7 +238,7 @@ public class SlotTests
     [Fact]
     public void Reels_StopLeftToRight()
     {
-        MainGameHost host = (MainGameHost)EnterMachine(0);
+        MainGameHost host = (MainGameHost)GameFixture.EnterMachine(0);
         Wheel[] wheels = host.WheelControl.m_WheelAry;
         var order = new List<int>();
         for (int i = 0; i < wheels.Length; i++)

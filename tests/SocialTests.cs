@@ -13,11 +13,6 @@ using Xunit;
 [Collection("Engine")]
 public class SocialTests
 {
-    internal static string Receipt(string sku)
-    {
-        return "{\"pay_type\":\"GooglePlay\",\"signature\":\"test-signature\",\"signed_data\":\"{\\\"orderId\\\":\\\"GPA.test\\\",\\\"productId\\\":\\\"" + sku + "\\\"}\",\"sku\":\"" + sku + "\"}";
-    }
-
     /// <summary>Opens the store on the coin page, as the lobby top bar's buy button does; gives its first product row.</summary>
     static ProductListItem OpenStore()
     {
@@ -29,12 +24,6 @@ public class SocialTests
         return row;
     }
 
-    /// <summary>How many of the command the server answered since this test's boot (the server serves the whole run).</summary>
-    static int Count(GameServer.Server server, string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
     /// <summary>
     /// Makes this player (in the lobby) and another player on the same server friends: this player asks through the
     /// game, the other asks back (the second ask makes them friends).
@@ -42,9 +31,9 @@ public class SocialTests
     static OtherPlayer Befriend(GameServer.Server server)
     {
         var other = OtherPlayer.Login(server, "social-other-device");
-        int asks = Count(server, "ADD_FRIEND");
+        int asks = GameFixture.CommandCount("ADD_FRIEND");
         NetworkConnt.Instance.sendAddFriend(other.Id);
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") > asks, 10f), "no friend request was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") > asks, 10f), "no friend request was sent");
         Assert.Equal(0, other.Send("ADD_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID }));
         return other;
     }
@@ -54,7 +43,7 @@ public class SocialTests
     [Fact]
     public void A_banner_tap_opens_the_page_it_links_to()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
         Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info },
@@ -76,7 +65,7 @@ public class SocialTests
     [Fact]
     public void The_lobby_jackpot_shows_the_servers_pool()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
         Assert.NotNull(jackpot);
         Assert.True(Host.RunUntil(() => jackpot.HighestLabel.gameObject.activeSelf, 10f), "no pool shown");
@@ -88,7 +77,7 @@ public class SocialTests
     [Fact]
     public void A_store_purchase_gives_coins_only_once_it_is_paid()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
         double before = server.BalanceOf(me).Value;
         var row = OpenStore();
@@ -98,15 +87,12 @@ public class SocialTests
         Assert.True(UICamera.Click(row.gameObject));
         Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 1, 10f), "no order was made");
         Host.Run(2f);
-        Assert.Equal(0, Count(server, "COMMIT_PURCHASE"));
+        Assert.Equal(0, GameFixture.CommandCount("COMMIT_PURCHASE"));
         Assert.Equal(before, server.BalanceOf(me));
         Assert.Equal(before, PlayerData.Instance.m_dMoneyNum);
 
         // Paid in the store and on the billing side: the commit gives the product's coins.
-        Billing.StorePlugins.SetNextPurchasePaid(Receipt(BuyCtrl.Instance.BuyingProduct.m_sPayID));
-        Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 2, 10f), "no second order was made");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, BuyCtrl.Instance.BuyingProduct.m_sPayID, row.gameObject);
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the paid order was not committed");
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
     }
@@ -114,15 +100,15 @@ public class SocialTests
     [Fact]
     public void A_receipt_the_server_refused_is_kept_and_committed_once_paid()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
         double before = server.BalanceOf(me).Value;
         var row = OpenStore();
 
         // Paid in the store, but the server has no payment for the order yet: its commit is refused.
-        Billing.StorePlugins.SetNextPurchasePaid(Receipt("coin_1"));
+        Billing.StorePlugins.SetNextPurchasePaid(GameFixture.Receipt("coin_1"));
         Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "COMMIT_PURCHASE") == 1, 10f), "no commit was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("COMMIT_PURCHASE") == 1, 10f), "no commit was sent");
         Host.Run(1f);
         Assert.Equal(before, server.BalanceOf(me));
 
@@ -140,7 +126,7 @@ public class SocialTests
     [Fact]
     public void The_carrier_top_up_goes_back_to_the_operator_list_only_from_an_operators_items()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var page = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Social/CarrierTopUp", typeof(GameObject)))).GetComponent<BuyCoinUIAllStore>();
         Host.Step();
         Assert.True(page.m_SelectPanel.activeSelf);
@@ -165,7 +151,7 @@ public class SocialTests
     [Fact]
     public void A_friends_gift_is_collected_into_the_balance()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = Befriend(server);
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("SEND_GIFT", new JsonObject { ["friend_id"] = new JsonArray { me } }));
@@ -184,7 +170,7 @@ public class SocialTests
     [Fact]
     public void A_gift_to_a_player_who_is_not_a_friend_is_refused()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var stranger = OtherPlayer.Login(server, "social-stranger-device");
         NetworkConnt.ReceiveFriendGiftArgs result = null;
         EventHandler listen = (s, e) => result = (NetworkConnt.ReceiveFriendGiftArgs)e;
@@ -204,7 +190,7 @@ public class SocialTests
     [Fact]
     public void An_invite_by_player_id_asks_that_player_to_be_a_friend()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
 
         ShowUIManager.Instance.ShowInviteFriendUI();
@@ -213,7 +199,7 @@ public class SocialTests
         Host.Step(2);
         invite.m_InputIDField.value = other.Id;
         Assert.True(UICamera.Click(invite.m_InviteButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") == 1, 10f), "no friend request was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") == 1, 10f), "no friend request was sent");
 
         // The other player finds the request and accepts it.
         Assert.Equal(0, other.Send("ACCEPT_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID, ["is_accepted"] = true }));
@@ -237,7 +223,7 @@ public class SocialTests
     [Fact]
     public void A_chat_shows_the_other_players_message_and_sends_the_reply()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "hello there" }));
@@ -254,14 +240,14 @@ public class SocialTests
     [Fact]
     public void A_blacklisted_player_can_no_longer_write()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
         string me = PlayerData.Instance.m_sAutoID;
         var window = OpenChat(other.Id);
         Host.Run(1f);
 
         Assert.True(UICamera.Click(window.m_BlockButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_BLACK_FRIEND") == 1, 10f), "the blacklist was not sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_BLACK_FRIEND") == 1, 10f), "the blacklist was not sent");
         Assert.NotEqual(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" }));
     }
 
@@ -270,7 +256,7 @@ public class SocialTests
     [Fact]
     public void A_coupon_a_friend_shared_is_collected_into_the_balance()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = Befriend(server);
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("SHARE_LUCK", new JsonObject { ["coupon_id"] = "share-test" }));

@@ -108,7 +108,7 @@ public class TicketTests
     [Fact]
     public void TicketCenter_TheLobbysGemPartyButtonOpensTheCenterWithTheServersGames()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         IDictionary sent = null;
         EventHandler listen = (s, e) => sent = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
         NetworkConnt.Instance.ReceiveTicketLobbyInfoAryFormatEvent += listen;
@@ -134,7 +134,7 @@ public class TicketTests
     [Fact]
     public void TicketCenter_AGameThePlayersLevelHasNotOpenedIsOffAndATapLeavesItShut()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var icon = PageTo(OpenCenter(), "SuperSeven");
         Assert.False(icon.IsCanPlay);
         Assert.True(UICamera.Click(icon.gameObject));
@@ -145,7 +145,7 @@ public class TicketTests
     [Fact]
     public void JackBean_ARollMovesTheJackToTheServersSquareAndTheBetIsPaidInTickets()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         int tickets = PlayerData.Instance.m_iTicketBalance;
         int bet = Field<int>(jb, "_iServerBetValue");
@@ -163,7 +163,7 @@ public class TicketTests
     [Fact]
     public void JackBean_WithoutTheTicketsForTheBetTheReadyButtonStartsNothing()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var jb = EnterJackBean();
         PlayerData.Instance.m_iTicketBalance = Field<int>(jb, "_iServerBetValue") - 1;
         int starts = Count(server, "START_TICKET_JACK_BEAN");
@@ -178,7 +178,7 @@ public class TicketTests
     [Fact]
     public void JackBean_TheBetButtonsWrapAroundTheServersBetList()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
 
@@ -196,7 +196,7 @@ public class TicketTests
     [Fact]
     public void JackBean_ASavedBetPastTheServersListFallsBackToAListedBet()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         TicketGameBetData.Instance.m_iTicketJackBeanBet = 4;     // the server lists four bets: 0..3
         var jb = EnterJackBean();
         int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
@@ -263,7 +263,7 @@ public class TicketTests
     [Fact]
     public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndAWinEndsWithTheCollectChoice()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var gow = EnterGod();
         PlayGodRound(server, gow);
         Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
@@ -272,7 +272,7 @@ public class TicketTests
     [Fact]
     public void DoubleUp_AWinTakenToTheDoubleUpShowsTheServersCardAndTheTakenWinIsPaidInTickets()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var gow = EnterGod();
         PlayGodRound(server, gow);
         while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
@@ -311,7 +311,7 @@ public class TicketTests
     [Fact]
     public void MonsterBar_APickedTileShowsTheServersItem()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 3);
         EnterTicketGame("MonsterBar");
         var core = TicketMoGameCore.Instance;
@@ -328,7 +328,7 @@ public class TicketTests
     [Fact]
     public void ScratchCard_ACellShowsTheServersPrizeAndCollectingPaysTheCard()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         EnterTicketGame("HotChilies");
         var scratch = UnityEngine.Object.FindObjectOfType<ScratchGameCore>();
         Assert.True(Host.RunUntil(() => scratch.m_CardList.Count > 0, 10f), "no cards on offer");
@@ -366,7 +366,7 @@ public class TicketTests
     [Fact]
     public void Mario_TheCentersMarioLightsTheServersLampAndWaitsForTheWinToBeTaken()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 5);
         EnterTicketGame("Wonderland");
         MarioGameUpdater mario = null;
@@ -394,7 +394,7 @@ public class TicketTests
     [Fact]
     public void TripleSeven_ASpinStopsTheReelsOnTheServersSymbolsLightsItsRowAndCollectingPaysIt()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
         EnterTicketGame("SuperSeven");
         var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
@@ -418,7 +418,7 @@ public class TicketTests
     [Fact]
     public void DownloadDialog_YesDownloadsTheGamesContent()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var dialog = Resources.FindObjectsOfTypeAll<UIRelated.DownloadDialog>().First(d => d.gameObject.scene.IsValid());
         int group = ResourceManager.Instance.FindSceneGroup("Game48_HelloDoggy_MG");
         var events = new System.Collections.Generic.List<int>();
@@ -443,7 +443,7 @@ public class TicketTests
     [Fact]
     public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var go = new GameObject("Video");
         go.SetActive(false);
         var video = go.AddComponent<MainGameVideoDownloader>();
@@ -463,7 +463,7 @@ public class TicketTests
     [Fact]
     public void Settings_ChoosingALanguageSavesItAndReloadsTheLobby()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         Assert.True(UICamera.Click(GameObject.Find("ToolButton")));
         ToolPanelUI panel = null;
         Assert.True(Host.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ToolPanelUI>()) != null, 10f));
@@ -481,7 +481,7 @@ public class TicketTests
     [Fact]
     public void Audio_ATicketGamePlaysItsMusicSwitchesItByFadingAndKeepsSilentWhenSoundIsOff()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         EnterJackBean();
         var audio = AudioManager.Instance;
         var music = audio.GetComponent<AudioSource>();
@@ -510,7 +510,7 @@ public class TicketTests
     [Fact]
     public void HudFps_ShowsTheFrameRateWhereItIsPlaced()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var go = new GameObject("HUD");
         go.SetActive(false);
         var hud = go.AddComponent<HUDFPS>();
