@@ -370,7 +370,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on()
+    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on_and_its_winners_take_the_pool_shown()
     {
         var server = GameFixture.Server;
         server.SetClockInHour(10 * 60);      // the race is running
@@ -382,8 +382,11 @@ public class LobbyTests
             SlotTests.Spin(GameFixture.EnterMachine(game - 1));
             string me = PlayerData.Instance.m_sAutoID;
 
-            server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
+            server.SetClockInHour(52 * 60);  // the race is over: the lobby shows its pool and pays it
             GameFixture.BootToLobby(Host.DeviceId, true);
+            SlotsRaceTipBoard[] boards = null;
+            Assert.True(Host.RunUntil(() => (boards = SlotsRaceParseData.Instance.GetComponentsInChildren<SlotsRaceTipBoard>(true)).Length == 3 && boards[0].IsShown, 10f), "no race pool");
+            string pool = boards[0].m_TitleLabel.text;
             var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
             Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
             Assert.True(GameFixture.Answered("GET_CONTEST_RESULT", 0));
@@ -394,6 +397,11 @@ public class LobbyTests
             Assert.False(SlotsRaceParseData.Instance.m_IsNoMsgShowing);             // the lobby waits for the message
             Assert.True(UICamera.Click(points.transform.Find("CloseButton").gameObject));
             Assert.True(SlotsRaceParseData.Instance.m_IsNoMsgShowing);
+
+            server.SetClockInHour(56 * 60);  // awarded: the next poll shows the winners, whose prizes make up the pool shown
+            Assert.True(Host.RunUntil(() => boards[2].IsShown, 60f), "no race winners");
+            double paid = boards[2].m_ContentLabel.text.Split('\n').Sum(line => double.Parse(line.Substring(line.LastIndexOf(' ') + 1), System.Globalization.NumberStyles.Number));
+            Assert.Equal(pool, paid.ToString("N0"));
         }
         finally { server.SetClockInHour(-1); }
     }

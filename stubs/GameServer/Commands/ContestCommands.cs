@@ -14,7 +14,7 @@ namespace GameServer.Commands
             r.Add("GET_CONTEST_RANK_TIP", RaceTip);
             r.Add("GET_CONTEST_RANK", RaceRank);
             r.Add("GET_LOADING_PAGE_CONTEST_RANK", RaceRank);
-            r.Add("GET_CONTEST_PRIZE_LIST", c => Reply.Ok(new JsonObject { ["prize_list"] = Js.Doubles(ContestBook.Prizes) }));
+            r.Add("GET_CONTEST_PRIZE_LIST", RacePrizeList);
             r.Add("GET_CONTEST_RESULT", RaceResult);
             r.Add("GET_LAST_CONTEST_WINNER", RaceWinners);
             r.Add("GET_CONTEST_RANK_RESULT", RankResult);
@@ -30,10 +30,6 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- slots race
 
-        /// <summary>The race's contest levels (0-based, one every 20 player levels), each with its own prize pool.</summary>
-        const int ContestLevels = 3;
-        static int ContestLevel(Player p) => Math.Min(ContestLevels - 1, p.Level / 20);
-
         /// <summary>The race the player sees: the running one, or the one just finished while it is being awarded.</summary>
         static JsonObject RaceState(Ctx c, bool withLists)
         {
@@ -41,7 +37,8 @@ namespace GameServer.Commands
             long hour = ContestBook.Hour(now);
             int status = ContestBook.RaceStatusAt(now);
             string sn = ContestBook.RaceSn(hour);
-            var ranking = ContestBook.Ranking(c.W, sn);
+            int level = ContestBook.RaceLevel(c.P, sn);
+            var ranking = ContestBook.Ranking(c.W, sn, level);
             int myRank = ranking.FindIndex(x => x.P == c.P) + 1;
             var games = ContestBook.RaceGames(hour);
             var data = new JsonObject
@@ -49,17 +46,17 @@ namespace GameServer.Commands
                 ["update_frequency"] = 30,
                 ["show_rank_button"] = true,
                 ["status"] = status,
-                ["player_contest_level"] = ContestLevel(c.P),
+                ["player_contest_level"] = level,
                 ["contest_game_list"] = Js.Ints(games),
                 // per contest level (the client reads them at the player's level): the level's bet floor and its prize pool
-                ["coin_limit_list"] = Js.Ints(Enumerable.Range(0, ContestLevels).Select(l => l * 1000)),
-                ["pre_start_prize_list"] = Js.Doubles(Enumerable.Range(0, ContestLevels).Select(l => ContestBook.Prizes[0] * (l + 1))),
+                ["coin_limit_list"] = Js.Ints(Enumerable.Range(0, ContestBook.ContestLevels).Select(l => l * 1000)),
+                ["pre_start_prize_list"] = Js.Doubles(Enumerable.Range(0, ContestBook.ContestLevels).Select(l => ContestBook.Pool(c.W, sn, l))),
                 ["contest_sn"] = status == RaceStatus.Awarding ? string.Empty : sn,
                 ["total_player_num"] = ranking.Count,
                 ["player_rank"] = myRank,
                 ["left_time"] = ContestBook.RaceLeft(now),
                 ["total_time"] = 3600,
-                ["prize_pool"] = ContestBook.Prizes.Sum(),
+                ["prize_pool"] = ContestBook.Pool(c.W, sn, level),
             };
             if (withLists)
             {
@@ -85,6 +82,15 @@ namespace GameServer.Commands
 
         static JsonObject RaceRank(Ctx c) => Reply.Ok(RaceState(c, true));
 
+        /// <summary>The running race's prizes by place at the player's level: its pool shared among the players placed so far (at least the first).</summary>
+        static JsonObject RacePrizeList(Ctx c)
+        {
+            string sn = ContestBook.RaceSn(ContestBook.Hour(World.NowSec));
+            int level = ContestBook.RaceLevel(c.P, sn);
+            var prizes = ContestBook.RacePrizes(c.W, sn, level, Math.Max(1, ContestBook.Ranking(c.W, sn, level).Count));
+            return Reply.Ok(new JsonObject { ["prize_list"] = Js.Doubles(prizes) });
+        }
+
         /// <summary>Finished races the player took part in and was not yet paid for: pays each rank's prize once.</summary>
         static JsonObject RaceResult(Ctx c)
         {
@@ -96,14 +102,16 @@ namespace GameServer.Commands
             foreach (var sn in p.RaceScores.Keys.ToList())
             {
                 if (p.RacePaid.Contains(sn) || (sn == running && !runningOver)) continue;
-                var ranking = ContestBook.Ranking(c.W, sn);
+                int level = ContestBook.RaceLevel(p, sn);
+                var ranking = ContestBook.Ranking(c.W, sn, level);
+                var prizes = ContestBook.RacePrizes(c.W, sn, level, ranking.Count);
                 int rank = ranking.FindIndex(x => x.P == p) + 1;
-                double prize = rank >= 1 && rank <= ContestBook.Prizes.Length ? ContestBook.Prizes[rank - 1] : 0;
+                double prize = rank >= 1 && rank <= prizes.Length ? prizes[rank - 1] : 0;
                 p.Balance += prize;
                 p.RacePaid.Add(sn);
                 results.Add(new JsonObject
                 {
-                    ["contest_sn"] = sn, ["rank"] = rank, ["coin_prize"] = prize, ["player_contest_level"] = ContestLevel(p),
+                    ["contest_sn"] = sn, ["rank"] = rank, ["coin_prize"] = prize, ["player_contest_level"] = level,
                     ["top_list"] = Js.List(ranking.Take(3).Select((x, i) => (JsonNode)new JsonObject
                     {
                         ["user_id"] = x.P.ArkId, ["rank"] = i + 1, ["country"] = x.P.Country, ["nickname"] = x.P.Nickname, ["third_party_info"] = x.P.ThirdPartyInfo(),
@@ -118,17 +126,19 @@ namespace GameServer.Commands
         {
             string sn = c.D.Str("contest_sn");
             if (string.IsNullOrEmpty(sn)) sn = ContestBook.RaceSn(ContestBook.Hour(World.NowSec));
-            var ranking = ContestBook.Ranking(c.W, sn);
+            int level = ContestBook.RaceLevel(c.P, sn);
+            var ranking = ContestBook.Ranking(c.W, sn, level);
+            var prizes = ContestBook.RacePrizes(c.W, sn, level, ranking.Count);
             return Reply.Ok(new JsonObject
             {
                 ["contest_sn"] = sn,
-                ["winner_list"] = Js.List(ranking.Take(ContestBook.Prizes.Length).Select((x, i) => (JsonNode)new JsonObject
+                ["winner_list"] = Js.List(ranking.Take(prizes.Length).Select((x, i) => (JsonNode)new JsonObject
                 {
                     ["user_id"] = x.P.ArkId,
                     ["nickname"] = x.P.Nickname,
                     ["rank"] = i + 1,
                     ["score"] = x.Score,
-                    ["coin_prize"] = ContestBook.Prizes[i],
+                    ["coin_prize"] = prizes[i],
                     ["country"] = x.P.Country,
                     ["third_party_info"] = x.P.ThirdPartyInfo(),
                 })),

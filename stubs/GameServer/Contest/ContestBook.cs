@@ -14,7 +14,7 @@ namespace GameServer.Contest
 
     internal static class ContestBook
     {
-        /// <summary>Prizes by rank (1st, 2nd, ...) of a race or a daily contest.</summary>
+        /// <summary>Prizes by rank (1st, 2nd, ...) of a daily contest (a week's seven times them), and the shares of a race's pool.</summary>
         public static readonly double[] Prizes = { 200000, 100000, 50000, 20000, 10000 };
 
         // ---------------------------------------------------------------- the hourly slots race
@@ -50,9 +50,37 @@ namespace GameServer.Contest
             return Enumerable.Range(0, Math.Min(3, ids.Length)).Select(i => ids[(int)((hour + i * 5) % ids.Length)]).Distinct().ToArray();
         }
 
-        public static List<(Player P, double Score)> Ranking(World w, string sn) =>
-            w.Players.Values.Select(p => (p, p.RaceScores.TryGetValue(sn, out var s) ? s : -1)).Where(x => x.Item2 >= 0)
+        /// <summary>The race's contest levels (0-based, one every 20 player levels): each level races on its own, for its own pool.</summary>
+        public const int ContestLevels = 3;
+        public static int ContestLevel(Player p) => Math.Min(ContestLevels - 1, p.Level / 20);
+
+        /// <summary>The level a player races at in a race: the one it had at its first score there, else its own now.</summary>
+        public static int RaceLevel(Player p, string sn) => p.RaceLevels.TryGetValue(sn, out int level) ? level : ContestLevel(p);
+
+        /// <summary>The players of a race at a contest level, best score first.</summary>
+        public static List<(Player P, double Score)> Ranking(World w, string sn, int level) =>
+            w.Players.Values.Where(p => RaceLevel(p, sn) == level).Select(p => (p, p.RaceScores.TryGetValue(sn, out var s) ? s : -1)).Where(x => x.Item2 >= 0)
              .OrderByDescending(x => x.Item2).ThenBy(x => x.p.ArkId).Select(x => (x.p, x.Item2)).ToList();
+
+        /// <summary>Share of every bet placed in a race that goes to its level's pool.</summary>
+        public const double RaceShare = 0.01;
+
+        /// <summary>A race's pool at a contest level, in whole coins: the level's seed (the prizes' sum, once more a level up) and its players' share of their bets.</summary>
+        public static double Pool(World w, string sn, int level) =>
+            Math.Floor(Prizes.Sum() * (level + 1) + RaceShare * w.Players.Values.Where(p => RaceLevel(p, sn) == level).Sum(p => p.RaceBets.GetValueOrDefault(sn)));
+
+        /// <summary>
+        /// A race's pool at a level shared by place among the players placed (at most as many as there are prizes), in the
+        /// prizes' proportions and whole coins; the first takes what the rounding leaves, so the places take the whole pool.
+        /// </summary>
+        public static double[] RacePrizes(World w, string sn, int level, int placed)
+        {
+            double pool = Pool(w, sn, level);
+            var weights = Prizes.Take(placed).ToArray();
+            var prizes = weights.Select(x => Math.Floor(pool * x / weights.Sum())).ToArray();
+            if (prizes.Length > 0) prizes[0] += pool - prizes.Sum();
+            return prizes;
+        }
 
         // ---------------------------------------------------------------- daily and weekly points
 
@@ -64,7 +92,7 @@ namespace GameServer.Contest
 
         /// <summary>
         /// Called for every paid spin: contest points (one per 100 coins bet, plus the win over the
-        /// bet), kept per day and per week; race score (the wins) when the title is in the running race.
+        /// bet), kept per day and per week; race score (the wins) and bet when the title is in the running race.
         /// </summary>
         public static void AddScore(Ctx c, int gameId, double totalBet, double win)
         {
@@ -83,7 +111,9 @@ namespace GameServer.Contest
             if (RaceStatusAt(now) == RaceStatus.Contesting && RaceGames(hour).Contains(gameId))
             {
                 string sn = RaceSn(hour);
+                p.RaceLevels.TryAdd(sn, ContestLevel(p));
                 p.RaceScores[sn] = p.RaceScores.GetValueOrDefault(sn) + win;
+                p.RaceBets[sn] = p.RaceBets.GetValueOrDefault(sn) + totalBet;
                 p.RaceGames[sn] = p.RaceGames.GetValueOrDefault(sn) + 1;
             }
         }
