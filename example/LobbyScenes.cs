@@ -226,6 +226,20 @@ public static class LobbyScenes
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
+        // The contests' award messages (SystemMessageControl's RankMsg rows): the leaders' places, the message's four lines,
+        // the prize's icon and amount, and the collect button.
+        foreach (var kind in new[] { "DailyContestAwardMsg", "WeeklyContestAwardMsg" })
+            prefabs.Add("SystemMsg/RankMsg/" + kind, "RankAwardCtrl").Build = go =>
+            {
+                var award = go.GetComponent("RankAwardCtrl");
+                Set(award, "m_RankItemAry", Array.CreateInstance(SceneTable.FindType("RankAwardItem"), 3));
+                Set(award, "m_DetailLabelAry", new UILabel[4]);
+                var reward = Child(go, "RewardGroup");
+                AddC(Child(reward, "Icon"), "UISprite");
+                AddC(Child(reward, "Amount"), "UILabel");
+                Set(award, "_RewardGroup", reward);
+                Button(go, "CollectButton", go, "OnCollectBtnClick");
+            };
     }
 
     /// <summary>Three product places of a sale layout, each an object with its part.</summary>

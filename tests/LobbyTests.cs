@@ -1,5 +1,5 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll and rank awards, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -312,6 +312,37 @@ public class LobbyTests
         Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
         // After its display time (the server's delay_time) the next ranking rolls in.
         Assert.True(Host.RunUntil(() => shown().Contains("total_win"), 10f), "the roll did not move on: " + shown());
+    }
+
+    [Fact]
+    public void When_a_contest_day_ends_its_award_shows_the_prize_the_contest_showed_for_the_place_and_the_server_pays_it()
+    {
+        var server = GameFixture.Server;
+        // a day days ahead, where no other player scores, on a week's first day (its end leaves the week running)
+        long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int ahead = 14 - (int)((day + 3) % 7);
+        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        try
+        {
+            SlotTests.Spin(GameFixture.EnterMachine(0));            // a new player's contest points of the day
+            string me = PlayerData.Instance.m_sAutoID;
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            var contest = OpenContest();
+            string prize = contest.m_RaceItem.m_RewardLabel.text;    // the place's prize, as the contest shows it
+            Assert.True(UICamera.Click(contest.m_CloseButton));
+            double before = server.BalanceOf(me).Value;
+
+            server.SetClockInHour((ahead + 1) * 86400 + 10 * 60);    // the day is over: the next lobby shows its award
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            RankAwardCtrl award = null;
+            Assert.True(Host.RunUntil(() => (award = Object.FindObjectOfType<RankAwardCtrl>()) != null, 20f), "no contest award");
+            Assert.Equal(prize, award.transform.Find("RewardGroup/Amount").GetComponent<UILabel>().text);
+            Assert.Equal(before + double.Parse(prize, System.Globalization.NumberStyles.Number), server.BalanceOf(me));
+            Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<RankAwardCtrl>() == null, 5f), "the award stayed");
+            Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);
+        }
+        finally { server.SetClockInHour(-1); }
     }
 
     // ------------------------------------------------------------------ L22 missions and period rewards

@@ -194,7 +194,7 @@ namespace GameServer.Commands
                 {
                     ["contest_sn"] = sn,
                     ["contest_name"] = "Daily contest " + sn.Substring(1),
-                    ["total_prize"] = ContestBook.Prizes.Sum(),
+                    ["total_prize"] = ranking.Take(ContestBook.Prizes.Length).Select((x, i) => ContestBook.ContestPrize(sn, i + 1)).Sum(),   // the prizes of the places filled
                     ["total_win"] = ranking.Sum(x => x.Score),
                     ["top_player"] = ranking.Count > 0 ? TopPlayer(ranking[0].P) : new JsonObject { ["third_party_info"] = new JsonObject() },
                 };

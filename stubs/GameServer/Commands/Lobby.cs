@@ -253,10 +253,11 @@ namespace GameServer.Commands
 
         const int AdvertGemsBelow = 100;
 
-        /// <summary>Promo notices waiting for the player (decorations received, VIP level-ups), each shown once.</summary>
+        /// <summary>Promo notices waiting for the player (decorations received, VIP level-ups, contest awards), each shown once.</summary>
         static JsonObject Promos(Ctx c)
         {
             var p = c.P;
+            Contest.ContestBook.Settle(c.W, p);
             var list = new JsonArray();
             foreach (var promo in p.PendingPromos) list.Add(promo);
             p.PendingPromos.Clear();

@@ -412,7 +412,7 @@ namespace GameServer.Commands
         /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 gifts sent, 4 gifts received.</summary>
         static double Score(Player p, int sort, int range = 0) => sort switch
         {
-            5 => p.ContestPoints.GetValueOrDefault(range == 1 ? Contest.ContestBook.WeekSn(Contest.ContestBook.Week(Player.Today)) : Contest.ContestBook.DaySn(Player.Today)),
+            5 => p.ContestPoints.GetValueOrDefault(Contest.ContestBook.RangeSn(range)),
             1 => p.MaxSingleWin,
             2 => p.TotalWin,
             3 => p.TotalSendDeco,
@@ -430,6 +430,8 @@ namespace GameServer.Commands
             int skip = Math.Max(0, c.D.Int("skip")), limit = c.D.Int("limit", 50);
             if (!c.W.RanksShown.TryGetValue((sort, range), out var shown)) c.W.RanksShown[(sort, range)] = shown = new Dictionary<string, int>();
             var before = new Dictionary<string, int>(shown);
+            string contest = Contest.ContestBook.RangeSn(range);
+            var standing = Contest.ContestBook.PointRanking(c.W, contest);
             JsonObject Row(Player p, int rank)
             {
                 var row = p.PublicView();
@@ -439,7 +441,7 @@ namespace GameServer.Commands
                 row["rank_variation"] = before.TryGetValue(p.ArkId, out int was) ? was - rank : 0;   // places gained since the last answer
                 shown[p.ArkId] = rank;
                 row["today_deco_amount"] = p.TodayDecoAmount;
-                row["reward"] = new JsonObject { ["coin"] = rank <= 3 ? 100000 / rank : 0, ["ticket"] = rank <= 3 ? 10 : 0 };
+                row["reward"] = new JsonObject { ["coin"] = Contest.ContestBook.ContestPrize(contest, standing.FindIndex(x => x.P == p) + 1), ["ticket"] = 0 };   // what the contest's end pays the place
                 return row;
             }
             var list = Js.List(ranked.Skip(skip).Take(limit).Select((p, i) => (JsonNode)Row(p, skip + i + 1)));

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json.Nodes;
 using GameServer.Commands;
 
 namespace GameServer.Contest
@@ -121,5 +122,45 @@ namespace GameServer.Contest
         public static List<(Player P, double Score)> PointRanking(World w, string sn) =>
             w.Players.Values.Select(p => (p, p.ContestPoints.GetValueOrDefault(sn, -1))).Where(x => x.Item2 >= 0)
              .OrderByDescending(x => x.Item2).ThenBy(x => x.p.ArkId).Select(x => (x.p, x.Item2)).ToList();
+
+        /// <summary>The contest a GET_GLOBAL_RANK range names: this week's for range 1, else today's.</summary>
+        public static string RangeSn(int range) => range == 1 ? WeekSn(Week(Player.Today)) : DaySn(Player.Today);
+
+        /// <summary>A rank contest's prize for a place: the daily table, seven times it for a week's contest.</summary>
+        public static double ContestPrize(string sn, int rank) => rank >= 1 && rank <= Prizes.Length ? Prizes[rank - 1] * (sn.StartsWith("W") ? 7 : 1) : 0;
+
+        /// <summary>
+        /// The player's daily and weekly contests that have ended and are not settled: each pays its place's prize once,
+        /// with the award message (its place, prize and leaders) the lobby shows next.
+        /// </summary>
+        public static void Settle(World w, Player p)
+        {
+            string today = RangeSn(0), week = RangeSn(1);
+            foreach (var sn in p.ContestPoints.Keys.Where(sn => sn != today && sn != week && !p.ContestPaid.Contains(sn)).ToList())
+            {
+                p.ContestPaid.Add(sn);
+                var ranking = PointRanking(w, sn);
+                int rank = ranking.FindIndex(x => x.P == p) + 1;
+                double prize = ContestPrize(sn, rank);
+                if (prize <= 0) continue;
+                p.Balance += prize;
+                bool weekly = sn.StartsWith("W");
+                p.PendingPromos.Add(new JsonObject
+                {
+                    ["promo_id"] = (int)w.Serial(),
+                    ["view_type"] = weekly ? "RANK_REWARD_WEEKLY_CONTEST" : "RANK_REWARD_DAILY_CONTEST",
+                    ["promo_map"] = new JsonArray(),
+                    ["data"] = new JsonObject
+                    {
+                        ["title"] = weekly ? "Weekly contest" : "Daily contest",
+                        ["msg"] = "You placed " + rank + " in the " + (weekly ? "week's" : "day's") + " contest.",
+                        ["desc"] = prize.ToString("N0") + " coins",
+                        ["btn"] = "Collect",
+                        ["reward"] = new JsonObject { ["coin"] = prize },
+                        ["leader"] = Js.List(ranking.Take(3).Select(x => (JsonNode)x.P.PublicView())),
+                    },
+                });
+            }
+        }
     }
 }
