@@ -41,12 +41,19 @@ public static class BootScenes
         };
     }
 
-    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook.</summary>
+    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, update.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         // each with its OK button
         foreach (var box in new[] { "SystemMsg/TextMsg", "SystemMsg/NewsMsg" })
             prefabs.Add(box, "MsgButtonHandler").Build = go => go.GetComponent<MsgButtonHandler>().m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler");
+        // The update question (LOGIN's update_info, a client below the store's version): update, or not now.
+        prefabs.Add("SystemMsg/CouldUpdateAppMsg", "Msg2ButtonHandler").Build = go =>
+        {
+            var box = go.GetComponent<Msg2ButtonHandler>();
+            box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
+            box.m_NOButton = SceneParts.Button(go, "NO", go, "PushNOBtnUIEvent");
+        };
     }
 }

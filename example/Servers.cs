@@ -3,6 +3,7 @@
 // setting that the client (BaseFunc.st_sConfigKey) and the server (ServerOptions.ConfigKey) share.
 using System;
 using UnityEngine;
+using UnityEngine.Hosting;
 
 public static partial class Program
 {
@@ -17,6 +18,9 @@ public static partial class Program
         {
             ConfigKey = ConfigKey,
             GameAssembly = typeof(NetworkConnt).Assembly,
+            // the store's latest version and the servers' maintenance (CASINO_LATEST_VERSION, CASINO_MAINTENANCE=1)
+            LatestVersion = Environment.GetEnvironmentVariable("CASINO_LATEST_VERSION") ?? Host.Version,
+            Maintenance = Environment.GetEnvironmentVariable("CASINO_MAINTENANCE") == "1",
             Log = line => Debug.Log("[server] " + line),
         });
     }

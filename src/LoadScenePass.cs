@@ -49,6 +49,7 @@ public class LoadScenePass : MonoBehaviour
 
     private bool m_bIsShouldShowUpdateAppMsg;
     private bool m_bIsMustBeUpdate;
+    private static bool st_bIsMaintainMsgShown;
 
     private static LoginType st_nowLoginType = LoginType.Default;
     private bool m_bIsShouldShowLoginFailMsg;
@@ -988,6 +989,14 @@ public class LoadScenePass : MonoBehaviour
                     SystemMessageControl.SystemUpdateAppMsgShow(MsgPanel.gameObject, false, Txt.New_update_is_available_CouldUpdate);
                 }
             }
+        }
+
+        // The servers' maintenance notice (announce_status.sc) is shown once a run; the lobby waits while it is up.
+        if (!st_bIsMaintainMsgShown && AnnounceCtrl.Instance.m_Status == AnnounceStatus.Maintain && MsgPanel != null)
+        {
+            st_bIsMaintainMsgShown = true;
+            AnnounceMsg vMaintainMsg = AnnounceCtrl.Instance.m_MaintainMsg;
+            SystemMessageControl.SystemMsgShow(MsgPanel.gameObject, SystemMessageControl.MsgKind.StringMsg, vMaintainMsg.sContent, PushBtnEventType.NONE, vMaintainMsg.sTopic, vMaintainMsg.sBtnText);
         }
 
         // Escape is handled only while the reconnect message is visible.

@@ -65,7 +65,7 @@ public static class GameFixture
                     if (type == LogType.Exception && !string.IsNullOrEmpty(stack)) message += "\n" + stack;
                     lock (Log) Log.Add(new KeyValuePair<LogType, string>(type, message));
                 };
-                s_server = GameServer.Server.Start(new GameServer.ServerOptions { ConfigKey = Program.ConfigKey, Seed = 1, GameAssembly = typeof(NetworkConnt).Assembly });
+                s_server = GameServer.Server.Start(new GameServer.ServerOptions { ConfigKey = Program.ConfigKey, Seed = 1, GameAssembly = typeof(NetworkConnt).Assembly, LatestVersion = Host.Version });
                 Host.BeforeBoot += () => Program.PointServersAt(s_server, "127.0.0.1");
             }
             return s_server;

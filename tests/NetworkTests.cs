@@ -26,6 +26,23 @@ public class NetworkTests
         Assert.True(GameFixture.InLobby());
     }
 
+    [Fact]
+    public void A_client_older_than_the_stores_version_is_asked_to_update_and_not_now_goes_on_to_the_lobby()
+    {
+        string version = Host.Version;
+        Host.Version = "0.9.0";      // below the store's latest version, the server's setting
+        try
+        {
+            GameFixture.StartBoot("old-client-device");
+            string asked = MultLang.GetText(Txt.New_update_is_available_CouldUpdate);
+            Msg2ButtonHandler box = null;
+            Assert.True(Host.RunUntil(() => (box = UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>().FirstOrDefault(b => b.m_ContentText.text == asked)) != null, 30f), "no update message");
+            Assert.True(UICamera.Click(box.m_NOButton));
+            Assert.True(Host.RunUntil(GameFixture.InLobby, 60f), "the lobby did not open");
+        }
+        finally { Host.Version = version; }
+    }
+
     // ------------------------------------------------------------------ P2 login
 
     [Fact]

@@ -26,6 +26,12 @@ namespace GameServer
         /// <summary>Coins a new player starts with.</summary>
         public double StartBalance { get; set; } = 500000;
 
+        /// <summary>The app version the store offers (announce_status.sc's and LOGIN's update_info); a client below it is asked to update. Null offers none.</summary>
+        public string LatestVersion { get; set; }
+
+        /// <summary>The servers are down for maintenance: announce_status.sc's status says so (2) with its message.</summary>
+        public bool Maintenance { get; set; }
+
         /// <summary>Receives one line per answered request (config file, Ark endpoint, command with its status).</summary>
         public Action<string> Log { get; set; }
 

@@ -83,6 +83,8 @@ namespace GameServer.Commands
                 ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep },
                 ["feedback_url"] = c.W.BaseUrl + "patch/web/feedback",
                 ["feedback_unread_num_url"] = c.W.BaseUrl + "patch/web/feedback_unread/{0}",
+                // the store's latest version (a setting): the client below it is asked to update
+                ["update_info"] = new JsonObject { ["isEnable"] = c.W.Options.LatestVersion == null ? 0 : 1, ["current"] = c.W.Options.LatestVersion, ["miniRequest"] = string.Empty, ["installUrl"] = c.W.BaseUrl + "download" },
             });
         }
 

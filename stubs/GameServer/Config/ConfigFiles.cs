@@ -73,9 +73,10 @@ namespace GameServer.Config
             string patch = _world.BaseUrl + "patch";
             return new JsonObject
             {
-                ["status"] = 0,
+                ["status"] = _world.Options.Maintenance ? 2 : 0,
                 ["normal_msg"] = Msg("Welcome", "Have fun."),
                 ["maintain_msg"] = Msg("Maintenance", "The servers are being updated."),
+                ["update_info"] = new JsonObject { ["google_play"] = new JsonObject { ["suggest"] = _world.Options.LatestVersion, ["miniRequest"] = string.Empty } },
                 ["download_link"] = _world.BaseUrl + "download",
                 ["del_assetbundle_info_link"] = _world.BaseUrl + "patch/info/assetbundle",
                 ["coupon_website_link"] = _world.BaseUrl + "patch/web/coupon",
