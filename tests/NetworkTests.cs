@@ -160,6 +160,21 @@ public class NetworkTests
         Assert.True(SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject.name.StartsWith("ExitAppMsg"), GameFixture.LastLines(5));
     }
 
+    // ------------------------------------------------------------------ P6 country flag
+
+    [Fact]
+    public void A_device_in_Japan_gets_the_flag_of_Japan()
+    {
+        string country = Device.AndroidActivity.Country;
+        Device.AndroidActivity.Country = "JP";      // the country the device reports at login
+        try
+        {
+            GameFixture.Boot();
+            Assert.Equal(FlagCtrl.Instance.GetFlagNameByCode("JP"), LobbyTests.OpenContest().m_RaceItem.m_FlagUISprite.spriteName);
+        }
+        finally { Device.AndroidActivity.Country = country; }
+    }
+
     // ------------------------------------------------------------------ P8 telemetry and logs
 
     [Fact]
