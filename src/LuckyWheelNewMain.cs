@@ -46,11 +46,6 @@ public class LuckyWheelNewMain : MonoBehaviour
     private int m_iWinIndex = -1;
     private int m_iWin;
 
-    public bool IsSpinning
-    {
-        get { return m_bSpinning; }
-    }
-
     /// <summary>The index of the chosen bet in m_sBet, kept inside the list.</summary>
     public int SelectBet
     {

@@ -28,11 +28,6 @@ public class MsgButtonHandler : MonoBehaviour
         get { return m_PushBtnEventType; }
     }
 
-    public string PromoID
-    {
-        get { return m_PromoData != null ? m_PromoData.m_sPromoID : string.Empty; }
-    }
-
     public void setPushBtnEventType(PushBtnEventType vPushBtnEventType)
     {
         m_PushBtnEventType = vPushBtnEventType;

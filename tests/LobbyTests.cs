@@ -137,20 +137,22 @@ public class LobbyTests
     [Fact]
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
-        GameFixture.Boot();
+        var server = GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
         int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
 
+        // The wheel has stopped when its slice lights up.
         Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && wheel.m_Disks.Any(d => d.m_light.activeSelf), 15f), "the wheel did not stop");
         var lit = wheel.m_Disks.Where(d => d.m_light.activeSelf).ToArray();
         Assert.Single(lit);
         // A gem slice pays gems (the bet was paid in gems), a coin slice pays coins.
         int gemWin = lit[0].awardType == LuckyWheelDisk.AwardType.MEDIUM ? lit[0].awardPrice : 0;
         Assert.Equal(gems - bet + gemWin, PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 
     [Fact]

@@ -165,7 +165,9 @@ public class NetworkTests
         // The lobby shows the server's pop-ups (its news and adverts) one at a time, in the order their replies arrive.
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 10f), "no news shown");
         var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-        Assert.Contains(box.PromoID, new[] { "welcome", "adv_gems", "low_balance_deal" });
+        // The news box, shown once the server's pop-ups had come.
+        Assert.StartsWith("NewsMsg", box.name);
+        Assert.True(GameFixture.Answered("GET_POPUP_INFO", 0) || GameFixture.Answered("GET_ADV_INFO", 0));
 
         Assert.True(UICamera.Click(box.m_OKButton));
         Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
