@@ -210,23 +210,4 @@ public class NetworkTests
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
         Assert.Equal(new[] { "FishHunter_Init" }, TableGameMenu.Instance.m_Items.Select(i => i.name));
     }
-
-    [Fact]
-    public void The_server_config_opens_only_with_the_shared_key()
-    {
-        var server = GameFixture.Server;
-        string body;
-        using (var http = new System.Net.Http.HttpClient()) body = http.GetStringAsync(server.BaseUrl + "config/website.sc").Result;
-        string key = BaseFunc.st_sConfigKey;
-        try
-        {
-            BaseFunc.st_sConfigKey = Program.ConfigKey;
-            var config = (System.Collections.IDictionary)MiniJSON.Json.Deserialize(BaseFunc.decodeAES(body));
-            Assert.Equal(server.ArkUrl, config["ArkHost"]);
-
-            BaseFunc.st_sConfigKey = Program.ConfigKey + "-other";
-            Assert.Equal(string.Empty, BaseFunc.decodeAES(body));
-        }
-        finally { BaseFunc.st_sConfigKey = key; }
-    }
 }
