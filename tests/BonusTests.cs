@@ -146,7 +146,7 @@ public class BonusTests
         double balance = EnterBonus(26);
         GladiatorBgResultBoard board = null;
         Pick<GladiatorBgChoiceBtn>(b => b.gameObject, () => (board = UnityEngine.Object.FindObjectOfType<GladiatorBgResultBoard>()) != null && board.m_TotalWin.text != "", 1f);
-        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        double win = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - balance;     // what the server paid
         Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
         TapResultBackToMainGame(board.transform.Find("Start").gameObject, balance, win);
     }
@@ -163,7 +163,7 @@ public class BonusTests
             return UnityEngine.Object.FindObjectsOfType<ThreePigsBgChoiceBtn>()
                 .Where(b => suit.m_Stages[b.m_iStage].m_CanSelectMarks[b.m_iChoiceNum].activeInHierarchy).Select(b => b.gameObject);
         }, () => (result = UnityEngine.Object.FindObjectOfType<ThreePigsBgResultControl>()) != null && result.m_objResultTable.activeSelf, 1f);
-        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        double win = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - balance;     // what the server paid
         Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
         TapResultBackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
     }

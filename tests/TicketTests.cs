@@ -444,17 +444,25 @@ public class TicketTests
     public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
     {
         GameFixture.Boot();
-        var go = new GameObject("Video");
-        go.SetActive(false);
-        var video = go.AddComponent<MainGameVideoDownloader>();
-        video.m_sGameName = "Game47";
-        video.m_sVideoList = new[] { "intro.mp4", "bigwin.mp4" };
-        go.SetActive(true);
+        string[] clips = { "intro.mp4", "bigwin.mp4" };
         string folder = Path.Combine(Application.persistentDataPath, "Video", "Game47");
+        MainGameVideoDownloader video = null;
+        for (int visit = 0; visit < 2; visit++)     // placed in the main game, and again on the next visit
+        {
+            var go = new GameObject("Video");
+            go.SetActive(false);
+            video = go.AddComponent<MainGameVideoDownloader>();
+            video.m_sGameName = "Game47";
+            video.m_sVideoList = clips;
+            go.SetActive(true);
+            Assert.True(Host.RunUntil(() => clips.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
+            Host.Run(1f);
+        }
+        // The server was asked for each clip once.
+        foreach (string clip in clips)
+            Assert.Single(GameFixture.Requests(), r => r == "GET /patch/Video/Game47/" + clip + " 200");
 
-        Assert.True(Host.RunUntil(() => video.m_sVideoList.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
         video.PlayVideo("intro.mp4");
-
         Assert.Equal(Application.persistentDataPath + "/Video/Game47/intro.mp4", Host.MoviesPlayed.Last());
     }
 
