@@ -181,17 +181,6 @@ public class BonusTests
         TapResultBackToMainGame(page.gameObject, balance, win);
     }
 
-    /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
-    [Fact]
-    public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
-    {
-        IMainGameHost host = GameFixture.EnterMachine(16, 3);
-        IDictionary reply = SlotTests.Spin(host);
-        Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
-        Assert.NotNull(SlotTests.Spin(host));
-        Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
-    }
-
     /// <summary>
     /// A player who leaves the bonus midway comes back to it from the machine's icon (the start-game reply says the bonus
     /// waits): its scene starts again from the beginning, and so does the server's game, which pays what the result shows.

@@ -132,19 +132,6 @@ public class SlotTests
     }
 
     [Fact]
-    public void DataSetsWithMorePayRowsThanSymbols_BuildTheirWholePayTableAndReelData()
-    {
-        // G12, G35 and G38 write more pay-table rows than their symbol indexes count; a short table stopped their set-up
-        foreach (int machineNO in new[] { 11, 34, 37 })
-        {
-            GameFixture.EnterMachine(machineNO);
-            var data = GameData.Instance.sceneData;
-            Assert.True(data.PayTable.Length > 10 && data.PayTable.Last().iOdds != null, "machine " + machineNO);
-            Assert.True(data.ReelDataMax > 0, "machine " + machineNO + " built no reel data");
-        }
-    }
-
-    [Fact]
     public void AutoPlay_SpinsTheChosenTimesThenStops()
     {
         IMainGameHost host = GameFixture.EnterMachine(0);

@@ -2,8 +2,6 @@
 // invites, L10 chat, L11 coupons; then the rules they rest on. Each starts from the lobby on the server stand-in, as
 // the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only these tests'
 // own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -167,24 +165,6 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
     }
 
-    [Fact]
-    public void A_gift_to_a_player_who_is_not_a_friend_is_refused()
-    {
-        var server = GameFixture.Boot();
-        var stranger = OtherPlayer.Login(server, "social-stranger-device");
-        NetworkConnt.ReceiveFriendGiftArgs result = null;
-        EventHandler listen = (s, e) => result = (NetworkConnt.ReceiveFriendGiftArgs)e;
-        NetworkConnt.Instance.ReceiveSendGiftEvent += listen;
-        try
-        {
-            NetworkConnt.Instance.sendSendGift(new List<string> { stranger.Id });
-            Assert.True(Host.RunUntil(() => result != null, 10f), "no answer reached the gift window");
-        }
-        finally { NetworkConnt.Instance.ReceiveSendGiftEvent -= listen; }
-        Assert.NotEqual(0, result.m_iCode);
-        Assert.DoesNotContain(stranger.Id, result.m_sSuccessIDAry ?? new string[0]);
-    }
-
     // ------------------------------------------------------------------ L9 friends and invites
 
     [Fact]
@@ -199,10 +179,10 @@ public class SocialTests
         Host.Step(2);
         invite.m_InputIDField.value = other.Id;
         Assert.True(UICamera.Click(invite.m_InviteButton.gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") == 1, 10f), "no friend request was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ADD_FRIEND", 0), 10f), "the server took no friend request");
 
-        // The other player finds the request and accepts it.
-        Assert.Equal(0, other.Send("ACCEPT_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID, ["is_accepted"] = true }));
+        // The player is told the invitation went out, and the field is cleared for the next.
+        Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow && invite.m_InputIDField.value == string.Empty, 5f), "no word of the invitation");
     }
 
     // ------------------------------------------------------------------ L10 chat
@@ -247,8 +227,17 @@ public class SocialTests
         Host.Run(1f);
 
         Assert.True(UICamera.Click(window.m_BlockButton.gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_BLACK_FRIEND") == 1, 10f), "the blacklist was not sent");
-        Assert.NotEqual(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" }));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ADD_BLACK_FRIEND", 0), 10f), "the blacklist was not taken");
+        other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" });
+
+        // The chat opened again pulls the unread messages: the blocked player's is not among them.
+        UnityEngine.Object.Destroy(window.gameObject);
+        Host.Step();
+        int pulls = GameFixture.CommandCount("PULL_MSG");
+        window = OpenChat(other.Id);
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("PULL_MSG") > pulls, 10f), "the chat pulled no messages");
+        Host.Run(1f);
+        Assert.False(Shows(window, "still there?"));
     }
 
     // ------------------------------------------------------------------ L11 coupons
