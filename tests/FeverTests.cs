@@ -145,16 +145,10 @@ public class FeverTests
     }
 
     [Fact]
-    public void G21_Aladdin_FeverCardPickedByTapIsTheFreeSpinsExpandingSymbol()
-    {
-        // The class opens the first box itself; the player taps a card of the nine once they are shown.
-        RunFever(20, Taps(() => Fever<AladdinFeverCore>().m_AladdinScatterCardManager.m_ScatterCardObjList[4]), true);
-    }
-
-    [Fact]
     public void G21_Aladdin_FreeSpinsRunTheirCountAndShowThePickedCardOverTheCellsItTurns()
     {
-        // The fever's stage 3 (AladdinFreeSpinManager): once the card is picked, the server makes the first free spin
+        // The G21 fever (its class opens the first box itself; the player taps a card of the nine once they are shown) and
+        // its stage 3 (AladdinFreeSpinManager): once the card is picked, the server makes the first free spin
         // turn cells; the picked card shows over each of them, then stands on the main reels (card code + 20) until the
         // next spin. Every free spin is asked for and answered, to the last, before the total is handed back.
         var answers = new List<Dictionary<int, object>>();

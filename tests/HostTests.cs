@@ -1,6 +1,6 @@
 // The main-game host's hand-offs (issue "the main-game host"): free spins counted and run from the server's game state
-// without a bet, a feature that gets the main game back, and a fever the server keeps pending resumed when the machine is
-// entered again. Each enters its machine from the lobby by a tap and forces the round with the server stand-in's hook.
+// without a bet (a feature's hand-back is in FeatureTests, a resumed fever in FeverTests). The machine is entered from
+// the lobby by a tap and the round forced with the server stand-in's hook.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,21 +15,6 @@ public class HostTests
     static IDictionary State(IDictionary reply)
     {
         return (IDictionary)reply["game_state"];
-    }
-
-    [Fact]
-    public void Feature_GetsTheMainGameBack_AndTheNextSpinRuns()
-    {
-        IMainGameHost host = GameFixture.EnterMachine(19, 1);     // G20 WildWedding
-        Wedding_FeatureRemote feature = UnityEngine.Object.FindObjectOfType<Wedding_FeatureRemote>();
-        IDictionary reply = SlotTests.Spin(host);
-        Assert.True(reply.Contains("feature_map"), "the server started no feature");
-        // the wedding waits in its end for the main game to take control back, and only then ends
-        Assert.True(feature.IsMainControlBack);
-        Assert.True(feature.IsEnding);
-        Assert.False(feature.IsPlaying);
-        Assert.Equal(Convert.ToDouble(reply["balance"]), PlayerData.Instance.m_dMoneyNum);
-        SlotTests.Spin(host);
     }
 
     [Fact]
@@ -63,21 +48,5 @@ public class HostTests
         Assert.Equal(Convert.ToDouble(State(last)["free_total_win"]), GameData.Instance.WinNum);
         Assert.Equal(NewAwardProcessCtrl.PlayMode.Normal, NewAwardProcessCtrl.Instance.GameMode);
         Assert.True(GameObject.Find("InputHandler").GetComponent<InputHandler>().IsButtonOn());
-    }
-
-    [Fact]
-    public void PendingFever_IsResumed_OnEnteringTheMachineAgain()
-    {
-        const int machine = 25;     // G26 ChineseNewYear
-        GameFixture.EnterMachine(machine, 4);
-        Assert.Equal(1, Convert.ToInt32(State(SlotTests.TapSpin())["is_fever"]));
-
-        // The player leaves before the fever is played: a new login, and a tap on the machine's icon again.
-        GameFixture.BootToLobby(Host.DeviceId, true);
-        GameFixture.TapMachineIcon(machine);
-        IMainGameHost host = GameFixture.WaitForMainGame(h => h.IsFeverProccess(), "the fever was not resumed");
-        Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 120f), "the resumed fever did not end; " + GameFixture.LastLines(10));
-        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
-        Assert.Equal(0, Convert.ToInt32(State(SlotTests.Spin(host))["is_fever"]));
     }
 }
