@@ -248,20 +248,25 @@ public class LobbyTests
 
     // ------------------------------------------------------------------ L6 rotary prize wheel
 
-    [Fact]
-    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    /// <summary>A paid purchase whose result is closed: the prize wheel its commit offered opens; the wheel's view.</summary>
+    internal static RotaryRightUICtrl PrizeWheelAfterAPurchase(GameServer.Server server)
     {
-        var server = GameFixture.Boot();
-        string me = PlayerData.Instance.m_sAutoID;
         BuyPaid(server, "0.99");
         VpObtainedMsg result = null;
         Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
                                         && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
         Assert.True(UICamera.Click(result.m_OkBtn));
-
-        // The purchase's commit offered the wheel: it opens when the result is closed.
         RotaryRightUICtrl view = null;
         Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
+        return view;
+    }
+
+    [Fact]
+    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        RotaryRightUICtrl view = PrizeWheelAfterAPurchase(server);
         double before = server.BalanceOf(me).Value;
         GameFixture.PaidPurchase(server, "spec9.99", view.m_SpinBtn.gameObject);
 

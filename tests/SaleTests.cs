@@ -25,14 +25,7 @@ public class SaleTests
     public void A_prize_wheel_closed_unbought_offers_its_resale_which_buys_its_coins()
     {
         var server = GameFixture.Boot();
-        LobbyTests.BuyPaid(server, "0.99");
-        VpObtainedMsg result = null;
-        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
-                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
-        Assert.True(UICamera.Click(result.m_OkBtn));
-        RotaryRightUICtrl view = null;
-        Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
-
+        RotaryRightUICtrl view = LobbyTests.PrizeWheelAfterAPurchase(server);
         Assert.True(UICamera.Click(view.m_CloseBtn.gameObject));
         var bar = ShowUIManager.Instance.GetTopbarCtrl();
         Assert.True(Host.RunUntil(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.Resale_Lucky_Wheel, 5f), "no resale page");
