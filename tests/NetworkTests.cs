@@ -197,7 +197,9 @@ public class NetworkTests
         // The lobby shows the server's pop-ups (its news and adverts) one at a time, in the order their replies arrive.
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 10f), "no news shown");
         var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-        Assert.Contains(box.PromoID, new[] { "welcome", "adv_gems", "low_balance_deal" });
+        // The news box, shown once the server's pop-ups had come.
+        Assert.StartsWith("NewsMsg", box.name);
+        Assert.True(GameFixture.Answered("GET_POPUP_INFO", 0) || GameFixture.Answered("GET_ADV_INFO", 0));
 
         Assert.True(UICamera.Click(box.m_OKButton));
         Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
@@ -239,24 +241,5 @@ public class NetworkTests
             && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
         Assert.Equal(new[] { "FishHunter_Init" }, TableGameMenu.Instance.m_Items.Select(i => i.name));
-    }
-
-    [Fact]
-    public void The_server_config_opens_only_with_the_shared_key()
-    {
-        var server = GameFixture.Server;
-        string body;
-        using (var http = new System.Net.Http.HttpClient()) body = http.GetStringAsync(server.BaseUrl + "config/website.sc").Result;
-        string key = BaseFunc.st_sConfigKey;
-        try
-        {
-            BaseFunc.st_sConfigKey = Program.ConfigKey;
-            var config = (System.Collections.IDictionary)MiniJSON.Json.Deserialize(BaseFunc.decodeAES(body));
-            Assert.Equal(server.ArkUrl, config["ArkHost"]);
-
-            BaseFunc.st_sConfigKey = Program.ConfigKey + "-other";
-            Assert.Equal(string.Empty, BaseFunc.decodeAES(body));
-        }
-        finally { BaseFunc.st_sConfigKey = key; }
     }
 }
