@@ -170,9 +170,15 @@ public class NetworkTests
         try
         {
             GameFixture.Boot();
+            DeviceInformation.Init();                // the device's facts, read once a run, as a device starting in Japan reads them
+            GameFixture.BootToLobby(Host.DeviceId, true);
             Assert.Equal(FlagCtrl.Instance.GetFlagNameByCode("JP"), LobbyTests.OpenContest().m_RaceItem.m_FlagUISprite.spriteName);
         }
-        finally { Device.AndroidActivity.Country = country; }
+        finally
+        {
+            Device.AndroidActivity.Country = country;
+            DeviceInformation.Init();
+        }
     }
 
     // ------------------------------------------------------------------ P8 telemetry and logs
