@@ -109,6 +109,11 @@ public static class LobbyScenes
                 items.SetValue(item, i);
             }
             Set(page, "SaleItems", items);
+            // its close button (UIButton.onClick → FlashSalePage.CloseBtnClicked, a voluntary close)
+            var close = Child(go, "CloseBtn");
+            AddC(close, "UnityEngine.BoxCollider");
+            EventDelegate.Add(close.AddComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)page, "CloseBtnClicked"));
+            Set(page, "CloseBtn", close);
         };
         // The honor roll's list of winners (the bar rolls two copies): the ranking's title and three winners, each with
         // its name, flag and picture, tapped for the winner's profile.
@@ -277,6 +282,13 @@ public static class LobbyScenes
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        // The super deal's button, plain or in its rush-sale face (limited stock), opens the flash sale page again.
+        var deal = (Component)Get(Root(scene, "FlashSaleCtrl"), "m_superDealBtnCtrl");
+        foreach (var face in new[] { (GameObject)Get(deal, "ButtonObj"), ((Component)Get(deal, "RushSaleBG")).gameObject })
+        {
+            AddC(face, "UnityEngine.BoxCollider");
+            EventDelegate.Add(face.AddComponent<UIButton>().onClick, () => topBar.GetComponent<TopBarControl>().ShowFlashSaleUI(true));
+        }
         var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
         if (giftBar != null) UnityEngine.Object.DestroyImmediate(giftBar.gameObject);

@@ -63,6 +63,28 @@ public class SaleTests
     }
 
     [Fact]
+    public void The_flash_sale_page_closes_by_its_button_the_super_deal_opens_it_again_and_once_closed_the_lobbys_buttons_answer()
+    {
+        GameFixture.Boot();
+        var page = FlashSalePageShown();
+        Assert.True(LobbyHost.Instance.GetIsSomethingShowInFront());
+        for (int open = 0; open < 2; open++)
+        {
+            Assert.True(Host.RunUntil(() => page.m_FlashSaleInfo != null && page.CloseBtn.activeInHierarchy, 10f), "no close button");   // once the page has its sale
+            Assert.True(UICamera.Click(page.CloseBtn));
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<FlashSalePage>() == null, 5f), "the sale page stayed");
+            if (open == 1) break;
+            // the super deal's button (its rush-sale face while the stock is limited) shows the sale again
+            var deal = Object.FindObjectOfType<SuperDealBtnCtrl>();
+            Assert.True(UICamera.Click(deal.ButtonObj.activeInHierarchy ? deal.ButtonObj : deal.RushSaleBG.gameObject));
+            Assert.True(Host.RunUntil(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 5f), "the super deal did not show the sale");
+        }
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("ToolButton").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ToolPanelUI>() != null, 5f), "the settings button did not answer");
+    }
+
+    [Fact]
     public void A_sale_bought_this_hour_has_one_less_left_and_the_next_hours_sale_is_full()
     {
         var server = GameFixture.Boot();

@@ -5,35 +5,56 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>A callback kept in a list (onClick, onFinished, onChange...), run once or every time.</summary>
+/// <summary>
+/// A callback kept in a list (onClick, onFinished, onChange...), run once or every time. A scene file keeps it as a
+/// script and the name of its method (its parameters left at their defaults), which a copy of the object points at its
+/// own copy of the script; a callback set from code is not kept.
+/// </summary>
+[System.Serializable]
 public class EventDelegate
 {
     public delegate void Callback();
 
     public bool oneShot;
-    Callback mCallback;
+    [System.NonSerialized] Callback mCallback;
+    [SerializeField] MonoBehaviour mTarget;
+    [SerializeField] string mMethodName;
 
     public EventDelegate() { }
     public EventDelegate(Callback call) { mCallback = call; }
+    public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-    public bool isValid { get { return mCallback != null; } }
+    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
 
     public void Set(Callback call) { mCallback = call; }
 
     /// <summary>Runs the callback, unless it belongs to a destroyed component.</summary>
     public bool Execute()
     {
-        if (mCallback == null) return false;
+        if (mCallback == null) return ExecuteNamed();
         var owner = mCallback.Target as Object;
         if (!(owner is null) && owner == null) return false;
         mCallback();
         return true;
     }
 
+    bool ExecuteNamed()
+    {
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName)) return false;
+        var method = mTarget.GetType().GetMethod(mMethodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+        if (method == null) return false;
+        var args = System.Array.ConvertAll(method.GetParameters(), p => p.HasDefaultValue ? p.DefaultValue
+            : p.ParameterType.IsValueType ? System.Activator.CreateInstance(p.ParameterType) : null);
+        try { method.Invoke(mTarget, args); }
+        catch (System.Reflection.TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        return true;
+    }
+
     public override bool Equals(object obj)
     {
         if (obj is Callback cb) return mCallback != null && mCallback.Equals(cb);
-        if (obj is EventDelegate ed) return ReferenceEquals(this, ed) || (mCallback != null && mCallback.Equals(ed.mCallback));
+        if (obj is EventDelegate ed) return ReferenceEquals(this, ed) || (mCallback != null && mCallback.Equals(ed.mCallback))
+            || (mCallback == null && ed.mCallback == null && mTarget != null && mTarget == ed.mTarget && mMethodName == ed.mMethodName);
         return false;
     }
 
@@ -79,7 +100,7 @@ public class EventDelegate
         if (list == null || ev == null) return;
         foreach (EventDelegate d in list)
             if (d != null && d.Equals(ev)) return;
-        var copy = new EventDelegate(ev.mCallback) { oneShot = oneShot };
+        var copy = new EventDelegate(ev.mCallback) { oneShot = oneShot, mTarget = ev.mTarget, mMethodName = ev.mMethodName };
         list.Add(copy);
     }
 
