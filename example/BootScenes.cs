@@ -41,12 +41,31 @@ public static class BootScenes
         };
     }
 
-    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook.</summary>
+    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, web page.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         // each with its OK button
         foreach (var box in new[] { "SystemMsg/TextMsg", "SystemMsg/NewsMsg" })
             prefabs.Add(box, "MsgButtonHandler").Build = go => go.GetComponent<MsgButtonHandler>().m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
-        prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler");
+        // its title and its guest, Facebook, Twitter, WeChat and close buttons
+        prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler").Build = go =>
+        {
+            var box = go.GetComponent<GuestOrFacebookButtonHandler>();
+            box.m_TopicText = SceneParts.Child(go, "Title").AddComponent<UILabel>();
+            box.m_NOButton = SceneParts.Button(go, "GuestButton", go, "PushNOBtnUIEvent");
+            box.m_OKButton = SceneParts.Button(go, "FacebookButton", go, "PushOKBtnUIEvent");
+            box.m_TwitterButton = SceneParts.Button(go, "TwitterButton", go, "PushTwitterBtnUIEvent").AddComponent<UIButton>();
+            box.m_WeChatButton = SceneParts.Button(go, "WeChatButton", go, "PushWeChatBtnUIEvent").AddComponent<UIButton>();
+            box.m_CloseButton = SceneParts.Button(go, "CloseButton", go, "ClickCloseButton");
+        };
+        // The back key's question whether to leave the app, with its OK and NO buttons.
+        prefabs.Add("SystemMsg/ExitAppMsg", "Msg2ButtonHandler").Build = go =>
+        {
+            var box = go.GetComponent<Msg2ButtonHandler>();
+            box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
+            box.m_NOButton = SceneParts.Button(go, "NO", go, "PushNOBtnUIEvent");
+        };
+        // The in-app web page (the native web view over the game), closed by its button.
+        prefabs.Add("SystemMsg/WebWindow_Msg", "WebWindowMsg").Build = go => SceneParts.Button(go, "CloseButton", go, "CloseButton");
     }
 }

@@ -2,7 +2,8 @@
 // field values by name, so the rows may name classes whose files are not in the build yet): the lobby's audio
 // (MainGameAudioManager, whose music source loops and plays on awake; its clip is a blank placeholder), the social
 // starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI), and the settings panel prefab that
-// the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons and its Twitter and WeChat sign-in buttons).
+// the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its Facebook, Twitter and WeChat sign-in
+// buttons and its sound switch).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -20,15 +21,21 @@ public static class PlatformScenes
         prefabs.Add("ToolPanel_NEW", "ToolPanelUI").Build = ToolPanel;
     }
 
-    /// <summary>The settings panel's language buttons, each sending its choice to the panel, and its Twitter and WeChat sign-in buttons.</summary>
+    /// <summary>The settings panel's language buttons, each sending its choice to the panel, its Facebook, Twitter and WeChat
+    /// sign-in buttons and its sound switch.</summary>
     static void ToolPanel(GameObject panel)
     {
         var ui = panel.GetComponent("ToolPanelUI");
-        foreach (var site in new[] { "Twitter", "WeChat" })
+        foreach (var site in new[] { "Facebook", "Twitter", "WeChat" })
         {
             var button = Button(panel, site + "Button", panel, "On" + site + "ButtonClick");
             Set(ui, "m_" + site + "Button", AddC(button, "UIMultiStateButton"));
         }
+        var sound = AddC(Child(panel, "MusicSwitch"), "UIDragSwitch");
+        AddC(sound.gameObject, "UnityEngine.BoxCollider");
+        Set(sound, "eventReceiver", panel);
+        Set(sound, "functionName", "OnMusicSwitchMove");
+        Set(ui, "m_MusicSwitch", sound);
         foreach (var b in new[] { "EN", "JP:JA", "CHT", "ES", "CHS" })
         {
             var p = b.Split(':');

@@ -178,6 +178,7 @@ public class IGSIDLogin : MonoBehaviour {
 				PlayerData.Instance.m_sDALVEREXEmail = m_ArkClient.account ;
 				PlayerData.Instance.m_sIGSPW = m_ArkClient.password ;
 				PlayerData.Instance.m_sDALVEREXToken = sDALVEREX_Toekn ;
+				PlayerData.Instance.m_bIsDALVEREXLogin = true ;
 
 				// save DALVEREX user data
 				if( LoginData.Instance != null ){

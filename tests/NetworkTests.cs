@@ -50,7 +50,7 @@ public class NetworkTests
         string guest = PlayerData.Instance.m_sAutoID;
         int logins = GameFixture.CommandCount("LOGIN");
 
-        SocialFriend.Instance.LoginFB();     // the settings panel's Facebook button
+        Assert.True(UICamera.Click(OpenSettings().m_FacebookButton.gameObject));
         Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(guest, PlayerData.Instance.m_sAutoID);
         Assert.Contains(PlayerData.Instance.m_sAutoID, server.PlayerIds);
@@ -111,6 +111,28 @@ public class NetworkTests
         Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sIGSID);
         Assert.Equal(email, PlayerData.Instance.m_sDALVEREXEmail);
+        // the company account is the login in force, and the next launch's (LoginData's saved network)
+        Assert.True(PlayerData.Instance.m_bIsDALVEREXLogin);
+        Assert.Equal(dalverex.ark.SocialNetworks.DALVEREX, LoginData.Instance.GetLastConnectType());
+    }
+
+    [Fact]
+    public void After_a_failed_login_the_login_choice_names_the_failure_and_its_guest_button_logs_the_guest_in_again()
+    {
+        GameFixture.Boot();
+        string guest = PlayerData.Instance.m_sAutoID;
+        int logins = GameFixture.CommandCount("LOGIN");
+        NetworkConnt.Instance.SetLoginFailMsg(true);
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login pop-up");
+        Host.Step();
+        Assert.Equal(MultLang.GetText(Txt.Login_Error), popup.m_TopicText.text);
+        Assert.NotEqual(string.Empty, popup.m_TopicText.text);
+
+        Assert.True(UICamera.Click(popup.m_NOButton));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>());
+        Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
     }
 
     // ------------------------------------------------------------------ P5 resume and reconnect
@@ -141,6 +163,27 @@ public class NetworkTests
         try { Host.Step(2); }
         finally { Host.KeysHeld.Clear(); }
         Assert.True(SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject.name.StartsWith("ExitAppMsg"), GameFixture.LastLines(5));
+
+        // No: the question closes and the lobby goes on.
+        Assert.True(UICamera.Click(SystemMessageControl.MsgGameObject.GetComponent<Msg2ButtonHandler>().m_NOButton));
+        Assert.True(Host.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>().Any(m => m.name.StartsWith("ExitAppMsg")), 5f), "the exit question stayed");
+        Assert.True(GameFixture.InLobby());
+    }
+
+    // ------------------------------------------------------------------ P7 audio
+
+    [Fact]
+    public void The_settings_sound_switch_stops_the_lobby_music_and_starts_it_again()
+    {
+        GameFixture.Boot();
+        var music = MainGameAudioManager.Instance.LobbyBgAudio;
+        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
+        var sound = OpenSettings().m_MusicSwitch;
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.False(music.isPlaying);
+        Assert.False(MainGameAudioManager.Instance.SoundSwitch);
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.True(music.isPlaying);
     }
 
     // ------------------------------------------------------------------ P8 telemetry and logs
@@ -169,6 +212,27 @@ public class NetworkTests
 
         Assert.True(UICamera.Click(box.m_OKButton));
         Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
+    }
+
+    [Fact]
+    public void The_event_banner_opens_the_servers_page_in_the_web_window_which_closes_with_the_page()
+    {
+        GameFixture.Boot();
+        var page = NetworkConnt.s_BannerIconInfoList.Single(b => b.m_BtnLinkType == BannerIconInfo.BtnLinkType.web_embeded);
+        var banners = BannerIconCtrl.Instance;
+        // The event banner is the fourth: three swipes to the left show it.
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
+            Host.Run(1.5f);
+        }
+        int shown = NativeWebView.ShownUrls.Count;
+        Assert.True(UICamera.Click(banners.m_DragArea));
+        Assert.True(Host.RunUntil(() => NativeWebView.ShownUrls.Count > shown, 5f), "no web page; " + GameFixture.LastLines(5));
+        Assert.Equal(page.m_sBtnLink, NativeWebView.ShownUrls.Last());
+        Assert.StartsWith(GameFixture.Server.BaseUrl, page.m_sBtnLink);
+        // the page closed (as the player closes it): the window goes
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebWindowMsg>() == null, 5f), "the web window stayed");
     }
 
     // ------------------------------------------------------------------ rules the jobs rest on

@@ -204,16 +204,18 @@ namespace GameServer.Commands
         {
             var list = new JsonArray();
             string pic = c.W.BaseUrl + "patch/Banner/";
-            void Add(string id, string link, int gameId = 0)
+            void Add(string id, string link, int gameId = 0, string webUrl = null)
             {
                 var d = new JsonObject { ["banner_id"] = id, ["pic_url"] = pic + id + ".png", ["btn_link"] = link };
                 if (gameId > 0) d["game_id"] = gameId;
+                if (webUrl != null) d["web_url"] = webUrl;
                 list.Add(new JsonObject { ["data"] = d });
             }
             int newest = SlotCatalog.AllGameIds.Where(id => SlotCatalog.Get(id) != null && SlotCommands.LimitedLevel(id) <= c.P.Level).DefaultIfEmpty(1).Max();
             Add("banner_game_" + newest, "game", newest);
             Add("banner_buy_coin", "buy_coin");
             Add("banner_vip", "vip_info");
+            Add("banner_event", "web_embeded", webUrl: c.W.BaseUrl + "patch/web/event");   // a page in the game's web window
             return Reply.Ok(new JsonObject { ["banner_info_list"] = list });
         }
 

@@ -80,6 +80,9 @@ namespace GameServer.Config
                 ["del_assetbundle_info_link"] = _world.BaseUrl + "patch/info/assetbundle",
                 ["coupon_website_link"] = _world.BaseUrl + "patch/web/coupon",
                 ["ranking_website_link"] = _world.BaseUrl + "patch/web/ranking",
+                // the news page ({0} language, {1} store), for the builds up to this version of each store
+                ["news_website_link"] = _world.BaseUrl + "patch/web/news?lang={0}&store={1}",
+                ["news_website_link_enable_version"] = new JsonObject { ["Default"] = "9.9.9", ["GOOGLE"] = "9.9.9" },
                 ["twitter_enable"] = true,
                 ["week_btn_enable"] = true,
                 ["PatchUrl_S3"] = patch,
