@@ -46,7 +46,7 @@ public class SocialTests
         GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
-        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info },
+        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info, BannerIconInfo.BtnLinkType.web_embeded },
                      NetworkConnt.s_BannerIconInfoList.Select(b => b.m_BtnLinkType).ToArray());
         var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
         Assert.False(store.activeSelf);
