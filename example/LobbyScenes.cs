@@ -265,7 +265,11 @@ public static class LobbyScenes
         AddC(grid, "UIGrid");
         Set(builder, "m_DragGrids", new[] { grid });
         Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
-        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+        // the dialog's Yes (download the machine's content) and No buttons
+        var dialog = (GameObject)Get(picker, "m_DownloadDialogObj");
+        AddC(dialog, "UIRelated.DownloadDialog");
+        Button(dialog, "YesButton", dialog, "OnYes");
+        Button(dialog, "NoButton", dialog, "Hide");
     }
 
     static void Build(Scene scene)
@@ -331,6 +335,8 @@ public static class LobbyScenes
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
         // The credit tournament's button (it opens the tournament lobby).
         Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
+        // The VIP lobby's door, in the normal lobby.
+        if (scene.name == "Lobby") Button(host.gameObject, "VIPLobbyButton", host.gameObject, "EnterVIPLobby");
 
         // The slots race's notice board, its points message and its award window (closed until a result comes) with its collect button.
         var race = Root(scene, "SlotsRaceParseData");

@@ -41,7 +41,8 @@ public static class Scenes
         SlotScenes.AddPrefabs(Host.Prefabs);
         SlotScenes.Add(table, "Game01_MagicBrush_MG", 0, SlotScenes.Stack.Default, "G01_DataSet");
         SlotScenes.Add(table, "Game02_TheOcean_MG", 1, SlotScenes.Stack.Default, "G02_DataSet");
-        SlotScenes.Add(table, "Game03_Fastfoodrestaurant_MG", 2, SlotScenes.Stack.Default, "G03_DataSet");
+        // G03's main game is not in the build: it comes as content that the patch server serves (ResourceManager downloads it).
+        SlotScenes.Add(table, "Game03_Fastfoodrestaurant_MG", 2, SlotScenes.Stack.Default, "G03_DataSet").InBundle = true;
         SlotScenes.Add(table, "Game04_AnimalMafia_MG", 3, SlotScenes.Stack.Default, "G04_DataSet");
         SlotScenes.Add(table, "Game05_HAPPYHOURS_MG", 4, SlotScenes.Stack.Default, "G05_DataSet", "G05_FeatureRemote");
         SlotScenes.Add(table, "Game06_MonsterFamily_MG", 5, SlotScenes.Stack.Default, "G06_DataSet");

@@ -121,6 +121,7 @@ public static class SlotScenes
             buyCoins.SetActive(false);
             Set(bar, "m_BuyCoinUI", buyCoins);
             Set(bar, "m_BuyCoinsOption", Button(go, "BuyCoinsOption", go, "OpenBuyCoinUI"));   // and the buy button that opens it
+            Set(bar, "m_BuyTicketOption", Button(go, "BuyTicketOption", go, "OpenBuyTicketUI"));   // the gems' (tickets') buy button
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");
             Set(hint, "m_twp", AddC(hint.gameObject, "TweenPosition"));
             Set(hint, "m_HintHidePos", new Vector3[2]);

@@ -209,8 +209,16 @@ public static class SocialScenes
         Set(vip.GetComponent("VIPWindow"), "m_VIPStatusPanel", status);
         Set(bar, "m_BuyTicketUI", vip);
 
-        var tabs = (Component)Get(ctrl, "m_TabRoot");
-        Set(tabs, "m_TabButtons", new[] { Child(tabs.gameObject, "CoinTab"), Child(tabs.gameObject, "GemTab"), Child(tabs.gameObject, "PassTab") });
+        // The store's tabs (coins, gems, the pass), each selecting its page (UIButton.onClick → UIRadioTabGroup.OnSelectButton).
+        var tabs = (UIRadioTabGroup)Get(ctrl, "m_TabRoot");
+        var tabButtons = new[] { Child(tabs.gameObject, "CoinTab"), Child(tabs.gameObject, "GemTab"), Child(tabs.gameObject, "PassTab") };
+        for (int i = 0; i < tabButtons.Length; i++)
+        {
+            int tab = i;
+            AddC(tabButtons[i], "UnityEngine.BoxCollider");
+            EventDelegate.Add(tabButtons[i].AddComponent<UIButton>().onClick, () => tabs.OnSelectButton(tab));
+        }
+        Set(tabs, "m_TabButtons", tabButtons);
         Set(tabs, "m_Receiver", store);
     }
 
@@ -229,7 +237,7 @@ public static class SocialScenes
         Set(banners, "m_BannerBGContainer", container);
     }
 
-    /// <summary>The jackpot panel's winner list scrolls; its pool label shows 0 until the pool arrives.</summary>
+    /// <summary>The jackpot panel's winner list scrolls and its top shows it; its pool label shows 0 until the pool arrives.</summary>
     static void BuildJackpot(Scene scene)
     {
         var jackpot = Root(scene, "JackpotInLobby");
@@ -238,6 +246,8 @@ public static class SocialScenes
         Set(jackpot, "m_WinnerRedList", list);
         // The pool's label starts with the text the scene file gives it.
         ((UILabel)Get(jackpot, "HighestLabel")).text = "0";
+        // The panel's top opens and closes the winners list.
+        Button(jackpot.gameObject, "TopButton", jackpot.gameObject, "OnClickTop");
     }
 
     /// <summary>The lobby's gift, friend and lucky-wheel buttons (SocialUIStarter opens their windows).</summary>

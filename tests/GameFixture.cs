@@ -89,6 +89,7 @@ public static class GameFixture
         {
             LoadScenePass.SetReconnectType(LoginType.GuestLogin);
             GameManager.Instance.changeStatusWithoutLoadScene(GameManager.State.Lobby);
+            GameManager.Instance.LastLobbyStatus = GameManager.State.Lobby;   // the normal lobby, whichever the last run left
             typeof(NetworkConnt).GetField("m_bIsTokenAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
             // Nor the server site yet: the boot's new network objects (the company-account client) take it again.
             typeof(NetworkConnt).GetField("m_bIsGetServerWebSite", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
@@ -159,11 +160,17 @@ public static class GameFixture
         return host;
     }
 
-    /// <summary>Taps the machine's icon in the lobby (it must be open).</summary>
+    /// <summary>Taps the machine's icon in the lobby (it must be open); a machine whose content the device does not hold
+    /// yet is first downloaded by the Yes of the dialog the tap opens.</summary>
     public static void TapMachineIcon(int machineNO)
     {
         GameIconControl icon = UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1);
         Assert.True(icon.IsAvailable, "the machine's icon is not open");
+        Assert.True(UICamera.Click(icon.gameObject));
+        GameObject dialog = MachineStartMenu.Instance.m_DownloadDialogObj;
+        if (!dialog.activeSelf) return;
+        Assert.True(UICamera.Click(dialog.transform.Find("YesButton").gameObject));
+        Assert.True(Host.RunUntil(() => icon.CanPlay, 30f), "the machine's content was not downloaded");
         Assert.True(UICamera.Click(icon.gameObject));
     }
 

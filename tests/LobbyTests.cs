@@ -1,5 +1,5 @@
-// The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// The lobby and its features: L1 (browse the machines, pick one, load it; the VIP lobby), P3 content download, L3 jackpot
+// winners, L4 store tabs, L12 rank contests, L17 special bonus, L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +56,63 @@ public class LobbyTests
         Host.Run(2f);
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
         Assert.Equal(0, GameFixture.CommandCount("START_GAME"));
+    }
+
+    [Fact]
+    public void The_VIP_lobby_button_opens_the_VIP_lobby_with_its_machines()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("VIPLobbyButton").gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.VIPLobbySceneName
+                                        && MachineStartMenu.Instance != null, 30f), "the VIP lobby did not open; " + GameFixture.LastLines(10));
+        Assert.Equal(GameManager.State.VIPLobby, GameManager.Instance.Status);
+        var builder = MachineStartMenu.Instance.m_MachineMenuBuilder;
+        var games = GameData.Instance.m_VIPGameInfoList;
+        Assert.True(Host.RunUntil(() => games.Count > 0 && games.All(g => builder.GetGameIconControlAt(g.m_iGameID - 1) != null), 10f), "the VIP lobby lists no machines");
+    }
+
+    // ------------------------------------------------------------------ P3 content download
+
+    [Fact]
+    public void A_machine_whose_content_the_device_lacks_downloads_on_Yes_with_its_progress_and_then_opens()
+    {
+        GameFixture.Boot();
+        GameIconControl icon = null;   // G03: its content comes from the patch server
+        Assert.True(Host.RunUntil(() => (icon = MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(2)) != null && icon.IsAvailable, 10f), "no G03 icon");
+        Assert.True(icon.IsAvailable && !icon.CanPlay && !icon.IsGameExist());
+        Assert.True(icon.m_UnlcokDisplay.activeSelf, "the icon does not show its download");
+
+        Assert.True(UICamera.Click(icon.gameObject));
+        var dialog = MachineStartMenu.Instance.m_DownloadDialogObj;
+        Assert.True(dialog.activeSelf, "no download dialog");
+        Assert.True(UICamera.Click(dialog.transform.Find("YesButton").gameObject));
+        Assert.False(dialog.activeSelf);
+        Assert.True(icon.m_DownloadBarRoot.activeSelf, "no download progress bar");
+        Assert.True(Host.RunUntil(() => icon.CanPlay, 30f), "the content was not downloaded; " + GameFixture.LastLines(10));
+        Assert.False(icon.m_DownloadBarRoot.activeSelf);
+        Assert.Contains(GameFixture.Requests(), r => r.StartsWith("GET /patch/files/Game03_Fastfoodrestaurant_MG/") && r.EndsWith("200"));
+
+        string scene = GameConfig.Instance.ConvertIndexToMGsceneName(2);
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the downloaded machine did not open");
+        Assert.True(GameFixture.Answered("START_GAME", 0));
+    }
+
+    // ------------------------------------------------------------------ L3 jackpots
+
+    [Fact]
+    public void The_jackpot_panels_top_shows_the_servers_winners_list_and_hides_it_again()
+    {
+        GameFixture.Boot();
+        var jackpot = Object.FindObjectOfType<JackpotInLobby>();
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_JP_WINNER", 0), 10f), "no winners asked for");
+        var top = jackpot.transform.Find("TopButton").gameObject;
+        Assert.False(jackpot.WinnerList.activeSelf);
+        Assert.True(UICamera.Click(top));
+        Assert.True(Host.RunUntil(() => jackpot.WinnerList.activeSelf && jackpot.WinnerList.transform.localPosition.y == 0, 5f), "the winners list did not show");
+        Host.Run(1f);
+        Assert.True(UICamera.Click(top));
+        Assert.True(Host.RunUntil(() => !jackpot.WinnerList.activeSelf, 5f), "the winners list stayed");
     }
 
     // ------------------------------------------------------------------ L12 rank contests
@@ -220,14 +277,45 @@ public class LobbyTests
     /// <summary>Opens the store on its coin page from the lobby's coin banner and buys the product of that price, paid.</summary>
     internal static void BuyPaid(GameServer.Server server, string price)
     {
+        OpenStore();
+        GameFixture.PaidPurchase(server, "coin" + price, StoreRow(0, price).gameObject);
+    }
+
+    static void OpenStore()
+    {
         var banners = BannerIconCtrl.Instance;
         Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
         Host.Run(1.5f);
         Assert.True(UICamera.Click(banners.m_DragArea));
+    }
+
+    /// <summary>Steps until the store's page (0 coins, 1 gems) shows the product of that price; its row.</summary>
+    static ProductListItem StoreRow(int page, string price)
+    {
         ProductListItem row = null;
-        Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>()
-            .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
-        GameFixture.PaidPurchase(server, "coin" + price, row.gameObject);
+        Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy
+            && r.transform.parent.name == "Page" + page && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
+        return row;
+    }
+
+    /// <summary>Opens the store from the coin banner and, once its coin page is shown, taps its tab (1 gems, 2 the pass).</summary>
+    static void OpenStoreTab(int tab)
+    {
+        OpenStore();
+        StoreRow(0, "0.99");
+        Assert.True(UICamera.Click(Object.FindObjectOfType<UIRadioTabGroup>().m_TabButtons[tab]));
+    }
+
+    // ------------------------------------------------------------------ L4 store
+
+    [Fact]
+    public void The_stores_gem_tab_lists_the_gems_and_buys_them_paid()
+    {
+        var server = GameFixture.Boot();
+        int gems = PlayerData.Instance.m_iTicketBalance;
+        OpenStoreTab(1);
+        GameFixture.PaidPurchase(server, "gem0.99", StoreRow(1, "0.99").gameObject);
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_iTicketBalance > gems, 10f), "no gems were added");
     }
 
     [Fact]
@@ -321,7 +409,7 @@ public class LobbyTests
     {
         var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
-        ShowUIManager.Instance.ShowWeekCardUI();     // as the week-card banner does
+        OpenStoreTab(2);     // the store's pass tab
         ProductWeeklyPassItem card = null;
         Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
         GameFixture.PaidPurchase(server, "spec4.99", card.transform.Find("BuyButton").gameObject);

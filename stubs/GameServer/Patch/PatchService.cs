@@ -19,6 +19,10 @@ namespace GameServer.Patch
         /// <summary>The serial of every patch code the stand-in serves.</summary>
         public const int CurrentSerial = 1;
 
+        /// <summary>The titles (game ids) whose main game comes as downloaded content, not with the app (example/Scenes.cs
+        /// keeps G03's main-game scene out of the build).</summary>
+        public static readonly int[] ContentGames = { 3 };
+
         readonly World _world;
 
         public PatchService(World world) { _world = world; }

@@ -28,10 +28,10 @@ namespace GameServer.Tournament
 
         public static long HourOf(string id) => id != null && id.StartsWith("TOUR") && long.TryParse(id.Substring(4), out var h) ? h : -1;
 
-        /// <summary>The tournament's title: one of the playable titles, changing every hour.</summary>
+        /// <summary>The tournament's title: one of the playable titles that every device holds, changing every hour.</summary>
         public static int GameOf(string id)
         {
-            var ids = Slots.SlotCatalog.DataSets.Keys.OrderBy(x => x).ToArray();
+            var ids = Slots.SlotCatalog.DataSets.Keys.Except(Patch.PatchService.ContentGames).OrderBy(x => x).ToArray();
             long h = HourOf(id);
             return ids.Length == 0 ? 1 : ids[(int)(Math.Abs(h) % ids.Length)];
         }

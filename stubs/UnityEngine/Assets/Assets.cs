@@ -159,9 +159,17 @@ namespace UnityEngine
     // An asset bundle downloaded by WWW: it holds the bytes; what it would load is a blank placeholder.
     public class AssetBundle : Object
     {
+        // The bundles loaded and not unloaded yet. A bundle file named after a scene that the host's table keeps out of the
+        // build (SceneDef.InBundle) holds that scene, which loads by name while the bundle is loaded.
+        static readonly List<AssetBundle> s_loaded = new List<AssetBundle>();
         readonly byte[] m_bytes;
         internal AssetBundle() : this("", new byte[0]) { }
-        internal AssetBundle(string url, byte[] bytes) { name = url; m_bytes = bytes; }
+        internal AssetBundle(string url, byte[] bytes) { name = url; m_bytes = bytes; lock (s_loaded) s_loaded.Add(this); }
+        internal static bool HoldsScene(string sceneName)
+        {
+            lock (s_loaded) return s_loaded.Exists(b => System.IO.Path.GetFileNameWithoutExtension(b.name) == sceneName);
+        }
+        public static void UnloadAllAssetBundles(bool unloadAllObjects) { lock (s_loaded) s_loaded.Clear(); }
         public Object mainAsset { get { return Runtime.Placeholders.Prefab(typeof(GameObject), name); } }
         public bool isStreamedSceneAssetBundle { get { return false; } }
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
@@ -181,7 +189,7 @@ namespace UnityEngine
         public Object[] LoadAllAssets(Type type) { var a = mainAsset; return type.IsInstanceOfType(a) ? new[] { a } : new Object[0]; }
         public string[] GetAllAssetNames() { return new string[0]; }
         public string[] GetAllScenePaths() { return new string[0]; }
-        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; }
+        public void Unload(bool unloadAllLoadedObjects) { destroyed = true; lock (s_loaded) s_loaded.Remove(this); }
         public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle("memory", binary); }
         public static AssetBundle LoadFromFile(string path) { return new AssetBundle(path, System.IO.File.Exists(path) ? System.IO.File.ReadAllBytes(path) : new byte[0]); }
     }

@@ -75,6 +75,7 @@ namespace UnityEngine.Hosting
             Application.Reset();
             SceneManagement.SceneManager.Reset();
             Resources.Reset();
+            AssetBundle.UnloadAllAssetBundles(true);
             MoviesPlayed.Clear();
             PlayerPrefs.Reload();
             if (RandomSeed.HasValue) Random.InitState(RandomSeed.Value);

@@ -16,6 +16,8 @@ namespace UnityEngine.Hosting
         // A prefab row (Host.Prefabs): runs on the object made from the row (Resources.Load, AssetBundle.LoadAsset), after its root
         // components are added and before placeholders fill their unset references; the place for children a prefab file holds.
         public Action<GameObject> Build;
+        // The scene comes in a content bundle, not with the build: it loads only while a loaded AssetBundle holds it.
+        public bool InBundle;
     }
 
     public sealed class SceneTable
@@ -58,6 +60,12 @@ namespace UnityEngine.Hosting
         }
 
         public SceneDef Find(string name) { return m_rows.Find(d => d.Name == name); }
+        // The row of a scene that can be loaded now: in the build, or held by a loaded bundle.
+        public SceneDef Loadable(string name)
+        {
+            var d = Find(name);
+            return d != null && (!d.InBundle || AssetBundle.HoldsScene(name)) ? d : null;
+        }
         public SceneDef At(int buildIndex) { return buildIndex >= 0 && buildIndex < m_rows.Count ? m_rows[buildIndex] : null; }
         public int IndexOf(SceneDef d) { return m_rows.IndexOf(d); }
         public void Clear() { m_rows.Clear(); }

@@ -57,7 +57,7 @@ namespace UnityEngine
         public static bool runInBackground { get; set; }
         [Obsolete] public static bool isLoadingLevel { get { return SceneManagement.SceneManager.Loading; } }
 
-        [Obsolete] public static bool CanStreamedLevelBeLoaded(string levelName) { return Hosting.Host.Scenes.Find(levelName) != null; }
+        [Obsolete] public static bool CanStreamedLevelBeLoaded(string levelName) { return Hosting.Host.Scenes.Loadable(levelName) != null; }
         [Obsolete] public static bool CanStreamedLevelBeLoaded(int levelIndex) { return Hosting.Host.Scenes.At(levelIndex) != null; }
 
         internal static bool quitRequested;

@@ -49,11 +49,11 @@ namespace UnityEngine.SceneManagement
         }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Host.Scenes.Find(sceneName), sceneName, mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Host.Scenes.Loadable(sceneName), sceneName, mode); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Host.Scenes.Find(sceneName), sceneName, mode)?.op; }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Host.Scenes.Loadable(sceneName), sceneName, mode)?.op; }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, LoadSceneMode.Single)?.op; }
         public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, mode)?.op; }
 
