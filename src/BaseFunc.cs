@@ -13,8 +13,8 @@ using UnityEngine;
 public static class BaseFunc
 {
     /// <summary>
-    /// The key setting of the config encoding (decodeAES): the host sets it, and the server that
-    /// serves website.sc encodes with the same string.
+    /// The key setting of the config encoding (decodeAES), set at start: the server that serves
+    /// website.sc encodes with the same string.
     /// </summary>
     public static string st_sConfigKey = string.Empty;
 

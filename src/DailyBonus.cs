@@ -4,17 +4,14 @@ using UnityEngine;
 
 /// <summary>
 /// The daily login bonus window (the "DailyBonus" prefab that LobbyHost.DailyBonusShow opens): asks
-/// the server for today's bonus (GET_DAILY_BONUS) and shows the day of the streak, the coins paid and
-/// the week's rewards, with the new balance. Closing it, or a bonus already taken today, gives the
+/// the server for today's bonus (GET_DAILY_BONUS) and shows the day of the streak and the coins paid,
+/// with the new balance. Closing it, or a bonus already taken today, gives the
 /// lobby back (nothing is shown in front any more).
 /// </summary>
 public class DailyBonus : MonoBehaviour
 {
     public UILabel m_DayLabel;
     public UILabel m_CoinLabel;
-    /// <summary>The rewards of the streak's days (day 1 first); the days reached are marked.</summary>
-    public UILabel[] m_RewardLabels;
-    public GameObject[] m_DayMarks;
 
     private void Start()
     {
@@ -39,15 +36,6 @@ public class DailyBonus : MonoBehaviour
         int iDay = Convert.ToInt32(data["day"]);
         m_DayLabel.text = iDay.ToString();
         m_CoinLabel.text = BaseFunc.RoundDownToPositiveIntStrWithComma(Convert.ToDouble(data["coin"]));
-        IList rewards = data["reward_list"] as IList;
-        for (int i = 0; rewards != null && i < rewards.Count && i < m_RewardLabels.Length; i++)
-        {
-            m_RewardLabels[i].text = BaseFunc.RoundDownToPositiveIntStrWithComma(Convert.ToDouble(rewards[i]));
-        }
-        for (int i = 0; i < m_DayMarks.Length; i++)
-        {
-            m_DayMarks[i].SetActive(i < iDay);
-        }
         PlayerData.Instance.m_dMoneyNum = Convert.ToDouble(data["balance"]);
         if (BarManager.Instance != null)
         {

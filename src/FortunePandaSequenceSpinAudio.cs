@@ -24,15 +24,6 @@ public class FortunePandaSequenceSpinAudio : MonoBehaviour
         }
     }
 
-    public void PlayAudioNO(int index)
-    {
-        if (index >= 0 && index < m_Audios.Length && m_Audios[index] != null)
-        {
-            m_iPlayingIndex = index;
-            m_Audios[index].Play();
-        }
-    }
-
     public void StopAudioNO(int index)
     {
         if (index >= 0 && index < m_Audios.Length && m_Audios[index] != null)

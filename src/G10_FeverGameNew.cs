@@ -62,7 +62,6 @@ public class G10_FeverGameNew : FeverGameBase
         JUMPS_LEFT = 9,     // jumps won and not yet made
     }
 
-    private const int m_iMaxJumps = 5;
     private const int m_iWheelLength = 5;
 
     public static G10_FeverGameNew Instance { get; private set; }

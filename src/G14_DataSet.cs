@@ -1,7 +1,7 @@
 /// <summary>
 /// G14 AfricanWildlife's rules (the default reels, 5x3, 25 lines): the regular symbols 10 to 19 (10 pays
-/// most) and the wild (1) that AfricanFeatureWild raises, on reels 1 to 4. Its bonus scene has no file, so no
-/// bonus symbol lands.
+/// most) and the wild (1) that AfricanFeatureWild raises, on reels 1 to 4. It plays no bonus game, so no bonus
+/// symbol lands.
 /// </summary>
 public class G14_DataSet : SlotDataSet
 {

@@ -1,6 +1,5 @@
 /// <summary>
-/// The common type of the Hunter QTE panels (HunterUIQteOnceAction, HunterUIQteMutiAction); nothing in
-/// the project calls through it.
+/// The common type of the Hunter QTE panels (HunterUIQteOnceAction, HunterUIQteMutiAction).
 /// </summary>
 public interface IHunterUIQteAction
 {

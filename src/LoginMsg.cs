@@ -37,14 +37,6 @@ public class LoginMsg : MonoBehaviour
         }
     }
 
-    public void HideLoginPanel()
-    {
-        if (m_IGSIDLoginPanel != null)
-        {
-            m_IGSIDLoginPanel.SetActive(false);
-        }
-    }
-
     /// <summary>The panel's login button: logs in with the account typed.</summary>
     public void PushLoginBtnUIEvent()
     {

@@ -10,6 +10,7 @@ public class MoAnimation : MonoBehaviour
 		NEXT,
 		EXIT,
 		NORMAL,
+		HOLD,
 		NONE
 	};
 	

@@ -356,8 +356,8 @@ public class MoItemSet : MonoBehaviour
 	
 	public MoAnimation.AniMode GetMode(int nScore)
 	{
-		// Scores of 0 and up are NEXT, -1 is EXIT and any other negative is NORMAL.
-		MoAnimation.AniMode nMode = nScore >= 0 ? MoAnimation.AniMode.NEXT : MoAnimation.AniMode.NORMAL;
+		// Scores of 0 and up are HOLD, -1 is EXIT and any other negative is NORMAL.
+		MoAnimation.AniMode nMode = nScore >= 0 ? MoAnimation.AniMode.HOLD : MoAnimation.AniMode.NORMAL;
 		if(nScore == -1)
 			nMode = MoAnimation.AniMode.EXIT;
 		

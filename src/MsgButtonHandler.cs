@@ -23,11 +23,6 @@ public class MsgButtonHandler : MonoBehaviour
     protected PushBtnEventType m_PushBtnEventType = PushBtnEventType.NONE;
     protected PromoMsg m_PromoData;
 
-    public PushBtnEventType PushBtnEvent
-    {
-        get { return m_PushBtnEventType; }
-    }
-
     public string PromoID
     {
         get { return m_PromoData != null ? m_PromoData.m_sPromoID : string.Empty; }

@@ -12,11 +12,6 @@ public class SocialPlayerInfoUI : MonoBehaviour
 
     private string m_sAutoID;
 
-    public string PlayerAutoID
-    {
-        get { return m_sAutoID; }
-    }
-
     public void SetPlayerAutoID(string sAutoID)
     {
         m_sAutoID = sAutoID;

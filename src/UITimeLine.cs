@@ -32,11 +32,6 @@ public class UITimeLine : MonoBehaviour
     private int m_iFrame;
     private float m_fDelta;
 
-    public int CurrentFrame
-    {
-        get { return m_iFrame; }
-    }
-
     public void GotoAndPlayFrame(int iFrame)
     {
         m_iFrame = Mathf.Clamp(iFrame, 0, Length);

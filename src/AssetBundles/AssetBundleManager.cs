@@ -26,8 +26,6 @@ namespace AssetBundles
         private static readonly List<AssetBundleLoadOperation> s_InProgress = new List<AssetBundleLoadOperation>();
         private static int s_Wanted;
 
-        public static string BaseDownloadingURL { get { return s_BaseDownloadingURL; } }
-
         public static void SetSourceAssetBundleURL(string url)
         {
             s_BaseDownloadingURL = url.EndsWith("/") ? url : url + "/";
@@ -53,19 +51,9 @@ namespace AssetBundles
         public static AssetBundleLoadOperation LoadLevelAsync(string bundleName, string levelName, bool isAdditive)
         {
             Download(bundleName);
-            AssetBundleLoadOperation operation = new AssetBundleLoadLevelOperation(bundleName, levelName, isAdditive);
+            AssetBundleLoadOperation operation = new AssetBundleLoadLevelOperation(bundleName);
             s_InProgress.Add(operation);
             return operation;
-        }
-
-        public static void UnloadAssetBundle(string bundleName)
-        {
-            AssetBundle bundle;
-            if (s_LoadedBundles.TryGetValue(bundleName, out bundle))
-            {
-                bundle.Unload(false);
-                s_LoadedBundles.Remove(bundleName);
-            }
         }
 
         private static void Download(string bundleName)
@@ -185,19 +173,12 @@ namespace AssetBundles
     public class AssetBundleLoadLevelOperation : AssetBundleLoadOperation
     {
         private readonly string m_BundleName;
-        private readonly string m_LevelName;
-        private readonly bool m_IsAdditive;
         private bool m_Done;
 
-        public AssetBundleLoadLevelOperation(string bundleName, string levelName, bool isAdditive)
+        public AssetBundleLoadLevelOperation(string bundleName)
         {
             m_BundleName = bundleName;
-            m_LevelName = levelName;
-            m_IsAdditive = isAdditive;
         }
-
-        public string LevelName { get { return m_LevelName; } }
-        public bool IsAdditive { get { return m_IsAdditive; } }
 
         public override bool Update()
         {

@@ -56,9 +56,8 @@ namespace BattleTournament
 		}
 
 		/// <summary>
-		/// Status ids of PK replies that BattleTourCtrl handles. The values follow the server
-		/// stand-in's status table: 1 refused in this state, 4 not enough PK tickets, 7 not yet
-		/// available (the battle has not ended); 10-12 are PK-only.
+		/// Status ids of PK replies that BattleTourCtrl handles: 1 refused in this state, 4 not
+		/// enough PK tickets, 7 not yet available (the battle has not ended); 10-12 are PK-only.
 		/// </summary>
 		public enum ERR_MSG_CODE
 		{

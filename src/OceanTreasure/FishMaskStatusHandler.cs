@@ -14,8 +14,6 @@ namespace OceanTreasure
 
         private float m_FrozenLeft;
 
-        public bool IsFrozen { get { return m_FrozenLeft > 0f; } }
-
         public void AddFrozen(float time)
         {
             m_FrozenLeft = Mathf.Max(m_FrozenLeft, time);

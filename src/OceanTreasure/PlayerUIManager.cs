@@ -37,8 +37,6 @@ namespace OceanTreasure
         private int m_MySeat = -1;
         private bool m_IsMuteVoice;
 
-        public bool IsMuteVoice { get { return m_IsMuteVoice; } }
-
         private void Awake()
         {
             Instance = this;

@@ -28,11 +28,7 @@ namespace OceanTreasure
         public float ShowTime = 2f;
 
         private ESystemMsgType m_MsgType = ESystemMsgType.NormaldMsg;
-        private string m_MsgKey = string.Empty;
         private Coroutine m_HideCoroutine;
-
-        public string CurrentKey { get { return m_MsgKey; } }
-        public bool IsShowing { get { return m_MsgRoot != null && m_MsgRoot.activeSelf; } }
 
         private void Awake()
         {
@@ -54,7 +50,6 @@ namespace OceanTreasure
 
         public void UpdateSystemMsg(string key, ESystemMsgType type = ESystemMsgType.NormaldMsg)
         {
-            m_MsgKey = key;
             m_MsgType = type;
             string text = LanguageManager.Instance != null ? LanguageManager.Instance.GetStaticString(key) : null;
             if (m_MsgText != null)

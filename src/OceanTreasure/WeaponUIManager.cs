@@ -34,8 +34,6 @@ namespace OceanTreasure
         private int m_CurrentGunID = -1;
         private int m_SeatID = -1;
 
-        public int CurrentGunID { get { return m_CurrentGunID; } }
-
         private void Awake()
         {
             if (m_WeaponParent == null)

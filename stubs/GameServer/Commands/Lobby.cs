@@ -369,7 +369,6 @@ namespace GameServer.Commands
             {
                 ["day"] = p.DailyBonusStreak,
                 ["coin"] = coin,
-                ["reward_list"] = Js.Doubles(Enumerable.Range(1, 7).Select(d => 1000.0 * d * (1 + p.VipType))),
                 ["balance"] = p.Balance,
                 ["user_info"] = p.UserInfo(),
             });
