@@ -7,47 +7,24 @@ using System.Collections.Generic;
 /// host, whose answer opens the chest (a score, or "take all", which ends the round); when the picks are used up the
 /// host's result reveals the other chests and the result page shows the win, and its press goes back to the main game.
 /// </summary>
-public class AladdinBonusCore : MonoBehaviour
+public class AladdinBonusCore : BonusMainBase<AladdinBonusCore>
 {
 	public enum GameState
 	{
 		COMMENT = 0,
 		PLAY,
 		WAIT_SERVER,
-		RESULT,
-		END
+		RESULT
 	}
-
-	/// <summary>
-	/// Host protocol: the client sends 1 with the chest's index at key 0. The host answers 1 (one chest: 0 its kind,
-	/// 1 its score) or 4 (the last pick: 0 total win, 1 every chest's kind, 2 the pick order of each chest, -1 for
-	/// one never picked, 3 every chest's score, 4 the per-line bet).
-	/// </summary>
-	public delegate void HostProtocol(int nPrtID, Dictionary<int, object> Params);
-	public static HostProtocol HostSend = null;
 
 	public AladdinChestManager _ChestManager;
 	public AladdinTotalWin _TotalWin;
-	public GameObject _CommentObj;
-	public GameObject _ResultObj;
-	public float PerLineBet = 0.1f;
 	/// <summary>The timeline frame where a chest opens once its prize is known.</summary>
 	public int OpenFrame = 30;
 	public float ResultWait = 3f;
 
 	private GameState _nGameState = GameState.COMMENT;
 	private int _nLastTouch = -1;
-
-	private static AladdinBonusCore _Instance = null;
-	public static AladdinBonusCore Instance
-	{
-		get
-		{
-			if (!_Instance)
-				_Instance = GameObject.Find("BonusGame").GetComponent<AladdinBonusCore>();
-			return _Instance;
-		}
-	}
 
 	/// <summary>
 	/// A pick is taken only while the round waits for one.
@@ -65,39 +42,33 @@ public class AladdinBonusCore : MonoBehaviour
 		_nGameState = GameState.COMMENT;
 	}
 
-	void OnDestroy()
-	{
-		_Instance = null;
-	}
-
 	/// <summary>
 	/// Sent by the start page's and the result page's AladdinPageComment when pressed.
 	/// </summary>
 	void OnMsgStartClick()
 	{
-		if (_nGameState == GameState.COMMENT)
-		{
-			_CommentObj.SetActive(false);
-			_nGameState = GameState.PLAY;
-		}
-		else if (_nGameState == GameState.RESULT)
-		{
-			_nGameState = GameState.END;
-			BonusGameManager.Instance.ToMainGame();
-		}
+		OnOkay();
 	}
 
+	protected override void Begin()
+	{
+		_nGameState = GameState.PLAY;
+	}
+
+	/// <summary>A chest was picked.</summary>
 	public void OnTouchItem(int nIndex)
 	{
 		if (!CanPress || HostSend == null)
 			return;
 		_nLastTouch = nIndex;
 		_nGameState = GameState.WAIT_SERVER;
-		Dictionary<int, object> Params = new Dictionary<int, object>();
-		Params[0] = nIndex;
-		HostSend(1, Params);
+		SendPick(nIndex);
 	}
 
+	/// <summary>
+	/// The host's answer to a pick: 1 (one chest: 0 its kind, 1 its score) or 4 (the last pick: 0 total win, 1 every
+	/// chest's kind, 2 the pick order of each chest, -1 for one never picked, 3 every chest's score, 4 the per-line bet).
+	/// </summary>
 	public void ReceiveData(int nPrtID, Dictionary<int, object> Params)
 	{
 		switch (nPrtID)

@@ -31,18 +31,18 @@ public class BonusGameManager
     }
 
     /// <summary>
-    /// Points every bonus core's sender (its static HostSend, of its own HostProtocol type) at ENTER_NEXT_LEVEL; the
+    /// Points every bonus core's sender (its static HostSend, of its own HostProtocol type, or its base's) at ENTER_NEXT_LEVEL; the
     /// replies come back through NetworkConntForBonus to the scene's ReceiveData. A core left without a sender plays
     /// its offline branch.
     /// </summary>
     private static void ConnectBonusCores()
     {
-        const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+        const BindingFlags Static = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.FlattenHierarchy;
         MethodInfo sendNetData = typeof(BonusGameManager).GetMethod("SendNetData", Static);
         MethodInfo sendObjects = typeof(BonusGameManager).GetMethod("SendObjects", Static);
         foreach (Type type in typeof(BonusGameManager).Assembly.GetTypes())
         {
-            FieldInfo field = type.GetField("HostSend", Static);
+            FieldInfo field = type.ContainsGenericParameters ? null : type.GetField("HostSend", Static);
             if (field == null || !typeof(Delegate).IsAssignableFrom(field.FieldType))
             {
                 continue;

@@ -7,51 +7,22 @@ using System.Collections.Generic;
 /// until the dragon or the player's role falls. Beating the dragon opens the gifts (one pick); the host's result
 /// shows the win on the result page, whose OK goes back to the main game.
 /// </summary>
-public class DragonMain : MonoBehaviour
+public class DragonMain : BonusMainBase<DragonMain>
 {
 	public enum GameState
 	{
 		COMMENT = 0,
 		FIGHT,
 		GIFT,
-		RESULT,
-		END
+		RESULT
 	}
-
-	/// <summary>
-	/// Host protocol: the client sends 1 with the card's or gift's index at key 0. The host answers a round with 1
-	/// (0: the five cards' values, DragonGameSet.CardValue, 1: their scores, 2: the role's lives, 3: the dragon's
-	/// lives, 4: the lives a heal card gives, 5: the lives the dragon's strike takes); the last pick with 4 (0: total
-	/// win, 1: per-line bet, then the round as keys 2-7, or the gifts' values at key 2).
-	/// </summary>
-	public delegate void HostProtocol(int nPrtID, Dictionary<int, object> Params);
-	public static HostProtocol HostSend = null;
 
 	public TotalWin _TotalWin;
 	public DragonGameSet _GameSet;
 	public DragonGiftSet _GiftSet;
-	public GameObject _CommentObj;
-	public GameObject _ResultObj;
-	public float PerLineBet = 0.1f;
 
 	private GameState _nGameState = GameState.COMMENT;
 	private int _nTotalWin = -1;
-
-	private static DragonMain _Instance = null;
-	public static DragonMain Instance
-	{
-		get
-		{
-			if (!_Instance)
-				_Instance = GameObject.Find("BonusGame").GetComponent<DragonMain>();
-			return _Instance;
-		}
-	}
-
-	void OnDestroy()
-	{
-		_Instance = null;
-	}
 
 	void Start()
 	{
@@ -64,31 +35,24 @@ public class DragonMain : MonoBehaviour
 		_GameSet.setEnemyIife(DragonGameSet.LIFE_MAX);
 	}
 
-	/// <summary>
-	/// The OK of the start page, then of the result page.
-	/// </summary>
-	public void OnOkay()
+	protected override void Begin()
 	{
-		if (_nGameState == GameState.COMMENT)
-		{
-			_CommentObj.SetActive(false);
-			_nGameState = GameState.FIGHT;
-			_GameSet.init(false);
-		}
-		else if (_nGameState == GameState.RESULT)
-		{
-			_nGameState = GameState.END;
-			BonusGameManager.Instance.ToMainGame();
-		}
+		_nGameState = GameState.FIGHT;
+		_GameSet.init(false);
 	}
 
+	/// <summary>A card or a gift was picked.</summary>
 	public void sendData(int nIndex)
 	{
-		Dictionary<int, object> Params = new Dictionary<int, object>();
-		Params[0] = nIndex;
-		HostSend(1, Params);
+		SendPick(nIndex);
 	}
 
+	/// <summary>
+	/// The host's answer to a pick: a round with 1 (0: the five cards' values, DragonGameSet.CardValue, 1: their
+	/// scores, 2: the role's lives, 3: the dragon's lives, 4: the lives a heal card gives, 5: the lives the dragon's
+	/// strike takes); the last pick with 4 (0: total win, 1: per-line bet, then the round as keys 2-7, or the gifts'
+	/// values at key 2).
+	/// </summary>
 	public void ReceiveData(int nPrtID, Dictionary<int, object> Params)
 	{
 		int nFirst = 0;
@@ -133,10 +97,6 @@ public class DragonMain : MonoBehaviour
 	private void ShowResult()
 	{
 		_nGameState = GameState.RESULT;
-		_TotalWin.SetPoints(_nTotalWin);
-		_ResultObj.SetActive(true);
-		PageComment page = _ResultObj.GetComponentInChildren<PageComment>();
-		page.PerLineBet = PerLineBet;
-		page.SetScore(_TotalWin.Points);
+		ShowResult(_TotalWin, _nTotalWin);
 	}
 }

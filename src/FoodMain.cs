@@ -7,7 +7,7 @@ using System.Collections.Generic;
 /// revealed and the next stage opens, until a bug ends the round or the last stage is played. The host's result then
 /// shows the win on the result page, whose OK goes back to the main game.
 /// </summary>
-public class FoodMain : MonoBehaviour
+public class FoodMain : BonusMainBase<FoodMain>
 {
 	public enum GameState
 	{
@@ -15,22 +15,11 @@ public class FoodMain : MonoBehaviour
 		PLAY,
 		WAIT_SERVER,
 		OPEN,
-		RESULT,
-		END
+		RESULT
 	}
-
-	/// <summary>
-	/// Host protocol: the client sends 1 with the cover's index at key 0; the host answers 2 (0: the stage's points,
-	/// -1 for a bug) or, for the last pick, 4 (0: total win, 1: the stage's points, 2: per-line bet).
-	/// </summary>
-	public delegate void HostProtocol(int nPrtID, Dictionary<int, object> Params);
-	public static HostProtocol HostSend = null;
 
 	public ItemBox _ItemBox;
 	public TotalWin _TotalWin;
-	public GameObject _CommentObj;
-	public GameObject _ResultObj;
-	public float PerLineBet = 0.1f;
 	public float StageWait = 2f;
 
 	private GameState _nGameState = GameState.COMMENT;
@@ -38,22 +27,6 @@ public class FoodMain : MonoBehaviour
 	private int _nLastTouch = -1;
 	private int _nTotalWin = -1;
 	private float _fNextTime;
-
-	private static FoodMain _Instance = null;
-	public static FoodMain Instance
-	{
-		get
-		{
-			if (!_Instance)
-				_Instance = GameObject.Find("BonusGame").GetComponent<FoodMain>();
-			return _Instance;
-		}
-	}
-
-	void OnDestroy()
-	{
-		_Instance = null;
-	}
 
 	void Start()
 	{
@@ -71,11 +44,7 @@ public class FoodMain : MonoBehaviour
 		if (_nTotalWin >= 0)
 		{
 			_nGameState = GameState.RESULT;
-			_TotalWin.SetPoints(_nTotalWin);
-			_ResultObj.SetActive(true);
-			PageComment page = _ResultObj.GetComponentInChildren<PageComment>();
-			page.PerLineBet = PerLineBet;
-			page.SetScore(_TotalWin.Points);
+			ShowResult(_TotalWin, _nTotalWin);
 			return;
 		}
 		_nStage++;
@@ -84,32 +53,19 @@ public class FoodMain : MonoBehaviour
 		_nGameState = GameState.PLAY;
 	}
 
-	/// <summary>
-	/// The OK of the start page, then of the result page.
-	/// </summary>
-	public void OnOkay()
+	protected override void Begin()
 	{
-		if (_nGameState == GameState.COMMENT)
-		{
-			_CommentObj.SetActive(false);
-			_ItemBox.EnableTouch(true);
-			_nGameState = GameState.PLAY;
-		}
-		else if (_nGameState == GameState.RESULT)
-		{
-			_nGameState = GameState.END;
-			BonusGameManager.Instance.ToMainGame();
-		}
+		_ItemBox.EnableTouch(true);
+		_nGameState = GameState.PLAY;
 	}
 
+	/// <summary>A cover was picked.</summary>
 	public void OnTouchItem(int nIndex)
 	{
 		_nLastTouch = nIndex;
 		_ItemBox.EnableTouch(false);
 		_nGameState = GameState.WAIT_SERVER;
-		Dictionary<int, object> Params = new Dictionary<int, object>();
-		Params[0] = nIndex;
-		HostSend(1, Params);
+		SendPick(nIndex);
 	}
 
 	/// <summary>
@@ -124,6 +80,10 @@ public class FoodMain : MonoBehaviour
 		_nGameState = GameState.OPEN;
 	}
 
+	/// <summary>
+	/// The host's answer to a pick: 2 (0: the stage's points, -1 for a bug) or, for the last pick, 4 (0: total win, 1:
+	/// the stage's points, 2: per-line bet).
+	/// </summary>
 	public void ReceiveData(int nPrtID, Dictionary<int, object> Params)
 	{
 		switch (nPrtID)

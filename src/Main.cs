@@ -7,30 +7,19 @@ using System.Collections.Generic;
 /// score or ghost has shown (OnDisplay) the next press is allowed. The host's result ends the round: the other
 /// panels are revealed, the result page shows the win and its OK goes back to the main game.
 /// </summary>
-public class Main : MonoBehaviour
+public class Main : BonusMainBase<Main>
 {
 	public enum GameState
 	{
 		COMMENT = 0,
 		PLAY,
 		OPENALL,
-		RESULT,
-		END
+		RESULT
 	}
-
-	/// <summary>
-	/// Host protocol (as the other pick bonus games, P31NetBonus): the client sends 1 with the panel's index at key
-	/// 0; the host answers 1 (0: the panel's points) or 4 (0: total win, 1: every panel's points, 2: per-line bet).
-	/// </summary>
-	public delegate void HostProtocol(int nPrtID, Dictionary<int, object> Params);
-	public static HostProtocol HostSend = null;
 
 	public Canvas _Canvas;
 	public Life _Life;
 	public TotalWin _TotalWin;
-	public GameObject _CommentObj;
-	public GameObject _ResultObj;
-	public float PerLineBet = 0.1f;
 	public float BonusBet = 1f;
 	public float ResultWait = 2f;
 
@@ -48,22 +37,6 @@ public class Main : MonoBehaviour
 		get { return _nPressNumber; }
 	}
 
-	private static Main _Instance = null;
-	public static Main Instance
-	{
-		get
-		{
-			if (!_Instance)
-				_Instance = GameObject.Find("BonusGame").GetComponent<Main>();
-			return _Instance;
-		}
-	}
-
-	void OnDestroy()
-	{
-		_Instance = null;
-	}
-
 	void Start()
 	{
 		_Canvas.Reset();
@@ -78,31 +51,15 @@ public class Main : MonoBehaviour
 		if (_nGameState == GameState.OPENALL && Time.time >= _fResultTime)
 		{
 			_nGameState = GameState.RESULT;
-			_TotalWin.SetPoints(_nTotalWin);
-			_ResultObj.SetActive(true);
-			PageComment page = _ResultObj.GetComponentInChildren<PageComment>();
-			page.PerLineBet = PerLineBet;
-			page.SetScore(_TotalWin.Points);
+			ShowResult(_TotalWin, _nTotalWin);
 		}
 	}
 
-	/// <summary>
-	/// The OK of the start page, then of the result page.
-	/// </summary>
-	public void OnOkay()
+	protected override void Begin()
 	{
-		if (_nGameState == GameState.COMMENT)
-		{
-			_CommentObj.SetActive(false);
-			_Canvas.EnableTouch(true);
-			_nPressNumber = 1;
-			_nGameState = GameState.PLAY;
-		}
-		else if (_nGameState == GameState.RESULT)
-		{
-			_nGameState = GameState.END;
-			BonusGameManager.Instance.ToMainGame();
-		}
+		_Canvas.EnableTouch(true);
+		_nPressNumber = 1;
+		_nGameState = GameState.PLAY;
 	}
 
 	/// <summary>
@@ -112,9 +69,7 @@ public class Main : MonoBehaviour
 	{
 		_nPressNumber = 0;
 		_nLastTouch = nIndex;
-		Dictionary<int, object> Params = new Dictionary<int, object>();
-		Params[0] = nIndex;
-		HostSend(1, Params);
+		SendPick(nIndex);
 		return false;
 	}
 
@@ -141,6 +96,10 @@ public class Main : MonoBehaviour
 		_nGameState = GameState.OPENALL;
 	}
 
+	/// <summary>
+	/// The host's answer to a pick (as the other pick bonus games, P31NetBonus): 1 (0: the panel's points) or 4 (0:
+	/// total win, 1: every panel's points, 2: per-line bet).
+	/// </summary>
 	public void ReceiveData(int nPrtID, Dictionary<int, object> Params)
 	{
 		switch (nPrtID)

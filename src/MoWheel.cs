@@ -30,8 +30,15 @@ public class MoWheel : MonoBehaviour
     {
         if (!m_bSpinning) return;
         m_Disk.Rotate(0f, 0f, -m_fSpinSpeed * Time.deltaTime);
-        if (Time.time >= m_fStopTime && Target >= 0 && m_ItemSet != null)
-            m_ItemSet.OnWheelStop(Target);
+        if (Time.time >= m_fStopTime && Target >= 0)
+            OnStop(Target);
+    }
+
+    /// <summary>The spin time has run and the target is known: the item set stops the wheel there.</summary>
+    protected virtual void OnStop(int nTarget)
+    {
+        if (m_ItemSet != null)
+            m_ItemSet.OnWheelStop(nTarget);
     }
 
     public void SetScore(List<int> score)

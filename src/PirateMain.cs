@@ -8,7 +8,7 @@ using System.Collections.Generic;
 /// opens the treasure stage (one pick); the host's result ends the round on the result page, whose OK goes back to
 /// the main game.
 /// </summary>
-public class PirateMain : MonoBehaviour
+public class PirateMain : BonusMainBase<PirateMain>
 {
 	public enum GameState
 	{
@@ -17,17 +17,8 @@ public class PirateMain : MonoBehaviour
 		WAIT_SERVER,
 		FIGHT,
 		OPEN,
-		RESULT,
-		END
+		RESULT
 	}
-
-	/// <summary>
-	/// Host protocol: the client sends 1 with the button's or treasure's index at key 0; the host answers 1 (0: the
-	/// stage's values, a fight's or treasure's points, -1 for none, 1: the player's lives, 2: the enemy's lives) or,
-	/// for the last pick, 4 (0: total win, 1: the stage's values, 2: per-line bet, 3 and 4: the lives).
-	/// </summary>
-	public delegate void HostProtocol(int nPrtID, Dictionary<int, object> Params);
-	public static HostProtocol HostSend = null;
 
 	public UICamera _Camera;
 	/// <summary>The stages: the fight (its first item holds the platform) and the treasure pick.</summary>
@@ -36,9 +27,6 @@ public class PirateMain : MonoBehaviour
 	public Life _PlayerLife;
 	public Life _EnemyLife;
 	public TotalWin _TotalWin;
-	public GameObject _CommentObj;
-	public GameObject _ResultObj;
-	public float PerLineBet = 0.1f;
 	public float BonusBet = 1f;
 	public float ResultWait = 2f;
 
@@ -52,22 +40,6 @@ public class PirateMain : MonoBehaviour
 	public int Stage
 	{
 		get { return _nStage; }
-	}
-
-	private static PirateMain _Instance = null;
-	public static PirateMain Instance
-	{
-		get
-		{
-			if (!_Instance)
-				_Instance = GameObject.Find("BonusGame").GetComponent<PirateMain>();
-			return _Instance;
-		}
-	}
-
-	void OnDestroy()
-	{
-		_Instance = null;
 	}
 
 	void Start()
@@ -84,11 +56,7 @@ public class PirateMain : MonoBehaviour
 		{
 			_nGameState = GameState.RESULT;
 			GameEnableTouch();
-			_TotalWin.SetPoints(_nTotalWin);
-			_ResultObj.SetActive(true);
-			PageComment page = _ResultObj.GetComponentInChildren<PageComment>();
-			page.PerLineBet = PerLineBet;
-			page.SetScore(_TotalWin.Points);
+			ShowResult(_TotalWin, _nTotalWin);
 		}
 	}
 
@@ -104,30 +72,17 @@ public class PirateMain : MonoBehaviour
 		_Camera.useTouch = false;
 	}
 
-	/// <summary>
-	/// The OK of the start page, then of the result page.
-	/// </summary>
-	public void OnOkay()
+	protected override void Begin()
 	{
-		if (_nGameState == GameState.COMMENT)
-		{
-			_CommentObj.SetActive(false);
-			_nGameState = GameState.PLAY;
-		}
-		else if (_nGameState == GameState.RESULT)
-		{
-			_nGameState = GameState.END;
-			BonusGameManager.Instance.ToMainGame();
-		}
+		_nGameState = GameState.PLAY;
 	}
 
+	/// <summary>A fight button or a treasure was picked.</summary>
 	public void OnTouchItem(int nIndex)
 	{
 		_nLastTouch = nIndex;
 		_nGameState = GameState.WAIT_SERVER;
-		Dictionary<int, object> Params = new Dictionary<int, object>();
-		Params[0] = nIndex;
-		HostSend(1, Params);
+		SendPick(nIndex);
 	}
 
 	/// <summary>
@@ -166,6 +121,11 @@ public class PirateMain : MonoBehaviour
 		GameEnableTouch();
 	}
 
+	/// <summary>
+	/// The host's answer to a pick: 1 (0: the stage's values, a fight's or treasure's points, -1 for none, 1: the
+	/// player's lives, 2: the enemy's lives) or, for the last pick, 4 (0: total win, 1: the stage's values, 2: per-line
+	/// bet, 3 and 4: the lives).
+	/// </summary>
 	public void ReceiveData(int nPrtID, Dictionary<int, object> Params)
 	{
 		switch (nPrtID)

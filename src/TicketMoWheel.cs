@@ -1,93 +1,13 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 /// <summary>
-/// The vampire game's wheel: Part slots, each with a score and an item type. It turns from StartWheel until its
-/// spin time has run and its target slot is known (StartWheel(index) or SetTargetType), then tells its item set
-/// (TicketMoItemSet.OnWheelStop), which stops it on the target.
+/// The vampire game's wheel, turned as G06's bonus wheel; its item set is TicketMoItemSet
+/// (TicketMoItemSet.OnWheelStop stops it on the target).
 /// </summary>
-public class TicketMoWheel : MonoBehaviour
+public class TicketMoWheel : MoWheel
 {
-    public int Part = 12;
-    public float m_fSpinSpeed = 540f;
-    public float m_fSpinTime = 2f;
-    public Transform m_Disk;
-    public TicketMoItemSet m_ItemSet;
-    public List<int> m_Score = new List<int>();
-    public List<int> m_ItemType = new List<int>();
-    public int Target = -1;
-
-    private bool m_bSpinning = false;
-    private float m_fStopTime;
-
-    void Awake()
+    protected override void OnStop(int nTarget)
     {
-        if (m_Disk == null) m_Disk = transform;
-        if (m_ItemSet == null) m_ItemSet = GetComponentInParent<TicketMoItemSet>();
-    }
-
-    void Update()
-    {
-        if (!m_bSpinning) return;
-        m_Disk.Rotate(0f, 0f, -m_fSpinSpeed * Time.deltaTime);
-        if (Time.time >= m_fStopTime && Target >= 0 && m_ItemSet != null)
-            m_ItemSet.OnWheelStop(Target);
-    }
-
-    public void SetScore(List<int> score)
-    {
-        m_Score = new List<int>(score);
-    }
-
-    public void SetScore(int nIndex, int nPoint)
-    {
-        while (m_Score.Count <= nIndex) m_Score.Add(0);
-        m_Score[nIndex] = nPoint;
-    }
-
-    /// <summary>The slot the wheel must stop on, once the server has told it.</summary>
-    public void SetTargetType(int nTarget)
-    {
-        Target = nTarget;
-    }
-
-    public void Reset(List<int> itemType)
-    {
-        m_ItemType = new List<int>(itemType);
-        m_bSpinning = false;
-        Target = -1;
-        SyncAngle();
-    }
-
-    public void StartWheel(int nIndex)
-    {
-        Target = nIndex;
-        m_bSpinning = true;
-        m_fStopTime = Time.time + m_fSpinTime;
-    }
-
-    public void StopWheel()
-    {
-        m_bSpinning = false;
-        SyncAngle();
-    }
-
-    /// <summary>Turns the disk so that the target slot (or slot 0) is under the pointer.</summary>
-    public void SyncAngle()
-    {
-        if (m_Disk == null) return;
-        int slot = Target < 0 ? 0 : Target;
-        Vector3 e = m_Disk.localEulerAngles;
-        m_Disk.localEulerAngles = new Vector3(e.x, e.y, 360 - slot * (360 / Part));
-    }
-
-    public int GetScore(int nTarget)
-    {
-        return nTarget >= 0 && nTarget < m_Score.Count ? m_Score[nTarget] : 0;
-    }
-
-    public int GetItemType(int nTarget)
-    {
-        return nTarget >= 0 && nTarget < m_ItemType.Count ? m_ItemType[nTarget] : 0;
+        TicketMoItemSet itemSet = GetComponentInParent<TicketMoItemSet>();
+        if (itemSet != null)
+            itemSet.OnWheelStop(nTarget);
     }
 }

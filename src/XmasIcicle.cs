@@ -28,8 +28,14 @@ public class XmasIcicle : MonoBehaviour
         if (m_bWaitCallBack && m_Timer.IsAbove(m_fUpTime))
         {
             m_bWaitCallBack = false;
-            if (XmasFeverGame.Instance != null)
-                XmasFeverGame.Instance.IceUpLater();
+            RiseOver();
         }
+    }
+
+    /// <summary>Tells the fever game that the rise is over.</summary>
+    protected virtual void RiseOver()
+    {
+        if (XmasFeverGame.Instance != null)
+            XmasFeverGame.Instance.IceUpLater();
     }
 }
