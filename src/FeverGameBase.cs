@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Collections.Generic;
 
 /// <summary>
 /// Base of a title's fever game. The main-game host enters it when the server's game state starts
@@ -59,6 +60,67 @@ public class FeverGameBase : MonoBehaviour
     protected void FeverSendNextLevel(int iChoose)
     {
         NetworkConnt.Instance.sendFeverGameNextLevel(iChoose);
+    }
+
+    /// <summary>
+    /// Asks the server for the fever's next level: FeverSendNextLevel, or in a tournament the tournament's request.
+    /// </summary>
+    protected void FeverSendNextLevelOrTour(int iChoose)
+    {
+        if (GameData.Instance.IsTournament)
+            NetworkConnt.Instance.sendTourFeverGameNextLevel(iChoose, PlayerData.Instance.m_iTicketSerialID);
+        else
+            FeverSendNextLevel(iChoose);
+    }
+
+    /// <summary>
+    /// Starts or stops hearing the server's answers to the fever's levels (ReceiveFeverNextLevelDataEvent): each
+    /// answer's fever_map goes to OnFeverNextLevel with its fever_id.
+    /// </summary>
+    protected void ListenFeverNextLevel(bool bListen)
+    {
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevel;
+        if (bListen)
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += ReceiveFeverNextLevel;
+    }
+
+    protected virtual void OnFeverNextLevel(IList feverMap, int iFeverID)
+    {
+    }
+
+    private void ReceiveFeverNextLevel(object sender, EventArgs e)
+    {
+        NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
+        IList data = args.m_FeverData != null ? args.m_FeverData["fever_map"] as IList : null;
+        if (data == null)
+        {
+            Debug.LogError(GetType().Name + " FeverData error");
+            return;
+        }
+        OnFeverNextLevel(data, Convert.ToInt32(args.m_FeverData["fever_id"]));
+    }
+
+    /// <summary>
+    /// Lights a level's paid lines once: the server's lines (bingoLine 0) and, by [line, reel], their cells
+    /// (bingoLine 1, -1 off the line), over the symbols of grid ([row, reel]).
+    /// </summary>
+    protected void ShowFeverLines(Dictionary<int, object> bingoLine, int[,] grid)
+    {
+        int[] lineIDs = (int[])bingoLine[0];
+        int[,] cells = (int[,])bingoLine[1];
+        foreach (int line in lineIDs)
+        {
+            bool[] match = m_AwardControl.GetAwardFrameMatchList(line);
+            for (int j = 0; match != null && j < match.Length; j++)
+            {
+                match[j] = cells[line, j] != -1;
+            }
+        }
+        m_AwardControl.AwardLineIDAry = lineIDs;
+        m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, cells);
+        m_AwardControl.loopShowAward = false;
+        m_AwardControl.showScatterFrames = false;
+        m_AwardControl.StartAwardDisplaySequence();
     }
 
     protected void FeverSendNextLevelUsingFreeSpin(int iChoose, int iPropsID)

@@ -109,7 +109,7 @@ public class G10_FeverGameNew : FeverGameBase
     {
         if (Instance == this)
             Instance = null;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(false);
     }
 
     public void PlayAudio(G10_FEAVER_SOUND eSound)
@@ -144,7 +144,7 @@ public class G10_FeverGameNew : FeverGameBase
         m_bIsLast = false;
         m_iJumps = m_iStages = m_iJumpsLeft = 0;
         m_dTotalWin = 0;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(true);
         m_Clock.gameObject.SetActive(true);
         m_Clock.Init();
         m_Clock.GameReset();
@@ -241,7 +241,7 @@ public class G10_FeverGameNew : FeverGameBase
                 m_Clock.GameReset();
                 m_Clock.SetAllClockActive(false);
                 SetWinNum(m_dTotalWin);
-                NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+                ListenFeverNextLevel(false);
                 m_State = FeverState.NONE;
                 m_bIsEnding = true;
                 break;
@@ -292,27 +292,13 @@ public class G10_FeverGameNew : FeverGameBase
     private void SendNextLevel(int iChoose)
     {
         m_State = FeverState.SUSPEND;
-        if (GameData.Instance.IsTournament)
-        {
-            NetworkConnt.Instance.sendTourFeverGameNextLevel(iChoose, PlayerData.Instance.m_iTicketSerialID);
-        }
-        else
-        {
-            FeverSendNextLevel(iChoose);
-        }
+        FeverSendNextLevelOrTour(iChoose);
     }
 
-    private void ReceiveFeverNextLevelDelegate(object sender, EventArgs e)
+    protected override void OnFeverNextLevel(IList data, int iFeverID)
     {
-        NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
-        IList data = args.m_FeverData != null ? args.m_FeverData["fever_map"] as IList : null;
-        if (data == null)
-        {
-            Debug.LogError("G10 FeverData error");
-            return;
-        }
         SetData(data);
-        switch ((FeverDataKind)Convert.ToInt32(args.m_FeverData["fever_id"]))
+        switch ((FeverDataKind)iFeverID)
         {
             case FeverDataKind.INIT:
             case FeverDataKind.RECOVER:
@@ -324,7 +310,7 @@ public class G10_FeverGameNew : FeverGameBase
                 break;
             case FeverDataKind.LEVEL:
             case FeverDataKind.RESULT:
-                m_bIsLast = (FeverDataKind)Convert.ToInt32(args.m_FeverData["fever_id"]) == FeverDataKind.RESULT;
+                m_bIsLast = (FeverDataKind)iFeverID == FeverDataKind.RESULT;
                 m_WheelControl.StopAll(m_ResultAry, WheelController.StopMode.Fast);
                 m_State = FeverState.STOP;
                 break;
@@ -364,26 +350,12 @@ public class G10_FeverGameNew : FeverGameBase
     {
         if (m_BingoLine == null)
             return;
-        int[] lineIDs = (int[])m_BingoLine[0];
-        int[,] cells = (int[,])m_BingoLine[1];
         int[,] grid = new int[m_iWheelLength, m_iWheelLength];
         for (int i = 0; i < m_ResultAry.Length; i++)
         {
             grid[i % m_iWheelLength, i / m_iWheelLength] = m_ResultAry[i];
         }
-        foreach (int line in lineIDs)
-        {
-            bool[] match = m_AwardControl.GetAwardFrameMatchList(line);
-            for (int j = 0; match != null && j < match.Length; j++)
-            {
-                match[j] = cells[line, j] != -1;
-            }
-        }
-        m_AwardControl.AwardLineIDAry = lineIDs;
-        m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, cells);
-        m_AwardControl.loopShowAward = false;
-        m_AwardControl.showScatterFrames = false;
-        m_AwardControl.StartAwardDisplaySequence();
+        ShowFeverLines(m_BingoLine, grid);
     }
 
     private void StopShowBingo()

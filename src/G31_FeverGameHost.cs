@@ -80,7 +80,7 @@ public class G31_FeverGameHost : FeverGameBasePlus
     {
         if (Instance == this)
             Instance = null;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(false);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class G31_FeverGameHost : FeverGameBasePlus
         m_bIsEnding = false;
         m_bIsFeatureInFefer = false;
         m_TotalWin = 0;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(true);
         // The mine car carries the reels to the fever.
         m_ResultArray = m_MainGameHostVer2.GetDataBufferAry();
         m_FeverTransitCtrl.SetWheelData(m_ResultArray);
@@ -172,7 +172,7 @@ public class G31_FeverGameHost : FeverGameBasePlus
                 m_FeverTransitCtrl.m_FeverTopBarTween.TweenAlphaFeverDisappear();
                 m_FeverTransitCtrl.m_FeverTopBarTween.TweenAlphaMainGameReset();
                 SetWinNum(m_TotalWin, false);
-                NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+                ListenFeverNextLevel(false);
                 m_State = FeverState.NONE;
                 m_bIsEnding = true;
                 break;
@@ -202,23 +202,13 @@ public class G31_FeverGameHost : FeverGameBasePlus
     private void SendNextLevel(int iChoose)
     {
         m_State = FeverState.SUSPEND;
-        if (GameData.Instance.IsTournament)
-            NetworkConnt.Instance.sendTourFeverGameNextLevel(iChoose, PlayerData.Instance.m_iTicketSerialID);
-        else
-            FeverSendNextLevel(iChoose);
+        FeverSendNextLevelOrTour(iChoose);
     }
 
-    private void ReceiveFeverNextLevelDelegate(object sender, EventArgs e)
+    protected override void OnFeverNextLevel(IList data, int iFeverID)
     {
-        NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
-        IList data = args.m_FeverData != null ? args.m_FeverData["fever_map"] as IList : null;
-        if (data == null)
-        {
-            Debug.LogError("G31 FeverData error");
-            return;
-        }
         SetData(data);
-        switch ((FeverDataKind)Convert.ToInt32(args.m_FeverData["fever_id"]))
+        switch ((FeverDataKind)iFeverID)
         {
             case FeverDataKind.INIT:
             case FeverDataKind.RECOVER:

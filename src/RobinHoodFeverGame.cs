@@ -96,7 +96,7 @@ public class RobinHoodFeverGame : FeverGameBase
     {
         if (Instance == this)
             Instance = null;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(false);
     }
 
     public void FallEnd()
@@ -119,7 +119,7 @@ public class RobinHoodFeverGame : FeverGameBase
         m_bIsEnding = false;
         m_bIsOver = false;
         m_dTotalWin = 0;
-        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += ReceiveFeverNextLevelDelegate;
+        ListenFeverNextLevel(true);
         // The disks take the place of the rows shown.
         for (int i = 0; i < m_WheelControls.Length; i++)
         {
@@ -241,7 +241,7 @@ public class RobinHoodFeverGame : FeverGameBase
                     }
                 }
                 SetWinNum(m_dTotalWin);
-                NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevelDelegate;
+                ListenFeverNextLevel(false);
                 m_State = FeverState.SUSPEND;
                 m_bIsEnding = true;
                 break;
@@ -270,23 +270,13 @@ public class RobinHoodFeverGame : FeverGameBase
     private void SendNextLevel(int iChoose = 0)
     {
         m_State = FeverState.SUSPEND;
-        if (GameData.Instance.IsTournament)
-            NetworkConnt.Instance.sendTourFeverGameNextLevel(iChoose, PlayerData.Instance.m_iTicketSerialID);
-        else
-            FeverSendNextLevel(iChoose);
+        FeverSendNextLevelOrTour(iChoose);
     }
 
-    private void ReceiveFeverNextLevelDelegate(object sender, EventArgs e)
+    protected override void OnFeverNextLevel(IList data, int iFeverID)
     {
-        NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
-        IList data = args.m_FeverData != null ? args.m_FeverData["fever_map"] as IList : null;
-        if (data == null)
-        {
-            Debug.LogError("RobinHood FeverData error");
-            return;
-        }
         SetData(data);
-        switch ((FeverDataKind)Convert.ToInt32(args.m_FeverData["fever_id"]))
+        switch ((FeverDataKind)iFeverID)
         {
             case FeverDataKind.INIT:
             case FeverDataKind.RECOVER:
@@ -340,25 +330,11 @@ public class RobinHoodFeverGame : FeverGameBase
     {
         if (m_BingoLine == null)
             return;
-        int[] lineIDs = (int[])m_BingoLine[0];
-        int[,] cells = (int[,])m_BingoLine[1];
         int[,] grid = new int[5, m_WheelControls.Length];
         for (int i = 0; i < m_Cells.Length; i++)
         {
             grid[m_iRows - i % m_iRows, i / m_iRows] = m_Cells[i];
         }
-        foreach (int line in lineIDs)
-        {
-            bool[] match = m_AwardControl.GetAwardFrameMatchList(line);
-            for (int j = 0; match != null && j < match.Length; j++)
-            {
-                match[j] = cells[line, j] != -1;
-            }
-        }
-        m_AwardControl.AwardLineIDAry = lineIDs;
-        m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, cells);
-        m_AwardControl.loopShowAward = false;
-        m_AwardControl.showScatterFrames = false;
-        m_AwardControl.StartAwardDisplaySequence();
+        ShowFeverLines(m_BingoLine, grid);
     }
 }
