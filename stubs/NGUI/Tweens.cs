@@ -180,12 +180,28 @@ public abstract class UITweener : MonoBehaviour
         return comp;
     }
 
-    /// <summary>Ends a tween begun with no duration: jumps to the end and finishes at once.</summary>
-    protected void FinishNow()
+    /// <summary>
+    /// Begin, then sets the tween's ends (from its present value to the target); a tween of no duration jumps to its
+    /// end and finishes at once.
+    /// </summary>
+    protected static T Begin<T>(GameObject go, float duration, System.Action<T> setEnds) where T : UITweener
     {
-        Sample(1f, true);
-        enabled = false;
-        Finish();
+        T comp = Begin<T>(go, duration);
+        setEnds(comp);
+        if (duration <= 0f)
+        {
+            comp.Sample(1f, true);
+            comp.enabled = false;
+            comp.Finish();
+        }
+        return comp;
+    }
+
+    /// <summary>The component of that type on the object, looked up once.</summary>
+    protected C Find<C>(ref C cache) where C : Component
+    {
+        if (cache == null) cache = GetComponent<C>();
+        return cache;
     }
 
     // Penner's easing equations over 0..1.
@@ -276,11 +292,7 @@ public class TweenPosition : UITweener
 
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
-        TweenPosition comp = Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenPosition>(go, duration, c => { c.from = c.value; c.to = pos; });
     }
 }
 
@@ -295,26 +307,16 @@ public class TweenAlpha : UITweener
     /// <summary>The alpha of the widget or panel on the object (held here when there is neither).</summary>
     public float value
     {
-        get { UIRect r = Target(); return r != null ? r.alpha : mAlpha; }
-        set { UIRect r = Target(); if (r != null) r.alpha = value; else mAlpha = value; }
+        get { UIRect r = Find(ref mRect); return r != null ? r.alpha : mAlpha; }
+        set { UIRect r = Find(ref mRect); if (r != null) r.alpha = value; else mAlpha = value; }
     }
     public float alpha { get { return value; } set { this.value = value; } }
-
-    UIRect Target()
-    {
-        if (mRect == null) mRect = GetComponent<UIRect>();
-        return mRect;
-    }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
     public static TweenAlpha Begin(GameObject go, float duration, float alpha)
     {
-        TweenAlpha comp = Begin<TweenAlpha>(go, duration);
-        comp.from = comp.value;
-        comp.to = alpha;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenAlpha>(go, duration, c => { c.from = c.value; c.to = alpha; });
     }
 }
 
@@ -330,11 +332,7 @@ public class TweenScale : UITweener
 
     public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
     {
-        TweenScale comp = Begin<TweenScale>(go, duration);
-        comp.from = comp.value;
-        comp.to = scale;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenScale>(go, duration, c => { c.from = c.value; c.to = scale; });
     }
 }
 
@@ -349,26 +347,16 @@ public class TweenColor : UITweener
     /// <summary>The colour of the widget on the object (held here when there is none).</summary>
     public Color value
     {
-        get { UIWidget w = Target(); return w != null ? w.color : mColor; }
-        set { UIWidget w = Target(); if (w != null) w.color = value; else mColor = value; }
+        get { UIWidget w = Find(ref mWidget); return w != null ? w.color : mColor; }
+        set { UIWidget w = Find(ref mWidget); if (w != null) w.color = value; else mColor = value; }
     }
     public Color color { get { return value; } set { this.value = value; } }
-
-    UIWidget Target()
-    {
-        if (mWidget == null) mWidget = GetComponent<UIWidget>();
-        return mWidget;
-    }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Color.LerpUnclamped(from, to, factor); }
 
     public static TweenColor Begin(GameObject go, float duration, Color color)
     {
-        TweenColor comp = Begin<TweenColor>(go, duration);
-        comp.from = comp.value;
-        comp.to = color;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenColor>(go, duration, c => { c.from = c.value; c.to = color; });
     }
 }
 
@@ -387,11 +375,7 @@ public class TweenRotation : UITweener
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)
     {
-        TweenRotation comp = Begin<TweenRotation>(go, duration);
-        comp.from = comp.value.eulerAngles;
-        comp.to = rot.eulerAngles;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenRotation>(go, duration, c => { c.from = c.value.eulerAngles; c.to = rot.eulerAngles; });
     }
 }
 
@@ -404,25 +388,15 @@ public class TweenWidth : UITweener
 
     public int value
     {
-        get { UIWidget w = Target(); return w != null ? w.width : 0; }
-        set { UIWidget w = Target(); if (w != null) w.width = value; }
-    }
-
-    UIWidget Target()
-    {
-        if (mWidget == null) mWidget = GetComponent<UIWidget>();
-        return mWidget;
+        get { UIWidget w = Find(ref mWidget); return w != null ? w.width : 0; }
+        set { UIWidget w = Find(ref mWidget); if (w != null) w.width = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.RoundToInt(from * (1f - factor) + to * factor); }
 
     public static TweenWidth Begin(UIWidget widget, float duration, int width)
     {
-        TweenWidth comp = Begin<TweenWidth>(widget.gameObject, duration);
-        comp.from = widget.width;
-        comp.to = width;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenWidth>(widget.gameObject, duration, c => { c.from = widget.width; c.to = width; });
     }
 }
 
@@ -459,12 +433,7 @@ public class TweenTransform : UITweener
 
     public static TweenTransform Begin(GameObject go, float duration, Transform from, Transform to)
     {
-        TweenTransform comp = Begin<TweenTransform>(go, duration);
-        comp.from = from;
-        comp.to = to;
-        comp.mHaveStart = false;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenTransform>(go, duration, c => { c.from = from; c.to = to; c.mHaveStart = false; });
     }
 }
 
@@ -478,26 +447,16 @@ public class TweenVolume : UITweener
 
     public float value
     {
-        get { AudioSource s = Source(); return s != null ? s.volume : 0f; }
-        set { AudioSource s = Source(); if (s != null) s.volume = value; }
+        get { AudioSource s = Find(ref mSource); return s != null ? s.volume : 0f; }
+        set { AudioSource s = Find(ref mSource); if (s != null) s.volume = value; }
     }
     public float volume { get { return value; } set { this.value = value; } }
-
-    AudioSource Source()
-    {
-        if (mSource == null) mSource = GetComponent<AudioSource>();
-        return mSource;
-    }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
     public static TweenVolume Begin(GameObject go, float duration, float targetVolume)
     {
-        TweenVolume comp = Begin<TweenVolume>(go, duration);
-        comp.from = comp.value;
-        comp.to = targetVolume;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenVolume>(go, duration, c => { c.from = c.value; c.to = targetVolume; });
     }
 }
 
@@ -511,24 +470,14 @@ public class TweenFill : UITweener
 
     public float value
     {
-        get { UIBasicSprite s = Target(); return s != null ? s.fillAmount : 0f; }
-        set { UIBasicSprite s = Target(); if (s != null) s.fillAmount = value; }
-    }
-
-    UIBasicSprite Target()
-    {
-        if (mSprite == null) mSprite = GetComponent<UIBasicSprite>();
-        return mSprite;
+        get { UIBasicSprite s = Find(ref mSprite); return s != null ? s.fillAmount : 0f; }
+        set { UIBasicSprite s = Find(ref mSprite); if (s != null) s.fillAmount = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
     public static TweenFill Begin(GameObject go, float duration, float fill)
     {
-        TweenFill comp = Begin<TweenFill>(go, duration);
-        comp.from = comp.value;
-        comp.to = fill;
-        if (duration <= 0f) comp.FinishNow();
-        return comp;
+        return Begin<TweenFill>(go, duration, c => { c.from = c.value; c.to = fill; });
     }
 }

@@ -38,12 +38,10 @@ namespace GameServer.Slots
                 values = Shuffle(new[] { 50, 100, 150, 200, -1 });
                 if (values[index] > 0) Points += values[index];
             }
-            Int(map, 0, Total());
-            Ints(map, 1, values);
-            Float(map, 2, BetPerLine);
+            int id = Finish(map, values);
             Int(map, 3, _player);
             Int(map, 4, _enemy);
-            return Finish();
+            return id;
         }
     }
 

@@ -31,10 +31,7 @@ namespace GameServer.Slots
                 Int(map, 0, _panels[index]);
                 return OpenOne;
             }
-            Int(map, 0, Total());
-            Ints(map, 1, _panels);
-            Float(map, 2, BetPerLine);
-            return Finish();
+            return Finish(map, _panels);
         }
     }
 
@@ -64,10 +61,7 @@ namespace GameServer.Slots
                 Ints(map, 0, dishes);
                 return OpenAll;
             }
-            Int(map, 0, Total());
-            Ints(map, 1, dishes);
-            Float(map, 2, BetPerLine);
-            return Finish();
+            return Finish(map, dishes);
         }
     }
 

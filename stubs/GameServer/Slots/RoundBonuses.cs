@@ -31,10 +31,7 @@ namespace GameServer.Slots
                 Int(map, 1, _lives);
                 return OpenAll;
             }
-            Int(map, 0, Total());
-            Ints(map, 1, table);
-            Float(map, 2, BetPerLine);
-            return Finish();
+            return Finish(map, table);
         }
     }
 

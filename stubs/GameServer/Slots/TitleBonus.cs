@@ -40,6 +40,15 @@ namespace GameServer.Slots
             return Result;
         }
 
+        /// <summary>Ends the round with the result the cores read (P31NetBonus.RecResultID): 0 the total, 1 the values shown, 2 the per-line bet.</summary>
+        protected int Finish(JsonArray map, int[] values)
+        {
+            Int(map, 0, Total());
+            Ints(map, 1, values);
+            Float(map, 2, BetPerLine);
+            return Finish();
+        }
+
         protected int[] Shuffle(int[] a)
         {
             for (int i = a.Length - 1; i > 0; i--)
