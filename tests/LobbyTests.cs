@@ -194,20 +194,22 @@ public class LobbyTests
     [Fact]
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
-        GameFixture.Boot();
+        var server = GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
         Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
         int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
 
+        // The wheel has stopped when its slice lights up.
         Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && wheel.m_Disks.Any(d => d.m_light.activeSelf), 15f), "the wheel did not stop");
         var lit = wheel.m_Disks.Where(d => d.m_light.activeSelf).ToArray();
         Assert.Single(lit);
         // A gem slice pays gems (the bet was paid in gems), a coin slice pays coins.
         int gemWin = lit[0].awardType == LuckyWheelDisk.AwardType.MEDIUM ? lit[0].awardPrice : 0;
         Assert.Equal(gems - bet + gemWin, PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 
     [Fact]
@@ -334,20 +336,25 @@ public class LobbyTests
 
     // ------------------------------------------------------------------ L6 rotary prize wheel
 
-    [Fact]
-    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    /// <summary>A paid purchase whose result is closed: the prize wheel its commit offered opens; the wheel's view.</summary>
+    internal static RotaryRightUICtrl PrizeWheelAfterAPurchase(GameServer.Server server)
     {
-        var server = GameFixture.Boot();
-        string me = PlayerData.Instance.m_sAutoID;
         BuyPaid(server, "0.99");
         VpObtainedMsg result = null;
         Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
                                         && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
         Assert.True(UICamera.Click(result.m_OkBtn));
-
-        // The purchase's commit offered the wheel: it opens when the result is closed.
         RotaryRightUICtrl view = null;
         Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
+        return view;
+    }
+
+    [Fact]
+    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        RotaryRightUICtrl view = PrizeWheelAfterAPurchase(server);
         double before = server.BalanceOf(me).Value;
         GameFixture.PaidPurchase(server, "spec9.99", view.m_SpinBtn.gameObject);
 
