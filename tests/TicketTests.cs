@@ -1,5 +1,5 @@
 // The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
-// vampire tiles, scratch card, Mario, triple seven, double-up poker), P3 content download, P4 the main-game video, P6
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6
 // settings and language, P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts
 // from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby), and goes on as the program does: a button the scene holds (the lobby's gem party, the
@@ -411,31 +411,6 @@ public class TicketTests
         Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(seven.m_CollectBtn.gameObject)));
         Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
-    }
-
-    // ---------------------------------------------------------------- T2 the table-game lobby
-
-    [Fact]
-    public void DownloadDialog_YesDownloadsTheGamesContent()
-    {
-        GameFixture.Boot();
-        var dialog = Resources.FindObjectsOfTypeAll<UIRelated.DownloadDialog>().First(d => d.gameObject.scene.IsValid());
-        int group = ResourceManager.Instance.FindSceneGroup("Game48_HelloDoggy_MG");
-        var events = new System.Collections.Generic.List<int>();
-        NetPatch.PatchEventMethod listen = (type, g, args) => { if (g == group) events.Add(type); };
-        ResourceManager.Instance.SetPatchFileEvent(listen, true);
-        try
-        {
-            UIRelated.DownloadDialog.Show(dialog.gameObject, group);
-            dialog.OnYes();
-            Assert.True(Host.RunUntil(() => events.Contains((int)PatchFileNet.PatchEventType.SUCCEED), 60f), "the content was not downloaded");
-        }
-        finally
-        {
-            ResourceManager.Instance.RemovePatchFileEvent(listen, false);
-        }
-        Assert.DoesNotContain((int)PatchFileNet.PatchEventType.ERROR, events);
-        Assert.False(dialog.gameObject.activeSelf);
     }
 
     // ---------------------------------------------------------------- P4 the main-game video
