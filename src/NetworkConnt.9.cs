@@ -785,6 +785,8 @@ public partial class NetworkConnt
 
         if (ReceiveDoubleUpTicketGameRewardEvent != null)
             ReceiveDoubleUpTicketGameRewardEvent(this, receiveEventDataArgs);
+        if (ReceiveTakeTicketGameRewardTicketJackBeanEvent != null)
+            ReceiveTakeTicketGameRewardTicketJackBeanEvent(this, receiveEventDataArgs);
     }
 
     /// <summary>

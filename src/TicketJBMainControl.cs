@@ -471,9 +471,12 @@ public class TicketJBMainControl : MonoBehaviour
         _UICollectButton.enabled = true;
 		TweenScale _ObjCollectButtonAni = _ObjCollectButton.GetComponent<TweenScale>();
         _ObjCollectButtonAni.enabled = false;
-        // The collected award is added to the displayed coins straight away, and the scene reloads
-        // after the 5-second coin effect.
-        TicketGameManager.Instance.UpdateCoin(_iAwardOddForEnd,false);
+        // The collected award is added to the player's coins or tickets (its type) straight away,
+        // and the scene reloads after the 5-second coin effect.
+        if (_iAwardItemForEnd == 1)
+            TicketGameManager.Instance.UpdateTicket(_iAwardOddForEnd, false);
+        else
+            TicketGameManager.Instance.UpdateCoin(_iAwardOddForEnd,false);
 
 		_MessageBoardShowInfo.ScoreTOZero();
 

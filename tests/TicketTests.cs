@@ -96,7 +96,14 @@ public class TicketTests
     static TicketJBMainControl EnterJackBean()
     {
         EnterTicketGame("JackBeanstalk");
-        var jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>();
+        return JackBeanAsksForABet(null);
+    }
+
+    /// <summary>Waits for the dice board (another than the one before, which a collect reloads) to ask for a bet.</summary>
+    static TicketJBMainControl JackBeanAsksForABet(TicketJBMainControl before)
+    {
+        TicketJBMainControl jb = null;
+        Assert.True(Host.RunUntil(() => (jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>()) != null && jb != before, 30f), "the board was not loaded");
         Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.COMMENT, 15f),
             "the board did not reach its bet explanation");
         Host.Run(1f);
@@ -204,6 +211,36 @@ public class TicketTests
         Assert.InRange(Field<int>(jb, "_iSelectAwardIndex"), 0, bets.Length - 1);
         Assert.Contains(jb.m_BetLabel.text, bets.Select(b => b.ToString()));
         Assert.True(jb._ObjComment.activeSelf);
+    }
+
+    [Fact]
+    public void JackBean_ATicketSquaresCollectPaysTicketsAsTheServerDoes()
+    {
+        GameFixture.BootToLobby();
+        var jb = EnterJackBean();
+        // Rounds are played until one ends on a ticket square (squares 5, 10 and 15 of the server's board); each collect
+        // leaves the client's coins and tickets where the server's take left them.
+        IDictionary end = null;
+        for (int round = 0; round < 30 && (end == null || !((IDictionary)end["item"]).Contains("ticket")); round++)
+        {
+            if (round > 0) jb = JackBeanAsksForABet(jb);
+            Reply("ReceiveStartTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjReadyButton)));
+            end = null;
+            while (end == null)
+            {
+                Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.PLAY, 30f), "no roll offered");
+                IDictionary roll = Reply("ReceiveNextLevelTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjRollButton)));
+                if (Convert.ToString(roll["game_state"]) == "end_game") end = roll;
+                Assert.True(Host.RunUntil(() => Field<int>(jb, "m_iJackNowPosition") == Convert.ToInt32(roll["jack_location"]), 30f), "the jack did not move");
+            }
+            if (Convert.ToInt32(end["big_win"]) != 0) { end = null; continue; }
+            Assert.True(Host.RunUntil(() => jb._ObjCollectBoard.activeSelf, 30f), "no collect board");
+            IDictionary take = Reply("ReceiveTakeTicketGameRewardTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjCollectBoard)));
+            var user = (IDictionary)take["user_info"];
+            Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+            Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        }
+        Assert.True(((IDictionary)end["item"]).Contains("ticket"), "no round ended on a ticket square");
     }
 
     /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
