@@ -92,6 +92,27 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
         GameManager.Instance.LoadPassSceneToTicketGame(string.IsNullOrEmpty(m_GameKey) ? GameConfig.Instance.TicketGameName : m_GameKey);
     }
 
+    /// <summary>The game's take is being sent: its answer sets the player's coins and tickets to the server's, shows them and reloads the game.</summary>
+    public void WaitTakeReward()
+    {
+        NetworkConnt.Instance.ReceiveDoubleUpTicketGameRewardEvent += ReceiveTakeReward;
+    }
+
+    void ReceiveTakeReward(object sender, System.EventArgs e)
+    {
+        NetworkConnt.Instance.ReceiveDoubleUpTicketGameRewardEvent -= ReceiveTakeReward;
+        NetworkConnt.ReceiveDataArgs args = (NetworkConnt.ReceiveDataArgs)e;
+        if (args.m_iCode > 0)
+        {
+            ShowMsgByErrorCode(args.m_iCode);
+            return;
+        }
+        System.Collections.IDictionary user = (System.Collections.IDictionary)args.m_Data["user_info"];
+        UpdateCoin(System.Convert.ToDouble(user["balance"]) - PlayerData.Instance.m_dMoneyNum, true);
+        UpdateTicket(System.Convert.ToInt32(user["ticket"]) - PlayerData.Instance.m_iTicketBalance, true);
+        ReloadGameScene();
+    }
+
     /// <summary>A ticket game reply failed: the player is told the code and goes back to the lobby.</summary>
     public void ShowMsgByErrorCode(int iErrorCode)
     {

@@ -199,19 +199,13 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
     void OnCollect(GameObject btn)
     {
         ShowEndButtons(false);
+        TicketGameManager.Instance.WaitTakeReward();
         NetworkConnt.Instance.SendTakeGameRewardTicketMosterFamily();
-        StartCoroutine(Reload());
     }
 
     void OnDoubleUp(GameObject btn)
     {
         ShowEndButtons(false);
         TicketGameManager.Instance.CreateTicketDoubleUpScreen(GameConfig.Instance.TicketGameName);
-    }
-
-    IEnumerator Reload()
-    {
-        yield return new WaitForSeconds(1f);
-        TicketGameManager.Instance.ReloadGameScene();
     }
 }

@@ -208,19 +208,13 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
     void OnCollect(GameObject btn)
     {
         ShowEndButtons(false);
+        TicketGameManager.Instance.WaitTakeReward();
         NetworkConnt.Instance.SendTicketGameReward(GameName);
-        StartCoroutine(Reload());
     }
 
     void OnDoubleUp(GameObject btn)
     {
         ShowEndButtons(false);
         TicketGameManager.Instance.CreateTicketDoubleUpScreen(GameName);
-    }
-
-    IEnumerator Reload()
-    {
-        yield return new WaitForSeconds(1f);
-        TicketGameManager.Instance.ReloadGameScene();
     }
 }

@@ -307,6 +307,29 @@ public class TicketTests
     }
 
     [Fact]
+    public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
+    {
+        var server = GameFixture.BootToLobby();
+        var gow = EnterGod();
+        PlayGodRound(server, gow);
+        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
+        {
+            Host.Run(0.5f);
+            PlayGodRound(server, gow);
+        }
+        Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
+        var shown = TicketGameManager.Instance.m_TicketLabel;
+
+        IDictionary take = Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(gow._CollectButton)));
+        Host.Step(1);
+        var user = (IDictionary)take["user_info"];
+        Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), shown.text);
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>() != gow && SceneManager.GetActiveScene().name == "Olympus", 30f), "the game was not reloaded");
+    }
+
+    [Fact]
     public void DoubleUp_AWinTakenToTheDoubleUpShowsTheServersCardAndTheTakenWinIsPaidInTickets()
     {
         var server = GameFixture.BootToLobby();

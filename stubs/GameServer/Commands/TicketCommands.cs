@@ -155,8 +155,7 @@ namespace GameServer.Commands
 
         static JsonObject TakeReward(Ctx c)
         {
-            var t = Pending(c);
-            if (t == null) return Reply.Error(Status.NotFound, "no reward waiting");
+            var t = Pending(c) ?? State(c, GameOf(c.D.Str("tgame_name")));     // a round that won nothing takes nothing
             c.P.Balance += t.PendingCoin;
             c.P.Ticket += t.PendingTicket;
             var data = new JsonObject { ["win_coin"] = t.PendingCoin, ["win_ticket"] = t.PendingTicket, ["balance"] = c.P.Balance, ["ticket"] = c.P.Ticket, ["user_info"] = UserInfo(c.P) };
