@@ -181,8 +181,8 @@ public static class TicketScenes
         }
     }
 
-    /// <summary>The triple-seven machine: three reels, the paytable's ten rows with their lights, the spin, collect and
-    /// double-up buttons, the big-win screen, and the entry tween that tells the machine it stands.</summary>
+    /// <summary>The triple-seven machine: three reels, the paytable's ten rows with their lights, the spin, collect,
+    /// double-up, bet and max-bet buttons, the big-win screen, and the entry tween that tells the machine it stands.</summary>
     static void BuildSeven(GameObject root)
     {
         var core = root.GetComponent(SceneTable.FindType("SevenSlotCore"));
@@ -218,6 +218,8 @@ public static class TicketScenes
             Set(core, b.Item1, AddC(button, "UIButton"));
         }
         root.transform.Find("CollectBtn").gameObject.SetActive(false);      // shown with a win
+        Button(root.transform, "BetBtn", root, "BetPress");
+        Button(root.transform, "MaxBetBtn", root, "MaxBetPress");
         var doubleUp = Child(root, "DoubleUpBtn");
         AddC(doubleUp, "BoxCollider");
         var doubleUpBtn = AddC(doubleUp, "LuckyWheelNewBtn");

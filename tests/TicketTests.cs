@@ -473,6 +473,32 @@ public class TicketTests
         Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
     }
 
+    [Fact]
+    public void TripleSeven_TheBetButtonsStepToTheServersMaxBetAndASpinIsChargedIt()
+    {
+        var server = GameFixture.BootToLobby();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
+        IDictionary enter = Reply("ReceivedEnterTripleSevenSlotDataHandler", () => EnterTicketGame("SuperSeven"));
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        var bets = ((IList)enter["bet_info"]).Cast<IDictionary>().Select(b => Convert.ToInt32(b["value"])).ToList();
+        int max = Convert.ToInt32(enter["max_bet_id"]);
+        Assert.Equal(bets[0].ToString(), seven.m_BetLabel.text);
+
+        // Bet steps up to the max bet the server allows and wraps back; MaxBet goes straight to it.
+        for (int id = 1; id <= max + 1; id++)
+        {
+            Assert.True(UICamera.Click(seven.transform.Find("BetBtn").gameObject));
+            Assert.Equal(bets[id > max ? 0 : id].ToString(), seven.m_BetLabel.text);
+        }
+        Assert.True(UICamera.Click(seven.transform.Find("MaxBetBtn").gameObject));
+        Assert.Equal(bets[max].ToString(), seven.m_BetLabel.text);
+
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+        IDictionary spin = Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
+        Assert.Equal(tickets - bets[max], Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]));
+    }
+
     // ---------------------------------------------------------------- T2 the table-game lobby
 
     [Fact]
