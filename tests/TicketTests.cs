@@ -216,7 +216,7 @@ public class TicketTests
     [Fact]
     public void JackBean_ATicketSquaresCollectPaysTicketsAsTheServerDoes()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         // Rounds are played until one ends on a ticket square (squares 5, 10 and 15 of the server's board); each collect
         // leaves the client's coins and tickets where the server's take left them.
@@ -309,7 +309,7 @@ public class TicketTests
     [Fact]
     public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var gow = EnterGod();
         PlayGodRound(server, gow);
         while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
@@ -476,7 +476,7 @@ public class TicketTests
     [Fact]
     public void TripleSeven_TheBetButtonsStepToTheServersMaxBetAndASpinIsChargedIt()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
         IDictionary enter = Reply("ReceivedEnterTripleSevenSlotDataHandler", () => EnterTicketGame("SuperSeven"));
         var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
