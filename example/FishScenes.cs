@@ -57,10 +57,24 @@ public static class FishScenes
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
         };
         // The jackpot panel's winner rows, and the board of one's own jackpot win (JackpotWinner: the award counted up, its
-        // collect button).
+        // Get button, and its animator, whose finish (IsFinished) plays the clip that pays the win out).
         prefabs.Add("JackpotListBox", "UnityEngine.RectTransform", "OceanTreasure.JackpotListBox");
         prefabs.Add("JACKPOT", "OceanTreasure.JackpotWinner", "UnityEngine.Animator").Build = board =>
-            Part(Part(board, "Get", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool"), "Text", "UnityEngine.UI.Text");
+        {
+            var winner = board.GetComponent(SceneTable.FindType("OceanTreasure.JackpotWinner"));
+            var get = Part(board, "Get", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool");
+            Part(get, "Text", "UnityEngine.UI.Text");
+            var button = get.GetComponent<UnityEngine.UI.Button>();
+            button.targetGraphic = get.GetComponent<UnityEngine.UI.Image>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick,
+                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), winner, "OnGetClick"));
+            SceneParts.Set(winner, "m_GetButtonTool", get.GetComponent(SceneTable.FindType("OceanTreasure.ButtonTool")));
+            var finish = new AnimationClip { name = "Finished", length = 1f };
+            finish.AddEvent(new AnimationEvent { functionName = "OnDragonBoardFinished", time = 1f });
+            var controller = new RuntimeAnimatorController { animationClips = new[] { finish } };
+            controller.transitions["IsFinished"] = finish.name;
+            board.GetComponent<Animator>().runtimeAnimatorController = controller;
+        };
         // A row of the daily rank's list.
         prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
         // The skills' effects that are measured by their sprite.

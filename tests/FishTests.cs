@@ -161,6 +161,27 @@ public class FishGameTests
 
     // ------------------------------------------------------------------ jackpots
 
+    /// <summary>The seat's bet goes up to the jackpot's gate (100) and its next hit wins the jackpot; gives the win once its board shows.</summary>
+    static int WinJackpot(GameServer.Server server)
+    {
+        var me = GameClient.Instance.getGameSystem().getMainPlayer();
+        for (int i = 0; i < 6 && me.bet_value < 100; i++)
+        {
+            TapSeat("AddBet");
+            Host.Run(0.5f);
+        }
+        Assert.Equal(100, me.bet_value);
+        int won = 0;
+        GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+        Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+        var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+        Press(target.transform.position);
+        Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+        return won;
+    }
+
     [Fact]
     public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
     {
@@ -168,22 +189,8 @@ public class FishGameTests
         try
         {
             var me = GameClient.Instance.getGameSystem().getMainPlayer();
-            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
-            for (int i = 0; i < 6 && me.bet_value < 100; i++)
-            {
-                TapSeat("AddBet");
-                Host.Run(0.5f);
-            }
-            Assert.Equal(100, me.bet_value);
-            int won = 0;
-            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
-            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
-            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
-            Press(target.transform.position);
-            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
-            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
             // One's own win shows its board; the panel's button opens the winners' list, this player first.
-            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            int won = WinJackpot(server);
             GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
             Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
@@ -210,6 +217,24 @@ public class FishGameTests
             GameManager.Instance.LoadPassSceneToLobby();
             Host.RunUntil(GameFixture.InLobby, 30f);
         }
+    }
+
+    [Fact]
+    public void A_jackpots_board_pays_the_win_to_the_seat_when_Get_is_tapped()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            WinJackpot(server);
+            var board = Object.FindObjectOfType<JackpotWinner>();
+            var get = board.transform.Find("Get").GetComponent<UnityEngine.UI.Button>();
+            // Get is offered once the count-up has reached half the win.
+            Assert.True(Host.RunUntil(() => get.interactable, 20f), "Get was not offered");
+            get.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 20f), "the board did not close");
+            AssertCoinsInStep(server);
+        }
+        finally { LeaveToLobby(); }
     }
 
     // ------------------------------------------------------------------ another player at the table

@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine: Animator; there is no state machine, it keeps its parameters and the state last played.
+// Stand-in for the Unity engine: Animator; it keeps its parameters and the state last played. Of a controller's state machine
+// only the transitions its asset names are kept (a bool parameter set true enters a state), and the events of a state's clip
+// are sent as it plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -34,6 +36,9 @@ namespace UnityEngine
     public class RuntimeAnimatorController : Object
     {
         public AnimationClip[] animationClips { get; set; } = new AnimationClip[0];
+        // The states that a bool parameter set true enters, by parameter (as the controller's asset holds them); a state plays
+        // the clip of its name.
+        public Dictionary<string, string> transitions { get; } = new Dictionary<string, string>();
     }
 
     public class Animator : Behaviour
@@ -45,6 +50,7 @@ namespace UnityEngine
         readonly Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
         string m_state = "";
         float m_stateStart;
+        int m_eventsSent;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
@@ -66,8 +72,14 @@ namespace UnityEngine
         }
 
         T Get<T>(int id) { return m_params.TryGetValue(id, out var v) && v is T t ? t : default(T); }
-        public void SetBool(string name, bool value) { m_params[StringToHash(name)] = value; }
-        public void SetBool(int id, bool value) { m_params[id] = value; }
+        public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+        public void SetBool(int id, bool value)
+        {
+            m_params[id] = value;
+            if (value && runtimeAnimatorController != null)
+                foreach (var t in runtimeAnimatorController.transitions)
+                    if (StringToHash(t.Key) == id) Play(t.Value);
+        }
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
         public bool GetBool(int id) { return Get<bool>(id); }
         public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }
@@ -91,6 +103,27 @@ namespace UnityEngine
         {
             m_state = stateName ?? "";
             m_stateStart = Time.time - normalizedTime * StateLength;
+            m_eventsSent = 0;
+            if (runtimeAnimatorController != null && !s_playing.Contains(this)) s_playing.Add(this);
+        }
+
+        // The events of the playing states' clips, sent once their time is reached (each frame).
+        static readonly List<Animator> s_playing = new List<Animator>();
+        internal static void SendEvents()
+        {
+            foreach (var a in s_playing.ToArray())
+            {
+                if (a == null) { s_playing.Remove(a); continue; }
+                if (!a.isActiveAndEnabled || a.runtimeAnimatorController == null) continue;
+                var clip = System.Array.Find(a.runtimeAnimatorController.animationClips, c => c.name == a.m_state);
+                if (clip == null) continue;
+                float time = (Time.time - a.m_stateStart) * a.speed;
+                while (a.m_eventsSent < clip.events.Length && clip.events[a.m_eventsSent].time <= time)
+                {
+                    var e = clip.events[a.m_eventsSent++];
+                    a.SendMessage(e.functionName, e.messageOptions);
+                }
+            }
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { Play(stateNameHash.ToString(), layer, normalizedTime); }
         public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }

@@ -39,6 +39,7 @@ namespace UnityEngine.Runtime
             Send(running, "Update");
             Invokes.Run();
             Animation.SendEvents();
+            Animator.SendEvents();
             Coroutines.Resume(Coroutine.Phase.Update);
             Send(Running(), "LateUpdate");
             Coroutines.Resume(Coroutine.Phase.EndOfFrame);
