@@ -1,7 +1,8 @@
 // The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
 // name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
-// field, the seat panels, the cannons and bullets, awards, the environment, messages and the main camera), and the
+// field, the seat panels, the cannons and bullets, awards, the environment, messages, the exit and the main camera), the
+// scene Transition it leaves through, and the
 // prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
 // a round collider and a model with its sprite layers and masks), one per room's stage (its scenery handler), the game's sounds
 // (AudioStocker) and one per bullet of the gun table (BulletNormal on a body with a round collider). Art is left blank.
@@ -95,6 +96,9 @@ public static class FishScenes
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter_Init: " + e.Message); }
         };
 
+        // The scene the fish game passes through on its way out (SourceManager lets its caches go there and returns to the lobby).
+        table.Add("Transition", new string[0]);
+
         table.Add("FishHunter",
             "OceanTreasure.MainGameHandler", "UnitySteer2D.Behaviors.FishMaintainer", "OceanTreasure.InputController",
             "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
@@ -168,6 +172,7 @@ public static class FishScenes
         // The daily rank (DailyRankManager, closed until its button opens it): the now and last tabs, the top three, one's own
         // place, the list of the others, the time left, and the prize board of a settled day.
         var rank = new GameObject("DailyRank", typeof(RectTransform));
+        rank.SetActive(false);
         var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
         Parts(rankManager);
         foreach (var tab in new[] { "m_NowButton", "m_NowImage", "m_LastButton", "m_LastImage" })
@@ -203,7 +208,6 @@ public static class FishScenes
             SceneParts.Set(prize, field, slots);
         }
         SceneParts.Set(prize, "TitleLang", new[] { Blank(), Blank() });
-        rank.SetActive(false);
         Part(new GameObject("RankBar"), "RankButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => rankManager.SendMessage("Open"));
 
         // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
@@ -247,6 +251,10 @@ public static class FishScenes
             foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
         }
+
+        // The exit: the fish game leaves through its transition scene.
+        Part(new GameObject("ToolBar"), "ExitButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+            ((Component)SceneTable.FindType("OceanTreasure.SourceManager").GetProperty("Instance").GetValue(null)).SendMessage("ChangeScene", "Transition"));
 
         // FishMaintainer is found by its path (/Managers/FishMaintainer) until it starts.
         var maintainer = Root(scene, "FishMaintainer");

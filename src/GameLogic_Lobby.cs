@@ -144,12 +144,10 @@ public class GameLogic_Lobby : MonoBehaviour
             SceneLoading.instance.Restriction = true;
     }
 
-    /// <summary>Back to the fish lobby: the table is left, the loading page shows.</summary>
+    /// <summary>Back to the fish lobby (the transition scene is in): the table is left for the casino's table-game lobby, where the fish game is entered.</summary>
     public void GotoLobby()
     {
-        currentScene = scene.Lobby;
-        if (Global.Instance.GameClient() != null)
-            Global.Instance.GameClient().ExitGame(0);
+        GotoUnloadScene();
     }
 
     /// <summary>Leaves the fish game for the casino's table-game lobby.</summary>

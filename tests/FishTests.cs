@@ -84,6 +84,27 @@ public class FishGameTests
         finally { Host.RealTimePerFrame = pace; }
     }
 
+    [Fact]
+    public void The_exit_button_leaves_the_table_through_the_transition_scene_for_the_table_game_lobby()
+    {
+        EnterFishTable();
+        int logged = GameFixture.Log.Count;
+        try
+        {
+            GameObject.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transition", 30f), "the transition scene was not loaded");
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby");
+            Assert.Null(GameLogic_Lobby.Instance);
+            Assert.Null(Global.Instance.GameClient());
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
     static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
