@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: the host's handle on the engine (what the Unity player does): settings, scene table, boot, frames, log sink.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine.Runtime;
 
 namespace UnityEngine.Hosting
@@ -128,12 +129,13 @@ namespace UnityEngine.Hosting
             Frame.Broadcast("OnApplicationFocus", !paused, true);
         }
 
-        // The app quits: OnApplicationQuit, PlayerPrefs saved, every object destroyed.
+        // The app quits: OnApplicationQuit, PlayerPrefs saved, every object destroyed (the scenes' before those kept on load,
+        // as the engine unloads the scenes first).
         public static void Quit()
         {
             Frame.Broadcast("OnApplicationQuit", null, false);
             PlayerPrefs.Save();
-            var roots = System.Array.FindAll(World.Snapshot(), go => !go.destroyed && go.transform.parent == null);
+            var roots = World.Snapshot().Where(go => !go.destroyed && go.transform.parent == null).OrderBy(go => go.m_scene.name == "DontDestroyOnLoad").ToArray();
             foreach (var go in roots) Lifecycle.DisableForDestroy(go);   // as the engine quits: every object is disabled before any is destroyed
             foreach (var go in roots) Lifecycle.DestroyNow(go);
         }
