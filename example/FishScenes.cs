@@ -252,6 +252,23 @@ public static class FishScenes
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
         }
 
+        // The message window (PopWindow_Global.MSGPanel) on the canvas's pop-up layer, beside the backdrop it clones, with the
+        // parts it finds by name; the fields and messages the editor's OnValidate gave it are saved with the scene.
+        var pop = Root(scene, "PopWindow_Global");
+        var layer = Part(pop.gameObject, "PopWindow", "UnityEngine.RectTransform");
+        Part(layer, "BGImage", "UnityEngine.RectTransform");
+        var window = Part(layer, "MSGPanel", "UnityEngine.RectTransform");
+        Part(window, "Text", "UnityEngine.UI.Text");
+        Part(Part(window, "ConfirmButton", "UnityEngine.UI.Button"), "Text", "UnityEngine.UI.Text");
+        Part(window, "Image", "UnityEngine.UI.Image");
+        Part(window, "CloseButton", "UnityEngine.UI.Button");
+        var message = AddComponent(window, "OceanTreasure.Msg_behavior_advance");
+        message.SendMessage("OnValidate");
+        SceneParts.Set(message, "WindowActionCurve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.EaseInOut(0f, 0f, 0.3f, 1f) });   // its opening
+        SceneParts.Set(message, "MaxTime", 0.3f);
+        window.SetActive(false);
+        SceneParts.Set(pop, "MSGPanel", message);
+
         // The exit: the fish game leaves through its transition scene.
         Part(new GameObject("ToolBar"), "ExitButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
             ((Component)SceneTable.FindType("OceanTreasure.SourceManager").GetProperty("Instance").GetValue(null)).SendMessage("ChangeScene", "Transition"));

@@ -18,9 +18,10 @@ public class FishGameTests
     /// on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the fish game loads; waits until the seat is
     /// taken and fish swim.
     /// </summary>
-    internal static GameServer.Server EnterFishTable()
+    internal static GameServer.Server EnterFishTable(double? coins = null)
     {
         var server = GameFixture.Boot();
+        if (coins.HasValue) server.SetBalance(PlayerData.Instance.m_sAutoID, coins.Value);     // what the seat sits down with
         // No lobby control opens the table-game lobby; it is loaded as the fish game's exit loads it.
         GameManager.Instance.LoadPassSceneToTableGameLobby();
         Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
@@ -176,6 +177,27 @@ public class FishGameTests
             weapons.onGunInfo();
             Assert.True(Host.RunUntil(() => list != null, 5f));
             Assert.Equal(5, list.Count(w => w.ToBoolean("unlocked")));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void Fire_at_a_bet_above_the_seats_coins_is_held_and_the_message_window_says_so()
+    {
+        var server = EnterFishTable(5);
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            Assert.True(me.coin < me.bet_value);
+            int logged = GameFixture.Log.Count;
+            var window = PopWindow_Global.Instance.MSGPanel;
+            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+            Assert.True(Host.RunUntil(() => window.gameObject.activeSelf, 5f), "no message");
+            Host.Run(1f);
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            Assert.False(string.IsNullOrEmpty(window.MSGText.text), "the message is blank");
+            Assert.Equal(5, server.BalanceOf(PlayerData.Instance.m_sAutoID).Value);
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
         }
         finally { LeaveToLobby(); }
     }
