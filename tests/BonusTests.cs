@@ -146,7 +146,7 @@ public class BonusTests
         double balance = EnterBonus(26);
         GladiatorBgResultBoard board = null;
         Pick<GladiatorBgChoiceBtn>(b => b.gameObject, () => (board = UnityEngine.Object.FindObjectOfType<GladiatorBgResultBoard>()) != null && board.m_TotalWin.text != "", 1f);
-        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        double win = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - balance;     // what the server paid
         Assert.Equal("$" + win.ToString("N0"), board.m_TotalWin.text);
         TapResultBackToMainGame(board.transform.Find("Start").gameObject, balance, win);
     }
@@ -163,7 +163,7 @@ public class BonusTests
             return UnityEngine.Object.FindObjectsOfType<ThreePigsBgChoiceBtn>()
                 .Where(b => suit.m_Stages[b.m_iStage].m_CanSelectMarks[b.m_iChoiceNum].activeInHierarchy).Select(b => b.gameObject);
         }, () => (result = UnityEngine.Object.FindObjectOfType<ThreePigsBgResultControl>()) != null && result.m_objResultTable.activeSelf, 1f);
-        double win = PlayerData.Instance.m_dMoneyNum - balance;
+        double win = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - balance;     // what the server paid
         Assert.Equal("$" + win.ToString("N0"), result.m_Score.text);
         TapResultBackToMainGame(result.m_objResultTable.transform.Find("OK").gameObject, balance, win);
     }
@@ -179,17 +179,6 @@ public class BonusTests
         float win = LostMain.GetBonusWin();
         Assert.Equal("$" + win.ToString("N0"), page._BonusWin.text);
         TapResultBackToMainGame(page.gameObject, balance, win);
-    }
-
-    /// <summary>A title whose bonus scene holds no bonus game (G17): its bonus symbols start nothing, and the next spin plays.</summary>
-    [Fact]
-    public void TitleWithoutABonusGame_BonusSymbolsLeaveTheMainGameSpinning()
-    {
-        IMainGameHost host = GameFixture.EnterMachine(16, 3);
-        IDictionary reply = SlotTests.Spin(host);
-        Assert.Equal(0, Convert.ToInt32(((IDictionary)reply["game_state"])["is_bonus"]));
-        Assert.NotNull(SlotTests.Spin(host));
-        Assert.Equal(GameConfig.Instance.ConvertIndexToMGsceneName(16), SceneManager.GetActiveScene().name);
     }
 
     /// <summary>

@@ -25,14 +25,7 @@ public class SaleTests
     public void A_prize_wheel_closed_unbought_offers_its_resale_which_buys_its_coins()
     {
         var server = GameFixture.Boot();
-        LobbyTests.BuyPaid(server, "0.99");
-        VpObtainedMsg result = null;
-        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
-                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
-        Assert.True(UICamera.Click(result.m_OkBtn));
-        RotaryRightUICtrl view = null;
-        Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
-
+        RotaryRightUICtrl view = LobbyTests.PrizeWheelAfterAPurchase(server);
         Assert.True(UICamera.Click(view.m_CloseBtn.gameObject));
         var bar = ShowUIManager.Instance.GetTopbarCtrl();
         Assert.True(Host.RunUntil(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.Resale_Lucky_Wheel, 5f), "no resale page");
@@ -60,6 +53,28 @@ public class SaleTests
         FlashSalePage page = null;
         Assert.True(LobbyTests.PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
         return page;
+    }
+
+    [Fact]
+    public void The_flash_sale_page_closes_by_its_button_the_super_deal_opens_it_again_and_once_closed_the_lobbys_buttons_answer()
+    {
+        GameFixture.Boot();
+        var page = FlashSalePageShown();
+        Assert.True(LobbyHost.Instance.GetIsSomethingShowInFront());
+        for (int open = 0; open < 2; open++)
+        {
+            Assert.True(Host.RunUntil(() => page.m_FlashSaleInfo != null && page.CloseBtn.activeInHierarchy, 10f), "no close button");   // once the page has its sale
+            Assert.True(UICamera.Click(page.CloseBtn));
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<FlashSalePage>() == null, 5f), "the sale page stayed");
+            if (open == 1) break;
+            // the super deal's button (its rush-sale face while the stock is limited) shows the sale again
+            var deal = Object.FindObjectOfType<SuperDealBtnCtrl>();
+            Assert.True(UICamera.Click(deal.ButtonObj.activeInHierarchy ? deal.ButtonObj : deal.RushSaleBG.gameObject));
+            Assert.True(Host.RunUntil(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 5f), "the super deal did not show the sale");
+        }
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("ToolButton").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<ToolPanelUI>() != null, 5f), "the settings button did not answer");
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 // The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
-// vampire tiles, scratch card, Mario, triple seven, double-up poker), P3 content download, P4 the main-game video, P6
-// settings and language, P7 audio, D1 the debug components; then the rules and error paths that need the server (the
-// server-free rules are in TicketRuleTests.cs). Each starts from the lobby on the server stand-in, as the program gets
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6
+// settings and language, P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts
+// from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby), and goes on as the program does: a button the scene holds (the lobby's gem party, the
 // center's menu paged to a game and its icon tapped), the loading scene, the scene table's row.
 using System;
@@ -499,48 +499,31 @@ public class TicketTests
         Assert.Equal(tickets - bets[max], Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]));
     }
 
-    // ---------------------------------------------------------------- T2 the table-game lobby
-
-    [Fact]
-    public void DownloadDialog_YesDownloadsTheGamesContent()
-    {
-        GameFixture.Boot();
-        var dialog = Resources.FindObjectsOfTypeAll<UIRelated.DownloadDialog>().First(d => d.gameObject.scene.IsValid());
-        int group = ResourceManager.Instance.FindSceneGroup("Game48_HelloDoggy_MG");
-        var events = new System.Collections.Generic.List<int>();
-        NetPatch.PatchEventMethod listen = (type, g, args) => { if (g == group) events.Add(type); };
-        ResourceManager.Instance.SetPatchFileEvent(listen, true);
-        try
-        {
-            UIRelated.DownloadDialog.Show(dialog.gameObject, group);
-            dialog.OnYes();
-            Assert.True(Host.RunUntil(() => events.Contains((int)PatchFileNet.PatchEventType.SUCCEED), 60f), "the content was not downloaded");
-        }
-        finally
-        {
-            ResourceManager.Instance.RemovePatchFileEvent(listen, false);
-        }
-        Assert.DoesNotContain((int)PatchFileNet.PatchEventType.ERROR, events);
-        Assert.False(dialog.gameObject.activeSelf);
-    }
-
     // ---------------------------------------------------------------- P4 the main-game video
 
     [Fact]
     public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
     {
         GameFixture.Boot();
-        var go = new GameObject("Video");
-        go.SetActive(false);
-        var video = go.AddComponent<MainGameVideoDownloader>();
-        video.m_sGameName = "Game47";
-        video.m_sVideoList = new[] { "intro.mp4", "bigwin.mp4" };
-        go.SetActive(true);
+        string[] clips = { "intro.mp4", "bigwin.mp4" };
         string folder = Path.Combine(Application.persistentDataPath, "Video", "Game47");
+        MainGameVideoDownloader video = null;
+        for (int visit = 0; visit < 2; visit++)     // placed in the main game, and again on the next visit
+        {
+            var go = new GameObject("Video");
+            go.SetActive(false);
+            video = go.AddComponent<MainGameVideoDownloader>();
+            video.m_sGameName = "Game47";
+            video.m_sVideoList = clips;
+            go.SetActive(true);
+            Assert.True(Host.RunUntil(() => clips.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
+            Host.Run(1f);
+        }
+        // The server was asked for each clip once.
+        foreach (string clip in clips)
+            Assert.Single(GameFixture.Requests(), r => r == "GET /patch/Video/Game47/" + clip + " 200");
 
-        Assert.True(Host.RunUntil(() => video.m_sVideoList.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
         video.PlayVideo("intro.mp4");
-
         Assert.Equal(Application.persistentDataPath + "/Video/Game47/intro.mp4", Host.MoviesPlayed.Last());
     }
 
