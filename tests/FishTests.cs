@@ -18,9 +18,10 @@ public class FishGameTests
     /// on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the fish game loads; waits until the seat is
     /// taken and fish swim.
     /// </summary>
-    internal static GameServer.Server EnterFishTable()
+    internal static GameServer.Server EnterFishTable(double? coins = null)
     {
         var server = GameFixture.Boot();
+        if (coins.HasValue) server.SetBalance(PlayerData.Instance.m_sAutoID, coins.Value);     // what the seat sits down with
         // No lobby control opens the table-game lobby; it is loaded as the fish game's exit loads it.
         GameManager.Instance.LoadPassSceneToTableGameLobby();
         Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
@@ -82,6 +83,27 @@ public class FishGameTests
         Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
         try { steps(); }
         finally { Host.RealTimePerFrame = pace; }
+    }
+
+    [Fact]
+    public void The_exit_button_leaves_the_table_through_the_transition_scene_for_the_table_game_lobby()
+    {
+        EnterFishTable();
+        int logged = GameFixture.Log.Count;
+        try
+        {
+            GameObject.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transition", 30f), "the transition scene was not loaded");
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby");
+            Assert.Null(GameLogic_Lobby.Instance);
+            Assert.Null(Global.Instance.GameClient());
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
     }
 
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
@@ -159,7 +181,49 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void Fire_at_a_bet_above_the_seats_coins_is_held_and_the_message_window_says_so()
+    {
+        var server = EnterFishTable(5);
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            Assert.True(me.coin < me.bet_value);
+            int logged = GameFixture.Log.Count;
+            var window = PopWindow_Global.Instance.MSGPanel;
+            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+            Assert.True(Host.RunUntil(() => window.gameObject.activeSelf, 5f), "no message");
+            Host.Run(1f);
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            Assert.False(string.IsNullOrEmpty(window.MSGText.text), "the message is blank");
+            Assert.Equal(5, server.BalanceOf(PlayerData.Instance.m_sAutoID).Value);
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ jackpots
+
+    /// <summary>The seat's bet goes up to the jackpot's gate (100) and its next hit wins the jackpot; gives the win once its board shows.</summary>
+    static int WinJackpot(GameServer.Server server)
+    {
+        var me = GameClient.Instance.getGameSystem().getMainPlayer();
+        for (int i = 0; i < 6 && me.bet_value < 100; i++)
+        {
+            TapSeat("AddBet");
+            Host.Run(0.5f);
+        }
+        Assert.Equal(100, me.bet_value);
+        int won = 0;
+        GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+        Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+        var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+        Press(target.transform.position);
+        Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+        return won;
+    }
 
     [Fact]
     public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
@@ -168,22 +232,8 @@ public class FishGameTests
         try
         {
             var me = GameClient.Instance.getGameSystem().getMainPlayer();
-            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
-            for (int i = 0; i < 6 && me.bet_value < 100; i++)
-            {
-                TapSeat("AddBet");
-                Host.Run(0.5f);
-            }
-            Assert.Equal(100, me.bet_value);
-            int won = 0;
-            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
-            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
-            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
-            Press(target.transform.position);
-            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
-            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
             // One's own win shows its board; the panel's button opens the winners' list, this player first.
-            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            int won = WinJackpot(server);
             GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
             Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
@@ -210,6 +260,24 @@ public class FishGameTests
             GameManager.Instance.LoadPassSceneToLobby();
             Host.RunUntil(GameFixture.InLobby, 30f);
         }
+    }
+
+    [Fact]
+    public void A_jackpots_board_pays_the_win_to_the_seat_when_Get_is_tapped()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            WinJackpot(server);
+            var board = Object.FindObjectOfType<JackpotWinner>();
+            var get = board.transform.Find("Get").GetComponent<UnityEngine.UI.Button>();
+            // Get is offered once the count-up has reached half the win.
+            Assert.True(Host.RunUntil(() => get.interactable, 20f), "Get was not offered");
+            get.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 20f), "the board did not close");
+            AssertCoinsInStep(server);
+        }
+        finally { LeaveToLobby(); }
     }
 
     // ------------------------------------------------------------------ another player at the table

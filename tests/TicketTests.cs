@@ -96,7 +96,14 @@ public class TicketTests
     static TicketJBMainControl EnterJackBean()
     {
         EnterTicketGame("JackBeanstalk");
-        var jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>();
+        return JackBeanAsksForABet(null);
+    }
+
+    /// <summary>Waits for the dice board (another than the one before, which a collect reloads) to ask for a bet.</summary>
+    static TicketJBMainControl JackBeanAsksForABet(TicketJBMainControl before)
+    {
+        TicketJBMainControl jb = null;
+        Assert.True(Host.RunUntil(() => (jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>()) != null && jb != before, 30f), "the board was not loaded");
         Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.COMMENT, 15f),
             "the board did not reach its bet explanation");
         Host.Run(1f);
@@ -206,6 +213,36 @@ public class TicketTests
         Assert.True(jb._ObjComment.activeSelf);
     }
 
+    [Fact]
+    public void JackBean_ATicketSquaresCollectPaysTicketsAsTheServerDoes()
+    {
+        GameFixture.Boot();
+        var jb = EnterJackBean();
+        // Rounds are played until one ends on a ticket square (squares 5, 10 and 15 of the server's board); each collect
+        // leaves the client's coins and tickets where the server's take left them.
+        IDictionary end = null;
+        for (int round = 0; round < 30 && (end == null || !((IDictionary)end["item"]).Contains("ticket")); round++)
+        {
+            if (round > 0) jb = JackBeanAsksForABet(jb);
+            Reply("ReceiveStartTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjReadyButton)));
+            end = null;
+            while (end == null)
+            {
+                Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.PLAY, 30f), "no roll offered");
+                IDictionary roll = Reply("ReceiveNextLevelTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjRollButton)));
+                if (Convert.ToString(roll["game_state"]) == "end_game") end = roll;
+                Assert.True(Host.RunUntil(() => Field<int>(jb, "m_iJackNowPosition") == Convert.ToInt32(roll["jack_location"]), 30f), "the jack did not move");
+            }
+            if (Convert.ToInt32(end["big_win"]) != 0) { end = null; continue; }
+            Assert.True(Host.RunUntil(() => jb._ObjCollectBoard.activeSelf, 30f), "no collect board");
+            IDictionary take = Reply("ReceiveTakeTicketGameRewardTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjCollectBoard)));
+            var user = (IDictionary)take["user_info"];
+            Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+            Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        }
+        Assert.True(((IDictionary)end["item"]).Contains("ticket"), "no round ended on a ticket square");
+    }
+
     /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
     static NetworkConnt.GodGameArgs PlayGodRound(GameServer.Server server, Ticket_GOW_GameCore gow)
     {
@@ -267,6 +304,29 @@ public class TicketTests
         var gow = EnterGod();
         PlayGodRound(server, gow);
         Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
+    }
+
+    [Fact]
+    public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
+    {
+        var server = GameFixture.Boot();
+        var gow = EnterGod();
+        PlayGodRound(server, gow);
+        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
+        {
+            Host.Run(0.5f);
+            PlayGodRound(server, gow);
+        }
+        Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
+        var shown = TicketGameManager.Instance.m_TicketLabel;
+
+        IDictionary take = Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(gow._CollectButton)));
+        Host.Step(1);
+        var user = (IDictionary)take["user_info"];
+        Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), shown.text);
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>() != gow && SceneManager.GetActiveScene().name == "Olympus", 30f), "the game was not reloaded");
     }
 
     [Fact]
@@ -411,6 +471,32 @@ public class TicketTests
         Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(seven.m_CollectBtn.gameObject)));
         Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
+    }
+
+    [Fact]
+    public void TripleSeven_TheBetButtonsStepToTheServersMaxBetAndASpinIsChargedIt()
+    {
+        var server = GameFixture.Boot();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
+        IDictionary enter = Reply("ReceivedEnterTripleSevenSlotDataHandler", () => EnterTicketGame("SuperSeven"));
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        var bets = ((IList)enter["bet_info"]).Cast<IDictionary>().Select(b => Convert.ToInt32(b["value"])).ToList();
+        int max = Convert.ToInt32(enter["max_bet_id"]);
+        Assert.Equal(bets[0].ToString(), seven.m_BetLabel.text);
+
+        // Bet steps up to the max bet the server allows and wraps back; MaxBet goes straight to it.
+        for (int id = 1; id <= max + 1; id++)
+        {
+            Assert.True(UICamera.Click(seven.transform.Find("BetBtn").gameObject));
+            Assert.Equal(bets[id > max ? 0 : id].ToString(), seven.m_BetLabel.text);
+        }
+        Assert.True(UICamera.Click(seven.transform.Find("MaxBetBtn").gameObject));
+        Assert.Equal(bets[max].ToString(), seven.m_BetLabel.text);
+
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+        IDictionary spin = Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
+        Assert.Equal(tickets - bets[max], Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]));
     }
 
     // ---------------------------------------------------------------- P4 the main-game video
