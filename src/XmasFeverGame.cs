@@ -1682,6 +1682,8 @@ public class XmasFeverGame : FeverGameBase {
 		
 		bIsEnding = true;
 		m_bPlayFeverGame = false;
+		// The main game gets its SPIN back, which EnterFeverGame hid.
+		m_MainGameHost.InputController.ActiveSpinButton(true);
 
 		gameObject.SetActive(false);
 

@@ -219,9 +219,10 @@ public class FeverTests
     }
 
     [Fact]
-    public void G24_Xmas_FeverWizardsWalkToTheGifts()
+    public void G24_Xmas_FeverWizardsWalkToTheGifts_ThenSpinAgain()
     {
         RunFever(23, null, true);
+        SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());   // SPIN is back once the fever has ended
     }
 
     [Fact]
