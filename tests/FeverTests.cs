@@ -98,9 +98,20 @@ public class FeverTests
         GameFixture.BootToLobby(Host.DeviceId, true);
         Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1).gameObject));
         IMainGameHost host = null;
-        Assert.True(Host.RunUntil(() => (host = MainGameAgent.Instance?.getMainGameHostInstance()) != left && host?.IsFeverProccess() == true, 60f),
-            "the fever was not resumed; " + GameFixture.LastLines(10));
-        Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        int steps = 0;
+        EventHandler onStep = (s, e) => steps++;
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            Assert.True(Host.RunUntil(() => (host = MainGameAgent.Instance?.getMainGameHostInstance()) != left && host?.IsFeverProccess() == true, 60f),
+                "the fever was not resumed; " + GameFixture.LastLines(10));
+            Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        Assert.True(steps > 0, "the resumed fever sent no steps (machine " + machineNO + ")");
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
     }
 
@@ -108,7 +119,8 @@ public class FeverTests
     public void ResumedFevers_RecoverTheirPicksLocksAndSpinsToTheEnd()
     {
         // G18 starts again at its cards, whose strips the recovery map carries; G35 locks again the cells the map
-        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins.
+        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins; G38 takes
+        // its spins left from the map.
         ResumeFever(17, () =>
         {
             Heroines_MG_FeverGame fever = Fever<Heroines_MG_FeverGame>();
@@ -119,6 +131,7 @@ public class FeverTests
         ResumeFever(34, TapShareOK);
         ResumeFever(29, () => { UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton); TapShareOK(); });
         ResumeFever(32, TapShareOK);
+        ResumeFever(37);
     }
 
     [Fact]

@@ -560,7 +560,7 @@ namespace GameServer.Slots
 
         bool Shown(int cell) => cell % Set.SymbolsPerReel >= 1 && cell % Set.SymbolsPerReel <= 4;
 
-        protected override void Init(Random rng) { Total = 10; }
+        protected override void Init(Random rng) { Left = Total = 10; }
 
         JsonArray Map() => new JsonArray
         {
