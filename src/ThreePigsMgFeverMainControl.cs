@@ -605,13 +605,13 @@ public class ThreePigsMgFeverMainControl : FeverGameBase {
 				Debug.LogWarning("2222222222222222222");
 				m_isCanSpin = false;
 				switch (_iKind) {
-				// Kind 1 is a coin spin: it raises the level count, charges one TotalBet on the
-				// bar and stops ReadyToSpin. Kind 2 spends one free-spin prop and leaves the
-				// repeating invoke running.
+				// Kind 1 is a coin spin: it raises the level count, charges its TotalBet times
+				// the count on the bar and stops ReadyToSpin. Kind 2 spends one free-spin prop
+				// and leaves the repeating invoke running.
 				case 1:
 					m_iFeverCnt ++;
 					FeverSendNextLevel (1);
-					BarManager.Instance.UpdateAddMoneyNum (-GameData.Instance.TotalBet);
+					BarManager.Instance.UpdateAddMoneyNum (-GameData.Instance.TotalBet * (m_iFeverCnt - 1));
 					AutoPlayHandler.Instance.SetTimesMenuActive (false);
 					CancelInvoke ("ReadyToSpin");
 					break;

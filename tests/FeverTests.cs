@@ -16,7 +16,7 @@ public class FeverTests
     /// Runs a machine's fever from a forced spin back to its main game; tap is called each frame while the fever runs
     /// (the player's picks). The total the server paid is what the title shows when the fever ends: the win label, or
     /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won). Where
-    /// the player buys the fever's spins (bought), each step after the first cost the bet.
+    /// the player buys the fever's spins (bought), the n-th step after the first cost n times the bet.
     /// </summary>
     static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
@@ -45,7 +45,7 @@ public class FeverTests
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
         Assert.True(steps > 1, "the fever sent no steps");
-        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? (steps - 1) * GameData.Instance.TotalBet : 0);
+        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? steps * (steps - 1) / 2 * GameData.Instance.TotalBet : 0);
         if (shared)
             Assert.Equal(win.ToString("N0"), UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.m_dWinNumLabel.text);
         else
@@ -288,8 +288,21 @@ public class FeverTests
     }
 
     [Fact]
-    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing()
+    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing_TheNthAtNTimesTheBet()
     {
-        RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        // The first spin bought is made to lock a cell more, so a second is bought: the two cost the bet and twice the
+        // bet (ThreePigsMgFeverMainControl's own check), which the win shown then adds up to.
+        int steps = 0;
+        EventHandler onStep = (s, e) => { if (steps++ == 0) GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2); };
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        Assert.True(steps > 2, "no second spin was bought");
     }
 }

@@ -165,7 +165,8 @@ namespace GameServer
 
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature.
+        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature (G30: its next bought
+        /// spin locks a cell more).
         /// Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)

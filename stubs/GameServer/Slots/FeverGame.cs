@@ -26,7 +26,7 @@ namespace GameServer.Slots
         public bool Started;
         public int Triggers;        // the fever symbols that started it
         public Random Rng;          // the fever's own draws, so its steps leave the server's other draws as they were
-        public bool Forced;         // a test's hook (ForceNextSpin 2 while it runs): its next free spin wins its feature (G21)
+        public bool Forced;         // a test's hook (ForceNextSpin 2 while it runs): its next free spin wins its feature (G21), its next bought spin locks a cell more (G30)
 
         public double TotalBet => BetPerLine * Lines;
 

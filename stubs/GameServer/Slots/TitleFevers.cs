@@ -764,8 +764,9 @@ namespace GameServer.Slots
     }
 
     /// <summary>
-    /// G30 ThreePigs (ThreePigsMgFeverMainControl): the player buys each spin at the bet; the wilds and fever symbols
-    /// (codes 1, 2) of rows 1..3 lock as wilds, and a spin that locks nothing more (or locks every cell) ends it,
+    /// G30 ThreePigs (ThreePigsMgFeverMainControl): the player buys each spin, the n-th since the class entered the
+    /// fever at n times the bet (its m_iFeverCnt); the wilds and fever symbols (codes 1, 2) of rows 1..3 lock as wilds,
+    /// and a spin that locks nothing more (or locks every cell) ends it,
     /// paying the board's lines; unlocking (999) ends it at once. The first request answers fever_id 5 {4 the locked
     /// cells (1, each reel's five cells)}; a spin 2 while it goes on, 4 when it ends: {2 total win, 3 reels, 4, 5
     /// lines}; the recovery map 3 {3, 4}.
@@ -784,9 +785,11 @@ namespace GameServer.Slots
 
         public override JsonArray OpeningMap() => new JsonArray { Ints(3, Columns(View)), Ints(4, Locks()) };
 
-        public override void Resumed() => Started = true;   // the class resumes straight to its spins
+        int _bought;   // the spins bought since the class entered the fever (it counts again from one on a resume)
 
-        public override double Cost(int choose) => Started && choose != Unlock ? TotalBet : 0;
+        public override void Resumed() { Started = true; _bought = 0; }   // the class resumes straight to its spins
+
+        public override double Cost(int choose) => Started && choose != Unlock ? TotalBet * (_bought + 1) : 0;
 
         public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
         {
@@ -798,8 +801,10 @@ namespace GameServer.Slots
             }
             if (choose != Unlock)
             {
+                _bought++;
                 int locked = Enumerable.Range(0, View.Length).Count(Locked);
                 View = Draw(rng, Locked);
+                foreach (int c in Enumerable.Range(0, View.Length).Where(c => Shown(c) && !Locked(c)).Take(Forced ? 1 : 0)) View[c] = FeverSymbol;
                 Lock();
                 int now = Enumerable.Range(0, View.Length).Count(Locked);
                 finished = now == locked || Enumerable.Range(0, View.Length).Where(Shown).All(Locked);
