@@ -225,34 +225,38 @@ public class FeatureTests
     }
 
     /// <summary>G47's egg pick: three bonus symbols open the egg board; the eggs tapped crack to the server's jackpots
-    /// until one is found three times; its pool shows the win, which is counted and paid, and the main game goes on.</summary>
+    /// until one is found three times; its pool shows the win, which is counted and paid, and the main game goes on,
+    /// to a second egg pick in the same visit.</summary>
     [Fact]
-    public void G47_EggPick_ThreeOfAJackpotWinItsPool()
+    public void G47_EggPick_ThreeOfAJackpotWinItsPool_TwiceInAVisit()
     {
         IMainGameHost host = SlotTests.EnterMachine(46);
         G47_FeverGame eggs = UnityEngine.Object.FindObjectOfType<G47_FeverGame>();
-        Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
-        IDictionary reply = null;
-        EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
-        Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-        Assert.True(Host.RunUntil(() => reply != null && eggs.m_EggBoard.activeSelf, 20f), "the egg board did not open");
-        NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
-        G47_EggCtrl last = null;
-        foreach (GameObject egg in eggs.m_SelectItemList.m_SelectItemList)
+        for (int round = 0; round < 2; round++)
         {
-            if (!egg.GetComponent<BoxCollider>().enabled) break;   // the board takes no more picks once won
-            Assert.True(UICamera.Click(egg));
-            last = egg.GetComponent<G47_EggCtrl>();
-            Host.Run(1.2f);
+            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
+            IDictionary reply = null;
+            EventHandler listen = (s, e) => reply = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
+            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+            Assert.True(Host.RunUntil(() => reply != null && eggs.m_EggBoard.activeSelf, 20f), "the egg board did not open");
+            NetworkConnt.Instance.ListenSpinCallbackEvent -= listen;
+            G47_EggCtrl last = null;
+            foreach (GameObject egg in eggs.m_SelectItemList.m_SelectItemList)
+            {
+                if (!egg.GetComponent<BoxCollider>().enabled) break;   // the board takes no more picks once won
+                Assert.True(UICamera.Click(egg));
+                last = egg.GetComponent<G47_EggCtrl>();
+                Host.Run(1.2f);
+            }
+            Assert.True(Host.RunUntil(() => eggs.IsEnding && host.IsReadyToSpin(), 20f), "egg pick " + (round + 1) + " did not end");
+            int won = last.AwardID;    // the egg that found the jackpot the third time
+            Assert.False(eggs.m_EggBoard.activeSelf);
+            Assert.Equal(GameData.Instance.WinNum, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList[won].m_HighestLabel.GetComponent<NumberCount>().targetNumber);
+            Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+            Assert.Equal(Convert.ToDouble(reply["balance"]) + GameData.Instance.WinNum, PlayerData.Instance.m_dMoneyNum);
+            BackInTheMainGame(host);
         }
-        Assert.True(Host.RunUntil(() => eggs.IsEnding && host.IsReadyToSpin(), 20f), "the egg pick did not end");
-        int won = last.AwardID;    // the egg that found the jackpot the third time
-        Assert.False(eggs.m_EggBoard.activeSelf);
-        Assert.Equal(GameData.Instance.WinNum, G47_JackpotDisplayCtrl.Instance.m_JackpotPoolList[won].m_HighestLabel.GetComponent<NumberCount>().targetNumber);
-        Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
-        Assert.Equal(Convert.ToDouble(reply["balance"]) + GameData.Instance.WinNum, PlayerData.Instance.m_dMoneyNum);
-        BackInTheMainGame(host);
     }
 
     [Fact]
