@@ -212,8 +212,20 @@ public static class SlotScenes
             }
             if (buttons[i, 0] == "SPIN")
             {
+                // Held, SPIN opens its times menu: a button a count of spins, showing the count.
                 var auto = AddC(go, "AutoPlayHandler");
-                Set(auto, "m_TImesMenuRoot", Child(go, "TimesMenu"));
+                var menu = Child(go, "TimesMenu");
+                var times = (int[])Get(auto, "m_TimesOptions");
+                for (int t = 0; t < times.Length; t++)
+                {
+                    var option = Child(menu, "Times" + times[t]);
+                    AddC(option, "BoxCollider");
+                    ((UILabel)AddC(option, "UILabel")).text = times[t].ToString();
+                    int index = t;
+                    EventDelegate.Add(((UIButton)AddC(option, "UIButton")).onClick, () => auto.SendMessage("OnSelectTimes", index));
+                }
+                menu.SetActive(false);
+                Set(auto, "m_TImesMenuRoot", menu);
             }
         }
         Set(ui, "userControlButtons", Array(ui, "userControlButtons", list));

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Auto play of the main game. It sits on the SPIN button and takes its clicks (MainGameUIAgent
-/// hands it the button's receiver): a click spins once, or stops a running auto play; the times
-/// menu starts an auto play of so many spins, which then spins each time the main game is ready
+/// hands it the button's receiver): a click spins once, or stops a running auto play; held, it
+/// opens the times menu, which starts an auto play of so many spins, spun each time the main game is ready
 /// again, until the times run out, the balance is short or the player stops it.
 /// </summary>
 public class AutoPlayHandler : MonoBehaviour
@@ -20,6 +20,10 @@ public class AutoPlayHandler : MonoBehaviour
     /// Pause between the end of one round and the next automatic spin.
     /// </summary>
     public float m_fSpinGapTime = 0.5f;
+    /// <summary>
+    /// How long SPIN is held for a long press (a shorter press is a tap, as the fever spin buttons take it).
+    /// </summary>
+    public float m_fLongPressTime = 0.8f;
 
     public bool m_IsAutoPlayMode = false;
 
@@ -27,6 +31,8 @@ public class AutoPlayHandler : MonoBehaviour
     private GameObject m_BtnReceiver;
     private string m_sBtnFunction;
     private float m_fReadyTime = -1f;
+    private float m_fPressTime = -1f;
+    private bool m_bIsLongPressed = false;
 
     public bool OnAutoPlayMode
     {
@@ -100,12 +106,30 @@ public class AutoPlayHandler : MonoBehaviour
     /// </summary>
     void OnClick()
     {
+        // The release that ends a long press is no tap.
+        if (m_bIsLongPressed)
+        {
+            m_bIsLongPressed = false;
+            return;
+        }
         if (m_IsAutoPlayMode)
         {
             StopAutoPlay();
             return;
         }
         SendSpin();
+    }
+
+    /// <summary>
+    /// The SPIN button pressed or let go (NGUI OnPress): held m_fLongPressTime, it is a long press.
+    /// </summary>
+    void OnPress(bool isPressed)
+    {
+        m_fPressTime = isPressed && !m_IsAutoPlayMode ? Time.time : -1f;
+        if (isPressed)
+        {
+            m_bIsLongPressed = false;
+        }
     }
 
     /// <summary>
@@ -174,6 +198,12 @@ public class AutoPlayHandler : MonoBehaviour
 
     void Update()
     {
+        if (m_fPressTime >= 0f && Time.time - m_fPressTime >= m_fLongPressTime)
+        {
+            m_fPressTime = -1f;
+            m_bIsLongPressed = true;
+            OnLongPress();
+        }
         if (!m_IsAutoPlayMode)
         {
             return;

@@ -176,7 +176,7 @@ public class SlotTests
     }
 
     [Fact]
-    public void AutoPlay_SpinsTheChosenTimesThenStops()
+    public void AutoPlay_HeldSpinOpensTheTimesMenu_SpinsTheChosenTimesThenStops()
     {
         IMainGameHost host = EnterMachine(0);
         int spins = 0;
@@ -185,14 +185,21 @@ public class SlotTests
         NetworkConnt.Instance.ListenSpinCallbackEvent += listen;
         try
         {
-            AutoPlayHandler auto = Button("SPIN").GetComponent<AutoPlayHandler>();
-            auto.m_TimesOptions = new[] { 3, 10 };
-            Button("SPIN").SendMessage("OnLongPress");
-            Assert.True(auto.m_TImesMenuRoot.activeSelf);
-            auto.OnSelectTimes(0);
-            Assert.True(Host.RunUntil(() => !auto.OnAutoPlayMode && host.IsReadyToSpin(), 90f), "auto play did not end");
+            GameObject spin = Button("SPIN");
+            GameObject menu = spin.GetComponent<AutoPlayHandler>().m_TImesMenuRoot;
+            Assert.True(UICamera.Hold(spin));
+            Host.Run(1f);
+            UICamera.Release(spin);
+            Assert.True(menu.activeSelf);
+            Host.Run(1f);
+            Assert.Equal(0, spins);    // the hold's release is no tap
+            GameObject option = menu.transform.GetChild(0).gameObject;
+            int times = int.Parse(option.GetComponent<UILabel>().text);
+            Assert.True(UICamera.Click(option));
+            Assert.False(menu.activeSelf);
+            Assert.True(Host.RunUntil(() => !spin.GetComponent<AutoPlayHandler>().OnAutoPlayMode && host.IsReadyToSpin(), 120f), "auto play did not end");
             Host.Run(2f);
-            Assert.Equal(3, spins);
+            Assert.Equal(times, spins);
             Assert.Equal(0, GameData.Instance.m_iAutoPlayTImes);
             Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
         }

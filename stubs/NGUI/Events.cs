@@ -163,6 +163,26 @@ public class UICamera : MonoBehaviour
 
     public static bool Click(GameObject go) { return Click(go, Vector2.zero); }
 
+    /// <summary>Plays a touch pressed down and held on the object (OnPress true). False when it cannot receive it.</summary>
+    public static bool Hold(GameObject go)
+    {
+        if (!CanReceive(go)) return false;
+        currentTouch = new MouseOrTouch { current = go, pressed = go };
+        hoveredObject = go;
+        Notify(go, "OnPress", true);
+        currentTouch = null;
+        return true;
+    }
+
+    /// <summary>Lets go of a touch held on the object: OnPress false, then OnClick, as a release on the object pressed.</summary>
+    public static void Release(GameObject go)
+    {
+        currentTouch = new MouseOrTouch { current = go, pressed = go };
+        Notify(go, "OnPress", false);
+        Notify(go, "OnClick", null);
+        currentTouch = null;
+    }
+
     /// <summary>Plays a drag on the object: press, one move by delta, release. False when it cannot receive it.</summary>
     public static bool Drag(GameObject go, Vector2 delta)
     {
