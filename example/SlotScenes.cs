@@ -39,6 +39,9 @@ public static class SlotScenes
     // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
     static readonly Dictionary<int, int> s_FeverIDs = new Dictionary<int, int> { { 17, 2 }, { 18, 2 }, { 23, 2 }, { 32, 3 }, { 33, 4 }, { 37, 3 } };
 
+    // The titles with a pay table of their own (G21, G23, G26), by machine: its manager's and button's class names' prefix.
+    static readonly Dictionary<int, string> s_TitlePayTables = new Dictionary<int, string> { { 20, "Aladdin" }, { 22, "RainBowLuck" }, { 25, "NewYear" } };
+
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     /// <summary>
@@ -77,17 +80,25 @@ public static class SlotScenes
     public static void AddPrefabs(SceneTable prefabs)
     {
         // The help panel (GameHelp's MainHelpPrefabs): a drag board holding the pages (the symbols, the free game, the
-        // lines), the page lamps and a close button.
+        // odds, the lines), the page lamps and a close button. The odds page's boxes show the pays of the symbols from
+        // code 10 up (GameHelperPage.SetOddsTable), eight, as many as every title has.
         prefabs.Add("SlotHelp/MainHelp", "GameHelper").Build = go =>
         {
             var helper = go.GetComponent(SceneTable.FindType("GameHelper"));
             var drag = Child(go, "DragBoard");
             AddC(drag, "UnityEngine.BoxCollider");
             var board = Child(drag, "Board");
-            foreach (var type in new[] { "Symbol", "FreeGame", "Lines" })
+            foreach (var type in new[] { "Symbol", "FreeGame", "ODDS", "Lines" })
             {
                 var page = AddC(Child(board, type), "GameHelperPage");
                 Set(page, "PageType", Enum.Parse(((FieldInfo)Member(page.GetType(), "PageType")).FieldType, type));
+                for (int i = 0; type == "ODDS" && i < 8; i++)
+                {
+                    var box = Child(page.gameObject, "Odds" + (10 + i));
+                    var odds = AddC(box, "GameHelperOddBox");
+                    Set(odds, "ValueLabel", AddC(box, "UILabel"));
+                    Set(odds, "Symbol", AddC(box, "UISprite"));
+                }
             }
             Set(helper, "m_DragBoard", drag);
             Set(helper, "m_Board", board);
@@ -160,6 +171,8 @@ public static class SlotScenes
         }
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
+        string title;
+        if (s_TitlePayTables.TryGetValue(machineNO, out title)) BuildTitlePayTable(scene, title);
         var help = Root(scene, "GameHelp");
         Set(help, "Attach_Node", help.transform);
         Set(help, "MainHelpPrefabs", Resources.Load("SlotHelp/MainHelp") as GameObject);
@@ -301,6 +314,34 @@ public static class SlotScenes
         Set(pay, "payTablePageRoot", pageRoot);
         Set(pay, "payTableControlRoot", controlRoot);
         Set(pay, "payTablePages", pages);
+        // Its controls: the page before and after, and close.
+        Button(controlRoot, "Previous", camera, "ShowPreviousPage");
+        Button(controlRoot, "Next", camera, "ShowNextPage");
+        Button(controlRoot, "Close", camera, "Hide");
+    }
+
+    /// <summary>
+    /// A title's own pay table, which the HELP button opens through the title's PayTableButton: its manager on the object
+    /// named PayTable, sliding in on its tween over the swipe area, three pages and buttons to turn them and close it.
+    /// </summary>
+    static void BuildTitlePayTable(Scene scene, string title)
+    {
+        var table = new GameObject("PayTable");
+        table.SetActive(false);   // it wakes once its parts are in place
+        table.AddComponent<TweenPosition>().enabled = false;
+        var manager = AddC(table, title + "PayTableManager");
+        Set(manager, "_SliceControll", AddC(Child(table, "Slice"), "SliceInputHandler2"));
+        Set(manager, "_SliceBG", Child(table, "SliceBG").transform);
+        var pages = (List<GameObject>)Get(manager, "_Page");
+        for (int i = 0; i < 3; i++) pages.Add(Child(table, "Page" + (i + 1)));
+        var buttons = (List<GameObject>)Get(manager, "_Button");
+        buttons.Add(Button(table, "Previous", table, "LastPage"));
+        buttons.Add(Button(table, "Next", table, "NextPage"));
+        buttons.Add(Button(table, "Close", table, "ClosePayTable"));
+        table.SetActive(true);
+        var opener = AddC(new GameObject(title + "PayTableButton"), title + "PayTableButton");
+        Set(opener, "PayTable", manager);
+        Root(scene, "MainGameUIAgent").transform.Find("HELP").GetComponent<UIButtonMessage>().target = opener.gameObject;
     }
 
     // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.

@@ -177,6 +177,16 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             m_ResultAry = ToIntArray(view);
         }
+        // The server's pay table (each symbol's odds by count), which the help's odds pages show.
+        IDictionary odds = data["odds"] as IDictionary;
+        if (odds != null)
+        {
+            gameData.sceneData.OddsDic = new Dictionary<int, List<int>>();
+            foreach (DictionaryEntry symbol in odds)
+            {
+                gameData.sceneData.OddsDic[Convert.ToInt32(symbol.Key)] = new List<int>(ToIntArray((IList)symbol.Value));
+            }
+        }
         // A round the server keeps pending goes on once the reels are up: the fever from its
         // fever_map, the free spins from their count.
         IDictionary gameState = data["game_state"] as IDictionary;

@@ -214,19 +214,18 @@ public class SlotTests
     {
         EnterMachine(0);
         PayTableControl pay = UnityEngine.Object.FindObjectOfType<PayTableControl>();
+        Func<string, GameObject> control = name => pay.payTableControlRoot.transform.Find(name).gameObject;
         Assert.True(UICamera.Click(Button("PAY TABLE")));
         Host.Step();
         Assert.True(pay.payTablePageRoot.activeSelf);
         Assert.Equal(new[] { true, false, false }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.ShowNextPage();
-        pay.ShowNextPage();
-        pay.ShowNextPage();
+        for (int i = 0; i < 3; i++) Assert.True(UICamera.Click(control("Next")));
         Host.Step();
         Assert.Equal(new[] { false, false, true }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.ShowPreviousPage();
+        Assert.True(UICamera.Click(control("Previous")));
         Host.Step();
         Assert.Equal(new[] { false, true, false }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.currentPage = -1;
+        Assert.True(UICamera.Click(control("Close")));
         Host.Step();
         Assert.False(pay.payTablePageRoot.activeSelf);
 
@@ -236,17 +235,52 @@ public class SlotTests
         Assert.NotNull(panel);
         Transform pages = panel.GetComponentsInChildren<GameHelperPage>(true)[0].transform.parent;
         Func<bool[]> shown = () => Enumerable.Range(0, pages.childCount).Select(i => pages.GetChild(i).gameObject.activeSelf).ToArray();
-        Assert.Equal(new[] { true, false, false }, shown());
+        Assert.Equal(new[] { true, false, false, false }, shown());
         GameObject drag = panel.transform.Find("DragBoard").gameObject;
         Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
-        Assert.Equal(new[] { false, true, false }, shown());
+        Assert.Equal(new[] { false, true, false, false }, shown());
         Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
-        Assert.Equal(new[] { false, true, false }, shown());    // one page per 0.25 s of dragging
+        Assert.Equal(new[] { false, true, false, false }, shown());    // one page per 0.25 s of dragging
+        Host.Run(0.5f);
+        Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
+        Assert.Equal(new[] { false, false, true, false }, shown());
+        // The odds page: the first box shows the pays of symbol 10 that START_GAME's pay table gives, five of a kind first.
+        IList odds = (IList)((IDictionary)NetworkConnt.Instance.getStartGameArgs().m_Data["odds"])["10"];
+        string pays = string.Join("\n", Enumerable.Range(0, 5).Reverse().Where(n => Convert.ToInt32(odds[n]) > 0).Select(n => (n + 1) + "." + odds[n]));
+        Assert.Equal(pays, pages.GetChild(2).GetComponentsInChildren<GameHelperOddBox>()[0].ValueLabel.text);
         Host.Run(0.5f);
         Assert.True(UICamera.Drag(drag, new Vector2(80, 0)));
-        Assert.Equal(new[] { true, false, false }, shown());
+        Assert.Equal(new[] { false, true, false, false }, shown());
         Assert.True(UICamera.Click(Button("HELP")));
         Assert.True(Host.RunUntil(() => panel == null, 5f), "the help panel did not close");
+    }
+
+    /// <summary>G21, G23 and G26 show a pay table of their own on HELP: it slides in on its first page, its buttons turn
+    /// the pages (round from the first to the last) and close it.</summary>
+    [Fact]
+    public void TitlePayTables_OpenOnHelp_TurnPages_AndClose()
+    {
+        foreach (int machineNO in new[] { 20, 22, 25 })
+        {
+            EnterMachine(machineNO);
+            GameObject opener = Button("HELP").GetComponent<UIButtonMessage>().target;
+            GameObject table = (opener.GetComponent<AladdinPayTableButton>()?.PayTable as Component
+                ?? opener.GetComponent<RainBowLuckPayTableButton>()?.PayTable as Component ?? opener.GetComponent<NewYearPayTableButton>().PayTable).gameObject;
+            Func<string, GameObject> part = name => table.transform.Find(name).gameObject;
+            Func<bool[]> shown = () => new[] { "Page1", "Page2", "Page3" }.Select(p => part(p).activeSelf).ToArray();
+            Assert.False(table.activeSelf);
+            Assert.True(UICamera.Click(Button("HELP")));
+            Host.Run(1f);
+            Assert.True(table.activeSelf, "machine " + machineNO);
+            Assert.Equal(new[] { true, false, false }, shown());
+            Assert.True(UICamera.Click(part("Next")));
+            Assert.Equal(new[] { false, true, false }, shown());
+            Assert.True(UICamera.Click(part("Previous")));
+            Assert.True(UICamera.Click(part("Previous")));
+            Assert.Equal(new[] { false, false, true }, shown());
+            Assert.True(UICamera.Click(part("Close")));
+            Assert.True(Host.RunUntil(() => !table.activeSelf, 5f), "machine " + machineNO + "'s pay table did not close");
+        }
     }
 
     [Fact]

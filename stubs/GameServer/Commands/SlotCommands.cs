@@ -53,6 +53,7 @@ namespace GameServer.Commands
                 ["game_id"] = gameId,
                 ["game_state"] = s.GameState(),
                 ["lines_max"] = set.LinesMax,
+                ["odds"] = new JsonObject(set.Odds.Select(o => new System.Collections.Generic.KeyValuePair<string, JsonNode>(o.Key.ToString(), Js.Ints(o.Value)))),
                 ["view_reels"] = Js.Ints(view),
                 ["fake_reels"] = Js.List(fake.Select(r => (JsonNode)Js.Ints(r))),
                 ["wheel_num"] = set.Reels,
