@@ -16,10 +16,7 @@ public class SaleTests
         Assert.True(Host.RunUntil(() => (item = page.SaleItems.FirstOrDefault(i => i.SaleLabel[0].text != string.Empty)) != null, 5f), "the sale page shows no product");
         Assert.Equal("USD " + product.m_dPrice, item.SaleLabel[0].text);
         double before = server.BalanceOf(me).Value;
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt(product.m_sPayID));
-        Assert.True(Host.RunUntil(() => UICamera.Click(item.BuyItemButtons[0].gameObject) && server.OrderIds.Count > orders, 10f), "no order for the sale");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, product.m_sPayID, item.BuyItemButtons[0].gameObject, true);
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the sale was not committed");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the sale's items were not shown");
     }
@@ -28,14 +25,7 @@ public class SaleTests
     public void A_prize_wheel_closed_unbought_offers_its_resale_which_buys_its_coins()
     {
         var server = GameFixture.Boot();
-        LobbyTests.BuyPaid(server, "0.99");
-        VpObtainedMsg result = null;
-        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
-                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
-        Assert.True(UICamera.Click(result.m_OkBtn));
-        RotaryRightUICtrl view = null;
-        Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
-
+        RotaryRightUICtrl view = LobbyTests.PrizeWheelAfterAPurchase(server);
         Assert.True(UICamera.Click(view.m_CloseBtn.gameObject));
         var bar = ShowUIManager.Instance.GetTopbarCtrl();
         Assert.True(Host.RunUntil(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.Resale_Lucky_Wheel, 5f), "no resale page");
