@@ -277,6 +277,7 @@ public static class LobbyScenes
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        UnityEngine.Object.DestroyImmediate((GameObject)Get(topBar.GetComponent("TopBarControl"), "m_JackpotObject"));   // the lobby's jackpot is JackpotInLobby
         var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
         if (giftBar != null) UnityEngine.Object.DestroyImmediate(giftBar.gameObject);

@@ -137,6 +137,26 @@ public static class SlotScenes
             Set(hint, "m_HintHidePos", new Vector3[2]);
             Set(hint, "m_HintShowPos", new Vector3[2]);
             Set(bar, "m_SlotsRaceHintCtrl", hint);
+            // The in-slot jackpot (JackpotInSlot, under m_JackpotObject): its pool, lit at the minimum bet, and the boards
+            // and winner list it fades in and out.
+            var jackpot = Child(go, "Jackpot");
+            var inSlot = AddC(Child(jackpot, "JackpotInSlot"), "JackpotInSlot");
+            foreach (var board in new[] { "m_NotBoard", "m_OkBoard", "m_MiniBetTipBoard", "WinnerList" })
+                Set(inSlot, board, AddC(Child(inSlot.gameObject, board), "UISprite").gameObject);
+            var newWinner = AddC(Child(inSlot.gameObject, "NewWinnerBoard"), "JackpotWinnerItem");
+            AddC(newWinner.gameObject, "UISprite");
+            Set(inSlot, "m_NewWinnerBoard", newWinner);
+            Host.Fill(inSlot);
+            ((UILabel)Get(Get(inSlot, "m_JackpotTop"), "m_AwardLabel")).text = "0";   // the pool, until the server's comes
+            Set(bar, "m_JackpotObject", jackpot);
+        };
+        // The grand jackpot's message (SystemMessageControl.ShowJackpotGrandMsg): JackpotGrand counts the award up and
+        // pays it on its collect button.
+        prefabs.Add("SystemMsg/GrandJackpotMsg", "JackpotGrand", "SetRenderQDynamic").Build = go =>
+        {
+            var collect = Button(go, "CollectButton", go, "OnClickToExit");
+            Set(go.GetComponent(SceneTable.FindType("JackpotGrand")), "CollectButton", AddC(collect, "UIButton"));
+            collect.SetActive(false);   // until the award is shown
         };
     }
 
@@ -197,6 +217,7 @@ public static class SlotScenes
     static void BuildControls(Scene scene)
     {
         var ui = Root(scene, "MainGameUIAgent");
+        AddC(ui.gameObject, "UIPanel");   // the lower bar's panel, raised over a grand jackpot's effect
         var input = Root(scene, "InputHandler").gameObject;
         string[,] buttons =
         {

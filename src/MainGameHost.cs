@@ -83,6 +83,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected bool m_bIsFeatureSpin;
     // START_GAME's data while a fever the server keeps pending waits to be resumed.
     protected IDictionary m_ResumeFeverData;
+    // The grand jackpot's message (JackpotGrand) while it is shown.
+    private GameObject m_GrandJackpotMsg;
     private Timer m_StateTimer = new Timer();
 
     public State MainGameState
@@ -116,6 +118,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         if (GameManager.m_bIsNetworkMode)
         {
             NetworkConnt.Instance.ReceiveSpinEvent += OnReceiveSpin;
+            NetworkConnt.Instance.ReceiveJackpotAward += OnReceiveJackpotAward;
         }
         ReadFreeState(null);
         ApplyStartGameData();
@@ -140,6 +143,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected virtual void OnDestroy()
     {
         NetworkConnt.Instance.ReceiveSpinEvent -= OnReceiveSpin;
+        NetworkConnt.Instance.ReceiveJackpotAward -= OnReceiveJackpotAward;
         NetworkConnt.Instance.ReceiveGUIDE_NEXT_STEP -= OnReceiveGuideNextStep;
         if (FeverGameAgent.Instance.FeverGame == m_FeverGame)
         {
@@ -255,7 +259,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
                 }
                 break;
             case State.StopWheelEnd:
-                if (m_StateTimer.IsAbove(ChangeScenePicNeedSec, false))
+                if (m_StateTimer.IsAbove(ChangeScenePicNeedSec, false) && !IsGrandJackpotShowing())
                 {
                     ChangeScenePicNeedSec = 0f;
                     EndRound();
@@ -728,7 +732,40 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         int[] result = ToIntArray((IList)data["reels"]);
         double win = data.Contains("win") ? Convert.ToDouble(data["win"]) : 0;
         double balance = data.Contains("balance") ? Convert.ToDouble(data["balance"]) : PlayerData.Instance.m_dMoneyNum + win;
+        // The spin hit the grand jackpot: its card is collected from the server, and the award shown when the round ends.
+        IDictionary jackpot = data["jackpot"] as IDictionary;
+        if (jackpot != null)
+        {
+            gameData.m_strJPTicket = Convert.ToString(jackpot["jp_card_id"]);
+            NetworkConnt.Instance.SendGetJackpotAward(gameData.m_strJPTicket);
+        }
         ReceiveResult(result, win, balance, data);
+    }
+
+    /// <summary>
+    /// The grand jackpot's award (GET_JP_AWARD): JackpotGrand shows it and pays it on its collect button.
+    /// </summary>
+    private void OnReceiveJackpotAward(object sender, EventArgs e)
+    {
+        NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
+        gameData.m_strJPTicket = null;
+        if (args != null && args.m_Data != null && args.m_Data.Contains("award"))
+        {
+            gameData.m_JpData = new JackpotMegaData(args.m_Data);
+        }
+    }
+
+    /// <summary>
+    /// The round's grand jackpot holds the round's end while its award is on its way and while its message is shown,
+    /// until the player has collected it.
+    /// </summary>
+    private bool IsGrandJackpotShowing()
+    {
+        if (m_GrandJackpotMsg == null && gameData.m_JpData != null)
+        {
+            m_GrandJackpotMsg = SystemMessageControl.ShowJackpotGrandMsg(null);
+        }
+        return !string.IsNullOrEmpty(gameData.m_strJPTicket) || m_GrandJackpotMsg != null;
     }
 
     /// <summary>

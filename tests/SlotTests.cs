@@ -233,6 +233,29 @@ public class SlotTests
         }
     }
 
+    /// <summary>L3 in the slots: a spin that hits the grand jackpot (forced on the server) ends on JackpotGrand's message,
+    /// which counts up the award the server paid to the jackpot's card; its collect button pays it, the balance is the
+    /// server's, and the main game goes on.</summary>
+    [Fact]
+    public void GrandJackpot_ForcedHit_CountsTheAward_CollectPaysIt()
+    {
+        IMainGameHost host = GameFixture.EnterMachine(0);
+        Assert.True(GameFixture.Server.ForceJackpot(PlayerData.Instance.m_sAutoID));
+        IDictionary reply = TapSpin();
+        JackpotGrand grand = null;
+        Assert.True(Host.RunUntil(() => (grand = UnityEngine.Object.FindObjectOfType<JackpotGrand>()) != null, 20f), "no grand jackpot message");
+        Assert.True(GameFixture.Answered("GET_JP_AWARD", 0));
+        double award = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - Convert.ToDouble(reply["balance"]);
+        Assert.True(award > 0);
+        GameObject collect = grand.transform.Find("CollectButton").gameObject;
+        Assert.True(Host.RunUntil(() => UICamera.Click(collect), 30f), "the collect button took no tap");
+        Assert.Equal(award, grand.GetComponentInChildren<NumberAnimation>().targetNumber);
+        Assert.False(host.IsReadyToSpin());
+        Assert.True(Host.RunUntil(() => grand == null && host.IsReadyToSpin(), 10f), "the main game did not go on");
+        Assert.Equal(Convert.ToDouble(reply["balance"]) + award, PlayerData.Instance.m_dMoneyNum);
+        GameFixture.BackInTheMainGame();
+    }
+
     [Fact]
     public void Spin_WithTooLittleBalance_SendsNoSpinAndOffersCoins()
     {

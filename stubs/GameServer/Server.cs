@@ -221,6 +221,18 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: the player's next paid spin hits the mega jackpot (its draw and minimum bet aside), once.</summary>
+        public bool ForceJackpot(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.ForcedJackpot = true;
+                return true;
+            }
+        }
+
         /// <summary>A test's hook: sets a player's coins (e.g. a broke player, whom the fish game's revive helps).</summary>
         public bool SetBalance(string arkId, double coins)
         {

@@ -227,8 +227,10 @@ namespace GameServer.Commands
         /// <summary>Draws the mega jackpot for a spin; on a hit the pool goes to a card the player collects with GET_JP_AWARD.</summary>
         public static JsonObject TryHit(Ctx c, int game, double totalBet)
         {
-            if (totalBet < MinBet) return null;
-            if (c.Rng.NextDouble() >= totalBet / 50000000.0) return null;
+            bool forced = c.P.ForcedJackpot;
+            c.P.ForcedJackpot = false;
+            if (!forced && totalBet < MinBet) return null;
+            if (!forced && c.Rng.NextDouble() >= totalBet / 50000000.0) return null;
             double pool = c.W.JackpotPool(Mega, MegaSeed);
             c.W.Jackpots[Mega] = MegaSeed;
             string card = "JP" + c.W.Serial();

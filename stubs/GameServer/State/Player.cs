@@ -50,6 +50,7 @@ namespace GameServer
         public int TutorialState;
         public int ForcedTrigger;                // a test's hook: what the next SPIN starts (the dev_mode values), once
         public bool PlainSpins;                  // a test's hook: a spin not forced starts no round
+        public bool ForcedJackpot;               // a test's hook: the next paid spin hits the mega jackpot, once
         public int TutorialStep;
         public Dictionary<int, int> Props = new Dictionary<int, int>();
 
