@@ -300,6 +300,7 @@ public static class LobbyScenes
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        UnityEngine.Object.DestroyImmediate((GameObject)Get(topBar.GetComponent("TopBarControl"), "m_JackpotObject"));   // the lobby's jackpot is JackpotInLobby
         // The super deal's button, plain or in its rush-sale face (limited stock), opens the flash sale page again.
         var deal = (Component)Get(Root(scene, "FlashSaleCtrl"), "m_superDealBtnCtrl");
         foreach (var face in new[] { (GameObject)Get(deal, "ButtonObj"), ((Component)Get(deal, "RushSaleBG")).gameObject })

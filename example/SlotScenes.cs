@@ -39,6 +39,9 @@ public static class SlotScenes
     // G33 and G38 the bonus (3), G34 the first of its fever symbols (FeverSymbolID 4, 5, 6).
     static readonly Dictionary<int, int> s_FeverIDs = new Dictionary<int, int> { { 17, 2 }, { 18, 2 }, { 23, 2 }, { 32, 3 }, { 33, 4 }, { 37, 3 } };
 
+    // The titles with a pay table of their own (G21, G23, G26), by machine: its manager's and button's class names' prefix.
+    static readonly Dictionary<int, string> s_TitlePayTables = new Dictionary<int, string> { { 20, "Aladdin" }, { 22, "RainBowLuck" }, { 25, "NewYear" } };
+
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     /// <summary>
@@ -77,17 +80,25 @@ public static class SlotScenes
     public static void AddPrefabs(SceneTable prefabs)
     {
         // The help panel (GameHelp's MainHelpPrefabs): a drag board holding the pages (the symbols, the free game, the
-        // lines), the page lamps and a close button.
+        // odds, the lines), the page lamps and a close button. The odds page's boxes show the pays of the symbols from
+        // code 10 up (GameHelperPage.SetOddsTable), eight, as many as every title has.
         prefabs.Add("SlotHelp/MainHelp", "GameHelper").Build = go =>
         {
             var helper = go.GetComponent(SceneTable.FindType("GameHelper"));
             var drag = Child(go, "DragBoard");
             AddC(drag, "UnityEngine.BoxCollider");
             var board = Child(drag, "Board");
-            foreach (var type in new[] { "Symbol", "FreeGame", "Lines" })
+            foreach (var type in new[] { "Symbol", "FreeGame", "ODDS", "Lines" })
             {
                 var page = AddC(Child(board, type), "GameHelperPage");
                 Set(page, "PageType", Enum.Parse(((FieldInfo)Member(page.GetType(), "PageType")).FieldType, type));
+                for (int i = 0; type == "ODDS" && i < 8; i++)
+                {
+                    var box = Child(page.gameObject, "Odds" + (10 + i));
+                    var odds = AddC(box, "GameHelperOddBox");
+                    Set(odds, "ValueLabel", AddC(box, "UILabel"));
+                    Set(odds, "Symbol", AddC(box, "UISprite"));
+                }
             }
             Set(helper, "m_DragBoard", drag);
             Set(helper, "m_Board", board);
@@ -127,6 +138,26 @@ public static class SlotScenes
             Set(hint, "m_HintHidePos", new Vector3[2]);
             Set(hint, "m_HintShowPos", new Vector3[2]);
             Set(bar, "m_SlotsRaceHintCtrl", hint);
+            // The in-slot jackpot (JackpotInSlot, under m_JackpotObject): its pool, lit at the minimum bet, and the boards
+            // and winner list it fades in and out.
+            var jackpot = Child(go, "Jackpot");
+            var inSlot = AddC(Child(jackpot, "JackpotInSlot"), "JackpotInSlot");
+            foreach (var board in new[] { "m_NotBoard", "m_OkBoard", "m_MiniBetTipBoard", "WinnerList" })
+                Set(inSlot, board, AddC(Child(inSlot.gameObject, board), "UISprite").gameObject);
+            var newWinner = AddC(Child(inSlot.gameObject, "NewWinnerBoard"), "JackpotWinnerItem");
+            AddC(newWinner.gameObject, "UISprite");
+            Set(inSlot, "m_NewWinnerBoard", newWinner);
+            Host.Fill(inSlot);
+            ((UILabel)Get(Get(inSlot, "m_JackpotTop"), "m_AwardLabel")).text = "0";   // the pool, until the server's comes
+            Set(bar, "m_JackpotObject", jackpot);
+        };
+        // The grand jackpot's message (SystemMessageControl.ShowJackpotGrandMsg): JackpotGrand counts the award up and
+        // pays it on its collect button.
+        prefabs.Add("SystemMsg/GrandJackpotMsg", "JackpotGrand", "SetRenderQDynamic").Build = go =>
+        {
+            var collect = Button(go, "CollectButton", go, "OnClickToExit");
+            Set(go.GetComponent(SceneTable.FindType("JackpotGrand")), "CollectButton", AddC(collect, "UIButton"));
+            collect.SetActive(false);   // until the award is shown
         };
     }
 
@@ -161,6 +192,8 @@ public static class SlotScenes
         }
         BuildAwardLines(scene, lines);
         BuildPayTable(scene);
+        string title;
+        if (s_TitlePayTables.TryGetValue(machineNO, out title)) BuildTitlePayTable(scene, title);
         var help = Root(scene, "GameHelp");
         Set(help, "Attach_Node", help.transform);
         Set(help, "MainHelpPrefabs", Resources.Load("SlotHelp/MainHelp") as GameObject);
@@ -185,6 +218,7 @@ public static class SlotScenes
     static void BuildControls(Scene scene)
     {
         var ui = Root(scene, "MainGameUIAgent");
+        AddC(ui.gameObject, "UIPanel");   // the lower bar's panel, raised over a grand jackpot's effect
         var input = Root(scene, "InputHandler").gameObject;
         string[,] buttons =
         {
@@ -213,8 +247,20 @@ public static class SlotScenes
             }
             if (buttons[i, 0] == "SPIN")
             {
+                // Held, SPIN opens its times menu: a button a count of spins, showing the count.
                 var auto = AddC(go, "AutoPlayHandler");
-                Set(auto, "m_TImesMenuRoot", Child(go, "TimesMenu"));
+                var menu = Child(go, "TimesMenu");
+                var times = (int[])Get(auto, "m_TimesOptions");
+                for (int t = 0; t < times.Length; t++)
+                {
+                    var option = Child(menu, "Times" + times[t]);
+                    AddC(option, "BoxCollider");
+                    ((UILabel)AddC(option, "UILabel")).text = times[t].ToString();
+                    int index = t;
+                    EventDelegate.Add(((UIButton)AddC(option, "UIButton")).onClick, () => auto.SendMessage("OnSelectTimes", index));
+                }
+                menu.SetActive(false);
+                Set(auto, "m_TImesMenuRoot", menu);
             }
         }
         Set(ui, "userControlButtons", Array(ui, "userControlButtons", list));
@@ -290,6 +336,34 @@ public static class SlotScenes
         Set(pay, "payTablePageRoot", pageRoot);
         Set(pay, "payTableControlRoot", controlRoot);
         Set(pay, "payTablePages", pages);
+        // Its controls: the page before and after, and close.
+        Button(controlRoot, "Previous", camera, "ShowPreviousPage");
+        Button(controlRoot, "Next", camera, "ShowNextPage");
+        Button(controlRoot, "Close", camera, "Hide");
+    }
+
+    /// <summary>
+    /// A title's own pay table, which the HELP button opens through the title's PayTableButton: its manager on the object
+    /// named PayTable, sliding in on its tween over the swipe area, three pages and buttons to turn them and close it.
+    /// </summary>
+    static void BuildTitlePayTable(Scene scene, string title)
+    {
+        var table = new GameObject("PayTable");
+        table.SetActive(false);   // it wakes once its parts are in place
+        table.AddComponent<TweenPosition>().enabled = false;
+        var manager = AddC(table, title + "PayTableManager");
+        Set(manager, "_SliceControll", AddC(Child(table, "Slice"), "SliceInputHandler2"));
+        Set(manager, "_SliceBG", Child(table, "SliceBG").transform);
+        var pages = (List<GameObject>)Get(manager, "_Page");
+        for (int i = 0; i < 3; i++) pages.Add(Child(table, "Page" + (i + 1)));
+        var buttons = (List<GameObject>)Get(manager, "_Button");
+        buttons.Add(Button(table, "Previous", table, "LastPage"));
+        buttons.Add(Button(table, "Next", table, "NextPage"));
+        buttons.Add(Button(table, "Close", table, "ClosePayTable"));
+        table.SetActive(true);
+        var opener = AddC(new GameObject(title + "PayTableButton"), title + "PayTableButton");
+        Set(opener, "PayTable", manager);
+        Root(scene, "MainGameUIAgent").transform.Find("HELP").GetComponent<UIButtonMessage>().target = opener.gameObject;
     }
 
     // A symbol: a sprite that shows one picture of the machine's symbols (NGUISpriteChange), the Symbol on it.

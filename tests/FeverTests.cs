@@ -16,7 +16,7 @@ public class FeverTests
     /// Runs a machine's fever from a forced spin back to its main game; tap is called each frame while the fever runs
     /// (the player's picks). The total the server paid is what the title shows when the fever ends: the win label, or
     /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won). Where
-    /// the player buys the fever's spins (bought), each step after the first cost the bet.
+    /// the player buys the fever's spins (bought), the n-th step after the first cost n times the bet.
     /// </summary>
     static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
@@ -44,7 +44,7 @@ public class FeverTests
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
         Assert.True(steps > 1, "the fever sent no steps");
-        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? (steps - 1) * GameData.Instance.TotalBet : 0);
+        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? steps * (steps - 1) / 2 * GameData.Instance.TotalBet : 0);
         if (shared)
             Assert.Equal(win.ToString("N0"), UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.m_dWinNumLabel.text);
         else
@@ -84,8 +84,19 @@ public class FeverTests
         SlotTests.TapSpin();
         GameFixture.BootToLobby(Host.DeviceId, true);
         GameFixture.TapMachineIcon(machineNO);
-        IMainGameHost host = GameFixture.WaitForMainGame(h => h != left && h.IsFeverProccess(), "the fever was not resumed");
-        Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        int steps = 0;
+        EventHandler onStep = (s, e) => steps++;
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            IMainGameHost host = GameFixture.WaitForMainGame(h => h != left && h.IsFeverProccess(), "the fever was not resumed");
+            Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        Assert.True(steps > 0, "the resumed fever sent no steps (machine " + machineNO + ")");
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
     }
 
@@ -93,7 +104,8 @@ public class FeverTests
     public void ResumedFevers_RecoverTheirPicksLocksAndSpinsToTheEnd()
     {
         // G18 starts again at its cards, whose strips the recovery map carries; G35 locks again the cells the map
-        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins.
+        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins; G38 takes
+        // its spins left from the map.
         ResumeFever(17, () =>
         {
             Heroines_MG_FeverGame fever = Fever<Heroines_MG_FeverGame>();
@@ -104,6 +116,7 @@ public class FeverTests
         ResumeFever(34, TapShareOK);
         ResumeFever(29, () => { UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton); TapShareOK(); });
         ResumeFever(32, TapShareOK);
+        ResumeFever(37);
     }
 
     [Fact]
@@ -198,9 +211,10 @@ public class FeverTests
     }
 
     [Fact]
-    public void G24_Xmas_FeverWizardsWalkToTheGifts()
+    public void G24_Xmas_FeverWizardsWalkToTheGifts_ThenSpinAgain()
     {
         RunFever(23, null, true);
+        SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());   // SPIN is back once the fever has ended
     }
 
     [Fact]
@@ -253,8 +267,21 @@ public class FeverTests
     }
 
     [Fact]
-    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing()
+    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing_TheNthAtNTimesTheBet()
     {
-        RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        // The first spin bought is made to lock a cell more, so a second is bought: the two cost the bet and twice the
+        // bet (ThreePigsMgFeverMainControl's own check), which the win shown then adds up to.
+        int steps = 0;
+        EventHandler onStep = (s, e) => { if (steps++ == 0) GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2); };
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        Assert.True(steps > 2, "no second spin was bought");
     }
 }

@@ -132,21 +132,28 @@ public class SlotTests
     }
 
     [Fact]
-    public void AutoPlay_SpinsTheChosenTimesThenStops()
+    public void AutoPlay_HeldSpinOpensTheTimesMenu_SpinsTheChosenTimesThenStops()
     {
         IMainGameHost host = GameFixture.EnterMachine(0);
         int spins = 0;
         IDictionary last = null;
         using (GameFixture.ListenToSpinReplies(r => { spins++; last = r; }))
         {
-            AutoPlayHandler auto = Button("SPIN").GetComponent<AutoPlayHandler>();
-            auto.m_TimesOptions = new[] { 3, 10 };
-            Button("SPIN").SendMessage("OnLongPress");
-            Assert.True(auto.m_TImesMenuRoot.activeSelf);
-            auto.OnSelectTimes(0);
-            Assert.True(Host.RunUntil(() => !auto.OnAutoPlayMode && host.IsReadyToSpin(), 90f), "auto play did not end");
+            GameObject spin = Button("SPIN");
+            GameObject menu = spin.GetComponent<AutoPlayHandler>().m_TImesMenuRoot;
+            Assert.True(UICamera.Hold(spin));
+            Host.Run(1f);
+            UICamera.Release(spin);
+            Assert.True(menu.activeSelf);
+            Host.Run(1f);
+            Assert.Equal(0, spins);    // the hold's release is no tap
+            GameObject option = menu.transform.GetChild(0).gameObject;
+            int times = int.Parse(option.GetComponent<UILabel>().text);
+            Assert.True(UICamera.Click(option));
+            Assert.False(menu.activeSelf);
+            Assert.True(Host.RunUntil(() => !spin.GetComponent<AutoPlayHandler>().OnAutoPlayMode && host.IsReadyToSpin(), 120f), "auto play did not end");
             Host.Run(2f);
-            Assert.Equal(3, spins);
+            Assert.Equal(times, spins);
             Assert.Equal(0, GameData.Instance.m_iAutoPlayTImes);
             Assert.Equal(Convert.ToDouble(last["balance"]), PlayerData.Instance.m_dMoneyNum);
         }
@@ -157,19 +164,18 @@ public class SlotTests
     {
         GameFixture.EnterMachine(0);
         PayTableControl pay = UnityEngine.Object.FindObjectOfType<PayTableControl>();
+        Func<string, GameObject> control = name => pay.payTableControlRoot.transform.Find(name).gameObject;
         Assert.True(UICamera.Click(Button("PAY TABLE")));
         Host.Step();
         Assert.True(pay.payTablePageRoot.activeSelf);
         Assert.Equal(new[] { true, false, false }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.ShowNextPage();
-        pay.ShowNextPage();
-        pay.ShowNextPage();
+        for (int i = 0; i < 3; i++) Assert.True(UICamera.Click(control("Next")));
         Host.Step();
         Assert.Equal(new[] { false, false, true }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.ShowPreviousPage();
+        Assert.True(UICamera.Click(control("Previous")));
         Host.Step();
         Assert.Equal(new[] { false, true, false }, pay.payTablePages.Select(p => p.activeSelf));
-        pay.currentPage = -1;
+        Assert.True(UICamera.Click(control("Close")));
         Host.Step();
         Assert.False(pay.payTablePageRoot.activeSelf);
 
@@ -179,17 +185,75 @@ public class SlotTests
         Assert.NotNull(panel);
         Transform pages = panel.GetComponentsInChildren<GameHelperPage>(true)[0].transform.parent;
         Func<bool[]> shown = () => Enumerable.Range(0, pages.childCount).Select(i => pages.GetChild(i).gameObject.activeSelf).ToArray();
-        Assert.Equal(new[] { true, false, false }, shown());
+        Assert.Equal(new[] { true, false, false, false }, shown());
         GameObject drag = panel.transform.Find("DragBoard").gameObject;
         Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
-        Assert.Equal(new[] { false, true, false }, shown());
+        Assert.Equal(new[] { false, true, false, false }, shown());
         Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
-        Assert.Equal(new[] { false, true, false }, shown());    // one page per 0.25 s of dragging
+        Assert.Equal(new[] { false, true, false, false }, shown());    // one page per 0.25 s of dragging
+        Host.Run(0.5f);
+        Assert.True(UICamera.Drag(drag, new Vector2(-80, 0)));
+        Assert.Equal(new[] { false, false, true, false }, shown());
+        // The odds page: the first box shows the pays of symbol 10 that START_GAME's pay table gives, five of a kind first.
+        IList odds = (IList)((IDictionary)NetworkConnt.Instance.getStartGameArgs().m_Data["odds"])["10"];
+        string pays = string.Join("\n", Enumerable.Range(0, 5).Reverse().Where(n => Convert.ToInt32(odds[n]) > 0).Select(n => (n + 1) + "." + odds[n]));
+        Assert.Equal(pays, pages.GetChild(2).GetComponentsInChildren<GameHelperOddBox>()[0].ValueLabel.text);
         Host.Run(0.5f);
         Assert.True(UICamera.Drag(drag, new Vector2(80, 0)));
-        Assert.Equal(new[] { true, false, false }, shown());
+        Assert.Equal(new[] { false, true, false, false }, shown());
         Assert.True(UICamera.Click(Button("HELP")));
         Assert.True(Host.RunUntil(() => panel == null, 5f), "the help panel did not close");
+    }
+
+    /// <summary>G21, G23 and G26 show a pay table of their own on HELP: it slides in on its first page, its buttons turn
+    /// the pages (round from the first to the last) and close it.</summary>
+    [Fact]
+    public void TitlePayTables_OpenOnHelp_TurnPages_AndClose()
+    {
+        foreach (int machineNO in new[] { 20, 22, 25 })
+        {
+            GameFixture.EnterMachine(machineNO);
+            GameObject opener = Button("HELP").GetComponent<UIButtonMessage>().target;
+            GameObject table = (opener.GetComponent<AladdinPayTableButton>()?.PayTable as Component
+                ?? opener.GetComponent<RainBowLuckPayTableButton>()?.PayTable as Component ?? opener.GetComponent<NewYearPayTableButton>().PayTable).gameObject;
+            Func<string, GameObject> part = name => table.transform.Find(name).gameObject;
+            Func<bool[]> shown = () => new[] { "Page1", "Page2", "Page3" }.Select(p => part(p).activeSelf).ToArray();
+            Assert.False(table.activeSelf);
+            Assert.True(UICamera.Click(Button("HELP")));
+            Host.Run(1f);
+            Assert.True(table.activeSelf, "machine " + machineNO);
+            Assert.Equal(new[] { true, false, false }, shown());
+            Assert.True(UICamera.Click(part("Next")));
+            Assert.Equal(new[] { false, true, false }, shown());
+            Assert.True(UICamera.Click(part("Previous")));
+            Assert.True(UICamera.Click(part("Previous")));
+            Assert.Equal(new[] { false, false, true }, shown());
+            Assert.True(UICamera.Click(part("Close")));
+            Assert.True(Host.RunUntil(() => !table.activeSelf, 5f), "machine " + machineNO + "'s pay table did not close");
+        }
+    }
+
+    /// <summary>L3 in the slots: a spin that hits the grand jackpot (forced on the server) ends on JackpotGrand's message,
+    /// which counts up the award the server paid to the jackpot's card; its collect button pays it, the balance is the
+    /// server's, and the main game goes on.</summary>
+    [Fact]
+    public void GrandJackpot_ForcedHit_CountsTheAward_CollectPaysIt()
+    {
+        IMainGameHost host = GameFixture.EnterMachine(0);
+        Assert.True(GameFixture.Server.ForceJackpot(PlayerData.Instance.m_sAutoID));
+        IDictionary reply = TapSpin();
+        JackpotGrand grand = null;
+        Assert.True(Host.RunUntil(() => (grand = UnityEngine.Object.FindObjectOfType<JackpotGrand>()) != null, 20f), "no grand jackpot message");
+        Assert.True(GameFixture.Answered("GET_JP_AWARD", 0));
+        double award = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - Convert.ToDouble(reply["balance"]);
+        Assert.True(award > 0);
+        GameObject collect = grand.transform.Find("CollectButton").gameObject;
+        Assert.True(Host.RunUntil(() => UICamera.Click(collect), 30f), "the collect button took no tap");
+        Assert.Equal(award, grand.GetComponentInChildren<NumberAnimation>().targetNumber);
+        Assert.False(host.IsReadyToSpin());
+        Assert.True(Host.RunUntil(() => grand == null && host.IsReadyToSpin(), 10f), "the main game did not go on");
+        Assert.Equal(Convert.ToDouble(reply["balance"]) + award, PlayerData.Instance.m_dMoneyNum);
+        GameFixture.BackInTheMainGame();
     }
 
     [Fact]
