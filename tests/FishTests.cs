@@ -469,6 +469,179 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)
+
+    static bool Wait(System.Func<bool> done) => Host.RunUntil(done, 10f);
+
+    /// <summary>How many of an item the client's backpack system lists, each kind's list read anew from the server.</summary>
+    static int InTheBackpack(BackpackSystem pack, int id)
+    {
+        int qty = 0;
+        foreach (BackpackSystem.ItemType type in System.Enum.GetValues(typeof(BackpackSystem.ItemType)))
+        {
+            List<BackpackSystem.Item> items = null;
+            pack.SetEvent((t, l) => items = l, null, null, null, null, null, null, null, null, null, null, null);
+            pack.get_items(type, true);
+            Assert.True(Wait(() => items != null), "no backpack list of " + type);
+            qty += items.Where(i => i.id == id).Sum(i => i.qty);
+        }
+        return qty;
+    }
+
+    [Fact]
+    public void Mail_items_go_to_the_backpack_lottery_tickets_buy_a_skill_and_an_item_is_used_at_the_table()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var ark = NetworkConnt.Instance.ArkClient;
+            string arkId = PlayerData.Instance.m_sAutoID;
+            var pack = new BackpackSystem();
+            pack.SetArkClient(ark);
+
+            // A mail with items: what the client read of them is added to the server's backpack, and the client's backpack
+            // lists the server's counts; the mail, deleted, leaves the list.
+            var mail = new MailSystem();
+            mail.SetArkClient(ark);
+            MailSystem.MailList list = default;
+            MailSystem.MailInfo info = default;
+            bool taken = false, deleted = false;
+            mail.SetEvent(null, l => list = l, i => info = i, () => deleted = true, () => taken = true, null);
+            mail.list(MailSystem.MailType.System, 0);
+            Assert.True(Wait(() => list.data != null));
+            string mid = list.data.First(m => m.icon == 1).mail_id;
+            mail.get(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => info.item_dict != null));
+            Assert.NotEmpty(info.item_dict);
+            var had = info.item_dict.ToDictionary(i => int.Parse(i.item_id), i => server.FishItemCount(arkId, int.Parse(i.item_id)));
+            mail.resive(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => taken));
+            foreach (var item in info.item_dict)
+            {
+                int id = int.Parse(item.item_id);
+                Assert.Equal(had[id] + item.amount, server.FishItemCount(arkId, id));
+                Assert.Equal(server.FishItemCount(arkId, id), InTheBackpack(pack, id));
+            }
+            mail.del(MailSystem.MailType.System, mid);
+            Assert.True(Wait(() => deleted));
+            list = default;
+            mail.list(MailSystem.MailType.System, 0);
+            Assert.True(Wait(() => list.data != null));
+            Assert.DoesNotContain(list.data, m => m.mail_id == mid);
+
+            // The lottery: the tickets (the item 30041 of SkillSystem's icons) the server holds buy the first offer they reach;
+            // the tickets left are the server's, and one more exchange is refused for want of them.
+            const int Ticket = 30041;
+            var lottery = new LotterySystem();
+            lottery.SetArkClient(ark);
+            LotterySystem.LotteryInfo got = default;
+            List<LotterySystem.Item> offers = null;
+            int refused = 0;
+            lottery.SetEvent((l, items) => { got = l; offers = items; }, (status, l) => got = l, () => refused++);
+            lottery.get_lottery_info();
+            Assert.True(Wait(() => offers != null));
+            Assert.Equal(server.FishItemCount(arkId, Ticket).ToString(), got.lottery);
+            var offer = offers.First(o => o.spend <= server.FishItemCount(arkId, Ticket));
+            int owned = server.FishItemCount(arkId, offer.id);
+            lottery.exchange_lottery(offer.id.ToString());
+            Assert.True(Wait(() => got.item_id != null));
+            Assert.Equal(offer.id.ToString(), got.item_id);
+            Assert.Equal(owned + offer.obtain, server.FishItemCount(arkId, offer.id));
+            Assert.Equal(server.FishItemCount(arkId, Ticket).ToString(), got.lottery);
+            Assert.True(server.FishItemCount(arkId, Ticket) < offer.spend);
+            lottery.exchange_lottery(offer.id.ToString());
+            Assert.True(Wait(() => refused == 1));
+            Assert.Equal(LotterySystem.Status.lotteryNotEnough, lottery.statusType);
+            Assert.Equal(owned + offer.obtain, server.FishItemCount(arkId, offer.id));
+
+            // A Lock used at the table (a tap on its skill icon) leaves the server's backpack, and the client's backpack lists it so.
+            int locks = server.FishItemCount(arkId, (int)ESkillType.Lock);
+            AtTheSocketsPace(() =>
+            {
+                GameObject.Find("SkillLock").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                Assert.True(Host.RunUntil(() => RunningSkill("Lock") != null, 5f), "Lock did not start");
+            });
+            Assert.Equal(locks - 1, server.FishItemCount(arkId, (int)ESkillType.Lock));
+            Assert.Equal(locks - 1, InTheBackpack(pack, (int)ESkillType.Lock));
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void Sign_ins_are_taken_once_a_day_and_a_broke_player_is_revived_then_cools_down()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            string arkId = PlayerData.Instance.m_sAutoID;
+
+            // The monthly sign-in: the day's reward, as the client read the month's list, is added to the server's backpack; a
+            // second sign the same day is refused and adds nothing.
+            var monthly = SignMgr.Instance.monthlysignSystem;
+            var signs = new List<MonthlySignSystem.Status>();
+            bool read = false;
+            monthly.SetEvent(() => read = true, st => signs.Add(st), null);
+            monthly.get_sign_status();
+            Assert.True(Wait(() => read));
+            Assert.True(monthly.CanSign);
+            var had = monthly.Rewards.SelectMany(r => r.itemId).Distinct().ToDictionary(id => id, id => server.FishItemCount(arkId, id));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 1));
+            Assert.Equal(MonthlySignSystem.Status.succuss, signs[0]);
+            Assert.False(monthly.CanSign);
+            var reward = monthly.Rewards[monthly.Index];
+            Assert.Equal(reward.itemId[0], monthly.ItemID);
+            Assert.Equal(had[monthly.ItemID] + reward.count[0], server.FishItemCount(arkId, monthly.ItemID));
+            monthly.sign();
+            Assert.True(Wait(() => signs.Count == 2));
+            Assert.Equal(MonthlySignSystem.Status.signed, signs[1]);
+            Assert.Equal(had[monthly.ItemID] + reward.count[0], server.FishItemCount(arkId, monthly.ItemID));
+
+            // The weekly sign-in: once a day as well.
+            var weekly = SignMgr.Instance.weeklysignSystem;
+            var weekSigns = new List<WeeklySignSystem.Status>();
+            read = false;
+            weekly.SetEvent(() => read = true, st => weekSigns.Add(st), null);
+            weekly.get_sign_status();
+            Assert.True(Wait(() => read));
+            Assert.True(weekly.CanSign);
+            weekly.sign();
+            Assert.True(Wait(() => weekSigns.Count == 1));
+            weekly.sign();
+            Assert.True(Wait(() => weekSigns.Count == 2));
+            Assert.Equal(new[] { WeeklySignSystem.Status.succuss, WeeklySignSystem.Status.signed }, weekSigns);
+
+            // Revive: refused while the coins are over the threshold the client read; a broke player gets the credit, which is then
+            // the server's balance, and cools down: the status and a second revive are refused.
+            var revive = SignMgr.Instance.reviveSystem;
+            int statuses = 0;
+            var revived = new List<bool>();
+            revive.SetEvent(() => statuses++, ok => revived.Add(ok), null);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 1));
+            Assert.True(server.BalanceOf(arkId).Value >= revive.Threshold);
+            Assert.Equal(ReviveSystem.status.overMoney, revive.Status);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 2));
+            Assert.Equal(ReviveSystem.status.canRevive, revive.Status);
+            revive.get_revive();
+            Assert.True(Wait(() => revived.Count == 1));
+            Assert.True(revived[0]);
+            Assert.Equal(server.BalanceOf(arkId).Value, revive.Credit);
+            server.SetBalance(arkId, 0);
+            revive.get_revive_status();
+            Assert.True(Wait(() => statuses == 3));
+            Assert.Equal(ReviveSystem.status.coldDown, revive.Status);
+            Assert.True(revive.GetCoolDownTime() > 0);
+            revive.get_revive();
+            Assert.True(Wait(() => revived.Count == 2));
+            Assert.False(revived[1]);
+            Assert.Equal(0, server.BalanceOf(arkId).Value);
+        }
+        finally { LeaveToLobby(); }
+    }
+
     [Fact]
     public void A_swimming_fish_keeps_to_its_heading()
     {

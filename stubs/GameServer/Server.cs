@@ -261,6 +261,12 @@ namespace GameServer
             lock (World.Sync) return World.Players.TryGetValue(arkId ?? string.Empty, out var p) ? p.Balance : (double?)null;
         }
 
+        /// <summary>How many of an item (bound or not) a player's fish-game backpack holds as the stand-in keeps it (0 for none).</summary>
+        public int FishItemCount(string arkId, int itemId)
+        {
+            lock (World.Sync) return World.Find(arkId)?.Fish?.Count(itemId) ?? 0;
+        }
+
         /// <summary>The ark ids of the players known so far.</summary>
         public IReadOnlyList<string> PlayerIds
         {
