@@ -344,7 +344,8 @@ public static class SlotScenes
 
     /// <summary>
     /// A title's own pay table, which the HELP button opens through the title's PayTableButton: its manager on the object
-    /// named PayTable, sliding in on its tween over the swipe area, three pages and buttons to turn them and close it.
+    /// named PayTable, sliding in on its tween over the swipe area, three pages (the first with the title's odds table) and
+    /// buttons to turn them and close it.
     /// </summary>
     static void BuildTitlePayTable(Scene scene, string title)
     {
@@ -356,6 +357,17 @@ public static class SlotScenes
         Set(manager, "_SliceBG", Child(table, "SliceBG").transform);
         var pages = (List<GameObject>)Get(manager, "_Page");
         for (int i = 0; i < 3; i++) pages.Add(Child(table, "Page" + (i + 1)));
+        // The first page's odds table: G23's and G26's rows, one a symbol from code 10 (ten: 10 to 19, as many as each
+        // has and the most it fills), each with its labels for the counts and the pays.
+        var odds = AddC(pages[0], title + "OddsTable");
+        var rows = odds.GetType().GetField("_SymbolOdds")?.GetValue(odds) as List<GameObject>;
+        for (int i = 0; rows != null && i < 10; i++)
+        {
+            var row = Child(pages[0], "SymbolOdds_" + (10 + i));
+            AddC(Child(row, "Symbol_Number"), "UILabel");
+            AddC(Child(row, "Symbol_Pay"), "UILabel");
+            rows.Add(row);
+        }
         var buttons = (List<GameObject>)Get(manager, "_Button");
         buttons.Add(Button(table, "Previous", table, "LastPage"));
         buttons.Add(Button(table, "Next", table, "NextPage"));

@@ -205,8 +205,8 @@ public class SlotTests
         Assert.True(Host.RunUntil(() => panel == null, 5f), "the help panel did not close");
     }
 
-    /// <summary>G21, G23 and G26 show a pay table of their own on HELP: it slides in on its first page, its buttons turn
-    /// the pages (round from the first to the last) and close it.</summary>
+    /// <summary>G21, G23 and G26 show a pay table of their own on HELP: it slides in on its first page (G23's and G26's
+    /// with the server's odds), its buttons turn the pages (round from the first to the last) and close it.</summary>
     [Fact]
     public void TitlePayTables_OpenOnHelp_TurnPages_AndClose()
     {
@@ -223,6 +223,11 @@ public class SlotTests
             Host.Run(1f);
             Assert.True(table.activeSelf, "machine " + machineNO);
             Assert.Equal(new[] { true, false, false }, shown());
+            // G23's and G26's first page: each symbol's row (from code 10) shows its pays of START_GAME's odds, five of a kind first.
+            IDictionary odds = (IDictionary)NetworkConnt.Instance.getStartGameArgs().m_Data["odds"];
+            for (int code = 10; machineNO != 20 && code < 20; code++)
+                Assert.Equal(string.Concat(((IList)odds[code.ToString()]).Cast<object>().Take(5).Reverse().Where(o => Convert.ToInt32(o) > 0).Select(o => " " + o + "\n")),
+                    part("Page1/SymbolOdds_" + code + "/Symbol_Pay").GetComponent<UILabel>().text);
             Assert.True(UICamera.Click(part("Next")));
             Assert.Equal(new[] { false, true, false }, shown());
             Assert.True(UICamera.Click(part("Previous")));
