@@ -362,15 +362,17 @@ namespace GameServer.Commands
             var selection = c.D.Obj("selection") ?? new JsonObject();
             var picks = selection.Arr("fever_map");
             int choose = picks != null && picks.Count > 0 ? Js.ToInt((picks[0] as JsonObject)?["value"]) : 0;
-            int propsId = c.D.Int("props_id", 0);
-            if (propsId > 0)
+            // A spin paid with a props item names it (G30's props spin: 0, the free spin): the item pays, not the coins.
+            bool props = c.D.Has("props_id");
+            if (props)
             {
+                int propsId = c.D.Int("props_id", 0);
                 if (!c.P.Props.TryGetValue(propsId, out var have) || have <= 0) return Reply.Error(Status.Failed, "no such props");
                 c.P.Props[propsId]--;
                 f.AddSpins(1);
             }
 
-            double cost = f.Cost(choose);
+            double cost = props ? 0 : f.Cost(choose);
             if (cost > c.P.Balance) return Reply.Error(Status.NoCoins, "not enough coins");
             c.P.Balance -= cost;
             f.Forced = c.P.ForcedTrigger == 2;

@@ -765,8 +765,8 @@ namespace GameServer.Slots
 
     /// <summary>
     /// G30 ThreePigs (ThreePigsMgFeverMainControl): the player buys each spin, the n-th since the class entered the
-    /// fever at n times the bet (its m_iFeverCnt); the wilds and fever symbols (codes 1, 2) of rows 1..3 lock as wilds,
-    /// and a spin that locks nothing more (or locks every cell) ends it,
+    /// fever at n times the bet (its m_iFeverCnt), or pays it with a props item (free, and not counted); the wilds and
+    /// fever symbols (codes 1, 2) of rows 1..3 lock as wilds, and a spin that locks nothing more (or locks every cell) ends it,
     /// paying the board's lines; unlocking (999) ends it at once. The first request answers fever_id 5 {4 the locked
     /// cells (1, each reel's five cells)}; a spin 2 while it goes on, 4 when it ends: {2 total win, 3 reels, 4, 5
     /// lines}; the recovery map 3 {3, 4}.
@@ -790,6 +790,8 @@ namespace GameServer.Slots
         public override void Resumed() { Started = true; _bought = 0; }   // the class resumes straight to its spins
 
         public override double Cost(int choose) => Started && choose != Unlock ? TotalBet * (_bought + 1) : 0;
+
+        public override void AddSpins(int n) => _bought -= n;   // a spin a props item pays is not bought: the next costs no more
 
         public override (int Kind, JsonArray Map) Next(Random rng, int choose, out bool finished)
         {
