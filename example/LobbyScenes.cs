@@ -224,8 +224,20 @@ public static class LobbyScenes
         };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
-        // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
-        prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
+        // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button; its four boxes (award, max bet, special
+        // bonus, VP gained), each showing its value on its keep label.
+        prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go =>
+        {
+            Button(go, "CloseBtn", go, "CloseButton");
+            foreach (var box in new[] { "m_AwardContent", "m_MaxBetContent", "m_SpecialBonusContent", "m_VPGainedContent" })
+            {
+                var content = AddC(Child(go, box), "LevelUpBoxContent");
+                var keep = Child(content.gameObject, "KeepLabel");
+                AddC(keep, "UILabel");
+                Set(content, "m_KeepLabel", keep);
+                Set(go.GetComponent("LevelUpMsg"), box, content);
+            }
+        };
     }
 
     /// <summary>Three product places of a sale layout, each an object with its part.</summary>
