@@ -790,9 +790,9 @@ public partial class NetworkConnt
         }
     }
 
-    public void receiveSpinLuckyWheelInfo(IDictionary dataDic)
+    public void receiveSpinLuckyWheelInfo(IDictionary dataDic, int iCode)
     {
-        var dataArgs = new ReceiveDataArgs();
+        var dataArgs = new ReceiveDataArgs(iCode);
         dataArgs.m_Data = dataDic;
 
         if(dataArgs.m_iCode != 0)

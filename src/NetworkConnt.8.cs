@@ -174,7 +174,7 @@ public partial class NetworkConnt {
         ReceiveCodeArgs receiveCodeArgs = new ReceiveCodeArgs();
         ReceiveDataArgs receiveDataArgs = new ReceiveDataArgs();
         CmdStrToDicParser(cmdData, sSN, receiveCodeArgs, receiveDataArgs);
-        receiveSpinLuckyWheelInfo(receiveDataArgs.m_Data);
+        receiveSpinLuckyWheelInfo(receiveDataArgs.m_Data, receiveDataArgs.m_iCode);
     }
     #endregion
     #region getVip
