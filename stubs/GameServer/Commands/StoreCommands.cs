@@ -229,7 +229,7 @@ namespace GameServer.Commands
             var p = c.P;
             var product = order.Product;
             int vipBefore = p.VipType;
-            double coin = product.TotalCoin * (1 + 0.1 * p.VipType);
+            double coin = Math.Round(product.TotalCoin * (1 + 0.1 * p.VipType));
             JsonObject wheel = null;
             if (order.Event == LuckyWheel.Event)
             {
@@ -242,7 +242,7 @@ namespace GameServer.Commands
             p.PkTicket += product.TotalPk;
             p.AddVipPoints(product.VipPoint);
             if (product.Kind == "newbie") p.NewbiePackTaken = true;
-            if (product.Kind == "week_card") p.PeriodPasses.Add(new PeriodPass { DaysLeft = product.PassDays, DailyCoin = product.Coin / product.PassDays * 2, DailyTicket = 1 });
+            if (product.Kind == "week_card") p.PeriodPasses.Add(new PeriodPass { DaysLeft = product.PassDays, DailyCoin = product.Coin, DailyTicket = 1 });
             if (!string.IsNullOrEmpty(order.FlashSaleId)) c.W.UseSaleStock(order.FlashSaleId);
             if (p.VipType > vipBefore)
                 p.PendingPromos.Add(new JsonObject { ["promo_id"] = (int)c.W.Serial(), ["view_type"] = "VIP_LEVEL_UP", ["promo_map"] = new JsonArray(), ["data"] = new JsonObject { ["vip_level_up"] = true, ["vip_type"] = p.VipType } });
