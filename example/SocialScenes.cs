@@ -40,6 +40,9 @@ public static class SocialScenes
             var mgr = go.GetComponent("LobbyGiftUIMgr");
             Set(mgr, "m_GiftCollectPanelPrefab", Resources.Load("Social/GiftCollectPanel", typeof(GameObject)));
             Set(mgr, "m_GiftSendPanelPrefab", Resources.Load("Social/GiftSendPanel", typeof(GameObject)));
+            // Its collect and send tabs, and its close button.
+            Tabs(go, "CollectTab", "SendTab");
+            Button(go, "CloseButton", go, "DismissGiftUI");
         };
         prefabs.Add("Social/GiftCollectPanel", "GiftCollectUI").Build += go =>
         {
@@ -57,6 +60,7 @@ public static class SocialScenes
             Child(back, "Background").AddComponent<UISlicedSprite>();
             Child(back, "Label").AddComponent<UILabel>();
             Set(go.GetComponent("GiftCollectListItem"), "m_GiftBackButton", back.AddComponent<UIButton>());
+            Set(AddC(back, "UIButtonEventSender"), "ID", 1);   // the row's handler tells its buttons apart by their ids (1: send back)
         };
         prefabs.Add("Social/GiftSendPanel", "GiftSendUI").Build += go =>
             Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
@@ -69,6 +73,9 @@ public static class SocialScenes
             Set(mgr, "friendListPrefab", Resources.Load("Social/FriendListPanel", typeof(GameObject)));
             Set(mgr, "inviteFriendPrefab", Resources.Load("Social/InvitePanel", typeof(GameObject)));
             Set(mgr, "activityPanelPrefab", Resources.Load("Social/ActivityPanel", typeof(GameObject)));
+            // Its tabs (LobbyFriendUIMgr.FriendTapGroup's order), and its close button.
+            Set(mgr, "TabGroup", Tabs(go, "FriendListTab", "InviteTab", "CouponTab", "DecorateTab"));
+            Button(go, "CloseButton", go, "DismissFriendUI");
         };
         prefabs.Add("Social/FriendListPanel", "FacebookFriendListUI");
         prefabs.Add("Social/InvitePanel", "InviteFriendUI").Build += go =>
@@ -246,6 +253,16 @@ public static class SocialScenes
         var starter = Root(scene, "SocialUIStarter").gameObject;
         foreach (var (name, function) in new[] { ("GiftButton", "StartGiftUI"), ("FriendButton", "StartFriendUI"), ("LuckyWheelButton", "startLuckyWheel") })
             Button(starter, name, starter, function);
+    }
+
+    /// <summary>A window's tab group: a tab button per name that selects its tab, which the group tells the window
+    /// (OnTabSelect with the tab's index).</summary>
+    static UIRadioTabGroup Tabs(GameObject window, params string[] names)
+    {
+        var group = Child(window, "TabGroup").AddComponent<UIRadioTabGroup>();
+        group.m_Receiver = window;
+        group.m_TabButtons = Array.ConvertAll(names, name => Button(group.gameObject, name, group.gameObject, "OnSelectButton"));
+        return group;
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>

@@ -40,6 +40,12 @@ public class UIRadioTabGroup : MonoBehaviour
         Select(iIndex, true);
     }
 
+    /// <summary>A tab button pressed, as its UIButtonMessage hands it.</summary>
+    public void OnSelectButton(GameObject tab)
+    {
+        OnSelectButton(System.Array.IndexOf(m_TabButtons, tab));
+    }
+
     public void HideTabButton(int iIndex)
     {
         if (m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length && m_TabButtons[iIndex] != null)

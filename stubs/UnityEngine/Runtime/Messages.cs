@@ -37,7 +37,8 @@ namespace UnityEngine.Runtime
                 foreach (var m in ms)
                 {
                     var ps = m.GetParameters();
-                    if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) return m;
+                    if (ps.Length == 1 && (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg)
+                        || ps[0].ParameterType.IsEnum && Enum.GetUnderlyingType(ps[0].ParameterType) == arg.GetType())) return m;   // an int for an enum
                 }
             foreach (var m in ms) if (m.GetParameters().Length == 0) return m;
             return null;
