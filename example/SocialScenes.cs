@@ -85,6 +85,9 @@ public static class SocialScenes
             var message = invite.AddComponent<UIButtonMessage>();
             message.target = go;
             message.functionName = "OnInviteClick";
+            // The invite-code reward button and its parts, that the page shows, unlocks and marks new by the player's state.
+            var reward = Child(Child(go, "SubPanel1"), "Btn_InviteReward");
+            foreach (var part in new[] { "Blocker Panel", "Btn_new", "ADDLabel", "UnlockLabel" }) Child(reward, part);
         };
         prefabs.Add("Social/ActivityPanel", "ActivityListUI").Build += go =>
             Set(go.GetComponent("ActivityListUI"), "m_ListItemPrefab", Resources.Load("Social/ActivityRow", typeof(GameObject)));
