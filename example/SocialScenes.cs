@@ -91,7 +91,13 @@ public static class SocialScenes
         };
         prefabs.Add("Social/ActivityPanel", "ActivityListUI").Build += go =>
             Set(go.GetComponent("ActivityListUI"), "m_ListItemPrefab", Resources.Load("Social/ActivityRow", typeof(GameObject)));
-        prefabs.Add("Social/ActivityRow", "ActivityListItem");
+        // A row's sharer line: its label (UILabelPlus), which the row measures to place the amount after the name.
+        prefabs.Add("Social/ActivityRow", "ActivityListItem").Build = go =>
+        {
+            var provider = Child(go, "ProviderMessage");
+            Set(AddC(provider, "UIMultiFont"), "label", AddC(provider, "UILabelPlus"));
+            Set(go.GetComponent("ActivityListItem"), "m_ProviderMessage", provider.GetComponent("UIMultiFont"));
+        };
 
         // The VIP window (the top bar's gem window) and its VIP status page.
         prefabs.Add("Social/VIPWindow", "VIPWindow");
