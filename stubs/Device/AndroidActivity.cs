@@ -1,7 +1,7 @@
 // Stand-in for the game's own Android activity plug-in (the Java methods that AndroidStub calls on
 // UnityPlayer.currentActivity): it answers the device facts (language, country, network, screen,
-// storage) from its settings and keeps every call it receives (analytics events, user id, alias) in
-// Calls. Install registers it with the engine's Java bridge.
+// storage, the link reward and coupon the app was opened with) from its settings and keeps every call it receives
+// (analytics events, user id, alias) in Calls. Install registers it with the engine's Java bridge.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,6 +18,11 @@ namespace Device
         /// <summary>The device is online (getConnectInfo); a test may take it off line.</summary>
         public static bool Connected = true;
         public static long FreeStorage = 8L << 30;
+        /// <summary>The link reward id the app was opened with (getSNId), "" for none; the game clears it once used (setSNInit).</summary>
+        public static string LinkRewardId = string.Empty;
+        /// <summary>The coupon the app was opened with (getCouponData: "limited_times,amount,type,coupon_id"), "" for none;
+        /// the game clears it once used (setCouponDataInit).</summary>
+        public static string Coupon = string.Empty;
 
         static readonly List<KeyValuePair<string, object[]>> s_calls = new List<KeyValuePair<string, object[]>>();
         static bool s_installed;
@@ -50,10 +55,12 @@ namespace Device
                 case "getResolution": return "{\"width\":" + Screen.width + ",\"height\":" + Screen.height + "}";
                 case "getCanUseStorageSpace": return FreeStorage.ToString();
                 case "getIsInstallToSDCard": return false;
-                case "getSNId":
+                case "getSNId": return LinkRewardId;
+                case "getCouponData": return Coupon;
+                case "setSNInit": LinkRewardId = string.Empty; return null;
+                case "setCouponDataInit": Coupon = string.Empty; return null;
                 case "getRegIdFromGCM":
                 case "getPushData":
-                case "getCouponData":
                 case "getMediaSource":
                     return string.Empty;
                 default: return null;
