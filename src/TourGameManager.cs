@@ -162,6 +162,9 @@ public class TourGameManager : MonoSingleton<TourGameManager>
                     {
                         if (m_bIsRequestNewGame)
                         {
+                            // The refused entry is shown once: the wait ends, as a refused give-up's does.
+                            ShowLoading(false);
+                            ChangeProccessStatus(ProccessStatus.IDLE);
                             ShowErrorMsg(m_iServerErrorCode);
                         }
                         else
@@ -791,8 +794,8 @@ public class TourGameManager : MonoSingleton<TourGameManager>
     {
         Transform parentTrans = null;
 
-        // Returns null in any state other than MainGame and BonusGame. Callers then skip their UI
-        // work.
+        // Returns null in any state other than MainGame, BonusGame and the tournament lobby. Callers
+        // then skip their UI work.
         if (GameManager.Instance.Status == GameManager.State.MainGame)
         {
             var gObj = MainGameAgent.Instance.getMainGameHostInstance().getMsgShowPanel();
@@ -803,6 +806,11 @@ public class TourGameManager : MonoSingleton<TourGameManager>
             // Uses the first UIAnchor found in the scene.
             UIAnchor uiAnchor = FindObjectOfType(typeof(UIAnchor)) as UIAnchor;
             parentTrans = uiAnchor.transform;
+        }
+        else if (GameManager.Instance.Status == GameManager.State.TournamentLobby)
+        {
+            // The tournament lobby's message layer, where a refused entry is shown.
+            parentTrans = TournamentLobbyHost.Instance.m_MsgLayerObj.transform;
         }
 
         return parentTrans;

@@ -35,9 +35,30 @@ public class TournamentLobbyHost : MonoBehaviour
     {
         IsLoading = true;
         TourUserGameData.Instance.TourID = m_Room.m_sTourID;
-        GameData.Instance.IsTournament = true;
         GameData.Instance.sceneData.MachineNO = m_Room.m_iGameID - 1;
         TourGameManager.Instance.RequestEnterTourGame(true);
+    }
+
+    /// <summary>
+    /// The entry granted: the machine loads as the tournament's. A refused entry leaves the player in the lobby, out of
+    /// any tournament (TourGameManager would end a tournament that has no time left with its result window).
+    /// </summary>
+    void ReceiveEnterTourGame(object sender, System.EventArgs e)
+    {
+        if (((NetworkConnt.ReceiveDataArgs)e).m_iCode == 0)
+            GameData.Instance.IsTournament = true;
+        else
+            IsLoading = false;
+    }
+
+    void OnEnable()
+    {
+        NetworkConnt.Instance.ReceiveTournamentEnterGameEvent += ReceiveEnterTourGame;
+    }
+
+    void OnDisable()
+    {
+        NetworkConnt.Instance.ReceiveTournamentEnterGameEvent -= ReceiveEnterTourGame;
     }
 
     /// <summary>The offer's cancel: back to the lobby.</summary>
