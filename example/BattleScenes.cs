@@ -1,6 +1,6 @@
 // The PK battle lobby (scene "BattleTournament") as its scene file holds it: the rooms' items, each joined by a tap, the
 // battle history's grid and its item prefab (BattleTourMatchStateItem with its result button), and the windows that the
-// window handler loads by name (the ticket payment, with its round-one join button); BattleTourCtrl, that goes with the
+// window handler loads by name (the ticket payment, with its round-one join button, and the ticket store); BattleTourCtrl, that goes with the
 // player from the PK lobby into a battle's game and back, sits on the network object that outlives every scene. A battle's
 // game adds the prefabs PKWindowHandler (its result windows: won, lost, tie, unfinished) and PKTopBar2017 (the contest bar).
 using System.Linq;
@@ -45,7 +45,7 @@ public static class BattleScenes
             history.m_MatchStatePrefab = (GameObject)Resources.Load(MatchStatePrefab, typeof(GameObject));
             // The windows: loaded from Resources by name the first time they open.
             var windows = (BattleTourWindowHandler)Root(s, "BattleTourWindowHandler");
-            windows.m_MsgNameList = new[] { "AppVersionUpdate", "GameNotExits", "TicketPay" };
+            windows.m_MsgNameList = new[] { "AppVersionUpdate", "GameNotExits", "TicketPay", "BuyTicket" };
             windows.m_MsgPrefabList = new GameObject[windows.m_MsgNameList.Length];
         };
     }
@@ -110,6 +110,21 @@ public static class BattleScenes
         {
             var pay = go.GetComponent<BattleTourMsgTicketPay>();
             pay.m_JoinRoundOneBtn = Button(go, "JoinRoundOne", go, "ClickJoinRoomAndSelectRoundOneBtn").AddComponent<UIButton>();
+        };
+        // The ticket store (no tickets, or too few, for a room): a place per ticket pack, with its count (the label's text
+        // is the count's format), price and buy button; saved closed, as the handler opens it with the packs.
+        prefabs.Add("BuyTicket", "BattleTournament.PKBuyTicketWindow").Build = go =>
+        {
+            go.SetActive(false);
+            go.GetComponent<PKBuyTicketWindow>().m_ProductUIAry = Enumerable.Range(0, 3).Select(i =>
+            {
+                var pack = (ProductUI)AddC(Child(go, "Pack" + i), "BattleTournament.ProductUI");
+                pack.m_TicketCntLabel = pack.gameObject.AddComponent<UILabel>();
+                pack.m_TicketCntLabel.text = "{0}";
+                pack.m_PriceLabel = Child(pack.gameObject, "Price").AddComponent<UILabel>();
+                Button(pack.gameObject, "BuyButton", pack.gameObject, "OnBuyClick");
+                return pack;
+            }).ToArray();
         };
     }
 
