@@ -49,10 +49,18 @@ public static class LobbyScenes
             try
             {
                 var game = Root(s, "DailyGame");
-                AddC((GameObject)Get(game, "LightBoxSetBase"), "LightBoxSet");
+                // The prize box template: its backgrounds, hit light and effect, and the labels of its amount and free spins.
+                var box = FillRefs(AddC((GameObject)Get(game, "LightBoxSetBase"), "LightBoxSet"));
+                foreach (var label in new[] { "WinCoins", "MaxWinCoins", "HitCoins", "FreespinTimes" }) AddC((GameObject)Get(box, label), "UILabelPlus");
+                AddC((GameObject)Get(box, "Hit"), "UISprite");
                 // The star effect template: three stars (gold uses three, silver two).
                 var stars = (GameObject)Get(game, "MutiStarEffectBase");
                 for (int i = 0; i < 3; i++) new GameObject("Star" + i).transform.SetParent(stars.transform, false);
+                // The spin button, and the result window (its pop-up tween) whose collect button goes back to the lobby.
+                Button((GameObject)Get(game, "SpinButtonSet"), "SpinButton", game.gameObject, "DoSpinEffect").AddComponent<UIButton>();
+                var end = Child((GameObject)Get(game, "ResultShow"), "SuperBonusEnd_window");
+                end.AddComponent<TweenScale>().enabled = false;
+                Button(end, "CollectButton", game.gameObject, "ShareAndClose");
             }
             catch (Exception e) { Debug.LogError("[LobbyScenes] DailyGame: " + e.Message); }
         };
@@ -309,6 +317,12 @@ public static class LobbyScenes
         var press = (UIButtonMessage)AddC(bonus, "UIButtonMessage");
         press.target = host.gameObject;
         press.functionName = "PushSpecialBonusBtn";
+        // Its super bonus, shown once the fifth star is there: a tap opens the daily game.
+        var super = (GameObject)Get(host, "SuperBounsAnimate");
+        AddC(super, "UnityEngine.BoxCollider");
+        press = (UIButtonMessage)AddC(super, "UIButtonMessage");
+        press.target = host.gameObject;
+        press.functionName = "PushSuperBonusBtn";
         Button(host.gameObject, "BattleButton", host.gameObject, "ToBattleTournament");
         // The rank contests' icon, hidden until the server opens a contest page.
         var contestIcon = (GameObject)Get(Root(scene, "ContestEntrance"), "m_ContestIcon");

@@ -420,9 +420,10 @@ namespace GameServer.Commands
         {
             var p = c.P;
             if (p.SpBonusReadyAt > World.NowSec) return Reply.Error(Status.NotReady, "special bonus not ready");
-            double amount = p.SpecialBonusAmount();
+            // four stars and the wait over: the fifth star opens the daily game (no coins)
+            double amount = p.SpBonusStars >= 4 ? 0 : p.SpecialBonusAmount();
             p.Balance += amount;
-            p.SpBonusReadyAt = World.NowSec + SpecialBonusPeriod;
+            if (p.SpBonusStars < 4) p.SpBonusReadyAt = World.NowSec + SpecialBonusPeriod;
             p.SpBonusStars = Math.Min(5, p.SpBonusStars + 1);
             return Reply.Ok(new JsonObject
             {
@@ -437,7 +438,7 @@ namespace GameServer.Commands
         static JsonObject EnterSpGame(Ctx c)
         {
             var p = c.P;
-            if (p.SpBonusStars < 5) return Reply.Error(Status.NotReady, "collect five stars first");
+            if (!p.SpGameOpen) return Reply.Error(Status.NotReady, "collect five stars first");
             var symbols = SpWheel.Symbols(p);
             return Reply.Ok(new JsonObject { ["symbols"] = Js.Ints(symbols), ["amount"] = SpWheel.Base(p) });
         }
@@ -445,7 +446,7 @@ namespace GameServer.Commands
         static JsonObject StartSpGame(Ctx c)
         {
             var p = c.P;
-            if (p.SpBonusStars < 5) return Reply.Error(Status.NotReady, "collect five stars first");
+            if (!p.SpGameOpen) return Reply.Error(Status.NotReady, "collect five stars first");
             var symbols = SpWheel.Symbols(p);
             int stop = c.Rng.Next(symbols.Length);
             double baseAmount = SpWheel.Base(p);
@@ -456,6 +457,7 @@ namespace GameServer.Commands
             double total = Math.Round(baseAmount * multiple * vip + fbLike + friends);
             p.Balance += total;
             p.SpBonusStars = 0;
+            p.SpBonusReadyAt = World.NowSec + SpecialBonusPeriod;   // the daily game was the round's last collect
             return Reply.Ok(new JsonObject
             {
                 ["win_table"] = Js.Ints(new[] { stop }),

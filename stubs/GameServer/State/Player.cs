@@ -208,11 +208,18 @@ namespace GameServer
 
         public JsonArray BetInfo() => Js.List(BetValues.Select((v, i) => (JsonNode)new JsonObject { ["bet_id"] = i + 1, ["value"] = v }));
 
+        /// <summary>
+        /// sp_bonus_state as the client reads it: [stars collected, seconds to the next collect (-1: the five stars are
+        /// there, the daily game is open), the bonus amount, boosted seconds left].
+        /// </summary>
         public JsonArray SpBonusState()
         {
             long left = Math.Max(0, SpBonusReadyAt - World.NowSec);
-            return Js.Doubles(new double[] { left == 0 ? 1 : 0, left, SpecialBonusAmount(), 0 });
+            return Js.Doubles(new double[] { SpBonusStars, SpBonusStars >= 5 ? -1 : left, SpecialBonusAmount(), 0 });
         }
+
+        /// <summary>The daily game is open at five stars: the fifth is the wait after the fourth collect (or its collect).</summary>
+        public bool SpGameOpen => SpBonusStars >= 5 || SpBonusStars == 4 && SpBonusReadyAt <= World.NowSec;
 
         public double SpecialBonusAmount() => 2000 + 500.0 * Level + 1000.0 * VipType;
 
