@@ -345,6 +345,10 @@ public static class LobbyScenes
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
         // The credit tournament's button (it opens the tournament lobby).
         Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
+        // The table games' button: it opens the table-game lobby (the fish game's way in).
+        var tableGames = Child(host.gameObject, "TableGameButton");
+        AddC(tableGames, "UnityEngine.BoxCollider");
+        EventDelegate.Add(tableGames.AddComponent<UIButton>().onClick, GameManager.Instance.LoadPassSceneToTableGameLobby);
 
         // The slots race's notice board, its points message and its award window (closed until a result comes) with its collect button.
         var race = Root(scene, "SlotsRaceParseData");

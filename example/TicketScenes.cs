@@ -63,6 +63,8 @@ public static class TicketScenes
         Setup(table.Add("Wonderland", "MarioGameUpdater", "TicketGameManager"), "Wonderland", s => BuildMario(Root(s, "MarioGameUpdater").gameObject));
         Setup(table.Add("TableGameLobby", "TableGameLobby", "TableGameMenu", "MainGameAudioManager", "FishHunterOpenUI"), "TableGameLobby",
             s => Set(Root(s, "FishHunterOpenUI"), "m_UIPrefab", Resources.Load(FishScenes.EnterPanel, typeof(GameObject))));
+        // It stands where a lobby's host is (its menu shows the lobby's loading panel, the enter panel reads its loading circle).
+        LobbyScenes.Add(table, "TableGameLobby");
     }
 
     static void Setup(SceneDef def, string scene, Action<Scene> build)

@@ -186,7 +186,7 @@ public class FishHunterEnterGameCtrl : MonoBehaviour
     {
         // Closing is ignored while the lobby loading circle shows, so the panel cannot vanish
         // under a pending request.
-        if (LobbyHost.Instance != null && LobbyHost.Instance.getIsLoadingCircleShow())
+        if (LobbyHost.Instance.getIsLoadingCircleShow())
         {
             return;
         }

@@ -36,7 +36,7 @@ public class TableGameLobby : MonoSingleton<TableGameLobby>
     //=========================================================================================
     IEnumerator ShowFakeLoadPageAndLoad( string strGameName )
     {
-        if( LobbyHost.Instance != null ) LobbyHost.Instance.ActiveLoadingPanel( true );
+        LobbyHost.Instance.ActiveLoadingPanel( true );
         MainGameAudioManager.Instance.StopLobbyBGM();
 
         // Fixed 1.5 s pause with the loading panel shown before the scene load starts.

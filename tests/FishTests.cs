@@ -14,15 +14,14 @@ using Xunit;
 public class FishGameTests
 {
     /// <summary>
-    /// Enters the fish game as a player does: in the table-game lobby a tap on the fish game's icon opens its enter panel, a tap
-    /// on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the fish game loads; waits until the seat is
-    /// taken and fish swim.
+    /// Enters the fish game as a player does: the lobby's table-game button opens the table-game lobby, where a tap on the fish
+    /// game's icon opens its enter panel, a tap on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the
+    /// fish game loads; waits until the seat is taken and fish swim.
     /// </summary>
     internal static GameServer.Server EnterFishTable()
     {
         var server = GameFixture.Boot();
-        // No lobby control opens the table-game lobby; it is loaded as the fish game's exit loads it.
-        GameManager.Instance.LoadPassSceneToTableGameLobby();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TableGameButton").gameObject));
         Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
         Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
         BetBtnBoxCtrl room = null;
