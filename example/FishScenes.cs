@@ -1,7 +1,8 @@
 // The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
 // name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
-// field, the seat panels, the cannons and bullets, awards, the environment, messages and the main camera), and the
+// field, the seat panels, the cannons and bullets, awards, the environment, messages, the exit and the main camera), the
+// scene Transition it leaves through, and the
 // prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
 // a round collider and a model with its sprite layers and masks), one per room's stage (its scenery handler), the game's sounds
 // (AudioStocker) and one per bullet of the gun table (BulletNormal on a body with a round collider). Art is left blank.
@@ -57,10 +58,24 @@ public static class FishScenes
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
         };
         // The jackpot panel's winner rows, and the board of one's own jackpot win (JackpotWinner: the award counted up, its
-        // collect button).
+        // Get button, and its animator, whose finish (IsFinished) plays the clip that pays the win out).
         prefabs.Add("JackpotListBox", "UnityEngine.RectTransform", "OceanTreasure.JackpotListBox");
         prefabs.Add("JACKPOT", "OceanTreasure.JackpotWinner", "UnityEngine.Animator").Build = board =>
-            Part(Part(board, "Get", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool"), "Text", "UnityEngine.UI.Text");
+        {
+            var winner = board.GetComponent(SceneTable.FindType("OceanTreasure.JackpotWinner"));
+            var get = Part(board, "Get", "UnityEngine.UI.Image", "UnityEngine.UI.Button", "OceanTreasure.ButtonTool");
+            Part(get, "Text", "UnityEngine.UI.Text");
+            var button = get.GetComponent<UnityEngine.UI.Button>();
+            button.targetGraphic = get.GetComponent<UnityEngine.UI.Image>();
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick,
+                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), winner, "OnGetClick"));
+            SceneParts.Set(winner, "m_GetButtonTool", get.GetComponent(SceneTable.FindType("OceanTreasure.ButtonTool")));
+            var finish = new AnimationClip { name = "Finished", length = 1f };
+            finish.AddEvent(new AnimationEvent { functionName = "OnDragonBoardFinished", time = 1f });
+            var controller = new RuntimeAnimatorController { animationClips = new[] { finish } };
+            controller.transitions["IsFinished"] = finish.name;
+            board.GetComponent<Animator>().runtimeAnimatorController = controller;
+        };
         // A row of the daily rank's list.
         prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
         // The skills' effects that are measured by their sprite.
@@ -80,6 +95,9 @@ public static class FishScenes
             }
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter_Init: " + e.Message); }
         };
+
+        // The scene the fish game passes through on its way out (SourceManager lets its caches go there and returns to the lobby).
+        table.Add("Transition", new string[0]);
 
         table.Add("FishHunter",
             "OceanTreasure.MainGameHandler", "UnitySteer2D.Behaviors.FishMaintainer", "OceanTreasure.InputController",
@@ -154,6 +172,7 @@ public static class FishScenes
         // The daily rank (DailyRankManager, closed until its button opens it): the now and last tabs, the top three, one's own
         // place, the list of the others, the time left, and the prize board of a settled day.
         var rank = new GameObject("DailyRank", typeof(RectTransform));
+        rank.SetActive(false);
         var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
         Parts(rankManager);
         foreach (var tab in new[] { "m_NowButton", "m_NowImage", "m_LastButton", "m_LastImage" })
@@ -189,7 +208,6 @@ public static class FishScenes
             SceneParts.Set(prize, field, slots);
         }
         SceneParts.Set(prize, "TitleLang", new[] { Blank(), Blank() });
-        rank.SetActive(false);
         Part(new GameObject("RankBar"), "RankButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => rankManager.SendMessage("Open"));
 
         // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
@@ -233,6 +251,27 @@ public static class FishScenes
             foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
         }
+
+        // The message window (PopWindow_Global.MSGPanel) on the canvas's pop-up layer, beside the backdrop it clones, with the
+        // parts it finds by name; the fields and messages the editor's OnValidate gave it are saved with the scene.
+        var pop = Root(scene, "PopWindow_Global");
+        var layer = Part(pop.gameObject, "PopWindow", "UnityEngine.RectTransform");
+        Part(layer, "BGImage", "UnityEngine.RectTransform");
+        var window = Part(layer, "MSGPanel", "UnityEngine.RectTransform");
+        Part(window, "Text", "UnityEngine.UI.Text");
+        Part(Part(window, "ConfirmButton", "UnityEngine.UI.Button"), "Text", "UnityEngine.UI.Text");
+        Part(window, "Image", "UnityEngine.UI.Image");
+        Part(window, "CloseButton", "UnityEngine.UI.Button");
+        var message = AddComponent(window, "OceanTreasure.Msg_behavior_advance");
+        message.SendMessage("OnValidate");
+        SceneParts.Set(message, "WindowActionCurve", new System.Collections.Generic.List<AnimationCurve> { AnimationCurve.EaseInOut(0f, 0f, 0.3f, 1f) });   // its opening
+        SceneParts.Set(message, "MaxTime", 0.3f);
+        window.SetActive(false);
+        SceneParts.Set(pop, "MSGPanel", message);
+
+        // The exit: the fish game leaves through its transition scene.
+        Part(new GameObject("ToolBar"), "ExitButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+            ((Component)SceneTable.FindType("OceanTreasure.SourceManager").GetProperty("Instance").GetValue(null)).SendMessage("ChangeScene", "Transition"));
 
         // FishMaintainer is found by its path (/Managers/FishMaintainer) until it starts.
         var maintainer = Root(scene, "FishMaintainer");

@@ -117,6 +117,11 @@ public static class LobbyScenes
                 items.SetValue(item, i);
             }
             Set(page, "SaleItems", items);
+            // its close button (UIButton.onClick → FlashSalePage.CloseBtnClicked, a voluntary close)
+            var close = Child(go, "CloseBtn");
+            AddC(close, "UnityEngine.BoxCollider");
+            EventDelegate.Add(close.AddComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)page, "CloseBtnClicked"));
+            Set(page, "CloseBtn", close);
         };
         // The honor roll's list of winners (the bar rolls two copies): the ranking's title and three winners, each with
         // its name, flag and picture, tapped for the winner's profile.
@@ -246,6 +251,20 @@ public static class LobbyScenes
                 Set(go.GetComponent("LevelUpMsg"), box, content);
             }
         };
+        // The contests' award messages (SystemMessageControl's RankMsg rows): the leaders' places, the message's four lines,
+        // the prize's icon and amount, and the collect button.
+        foreach (var kind in new[] { "DailyContestAwardMsg", "WeeklyContestAwardMsg" })
+            prefabs.Add("SystemMsg/RankMsg/" + kind, "RankAwardCtrl").Build = go =>
+            {
+                var award = go.GetComponent("RankAwardCtrl");
+                Set(award, "m_RankItemAry", Array.CreateInstance(SceneTable.FindType("RankAwardItem"), 3));
+                Set(award, "m_DetailLabelAry", new UILabel[4]);
+                var reward = Child(go, "RewardGroup");
+                AddC(Child(reward, "Icon"), "UISprite");
+                AddC(Child(reward, "Amount"), "UILabel");
+                Set(award, "_RewardGroup", reward);
+                Button(go, "CollectButton", go, "OnCollectBtnClick");
+            };
     }
 
     /// <summary>Three product places of a sale layout, each an object with its part.</summary>
@@ -280,7 +299,11 @@ public static class LobbyScenes
         AddC(grid, "UIGrid");
         Set(builder, "m_DragGrids", new[] { grid });
         Set(builder, "gameIconPrefab", Resources.Load(GameIconPrefab, typeof(GameObject)));
-        AddC((GameObject)Get(picker, "m_DownloadDialogObj"), "UIRelated.DownloadDialog");
+        // the dialog's Yes (download the machine's content) and No buttons
+        var dialog = (GameObject)Get(picker, "m_DownloadDialogObj");
+        AddC(dialog, "UIRelated.DownloadDialog");
+        Button(dialog, "YesButton", dialog, "OnYes");
+        Button(dialog, "NoButton", dialog, "Hide");
     }
 
     static void Build(Scene scene)
@@ -297,6 +320,14 @@ public static class LobbyScenes
         if (blank != null) UnityEngine.Object.DestroyImmediate(blank.gameObject);
         var topBar = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("TopBarPrefab", typeof(GameObject)));
         Set(host, "m_TopBarCtrl", topBar.GetComponent("TopBarControl"));
+        UnityEngine.Object.DestroyImmediate((GameObject)Get(topBar.GetComponent("TopBarControl"), "m_JackpotObject"));   // the lobby's jackpot is JackpotInLobby
+        // The super deal's button, plain or in its rush-sale face (limited stock), opens the flash sale page again.
+        var deal = (Component)Get(Root(scene, "FlashSaleCtrl"), "m_superDealBtnCtrl");
+        foreach (var face in new[] { (GameObject)Get(deal, "ButtonObj"), ((Component)Get(deal, "RushSaleBG")).gameObject })
+        {
+            AddC(face, "UnityEngine.BoxCollider");
+            EventDelegate.Add(face.AddComponent<UIButton>().onClick, () => topBar.GetComponent<TopBarControl>().ShowFlashSaleUI(true));
+        }
         var giftBtn = (Component)Get(host, "m_SpecialSaleGiftBtnCtrl");
         var giftBar = Get(giftBtn, "m_TopBarCtrl") as Component;
         if (giftBar != null) UnityEngine.Object.DestroyImmediate(giftBar.gameObject);
@@ -349,6 +380,8 @@ public static class LobbyScenes
         var tableGames = Child(host.gameObject, "TableGameButton");
         AddC(tableGames, "UnityEngine.BoxCollider");
         EventDelegate.Add(tableGames.AddComponent<UIButton>().onClick, GameManager.Instance.LoadPassSceneToTableGameLobby);
+        // The VIP lobby's door, in the normal lobby.
+        if (scene.name == "Lobby") Button(host.gameObject, "VIPLobbyButton", host.gameObject, "EnterVIPLobby");
 
         // The slots race's notice board, its points message and its award window (closed until a result comes) with its collect button.
         var race = Root(scene, "SlotsRaceParseData");

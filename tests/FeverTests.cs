@@ -16,36 +16,35 @@ public class FeverTests
     /// Runs a machine's fever from a forced spin back to its main game; tap is called each frame while the fever runs
     /// (the player's picks). The total the server paid is what the title shows when the fever ends: the win label, or
     /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won). Where
-    /// the player buys the fever's spins (bought), each step after the first cost the bet.
+    /// the player buys the fever's spins (bought), the n-th step after the first cost n times the bet.
     /// </summary>
     static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
-        IMainGameHost host = SlotTests.EnterMachine(machineNO);
+        IMainGameHost host = GameFixture.EnterMachine(machineNO, 4);
         string ark = PlayerData.Instance.m_sAutoID;
-        Assert.True(GameFixture.Server.ForceNextSpin(ark, 4));
         IDictionary spin = null;
         int steps = 0;
-        EventHandler onSpin = (s, e) => spin = spin ?? ((NetworkConnt.ReceiveDataArgs)e).m_Data;
         EventHandler onStep = (s, e) => steps++;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
         NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
         try
         {
-            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-            Assert.True(Host.RunUntil(() => host.IsFeverProccess(), 30f), "the fever did not start; " + GameFixture.LastLines(10));
-            Assert.True(Host.RunUntil(() =>
+            using (GameFixture.ListenToSpinReplies(r => spin = spin ?? r))
             {
-                if (tap != null) tap();
-                return !host.IsFeverProccess();
-            }, 300f), "the fever did not end; " + GameFixture.LastLines(10));
+                Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
+                Assert.True(Host.RunUntil(() => host.IsFeverProccess(), 30f), "the fever did not start; " + GameFixture.LastLines(10));
+                Assert.True(Host.RunUntil(() =>
+                {
+                    if (tap != null) tap();
+                    return !host.IsFeverProccess();
+                }, 300f), "the fever did not end; " + GameFixture.LastLines(10));
+            }
         }
         finally
         {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= onSpin;
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
         Assert.True(steps > 1, "the fever sent no steps");
-        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? (steps - 1) * GameData.Instance.TotalBet : 0);
+        double win = GameFixture.Server.BalanceOf(ark).Value - Convert.ToDouble(spin["balance"]) + (bought ? steps * (steps - 1) / 2 * GameData.Instance.TotalBet : 0);
         if (shared)
             Assert.Equal(win.ToString("N0"), UnityEngine.Object.FindObjectOfType<EffectManager>().m_SharePanel.m_dWinNumLabel.text);
         else
@@ -81,26 +80,23 @@ public class FeverTests
     /// </summary>
     static void ResumeFever(int machineNO, Action tap = null)
     {
-        IMainGameHost left = SlotTests.EnterMachine(machineNO);
-        IDictionary spin = null;
-        EventHandler onSpin = (s, e) => spin = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
-        NetworkConnt.Instance.ListenSpinCallbackEvent += onSpin;
+        IMainGameHost left = GameFixture.EnterMachine(machineNO, 4);
+        SlotTests.TapSpin();
+        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.TapMachineIcon(machineNO);
+        int steps = 0;
+        EventHandler onStep = (s, e) => steps++;
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
         try
         {
-            Assert.True(GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 4));
-            Assert.True(UICamera.Click(SlotTests.Button("SPIN")));
-            Assert.True(Host.RunUntil(() => spin != null, 20f), "no SPIN reply");
+            IMainGameHost host = GameFixture.WaitForMainGame(h => h != left && h.IsFeverProccess(), "the fever was not resumed");
+            Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
         }
         finally
         {
-            NetworkConnt.Instance.ListenSpinCallbackEvent -= onSpin;
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
         }
-        GameFixture.BootToLobby(Host.DeviceId, true);
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<GameIconControl>().First(i => i.debugGameID == machineNO + 1).gameObject));
-        IMainGameHost host = null;
-        Assert.True(Host.RunUntil(() => (host = MainGameAgent.Instance?.getMainGameHostInstance()) != left && host?.IsFeverProccess() == true, 60f),
-            "the fever was not resumed; " + GameFixture.LastLines(10));
-        Assert.True(Host.RunUntil(() => { tap?.Invoke(); return host.IsReadyToSpin(); }, 300f), "the resumed fever did not end; " + GameFixture.LastLines(10));
+        Assert.True(steps > 0, "the resumed fever sent no steps (machine " + machineNO + ")");
         Assert.Equal(GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value, PlayerData.Instance.m_dMoneyNum);
     }
 
@@ -108,7 +104,8 @@ public class FeverTests
     public void ResumedFevers_RecoverTheirPicksLocksAndSpinsToTheEnd()
     {
         // G18 starts again at its cards, whose strips the recovery map carries; G35 locks again the cells the map
-        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins.
+        // marks with its symbol; G30 and G33 go straight to their spins, which the server takes as spins; G38 takes
+        // its spins left from the map.
         ResumeFever(17, () =>
         {
             Heroines_MG_FeverGame fever = Fever<Heroines_MG_FeverGame>();
@@ -119,6 +116,7 @@ public class FeverTests
         ResumeFever(34, TapShareOK);
         ResumeFever(29, () => { UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton); TapShareOK(); });
         ResumeFever(32, TapShareOK);
+        ResumeFever(37);
     }
 
     [Fact]
@@ -160,16 +158,10 @@ public class FeverTests
     }
 
     [Fact]
-    public void G21_Aladdin_FeverCardPickedByTapIsTheFreeSpinsExpandingSymbol()
-    {
-        // The class opens the first box itself; the player taps a card of the nine once they are shown.
-        RunFever(20, Taps(() => Fever<AladdinFeverCore>().m_AladdinScatterCardManager.m_ScatterCardObjList[4]), true);
-    }
-
-    [Fact]
     public void G21_Aladdin_FreeSpinsRunTheirCountAndShowThePickedCardOverTheCellsItTurns()
     {
-        // The fever's stage 3 (AladdinFreeSpinManager): once the card is picked, the server makes the first free spin
+        // The G21 fever (its class opens the first box itself; the player taps a card of the nine once they are shown) and
+        // its stage 3 (AladdinFreeSpinManager): once the card is picked, the server makes the first free spin
         // turn cells; the picked card shows over each of them, then stands on the main reels (card code + 20) until the
         // next spin. Every free spin is asked for and answered, to the last, before the total is handed back.
         var answers = new List<Dictionary<int, object>>();
@@ -219,9 +211,10 @@ public class FeverTests
     }
 
     [Fact]
-    public void G24_Xmas_FeverWizardsWalkToTheGifts()
+    public void G24_Xmas_FeverWizardsWalkToTheGifts_ThenSpinAgain()
     {
         RunFever(23, null, true);
+        SlotTests.Spin(MainGameAgent.Instance.getMainGameHostInstance());   // SPIN is back once the fever has ended
     }
 
     [Fact]
@@ -274,8 +267,21 @@ public class FeverTests
     }
 
     [Fact]
-    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing()
+    public void G30_ThreePigs_FeverSpinsBoughtByTapUntilOneLocksNothing_TheNthAtNTimesTheBet()
     {
-        RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        // The first spin bought is made to lock a cell more, so a second is bought: the two cost the bet and twice the
+        // bet (ThreePigsMgFeverMainControl's own check), which the win shown then adds up to.
+        int steps = 0;
+        EventHandler onStep = (s, e) => { if (steps++ == 0) GameFixture.Server.ForceNextSpin(PlayerData.Instance.m_sAutoID, 2); };
+        NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += onStep;
+        try
+        {
+            RunFever(29, () => UICamera.Click(Fever<ThreePigsMgFeverMainControl>().m_ObjSpinButton), true, true);
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= onStep;
+        }
+        Assert.True(steps > 2, "no second spin was bought");
     }
 }

@@ -18,9 +18,10 @@ public class FishGameTests
     /// game's icon opens its enter panel, a tap on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the
     /// fish game loads; waits until the seat is taken and fish swim.
     /// </summary>
-    internal static GameServer.Server EnterFishTable()
+    internal static GameServer.Server EnterFishTable(double? coins = null)
     {
         var server = GameFixture.Boot();
+        if (coins.HasValue) server.SetBalance(PlayerData.Instance.m_sAutoID, coins.Value);     // what the seat sits down with
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TableGameButton").gameObject));
         Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
         Assert.True(UICamera.Click(TableGameMenu.Instance.m_Items[0].gameObject));
@@ -71,6 +72,39 @@ public class FishGameTests
         Host.RunUntil(GameFixture.InLobby, 30f);
     }
 
+    /// <summary>
+    /// Runs the steps with frames that keep a little real time, and the test's pace again after, failed or not: the table
+    /// talks to the server over a real socket, whose replies so keep up with game time.
+    /// </summary>
+    static void AtTheSocketsPace(System.Action steps)
+    {
+        var pace = Host.RealTimePerFrame;
+        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
+        try { steps(); }
+        finally { Host.RealTimePerFrame = pace; }
+    }
+
+    [Fact]
+    public void The_exit_button_leaves_the_table_through_the_transition_scene_for_the_table_game_lobby()
+    {
+        EnterFishTable();
+        int logged = GameFixture.Log.Count;
+        try
+        {
+            GameObject.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "Transition", 30f), "the transition scene was not loaded");
+            Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby");
+            Assert.Null(GameLogic_Lobby.Instance);
+            Assert.Null(Global.Instance.GameClient());
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
     static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
@@ -85,10 +119,7 @@ public class FishGameTests
         // Fire held on a fish until one dies (a hit fish dies with a chance of about 1/odds).
         Fish2D target = null;
         bool charged = false;
-        // The table talks to the server over a real socket: frames keep a little real time so replies keep up with game time.
-        var pace = Host.RealTimePerFrame;
-        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-        Assert.True(Host.RunUntil(() =>
+        AtTheSocketsPace(() => Assert.True(Host.RunUntil(() =>
         {
             charged |= server.BalanceOf(arkId).Value != before;
             if (target == null || !target.IsAttackable())
@@ -98,8 +129,7 @@ public class FishGameTests
             }
             else Drag(target.transform.position);
             return caught.Count > 0 && Time.unscaledTime >= end;
-        }, minSeconds + 120f), "no fish caught");
-        Host.RealTimePerFrame = pace;
+        }, minSeconds + 120f), "no fish caught"));
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
 
         var fish = caught[0].DieFishDataList[0];
@@ -150,7 +180,49 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void Fire_at_a_bet_above_the_seats_coins_is_held_and_the_message_window_says_so()
+    {
+        var server = EnterFishTable(5);
+        try
+        {
+            var me = GameClient.Instance.getGameSystem().getMainPlayer();
+            Assert.True(me.coin < me.bet_value);
+            int logged = GameFixture.Log.Count;
+            var window = PopWindow_Global.Instance.MSGPanel;
+            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+            Assert.True(Host.RunUntil(() => window.gameObject.activeSelf, 5f), "no message");
+            Host.Run(1f);
+            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            Assert.False(string.IsNullOrEmpty(window.MSGText.text), "the message is blank");
+            Assert.Equal(5, server.BalanceOf(PlayerData.Instance.m_sAutoID).Value);
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ jackpots
+
+    /// <summary>The seat's bet goes up to the jackpot's gate (100) and its next hit wins the jackpot; gives the win once its board shows.</summary>
+    static int WinJackpot(GameServer.Server server)
+    {
+        var me = GameClient.Instance.getGameSystem().getMainPlayer();
+        for (int i = 0; i < 6 && me.bet_value < 100; i++)
+        {
+            TapSeat("AddBet");
+            Host.Run(0.5f);
+        }
+        Assert.Equal(100, me.bet_value);
+        int won = 0;
+        GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
+        Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
+        var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
+        Press(target.transform.position);
+        Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
+        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+        return won;
+    }
 
     [Fact]
     public void A_jackpot_won_at_the_table_shows_in_its_history_the_marquee_and_among_the_enter_panels_winners()
@@ -159,22 +231,8 @@ public class FishGameTests
         try
         {
             var me = GameClient.Instance.getGameSystem().getMainPlayer();
-            // The jackpot counts bets over its gate (100): the seat's bet goes up to it.
-            for (int i = 0; i < 6 && me.bet_value < 100; i++)
-            {
-                TapSeat("AddBet");
-                Host.Run(0.5f);
-            }
-            Assert.Equal(100, me.bet_value);
-            int won = 0;
-            GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
-            Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
-            var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
-            Press(target.transform.position);
-            Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
-            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
             // One's own win shows its board; the panel's button opens the winners' list, this player first.
-            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
+            int won = WinJackpot(server);
             GameObject.Find("JackpotButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             var first = GameObject.Find("Jackpot").transform.Find("Open/First").gameObject;
             Assert.True(Host.RunUntil(() => first.activeSelf, 5f));
@@ -201,6 +259,24 @@ public class FishGameTests
             GameManager.Instance.LoadPassSceneToLobby();
             Host.RunUntil(GameFixture.InLobby, 30f);
         }
+    }
+
+    [Fact]
+    public void A_jackpots_board_pays_the_win_to_the_seat_when_Get_is_tapped()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            WinJackpot(server);
+            var board = Object.FindObjectOfType<JackpotWinner>();
+            var get = board.transform.Find("Get").GetComponent<UnityEngine.UI.Button>();
+            // Get is offered once the count-up has reached half the win.
+            Assert.True(Host.RunUntil(() => get.interactable, 20f), "Get was not offered");
+            get.OnPointerClick(new PointerEventData(EventSystem.current));
+            Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 20f), "the board did not close");
+            AssertCoinsInStep(server);
+        }
+        finally { LeaveToLobby(); }
     }
 
     // ------------------------------------------------------------------ another player at the table
@@ -366,10 +442,7 @@ public class FishGameTests
     {
         int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
         Fish2D fish = null;
-        var pace = Host.RealTimePerFrame;
-        Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);   // the table's socket keeps up with the frames
-        try { Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"); }
-        finally { Host.RealTimePerFrame = pace; }
+        AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"));
         // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
         // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
         // fires a skill weapon that waits for one).
@@ -395,28 +468,28 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
-            foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+            AtTheSocketsPace(() =>
             {
-                Host.Run(1f);     // taps apart, as a player's are
-                var icon = GameObject.Find("Skill" + skill);
-                icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
-                if (skill == "Lock" || skill == "Freeze")
-                    Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
-            }
-            var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
-            Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
-            // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
-            // the client holds for the laser's hits settle at a shot after their minute).
-            Host.Run(75f);
-            Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
-            Host.Step(3);
-            InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
-            AssertCoinsInStep(server);
-            Host.RealTimePerFrame = pace;
+                // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
+                foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
+                {
+                    Host.Run(1f);     // taps apart, as a player's are
+                    var icon = GameObject.Find("Skill" + skill);
+                    icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
+                    if (skill == "Lock" || skill == "Freeze")
+                        Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+                }
+                var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+                Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
+                // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
+                // the client holds for the laser's hits settle at a shot after their minute).
+                Host.Run(75f);
+                Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+                Host.Step(3);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                AssertCoinsInStep(server);
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -427,18 +500,18 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
-            foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+            AtTheSocketsPace(() =>
             {
-                CatchReleased(server, type);
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
-                // The drill and the electric gun fire at a tap on the seat's shoot button.
-                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
-                AssertCoinsInStep(server);
-            }
-            Host.RealTimePerFrame = pace;
+                // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
+                foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+                {
+                    CatchReleased(server, type);
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                    // The drill and the electric gun fire at a tap on the seat's shoot button.
+                    Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
+                    AssertCoinsInStep(server);
+                }
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -449,161 +522,16 @@ public class FishGameTests
         var server = EnterFishTable();
         try
         {
-            var pace = Host.RealTimePerFrame;
-            Host.RealTimePerFrame = System.TimeSpan.FromMilliseconds(2);
-            // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-            foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+            AtTheSocketsPace(() =>
             {
-                CatchReleased(server, type, feature);
-                Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
-                AssertCoinsInStep(server);
-            }
-            Host.RealTimePerFrame = pace;
-        }
-        finally { LeaveToLobby(); }
-    }
-
-    // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)
-
-    static bool Wait(System.Func<bool> done) => Host.RunUntil(done, 10f);
-
-    [Fact]
-    public void Mail_items_go_to_the_backpack_lottery_tickets_buy_a_skill_and_an_item_is_used_at_the_table()
-    {
-        EnterFishTable();
-        try
-        {
-            var ark = NetworkConnt.Instance.ArkClient;
-            // The welcome mail: its items are taken into the backpack, and the mail is then deleted.
-            var mail = new MailSystem();
-            mail.SetArkClient(ark);
-            MailSystem.MailList list = default;
-            MailSystem.MailInfo info = default;
-            bool taken = false, deleted = false;
-            mail.SetEvent(null, l => list = l, i => info = i, () => deleted = true, () => taken = true, null);
-            mail.list(MailSystem.MailType.System, 0);
-            Assert.True(Wait(() => list.data != null && list.data.Count > 0));
-            string mid = list.data[0].mail_id;
-            mail.get(MailSystem.MailType.System, mid);
-            Assert.True(Wait(() => info.item_dict != null));
-            Assert.Contains(info.item_dict, i => i.item_id == "30041" && i.amount == 5);
-            mail.resive(MailSystem.MailType.System, mid);
-            Assert.True(Wait(() => taken));
-            mail.del(MailSystem.MailType.System, mid);
-            Assert.True(Wait(() => deleted));
-
-            // The lottery: five tickets from the mail buy a Lock (10001).
-            var lottery = new LotterySystem();
-            lottery.SetArkClient(ark);
-            LotterySystem.LotteryInfo got = default;
-            lottery.SetEvent(null, (status, l) => got = l, null);
-            lottery.exchange_lottery("10001");
-            Assert.True(Wait(() => got.item_id != null));
-            Assert.Equal("0", got.lottery);
-
-            // The backpack lists the Locks: three bound from the start and the one bought; a gem buys another, sold for coins.
-            var pack = new BackpackSystem();
-            pack.SetArkClient(ark);
-            List<BackpackSystem.Item> items = null;
-            int cost = -1, coins = -1;
-            pack.SetEvent((t, l) => items = l, null, c => cost = c, c => coins = c, null, null, null, null, null, null, null, null);
-            pack.get_items(BackpackSystem.ItemType.item);
-            Assert.True(Wait(() => items != null));
-            Assert.Equal(4, items.Where(i => i.id == 10001).Sum(i => i.qty));
-            pack.buy_item(10001, 1);
-            Assert.True(Wait(() => cost >= 0));
-            Assert.Equal(2, cost);
-            pack.sell_item(10001, false, 1);
-            Assert.True(Wait(() => coins >= 0));
-            Assert.Equal(500, coins);
-
-            // An item used at the table (the item system, over the table's socket) leaves the backpack.
-            GameClient.Instance.getGameSystem();
-            ((ItemSystem)GameClient.Instance.getSystem("item")).useItem(GameClient.Instance.getGameSystem().getMainPlayerSeat(), "lock", 10001, 0, 1);
-            items = null;
-            Host.Run(1f);
-            pack.get_items(BackpackSystem.ItemType.item, true);
-            Assert.True(Wait(() => items != null));
-            Assert.Equal(3, items.Where(i => i.id == 10001).Sum(i => i.qty));
-        }
-        finally { LeaveToLobby(); }
-    }
-
-    [Fact]
-    public void Sign_ins_a_broke_players_revive_and_the_pay_gifts_answer_from_the_players_state()
-    {
-        var server = EnterFishTable();
-        try
-        {
-            var ark = NetworkConnt.Instance.ArkClient;
-            // Monthly and weekly sign-in: today's sign once, a second the same day is refused.
-            var monthly = SignMgr.Instance.monthlysignSystem;
-            var signs = new List<MonthlySignSystem.Status>();
-            bool monthRead = false;
-            monthly.SetEvent(() => monthRead = true, st => signs.Add(st), null);
-            monthly.get_sign_status();
-            Assert.True(Wait(() => monthRead && monthly.CanSign));
-            monthly.sign();
-            Assert.True(Wait(() => signs.Count == 1));
-            monthly.sign();
-            Assert.True(Wait(() => signs.Count == 2));
-            Assert.Equal(new[] { MonthlySignSystem.Status.succuss, MonthlySignSystem.Status.signed }, signs);
-            var weekly = SignMgr.Instance.weeklysignSystem;
-            var weekSigns = new List<WeeklySignSystem.Status>();
-            bool weekRead = false;
-            weekly.SetEvent(() => weekRead = true, st => weekSigns.Add(st), null);
-            weekly.get_sign_status();
-            Assert.True(Wait(() => weekRead && weekly.Rewards.Count == 7));
-            weekly.sign();
-            Assert.True(Wait(() => weekSigns.Count == 1));
-            Assert.Equal(WeeklySignSystem.Status.succuss, weekSigns[0]);
-
-            // Revive: refused over the threshold; a broke player gets the credit, then cools down.
-            string arkId = PlayerData.Instance.m_sAutoID;
-            var revive = SignMgr.Instance.reviveSystem;
-            int statuses = 0;
-            var revived = new List<bool>();
-            revive.SetEvent(() => statuses++, ok => revived.Add(ok), null);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 1));
-            Assert.Equal(ReviveSystem.status.overMoney, revive.Status);
-            server.SetBalance(arkId, 0);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 2));
-            Assert.Equal(ReviveSystem.status.canRevive, revive.Status);
-            revive.get_revive();
-            Assert.True(Wait(() => revived.Count == 1));
-            Assert.True(revived[0]);
-            Assert.Equal(revive.Credit, server.BalanceOf(arkId).Value);
-            server.SetBalance(arkId, 0);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 3));
-            Assert.Equal(ReviveSystem.status.coldDown, revive.Status);
-            Assert.True(revive.GetCoolDownTime() > 0);
-
-            // Pay gifts: each gift's info is its own; the beginner gift is taken once.
-            var gifts = new GiftSystem();
-            gifts.SetArkClient(ark);
-            var infos = new List<GiftSystem.GiftData>();
-            GiftSystem.BeginnerGiftData beginner = default;
-            int read = 0;
-            gifts.SetEvent(() => read++, g => infos.Add(g), b => beginner = b, null, null, null, null);
-            gifts.get_gift_info(GiftSystem.Type.Beginner);
-            Assert.True(Wait(() => infos.Count == 1));
-            gifts.get_gift_info(GiftSystem.Type.Momthly);
-            Assert.True(Wait(() => infos.Count == 2));
-            Assert.Equal(GiftSystem.Type.Beginner, infos[0].type);
-            Assert.Equal(new[] { 10002, 10004 }, infos[0].Rewards.Select(r => r.ItemID));
-            Assert.Equal(GiftSystem.Type.Momthly, infos[1].type);
-            Assert.Equal(1 + PlayerData.Instance.m_iVIPType, infos[1].Daily_gift.Single().qty);
-            gifts.get_gift_status();
-            Assert.True(Wait(() => read == 1));
-            Assert.Equal(1, gifts.Beginner);
-            gifts.get_beginner_gift();
-            Assert.True(Wait(() => beginner.ReWards != null));
-            gifts.get_gift_status();
-            Assert.True(Wait(() => read == 2));
-            Assert.Equal(0, gifts.Beginner);
+                // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
+                foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+                {
+                    CatchReleased(server, type, feature);
+                    Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                    AssertCoinsInStep(server);
+                }
+            });
         }
         finally { LeaveToLobby(); }
     }

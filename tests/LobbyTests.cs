@@ -1,5 +1,5 @@
-// The lobby and its features: L1 (browse the machines, pick one, load it), L12 rank contests, L17 special bonus,
-// L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
+// The lobby and its features: L1 (browse the machines, pick one, load it; the VIP lobby), P3 content download, L3 jackpot
+// winners, L4 store tabs, L12 rank contests, L17 special bonus, L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll and rank awards, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -11,24 +11,13 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyTests
 {
-    /// <summary>How often the server answered the command since this test's boot.</summary>
-    static int Count(string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
-    static bool Answered(string command, int status)
-    {
-        return GameFixture.Commands().Any(c => c.Name == command && c.Status == status);
-    }
-
     // ------------------------------------------------------------------ L1 lobby
 
     [Fact]
     public void The_lobby_lists_the_servers_machines_and_a_tap_on_one_loads_its_game_through_the_loading_scene()
     {
         GameFixture.Boot();
-        Assert.True(Answered("GET_GAMES_INFO", 0));
+        Assert.True(GameFixture.Answered("GET_GAMES_INFO", 0));
         var games = GameData.Instance.m_GamesInfoList;
         Assert.NotEmpty(games);
         var menu = MachineStartMenu.Instance != null ? MachineStartMenu.Instance : Object.FindObjectOfType<MachineStartMenu>();
@@ -52,7 +41,7 @@ public class LobbyTests
 
         Assert.Equal(new[] { "LoadingScene", gameScene }, loaded.ToArray());
         Assert.Equal(machine, GameData.Instance.sceneData.MachineNO);
-        Assert.True(Answered("START_GAME", 0));
+        Assert.True(GameFixture.Answered("START_GAME", 0));
     }
 
     [Fact]
@@ -66,7 +55,64 @@ public class LobbyTests
         Assert.True(UICamera.Click(locked.gameObject));
         Host.Run(2f);
         Assert.Equal("Lobby", SceneManager.GetActiveScene().name);
-        Assert.Equal(0, Count("START_GAME"));
+        Assert.Equal(0, GameFixture.CommandCount("START_GAME"));
+    }
+
+    [Fact]
+    public void The_VIP_lobby_button_opens_the_VIP_lobby_with_its_machines()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("VIPLobbyButton").gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.VIPLobbySceneName
+                                        && MachineStartMenu.Instance != null, 30f), "the VIP lobby did not open; " + GameFixture.LastLines(10));
+        Assert.Equal(GameManager.State.VIPLobby, GameManager.Instance.Status);
+        var builder = MachineStartMenu.Instance.m_MachineMenuBuilder;
+        var games = GameData.Instance.m_VIPGameInfoList;
+        Assert.True(Host.RunUntil(() => games.Count > 0 && games.All(g => builder.GetGameIconControlAt(g.m_iGameID - 1) != null), 10f), "the VIP lobby lists no machines");
+    }
+
+    // ------------------------------------------------------------------ P3 content download
+
+    [Fact]
+    public void A_machine_whose_content_the_device_lacks_downloads_on_Yes_with_its_progress_and_then_opens()
+    {
+        GameFixture.Boot();
+        GameIconControl icon = null;   // G03: its content comes from the patch server
+        Assert.True(Host.RunUntil(() => (icon = MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(2)) != null && icon.IsAvailable, 10f), "no G03 icon");
+        Assert.True(icon.IsAvailable && !icon.CanPlay && !icon.IsGameExist());
+        Assert.True(icon.m_UnlcokDisplay.activeSelf, "the icon does not show its download");
+
+        Assert.True(UICamera.Click(icon.gameObject));
+        var dialog = MachineStartMenu.Instance.m_DownloadDialogObj;
+        Assert.True(dialog.activeSelf, "no download dialog");
+        Assert.True(UICamera.Click(dialog.transform.Find("YesButton").gameObject));
+        Assert.False(dialog.activeSelf);
+        Assert.True(icon.m_DownloadBarRoot.activeSelf, "no download progress bar");
+        Assert.True(Host.RunUntil(() => icon.CanPlay, 30f), "the content was not downloaded; " + GameFixture.LastLines(10));
+        Assert.False(icon.m_DownloadBarRoot.activeSelf);
+        Assert.Contains(GameFixture.Requests(), r => r.StartsWith("GET /patch/files/Game03_Fastfoodrestaurant_MG/") && r.EndsWith("200"));
+
+        string scene = GameConfig.Instance.ConvertIndexToMGsceneName(2);
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the downloaded machine did not open");
+        Assert.True(GameFixture.Answered("START_GAME", 0));
+    }
+
+    // ------------------------------------------------------------------ L3 jackpots
+
+    [Fact]
+    public void The_jackpot_panels_top_shows_the_servers_winners_list_and_hides_it_again()
+    {
+        GameFixture.Boot();
+        var jackpot = Object.FindObjectOfType<JackpotInLobby>();
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_JP_WINNER", 0), 10f), "no winners asked for");
+        var top = jackpot.transform.Find("TopButton").gameObject;
+        Assert.False(jackpot.WinnerList.activeSelf);
+        Assert.True(UICamera.Click(top));
+        Assert.True(Host.RunUntil(() => jackpot.WinnerList.activeSelf && jackpot.WinnerList.transform.localPosition.y == 0, 5f), "the winners list did not show");
+        Host.Run(1f);
+        Assert.True(UICamera.Click(top));
+        Assert.True(Host.RunUntil(() => !jackpot.WinnerList.activeSelf, 5f), "the winners list stayed");
     }
 
     // ------------------------------------------------------------------ L12 rank contests
@@ -76,7 +122,7 @@ public class LobbyTests
     {
         GameFixture.Boot();
         var contest = OpenContest();
-        Assert.True(Answered("GET_GLOBAL_RANK", 0));
+        Assert.True(GameFixture.Answered("GET_GLOBAL_RANK", 0));
         Assert.Equal(PlayerData.Instance.m_sAutoID, contest.m_RaceItem.m_sUsetID);
         Assert.True(int.TryParse(contest.m_RaceItem.m_RankNoLabel.text, out int place) && place >= 1, contest.m_RaceItem.m_RankNoLabel.text);
         Assert.NotEqual(0, contest.m_TopThreeParent.transform.childCount + contest.m_NormalParent.transform.childCount);   // the ranking's rows
@@ -105,7 +151,7 @@ public class LobbyTests
         GameFixture.Boot();
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.BattleTournamentName
-                                        && Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
+                                        && GameFixture.Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
     }
 
@@ -117,7 +163,7 @@ public class LobbyTests
         var server = GameFixture.Boot();
         double balance = PlayerData.Instance.m_dMoneyNum;
         Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
-        Assert.True(Host.RunUntil(() => Answered("GET_SPECIAL_BONUS", 0), 10f));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
         Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
     }
@@ -132,7 +178,7 @@ public class LobbyTests
         LobbyHost.Instance.SetIsSomethingShowInFront(true);   // as the lobby's DaliyBonus state does before it opens the window
         LobbyHost.Instance.DailyBonusShow();
         DailyBonus window = null;
-        Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<DailyBonus>()) != null && Answered("GET_DAILY_BONUS", 0), 10f));
+        Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<DailyBonus>()) != null && GameFixture.Answered("GET_DAILY_BONUS", 0), 10f));
         Host.Step();
         Assert.Equal("1", window.m_DayLabel.text);
         Assert.True(PlayerData.Instance.m_dMoneyNum > balance, "the bonus was not paid");
@@ -148,20 +194,22 @@ public class LobbyTests
     [Fact]
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
-        GameFixture.Boot();
+        var server = GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
         var wheel = LuckyWheelNewMain.Instance;
         int gems = PlayerData.Instance.m_iTicketBalance;
         int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
 
+        // The wheel has stopped when its slice lights up.
         Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => Answered("SPIN_LUCKY_WHEEL", 0) && !wheel.IsSpinning, 15f), "the wheel did not stop");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_LUCKY_WHEEL", 0) && wheel.m_Disks.Any(d => d.m_light.activeSelf), 15f), "the wheel did not stop");
         var lit = wheel.m_Disks.Where(d => d.m_light.activeSelf).ToArray();
         Assert.Single(lit);
         // A gem slice pays gems (the bet was paid in gems), a coin slice pays coins.
         int gemWin = lit[0].awardType == LuckyWheelDisk.AwardType.MEDIUM ? lit[0].awardPrice : 0;
         Assert.Equal(gems - bet + gemWin, PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
     }
 
     [Fact]
@@ -169,7 +217,7 @@ public class LobbyTests
     {
         GameFixture.Boot();
         Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
         var wheel = LuckyWheelNewMain.Instance;
         wheel.SelectBet = 0;
         wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
@@ -187,7 +235,7 @@ public class LobbyTests
     [Fact]
     public void A_spin_that_levels_up_shows_the_old_and_new_level_and_closing_it_shows_the_new_level()
     {
-        var host = SlotTests.EnterMachine(32);   // G33: its bonus plays in the main game's scene, so the message stays
+        var host = GameFixture.EnterMachine(32);   // G33: its bonus plays in the main game's scene, so the message stays
         int level = PlayerData.Instance.m_iLvNum;
         // The player is brought one spin short of the next level.
         Assert.True(GameFixture.Server.SetExp(PlayerData.Instance.m_sAutoID, PlayerData.Instance.m_dExpMax - 1));
@@ -223,7 +271,7 @@ public class LobbyTests
         }
         Assert.True(UICamera.Click(banners.m_DragArea));
         VIPStatus status = null;
-        Assert.True(Host.RunUntil(() => (status = Object.FindObjectOfType<VIPStatus>()) != null && Answered("GET_VIP_INFO", 0), 10f), "the VIP status did not open");
+        Assert.True(Host.RunUntil(() => (status = Object.FindObjectOfType<VIPStatus>()) != null && GameFixture.Answered("GET_VIP_INFO", 0), 10f), "the VIP status did not open");
         Host.Step(2);
         Assert.Equal(PlayerData.Instance.m_iVIPPointNum + "/" + PlayerData.Instance.m_VIPInfoList[PlayerData.Instance.m_iVIPType].m_iNextLvVp, status.m_VPNumLabel.text);
     }
@@ -231,18 +279,45 @@ public class LobbyTests
     /// <summary>Opens the store on its coin page from the lobby's coin banner and buys the product of that price, paid.</summary>
     internal static void BuyPaid(GameServer.Server server, string price)
     {
+        OpenStore();
+        GameFixture.PaidPurchase(server, "coin" + price, StoreRow(0, price).gameObject);
+    }
+
+    static void OpenStore()
+    {
         var banners = BannerIconCtrl.Instance;
         Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
         Host.Run(1.5f);
         Assert.True(UICamera.Click(banners.m_DragArea));
+    }
+
+    /// <summary>Steps until the store's page (0 coins, 1 gems) shows the product of that price; its row.</summary>
+    static ProductListItem StoreRow(int page, string price)
+    {
         ProductListItem row = null;
-        Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>()
-            .FirstOrDefault(r => r.gameObject.activeInHierarchy && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("coin" + price));
-        Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order was made");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        Assert.True(Host.RunUntil(() => (row = Object.FindObjectsOfType<ProductListItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy
+            && r.transform.parent.name == "Page" + page && r.ProductPrice.text == "$ " + price)) != null, 10f), "the store shows no such product");
+        return row;
+    }
+
+    /// <summary>Opens the store from the coin banner and, once its coin page is shown, taps its tab (1 gems, 2 the pass).</summary>
+    static void OpenStoreTab(int tab)
+    {
+        OpenStore();
+        StoreRow(0, "0.99");
+        Assert.True(UICamera.Click(Object.FindObjectOfType<UIRadioTabGroup>().m_TabButtons[tab]));
+    }
+
+    // ------------------------------------------------------------------ L4 store
+
+    [Fact]
+    public void The_stores_gem_tab_lists_the_gems_and_buys_them_paid()
+    {
+        var server = GameFixture.Boot();
+        int gems = PlayerData.Instance.m_iTicketBalance;
+        OpenStoreTab(1);
+        GameFixture.PaidPurchase(server, "gem0.99", StoreRow(1, "0.99").gameObject);
+        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_iTicketBalance > gems, 10f), "no gems were added");
     }
 
     [Fact]
@@ -261,26 +336,27 @@ public class LobbyTests
 
     // ------------------------------------------------------------------ L6 rotary prize wheel
 
-    [Fact]
-    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    /// <summary>A paid purchase whose result is closed: the prize wheel its commit offered opens; the wheel's view.</summary>
+    internal static RotaryRightUICtrl PrizeWheelAfterAPurchase(GameServer.Server server)
     {
-        var server = GameFixture.Boot();
-        string me = PlayerData.Instance.m_sAutoID;
         BuyPaid(server, "0.99");
         VpObtainedMsg result = null;
         Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
                                         && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
         Assert.True(UICamera.Click(result.m_OkBtn));
-
-        // The purchase's commit offered the wheel: it opens when the result is closed.
         RotaryRightUICtrl view = null;
         Assert.True(Host.RunUntil(() => (view = Object.FindObjectOfType<RotaryRightUICtrl>()) != null && view.m_SpinBtn.isEnabled, 5f), "the wheel did not open");
+        return view;
+    }
+
+    [Fact]
+    public void After_a_purchase_the_prize_wheel_bought_stops_on_the_servers_slot_and_pays_that_rate()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        RotaryRightUICtrl view = PrizeWheelAfterAPurchase(server);
         double before = server.BalanceOf(me).Value;
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec9.99"));
-        Assert.True(UICamera.Click(view.m_SpinBtn.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the wheel");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, "spec9.99", view.m_SpinBtn.gameObject);
 
         var wheel = view.m_RotaryWheelCtrl;
         Assert.True(Host.RunUntil(() => wheel.State == RotaryWheelCtrl.WheelState.END, 30f), "the wheel did not stop");
@@ -315,7 +391,7 @@ public class LobbyTests
         FlashSalePage page = null;
         Assert.True(PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
         Host.Step(2);
-        Assert.True(Answered("GET_FLASH_SALE", 0));
+        Assert.True(GameFixture.Answered("GET_FLASH_SALE", 0));
         SaleTests.BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
     }
 
@@ -326,11 +402,42 @@ public class LobbyTests
     {
         GameFixture.Boot();
         System.Func<string> shown = () => string.Join(",", Object.FindObjectsOfType<HonorWinnerItemList>().Select(l => l.m_TitleLabel.text));
-        Assert.True(Host.RunUntil(() => Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_HONOR_LIST", 0) && shown() == "max_win", 10f), "the first ranking is not shown: " + shown());
         var first = Object.FindObjectOfType<HonorWinnerItemList>();
         Assert.NotEqual(string.Empty, first.m_WinnerItemList[0].m_UserNameLabel.text);   // the ranking's winners
         // After its display time (the server's delay_time) the next ranking rolls in.
         Assert.True(Host.RunUntil(() => shown().Contains("total_win"), 10f), "the roll did not move on: " + shown());
+    }
+
+    [Fact]
+    public void When_a_contest_day_ends_its_award_shows_the_prize_the_contest_showed_for_the_place_and_the_server_pays_it()
+    {
+        var server = GameFixture.Server;
+        // a day days ahead, where no other player scores, on a week's first day (its end leaves the week running)
+        long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int ahead = 14 - (int)((day + 3) % 7);
+        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        try
+        {
+            SlotTests.Spin(GameFixture.EnterMachine(0));            // a new player's contest points of the day
+            string me = PlayerData.Instance.m_sAutoID;
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            var contest = OpenContest();
+            string prize = contest.m_RaceItem.m_RewardLabel.text;    // the place's prize, as the contest shows it
+            Assert.True(UICamera.Click(contest.m_CloseButton));
+            double before = server.BalanceOf(me).Value;
+
+            server.SetClockInHour((ahead + 1) * 86400 + 10 * 60);    // the day is over: the next lobby shows its award
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            RankAwardCtrl award = null;
+            Assert.True(Host.RunUntil(() => (award = Object.FindObjectOfType<RankAwardCtrl>()) != null, 20f), "no contest award");
+            Assert.Equal(prize, award.transform.Find("RewardGroup/Amount").GetComponent<UILabel>().text);
+            Assert.Equal(before + double.Parse(prize, System.Globalization.NumberStyles.Number), server.BalanceOf(me));
+            Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
+            Assert.True(Host.RunUntil(() => Object.FindObjectOfType<RankAwardCtrl>() == null, 5f), "the award stayed");
+            Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);
+        }
+        finally { server.SetClockInHour(-1); }
     }
 
     // ------------------------------------------------------------------ L22 missions and period rewards
@@ -340,21 +447,17 @@ public class LobbyTests
     {
         var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
-        ShowUIManager.Instance.ShowWeekCardUI();     // as the week-card banner does
+        OpenStoreTab(2);     // the store's pass tab
         ProductWeeklyPassItem card = null;
         Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
-        int orders = server.OrderIds.Count;
-        Billing.StorePlugins.SetNextPurchasePaid(SocialTests.Receipt("spec4.99"));
-        Assert.True(UICamera.Click(card.transform.Find("BuyButton").gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count > orders, 10f), "no order for the week card");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
-        Assert.True(Host.RunUntil(() => Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
+        GameFixture.PaidPurchase(server, "spec4.99", card.transform.Find("BuyButton").gameObject);
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
 
         // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
         GameFixture.BootToLobby(Host.DeviceId, true);
         MsgButtonHandler board = null;
         Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
-        Assert.True(Answered("GET_PERIOD_REWARD", 0));
+        Assert.True(GameFixture.Answered("GET_PERIOD_REWARD", 0));
         Assert.True(UICamera.Click(board.m_OKButton));
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
     }
@@ -372,12 +475,12 @@ public class LobbyTests
             Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, 50));   // every race machine open
             GameFixture.BootToLobby(Host.DeviceId, true);
             // the race is asked for (its tip, or its rank where the last race seen was running)
-            Assert.True(Host.RunUntil(() => Answered("GET_CONTEST_RANK_TIP", 0) || Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_CONTEST_RANK_TIP", 0) || GameFixture.Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
 
             server.SetClockInHour(10 * 60);  // the race has started: the next poll shows its board
             SlotsRaceTipCtrl notice = null;
             Assert.True(Host.RunUntil(() => (notice = Object.FindObjectOfType<SlotsRaceTipCtrl>()) != null
-                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
+                && notice.CheckBoardIsShown((int)SlotsRaceTipCtrl.BoardType.ContestInfo) && GameFixture.Answered("GET_CONTEST_GAME_LIST", 0), 60f), "no race board");
             var info = notice.GetComponentsInChildren<SlotsRaceTipBoard>()[0];
             Host.Step(2);
             Assert.NotEqual(string.Empty, info.m_ContentLabel.text);   // the race's machines
@@ -393,7 +496,7 @@ public class LobbyTests
     }
 
     [Fact]
-    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on()
+    public void A_race_run_on_a_race_machine_is_paid_in_the_lobby_once_it_ends_and_its_points_message_lets_the_lobby_go_on_and_its_winners_take_the_pool_shown()
     {
         var server = GameFixture.Server;
         server.SetClockInHour(10 * 60);      // the race is running
@@ -402,14 +505,17 @@ public class LobbyTests
             GameFixture.Boot();
             Assert.True(Host.RunUntil(() => SlotsRaceParseData.Instance != null && SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList != null, 10f), "no race");
             int game = SlotsRaceParseData.Instance.getRaceData.m_CanPlayGameList[0].m_iGameIDAry[0];
-            SlotTests.Spin(SlotTests.EnterMachine(game - 1));
+            SlotTests.Spin(GameFixture.EnterMachine(game - 1));
             string me = PlayerData.Instance.m_sAutoID;
 
-            server.SetClockInHour(56 * 60);  // the race is over and awarded: the lobby pays it
+            server.SetClockInHour(52 * 60);  // the race is over: the lobby shows its pool and pays it
             GameFixture.BootToLobby(Host.DeviceId, true);
+            SlotsRaceTipBoard[] boards = null;
+            Assert.True(Host.RunUntil(() => (boards = SlotsRaceParseData.Instance.GetComponentsInChildren<SlotsRaceTipBoard>(true)).Length == 3 && boards[0].IsShown, 10f), "no race pool");
+            string pool = boards[0].m_TitleLabel.text;
             var award = SlotsRaceParseData.Instance.GetComponentInChildren<SlotsRaceAwardCtrl>(true);
             Assert.True(Host.RunUntil(() => award.gameObject.activeSelf, 10f), "no race award");
-            Assert.True(Answered("GET_CONTEST_RESULT", 0));
+            Assert.True(GameFixture.Answered("GET_CONTEST_RESULT", 0));
             Assert.Equal(server.BalanceOf(me), PlayerData.Instance.m_dMoneyNum);   // the prize is in the balance shown
             Assert.True(UICamera.Click(award.transform.Find("CollectButton").gameObject));
             SlotsRaceScoreMsg points = null;
@@ -417,6 +523,11 @@ public class LobbyTests
             Assert.False(SlotsRaceParseData.Instance.m_IsNoMsgShowing);             // the lobby waits for the message
             Assert.True(UICamera.Click(points.transform.Find("CloseButton").gameObject));
             Assert.True(SlotsRaceParseData.Instance.m_IsNoMsgShowing);
+
+            server.SetClockInHour(56 * 60);  // awarded: the next poll shows the winners, whose prizes make up the pool shown
+            Assert.True(Host.RunUntil(() => boards[2].IsShown, 60f), "no race winners");
+            double paid = boards[2].m_ContentLabel.text.Split('\n').Sum(line => double.Parse(line.Substring(line.LastIndexOf(' ') + 1), System.Globalization.NumberStyles.Number));
+            Assert.Equal(pool, paid.ToString("N0"));
         }
         finally { server.SetClockInHour(-1); }
     }
@@ -501,7 +612,7 @@ public class LobbyTests
             Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<TourGameFinishedWin>()) != null, 30f), "no result window");
             Assert.True(int.Parse(result.m_RankLabel.text) >= 1, "the server's place was not read");
             Assert.Equal(PlayerData.Instance.m_dTournamentScore.ToString("N0"), result.m_ScoreLabel.text);
-            Assert.True(Answered("TOURNAMENT_GIVE_UP_CREDIT", 0));
+            Assert.True(GameFixture.Answered("TOURNAMENT_GIVE_UP_CREDIT", 0));
         }
         finally { server.SetClockInHour(-1); }
     }

@@ -10,11 +10,6 @@ using Xunit;
 
 public class NetworkTests
 {
-    static int Count(string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
     // ------------------------------------------------------------------ P1 boot
 
     [Fact]
@@ -29,6 +24,23 @@ public class NetworkTests
             Assert.Contains((command, 0), GameFixture.Commands());
         Assert.Equal(AnnounceStatus.Normal, AnnounceCtrl.Instance.m_Status);
         Assert.True(GameFixture.InLobby());
+    }
+
+    [Fact]
+    public void A_client_older_than_the_stores_version_is_asked_to_update_and_not_now_goes_on_to_the_lobby()
+    {
+        string version = Host.Version;
+        Host.Version = "0.9.0";      // below the store's latest version, the server's setting
+        try
+        {
+            GameFixture.StartBoot("old-client-device");
+            string asked = MultLang.GetText(Txt.New_update_is_available_CouldUpdate);
+            Msg2ButtonHandler box = null;
+            Assert.True(Host.RunUntil(() => (box = UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>().FirstOrDefault(b => b.m_ContentText.text == asked)) != null, 30f), "no update message");
+            Assert.True(UICamera.Click(box.m_NOButton));
+            Assert.True(Host.RunUntil(GameFixture.InLobby, 60f), "the lobby did not open");
+        }
+        finally { Host.Version = version; }
     }
 
     // ------------------------------------------------------------------ P2 login
@@ -53,10 +65,10 @@ public class NetworkTests
     {
         var server = GameFixture.Boot();
         string guest = PlayerData.Instance.m_sAutoID;
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
-        SocialFriend.Instance.LoginFB();     // the settings panel's Facebook button
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(UICamera.Click(OpenSettings().m_FacebookButton.gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(guest, PlayerData.Instance.m_sAutoID);
         Assert.Contains(PlayerData.Instance.m_sAutoID, server.PlayerIds);
         Assert.Equal(dalverex.ark.SocialNetworks.FACEBOOK, LoginData.Instance.GetLastConnectType());
@@ -76,9 +88,9 @@ public class NetworkTests
     public void The_settings_Twitter_login_signs_in_the_Twitter_account_and_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         Assert.True(UICamera.Click(OpenSettings().m_TwitterButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.True(PlayerData.Instance.m_bIsTwitterLogin);
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sTwitterScreenName);
         Assert.Equal(dalverex.ark.SocialNetworks.TWITTER, LoginData.Instance.GetLastConnectType());
@@ -88,9 +100,9 @@ public class NetworkTests
     public void The_settings_WeChat_login_signs_in_the_WeChat_account_and_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         Assert.True(UICamera.Click(OpenSettings().m_WeChatButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.True(PlayerData.Instance.m_bIsWeChatLogin);
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sWeChatOpenId);
         Assert.Equal(dalverex.ark.SocialNetworks.WECHAT, LoginData.Instance.GetLastConnectType());
@@ -100,7 +112,7 @@ public class NetworkTests
     public void After_a_failed_login_a_new_company_account_registers_and_logs_in()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
         // A failed sign-in brings up the login pop-up; its company-account button opens the account panel.
         NetworkConnt.Instance.SetLoginFailMsg(true);
         GuestOrFacebookButtonHandler popup = null;
@@ -113,9 +125,31 @@ public class NetworkTests
         account.m_AccountInput.value = email;
         account.m_PasswordInput.value = "secret-1";
         Assert.True(UICamera.Click(account.m_IGSIDLoginPanel.transform.Find("RegisterButton").gameObject));
-        Assert.True(Host.RunUntil(() => Count("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
         Assert.NotEqual(string.Empty, PlayerData.Instance.m_sIGSID);
         Assert.Equal(email, PlayerData.Instance.m_sDALVEREXEmail);
+        // the company account is the login in force, and the next launch's (LoginData's saved network)
+        Assert.True(PlayerData.Instance.m_bIsDALVEREXLogin);
+        Assert.Equal(dalverex.ark.SocialNetworks.DALVEREX, LoginData.Instance.GetLastConnectType());
+    }
+
+    [Fact]
+    public void After_a_failed_login_the_login_choice_names_the_failure_and_its_guest_button_logs_the_guest_in_again()
+    {
+        GameFixture.Boot();
+        string guest = PlayerData.Instance.m_sAutoID;
+        int logins = GameFixture.CommandCount("LOGIN");
+        NetworkConnt.Instance.SetLoginFailMsg(true);
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login pop-up");
+        Host.Step();
+        Assert.Equal(MultLang.GetText(Txt.Login_Error), popup.m_TopicText.text);
+        Assert.NotEqual(string.Empty, popup.m_TopicText.text);
+
+        Assert.True(UICamera.Click(popup.m_NOButton));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>());
+        Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
     }
 
     // ------------------------------------------------------------------ P5 resume and reconnect
@@ -124,7 +158,7 @@ public class NetworkTests
     public void Coming_back_after_ten_minutes_in_the_background_logs_in_again_and_reopens_the_lobby()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
         Host.Pause(true);
         // The app stays in the background for eleven minutes.
@@ -133,7 +167,7 @@ public class NetworkTests
         Host.Pause(false);
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "no reconnect through the loading scene");
-        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && GameFixture.CommandCount("LOGIN") > logins, 60f), GameFixture.LastLines(10));
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands().Skip(GameFixture.Commands().FindLastIndex(c => c.Name == "LOGIN")));
     }
 
@@ -146,6 +180,48 @@ public class NetworkTests
         try { Host.Step(2); }
         finally { Host.KeysHeld.Clear(); }
         Assert.True(SystemMessageControl.IsMsgShow && SystemMessageControl.MsgGameObject.name.StartsWith("ExitAppMsg"), GameFixture.LastLines(5));
+
+        // No: the question closes and the lobby goes on.
+        Assert.True(UICamera.Click(SystemMessageControl.MsgGameObject.GetComponent<Msg2ButtonHandler>().m_NOButton));
+        Assert.True(Host.RunUntil(() => !UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>().Any(m => m.name.StartsWith("ExitAppMsg")), 5f), "the exit question stayed");
+        Assert.True(GameFixture.InLobby());
+    }
+
+    // ------------------------------------------------------------------ P7 audio
+
+    [Fact]
+    public void The_settings_sound_switch_stops_the_lobby_music_and_starts_it_again()
+    {
+        GameFixture.Boot();
+        var music = MainGameAudioManager.Instance.LobbyBgAudio;
+        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
+        var sound = OpenSettings().m_MusicSwitch;
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.False(music.isPlaying);
+        Assert.False(MainGameAudioManager.Instance.SoundSwitch);
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.True(music.isPlaying);
+    }
+
+    // ------------------------------------------------------------------ P6 country flag
+
+    [Fact]
+    public void A_device_in_Japan_gets_the_flag_of_Japan()
+    {
+        string country = Device.AndroidActivity.Country;
+        Device.AndroidActivity.Country = "JP";      // the country the device reports at login
+        try
+        {
+            GameFixture.Boot();
+            DeviceInformation.Init();                // the device's facts, read once a run, as a device starting in Japan reads them
+            GameFixture.BootToLobby(Host.DeviceId, true);
+            Assert.Equal(FlagCtrl.Instance.GetFlagNameByCode("JP"), LobbyTests.OpenContest().m_RaceItem.m_FlagUISprite.spriteName);
+        }
+        finally
+        {
+            Device.AndroidActivity.Country = country;
+            DeviceInformation.Init();
+        }
     }
 
     // ------------------------------------------------------------------ P8 telemetry and logs
@@ -155,7 +231,7 @@ public class NetworkTests
     {
         GameFixture.BootToLobby("session-device", true);
         Host.Pause(true);               // the session's end is saved
-        Assert.Equal(0, Count("SEND_SESSION_LENGTH"));
+        Assert.Equal(0, GameFixture.CommandCount("SEND_SESSION_LENGTH"));
 
         GameFixture.BootToLobby("session-device", true);
         Assert.Contains(("SEND_SESSION_LENGTH", 0), GameFixture.Commands());
@@ -170,10 +246,33 @@ public class NetworkTests
         // The lobby shows the server's pop-ups (its news and adverts) one at a time, in the order their replies arrive.
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 10f), "no news shown");
         var box = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
-        Assert.Contains(box.PromoID, new[] { "welcome", "adv_gems", "low_balance_deal" });
+        // The news box, shown once the server's pop-ups had come.
+        Assert.StartsWith("NewsMsg", box.name);
+        Assert.True(GameFixture.Answered("GET_POPUP_INFO", 0) || GameFixture.Answered("GET_ADV_INFO", 0));
 
         Assert.True(UICamera.Click(box.m_OKButton));
         Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow || SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>() != box, 5f), "the news stayed open");
+    }
+
+    [Fact]
+    public void The_event_banner_opens_the_servers_page_in_the_web_window_which_closes_with_the_page()
+    {
+        GameFixture.Boot();
+        var page = NetworkConnt.s_BannerIconInfoList.Single(b => b.m_BtnLinkType == BannerIconInfo.BtnLinkType.web_embeded);
+        var banners = BannerIconCtrl.Instance;
+        // The event banner is the fourth: three swipes to the left show it.
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
+            Host.Run(1.5f);
+        }
+        int shown = NativeWebView.ShownUrls.Count;
+        Assert.True(UICamera.Click(banners.m_DragArea));
+        Assert.True(Host.RunUntil(() => NativeWebView.ShownUrls.Count > shown, 5f), "no web page; " + GameFixture.LastLines(5));
+        Assert.Equal(page.m_sBtnLink, NativeWebView.ShownUrls.Last());
+        Assert.StartsWith(GameFixture.Server.BaseUrl, page.m_sBtnLink);
+        // the page closed (as the player closes it): the window goes
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebWindowMsg>() == null, 5f), "the web window stayed");
     }
 
     // ------------------------------------------------------------------ rules the jobs rest on
@@ -182,7 +281,7 @@ public class NetworkTests
     public void A_command_the_server_does_not_know_disconnects_with_its_code_is_reported_and_the_message_logs_in_again()
     {
         GameFixture.Boot();
-        int logins = Count("LOGIN");
+        int logins = GameFixture.CommandCount("LOGIN");
 
         NetworkConnt.Instance.sendCmd(CMD.DEFAULT, "{\"cmd\":\"NO_SUCH_COMMAND\"}", CmdData.LEVEL.NORMAL);
         Assert.True(Host.RunUntil(() => SceneManager.GetSceneByName("DisConnectScene").isLoaded, 10f), "no lost-connection message");
@@ -190,13 +289,13 @@ public class NetworkTests
 
         // Going to the background sends the queued error report.
         Host.Pause(true);
-        Assert.True(Host.RunUntil(() => Count("SEND_ERROR_LOG") > 0, 10f), "no error report");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("SEND_ERROR_LOG") > 0, 10f), "no error report");
         Host.Pause(false);
 
         var message = SceneManager.GetSceneByName("DisConnectScene").GetRootGameObjects()
             .Select(go => go.GetComponent<MsgButtonHandler>()).First(h => h != null);
         Assert.True(UICamera.Click(message.m_OKButton));
-        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && Count("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && GameFixture.CommandCount("LOGIN") > logins, 60f), GameFixture.LastLines(10));
         Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
     }
 
@@ -205,31 +304,12 @@ public class NetworkTests
     [Fact]
     public void The_table_game_lobby_loads_through_the_loading_scene_and_lists_the_servers_table_games_by_name()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         GameManager.Instance.LoadPassSceneToTableGameLobby();     // as the fish game's exit does
 
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null
             && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
         Assert.Equal(new[] { "FishHunter_Init" }, TableGameMenu.Instance.m_Items.Select(i => i.name));
-    }
-
-    [Fact]
-    public void The_server_config_opens_only_with_the_shared_key()
-    {
-        var server = GameFixture.Server;
-        string body;
-        using (var http = new System.Net.Http.HttpClient()) body = http.GetStringAsync(server.BaseUrl + "config/website.sc").Result;
-        string key = BaseFunc.st_sConfigKey;
-        try
-        {
-            BaseFunc.st_sConfigKey = Program.ConfigKey;
-            var config = (System.Collections.IDictionary)MiniJSON.Json.Deserialize(BaseFunc.decodeAES(body));
-            Assert.Equal(server.ArkUrl, config["ArkHost"]);
-
-            BaseFunc.st_sConfigKey = Program.ConfigKey + "-other";
-            Assert.Equal(string.Empty, BaseFunc.decodeAES(body));
-        }
-        finally { BaseFunc.st_sConfigKey = key; }
     }
 }

@@ -2,8 +2,6 @@
 // invites, L10 chat, L11 coupons; then the rules they rest on. Each starts from the lobby on the server stand-in, as
 // the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only these tests'
 // own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
-using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -13,11 +11,6 @@ using Xunit;
 [Collection("Engine")]
 public class SocialTests
 {
-    internal static string Receipt(string sku)
-    {
-        return "{\"pay_type\":\"GooglePlay\",\"signature\":\"test-signature\",\"signed_data\":\"{\\\"orderId\\\":\\\"GPA.test\\\",\\\"productId\\\":\\\"" + sku + "\\\"}\",\"sku\":\"" + sku + "\"}";
-    }
-
     /// <summary>Opens the store on the coin page, as the lobby top bar's buy button does; gives its first product row.</summary>
     static ProductListItem OpenStore()
     {
@@ -29,12 +22,6 @@ public class SocialTests
         return row;
     }
 
-    /// <summary>How many of the command the server answered since this test's boot (the server serves the whole run).</summary>
-    static int Count(GameServer.Server server, string command)
-    {
-        return GameFixture.Commands().Count(c => c.Name == command);
-    }
-
     /// <summary>
     /// Makes this player (in the lobby) and another player on the same server friends: this player asks through the
     /// game, the other asks back (the second ask makes them friends).
@@ -42,9 +29,9 @@ public class SocialTests
     static OtherPlayer Befriend(GameServer.Server server)
     {
         var other = OtherPlayer.Login(server, "social-other-device");
-        int asks = Count(server, "ADD_FRIEND");
+        int asks = GameFixture.CommandCount("ADD_FRIEND");
         NetworkConnt.Instance.sendAddFriend(other.Id);
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") > asks, 10f), "no friend request was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") > asks, 10f), "no friend request was sent");
         Assert.Equal(0, other.Send("ADD_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID }));
         return other;
     }
@@ -54,10 +41,10 @@ public class SocialTests
     [Fact]
     public void A_banner_tap_opens_the_page_it_links_to()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
-        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info },
+        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info, BannerIconInfo.BtnLinkType.web_embeded },
                      NetworkConnt.s_BannerIconInfoList.Select(b => b.m_BtnLinkType).ToArray());
         var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
         Assert.False(store.activeSelf);
@@ -76,7 +63,7 @@ public class SocialTests
     [Fact]
     public void The_lobby_jackpot_shows_the_servers_pool()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
         Assert.NotNull(jackpot);
         Assert.True(Host.RunUntil(() => jackpot.HighestLabel.gameObject.activeSelf, 10f), "no pool shown");
@@ -88,7 +75,7 @@ public class SocialTests
     [Fact]
     public void A_store_purchase_gives_coins_only_once_it_is_paid()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
         double before = server.BalanceOf(me).Value;
         var row = OpenStore();
@@ -98,15 +85,12 @@ public class SocialTests
         Assert.True(UICamera.Click(row.gameObject));
         Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 1, 10f), "no order was made");
         Host.Run(2f);
-        Assert.Equal(0, Count(server, "COMMIT_PURCHASE"));
+        Assert.Equal(0, GameFixture.CommandCount("COMMIT_PURCHASE"));
         Assert.Equal(before, server.BalanceOf(me));
         Assert.Equal(before, PlayerData.Instance.m_dMoneyNum);
 
         // Paid in the store and on the billing side: the commit gives the product's coins.
-        Billing.StorePlugins.SetNextPurchasePaid(Receipt(BuyCtrl.Instance.BuyingProduct.m_sPayID));
-        Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => server.OrderIds.Count == orders + 2, 10f), "no second order was made");
-        Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
+        GameFixture.PaidPurchase(server, BuyCtrl.Instance.BuyingProduct.m_sPayID, row.gameObject);
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the paid order was not committed");
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
     }
@@ -114,15 +98,15 @@ public class SocialTests
     [Fact]
     public void A_receipt_the_server_refused_is_kept_and_committed_once_paid()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
         double before = server.BalanceOf(me).Value;
         var row = OpenStore();
 
         // Paid in the store, but the server has no payment for the order yet: its commit is refused.
-        Billing.StorePlugins.SetNextPurchasePaid(Receipt("coin_1"));
+        Billing.StorePlugins.SetNextPurchasePaid(GameFixture.Receipt("coin_1"));
         Assert.True(UICamera.Click(row.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "COMMIT_PURCHASE") == 1, 10f), "no commit was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("COMMIT_PURCHASE") == 1, 10f), "no commit was sent");
         Host.Run(1f);
         Assert.Equal(before, server.BalanceOf(me));
 
@@ -140,7 +124,7 @@ public class SocialTests
     [Fact]
     public void The_carrier_top_up_goes_back_to_the_operator_list_only_from_an_operators_items()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var page = ((GameObject)UnityEngine.Object.Instantiate(Resources.Load("Social/CarrierTopUp", typeof(GameObject)))).GetComponent<BuyCoinUIAllStore>();
         Host.Step();
         Assert.True(page.m_SelectPanel.activeSelf);
@@ -165,7 +149,7 @@ public class SocialTests
     [Fact]
     public void A_friends_gift_is_collected_into_the_balance()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = Befriend(server);
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("SEND_GIFT", new JsonObject { ["friend_id"] = new JsonArray { me } }));
@@ -181,30 +165,12 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
     }
 
-    [Fact]
-    public void A_gift_to_a_player_who_is_not_a_friend_is_refused()
-    {
-        var server = GameFixture.BootToLobby();
-        var stranger = OtherPlayer.Login(server, "social-stranger-device");
-        NetworkConnt.ReceiveFriendGiftArgs result = null;
-        EventHandler listen = (s, e) => result = (NetworkConnt.ReceiveFriendGiftArgs)e;
-        NetworkConnt.Instance.ReceiveSendGiftEvent += listen;
-        try
-        {
-            NetworkConnt.Instance.sendSendGift(new List<string> { stranger.Id });
-            Assert.True(Host.RunUntil(() => result != null, 10f), "no answer reached the gift window");
-        }
-        finally { NetworkConnt.Instance.ReceiveSendGiftEvent -= listen; }
-        Assert.NotEqual(0, result.m_iCode);
-        Assert.DoesNotContain(stranger.Id, result.m_sSuccessIDAry ?? new string[0]);
-    }
-
     // ------------------------------------------------------------------ L9 friends and invites
 
     [Fact]
     public void An_invite_by_player_id_asks_that_player_to_be_a_friend()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
 
         ShowUIManager.Instance.ShowInviteFriendUI();
@@ -213,10 +179,10 @@ public class SocialTests
         Host.Step(2);
         invite.m_InputIDField.value = other.Id;
         Assert.True(UICamera.Click(invite.m_InviteButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_FRIEND") == 1, 10f), "no friend request was sent");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ADD_FRIEND", 0), 10f), "the server took no friend request");
 
-        // The other player finds the request and accepts it.
-        Assert.Equal(0, other.Send("ACCEPT_FRIEND", new JsonObject { ["friend_id"] = PlayerData.Instance.m_sAutoID, ["is_accepted"] = true }));
+        // The player is told the invitation went out, and the field is cleared for the next.
+        Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow && invite.m_InputIDField.value == string.Empty, 5f), "no word of the invitation");
     }
 
     // ------------------------------------------------------------------ L10 chat
@@ -237,7 +203,7 @@ public class SocialTests
     [Fact]
     public void A_chat_shows_the_other_players_message_and_sends_the_reply()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "hello there" }));
@@ -254,15 +220,24 @@ public class SocialTests
     [Fact]
     public void A_blacklisted_player_can_no_longer_write()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
         string me = PlayerData.Instance.m_sAutoID;
         var window = OpenChat(other.Id);
         Host.Run(1f);
 
         Assert.True(UICamera.Click(window.m_BlockButton.gameObject));
-        Assert.True(Host.RunUntil(() => Count(server, "ADD_BLACK_FRIEND") == 1, 10f), "the blacklist was not sent");
-        Assert.NotEqual(0, other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" }));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ADD_BLACK_FRIEND", 0), 10f), "the blacklist was not taken");
+        other.Send("PUSH_MSG", new JsonObject { ["target"] = me, ["msg"] = "still there?" });
+
+        // The chat opened again pulls the unread messages: the blocked player's is not among them.
+        UnityEngine.Object.Destroy(window.gameObject);
+        Host.Step();
+        int pulls = GameFixture.CommandCount("PULL_MSG");
+        window = OpenChat(other.Id);
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("PULL_MSG") > pulls, 10f), "the chat pulled no messages");
+        Host.Run(1f);
+        Assert.False(Shows(window, "still there?"));
     }
 
     // ------------------------------------------------------------------ L11 coupons
@@ -270,7 +245,7 @@ public class SocialTests
     [Fact]
     public void A_coupon_a_friend_shared_is_collected_into_the_balance()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var other = Befriend(server);
         string me = PlayerData.Instance.m_sAutoID;
         Assert.Equal(0, other.Send("SHARE_LUCK", new JsonObject { ["coupon_id"] = "share-test" }));

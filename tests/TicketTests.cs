@@ -1,7 +1,7 @@
 // The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
-// vampire tiles, scratch card, Mario, triple seven, double-up poker), P3 content download, P4 the main-game video, P6
-// settings and language, P7 audio, D1 the debug components; then the rules and error paths that need the server (the
-// server-free rules are in TicketRuleTests.cs). Each starts from the lobby on the server stand-in, as the program gets
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6
+// settings and language, P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts
+// from the lobby on the server stand-in, as the program gets
 // there (boot, login, lobby), and goes on as the program does: a button the scene holds (the lobby's gem party, the
 // center's menu paged to a game and its icon tapped), the loading scene, the scene table's row.
 using System;
@@ -96,7 +96,14 @@ public class TicketTests
     static TicketJBMainControl EnterJackBean()
     {
         EnterTicketGame("JackBeanstalk");
-        var jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>();
+        return JackBeanAsksForABet(null);
+    }
+
+    /// <summary>Waits for the dice board (another than the one before, which a collect reloads) to ask for a bet.</summary>
+    static TicketJBMainControl JackBeanAsksForABet(TicketJBMainControl before)
+    {
+        TicketJBMainControl jb = null;
+        Assert.True(Host.RunUntil(() => (jb = UnityEngine.Object.FindObjectOfType<TicketJBMainControl>()) != null && jb != before, 30f), "the board was not loaded");
         Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.COMMENT, 15f),
             "the board did not reach its bet explanation");
         Host.Run(1f);
@@ -108,7 +115,7 @@ public class TicketTests
     [Fact]
     public void TicketCenter_TheLobbysGemPartyButtonOpensTheCenterWithTheServersGames()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         IDictionary sent = null;
         EventHandler listen = (s, e) => sent = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
         NetworkConnt.Instance.ReceiveTicketLobbyInfoAryFormatEvent += listen;
@@ -134,7 +141,7 @@ public class TicketTests
     [Fact]
     public void TicketCenter_AGameThePlayersLevelHasNotOpenedIsOffAndATapLeavesItShut()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var icon = PageTo(OpenCenter(), "SuperSeven");
         Assert.False(icon.IsCanPlay);
         Assert.True(UICamera.Click(icon.gameObject));
@@ -145,7 +152,7 @@ public class TicketTests
     [Fact]
     public void JackBean_ARollMovesTheJackToTheServersSquareAndTheBetIsPaidInTickets()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         int tickets = PlayerData.Instance.m_iTicketBalance;
         int bet = Field<int>(jb, "_iServerBetValue");
@@ -163,7 +170,7 @@ public class TicketTests
     [Fact]
     public void JackBean_WithoutTheTicketsForTheBetTheReadyButtonStartsNothing()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var jb = EnterJackBean();
         PlayerData.Instance.m_iTicketBalance = Field<int>(jb, "_iServerBetValue") - 1;
         int starts = Count(server, "START_TICKET_JACK_BEAN");
@@ -178,7 +185,7 @@ public class TicketTests
     [Fact]
     public void JackBean_TheBetButtonsWrapAroundTheServersBetList()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
 
@@ -196,7 +203,7 @@ public class TicketTests
     [Fact]
     public void JackBean_ASavedBetPastTheServersListFallsBackToAListedBet()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         TicketGameBetData.Instance.m_iTicketJackBeanBet = 4;     // the server lists four bets: 0..3
         var jb = EnterJackBean();
         int[] bets = Field<int[]>(jb, "m_iServerBetValueAry");
@@ -204,6 +211,36 @@ public class TicketTests
         Assert.InRange(Field<int>(jb, "_iSelectAwardIndex"), 0, bets.Length - 1);
         Assert.Contains(jb.m_BetLabel.text, bets.Select(b => b.ToString()));
         Assert.True(jb._ObjComment.activeSelf);
+    }
+
+    [Fact]
+    public void JackBean_ATicketSquaresCollectPaysTicketsAsTheServerDoes()
+    {
+        GameFixture.Boot();
+        var jb = EnterJackBean();
+        // Rounds are played until one ends on a ticket square (squares 5, 10 and 15 of the server's board); each collect
+        // leaves the client's coins and tickets where the server's take left them.
+        IDictionary end = null;
+        for (int round = 0; round < 30 && (end == null || !((IDictionary)end["item"]).Contains("ticket")); round++)
+        {
+            if (round > 0) jb = JackBeanAsksForABet(jb);
+            Reply("ReceiveStartTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjReadyButton)));
+            end = null;
+            while (end == null)
+            {
+                Assert.True(Host.RunUntil(() => Field<TicketJBMainControl.GameState>(jb, "_nGameState") == TicketJBMainControl.GameState.PLAY, 30f), "no roll offered");
+                IDictionary roll = Reply("ReceiveNextLevelTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjRollButton)));
+                if (Convert.ToString(roll["game_state"]) == "end_game") end = roll;
+                Assert.True(Host.RunUntil(() => Field<int>(jb, "m_iJackNowPosition") == Convert.ToInt32(roll["jack_location"]), 30f), "the jack did not move");
+            }
+            if (Convert.ToInt32(end["big_win"]) != 0) { end = null; continue; }
+            Assert.True(Host.RunUntil(() => jb._ObjCollectBoard.activeSelf, 30f), "no collect board");
+            IDictionary take = Reply("ReceiveTakeTicketGameRewardTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjCollectBoard)));
+            var user = (IDictionary)take["user_info"];
+            Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+            Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        }
+        Assert.True(((IDictionary)end["item"]).Contains("ticket"), "no round ended on a ticket square");
     }
 
     /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
@@ -263,16 +300,39 @@ public class TicketTests
     [Fact]
     public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndAWinEndsWithTheCollectChoice()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var gow = EnterGod();
         PlayGodRound(server, gow);
         Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
     }
 
     [Fact]
+    public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
+    {
+        var server = GameFixture.Boot();
+        var gow = EnterGod();
+        PlayGodRound(server, gow);
+        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
+        {
+            Host.Run(0.5f);
+            PlayGodRound(server, gow);
+        }
+        Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
+        var shown = TicketGameManager.Instance.m_TicketLabel;
+
+        IDictionary take = Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(gow._CollectButton)));
+        Host.Step(1);
+        var user = (IDictionary)take["user_info"];
+        Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
+        Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+        Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), shown.text);
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<Ticket_GOW_GameCore>() != gow && SceneManager.GetActiveScene().name == "Olympus", 30f), "the game was not reloaded");
+    }
+
+    [Fact]
     public void DoubleUp_AWinTakenToTheDoubleUpShowsTheServersCardAndTheTakenWinIsPaidInTickets()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         var gow = EnterGod();
         PlayGodRound(server, gow);
         while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
@@ -311,7 +371,7 @@ public class TicketTests
     [Fact]
     public void MonsterBar_APickedTileShowsTheServersItem()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 3);
         EnterTicketGame("MonsterBar");
         var core = TicketMoGameCore.Instance;
@@ -328,7 +388,7 @@ public class TicketTests
     [Fact]
     public void ScratchCard_ACellShowsTheServersPrizeAndCollectingPaysTheCard()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         EnterTicketGame("HotChilies");
         var scratch = UnityEngine.Object.FindObjectOfType<ScratchGameCore>();
         Assert.True(Host.RunUntil(() => scratch.m_CardList.Count > 0, 10f), "no cards on offer");
@@ -366,7 +426,7 @@ public class TicketTests
     [Fact]
     public void Mario_TheCentersMarioLightsTheServersLampAndWaitsForTheWinToBeTaken()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 5);
         EnterTicketGame("Wonderland");
         MarioGameUpdater mario = null;
@@ -394,7 +454,7 @@ public class TicketTests
     [Fact]
     public void TripleSeven_ASpinStopsTheReelsOnTheServersSymbolsLightsItsRowAndCollectingPaysIt()
     {
-        var server = GameFixture.BootToLobby();
+        var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
         EnterTicketGame("SuperSeven");
         var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
@@ -413,29 +473,30 @@ public class TicketTests
         Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
     }
 
-    // ---------------------------------------------------------------- T2 the table-game lobby
-
     [Fact]
-    public void DownloadDialog_YesDownloadsTheGamesContent()
+    public void TripleSeven_TheBetButtonsStepToTheServersMaxBetAndASpinIsChargedIt()
     {
-        GameFixture.BootToLobby();
-        var dialog = Resources.FindObjectsOfTypeAll<UIRelated.DownloadDialog>().First(d => d.gameObject.scene.IsValid());
-        int group = ResourceManager.Instance.FindSceneGroup("Game48_HelloDoggy_MG");
-        var events = new System.Collections.Generic.List<int>();
-        NetPatch.PatchEventMethod listen = (type, g, args) => { if (g == group) events.Add(type); };
-        ResourceManager.Instance.SetPatchFileEvent(listen, true);
-        try
+        var server = GameFixture.Boot();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
+        IDictionary enter = Reply("ReceivedEnterTripleSevenSlotDataHandler", () => EnterTicketGame("SuperSeven"));
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        var bets = ((IList)enter["bet_info"]).Cast<IDictionary>().Select(b => Convert.ToInt32(b["value"])).ToList();
+        int max = Convert.ToInt32(enter["max_bet_id"]);
+        Assert.Equal(bets[0].ToString(), seven.m_BetLabel.text);
+
+        // Bet steps up to the max bet the server allows and wraps back; MaxBet goes straight to it.
+        for (int id = 1; id <= max + 1; id++)
         {
-            UIRelated.DownloadDialog.Show(dialog.gameObject, group);
-            dialog.OnYes();
-            Assert.True(Host.RunUntil(() => events.Contains((int)PatchFileNet.PatchEventType.SUCCEED), 60f), "the content was not downloaded");
+            Assert.True(UICamera.Click(seven.transform.Find("BetBtn").gameObject));
+            Assert.Equal(bets[id > max ? 0 : id].ToString(), seven.m_BetLabel.text);
         }
-        finally
-        {
-            ResourceManager.Instance.RemovePatchFileEvent(listen, false);
-        }
-        Assert.DoesNotContain((int)PatchFileNet.PatchEventType.ERROR, events);
-        Assert.False(dialog.gameObject.activeSelf);
+        Assert.True(UICamera.Click(seven.transform.Find("MaxBetBtn").gameObject));
+        Assert.Equal(bets[max].ToString(), seven.m_BetLabel.text);
+
+        int tickets = PlayerData.Instance.m_iTicketBalance;
+        IDictionary spin = Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
+        Assert.Equal(tickets - bets[max], Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]));
     }
 
     // ---------------------------------------------------------------- P4 the main-game video
@@ -443,18 +504,26 @@ public class TicketTests
     [Fact]
     public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
     {
-        GameFixture.BootToLobby();
-        var go = new GameObject("Video");
-        go.SetActive(false);
-        var video = go.AddComponent<MainGameVideoDownloader>();
-        video.m_sGameName = "Game47";
-        video.m_sVideoList = new[] { "intro.mp4", "bigwin.mp4" };
-        go.SetActive(true);
+        GameFixture.Boot();
+        string[] clips = { "intro.mp4", "bigwin.mp4" };
         string folder = Path.Combine(Application.persistentDataPath, "Video", "Game47");
+        MainGameVideoDownloader video = null;
+        for (int visit = 0; visit < 2; visit++)     // placed in the main game, and again on the next visit
+        {
+            var go = new GameObject("Video");
+            go.SetActive(false);
+            video = go.AddComponent<MainGameVideoDownloader>();
+            video.m_sGameName = "Game47";
+            video.m_sVideoList = clips;
+            go.SetActive(true);
+            Assert.True(Host.RunUntil(() => clips.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
+            Host.Run(1f);
+        }
+        // The server was asked for each clip once.
+        foreach (string clip in clips)
+            Assert.Single(GameFixture.Requests(), r => r == "GET /patch/Video/Game47/" + clip + " 200");
 
-        Assert.True(Host.RunUntil(() => video.m_sVideoList.All(f => File.Exists(Path.Combine(folder, f))), 20f), "the clips were not downloaded");
         video.PlayVideo("intro.mp4");
-
         Assert.Equal(Application.persistentDataPath + "/Video/Game47/intro.mp4", Host.MoviesPlayed.Last());
     }
 
@@ -463,7 +532,7 @@ public class TicketTests
     [Fact]
     public void Settings_ChoosingALanguageSavesItAndReloadsTheLobby()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         Assert.True(UICamera.Click(GameObject.Find("ToolButton")));
         ToolPanelUI panel = null;
         Assert.True(Host.RunUntil(() => (panel = UnityEngine.Object.FindObjectOfType<ToolPanelUI>()) != null, 10f));
@@ -481,7 +550,7 @@ public class TicketTests
     [Fact]
     public void Audio_ATicketGamePlaysItsMusicSwitchesItByFadingAndKeepsSilentWhenSoundIsOff()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         EnterJackBean();
         var audio = AudioManager.Instance;
         var music = audio.GetComponent<AudioSource>();
@@ -510,7 +579,7 @@ public class TicketTests
     [Fact]
     public void HudFps_ShowsTheFrameRateWhereItIsPlaced()
     {
-        GameFixture.BootToLobby();
+        GameFixture.Boot();
         var go = new GameObject("HUD");
         go.SetActive(false);
         var hud = go.AddComponent<HUDFPS>();

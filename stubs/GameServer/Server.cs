@@ -26,6 +26,12 @@ namespace GameServer
         /// <summary>Coins a new player starts with.</summary>
         public double StartBalance { get; set; } = 500000;
 
+        /// <summary>The app version the store offers (announce_status.sc's and LOGIN's update_info); a client below it is asked to update. Null offers none.</summary>
+        public string LatestVersion { get; set; }
+
+        /// <summary>The servers are down for maintenance: announce_status.sc's status says so (2) with its message.</summary>
+        public bool Maintenance { get; set; }
+
         /// <summary>Receives one line per answered request (config file, Ark endpoint, command with its status).</summary>
         public Action<string> Log { get; set; }
 
@@ -165,7 +171,8 @@ namespace GameServer
 
         /// <summary>
         /// A test's hook: the player's next SPIN starts the given round, as SPIN's dev_mode does (1 feature, 2 free spins,
-        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature.
+        /// 3 bonus game, 4 fever), once; 2 while a fever runs: its next free spin wins its feature (G30: its next bought
+        /// spin locks a cell more).
         /// Returns false for an unknown player.
         /// </summary>
         public bool ForceNextSpin(string arkId, int trigger)
@@ -216,6 +223,18 @@ namespace GameServer
                 var p = World.Find(arkId);
                 if (p == null) return false;
                 p.PlainSpins = true;
+                return true;
+            }
+        }
+
+        /// <summary>A test's hook: the player's next paid spin hits the mega jackpot (its draw and minimum bet aside), once.</summary>
+        public bool ForceJackpot(string arkId)
+        {
+            lock (World.Sync)
+            {
+                var p = World.Find(arkId);
+                if (p == null) return false;
+                p.ForcedJackpot = true;
                 return true;
             }
         }

@@ -47,6 +47,7 @@ namespace GameServer.Commands
             p.LoginCount++;
             p.Cookie = c.W.RandomHex(12);
             p.Lang = c.D.Str("app_lang", p.Lang);
+            if (!string.IsNullOrEmpty(c.D.Str("dev_country"))) p.Country = c.D.Str("dev_country");   // the country the device reports
             if (c.D.Has("third_party_type") && c.D.Str("third_party_type") == "facebook")
             {
                 var info = c.D.Obj("third_party_info");
@@ -82,6 +83,8 @@ namespace GameServer.Commands
                 ["guide"] = new JsonObject { ["state"] = p.TutorialState, ["step"] = p.TutorialStep },
                 ["feedback_url"] = c.W.BaseUrl + "patch/web/feedback",
                 ["feedback_unread_num_url"] = c.W.BaseUrl + "patch/web/feedback_unread/{0}",
+                // the store's latest version (a setting): the client below it is asked to update
+                ["update_info"] = new JsonObject { ["isEnable"] = c.W.Options.LatestVersion == null ? 0 : 1, ["current"] = c.W.Options.LatestVersion, ["miniRequest"] = string.Empty, ["installUrl"] = c.W.BaseUrl + "download" },
             });
         }
 
@@ -204,16 +207,18 @@ namespace GameServer.Commands
         {
             var list = new JsonArray();
             string pic = c.W.BaseUrl + "patch/Banner/";
-            void Add(string id, string link, int gameId = 0)
+            void Add(string id, string link, int gameId = 0, string webUrl = null)
             {
                 var d = new JsonObject { ["banner_id"] = id, ["pic_url"] = pic + id + ".png", ["btn_link"] = link };
                 if (gameId > 0) d["game_id"] = gameId;
+                if (webUrl != null) d["web_url"] = webUrl;
                 list.Add(new JsonObject { ["data"] = d });
             }
             int newest = SlotCatalog.AllGameIds.Where(id => SlotCatalog.Get(id) != null && SlotCommands.LimitedLevel(id) <= c.P.Level).DefaultIfEmpty(1).Max();
             Add("banner_game_" + newest, "game", newest);
             Add("banner_buy_coin", "buy_coin");
             Add("banner_vip", "vip_info");
+            Add("banner_event", "web_embeded", webUrl: c.W.BaseUrl + "patch/web/event");   // a page in the game's web window
             return Reply.Ok(new JsonObject { ["banner_info_list"] = list });
         }
 
@@ -252,10 +257,11 @@ namespace GameServer.Commands
 
         const int AdvertGemsBelow = 100;
 
-        /// <summary>Promo notices waiting for the player (decorations received, VIP level-ups), each shown once.</summary>
+        /// <summary>Promo notices waiting for the player (decorations received, VIP level-ups, contest awards), each shown once.</summary>
         static JsonObject Promos(Ctx c)
         {
             var p = c.P;
+            Contest.ContestBook.Settle(c.W, p);
             var list = new JsonArray();
             foreach (var promo in p.PendingPromos) list.Add(promo);
             p.PendingPromos.Clear();
@@ -369,13 +375,15 @@ namespace GameServer.Commands
             {
                 ["day"] = p.DailyBonusStreak,
                 ["coin"] = coin,
-                ["reward_list"] = Js.Doubles(Enumerable.Range(1, 7).Select(d => 1000.0 * d * (1 + p.VipType))),
                 ["balance"] = p.Balance,
                 ["user_info"] = p.UserInfo(),
             });
         }
 
-        /// <summary>A reward link (deep link) pays once per link id; ids over 1000 are expired campaigns.</summary>
+        /// <summary>
+        /// A reward link (deep link) pays once per link id; ids over 1000 are expired campaigns. The id's last digit gives
+        /// the campaign's size in shares (1-10); a share is the player's level reward in coins and a gem.
+        /// </summary>
         static JsonObject LinkReward(Ctx c)
         {
             var p = c.P;
@@ -383,8 +391,8 @@ namespace GameServer.Commands
             if (string.IsNullOrEmpty(id)) return Reply.Error(Status.Failed, "no link_act_id");
             if (int.TryParse(id, out int n) && n > 1000) return Reply.Error(Status.Expired, "link reward expired");
             if (!p.TakenLinkRewards.Add(id)) return Reply.Error(Status.NotReady, "link reward already collected");
-            double coin = 5000;
-            int ticket = 5;
+            int ticket = 1 + n % 10;
+            double coin = Player.LevelReward(p.Level) * ticket;
             p.Balance += coin;
             p.Ticket += ticket;
             return Reply.Ok(new JsonObject

@@ -53,6 +53,7 @@ namespace GameServer.Commands
                 ["game_id"] = gameId,
                 ["game_state"] = s.GameState(),
                 ["lines_max"] = set.LinesMax,
+                ["odds"] = new JsonObject(set.Odds.Select(o => new System.Collections.Generic.KeyValuePair<string, JsonNode>(o.Key.ToString(), Js.Ints(o.Value)))),
                 ["view_reels"] = Js.Ints(view),
                 ["fake_reels"] = Js.List(fake.Select(r => (JsonNode)Js.Ints(r))),
                 ["wheel_num"] = set.Reels,
@@ -475,7 +476,11 @@ namespace GameServer.Commands
 
     internal static class SpWheel
     {
-        public static int[] Symbols(Player p) => new[] { 1, 2, 3, 5, 1, 2, 4, 10 };
+        /// <summary>
+        /// A player's wheel: the daily game's 22 boxes, each a multiple of the base; its two top boxes grow with the
+        /// player's VIP tier.
+        /// </summary>
+        public static int[] Symbols(Player p) => Enumerable.Range(0, 22).Select(i => i % 11 == 0 ? 10 * (1 + p.VipType) : 1 + i % 5).ToArray();
         public static double Base(Player p) => 1000 + 200.0 * p.Level;
     }
 }

@@ -50,6 +50,7 @@ namespace GameServer
         public int TutorialState;
         public int ForcedTrigger;                // a test's hook: what the next SPIN starts (the dev_mode values), once
         public bool PlainSpins;                  // a test's hook: a spin not forced starts no round
+        public bool ForcedJackpot;               // a test's hook: the next paid spin hits the mega jackpot, once
         public int TutorialStep;
         public Dictionary<int, int> Props = new Dictionary<int, int>();
 
@@ -115,7 +116,10 @@ namespace GameServer
         public Dictionary<string, (int, double)> LastRankSeen = new Dictionary<string, (int, double)>();
         public Dictionary<string, double> RaceScores = new Dictionary<string, double>();     // by race sn
         public Dictionary<string, int> RaceGames = new Dictionary<string, int>();
+        public Dictionary<string, double> RaceBets = new Dictionary<string, double>();       // by race sn: the bets its pool takes a share of
+        public Dictionary<string, int> RaceLevels = new Dictionary<string, int>();          // by race sn: the contest level raced at
         public HashSet<string> RacePaid = new HashSet<string>();
+        public HashSet<string> ContestPaid = new HashSet<string>();                         // daily and weekly contests settled
 
         public static long Day(long unixSec) => unixSec / 86400;
         public static long Today => Day(World.NowSec);
