@@ -1,5 +1,5 @@
 // L15 PK battle tournament past its lobby: a room joined by taps (the ticket payment's round one), the battle's game, its
-// result and the battle history's state. Each starts from the lobby on the server stand-in, as the program gets there.
+// result and the battle history's state; the ticket store a room opens for a player without tickets. Each starts from the lobby on the server stand-in, as the program gets there.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -59,5 +59,34 @@ public class BattleTests
             Assert.Equal(!won, item.m_ResultBtn.m_BtnCDObj.activeSelf);
         }
         finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
+    public void A_room_joined_without_tickets_opens_the_ticket_store_whose_paid_pack_gives_its_tickets()
+    {
+        var server = GameFixture.Boot();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
+        var rooms = (BattleTourRoomsCtrl)null;
+        Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf, 20f), GameFixture.LastLines(10));
+        Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
+        BattleTourMsgTicketPay pay = null;
+        Assert.True(Host.RunUntil(() => (pay = Object.FindObjectOfType<BattleTourMsgTicketPay>()) != null && pay.gameObject.activeInHierarchy, 5f), GameFixture.LastLines(10));
+        Assert.Equal("0", pay.m_PlayerCureentTicketsNum.text);
+
+        // Too few tickets: the store opens with the server's ticket packs instead.
+        Assert.True(UICamera.Click(pay.m_JoinRoundOneBtn.gameObject));
+        PKBuyTicketWindow store = null;
+        Assert.True(Host.RunUntil(() => (store = Object.FindObjectOfType<PKBuyTicketWindow>()) != null && store.gameObject.activeInHierarchy
+                                        && GameFixture.Answered("GET_PK_PRODUCT_LIST", 0), 10f), "the ticket store did not open; " + GameFixture.LastLines(10));
+        Assert.Equal(0, GameFixture.CommandCount("PK_JOIN_ROUND"));
+        Host.Step(2);
+        var pack = store.m_ProductUIAry[0];
+        Assert.Equal(BuyCtrl.s_PKTicketProductList[0].m_dTotalPKTicket.ToString(), pack.m_TicketCntLabel.text);
+
+        // The pack bought and paid: the store closes and the lobby counts its tickets.
+        GameFixture.PaidPurchase(server, BuyCtrl.s_PKTicketProductList[0].m_sPayID, pack.transform.Find("BuyButton").gameObject);
+        Assert.True(Host.RunUntil(() => !store.gameObject.activeInHierarchy, 10f), "the store stayed open");
+        Assert.Equal(pack.m_TicketCntLabel.text, BattleTourLobby.Instance.m_BattleTourPKTicketInfoCtrl.m_PKTicketNumLebel.text);
+        GameFixture.NoExceptionLogged();
     }
 }

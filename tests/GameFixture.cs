@@ -232,6 +232,12 @@ public static class GameFixture
         Assert.True(server.MarkOrderPaid(server.OrderIds.Last()));
     }
 
+    /// <summary>Fails when the game logged an exception since the last boot began.</summary>
+    public static void NoExceptionLogged()
+    {
+        lock (Log) Assert.DoesNotContain(Log, l => l.Key == LogType.Exception);
+    }
+
     /// <summary>The last lines of the game's log, for failure messages.</summary>
     public static string LastLines(int count)
     {

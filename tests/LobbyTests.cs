@@ -168,6 +168,41 @@ public class LobbyTests
         Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
     }
 
+    [Fact]
+    public void Four_special_bonuses_and_the_wait_for_the_fifth_star_open_the_daily_game_whose_spin_pays_its_prize()
+    {
+        var server = GameFixture.Boot();
+        string me = PlayerData.Instance.m_sAutoID;
+        try
+        {
+            // A bonus a login: each next one is ready after its wait (the server's clock runs on past it).
+            for (int star = 1; star <= 4; star++)
+            {
+                Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn), "no special bonus to collect at star " + star);
+                Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f), "the bonus was not collected");
+                Assert.Equal(star, PlayerData.Instance.m_iSpBonusState);
+                server.SetClockInHour(star * 4 * 3600);
+                GameFixture.BootToLobby(Host.DeviceId, true);
+                Host.Step(2);
+            }
+            // The fifth star is there: the super bonus replaces the bonus button and opens the daily game.
+            Assert.False(LobbyHost.Instance.SpecialBonusBtnOn.activeInHierarchy);
+            Assert.True(Host.RunUntil(() => UICamera.Click(LobbyHost.Instance.SuperBounsAnimate), 5f), "no super bonus");
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "DailyGame" && GameFixture.Answered("ENTER_SP_GAME", 0), 20f), "the daily game did not open");
+            var game = Object.FindObjectOfType<DailyGame>();
+            double before = server.BalanceOf(me).Value;
+            Host.Step(2);
+            Assert.True(UICamera.Click(game.SpinButtonSet.transform.Find("SpinButton").gameObject));
+            Assert.True(Host.RunUntil(() => game.ResultShow.activeInHierarchy, 60f), "no result");
+            Assert.Contains((server.BalanceOf(me).Value - before).ToString("N0"), game.TitleWinAmount.text);
+            Assert.True(UICamera.Click(game.ResultShow.transform.Find("SuperBonusEnd_window/CollectButton").gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.InLobby() && PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 30f), "not back in the lobby with the prize");
+            Assert.Equal(0, PlayerData.Instance.m_iSpBonusState);   // the next round of stars begins
+            GameFixture.NoExceptionLogged();
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
     // ------------------------------------------------------------------ L18 daily bonus
 
     [Fact]
@@ -213,6 +248,32 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_spin_the_gems_do_not_cover_is_refused_with_a_message_whose_OK_goes_back_to_the_lobby()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
+        var wheel = LuckyWheelNewMain.Instance;
+        for (int i = 0; i < LuckyWheelNewMain.m_sBet.Length; i++) UICamera.Click(wheel.transform.Find("BetUpBtn").gameObject);   // the highest bet
+        // Spins at the highest bet until the server refuses one.
+        for (int spins = 0; GameFixture.Commands().All(c => c.Name != "SPIN_LUCKY_WHEEL" || c.Status == 0); spins++)
+        {
+            Assert.True(spins < 20, "the gems never ran out");
+            int answered = GameFixture.CommandCount("SPIN_LUCKY_WHEEL");
+            Assert.True(UICamera.Click(wheel.m_SpinBtn.gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.CommandCount("SPIN_LUCKY_WHEEL") > answered
+                && (SystemMessageControl.IsMsgShow || wheel.m_Disks.Any(d => d.m_light.activeSelf)), 15f), "the spin did not end");
+        }
+        int status = GameFixture.Commands().Last(c => c.Name == "SPIN_LUCKY_WHEEL").Status;
+        var message = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
+        Assert.EndsWith("(" + status + ")", message.m_ContentText.text);
+        GameFixture.NoExceptionLogged();
+        Assert.True(UICamera.Click(message.m_OKButton));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "the message did not go back to the lobby");
+        Assert.True(Host.RunUntil(GameFixture.InLobby, 30f), "the lobby did not load");
+    }
+
+    [Fact]
     public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
     {
         GameFixture.Boot();
@@ -250,6 +311,9 @@ public class LobbyTests
         Assert.Equal(level.ToString(), message.m_oldLvLabel.text);
         Assert.Equal(PlayerData.Instance.m_iLvNum.ToString(), message.m_newLvLabel.text);
         Assert.True(PlayerData.Instance.m_iLvNum > level);
+        // Its boxes show what the level brings: award, max bet, special bonus and VP.
+        foreach (var box in new[] { message.m_AwardContent, message.m_MaxBetContent, message.m_SpecialBonusContent, message.m_VPGainedContent })
+            Assert.NotEqual(string.Empty, box.m_KeepLabel.GetComponent<UILabel>().text);
 
         Assert.True(UICamera.Click(message.transform.Find("CloseBtn").gameObject));
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelUpMsg>() == null, 5f), "the message stayed open");
@@ -440,6 +504,16 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
+    [Fact]
+    public void An_honor_list_that_comes_after_the_lobby_was_left_is_dropped()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
+        Assert.True(Host.RunUntil(() => !GameFixture.InLobby() && GameFixture.Answered("GET_HONOR_LIST", 0), 20f));
+        Host.Step(2);
+        lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log, l => l.Value.Contains("HonorRollBar"));
+    }
+
     // ------------------------------------------------------------------ L22 missions and period rewards
 
     [Fact]
@@ -450,11 +524,14 @@ public class LobbyTests
         OpenStoreTab(2);     // the store's pass tab
         ProductWeeklyPassItem card = null;
         Assert.True(Host.RunUntil(() => (card = Object.FindObjectsOfType<ProductWeeklyPassItem>().FirstOrDefault(r => r.ListID >= 0)) != null, 10f), "no week card");
+        string perDay = card.transform.Find("m_AmountPerDayOnSale").GetComponent<UILabel>().text;   // the coins a day the card shows
         GameFixture.PaidPurchase(server, "spec4.99", card.transform.Find("BuyButton").gameObject);
         Assert.True(Host.RunUntil(() => GameFixture.Answered("COMMIT_PURCHASE", 0), 10f), "the week card was not committed");
+        double bought = server.BalanceOf(me).Value;
 
         // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
         GameFixture.BootToLobby(Host.DeviceId, true);
+        Assert.Equal(perDay, (server.BalanceOf(me).Value - bought).ToString("N0"));
         MsgButtonHandler board = null;
         Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
         Assert.True(GameFixture.Answered("GET_PERIOD_REWARD", 0));
@@ -584,6 +661,31 @@ public class LobbyTests
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
                 && Object.FindObjectOfType<TourEnterButtonHandler>() != null, 30f), "not back in the tournament lobby");
             Assert.Equal(balance - 10000 + new[] { 100000, 50000, 20000 }[rank - 1], server.BalanceOf(me));
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
+    public void An_entry_the_coins_do_not_cover_is_refused_with_its_message_once_and_the_player_stays_in_the_tournament_lobby()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);
+        try
+        {
+            Assert.True(server.SetBalance(PlayerData.Instance.m_sAutoID, 100));   // short of the entry fee
+            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
+            TourEnterButtonHandler offer = null;
+            Assert.True(Host.RunUntil(() => (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("TOURNAMENT_ENTER_GAME", 406), 10f), "the entry was not refused");
+            Host.Run(2f);
+            var shown = Object.FindObjectsOfType<MsgButtonHandler>().Where(b => b.m_ContentText.text == MultLang.GetText(Txt.TOURNAMENT_ERROR_COIN_OR_GEM_NOT_ENOUGH)).ToArray();
+            Assert.Single(shown);
+            Assert.Equal(GameConfig.Instance.TournamentLobbyName, SceneManager.GetActiveScene().name);
+            Assert.Null(Object.FindObjectOfType<TourGameFinishedWin>());
+            Assert.False(GameData.Instance.IsTournament);
+            Assert.True(UICamera.Click(shown[0].m_OKButton));
+            Assert.True(Host.RunUntil(() => !SystemMessageControl.IsMsgShow, 5f), "the message stayed open");
         }
         finally { server.SetClockInHour(-1); }
     }

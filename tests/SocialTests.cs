@@ -1,5 +1,5 @@
 // The lobby's store and social jobs: L2 banners, L3 jackpots, L4 store, L7 carrier billing, L8 gifts, L9 friends and
-// invites, L10 chat, L11 coupons; then the rules they rest on. Each starts from the lobby on the server stand-in, as
+// invites, L10 chat, L11 coupons and link rewards; then the rules they rest on. Each starts from the lobby on the server stand-in, as
 // the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only these tests'
 // own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
 using System.Linq;
@@ -165,6 +165,34 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 10f), "the balance shown is not the server's");
     }
 
+    [Fact]
+    public void A_gift_collected_once_the_send_page_listed_the_friends_is_sent_back_and_the_window_closes()
+    {
+        var server = GameFixture.Boot();
+        var other = Befriend(server);
+        Assert.Equal(0, other.Send("SEND_GIFT", new JsonObject { ["friend_id"] = new JsonArray { PlayerData.Instance.m_sAutoID } }));
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("GiftButton").gameObject));
+        LobbyGiftUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>()) != null, 5f), "the gift window did not open");
+
+        // The send page lists the friends; back on the collect page, a collected gift of a friend can be sent back.
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/SendTab").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GiftSendListItem>().Length == 1 && GameFixture.Answered("GET_FRIENDS", 0), 10f), "the send page lists no friend");
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/CollectTab").gameObject));
+        GiftCollectListItem gift = null;
+        Assert.True(Host.RunUntil(() => (gift = UnityEngine.Object.FindObjectsOfType<GiftCollectListItem>().FirstOrDefault(g => g.CanCollect)) != null, 10f), "no gift is listed");
+        Assert.True(UICamera.Click(gift.m_CollectButton.gameObject));
+        Assert.True(Host.RunUntil(() => gift.m_GiftBackButton.gameObject.activeInHierarchy, 10f), "no send-back button");
+        int sends = GameFixture.CommandCount("SEND_GIFT");
+        Assert.True(UICamera.Click(gift.m_GiftBackButton.gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("SEND_GIFT") > sends && !gift.CanSendBack, 10f), "the gift was not sent back");
+        Assert.True(GameFixture.Answered("SEND_GIFT", 0));
+
+        Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>() == null, 5f), "the gift window stayed open");
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+    }
+
     // ------------------------------------------------------------------ L9 friends and invites
 
     [Fact]
@@ -173,7 +201,12 @@ public class SocialTests
         var server = GameFixture.Boot();
         var other = OtherPlayer.Login(server, "social-other-device");
 
-        ShowUIManager.Instance.ShowInviteFriendUI();
+        // The friend window opens on the page it remembers; its invite tab opens the invite page.
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
+        LobbyFriendUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>()) != null, 5f), "the friend window did not open");
+        Host.Step(2);
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/InviteTab").gameObject));
         InviteFriendUI invite = null;
         Assert.True(Host.RunUntil(() => (invite = UnityEngine.Object.FindObjectOfType<InviteFriendUI>()) != null, 5f), "the invite page did not open");
         Host.Step(2);
@@ -183,6 +216,10 @@ public class SocialTests
 
         // The player is told the invitation went out, and the field is cleared for the next.
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow && invite.m_InputIDField.value == string.Empty, 5f), "no word of the invitation");
+        GameFixture.NoExceptionLogged();
+
+        Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>() == null, 5f), "the friend window stayed open");
     }
 
     // ------------------------------------------------------------------ L10 chat
@@ -251,12 +288,43 @@ public class SocialTests
         Assert.Equal(0, other.Send("SHARE_LUCK", new JsonObject { ["coupon_id"] = "share-test" }));
         double before = server.BalanceOf(me).Value;
 
-        LobbyFriendUIMgr.st_initFriendTapGroup = LobbyFriendUIMgr.FriendTapGroup.ActivityUI;
         Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
+        LobbyFriendUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>()) != null, 5f), "the friend window did not open");
+        Host.Step(2);
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/CouponTab").gameObject));
         ActivityListItem coupon = null;
         Assert.True(Host.RunUntil(() => (coupon = UnityEngine.Object.FindObjectsOfType<ActivityListItem>().FirstOrDefault(i => i.gameObject.activeInHierarchy)) != null, 10f), "no coupon is listed");
 
         Assert.True(UICamera.Click(coupon.m_Button.gameObject));
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the coupon was not collected");
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
+    public void A_link_reward_and_a_coupon_the_app_was_opened_with_are_claimed_at_login_the_unknown_coupon_refused()
+    {
+        // The device hands the game a link reward and a coupon that no one shared with this player.
+        Device.AndroidActivity.LinkRewardId = "7";
+        Device.AndroidActivity.Coupon = "1,5000,0,C-unknown";
+        try
+        {
+            var server = GameFixture.Boot();
+            Assert.True(GameFixture.Answered("GET_LINK_REWARD", 0));
+            Assert.True(GameFixture.Commands().Any(c => c.Name == "COLLECT_COUPON" && c.Status != 0));
+
+            // The lobby shows the link's reward first, paid by the server, then the coupon's refusal.
+            MsgButtonHandler reward = null;
+            Assert.True(Host.RunUntil(() => (reward = UnityEngine.Object.FindObjectOfType<MsgButtonHandler>()) != null, 10f), "no link reward is shown");
+            Assert.DoesNotContain(reward.m_TopicText.text, new[] { MultLang.GetText(Txt.LINKREWARD_EXPIRED_TITLE), MultLang.GetText(Txt.LINKREWARD_COLLECTED_TITLE),
+                                                                   MultLang.GetText(Txt.LINKREWARD_NOT_QUALIFIED_TITLE), MultLang.GetText(Txt.Its_too_bad_Coupon) });
+            Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
+            Assert.True(UICamera.Click(reward.m_OKButton));
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<MsgButtonHandler>().Any(b => b != reward
+                && b.m_ContentText.text == MultLang.GetText(Txt.The_share_was_already_collected_Coupon)), 10f), "the coupon's refusal is not shown");
+            // Claimed once: the device no longer holds them.
+            Assert.Equal(string.Empty, Device.AndroidActivity.LinkRewardId + Device.AndroidActivity.Coupon);
+        }
+        finally { Device.AndroidActivity.LinkRewardId = Device.AndroidActivity.Coupon = string.Empty; }
     }
 }
