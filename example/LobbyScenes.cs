@@ -49,10 +49,18 @@ public static class LobbyScenes
             try
             {
                 var game = Root(s, "DailyGame");
-                AddC((GameObject)Get(game, "LightBoxSetBase"), "LightBoxSet");
+                // The prize box template: its backgrounds, hit light and effect, and the labels of its amount and free spins.
+                var box = FillRefs(AddC((GameObject)Get(game, "LightBoxSetBase"), "LightBoxSet"));
+                foreach (var label in new[] { "WinCoins", "MaxWinCoins", "HitCoins", "FreespinTimes" }) AddC((GameObject)Get(box, label), "UILabelPlus");
+                AddC((GameObject)Get(box, "Hit"), "UISprite");
                 // The star effect template: three stars (gold uses three, silver two).
                 var stars = (GameObject)Get(game, "MutiStarEffectBase");
                 for (int i = 0; i < 3; i++) new GameObject("Star" + i).transform.SetParent(stars.transform, false);
+                // The spin button, and the result window (its pop-up tween) whose collect button goes back to the lobby.
+                Button((GameObject)Get(game, "SpinButtonSet"), "SpinButton", game.gameObject, "DoSpinEffect").AddComponent<UIButton>();
+                var end = Child((GameObject)Get(game, "ResultShow"), "SuperBonusEnd_window");
+                end.AddComponent<TweenScale>().enabled = false;
+                Button(end, "CollectButton", game.gameObject, "ShareAndClose");
             }
             catch (Exception e) { Debug.LogError("[LobbyScenes] DailyGame: " + e.Message); }
         };
@@ -229,8 +237,20 @@ public static class LobbyScenes
         };
         // The login pop-up's company-account button (it opens the account panel, LoginMsg).
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
-        // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button.
-        prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go => Button(go, "CloseBtn", go, "CloseButton");
+        // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button; its four boxes (award, max bet, special
+        // bonus, VP gained), each showing its value on its keep label.
+        prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go =>
+        {
+            Button(go, "CloseBtn", go, "CloseButton");
+            foreach (var box in new[] { "m_AwardContent", "m_MaxBetContent", "m_SpecialBonusContent", "m_VPGainedContent" })
+            {
+                var content = AddC(Child(go, box), "LevelUpBoxContent");
+                var keep = Child(content.gameObject, "KeepLabel");
+                AddC(keep, "UILabel");
+                Set(content, "m_KeepLabel", keep);
+                Set(go.GetComponent("LevelUpMsg"), box, content);
+            }
+        };
         // The contests' award messages (SystemMessageControl's RankMsg rows): the leaders' places, the message's four lines,
         // the prize's icon and amount, and the collect button.
         foreach (var kind in new[] { "DailyContestAwardMsg", "WeeklyContestAwardMsg" })
@@ -328,6 +348,12 @@ public static class LobbyScenes
         var press = (UIButtonMessage)AddC(bonus, "UIButtonMessage");
         press.target = host.gameObject;
         press.functionName = "PushSpecialBonusBtn";
+        // Its super bonus, shown once the fifth star is there: a tap opens the daily game.
+        var super = (GameObject)Get(host, "SuperBounsAnimate");
+        AddC(super, "UnityEngine.BoxCollider");
+        press = (UIButtonMessage)AddC(super, "UIButtonMessage");
+        press.target = host.gameObject;
+        press.functionName = "PushSuperBonusBtn";
         Button(host.gameObject, "BattleButton", host.gameObject, "ToBattleTournament");
         // The rank contests' icon, hidden until the server opens a contest page.
         var contestIcon = (GameObject)Get(Root(scene, "ContestEntrance"), "m_ContestIcon");
@@ -350,6 +376,10 @@ public static class LobbyScenes
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
         // The credit tournament's button (it opens the tournament lobby).
         Button(host.gameObject, "TournamentButton", host.gameObject, "EnterTournamentLobby");
+        // The table games' button: it opens the table-game lobby (the fish game's way in).
+        var tableGames = Child(host.gameObject, "TableGameButton");
+        AddC(tableGames, "UnityEngine.BoxCollider");
+        EventDelegate.Add(tableGames.AddComponent<UIButton>().onClick, GameManager.Instance.LoadPassSceneToTableGameLobby);
         // The VIP lobby's door, in the normal lobby.
         if (scene.name == "Lobby") Button(host.gameObject, "VIPLobbyButton", host.gameObject, "EnterVIPLobby");
 
