@@ -54,8 +54,9 @@ namespace Ark
 			m_bIsWebSocket = isWebSocket;
 			m_pVersion = iProtocalVersion;
 
-			// Only the raw socket gets an event queue. Raw-socket callbacks are handed to the
-			// mainProcess coroutine through it, while websocket callbacks are handled directly.
+			// Only the raw socket gets an event queue. Raw-socket callbacks, on the socket's own
+			// thread, are handed to the mainProcess coroutine through it (every use holds its lock),
+			// while websocket callbacks are handled directly.
 			if (!m_bIsWebSocket) {
 				m_eventQueue = new Queue<SocketEvent> ();
 			}
@@ -575,13 +576,13 @@ namespace Ark
 			while (m_socketClient != null && m_socketClient.isConnected) {
 				int queueCount = 0;
 				try{
-					queueCount = m_eventQueue.Count;
+					lock (m_eventQueue) queueCount = m_eventQueue.Count;
 				}catch(Exception){
 				}
 				while (queueCount > 0) {
 					SocketEvent eventItem = null;
 					try{
-						eventItem = m_eventQueue.Dequeue ();
+						lock (m_eventQueue) eventItem = m_eventQueue.Dequeue ();
 					}catch(Exception){
 					}
 					if (eventItem != null) {
@@ -695,7 +696,7 @@ namespace Ark
 					}
 					yield return null;
 					try{
-						queueCount = m_eventQueue.Count;
+						lock (m_eventQueue) queueCount = m_eventQueue.Count;
 					}catch(Exception){
 					}
 				}
@@ -704,7 +705,7 @@ namespace Ark
 			// Reached once the socket is gone. A connect timeout is reported through onOpen(null),
 			// any other end through onClose. Each callback is cleared before it is invoked so it
 			// fires at most once.
-			m_eventQueue.Clear ();
+			lock (m_eventQueue) m_eventQueue.Clear ();
 			try{
 				if (m_bConnectTimeout) {
 					CallBackSocketEvent cbOnOpen = m_cbOnOpen;
@@ -756,7 +757,7 @@ namespace Ark
 					closeSocket ();
 				}
 			} else {
-				m_eventQueue.Enqueue (new SocketEvent (SocketEventType.open));
+				lock (m_eventQueue) m_eventQueue.Enqueue (new SocketEvent (SocketEventType.open));
 			}
 		}
 
@@ -770,7 +771,7 @@ namespace Ark
 						cbOnOpen (null);
 					}
 				} else {
-					m_eventQueue.Enqueue (new SocketEvent (SocketEventType.auth));
+					lock (m_eventQueue) m_eventQueue.Enqueue (new SocketEvent (SocketEventType.auth));
 				}
 			} else {
 				if (m_bIsWebSocket) {
@@ -800,7 +801,7 @@ namespace Ark
 						}
 					}
 				} else {
-					m_eventQueue.Enqueue (new SocketEvent (SocketEventType.auth,json.serialized));
+					lock (m_eventQueue) m_eventQueue.Enqueue (new SocketEvent (SocketEventType.auth,json.serialized));
 				}
 			}
 		}
@@ -859,13 +860,13 @@ namespace Ark
 					} else {
 						// The raw-socket path queues every message, including those with no
 						// matching request. mainProcess handles them in arrival order.
-						m_eventQueue.Enqueue( new SocketEvent(SocketEventType.msg,body,req_data,json, costTimeMS) );
+						lock (m_eventQueue) m_eventQueue.Enqueue( new SocketEvent(SocketEventType.msg,body,req_data,json, costTimeMS) );
 					}
 				}catch(Exception e){
 					if (m_bIsWebSocket) {
 						ArkDebug.LogError (body + " \n " + e.Message + " \n " + e.StackTrace);
 					} else {
-						m_eventQueue.Enqueue( new SocketEvent(SocketEventType.error,e.Message + " \n " + e.StackTrace));
+						lock (m_eventQueue) m_eventQueue.Enqueue( new SocketEvent(SocketEventType.error,e.Message + " \n " + e.StackTrace));
 					}
 				}
 			}
@@ -890,7 +891,7 @@ namespace Ark
 					ArkDebug.LogError (e.ToString ());
 				}
 			} else {
-				m_eventQueue.Enqueue( new SocketEvent(SocketEventType.close));
+				lock (m_eventQueue) m_eventQueue.Enqueue( new SocketEvent(SocketEventType.close));
 			}
 		}
 
