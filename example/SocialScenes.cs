@@ -3,9 +3,9 @@
 // window under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and
 // their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
 // (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect
-// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button), the friend window
-// ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and coupon pages; the invite button calls
-// OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
+// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button, its
+// send page, tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and
+// coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
 // carrier top-up window (BuyCoinUIAllStore); the VIP window (the top bar's gem window: VIPWindow on its VIP status page,
 // VIPStatus), the purchase result and VIP-up messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel (RotaryMainCtrl).
 using System;
@@ -40,6 +40,9 @@ public static class SocialScenes
             var mgr = go.GetComponent("LobbyGiftUIMgr");
             Set(mgr, "m_GiftCollectPanelPrefab", Resources.Load("Social/GiftCollectPanel", typeof(GameObject)));
             Set(mgr, "m_GiftSendPanelPrefab", Resources.Load("Social/GiftSendPanel", typeof(GameObject)));
+            // Its collect and send tabs, and its close button.
+            Tabs(go, "CollectTab", "SendTab");
+            Button(go, "CloseButton", go, "DismissGiftUI");
         };
         prefabs.Add("Social/GiftCollectPanel", "GiftCollectUI").Build += go =>
         {
@@ -57,6 +60,7 @@ public static class SocialScenes
             Child(back, "Background").AddComponent<UISlicedSprite>();
             Child(back, "Label").AddComponent<UILabel>();
             Set(go.GetComponent("GiftCollectListItem"), "m_GiftBackButton", back.AddComponent<UIButton>());
+            Set(AddC(back, "UIButtonEventSender"), "ID", 1);   // the row's handler tells its buttons apart by their ids (1: send back)
         };
         prefabs.Add("Social/GiftSendPanel", "GiftSendUI").Build += go =>
             Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
@@ -69,6 +73,9 @@ public static class SocialScenes
             Set(mgr, "friendListPrefab", Resources.Load("Social/FriendListPanel", typeof(GameObject)));
             Set(mgr, "inviteFriendPrefab", Resources.Load("Social/InvitePanel", typeof(GameObject)));
             Set(mgr, "activityPanelPrefab", Resources.Load("Social/ActivityPanel", typeof(GameObject)));
+            // Its tabs (LobbyFriendUIMgr.FriendTapGroup's order), and its close button.
+            Set(mgr, "TabGroup", Tabs(go, "FriendListTab", "InviteTab", "CouponTab", "DecorateTab"));
+            Button(go, "CloseButton", go, "DismissFriendUI");
         };
         prefabs.Add("Social/FriendListPanel", "FacebookFriendListUI");
         prefabs.Add("Social/InvitePanel", "InviteFriendUI").Build += go =>
@@ -78,10 +85,19 @@ public static class SocialScenes
             var message = invite.AddComponent<UIButtonMessage>();
             message.target = go;
             message.functionName = "OnInviteClick";
+            // The invite-code reward button and its parts, that the page shows, unlocks and marks new by the player's state.
+            var reward = Child(Child(go, "SubPanel1"), "Btn_InviteReward");
+            foreach (var part in new[] { "Blocker Panel", "Btn_new", "ADDLabel", "UnlockLabel" }) Child(reward, part);
         };
         prefabs.Add("Social/ActivityPanel", "ActivityListUI").Build += go =>
             Set(go.GetComponent("ActivityListUI"), "m_ListItemPrefab", Resources.Load("Social/ActivityRow", typeof(GameObject)));
-        prefabs.Add("Social/ActivityRow", "ActivityListItem");
+        // A row's sharer line: its label (UILabelPlus), which the row measures to place the amount after the name.
+        prefabs.Add("Social/ActivityRow", "ActivityListItem").Build = go =>
+        {
+            var provider = Child(go, "ProviderMessage");
+            Set(AddC(provider, "UIMultiFont"), "label", AddC(provider, "UILabelPlus"));
+            Set(go.GetComponent("ActivityListItem"), "m_ProviderMessage", provider.GetComponent("UIMultiFont"));
+        };
 
         // The VIP window (the top bar's gem window) and its VIP status page.
         prefabs.Add("Social/VIPWindow", "VIPWindow");
@@ -256,6 +272,16 @@ public static class SocialScenes
         var starter = Root(scene, "SocialUIStarter").gameObject;
         foreach (var (name, function) in new[] { ("GiftButton", "StartGiftUI"), ("FriendButton", "StartFriendUI"), ("LuckyWheelButton", "startLuckyWheel") })
             Button(starter, name, starter, function);
+    }
+
+    /// <summary>A window's tab group: a tab button per name that selects its tab, which the group tells the window
+    /// (OnTabSelect with the tab's index).</summary>
+    static UIRadioTabGroup Tabs(GameObject window, params string[] names)
+    {
+        var group = Child(window, "TabGroup").AddComponent<UIRadioTabGroup>();
+        group.m_Receiver = window;
+        group.m_TabButtons = Array.ConvertAll(names, name => Button(group.gameObject, name, group.gameObject, "OnSelectButton"));
+        return group;
     }
 
     /// <summary>An instance of a prefab row, under that parent.</summary>
