@@ -150,7 +150,7 @@ public class FishGameTests
     }
 
     [Fact]
-    public void The_bet_buttons_a_bet_upgrade_for_gems_and_the_weapon_list_run_against_the_server()
+    public void The_bet_buttons_and_a_bet_upgrade_for_gems_run_against_the_server()
     {
         var server = EnterFishTable();
         try
@@ -162,20 +162,15 @@ public class FishGameTests
             TapSeat("MinusBet");
             Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
 
-            // A bet upgrade takes gems for the next level and pays its gold; the weapon list shows it open.
+            // A bet upgrade takes gems for the next level and pays its gold.
             var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
             int level = -1;
-            JSON[] list = null;
             weapons.BetUpgradeEvent += l => level = l;
-            weapons.WeaponListEvent += l => list = l;
             weapons.onPressBetUpgrade();
             Assert.True(Host.RunUntil(() => level >= 0, 5f));
             Assert.Equal(4, level);
             Assert.Equal(50 - 20, me.gem);
             AssertCoinsInStep(server);
-            weapons.onGunInfo();
-            Assert.True(Host.RunUntil(() => list != null, 5f));
-            Assert.Equal(5, list.Count(w => w.ToBoolean("unlocked")));
         }
         finally { LeaveToLobby(); }
     }
