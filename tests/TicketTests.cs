@@ -243,6 +243,17 @@ public class TicketTests
         Assert.True(((IDictionary)end["item"]).Contains("ticket"), "no round ended on a ticket square");
     }
 
+    /// <summary>Plays rounds until one wins (a round that won nothing: another bet).</summary>
+    static void PlayGodRoundsUntilAWin(GameServer.Server server, Ticket_GOW_GameCore gow)
+    {
+        PlayGodRound(server, gow);
+        while (gow.m_dTotalWin == 0)
+        {
+            Host.Run(0.5f);
+            PlayGodRound(server, gow);
+        }
+    }
+
     /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
     static NetworkConnt.GodGameArgs PlayGodRound(GameServer.Server server, Ticket_GOW_GameCore gow)
     {
@@ -311,12 +322,7 @@ public class TicketTests
     {
         var server = GameFixture.Boot();
         var gow = EnterGod();
-        PlayGodRound(server, gow);
-        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
-        {
-            Host.Run(0.5f);
-            PlayGodRound(server, gow);
-        }
+        PlayGodRoundsUntilAWin(server, gow);
         Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
         var shown = TicketGameManager.Instance.m_TicketLabel;
 
@@ -334,12 +340,7 @@ public class TicketTests
     {
         var server = GameFixture.Boot();
         var gow = EnterGod();
-        PlayGodRound(server, gow);
-        while (gow.m_dTotalWin == 0)        // a round that won nothing: another bet
-        {
-            Host.Run(0.5f);
-            PlayGodRound(server, gow);
-        }
+        PlayGodRoundsUntilAWin(server, gow);
         Assert.True(Host.RunUntil(() => gow._DoubleUpButton.activeSelf, 5f));
 
         IDictionary enter = Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(gow._DoubleUpButton)));
