@@ -115,7 +115,6 @@ namespace GameServer.Contest
                 p.RaceLevels.TryAdd(sn, ContestLevel(p));
                 p.RaceScores[sn] = p.RaceScores.GetValueOrDefault(sn) + win;
                 p.RaceBets[sn] = p.RaceBets.GetValueOrDefault(sn) + totalBet;
-                p.RaceGames[sn] = p.RaceGames.GetValueOrDefault(sn) + 1;
             }
         }
 

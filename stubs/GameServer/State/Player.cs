@@ -115,7 +115,6 @@ namespace GameServer
         public Dictionary<string, int> ContestGames = new Dictionary<string, int>();
         public Dictionary<string, (int, double)> LastRankSeen = new Dictionary<string, (int, double)>();
         public Dictionary<string, double> RaceScores = new Dictionary<string, double>();     // by race sn
-        public Dictionary<string, int> RaceGames = new Dictionary<string, int>();
         public Dictionary<string, double> RaceBets = new Dictionary<string, double>();       // by race sn: the bets its pool takes a share of
         public Dictionary<string, int> RaceLevels = new Dictionary<string, int>();          // by race sn: the contest level raced at
         public HashSet<string> RacePaid = new HashSet<string>();
