@@ -564,7 +564,8 @@ public class LobbyTests
 
             Assert.True(UICamera.Click(info.m_Buttons[1]));
             GameIconControl icon = null;
-            Assert.True(Host.RunUntil(() => (icon = notice.GetComponentsInChildren<GameIconControl>().FirstOrDefault(i => i.CanPlay)) != null, 5f), "the race's machines are not shown");
+            // (a tap on the machine last played only closes the board, as from inside that machine: another is taken)
+            Assert.True(Host.RunUntil(() => (icon = notice.GetComponentsInChildren<GameIconControl>().FirstOrDefault(i => i.CanPlay && i.debugGameID - 1 != GameData.Instance.sceneData.MachineNO)) != null, 5f), "the race's machines are not shown");
             string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
             Assert.True(UICamera.Click(icon.gameObject));
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
