@@ -35,13 +35,8 @@ public class SlotTests
     /// <summary>Taps SPIN and steps until the round is over; the SPIN reply the server sent.</summary>
     internal static IDictionary Spin(IMainGameHost host)
     {
-        IDictionary reply = null;
-        using (GameFixture.ListenToSpinReplies(r => reply = r))
-        {
-            Assert.True(UICamera.Click(Button("SPIN")));
-            Assert.True(Host.RunUntil(() => reply != null, 20f), "no SPIN reply");
-            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the round did not end");
-        }
+        IDictionary reply = TapSpin();
+        Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the round did not end");
         return reply;
     }
 
