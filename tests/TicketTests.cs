@@ -29,11 +29,6 @@ public class TicketTests
         throw new InvalidOperationException(target.GetType().Name + " has no field " + name);
     }
 
-    static int Count(GameServer.Server server, string command)
-    {
-        return server.Commands.Count(c => c.Name == command && c.Status == 0);
-    }
-
     /// <summary>Listens to one NetworkConnt event while the action runs; gives the reply's data.</summary>
     static IDictionary Reply(string eventName, Action action, float seconds = 15f)
     {
@@ -170,15 +165,15 @@ public class TicketTests
     [Fact]
     public void JackBean_WithoutTheTicketsForTheBetTheReadyButtonStartsNothing()
     {
-        var server = GameFixture.Boot();
+        GameFixture.Boot();
         var jb = EnterJackBean();
         PlayerData.Instance.m_iTicketBalance = Field<int>(jb, "_iServerBetValue") - 1;
-        int starts = Count(server, "START_TICKET_JACK_BEAN");
+        int starts = GameFixture.CommandCount("START_TICKET_JACK_BEAN");
 
         Assert.True(UICamera.Click(jb._ObjReadyButton));
         Host.Run(2f);
 
-        Assert.Equal(starts, Count(server, "START_TICKET_JACK_BEAN"));
+        Assert.Equal(starts, GameFixture.CommandCount("START_TICKET_JACK_BEAN"));
         Assert.True(jb._ObjReadyButton.GetComponent<Collider>().enabled);
     }
 
@@ -244,22 +239,22 @@ public class TicketTests
     }
 
     /// <summary>Plays rounds until one wins (a round that won nothing: another bet).</summary>
-    static void PlayGodRoundsUntilAWin(GameServer.Server server, Ticket_GOW_GameCore gow)
+    static void PlayGodRoundsUntilAWin(Ticket_GOW_GameCore gow)
     {
-        PlayGodRound(server, gow);
+        PlayGodRound(gow);
         while (gow.m_dTotalWin == 0)
         {
             Host.Run(0.5f);
-            PlayGodRound(server, gow);
+            PlayGodRound(gow);
         }
     }
 
     /// <summary>Pays a bet and opens the boxes in turn until the round ends, each showing what the server opened; gives the last answer.</summary>
-    static NetworkConnt.GodGameArgs PlayGodRound(GameServer.Server server, Ticket_GOW_GameCore gow)
+    static NetworkConnt.GodGameArgs PlayGodRound(Ticket_GOW_GameCore gow)
     {
-        int tickets = PlayerData.Instance.m_iTicketBalance, starts = Count(server, "START_TICKET_GOD");
+        int tickets = PlayerData.Instance.m_iTicketBalance, starts = GameFixture.CommandCount("START_TICKET_GOD");
         Assert.True(UICamera.Click(GameObject.Find("GOW_OnStart")));
-        Assert.True(Host.RunUntil(() => Count(server, "START_TICKET_GOD") > starts, 10f));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("START_TICKET_GOD") > starts, 10f));
         Assert.True(gow.m_bIsPlaying);
         Assert.Equal(tickets - gow.m_BetValues[gow.m_iBetIndex], PlayerData.Instance.m_iTicketBalance);
 
@@ -311,18 +306,18 @@ public class TicketTests
     [Fact]
     public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndAWinEndsWithTheCollectChoice()
     {
-        var server = GameFixture.Boot();
+        GameFixture.Boot();
         var gow = EnterGod();
-        PlayGodRound(server, gow);
+        PlayGodRound(gow);
         Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
     }
 
     [Fact]
     public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
     {
-        var server = GameFixture.Boot();
+        GameFixture.Boot();
         var gow = EnterGod();
-        PlayGodRoundsUntilAWin(server, gow);
+        PlayGodRoundsUntilAWin(gow);
         Assert.True(Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
         var shown = TicketGameManager.Instance.m_TicketLabel;
 
@@ -338,9 +333,9 @@ public class TicketTests
     [Fact]
     public void DoubleUp_AWinTakenToTheDoubleUpShowsTheServersCardAndTheTakenWinIsPaidInTickets()
     {
-        var server = GameFixture.Boot();
+        GameFixture.Boot();
         var gow = EnterGod();
-        PlayGodRoundsUntilAWin(server, gow);
+        PlayGodRoundsUntilAWin(gow);
         Assert.True(Host.RunUntil(() => gow._DoubleUpButton.activeSelf, 5f));
 
         IDictionary enter = Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(gow._DoubleUpButton)));
