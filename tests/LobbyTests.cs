@@ -226,13 +226,19 @@ public class LobbyTests
 
     // ------------------------------------------------------------------ L19 lucky wheel
 
+    /// <summary>The lobby's lucky wheel button opens the wheel once the server has let the player in; the wheel.</summary>
+    static LuckyWheelNewMain OpenLuckyWheel()
+    {
+        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
+        return LuckyWheelNewMain.Instance;
+    }
+
     [Fact]
     public void The_lucky_wheel_spins_to_the_servers_slice_and_pays_its_prize()
     {
         var server = GameFixture.Boot();
-        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
-        var wheel = LuckyWheelNewMain.Instance;
+        var wheel = OpenLuckyWheel();
         int gems = PlayerData.Instance.m_iTicketBalance;
         int bet = LuckyWheelNewMain.m_sBet[wheel.SelectBet];
 
@@ -251,9 +257,7 @@ public class LobbyTests
     public void A_spin_the_gems_do_not_cover_is_refused_with_a_message_whose_OK_goes_back_to_the_lobby()
     {
         GameFixture.Boot();
-        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f), "the wheel did not enter");
-        var wheel = LuckyWheelNewMain.Instance;
+        var wheel = OpenLuckyWheel();
         for (int i = 0; i < LuckyWheelNewMain.m_sBet.Length; i++) UICamera.Click(wheel.transform.Find("BetUpBtn").gameObject);   // the highest bet
         // Spins at the highest bet until the server refuses one.
         for (int spins = 0; GameFixture.Commands().All(c => c.Name != "SPIN_LUCKY_WHEEL" || c.Status == 0); spins++)
@@ -277,9 +281,7 @@ public class LobbyTests
     public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
     {
         GameFixture.Boot();
-        Assert.True(UICamera.Click(Object.FindObjectOfType<SocialUIStarter>().transform.Find("LuckyWheelButton").gameObject));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("ENTER_LUCKY_WHEEL", 0) && LuckyWheelNewMain.Instance.gameObject.activeInHierarchy, 10f));
-        var wheel = LuckyWheelNewMain.Instance;
+        var wheel = OpenLuckyWheel();
         wheel.SelectBet = 0;
         wheel.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[0]);
         int[] low = wheel.m_Disks.Select(d => d.awardPrice).ToArray();
