@@ -1,5 +1,6 @@
 // L15 PK battle tournament past its lobby: a room joined by taps (the ticket payment's round one), the battle's game, its
-// result and the battle history's state; the ticket store a room opens for a player without tickets. Each starts from the lobby on the server stand-in, as the program gets there.
+// result and the battle history's state; the ticket store a room opens for a player without tickets. Each starts from
+// the lobby on the server stand-in, as the program gets there.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -12,12 +13,9 @@ public class BattleTests
 {
     const int PkSpins = 20;   // the spins each side plays in a battle
 
-    [Fact]
-    public void A_room_joined_by_taps_plays_its_battle_against_the_house_and_the_history_shows_its_result()
+    /// <summary>The lobby's battle button opens the PK lobby with the server's rooms; the first room's Join opens its ticket payment.</summary>
+    static BattleTourMsgTicketPay JoinTheFirstRoom()
     {
-        var server = GameFixture.Boot();
-        Assert.True(server.GivePkTickets(PlayerData.Instance.m_sAutoID, 5));
-        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));   // no drawn free spins or bonus in the battle's twenty
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
         var rooms = (BattleTourRoomsCtrl)null;
         Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf
@@ -25,6 +23,16 @@ public class BattleTests
         Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
         BattleTourMsgTicketPay pay = null;
         Assert.True(Host.RunUntil(() => (pay = Object.FindObjectOfType<BattleTourMsgTicketPay>()) != null && pay.gameObject.activeInHierarchy, 5f), GameFixture.LastLines(10));
+        return pay;
+    }
+
+    [Fact]
+    public void A_room_joined_by_taps_plays_its_battle_against_the_house_and_the_history_shows_its_result()
+    {
+        var server = GameFixture.Boot();
+        Assert.True(server.GivePkTickets(PlayerData.Instance.m_sAutoID, 5));
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));   // no drawn free spins or bonus in the battle's twenty
+        var pay = JoinTheFirstRoom();
         Assert.Equal("5", pay.m_PlayerCureentTicketsNum.text);
         Assert.True(UICamera.Click(pay.m_JoinRoundOneBtn.gameObject));
         Assert.True(Host.RunUntil(() => GameFixture.Answered("PK_JOIN_ROUND", 0), 30f), GameFixture.LastLines(15));
@@ -65,12 +73,7 @@ public class BattleTests
     public void A_room_joined_without_tickets_opens_the_ticket_store_whose_paid_pack_gives_its_tickets()
     {
         var server = GameFixture.Boot();
-        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
-        var rooms = (BattleTourRoomsCtrl)null;
-        Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf, 20f), GameFixture.LastLines(10));
-        Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
-        BattleTourMsgTicketPay pay = null;
-        Assert.True(Host.RunUntil(() => (pay = Object.FindObjectOfType<BattleTourMsgTicketPay>()) != null && pay.gameObject.activeInHierarchy, 5f), GameFixture.LastLines(10));
+        var pay = JoinTheFirstRoom();
         Assert.Equal("0", pay.m_PlayerCureentTicketsNum.text);
 
         // Too few tickets: the store opens with the server's ticket packs instead.
