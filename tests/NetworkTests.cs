@@ -305,11 +305,18 @@ public class NetworkTests
     public void The_table_game_lobby_loads_through_the_loading_scene_and_lists_the_servers_table_games_by_name()
     {
         GameFixture.Boot();
-        GameManager.Instance.LoadPassSceneToTableGameLobby();     // as the fish game's exit does
-
-        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null
-            && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        System.Collections.IList served = null;     // the server's table games
+        EventHandler listen = (s, e) => served = ((NetworkConnt.ReceiveDataArgs)e).m_ListData;
+        NetworkConnt.Instance.ReceiveTableGamesInfoEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TableGameButton").gameObject));
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "no loading scene");
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null
+                && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        }
+        finally { NetworkConnt.Instance.ReceiveTableGamesInfoEvent -= listen; }
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
-        Assert.Equal(new[] { "FishHunter_Init" }, TableGameMenu.Instance.m_Items.Select(i => i.name));
+        Assert.Equal(served.Cast<System.Collections.IDictionary>().Select(g => Convert.ToString(g["game_name"])), TableGameMenu.Instance.m_Items.Select(i => i.name));
     }
 }
