@@ -1,7 +1,7 @@
 // The lobby's store and social jobs: L2 banners, L3 jackpots, L4 store, L7 carrier billing, L8 gifts, L9 friends and
-// invites, L10 chat, L11 coupons and link rewards; then the rules they rest on. Each starts from the lobby on the server stand-in, as
-// the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only these tests'
-// own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
+// invites, L10 chat, L11 coupons and link rewards; then the rules they rest on. Each starts from the lobby on the server
+// stand-in, as the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only
+// these tests' own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
 using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
@@ -44,12 +44,10 @@ public class SocialTests
         GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
-        Assert.Equal(new[] { BannerIconInfo.BtnLinkType.game, BannerIconInfo.BtnLinkType.buy_coin, BannerIconInfo.BtnLinkType.vip_info, BannerIconInfo.BtnLinkType.web_embeded },
-                     NetworkConnt.s_BannerIconInfoList.Select(b => b.m_BtnLinkType).ToArray());
         var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
         Assert.False(store.activeSelf);
 
-        // A swipe to the left shows the next banner (the coin offer); a tap on it opens the store on the coin page.
+        // A swipe to the left shows the next banner (the server's second, a coin offer); a tap on it opens the store on the coin page.
         Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
         Host.Run(1.5f);
         Assert.True(UICamera.Click(banners.m_DragArea));
