@@ -88,7 +88,6 @@ public class FishGameTests
     public void The_exit_button_leaves_the_table_through_the_transition_scene_for_the_table_game_lobby()
     {
         EnterFishTable();
-        int logged = GameFixture.Log.Count;
         try
         {
             GameObject.Find("ExitButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
@@ -96,7 +95,7 @@ public class FishGameTests
             Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby");
             Assert.Null(GameLogic_Lobby.Instance);
             Assert.Null(Global.Instance.GameClient());
-            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+            GameFixture.NoExceptionLogged();
         }
         finally
         {
@@ -183,7 +182,6 @@ public class FishGameTests
         {
             var me = GameClient.Instance.getGameSystem().getMainPlayer();
             Assert.True(me.coin < me.bet_value);
-            int logged = GameFixture.Log.Count;
             var window = PopWindow_Global.Instance.MSGPanel;
             Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
             Assert.True(Host.RunUntil(() => window.gameObject.activeSelf, 5f), "no message");
@@ -191,7 +189,7 @@ public class FishGameTests
             InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
             Assert.False(string.IsNullOrEmpty(window.MSGText.text), "the message is blank");
             Assert.Equal(5, server.BalanceOf(PlayerData.Instance.m_sAutoID).Value);
-            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log.Skip(logged), l => l.Key == LogType.Exception);
+            GameFixture.NoExceptionLogged();
         }
         finally { LeaveToLobby(); }
     }
