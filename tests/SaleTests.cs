@@ -48,7 +48,8 @@ public class SaleTests
         BuyShownSale(server, bar.ShownPage.GetComponent<FlashSalePage>(), bar.GetNowFlashSaleInfo.product_content[0]);
     }
 
-    static FlashSalePage FlashSalePageShown()
+    /// <summary>Steps past the lobby's pop-ups until the flash sale page is shown; the page.</summary>
+    internal static FlashSalePage FlashSalePageShown()
     {
         FlashSalePage page = null;
         Assert.True(LobbyTests.PastPopups(() => (page = Object.FindObjectOfType<FlashSalePage>()) != null, 30f), "no flash sale page");
