@@ -79,7 +79,7 @@ public class LobbyTests
         GameFixture.Boot();
         GameIconControl icon = null;   // G03: its content comes from the patch server
         Assert.True(Host.RunUntil(() => (icon = MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(2)) != null && icon.IsAvailable, 10f), "no G03 icon");
-        Assert.True(icon.IsAvailable && !icon.CanPlay && !icon.IsGameExist());
+        Assert.True(!icon.CanPlay && !icon.IsGameExist());
         Assert.True(icon.m_UnlcokDisplay.activeSelf, "the icon does not show its download");
 
         Assert.True(UICamera.Click(icon.gameObject));
