@@ -1,5 +1,6 @@
-// F1, the fish-hunting game: from the lobby into a table on the server stand-in, a shot, a caught fish and its pay;
-// then the steering the sea's fish swim by.
+// F1, the fish-hunting game: from the lobby into a table on the server stand-in, a shot, a caught fish and its pay, and
+// the way out; the bets and fire, jackpots, another player at the table, skills, and the account systems (mail, backpack,
+// lottery, sign-ins, revive); then the steering the sea's fish swim by.
 using System.Collections.Generic;
 using System.Linq;
 using OceanTreasure;

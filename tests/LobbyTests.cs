@@ -1,6 +1,8 @@
 // The lobby and its features: L1 (browse the machines, pick one, load it; the VIP lobby), P3 content download, L3 jackpot
-// winners, L4 store tabs, L12 rank contests, L17 special bonus, L5 sales pop-ups, L6 rotary prize wheel, L13 slots race, L14 credit tournament, L16 honor roll and rank awards, L18 daily bonus, L19 lucky wheel, L20 VIP, L21 level up; then the rules they rest on. Each starts from the lobby on the server stand-in, as the program gets
-// there (boot, login, lobby).
+// winners, L4 store tabs, L5 sales pop-ups, L6 rotary prize wheel, L12 rank contests, L13 slots race, L14 credit
+// tournament, L15 the PK lobby's button, L16 honor roll and rank awards, L17 special bonus and daily game, L18 daily
+// bonus, L19 lucky wheel, L20 VIP, L21 level up, L22 the week card's reward; then the rules they rest on. Each starts
+// from the lobby on the server stand-in, as the program gets there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,5 +1,6 @@
-// The network layer and the boot path (issue 4): boot, login, resume/reconnect, telemetry, system messages,
-// and the rules these rest on, run through the game's own code on the server stand-in.
+// The network layer and the boot path (issue 4): P1 boot and the update check, P2 login, P5 resume/reconnect and the
+// back key, P6 the country flag, P7 the sound switch, P8 telemetry, P9 system messages and the web window, T2 the
+// table-game lobby; and the rules these rest on, run through the game's own code on the server stand-in.
 using System;
 using System.Linq;
 using System.Reflection;

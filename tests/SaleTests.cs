@@ -1,5 +1,6 @@
 // The sales pop-ups' paths the server offers from the player's state (L5): the prize wheel's resale, shown when the wheel
-// is closed unbought, and the special-sale gifts (VIP up, level up, birthday) that the lobby shows on entry.
+// is closed unbought, the special-sale gift that the lobby shows on entry after a VIP level-up, and the flash sale page:
+// its close button, the super deal that shows it again, and the sale's hours and stock.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;

@@ -1,9 +1,9 @@
 // The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
-// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6
-// settings and language, P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts
-// from the lobby on the server stand-in, as the program gets
-// there (boot, login, lobby), and goes on as the program does: a button the scene holds (the lobby's gem party, the
-// center's menu paged to a game and its icon tapped), the loading scene, the scene table's row.
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6 settings and language,
+// P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts from the lobby on the
+// server stand-in, as the program gets there (boot, login, lobby), and goes on as the program does: a button the scene
+// holds (the lobby's gem party, the center's menu paged to a game and its icon tapped), the loading scene, the scene
+// table's row.
 using System;
 using System.Collections;
 using System.IO;
