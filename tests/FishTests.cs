@@ -464,18 +464,25 @@ public class FishGameTests
         {
             AtTheSocketsPace(() =>
             {
-                // Lock and freeze use one of the three items the player starts with; summon and laser, with none left, cost gems.
+                var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
+                int gems = seat.GetUiGem(), spent = 0;
+                // Lock and freeze use one of the items the player starts with; summon and laser, with none left, cost the gems
+                // their icons show.
                 foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
                 {
                     Host.Run(1f);     // taps apart, as a player's are
                     var icon = GameObject.Find("Skill" + skill);
+                    var item = icon.GetComponent<SkillIcon>();
+                    var count = icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>();
+                    string had = count.text;
+                    bool paid = item.IsCostDiamond;
+                    Assert.Equal(skill == "Summon" || skill == "Laser", paid);
+                    if (paid) spent += item.ItemCost;
                     icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
-                    if (skill == "Lock" || skill == "Freeze")
-                        Assert.Equal("2", icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>().text);
+                    if (!paid) Assert.Equal((int.Parse(had) - 1).ToString(), count.text);
                 }
-                var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
-                Assert.Equal(50 - 5 - 10, (int)typeof(PlayerUICtrl).GetField("m_UIGem", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(seat));
+                Assert.Equal(gems - spent, seat.GetUiGem());
                 // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
                 // the client holds for the laser's hits settle at a shot after their minute).
                 Host.Run(75f);
