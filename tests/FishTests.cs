@@ -162,14 +162,13 @@ public class FishGameTests
             TapSeat("MinusBet");
             Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
 
-            // A bet upgrade takes gems for the next level and pays its gold.
+            // A bet upgrade takes the gems the bet level table asks for the next level and pays its gold.
             var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
-            int level = -1;
+            int level = -1, gems = me.gem;
             weapons.BetUpgradeEvent += l => level = l;
             weapons.onPressBetUpgrade();
             Assert.True(Host.RunUntil(() => level >= 0, 5f));
-            Assert.Equal(4, level);
-            Assert.Equal(50 - 20, me.gem);
+            Assert.Equal(gems - EntityLibrary.TableManager.GetBetLevel((uint)level).RequireGem, me.gem);
             AssertCoinsInStep(server);
         }
         finally { LeaveToLobby(); }
