@@ -188,22 +188,6 @@ public class NetworkTests
         Assert.True(GameFixture.InLobby());
     }
 
-    // ------------------------------------------------------------------ P7 audio
-
-    [Fact]
-    public void The_settings_sound_switch_stops_the_lobby_music_and_starts_it_again()
-    {
-        GameFixture.Boot();
-        var music = MainGameAudioManager.Instance.LobbyBgAudio;
-        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
-        var sound = OpenSettings().m_MusicSwitch;
-        Assert.True(UICamera.Click(sound.gameObject));
-        Assert.False(music.isPlaying);
-        Assert.False(MainGameAudioManager.Instance.SoundSwitch);
-        Assert.True(UICamera.Click(sound.gameObject));
-        Assert.True(music.isPlaying);
-    }
-
     // ------------------------------------------------------------------ P6 country flag
 
     [Fact]
@@ -223,6 +207,22 @@ public class NetworkTests
             Device.AndroidActivity.Country = country;
             DeviceInformation.Init();
         }
+    }
+
+    // ------------------------------------------------------------------ P7 audio
+
+    [Fact]
+    public void The_settings_sound_switch_stops_the_lobby_music_and_starts_it_again()
+    {
+        GameFixture.Boot();
+        var music = MainGameAudioManager.Instance.LobbyBgAudio;
+        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
+        var sound = OpenSettings().m_MusicSwitch;
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.False(music.isPlaying);
+        Assert.False(MainGameAudioManager.Instance.SoundSwitch);
+        Assert.True(UICamera.Click(sound.gameObject));
+        Assert.True(music.isPlaying);
     }
 
     // ------------------------------------------------------------------ P8 telemetry and logs
