@@ -249,7 +249,7 @@ public class SocialTests
         window.m_Input.value = "hi back";
         Assert.True(UICamera.Click(window.m_SendButton.gameObject));
         Assert.True(Host.RunUntil(() => Shows(window, "hi back"), 10f), "the reply is not shown");
-        Assert.Contains(GameFixture.Commands(), c => c.Name == "PUSH_MSG" && c.Status == 0);
+        Assert.True(GameFixture.Answered("PUSH_MSG", 0));
     }
 
     [Fact]
