@@ -246,10 +246,12 @@ public class SocialTests
         var window = OpenChat(other.Id);
         Assert.True(Host.RunUntil(() => Shows(window, "hello there"), 10f), "the other player's message is not shown");
 
+        int sent = GameFixture.CommandCount("PUSH_MSG");      // the other player's among them
         window.m_Input.value = "hi back";
         Assert.True(UICamera.Click(window.m_SendButton.gameObject));
         Assert.True(Host.RunUntil(() => Shows(window, "hi back"), 10f), "the reply is not shown");
-        Assert.True(GameFixture.Answered("PUSH_MSG", 0));
+        Assert.True(Host.RunUntil(() => GameFixture.CommandCount("PUSH_MSG") > sent, 10f), "the reply was not sent");
+        Assert.Equal(("PUSH_MSG", 0), GameFixture.Commands().Last(c => c.Name == "PUSH_MSG"));
     }
 
     [Fact]
