@@ -184,7 +184,7 @@ public class SocialTests
         int sends = GameFixture.CommandCount("SEND_GIFT");
         Assert.True(UICamera.Click(gift.m_GiftBackButton.gameObject));
         Assert.True(Host.RunUntil(() => GameFixture.CommandCount("SEND_GIFT") > sends && !gift.CanSendBack, 10f), "the gift was not sent back");
-        Assert.True(GameFixture.Answered("SEND_GIFT", 0));
+        Assert.Equal(("SEND_GIFT", 0), GameFixture.Commands().Last(c => c.Name == "SEND_GIFT"));   // the friend's gift was answered 0 before
 
         Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>() == null, 5f), "the gift window stayed open");
