@@ -615,6 +615,16 @@ public class LobbyTests
 
     // ------------------------------------------------------------------ L14 credit tournament
 
+    /// <summary>The lobby's tournament button opens the tournament lobby with its offer to enter; the offer.</summary>
+    static TourEnterButtonHandler OpenTournamentOffer()
+    {
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
+        TourEnterButtonHandler offer = null;
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
+            && (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+        return offer;
+    }
+
     [Fact]
     public void The_tournament_button_opens_the_tournament_lobby_whose_offer_pays_the_entry_and_plays_the_tournament_machine_on_its_credit()
     {
@@ -624,10 +634,7 @@ public class LobbyTests
         {
             string me = PlayerData.Instance.m_sAutoID;
             double balance = server.BalanceOf(me).Value;
-            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
-            TourEnterButtonHandler offer = null;
-            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
-                && (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            var offer = OpenTournamentOffer();
             Assert.NotEqual(0, offer.GameID);
             Assert.Equal("10,000", offer.m_MoneyLabel.text);   // the server's entry fee
 
@@ -677,9 +684,7 @@ public class LobbyTests
         try
         {
             Assert.True(server.SetBalance(PlayerData.Instance.m_sAutoID, 100));   // short of the entry fee
-            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
-            TourEnterButtonHandler offer = null;
-            Assert.True(Host.RunUntil(() => (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            var offer = OpenTournamentOffer();
             Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
             Assert.True(Host.RunUntil(() => GameFixture.Answered("TOURNAMENT_ENTER_GAME", 406), 10f), "the entry was not refused");
             Host.Run(2f);
@@ -701,9 +706,7 @@ public class LobbyTests
         server.SetClockInHour(10 * 60);
         try
         {
-            Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TournamentButton").gameObject));
-            TourEnterButtonHandler offer = null;
-            Assert.True(Host.RunUntil(() => (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "no tournament offer");
+            var offer = OpenTournamentOffer();
             Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
             Assert.True(Host.RunUntil(() => TourSceneManager.Instance != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f));
             var giveUp = TourSceneManager.Instance.m_LowerPartController.m_ControlButton[7].gameObject;   // the tab allows a give-up
