@@ -193,6 +193,17 @@ public class SocialTests
 
     // ------------------------------------------------------------------ L9 friends and invites
 
+    /// <summary>The lobby's friend button opens the friend window, and the tab is tapped; the window.</summary>
+    static LobbyFriendUIMgr OpenFriendWindowTab(string tab)
+    {
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
+        LobbyFriendUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>()) != null, 5f), "the friend window did not open");
+        Host.Step(2);
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/" + tab).gameObject));
+        return window;
+    }
+
     [Fact]
     public void An_invite_by_player_id_asks_that_player_to_be_a_friend()
     {
@@ -200,11 +211,7 @@ public class SocialTests
         var other = OtherPlayer.Login(server, "social-other-device");
 
         // The friend window opens on the page it remembers; its invite tab opens the invite page.
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
-        LobbyFriendUIMgr window = null;
-        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>()) != null, 5f), "the friend window did not open");
-        Host.Step(2);
-        Assert.True(UICamera.Click(window.transform.Find("TabGroup/InviteTab").gameObject));
+        var window = OpenFriendWindowTab("InviteTab");
         InviteFriendUI invite = null;
         Assert.True(Host.RunUntil(() => (invite = UnityEngine.Object.FindObjectOfType<InviteFriendUI>()) != null, 5f), "the invite page did not open");
         Host.Step(2);
@@ -288,11 +295,7 @@ public class SocialTests
         Assert.Equal(0, other.Send("SHARE_LUCK", new JsonObject { ["coupon_id"] = "share-test" }));
         double before = server.BalanceOf(me).Value;
 
-        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("FriendButton").gameObject));
-        LobbyFriendUIMgr window = null;
-        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>()) != null, 5f), "the friend window did not open");
-        Host.Step(2);
-        Assert.True(UICamera.Click(window.transform.Find("TabGroup/CouponTab").gameObject));
+        OpenFriendWindowTab("CouponTab");
         ActivityListItem coupon = null;
         Assert.True(Host.RunUntil(() => (coupon = UnityEngine.Object.FindObjectsOfType<ActivityListItem>().FirstOrDefault(i => i.gameObject.activeInHierarchy)) != null, 10f), "no coupon is listed");
 
