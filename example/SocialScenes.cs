@@ -41,7 +41,7 @@ public static class SocialScenes
             Set(mgr, "m_GiftCollectPanelPrefab", Resources.Load("Social/GiftCollectPanel", typeof(GameObject)));
             Set(mgr, "m_GiftSendPanelPrefab", Resources.Load("Social/GiftSendPanel", typeof(GameObject)));
             // Its collect and send tabs, and its close button.
-            Tabs(go, "CollectTab", "SendTab");
+            Tabs(Child(go, "TabGroup").AddComponent<UIRadioTabGroup>(), go, "CollectTab", "SendTab");
             Button(go, "CloseButton", go, "DismissGiftUI");
         };
         prefabs.Add("Social/GiftCollectPanel", "GiftCollectUI").Build += go =>
@@ -74,7 +74,8 @@ public static class SocialScenes
             Set(mgr, "inviteFriendPrefab", Resources.Load("Social/InvitePanel", typeof(GameObject)));
             Set(mgr, "activityPanelPrefab", Resources.Load("Social/ActivityPanel", typeof(GameObject)));
             // Its tabs (LobbyFriendUIMgr.FriendTapGroup's order), and its close button.
-            Set(mgr, "TabGroup", Tabs(go, "FriendListTab", "InviteTab", "CouponTab", "DecorateTab"));
+            var tabs = Child(go, "TabGroup").AddComponent<UIRadioTabGroup>();
+            Set(mgr, "TabGroup", Tabs(tabs, go, "FriendListTab", "InviteTab", "CouponTab", "DecorateTab"));
             Button(go, "CloseButton", go, "DismissFriendUI");
         };
         prefabs.Add("Social/FriendListPanel", "FacebookFriendListUI");
@@ -225,17 +226,8 @@ public static class SocialScenes
         Set(vip.GetComponent("VIPWindow"), "m_VIPStatusPanel", status);
         Set(bar, "m_BuyTicketUI", vip);
 
-        // The store's tabs (coins, gems, the pass), each selecting its page (UIButton.onClick → UIRadioTabGroup.OnSelectButton).
-        var tabs = (UIRadioTabGroup)Get(ctrl, "m_TabRoot");
-        var tabButtons = new[] { Child(tabs.gameObject, "CoinTab"), Child(tabs.gameObject, "GemTab"), Child(tabs.gameObject, "PassTab") };
-        for (int i = 0; i < tabButtons.Length; i++)
-        {
-            int tab = i;
-            AddC(tabButtons[i], "UnityEngine.BoxCollider");
-            EventDelegate.Add(tabButtons[i].AddComponent<UIButton>().onClick, () => tabs.OnSelectButton(tab));
-        }
-        Set(tabs, "m_TabButtons", tabButtons);
-        Set(tabs, "m_Receiver", store);
+        // The store's tabs (coins, gems, the pass), each selecting its page.
+        Tabs((UIRadioTabGroup)Get(ctrl, "m_TabRoot"), store, "CoinTab", "GemTab", "PassTab");
     }
 
     /// <summary>The carousel: the banner picture that is copied once per place, and the container that slides (its
@@ -274,11 +266,10 @@ public static class SocialScenes
             Button(starter, name, starter, function);
     }
 
-    /// <summary>A window's tab group: a tab button per name that selects its tab, which the group tells the window
-    /// (OnTabSelect with the tab's index).</summary>
-    static UIRadioTabGroup Tabs(GameObject window, params string[] names)
+    /// <summary>A window's tab group: a tab button per name that selects its tab (UIButtonMessage →
+    /// UIRadioTabGroup.OnSelectButton), which the group tells the window (OnTabSelect with the tab's index).</summary>
+    static UIRadioTabGroup Tabs(UIRadioTabGroup group, GameObject window, params string[] names)
     {
-        var group = Child(window, "TabGroup").AddComponent<UIRadioTabGroup>();
         group.m_Receiver = window;
         group.m_TabButtons = Array.ConvertAll(names, name => Button(group.gameObject, name, group.gameObject, "OnSelectButton"));
         return group;
