@@ -47,7 +47,7 @@ public static class BootScenes
         // each with its OK button
         foreach (var box in new[] { "SystemMsg/TextMsg", "SystemMsg/NewsMsg" })
             prefabs.Add(box, "MsgButtonHandler").Build = go => go.GetComponent<MsgButtonHandler>().m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
-        // its title and its guest, Facebook, Twitter, WeChat and close buttons
+        // its title and its guest, Facebook, Twitter, WeChat, company-account (it opens the account panel, LoginMsg) and close buttons
         prefabs.Add("SystemMsg/GuestOrFacebookMsg", "GuestOrFacebookButtonHandler").Build = go =>
         {
             var box = go.GetComponent<GuestOrFacebookButtonHandler>();
@@ -56,6 +56,7 @@ public static class BootScenes
             box.m_OKButton = SceneParts.Button(go, "FacebookButton", go, "PushOKBtnUIEvent");
             box.m_TwitterButton = SceneParts.Button(go, "TwitterButton", go, "PushTwitterBtnUIEvent").AddComponent<UIButton>();
             box.m_WeChatButton = SceneParts.Button(go, "WeChatButton", go, "PushWeChatBtnUIEvent").AddComponent<UIButton>();
+            SceneParts.Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
             box.m_CloseButton = SceneParts.Button(go, "CloseButton", go, "ClickCloseButton");
         };
         // The back key's question whether to leave the app, and the update question (LOGIN's update_info, a client below

@@ -235,8 +235,6 @@ public static class LobbyScenes
             Button(go, "EnterButton", go, "PushEnterBtnUIEvent");
             Button(go, "CancelButton", go, "PushCancelBtnUIEvent");
         };
-        // The login pop-up's company-account button (it opens the account panel, LoginMsg).
-        prefabs.Add("SystemMsg/GuestOrFacebookMsg", new string[0]).Build += go => Button(go, "IGSIDButton", go, "PushIGSIDBtnUIEvent");
         // The level-up message (SystemMessageControl's LV_UP_Msg), closed by its button; its four boxes (award, max bet, special
         // bonus, VP gained), each showing its value on its keep label.
         prefabs.Add("SystemMsg/LV_UP_Msg", "LevelUpMsg").Build = go =>
