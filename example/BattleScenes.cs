@@ -1,8 +1,9 @@
 // The PK battle lobby (scene "BattleTournament") as its scene file holds it: the rooms' items, each joined by a tap, the
 // battle history's grid and its item prefab (BattleTourMatchStateItem with its result button), and the windows that the
-// window handler loads by name (the ticket payment, with its round-one join button, and the ticket store); BattleTourCtrl, that goes with the
-// player from the PK lobby into a battle's game and back, sits on the network object that outlives every scene. A battle's
-// game adds the prefabs PKWindowHandler (its result windows: won, lost, tie, unfinished) and PKTopBar2017 (the contest bar).
+// window handler loads by name (the ticket payment, with its round-one join button, and the ticket store); BattleTourCtrl,
+// that goes with the player from the PK lobby into a battle's game and back, sits on the network object that outlives
+// every scene. A battle's game adds the prefabs PKWindowHandler (its result windows: won, lost, tie, unfinished) and
+// PKTopBar2017 (the contest bar).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;

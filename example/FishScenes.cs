@@ -2,10 +2,10 @@
 // name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
 // field, the seat panels, the cannons and bullets, awards, the environment, messages, the exit and the main camera), the
-// scene Transition it leaves through, and the
-// prefabs the table loads from the fish game's bundles: one per fish kind (Fish2D with its body, radar and steering,
-// a round collider and a model with its sprite layers and masks), one per room's stage (its scenery handler), the game's sounds
-// (AudioStocker) and one per bullet of the gun table (BulletNormal on a body with a round collider). Art is left blank.
+// scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
+// (Fish2D with its body, radar and steering, a round collider and a model with its sprite layers and masks), one per
+// room's stage (its scenery handler), the game's sounds (AudioStocker) and one per bullet of the gun table (BulletNormal
+// on a body with a round collider). Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;

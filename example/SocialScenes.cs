@@ -3,11 +3,12 @@
 // window under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and
 // their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
 // (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect
-// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button, its
-// send page, tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and
-// coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the
-// carrier top-up window (BuyCoinUIAllStore); the VIP window (the top bar's gem window: VIPWindow on its VIP status page,
-// VIPStatus), the purchase result and VIP-up messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel (RotaryMainCtrl).
+// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button,
+// its send page, tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list,
+// invite and coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel
+// (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the carrier top-up window (BuyCoinUIAllStore); the
+// VIP window (the top bar's gem window: VIPWindow on its VIP status page, VIPStatus), the purchase result and VIP-up
+// messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel (RotaryMainCtrl).
 using System;
 using System.Reflection;
 using UnityEngine;

@@ -5,7 +5,8 @@
 // (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
 // boxes, "HotChilies" the scratch card, "SuperSeven" the triple seven, "Wonderland" the Mario game), each with the ticket
 // games' manager (and the scene's AudioManager where the game plays its sounds through it) and the layer system messages
-// open on, the double-up screen they open, and the table-game lobby with its menu, its audio and the fish game's enter panel (FishHunterOpenUI).
+// open on, the double-up screen they open, and the table-game lobby with its menu, its audio, the fish game's enter panel
+// (FishHunterOpenUI) and a lobby's host and parts.
 // Art is blank: sprites, clips and animations are placeholders.
 using System;
 using System.Reflection;

@@ -32,7 +32,7 @@ namespace UnityEngine
         public WrapMode wrapMode { get; set; }
         public bool legacy { get; set; }
         public void SampleAnimation(GameObject go, float time) { }
-        // The clip's events, sent by name to the playing object's scripts as its time passes (Animation).
+        // The clip's events, sent by name to the playing object's scripts as its time passes (Animation, an Animator's state).
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
         public void AddEvent(AnimationEvent evt) { var l = new System.Collections.Generic.List<AnimationEvent>(events) { evt }; events = l.ToArray(); }
     }
