@@ -16,7 +16,6 @@ namespace UnityEngine.Events
         [NonSerialized] internal readonly List<Delegate> m_listeners = new List<Delegate>();
         internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public void RemoveAllListeners() { m_listeners.Clear(); }
-        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
         protected void Fire(params object[] args)
         {
             foreach (var call in m_PersistentCalls.ToArray())
