@@ -409,7 +409,7 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- ranks
 
-        /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 gifts sent, 4 gifts received.</summary>
+        /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 gifts sent, 4 gifts received, 5 the range's contest points.</summary>
         static double Score(Player p, int sort, int range = 0) => sort switch
         {
             5 => p.ContestPoints.GetValueOrDefault(Contest.ContestBook.RangeSn(range)),
