@@ -68,9 +68,13 @@ public class FeverGameBase : MonoBehaviour
     protected void FeverSendNextLevelOrTour(int iChoose)
     {
         if (GameData.Instance.IsTournament)
+        {
             NetworkConnt.Instance.sendTourFeverGameNextLevel(iChoose, PlayerData.Instance.m_iTicketSerialID);
+        }
         else
+        {
             FeverSendNextLevel(iChoose);
+        }
     }
 
     /// <summary>
@@ -81,7 +85,9 @@ public class FeverGameBase : MonoBehaviour
     {
         NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent -= ReceiveFeverNextLevel;
         if (bListen)
+        {
             NetworkConnt.Instance.ReceiveFeverNextLevelDataEvent += ReceiveFeverNextLevel;
+        }
     }
 
     protected virtual void OnFeverNextLevel(IList feverMap, int iFeverID)
