@@ -366,7 +366,7 @@ public class TourGameManager : MonoSingleton<TourGameManager>
 
     void ShowErrorMsg(int iErrorCode)
     {
-        // Null outside MainGame and BonusGame, in which case no popup is shown.
+        // Null outside MainGame, BonusGame and the tournament lobby, in which case no popup is shown.
         Transform parentTrans = GetMsgTransform();
 
         if (parentTrans == null)
