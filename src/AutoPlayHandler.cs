@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Auto play of the main game. It sits on the SPIN button and takes its clicks (MainGameUIAgent
 /// hands it the button's receiver): a click spins once, or stops a running auto play; held, it
-/// opens the times menu, which starts an auto play of so many spins, spun each time the main game is ready
-/// again, until the times run out, the balance is short or the player stops it.
+/// opens the times menu, which starts an auto play of so many spins, spun each time the main
+/// game is ready again, until the times run out, the balance is short or the player stops it.
 /// </summary>
 public class AutoPlayHandler : MonoBehaviour
 {

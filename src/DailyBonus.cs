@@ -5,8 +5,8 @@ using UnityEngine;
 /// <summary>
 /// The daily login bonus window (the "DailyBonus" prefab that LobbyHost.DailyBonusShow opens): asks
 /// the server for today's bonus (GET_DAILY_BONUS) and shows the day of the streak and the coins paid,
-/// with the new balance. Closing it, or a bonus already taken today, gives the
-/// lobby back (nothing is shown in front any more).
+/// with the new balance. Closing it, or a bonus already taken today, gives the lobby back (nothing
+/// is shown in front any more).
 /// </summary>
 public class DailyBonus : MonoBehaviour
 {

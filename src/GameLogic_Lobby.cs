@@ -144,7 +144,10 @@ public class GameLogic_Lobby : MonoBehaviour
             SceneLoading.instance.Restriction = true;
     }
 
-    /// <summary>Back to the fish lobby (the transition scene is in): the table is left for the casino's table-game lobby, where the fish game is entered.</summary>
+    /// <summary>
+    /// Back to the fish lobby (the transition scene is in): the table is left for the casino's
+    /// table-game lobby, where the fish game is entered.
+    /// </summary>
     public void GotoLobby()
     {
         GotoUnloadScene();

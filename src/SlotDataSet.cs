@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// What the DataSets of G06, G14, G19, G21, G28, G29, G30, G31, G34, G36, G42 and G47 share: when the scene wakes it loads the title's pay lines, pay table,
-/// symbol order and reel strips into the shared scene data, as G01_DataSet does, and for a Ver2
+/// What the DataSets of G06, G14, G19, G21, G28, G29, G30, G31, G34, G36, G42 and G47 share:
+/// when the scene wakes it loads the title's pay lines, pay table, symbol order and reel strips
+/// into the shared scene data, as G01_DataSet does, and for a Ver2
 /// title first sets the reel framework's sizes, as G32_DataSet does. Each title's class holds its
 /// tables under the names the other DataSets use (iBingoSymbol, m_SymbolIndex, AllReelData); its
 /// symbol order lists the regular symbols first, from the one that pays most.
