@@ -54,7 +54,8 @@ public class G47_FeverGame : FeverGameBasePlus
         m_JackpotDisplayCtrl.LockJPUpdate(true);
         m_EggBoard.SetActive(true);
         m_SelectItemList.init();
-        m_SelectItemList.ResetAll();   // the eggs a board before opened take taps again
+        // The eggs a board before opened take taps again.
+        m_SelectItemList.ResetAll();
         IList eggs = dataDic != null ? GetValue(dataDic["fever_map"] as IList, FeverDataKey.EGGS) as IList : null;
         if (eggs != null)
         {
