@@ -190,7 +190,7 @@ public class BonusTests
     {
         EnterBonus(3);
         Pick<BankBonus>(b => b.gameObject, () => GameFixture.CommandCount("ENTER_NEXT_LEVEL") > 0);
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         GameFixture.TapMachineIcon(3);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Game04_AnimalMafia_BG", 60f), "the bonus did not come back");
         double balance = PlayerData.Instance.m_dMoneyNum;

@@ -82,7 +82,7 @@ public class FeverTests
     {
         IMainGameHost left = GameFixture.EnterMachine(machineNO, 4);
         SlotTests.TapSpin();
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         GameFixture.TapMachineIcon(machineNO);
         int steps = 0;
         EventHandler onStep = (s, e) => steps++;

@@ -30,14 +30,13 @@ public static class GameFixture
     /// <summary>A fresh install on a new device, booted until the lobby scene is loaded.</summary>
     public static GameServer.Server Boot()
     {
-        return BootToLobby("test-device-" + (++s_devices), true);
+        return BootToLobby("test-device-" + (++s_devices));
     }
 
     /// <summary>
     /// Boots the device's player (its saved settings kept under its own folder) until the lobby scene is loaded.
-    /// The server stand-in lives for the whole test run (keepServer is accepted for callers that name it).
     /// </summary>
-    public static GameServer.Server BootToLobby(string deviceId, bool keepServer)
+    public static GameServer.Server BootToLobby(string deviceId)
     {
         var server = StartBoot(deviceId);
         if (!Host.RunUntil(InLobby, 60f))
@@ -151,7 +150,7 @@ public static class GameFixture
         {
             Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, Math.Max(game.m_iLimitedLevel, PlayerData.Instance.m_iLvNum)));
             if (PlayerData.Instance.m_iVIPType < game.m_iVipLock) Assert.True(server.RaiseVip(PlayerData.Instance.m_sAutoID, game.m_iVipLock));
-            BootToLobby(Host.DeviceId, true);
+            BootToLobby(Host.DeviceId);
         }
         TapMachineIcon(machineNO);
         IMainGameHost host = WaitForMainGame();

@@ -43,7 +43,7 @@ public class LobbyServerTests
         GameFixture.Boot();                      // the run's first lobby shows the news; later ones the adverts
         GameFixture.Boot();
         Assert.True(GemAdvertShown(), "no gem advert");
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         Assert.False(GemAdvertShown(), "the advert came up again the same day");
     }
 
@@ -58,7 +58,7 @@ public class LobbyServerTests
         GameFixture.TapMachineIcon(0);
         SlotTests.Spin(GameFixture.WaitForMainGame());
         // the place the player's spin won (its win may score points too) is the one the rival then passes
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         var spun = LobbyTests.OpenContest();
         Assert.Equal(gamesLeft - 1, int.Parse(spun.m_RemainingLabel.text));
         int place = int.Parse(spun.m_RaceItem.m_RankNoLabel.text);
@@ -68,7 +68,7 @@ public class LobbyServerTests
         Assert.True(GameFixture.Server.PlainSpins(rival.Id));
         for (int i = 0; i < 50; i++) Assert.Equal(0, rival.Send("SPIN", new JsonObject { ["bet_id"] = 3 }));
 
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         var after = LobbyTests.OpenContest().m_RaceItem;
         Assert.True(int.Parse(after.m_RankNoLabel.text) > place, place + " " + after.m_RankNoLabel.text);
         Assert.True(after.m_RankUpGO.gameObject.activeSelf);

@@ -184,7 +184,7 @@ public class LobbyTests
                 Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f), "the bonus was not collected");
                 Assert.Equal(star, PlayerData.Instance.m_iSpBonusState);
                 server.SetClockInHour(star * 4 * 3600);
-                GameFixture.BootToLobby(Host.DeviceId, true);
+                GameFixture.BootToLobby(Host.DeviceId);
                 Host.Step(2);
             }
             // The fifth star is there: the super bonus replaces the bonus button and opens the daily game.
@@ -488,14 +488,14 @@ public class LobbyTests
         {
             SlotTests.Spin(GameFixture.EnterMachine(0));            // a new player's contest points of the day
             string me = PlayerData.Instance.m_sAutoID;
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             var contest = OpenContest();
             string prize = contest.m_RaceItem.m_RewardLabel.text;    // the place's prize, as the contest shows it
             Assert.True(UICamera.Click(contest.m_CloseButton));
             double before = server.BalanceOf(me).Value;
 
             server.SetClockInHour((ahead + 1) * 86400 + 10 * 60);    // the day is over: the next lobby shows its award
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             RankAwardCtrl award = null;
             Assert.True(Host.RunUntil(() => (award = Object.FindObjectOfType<RankAwardCtrl>()) != null, 20f), "no contest award");
             Assert.Equal(prize, award.transform.Find("RewardGroup/Amount").GetComponent<UILabel>().text);
@@ -533,7 +533,7 @@ public class LobbyTests
         double bought = server.BalanceOf(me).Value;
 
         // The next login: the lobby shows the card's daily reward, paid by the server, and its OK collects it on screen.
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         Assert.Equal(perDay, (server.BalanceOf(me).Value - bought).ToString("N0"));
         MsgButtonHandler board = null;
         Assert.True(PastPopups(() => (board = Object.FindObjectsOfType<MsgButtonHandler>().FirstOrDefault(b => b.m_TopicText.text == "Week card")) != null, 20f), "no period reward");
@@ -553,7 +553,7 @@ public class LobbyTests
         {
             GameFixture.Boot();
             Assert.True(server.SetLevel(PlayerData.Instance.m_sAutoID, 50));   // every race machine open
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             // the race is asked for (its tip, or its rank where the last race seen was running)
             Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_CONTEST_RANK_TIP", 0) || GameFixture.Answered("GET_CONTEST_RANK", 0), 10f), "the race was not asked for");
 
@@ -590,7 +590,7 @@ public class LobbyTests
             string me = PlayerData.Instance.m_sAutoID;
 
             server.SetClockInHour(52 * 60);  // the race is over: the lobby shows its pool and pays it
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             SlotsRaceTipBoard[] boards = null;
             Assert.True(Host.RunUntil(() => (boards = SlotsRaceParseData.Instance.GetComponentsInChildren<SlotsRaceTipBoard>(true)).Length == 3 && boards[0].IsShown, 10f), "no race pool");
             string pool = boards[0].m_TitleLabel.text;

@@ -26,7 +26,7 @@ public class LobbyTutorialTests
     {
         var server = GameFixture.Boot();
         Assert.True(server.SetTutorial(PlayerData.Instance.m_sAutoID, 1, 0));   // where a player new to it starts
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         const string lobby = "Panel Tutorial Step1", game = "Panel Tutorial Step2";
         WaitForStep<Tutorial_Step1_2_1>(lobby);   // the arrow at the special bonus
         Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
@@ -83,7 +83,7 @@ public class LobbyTutorialTests
         var server = GameFixture.Boot();
         string me = PlayerData.Instance.m_sAutoID;
         Assert.True(server.FillTreasureKeys(me));   // as winning spins would
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         GameObject chest = BarManager.Instance.GetTopBarControl().TreasureChest.transform.Find("Touch").gameObject;
         Assert.True(Host.RunUntil(() => UICamera.Click(chest), 10f), "the chest takes no tap");
         TreasureGame.TreasureController game = null;

@@ -49,11 +49,11 @@ public class NetworkTests
     [Fact]
     public void A_guest_keeps_the_player_of_the_device_and_a_new_device_gets_another()
     {
-        var server = GameFixture.BootToLobby("guest-device", true);
+        var server = GameFixture.BootToLobby("guest-device");
         string player = PlayerData.Instance.m_sAutoID;
         Assert.Contains(player, server.PlayerIds);
 
-        GameFixture.BootToLobby("guest-device", true);
+        GameFixture.BootToLobby("guest-device");
         Assert.Equal(player, PlayerData.Instance.m_sAutoID);
 
         GameFixture.Boot();
@@ -199,7 +199,7 @@ public class NetworkTests
         {
             GameFixture.Boot();
             DeviceInformation.Init();                // the device's facts, read once a run, as a device starting in Japan reads them
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             Assert.Equal(FlagCtrl.Instance.GetFlagNameByCode("JP"), LobbyTests.OpenContest().m_RaceItem.m_FlagUISprite.spriteName);
         }
         finally
@@ -230,11 +230,11 @@ public class NetworkTests
     [Fact]
     public void The_last_session_is_reported_at_the_next_login()
     {
-        GameFixture.BootToLobby("session-device", true);
+        GameFixture.BootToLobby("session-device");
         Host.Pause(true);               // the session's end is saved
         Assert.Equal(0, GameFixture.CommandCount("SEND_SESSION_LENGTH"));
 
-        GameFixture.BootToLobby("session-device", true);
+        GameFixture.BootToLobby("session-device");
         Assert.Contains(("SEND_SESSION_LENGTH", 0), GameFixture.Commands());
     }
 

@@ -43,7 +43,7 @@ public class SaleTests
         LobbyTests.BuyPaid(server, "19.99");     // 199 VP: VIP 1 opens at 100
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "no purchase result");
 
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         bar = ShowUIManager.Instance.GetTopbarCtrl();
         Assert.True(LobbyTests.PastPopups(() => bar.ShownPage != null && bar.GetNowFlashSaleInfo.m_EventType == ProductInfo.EventKind.vip_level_up, 30f), "no VIP-up gift");
         BuyShownSale(server, bar.ShownPage.GetComponent<FlashSalePage>(), bar.GetNowFlashSaleInfo.product_content[0]);
@@ -86,13 +86,13 @@ public class SaleTests
         var page = FlashSalePageShown();
         int left = BuyCtrl.s_FlashSaleInfo.left_number;
         BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
-        GameFixture.BootToLobby(Host.DeviceId, true);
+        GameFixture.BootToLobby(Host.DeviceId);
         FlashSalePageShown();
         Assert.Equal(left - 1, BuyCtrl.s_FlashSaleInfo.left_number);
         try
         {
             server.SetClockInHour(3600 + 60);   // the next hour's sale
-            GameFixture.BootToLobby(Host.DeviceId, true);
+            GameFixture.BootToLobby(Host.DeviceId);
             FlashSalePageShown();
             Assert.Equal(BuyCtrl.s_FlashSaleInfo.total_number, BuyCtrl.s_FlashSaleInfo.left_number);
         }
