@@ -801,6 +801,8 @@ public class SevenSlotCore : MonoBehaviour
     {
         BarManager.Instance.UpdateMoneyNumbers(true);
         BarManager.Instance.UpdateTicketNumbers(true);
+        TicketGameManager.Instance.UpdateCoin(0, true);
+        TicketGameManager.Instance.UpdateTicket(0, true);
     }
 
 	private void ShowBingo()

@@ -14,6 +14,13 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
 
     private GameObject m_DoubleUpScreen;
 
+    /// <summary>The game shows the player's tickets and coins as it starts (and as it reloads after a take).</summary>
+    void Start()
+    {
+        UpdateTicket(0, true);
+        UpdateCoin(0, true);
+    }
+
     /// <summary>Whether the player has the tickets a bet takes.</summary>
     public bool CheckTicketEnough(double dBet)
     {

@@ -471,12 +471,12 @@ public class TicketJBMainControl : MonoBehaviour
         _UICollectButton.enabled = true;
 		TweenScale _ObjCollectButtonAni = _ObjCollectButton.GetComponent<TweenScale>();
         _ObjCollectButtonAni.enabled = false;
-        // The collected award is added to the player's coins or tickets (its type) straight away,
-        // and the scene reloads after the 5-second coin effect.
+        // The collected award is added to the player's coins or tickets (its type) and shown straight
+        // away, and the scene reloads after the 5-second coin effect.
         if (_iAwardItemForEnd == 1)
-            TicketGameManager.Instance.UpdateTicket(_iAwardOddForEnd, false);
+            TicketGameManager.Instance.UpdateTicket(_iAwardOddForEnd, true);
         else
-            TicketGameManager.Instance.UpdateCoin(_iAwardOddForEnd,false);
+            TicketGameManager.Instance.UpdateCoin(_iAwardOddForEnd,true);
 
 		_MessageBoardShowInfo.ScoreTOZero();
 

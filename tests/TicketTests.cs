@@ -209,13 +209,13 @@ public class TicketTests
     }
 
     [Fact]
-    public void JackBean_ATicketSquaresCollectPaysTicketsAsTheServerDoes()
+    public void JackBean_ATicketSquaresCollectPaysAndShowsTicketsAsTheServerDoes()
     {
         GameFixture.Boot();
         var jb = EnterJackBean();
         // Rounds are played until one ends on a ticket square (squares 5, 10 and 15 of the server's board); each collect
-        // leaves the client's coins and tickets where the server's take left them.
-        IDictionary end = null;
+        // leaves the client's coins and tickets where the server's take left them, and the board shows them.
+        IDictionary end = null, user = null;
         for (int round = 0; round < 30 && (end == null || !((IDictionary)end["item"]).Contains("ticket")); round++)
         {
             if (round > 0) jb = JackBeanAsksForABet(jb);
@@ -231,11 +231,15 @@ public class TicketTests
             if (Convert.ToInt32(end["big_win"]) != 0) { end = null; continue; }
             Assert.True(Host.RunUntil(() => jb._ObjCollectBoard.activeSelf, 30f), "no collect board");
             IDictionary take = Reply("ReceiveTakeTicketGameRewardTicketJackBeanEvent", () => Assert.True(UICamera.Click(jb._ObjCollectBoard)));
-            var user = (IDictionary)take["user_info"];
+            user = (IDictionary)take["user_info"];
             Assert.Equal(Convert.ToInt32(user["ticket"]), PlayerData.Instance.m_iTicketBalance);
             Assert.Equal(Convert.ToDouble(user["balance"]), PlayerData.Instance.m_dMoneyNum);
+            Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), TicketGameManager.Instance.m_TicketLabel.text);
         }
         Assert.True(((IDictionary)end["item"]).Contains("ticket"), "no round ended on a ticket square");
+        // The board reloads showing the tickets as it starts.
+        JackBeanAsksForABet(jb);
+        Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), TicketGameManager.Instance.m_TicketLabel.text);
     }
 
     /// <summary>Plays rounds until one wins (a round that won nothing: another bet).</summary>
