@@ -319,4 +319,18 @@ public class NetworkTests
         Assert.Contains(("GET_USER_INFO", 0), GameFixture.Commands());
         Assert.Equal(served.Cast<System.Collections.IDictionary>().Select(g => Convert.ToString(g["game_name"])), TableGameMenu.Instance.m_Items.Select(i => i.name));
     }
+
+    [Fact]
+    public void The_back_key_in_the_table_game_lobby_goes_back_to_the_lobby()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("TableGameButton").gameObject));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "TableGameLobby" && TableGameMenu.Instance != null
+            && TableGameMenu.Instance.m_Items.Count > 0, 30f), GameFixture.LastLines(10));
+        Host.KeysHeld.Add(KeyCode.Escape);
+        try { Host.Step(2); }
+        finally { Host.KeysHeld.Clear(); }
+        Assert.False(SystemMessageControl.IsMsgShow, "a message was opened: " + GameFixture.LastLines(5));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby(), 30f), GameFixture.LastLines(10));
+    }
 }
