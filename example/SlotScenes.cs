@@ -151,13 +151,17 @@ public static class SlotScenes
             ((UILabel)Get(Get(inSlot, "m_JackpotTop"), "m_AwardLabel")).text = "0";   // the pool, until the server's comes
             Set(bar, "m_JackpotObject", jackpot);
         };
-        // The grand jackpot's message (SystemMessageControl.ShowJackpotGrandMsg): JackpotGrand counts the award up and
-        // pays it on its collect button.
+        // The grand jackpot's message (SystemMessageControl.ShowJackpotGrandMsg): JackpotGrand counts the award up on its
+        // label and pays it on its collect button.
         prefabs.Add("SystemMsg/GrandJackpotMsg", "JackpotGrand", "SetRenderQDynamic").Build = go =>
         {
+            var grand = go.GetComponent(SceneTable.FindType("JackpotGrand"));
             var collect = Button(go, "CollectButton", go, "OnClickToExit");
-            Set(go.GetComponent(SceneTable.FindType("JackpotGrand")), "CollectButton", AddC(collect, "UIButton"));
+            Set(grand, "CollectButton", AddC(collect, "UIButton"));
             collect.SetActive(false);   // until the award is shown
+            var counter = Child(go, "AwardCounter");
+            AddC(counter, "UILabel");
+            Set(grand, "m_AwardCounter", AddC(counter, "NumberAnimation"));
         };
     }
 

@@ -234,7 +234,7 @@ public class SlotTests
     }
 
     /// <summary>L3 in the slots: a spin that hits the grand jackpot (forced on the server) ends on JackpotGrand's message,
-    /// which counts up the award the server paid to the jackpot's card; its collect button pays it, the balance is the
+    /// which counts up on its label the award the server paid; its collect button pays it, the balance is the
     /// server's, and the main game goes on.</summary>
     [Fact]
     public void GrandJackpot_ForcedHit_CountsTheAward_CollectPaysIt()
@@ -247,9 +247,10 @@ public class SlotTests
         Assert.True(GameFixture.Answered("GET_JP_AWARD", 0));
         double award = GameFixture.Server.BalanceOf(PlayerData.Instance.m_sAutoID).Value - Convert.ToDouble(reply["balance"]);
         Assert.True(award > 0);
+        UILabel counter = grand.GetComponentInChildren<NumberAnimation>().GetComponent<UILabel>();
+        Assert.True(Host.RunUntil(() => counter.text == award.ToString("N0"), 30f), "the message did not count up to the award: " + counter.text);
         GameObject collect = grand.transform.Find("CollectButton").gameObject;
         Assert.True(Host.RunUntil(() => UICamera.Click(collect), 30f), "the collect button took no tap");
-        Assert.Equal(award, grand.GetComponentInChildren<NumberAnimation>().targetNumber);
         Assert.False(host.IsReadyToSpin());
         Assert.True(Host.RunUntil(() => grand == null && host.IsReadyToSpin(), 10f), "the main game did not go on");
         Assert.Equal(Convert.ToDouble(reply["balance"]) + award, PlayerData.Instance.m_dMoneyNum);
