@@ -255,6 +255,9 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
                 {
                     m_bIsFeverProcess = false;
                     SetPlayMode(m_bIsFreeGame ? NewAwardProcessCtrl.PlayMode.FreeGame : NewAwardProcessCtrl.PlayMode.Normal);
+                    // SPIN, which a fever may hide, comes back, and the top bar counts up to the balance with the fever's win.
+                    InputController.ActiveSpinButton(true);
+                    BarManager.Instance.UpdateMoneyNumbers();
                     FinishRound();
                 }
                 break;

@@ -1682,8 +1682,6 @@ public class XmasFeverGame : FeverGameBase {
 		
 		bIsEnding = true;
 		m_bPlayFeverGame = false;
-		// The main game gets its SPIN back, which EnterFeverGame hid.
-		m_MainGameHost.InputController.ActiveSpinButton(true);
 
 		gameObject.SetActive(false);
 

@@ -15,8 +15,9 @@ public class FeverTests
     /// <summary>
     /// Runs a machine's fever from a forced spin back to its main game; tap is called each frame while the fever runs
     /// (the player's picks). The total the server paid is what the title shows when the fever ends: the win label, or
-    /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won). Where
-    /// the player buys the fever's spins (bought), the n-th step after the first cost n times the bet.
+    /// the share panel it closes with (shared); the main game then goes on (with the free spins the same spin won), the top
+    /// bar showing the server's balance. Where the player buys the fever's spins (bought), the n-th step after the first
+    /// cost n times the bet.
     /// </summary>
     static void RunFever(int machineNO, Action tap = null, bool shared = false, bool bought = false)
     {
@@ -51,6 +52,8 @@ public class FeverTests
             Assert.Equal(win, GameData.Instance.WinNum);
         Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 120f), "the main game did not go on; " + GameFixture.LastLines(10));
         Assert.Equal(GameFixture.Server.BalanceOf(ark).Value, PlayerData.Instance.m_dMoneyNum);
+        UILabel bar = BarManager.Instance.GetTopBarControl().m_MoneyNumber.GetComponent<UILabel>();
+        Assert.True(Host.RunUntil(() => bar.text == PlayerData.Instance.m_dMoneyNum.ToString("N0"), 10f), "the top bar shows " + bar.text);
     }
 
     /// <summary>The player's taps on the fever's buttons, each once, as soon as it takes a tap.</summary>
