@@ -17,7 +17,7 @@ public static class LobbyScenes
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";
     const string HonorListPrefab = "Lobby/HonorWinners";
-    const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu", RacePointsPrefab = "Lobby/SlotsRacePoints";
+    public const string RaceNoticePrefab = "Lobby/SlotsRaceNotice", RaceMenuPrefab = "Lobby/SlotsRaceMenu", RacePointsPrefab = "Lobby/SlotsRacePoints";
     const string TourLowerPrefab = "Tour/TourLowerPart", TourRankingPrefab = "Tour/TourRanking";
 
     public static SceneDef Add(SceneTable table, string scene)

@@ -54,6 +54,7 @@ public static class SlotScenes
         {
             "MainGameAgent", "GameSceneDataLoader", "InputHandler", "MainGameUIAgent", "MainGameUICloner",
             "AwardDisplayControl", "EffectManager", "MainGameAudioManager", "NewAwardProcessCtrl", "GameHelp", "TourSceneManager",
+            "SlotsRaceParseData", "SlotsRaceMainCtrl", "SlotsRaceRankTable",
         };
         switch (stack)
         {
@@ -216,6 +217,28 @@ public static class SlotScenes
         var host = Root(scene, stack == Stack.Default ? "MainGameHostPlus" : stack == Stack.Ver2 ? "MainGameHostVer2" : "MainGameHostPlus_Grid");
         host.transform.SetParent(agent.transform, false);
         LobbyScenes.BuildTourParts(scene);
+        BuildSlotsRace(scene);
+    }
+
+    // The slots race (SlotsRaceParseData, with the lobby's notice board) and its panel, which SlotsRaceMainCtrl hands the
+    // race's data: three places in each rank list, its pool's counter on the pool's label, the tabs' frames, a row a
+    // prize, and its buttons.
+    static void BuildSlotsRace(Scene scene)
+    {
+        Set(Root(scene, "SlotsRaceParseData"), "m_NoticeBoardPrefabs", Resources.Load(LobbyScenes.RaceNoticePrefab, typeof(GameObject)));
+        var panel = Root(scene, "SlotsRaceRankTable");
+        foreach (var list in new[] { "m_CurrentPlayerFBPic", "m_TopPlayerFBPic", "m_SlotsRaceCurrentRankInfo", "m_SlotsRaceTopRankInfo" })
+            Set(panel, list, Array(panel, list, new List<Component>(new Component[3])));
+        Host.Fill(panel);
+        foreach (var tab in new[] { "m_CurrentBackgroundSP", "m_TopRankBackgroundSP" })
+            AddC(((Component)Get(panel, tab)).gameObject, "NGUISpriteChange");
+        Set(panel, "m_NumberCount", AddC(((Component)Get(panel, "m_PrizeNumLabelPlus")).gameObject, "NumberCount"));
+        var prizes = (Component)Get(panel, "m_SlotsRaceAwardTable");
+        foreach (var list in new[] { "m_Rows", "m_RankLabels", "m_PrizeLabels", "m_MyRankMarks" })
+            Set(prizes, list, System.Array.CreateInstance(((FieldInfo)Member(prizes.GetType(), list)).FieldType.GetElementType(), 5));
+        Host.Fill(prizes);
+        foreach (var button in new[] { "OnClickPrizePool", "OnClickButtonCurrentAndTop", "OpenInfoPage", "CloseInfoPage" })
+            Button(panel.gameObject, button, panel.gameObject, button);
     }
 
     // The control bar: nine buttons, the STOP button ninth as InputHandler reads it; SPIN carries the auto play.

@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The slots race bar in a slot game: watches the race (SlotsRaceParseData) and tells the race
+/// The slots race bar in a slot game: hands the race's rank replies (SlotsRaceParseData) and its
+/// prize list, asked for when the panel opens its pool, to the rank panel; and tells the race
 /// panels (MiniBarState) when the race enters its last-seconds count-down and when it leaves it.
 /// </summary>
 public class SlotsRaceMainCtrl : MonoBehaviour
@@ -23,9 +24,35 @@ public class SlotsRaceMainCtrl : MonoBehaviour
     /// <summary>Seconds left in a running race (status 2) at which the count-down starts.</summary>
     public int m_iCountDownSeconds = 10;
 
+    public SlotsRaceParseData m_ParseData;
+    public SlotsRaceRankTable m_RankTable;
+
     private TimeState m_State = TimeState.NORMAL;
     private SlotsRaceData m_Data;
     private float m_fEndTime;
+
+    private void Start()
+    {
+        m_ParseData.Event_ReceiveGetRank += OnReceiveRank;
+        m_RankTable.OnPrizePoolOpenEvent += NetworkConnt.Instance.SendGetContestPrizeList;
+        NetworkConnt.Instance.ReceiveGetContestPrizeListEvent += OnReceivePrizeList;
+    }
+
+    private void OnDestroy()
+    {
+        NetworkConnt.Instance.ReceiveGetContestPrizeListEvent -= OnReceivePrizeList;
+    }
+
+    private void OnReceiveRank(SlotsRaceData Data)
+    {
+        m_RankTable.UpdateServerStatus(Data.m_iStatus);
+        m_RankTable.UpdateSlotsRaceRankUI(Data);
+    }
+
+    private void OnReceivePrizeList(object sender, EventArgs e)
+    {
+        m_RankTable.UpdatePrizePoolList(m_ParseData.GetPrizeListServerData(((NetworkConnt.ReceiveDataArgs)e).m_Data));
+    }
 
     private void Update()
     {

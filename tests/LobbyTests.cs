@@ -545,7 +545,7 @@ public class LobbyTests
     // ------------------------------------------------------------------ L13 slots race
 
     [Fact]
-    public void When_the_slots_race_starts_its_board_shows_the_race_and_a_tap_on_one_of_its_machines_enters_it()
+    public void When_the_slots_race_starts_its_board_shows_the_race_and_a_tap_on_one_of_its_machines_enters_it_whose_panel_follows_the_race_to_its_end()
     {
         var server = GameFixture.Server;
         server.SetClockInHour(4 * 60);      // the hour's race waits to start (minutes 0-4)
@@ -572,6 +572,38 @@ public class LobbyTests
             string scene = GameConfig.Instance.ConvertIndexToMGsceneName(icon.debugGameID - 1);
             Assert.True(UICamera.Click(icon.gameObject));
             Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == scene, 30f), "the race machine did not load");
+
+            // There the race panel shows the race's rank replies: its players, the places around the player once a spin has
+            // placed them and the top places; the prizes by place when its pool is tapped; its pool once the race is over.
+            System.Collections.IDictionary rank = null, prizes = null;
+            System.EventHandler onRank = (s, e) => rank = ((NetworkConnt.ReceiveDataArgs)e).m_Data, onPrizes = (s, e) => prizes = ((NetworkConnt.ReceiveDataArgs)e).m_Data;
+            NetworkConnt.Instance.ReceiveGetContestRankEvent += onRank;
+            NetworkConnt.Instance.ReceiveGetContestPrizeListEvent += onPrizes;
+            try
+            {
+                Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
+                GameFixture.WaitForMainGame();
+                SlotTests.TapSpin();
+                var panel = Object.FindObjectOfType<SlotsRaceRankTable>();
+                System.Func<string, SlotsRaceRankInfo[], bool> shows = (list, places) => ((System.Collections.IList)rank[list]).Cast<System.Collections.IDictionary>().Take(3)
+                    .Select(r => r["rank"] + " " + r["nickname"]).SequenceEqual(places.Where(p => p.gameObject.activeSelf).Select(p => p.m_RankLabel.text + " " + p.m_NameLabel.text));
+                Assert.True(Host.RunUntil(() => rank != null && System.Convert.ToInt32(rank["player_rank"]) > 0 && panel.m_PlayerNumLabelPlus.text == rank["total_player_num"].ToString()
+                    && shows("current_rank_list", panel.m_SlotsRaceCurrentRankInfo) && shows("top_rank_list", panel.m_SlotsRaceTopRankInfo), 90f), "the panel does not show the race's ranks");
+
+                Assert.True(UICamera.Click(panel.transform.Find("OnClickPrizePool").gameObject));
+                Assert.True(Host.RunUntil(() => prizes != null && panel.m_SlotsRaceAwardTable.m_Rows.Count(r => r.activeSelf) == ((System.Collections.IList)prizes["prize_list"]).Count, 10f), "no prizes");
+                Assert.Equal(((System.Collections.IList)prizes["prize_list"]).Cast<object>().Select(p => System.Convert.ToDouble(p).ToString("N0")),
+                    panel.m_SlotsRaceAwardTable.m_PrizeLabels.Where(l => l.text != string.Empty).Select(l => l.text));
+
+                server.SetClockInHour(52 * 60);  // the race is over
+                Assert.True(Host.RunUntil(() => System.Convert.ToInt32(rank["status"]) == (int)EnumDef.SLOTSRACE_FLOW_STATUS.FINISH
+                    && panel.m_PrizeNumLabelPlus.text == System.Convert.ToDouble(rank["prize_pool"]).ToString("N0"), 60f), "the panel does not show the race's pool: " + panel.m_PrizeNumLabelPlus.text);
+            }
+            finally
+            {
+                NetworkConnt.Instance.ReceiveGetContestRankEvent -= onRank;
+                NetworkConnt.Instance.ReceiveGetContestPrizeListEvent -= onPrizes;
+            }
         }
         finally { server.SetClockInHour(-1); }
     }
