@@ -407,6 +407,7 @@ public static class LobbyScenes
         AddC(betUp.gameObject, "UnityEngine.BoxCollider");
         Set(betUp, "m_LuckyWheelHandle", wheel.gameObject);
         Set(betUp, "m_clickHandleMethod", "OnBetUp");
+        Button(wheel.gameObject, "CloseBtn", wheel.gameObject, "OnClose");   // and the window's close button
         foreach (var go in scene.GetRootGameObjects())
         {
             var starter = go.GetComponent("SocialUIStarter");

@@ -3,7 +3,7 @@
 // (MainGameAudioManager, whose music source loops and plays on awake; its clip is a blank placeholder), the social
 // starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI), and the settings panel prefab that
 // the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its Facebook, Twitter and WeChat sign-in
-// buttons and its sound switch).
+// buttons, its sound switch and its close button).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -22,7 +22,7 @@ public static class PlatformScenes
     }
 
     /// <summary>The settings panel's language buttons, each sending its choice to the panel, its Facebook, Twitter and WeChat
-    /// sign-in buttons and its sound switch.</summary>
+    /// sign-in buttons, its sound switch and its close button.</summary>
     static void ToolPanel(GameObject panel)
     {
         var ui = panel.GetComponent("ToolPanelUI");
@@ -36,6 +36,7 @@ public static class PlatformScenes
         Set(sound, "eventReceiver", panel);
         Set(sound, "functionName", "OnMusicSwitchMove");
         Set(ui, "m_MusicSwitch", sound);
+        Button(panel, "CloseButton", panel, "DismissFriendUI");
         foreach (var b in new[] { "EN", "JP:JA", "CHT", "ES", "CHS" })
         {
             var p = b.Split(':');

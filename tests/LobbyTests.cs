@@ -280,6 +280,17 @@ public class LobbyTests
     }
 
     [Fact]
+    public void The_lucky_wheels_close_button_leaves_the_wheel_and_gives_the_lobby_back()
+    {
+        GameFixture.Boot();
+        var wheel = OpenLuckyWheel();
+        Assert.True(UICamera.Click(wheel.transform.Find("CloseBtn").gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("EXIT_LUCKY_WHEEL", 0), 10f), "the server was not told the player left the wheel");
+        Assert.False(wheel.gameObject.activeInHierarchy);
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+    }
+
+    [Fact]
     public void Raising_the_wheels_bet_raises_every_slices_prize_in_proportion()
     {
         GameFixture.Boot();

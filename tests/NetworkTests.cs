@@ -86,6 +86,16 @@ public class NetworkTests
     }
 
     [Fact]
+    public void The_settings_close_button_closes_the_panel_and_gives_the_lobby_back()
+    {
+        GameFixture.Boot();
+        Assert.True(UICamera.Click(OpenSettings().transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<ToolPanelUI>() == null, 5f), "the settings panel stayed open");
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        OpenSettings();   // and opens again
+    }
+
+    [Fact]
     public void The_settings_Twitter_login_signs_in_the_Twitter_account_and_logs_in_again()
     {
         GameFixture.Boot();
