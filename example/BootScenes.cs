@@ -41,7 +41,7 @@ public static class BootScenes
         };
     }
 
-    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, update, web page.</summary>
+    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, update, player info, web page.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         // each with its OK button
@@ -68,6 +68,8 @@ public static class BootScenes
                 box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
                 box.m_NOButton = SceneParts.Button(go, "NO", go, "PushNOBtnUIEvent");
             };
+        // Another player's profile (the winners' and friends' heads open it), closed by its exit button.
+        prefabs.Add("SystemMsg/UserInfo(Dynamic)", "SocialPlayerInfoUI").Build = go => SceneParts.Button(go, "ExitButton", go, "OnExitClick");
         // The in-app web page (the native web view over the game), closed by its button.
         prefabs.Add("SystemMsg/WebWindow_Msg", "WebWindowMsg").Build = go => SceneParts.Button(go, "CloseButton", go, "CloseButton");
     }

@@ -6,9 +6,10 @@
 // page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button,
 // its send page, tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list,
 // invite and coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel
-// (JackpotInLobby), the one-to-one chat window (ChatRoomWindow) and the carrier top-up window (BuyCoinUIAllStore); the
-// VIP window (the top bar's gem window: VIPWindow on its VIP status page, VIPStatus), the purchase result and VIP-up
-// messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel (RotaryMainCtrl).
+// (JackpotInLobby: its winner rows, whose heads open the winner's profile), the one-to-one chat window (ChatRoomWindow)
+// and the carrier top-up window (BuyCoinUIAllStore); the VIP window (the top bar's gem window: VIPWindow on its VIP
+// status page, VIPStatus), the purchase result and VIP-up messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel
+// (RotaryMainCtrl).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -161,6 +162,9 @@ public static class SocialScenes
             Set(go.GetComponent("RotaryMainCtrl"), "m_RotaryRightUICtrl", views);
         };
 
+        // A row of the jackpot panel's winners list: its head opens the winner's profile.
+        prefabs.Add("Social/JackpotWinnerRow", "JackpotWinnerItem").Build = go => Button(go, "HeadButton", go, "OpenInfo");
+
         prefabs.Add("Social/ChatRoom", "ChatRoomWindow");
         prefabs.Add("Social/CarrierTopUp", "BuyCoinUIAllStore");
     }
@@ -246,13 +250,17 @@ public static class SocialScenes
         Set(banners, "m_BannerBGContainer", container);
     }
 
-    /// <summary>The jackpot panel's winner list scrolls and its top shows it; its pool label shows 0 until the pool arrives.</summary>
+    /// <summary>The jackpot panel's winner list scrolls, its rows made from the winner row, and its top shows it; its pool
+    /// label shows 0 until the pool arrives.</summary>
     static void BuildJackpot(Scene scene)
     {
         var jackpot = Root(scene, "JackpotInLobby");
         var list = Child(jackpot.gameObject, "WinnerRedList");
         list.AddComponent<UIScrollView>();
         Set(jackpot, "m_WinnerRedList", list);
+        Set(jackpot, "m_WinnerBoxPrefabs", Resources.Load("Social/JackpotWinnerRow", typeof(GameObject)));
+        var gold = ((Component)Get(jackpot, "m_GoldWinnerBox")).gameObject;   // the newest winner's box, its head as a row's
+        Button(gold, "HeadButton", gold, "OpenInfo");
         // The pool's label starts with the text the scene file gives it.
         ((UILabel)Get(jackpot, "HighestLabel")).text = "0";
         // The panel's top opens and closes the winners list.

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The window with another player's profile: it is given the player's id, asks the server for the
-/// profile and closes on its exit button (telling OnPlayerInfoExit).
+/// The window with another player's profile: it is given the player's id and shows it, and closes
+/// on its exit button (telling OnPlayerInfoExit).
 /// </summary>
 public class SocialPlayerInfoUI : MonoBehaviour
 {
@@ -30,6 +30,6 @@ public class SocialPlayerInfoUI : MonoBehaviour
         {
             OnPlayerInfoExit(m_sAutoID);
         }
-        Destroy(gameObject);
+        SystemMessageControl.SystemMsgHide(true);   // the window and its dimmer, as SystemMessageControl opened them
     }
 }

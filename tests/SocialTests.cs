@@ -68,6 +68,41 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => jackpot.HighestLabel.text == "5,000,000", 10f), "shown: " + jackpot.HighestLabel.text);
     }
 
+    [Fact]
+    public void Every_winner_the_server_sends_is_listed_newest_first_and_a_winners_head_opens_the_players_profile()
+    {
+        var server = GameFixture.Server;
+        // Two other players hit the grand jackpot (forced on the server), the second last.
+        var winners = new[] { "jp-winner-a", "jp-winner-b" }.Select(name =>
+        {
+            var other = OtherPlayer.Login(server, name);
+            Assert.Equal(0, other.Send("UPDATE_USER_INFO", new JsonObject { ["nickname"] = name }));
+            Assert.Equal(0, other.Send("START_GAME", new JsonObject { ["game_id"] = 1 }));
+            Assert.True(server.ForceJackpot(other.Id));
+            Assert.Equal(0, other.Send("SPIN", new JsonObject()));
+            return other;
+        }).ToArray();
+        GameFixture.Boot();
+        var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
+        Assert.True(UICamera.Click(jackpot.transform.Find("TopButton").gameObject));
+        JackpotWinnerItem[] shown = null;
+        Assert.True(Host.RunUntil(() => (shown = jackpot.GetComponentsInChildren<JackpotWinnerItem>().Where(i => i.IsInited).ToArray()).Length >= 2, 10f), "the winners are not listed");
+        Assert.Equal(new[] { "jp-winner-b", "jp-winner-a" }, shown.Take(2).Select(i => i.NameLabel.text));
+        Assert.False(jackpot.transform.Find("m_NoWinnerLabel").gameObject.activeSelf);
+        GameFixture.NoExceptionLogged();
+
+        // A winner's head opens the profile of that player; its exit closes it, and the next head opens again.
+        for (int i = 1; i >= 0; i--)
+        {
+            Assert.True(UICamera.Click(shown[1 - i].transform.Find("HeadButton").gameObject));
+            SocialPlayerInfoUI profile = null;
+            Assert.True(Host.RunUntil(() => (profile = UnityEngine.Object.FindObjectOfType<SocialPlayerInfoUI>()) != null, 5f), "no profile opened");
+            Assert.Equal(winners[i].Id, profile.m_IDLabel.text);
+            Assert.True(UICamera.Click(profile.transform.Find("ExitButton").gameObject));
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SocialPlayerInfoUI>() == null && SystemMessageControl.m_BlackBlockGo == null, 5f), "the profile stayed");
+        }
+    }
+
     // ------------------------------------------------------------------ L4 store
 
     [Fact]
