@@ -1,11 +1,12 @@
 // The lobby's store, social and sales windows as the lobby scene file and its prefabs hold them (component classes and
-// serialized field values by name, so the rows may name classes whose files are not in the build yet): the store
-// window under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and
-// their product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
+// serialized field values by name, so the rows may name classes whose files are not in the build yet): the store window
+// under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and their
+// product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
 // (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect
-// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back button,
-// its send page, tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list,
-// invite and coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel
+// page, GiftCollectUI, whose collect-all button calls OnCollectOrSendAll, and its gift rows with their send-back
+// button, its send page, GiftSendUI, whose send-all button calls SendAll, and its friend rows with their send button,
+// its tabs and close button), the friend window ("FriendUIBasic": LobbyFriendUIMgr with its friend-list, invite and
+// coupon pages, tabs and close button; the invite button calls OnInviteClick), the lobby's jackpot panel
 // (JackpotInLobby: its winner rows, whose heads open the winner's profile), the one-to-one chat window (ChatRoomWindow)
 // and the carrier top-up window (BuyCoinUIAllStore); the VIP window (the top bar's gem window: VIPWindow on its VIP
 // status page, VIPStatus), the purchase result and VIP-up messages (VpObtainedMsg, VIPUpMsg) and the rotary prize wheel
@@ -65,8 +66,19 @@ public static class SocialScenes
             Set(AddC(back, "UIButtonEventSender"), "ID", 1);   // the row's handler tells its buttons apart by their ids (1: send back)
         };
         prefabs.Add("Social/GiftSendPanel", "GiftSendUI").Build += go =>
-            Set(go.GetComponent("GiftSendUI"), "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
-        prefabs.Add("Social/GiftSendRow", "GiftSendListItem");
+        {
+            var page = go.GetComponent("GiftSendUI");
+            Set(page, "m_ListItemPrefab", Resources.Load("Social/GiftSendRow", typeof(GameObject)));
+            Set(page, "m_SendAllButton", Button(go, "SendAllButton", go, "SendAll").AddComponent<UIButton>());
+        };
+        // A friend's row: its send button, whose sender the row's handler listens to.
+        prefabs.Add("Social/GiftSendRow", "GiftSendListItem").Build += go =>
+        {
+            var send = Child(go, "SendButton");
+            AddC(send, "UnityEngine.BoxCollider");
+            AddC(send, "UIButtonEventSender");
+            Set(go.GetComponent("GiftSendListItem"), "m_SendButton", send.AddComponent<UIButton>());
+        };
 
         prefabs.Add("FriendUIBasic", typeof(UIPanel));
         prefabs.Add("FriendUIBasic", "LobbyFriendUIMgr").Build += go =>

@@ -37,12 +37,18 @@ sealed class OtherPlayer
     /// <summary>Sends a game command; gives the server's status id.</summary>
     public int Send(string command, JsonObject data)
     {
+        return (int)Ask(command, data)["status"]["id"];
+    }
+
+    /// <summary>Sends a game command; gives the server's reply (its status and data).</summary>
+    public JsonNode Ask(string command, JsonObject data)
+    {
         var reply = Post(m_ark, m_key, "command", new JsonObject
         {
             ["ark_id"] = Id, ["ark_token"] = m_token, ["cmd_id"] = "game", ["cmd_name"] = command,
             ["cmd_data"] = data ?? new JsonObject(), ["cmd_sn"] = ++m_sn,
         });
-        return (int)reply["cmd_data"]["status"]["id"];
+        return reply["cmd_data"];
     }
 
     static JsonObject Post(string ark, string key, string endpoint, JsonObject data)

@@ -26,9 +26,9 @@ public class SocialTests
     /// Makes this player (in the lobby) and another player on the same server friends: this player asks through the
     /// game, the other asks back (the second ask makes them friends).
     /// </summary>
-    static OtherPlayer Befriend(GameServer.Server server)
+    static OtherPlayer Befriend(GameServer.Server server, string device = "social-other-device")
     {
-        var other = OtherPlayer.Login(server, "social-other-device");
+        var other = OtherPlayer.Login(server, device);
         int asks = GameFixture.CommandCount("ADD_FRIEND");
         NetworkConnt.Instance.sendAddFriend(other.Id);
         Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") > asks, 10f), "no friend request was sent");
@@ -224,6 +224,32 @@ public class SocialTests
         Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>() == null, 5f), "the gift window stayed open");
         Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+    }
+
+    [Fact]
+    public void The_send_page_sends_a_friend_a_gift_and_send_all_the_rest_which_the_friends_then_hold()
+    {
+        var server = GameFixture.Boot();
+        var friends = new[] { Befriend(server), Befriend(server, "social-second-device") };
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("GiftButton").gameObject));
+        LobbyGiftUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>()) != null, 5f), "the gift window did not open");
+        Host.Step(2);
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/SendTab").gameObject));
+        GiftSendListItem[] rows = null;
+        Assert.True(Host.RunUntil(() => (rows = UnityEngine.Object.FindObjectsOfType<GiftSendListItem>()).Length == 2, 10f), "the send page lists no two friends");
+
+        // One friend's send button, then send-all for the other: each friend holds a gift of this player's.
+        var first = rows.First(r => r.UserID == friends[0].Id);
+        Assert.True(UICamera.Click(first.m_SendButton.gameObject));
+        Assert.True(Host.RunUntil(() => first.m_StatusLabel.gameObject.activeInHierarchy, 10f), "the row does not show its gift sent");
+        Assert.True(UICamera.Click(GiftSendUI.Instance.m_SendAllButton.gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c == ("SEND_GIFT", 0)) == 2, 10f), "send-all sent no gift");
+        foreach (var friend in friends)
+            Assert.Contains(friend.Ask("GET_GIFT_INFO", null)["data"]["gift_list"].AsArray(), g => (string)g["friend_id"] == me);
+        // The page, refreshed, lists no friend left to send to today.
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GiftSendListItem>().Length == 0, 10f), "the friends sent to are still listed");
     }
 
     // ------------------------------------------------------------------ L9 friends and invites
