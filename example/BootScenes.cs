@@ -3,8 +3,9 @@
 // bar that takes the player on to the lobby (LoadScenePass), the texts (LoadMultLangSetting), the Java bridge
 // (AndroidStub), and the network object that outlives every scene (NetworkObjectCS: DontDestroyOnLoad) with the
 // components the network layer reaches from any scene: the disconnect watch, the resend queue, the device-id keeper,
-// promotions, the store, resume/pause, and the social and company-account logins.
-// "LoadingScene" is the loading bar that GameManager opens between scenes; "DisConnectScene" the lost-connection message.
+// promotions, the store, resume/pause, and the social and company-account logins; and the company-account panel
+// (LoginMsg). "LoadingScene" is the loading bar that GameManager opens between scenes; "DisConnectScene" the
+// lost-connection message.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -28,6 +29,12 @@ public static class BootScenes
             foreach (var go in s.GetRootGameObjects())
                 if (Array.IndexOf(NetworkObject, go.name) >= 0) go.transform.SetParent(network.transform, false);
         };
+        // The company-account panel, which a launch's refused company account falls back to, and the layer its messages open on.
+        table.Add("Boot", "LoginMsg").Setup += s =>
+        {
+            new GameObject("Message").tag = "Message";
+            AccountPanel(SceneParts.Root(s, "LoginMsg"));
+        };
         table.Add("LoadingScene", "LoadScenePass");
         // The lost-connection message that NetworkForDisconnect adds over any scene: its OK button logs in again.
         table.Add("DisConnectScene", "MsgButtonHandler").Setup += s =>
@@ -39,6 +46,15 @@ public static class BootScenes
                     box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
                 }
         };
+    }
+
+    /// <summary>The company-account panel (closed at first) with its register and login buttons.</summary>
+    public static void AccountPanel(Component account)
+    {
+        var panel = (GameObject)SceneParts.Get(account, "m_IGSIDLoginPanel");
+        SceneParts.Button(panel, "RegisterButton", account.gameObject, "PushRegisterBtnUIEvent");
+        SceneParts.Button(panel, "LoginButton", account.gameObject, "PushLoginBtnUIEvent");
+        panel.SetActive(false);
     }
 
     /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, update, player info, web page.</summary>

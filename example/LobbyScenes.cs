@@ -364,12 +364,7 @@ public static class LobbyScenes
         foreach (var place in new[] { "m_MoveTopTransform", "m_MoveMidTransform", "m_MoveBottomTransform" })
             Set(honor, place, Child(honor.gameObject, place).transform);
 
-        // The company-account panel (closed at first) with its register and login buttons.
-        var account = Root(scene, "LoginMsg");
-        var accountPanel = (GameObject)Get(account, "m_IGSIDLoginPanel");
-        Button(accountPanel, "RegisterButton", account.gameObject, "PushRegisterBtnUIEvent");
-        Button(accountPanel, "LoginButton", account.gameObject, "PushLoginBtnUIEvent");
-        accountPanel.SetActive(false);
+        BootScenes.AccountPanel(Root(scene, "LoginMsg"));
 
         Menu(Root(scene, "MachineMenuBuilder_NoPage"), Root(scene, "MachineStartMenu"));
         // The credit tournament's button (it opens the tournament lobby).

@@ -1,7 +1,8 @@
 // The tests' shared start: the host as example/Program joins it (scene table, billing and Java plug-ins), the server
 // stand-in in-process (one for the test run), the client's server settings pointed at it, and a boot that steps frames
 // until the lobby scene is loaded. Each Boot() is a fresh install on a new device (a new guest player); a later boot in
-// the same process logs in again through the game's own reconnect path (LoadScenePass.SetReconnectType).
+// the same process logs in again through the game's own reconnect path (LoadScenePass.SetReconnectType), or, where the
+// device saved a company account, through the launch's own path.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +20,7 @@ using Xunit;
 public static class GameFixture
 {
     static GameServer.Server s_server;
-    static bool s_booted;
+    static bool s_booted, s_relaunch;
     static int s_devices;
     static int s_commandMark, s_requestMark;
     static readonly string s_root = Path.Combine(Path.GetTempPath(), "casino-tests-" + Environment.ProcessId);
@@ -66,6 +67,7 @@ public static class GameFixture
                 };
                 s_server = GameServer.Server.Start(new GameServer.ServerOptions { ConfigKey = Program.ConfigKey, Seed = 1, GameAssembly = typeof(NetworkConnt).Assembly, LatestVersion = Host.Version });
                 Host.BeforeBoot += () => Program.PointServersAt(s_server, "127.0.0.1");
+                Host.BeforeBoot += Relaunch;
             }
             return s_server;
         }
@@ -82,11 +84,11 @@ public static class GameFixture
         s_requestMark = s_server.RequestLog.Count;
         Host.DeviceId = deviceId;
         Host.RootFolder = Path.Combine(s_root, deviceId);
-        // A later boot in this process: the game's static state outlives the engine's reset, so it logs in again as a reconnect does,
-        // bound for the lobby as a launch is; and as a fresh launch it holds no session token yet, so nothing but the login goes out first.
+        // A later boot in this process: the game's static state outlives the engine's reset, so it logs in again as a reconnect does
+        // (Relaunch, once the device's settings are loaded), bound for the lobby as a launch is; and as a fresh launch it holds no session token yet, so nothing but the login goes out first.
         if (s_booted)
         {
-            LoadScenePass.SetReconnectType(LoginType.GuestLogin);
+            s_relaunch = true;
             GameManager.Instance.changeStatusWithoutLoadScene(GameManager.State.Lobby);
             GameManager.Instance.LastLobbyStatus = GameManager.State.Lobby;   // the normal lobby, whichever the last run left
             typeof(NetworkConnt).GetField("m_bIsTokenAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
@@ -96,6 +98,18 @@ public static class GameFixture
         s_booted = true;
         Host.Boot();
         return server;
+    }
+
+    /// <summary>
+    /// A later boot, once the device's settings are loaded: a device whose saved login is a company account takes it as a
+    /// launch does (LoginData's start-up read of the saved network); another logs in again as a guest, as a reconnect does.
+    /// </summary>
+    static void Relaunch()
+    {
+        if (!s_relaunch) return;
+        s_relaunch = false;
+        if (LoginData.Instance.GetLastConnectType() == dalverex.ark.SocialNetworks.DALVEREX) LoginData.Instance.m_bIsDALVEREXConnect = true;
+        else LoadScenePass.SetReconnectType(LoginType.GuestLogin);
     }
 
     /// <summary>The commands the server answered since the last boot began: (cmd_name, status id).</summary>

@@ -163,6 +163,30 @@ public class NetworkTests
         Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
     }
 
+    [Fact]
+    public void A_launch_whose_saved_company_account_the_server_refuses_offers_the_login_choice_and_its_guest_logs_in()
+    {
+        GameFixture.BootToLobby("refused-company-device");
+        string guest = PlayerData.Instance.m_sAutoID;
+        // The device's saved login: a company account the server does not know.
+        LoginData saved = LoginData.Instance;
+        saved.SaveLocalFlag(saved.RecordString[(int)LoginData.RecordID.DALVEREX_Account], "unknown-account@example.com");
+        saved.SaveLocalFlag(saved.RecordString[(int)LoginData.RecordID.DALVEREX_Password], BaseFunc.encodeAES("secret-1"));
+        saved.SaveLastConnectType(dalverex.ark.SocialNetworks.DALVEREX);
+
+        GameFixture.StartBoot("refused-company-device");
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 30f), "no login choice; " + GameFixture.LastLines(10));
+        Assert.Equal("Boot", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, GameFixture.CommandCount("LOGIN"));
+        Host.Step();
+        Assert.Equal(MultLang.GetText(Txt.Login_Error), popup.m_TopicText.text);
+
+        Assert.True(UICamera.Click(popup.m_NOButton));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 60f), GameFixture.LastLines(10));
+        Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
+    }
+
     // ------------------------------------------------------------------ P5 resume and reconnect
 
     [Fact]
