@@ -112,12 +112,12 @@ public static class BattleScenes
             var pay = go.GetComponent<BattleTourMsgTicketPay>();
             pay.m_JoinRoundOneBtn = Button(go, "JoinRoundOne", go, "ClickJoinRoomAndSelectRoundOneBtn").AddComponent<UIButton>();
         };
-        // The ticket store (no tickets, or too few, for a room): a place per ticket pack, with its count (the label's text
-        // is the count's format), price and buy button; saved closed, as the handler opens it with the packs.
+        // The ticket store (no tickets, or too few, for a room): a place per ticket pack the store sells (two), with its count
+        // (the label's text is the count's format), price and buy button; saved closed, as the handler opens it with the packs.
         prefabs.Add("BuyTicket", "BattleTournament.PKBuyTicketWindow").Build = go =>
         {
             go.SetActive(false);
-            go.GetComponent<PKBuyTicketWindow>().m_ProductUIAry = Enumerable.Range(0, 3).Select(i =>
+            go.GetComponent<PKBuyTicketWindow>().m_ProductUIAry = Enumerable.Range(0, 2).Select(i =>
             {
                 var pack = (ProductUI)AddC(Child(go, "Pack" + i), "BattleTournament.ProductUI");
                 pack.m_TicketCntLabel = pack.gameObject.AddComponent<UILabel>();

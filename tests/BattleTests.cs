@@ -83,8 +83,10 @@ public class BattleTests
                                         && GameFixture.Answered("GET_PK_PRODUCT_LIST", 0), 10f), "the ticket store did not open; " + GameFixture.LastLines(10));
         Assert.Equal(0, GameFixture.CommandCount("PK_JOIN_ROUND"));
         Host.Step(2);
+        // Each place shows a pack the server sells, and every place is one.
+        Assert.Equal(BuyCtrl.s_PKTicketProductList.Select(p => p.m_dTotalPKTicket.ToString()),
+                     store.GetComponentsInChildren<ProductUI>().Select(p => p.m_TicketCntLabel.text));
         var pack = store.m_ProductUIAry[0];
-        Assert.Equal(BuyCtrl.s_PKTicketProductList[0].m_dTotalPKTicket.ToString(), pack.m_TicketCntLabel.text);
 
         // The pack bought and paid: the store closes and the lobby counts its tickets.
         GameFixture.PaidPurchase(server, BuyCtrl.s_PKTicketProductList[0].m_sPayID, pack.transform.Find("BuyButton").gameObject);
