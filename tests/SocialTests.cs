@@ -26,9 +26,9 @@ public class SocialTests
     /// Makes this player (in the lobby) and another player on the same server friends: this player asks through the
     /// game, the other asks back (the second ask makes them friends).
     /// </summary>
-    static OtherPlayer Befriend(GameServer.Server server)
+    static OtherPlayer Befriend(GameServer.Server server, string device = "social-other-device")
     {
-        var other = OtherPlayer.Login(server, "social-other-device");
+        var other = OtherPlayer.Login(server, device);
         int asks = GameFixture.CommandCount("ADD_FRIEND");
         NetworkConnt.Instance.sendAddFriend(other.Id);
         Assert.True(Host.RunUntil(() => GameFixture.CommandCount("ADD_FRIEND") > asks, 10f), "no friend request was sent");
@@ -66,6 +66,41 @@ public class SocialTests
         Assert.NotNull(jackpot);
         Assert.True(Host.RunUntil(() => jackpot.HighestLabel.gameObject.activeSelf, 10f), "no pool shown");
         Assert.True(Host.RunUntil(() => jackpot.HighestLabel.text == "5,000,000", 10f), "shown: " + jackpot.HighestLabel.text);
+    }
+
+    [Fact]
+    public void Every_winner_the_server_sends_is_listed_newest_first_and_a_winners_head_opens_the_players_profile()
+    {
+        var server = GameFixture.Server;
+        // Two other players hit the grand jackpot (forced on the server), the second last.
+        var winners = new[] { "jp-winner-a", "jp-winner-b" }.Select(name =>
+        {
+            var other = OtherPlayer.Login(server, name);
+            Assert.Equal(0, other.Send("UPDATE_USER_INFO", new JsonObject { ["nickname"] = name }));
+            Assert.Equal(0, other.Send("START_GAME", new JsonObject { ["game_id"] = 1 }));
+            Assert.True(server.ForceJackpot(other.Id));
+            Assert.Equal(0, other.Send("SPIN", new JsonObject()));
+            return other;
+        }).ToArray();
+        GameFixture.Boot();
+        var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
+        Assert.True(UICamera.Click(jackpot.transform.Find("TopButton").gameObject));
+        JackpotWinnerItem[] shown = null;
+        Assert.True(Host.RunUntil(() => (shown = jackpot.GetComponentsInChildren<JackpotWinnerItem>().Where(i => i.IsInited).ToArray()).Length >= 2, 10f), "the winners are not listed");
+        Assert.Equal(new[] { "jp-winner-b", "jp-winner-a" }, shown.Take(2).Select(i => i.NameLabel.text));
+        Assert.False(jackpot.transform.Find("m_NoWinnerLabel").gameObject.activeSelf);
+        GameFixture.NoExceptionLogged();
+
+        // A winner's head opens the profile of that player; its exit closes it, and the next head opens again.
+        for (int i = 1; i >= 0; i--)
+        {
+            Assert.True(UICamera.Click(shown[1 - i].transform.Find("HeadButton").gameObject));
+            SocialPlayerInfoUI profile = null;
+            Assert.True(Host.RunUntil(() => (profile = UnityEngine.Object.FindObjectOfType<SocialPlayerInfoUI>()) != null, 5f), "no profile opened");
+            Assert.Equal(winners[i].Id, profile.m_IDLabel.text);
+            Assert.True(UICamera.Click(profile.transform.Find("ExitButton").gameObject));
+            Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<SocialPlayerInfoUI>() == null && SystemMessageControl.m_BlackBlockGo == null, 5f), "the profile stayed");
+        }
     }
 
     // ------------------------------------------------------------------ L4 store
@@ -189,6 +224,32 @@ public class SocialTests
         Assert.True(UICamera.Click(window.transform.Find("CloseButton").gameObject));
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>() == null, 5f), "the gift window stayed open");
         Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+    }
+
+    [Fact]
+    public void The_send_page_sends_a_friend_a_gift_and_send_all_the_rest_which_the_friends_then_hold()
+    {
+        var server = GameFixture.Boot();
+        var friends = new[] { Befriend(server), Befriend(server, "social-second-device") };
+        string me = PlayerData.Instance.m_sAutoID;
+        Assert.True(UICamera.Click(UnityEngine.Object.FindObjectOfType<SocialUIStarter>().transform.Find("GiftButton").gameObject));
+        LobbyGiftUIMgr window = null;
+        Assert.True(Host.RunUntil(() => (window = UnityEngine.Object.FindObjectOfType<LobbyGiftUIMgr>()) != null, 5f), "the gift window did not open");
+        Host.Step(2);
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/SendTab").gameObject));
+        GiftSendListItem[] rows = null;
+        Assert.True(Host.RunUntil(() => (rows = UnityEngine.Object.FindObjectsOfType<GiftSendListItem>()).Length == 2, 10f), "the send page lists no two friends");
+
+        // One friend's send button, then send-all for the other: each friend holds a gift of this player's.
+        var first = rows.First(r => r.UserID == friends[0].Id);
+        Assert.True(UICamera.Click(first.m_SendButton.gameObject));
+        Assert.True(Host.RunUntil(() => first.m_StatusLabel.gameObject.activeInHierarchy, 10f), "the row does not show its gift sent");
+        Assert.True(UICamera.Click(GiftSendUI.Instance.m_SendAllButton.gameObject));
+        Assert.True(Host.RunUntil(() => GameFixture.Commands().Count(c => c == ("SEND_GIFT", 0)) == 2, 10f), "send-all sent no gift");
+        foreach (var friend in friends)
+            Assert.Contains(friend.Ask("GET_GIFT_INFO", null)["data"]["gift_list"].AsArray(), g => (string)g["friend_id"] == me);
+        // The page, refreshed, lists no friend left to send to today.
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GiftSendListItem>().Length == 0, 10f), "the friends sent to are still listed");
     }
 
     // ------------------------------------------------------------------ L9 friends and invites
