@@ -401,6 +401,29 @@ public class FishGameTests
         }
     }
 
+    [Fact]
+    public void The_daily_rank_opens_on_a_day_with_one_ranked_player_and_shows_its_place()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            // A day of its own (the server's clock days on): the player's catch is its only one.
+            server.SetClockInHour(5 * 86400 + (int)(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600));
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            GameObject rank = null;
+            Assert.True(Host.RunUntil(() => (rank = GameObject.Find("DailyRank")) != null
+                && rank.transform.Find("m_MyRankObj/m_RankTxt").GetComponent<UnityEngine.UI.Text>().text == "1", 10f), "no place of one's own");
+            Assert.Equal(GameClient.Instance.getGameSystem().getMainPlayer().name, rank.transform.Find("Top0/m_NameTxt").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(string.Empty, rank.transform.Find("Top1/m_NameTxt").GetComponent<UnityEngine.UI.Text>().text);
+        }
+        finally
+        {
+            server.SetClockInHour(-1);
+            LeaveToLobby();
+        }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>

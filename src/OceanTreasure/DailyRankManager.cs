@@ -616,8 +616,10 @@ namespace OceanTreasure
                 }
             }
             // GetLastIndex must return an element that was set by this method, or this reads a
-            // stale UIIndex.
-            _last = m_ScrollViewContrl.GetLastIndex().GetComponent<DailyRankObj>().UIIndex; ;
+            // stale UIIndex. With no row in the list (three players or fewer), the last one shown
+            // is among the top three.
+            GameObject _lastRow = m_ScrollViewContrl.GetLastIndex();
+            _last = _lastRow != null ? _lastRow.GetComponent<DailyRankObj>().UIIndex : Mathf.Min(m_UIRankData.Count, 3) - 1;
             if (isNow)
             {
                 m_NowUILastIndex = _last;
