@@ -5,7 +5,7 @@
 // scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
 // (Fish2D with its body, radar and steering, a round collider and a model with its sprite layers and masks), one per
 // room's stage (its scenery handler), the game's sounds (AudioStocker) and one per bullet of the gun table (BulletNormal
-// on a body with a round collider). Art is left blank.
+// on a body with a round collider), and the awards a catch shows. Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -78,6 +78,14 @@ public static class FishScenes
         };
         // A row of the daily rank's list.
         prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
+        // The awards a catch shows (ShowAwardsUI spawns them): the money at the fish, the win counted up where the fish was
+        // pulled back, the small board (its word and the two and three hits), the mega board counting the win, the hits board.
+        prefabs.Add("AwardMoneyText", "UnityEngine.RectTransform", "UnityEngine.UI.Text", "UnityEngine.Animator", "OceanTreasure.AwardMoneyText");
+        prefabs.Add("JumpMoney", "UnityEngine.RectTransform", "OceanTreasure.JumpMoney");
+        prefabs.Add("ShowAwardSmall", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardSmall").Build = small =>
+            SceneParts.Set(small.GetComponent(SceneTable.FindType("OceanTreasure.ShowAwardSmall")), "m_HitObjs", new[] { SceneParts.Child(small, "Hits2"), SceneParts.Child(small, "Hits3") });
+        prefabs.Add("ShowAwardMega", "UnityEngine.RectTransform", "OceanTreasure.ScrollingNumber", "OceanTreasure.ShowAwardMega");
+        prefabs.Add("ShowAwardHits", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardHits");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
@@ -104,7 +112,7 @@ public static class FishScenes
             "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
             "OceanTreasure.ShowAwardsManager", "OceanTreasure.EnviromentManager", "OceanTreasure.LanguageManager",
             "OceanTreasure.SystemMsgManager", "OceanTreasure.DropItemManager", "OceanTreasure.BulletEffectHandler",
-            "OceanTreasure.PopWindow_Global", "UnityEngine.Camera").Setup = s =>
+            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "UnityEngine.Camera").Setup = s =>
         {
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter: " + e.Message); }
@@ -174,6 +182,7 @@ public static class FishScenes
         var rank = new GameObject("DailyRank", typeof(RectTransform));
         rank.SetActive(false);
         var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
+        SceneParts.Set(rankManager, "m_showAwardsUI", Root(scene, "ShowAwardsUI"));
         Parts(rankManager);
         foreach (var tab in new[] { "m_NowButton", "m_NowImage", "m_LastButton", "m_LastImage" })
         {

@@ -194,6 +194,30 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void A_caught_fish_shows_its_win_at_the_fish_and_the_seats_label_takes_it_then()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var game = GameClient.Instance.getGameSystem();
+            var caught = new List<DieFishData>();
+            ((WeaponSystem)GameClient.Instance.getSystem("weapon")).FishDieEvent += e => { if (e.PlaySeat == game.getMainPlayerSeat()) caught.AddRange(e.DieFishDataList); };
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            var label = PlayerUIManager.Instance.GetPlayerUICtrl(game.getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+            AtTheSocketsPace(() =>
+            {
+                // The win shows where the fish died, and the seat's label reads the server's balance with it (well before the
+                // minute after which the client would take it anyway).
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<AwardMoneyText>().Any(a => caught.Any(f =>
+                    a.GetComponent<UnityEngine.UI.Text>().text == f.Wins.ToString("##,###") && a.transform.position == f.Pos)), 5f), "no award at the fish");
+                Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 10f),
+                    "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+            });
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ jackpots
 
     /// <summary>The seat's bet goes up to the jackpot's gate (100) and its next hit wins the jackpot; gives the win once its board shows.</summary>

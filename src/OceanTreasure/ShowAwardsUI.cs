@@ -1,10 +1,16 @@
 using System;
 using System.Collections.Generic;
+using DG.Tweening;
 using UnityEngine;
 
 namespace OceanTreasure
 {
-    /// <summary>The award UI's pictures: the special fish and title sprites by their id.</summary>
+    /// <summary>
+    /// The award UI: it shows what ShowAwardsManager raises for a catch (the money at the fish, the
+    /// counting wins, the small, mega and hits boards, the dropped coins) and holds the declared
+    /// boards, and its pictures, the special fish and title sprites by their id. The local player's
+    /// win reaches the seat's balance when its money is shown.
+    /// </summary>
     public class ShowAwardsUI : MonoBehaviour
     {
         [Serializable]
@@ -17,11 +23,113 @@ namespace OceanTreasure
         [SerializeField]
         private List<SpecialFishSprite> m_SpecialFishSprites = new List<SpecialFishSprite>();
 
+        private ValriZo.GameSystem m_GameSystem;
+
+        void Start()
+        {
+            m_GameSystem = ValriZo.GameClient.Instance.getGameSystem();
+            ShowAwardsManager manager = ShowAwardsManager.Instance;
+            manager.ShowNormalEvent += ShowNormal;
+            manager.ShowSmallEvent += ShowSmall;
+            manager.ShowMegaEvent += ShowMega;
+            manager.ShowDoubleEvent += ShowDouble;
+            manager.ShowJumpMoneyEvent += ShowJumpMoney;
+            manager.ShowMultipleHitEvent += ShowMultipleHit;
+            manager.DropItemEvent += DropItem;
+            manager.CreateSpecialDeclaredEvent += (seat, board) => board.transform.SetParent(transform, false);
+        }
+
         /// <summary>The sprite set for this id, null when there is none.</summary>
         public Sprite GetSpecialFishSprite(int id)
         {
             SpecialFishSprite found = m_SpecialFishSprites.Find(s => s.ID == id);
             return found != null ? found.Sprite : null;
+        }
+
+        /// <summary>Spawns an award effect under this UI after the delay.</summary>
+        private void Spawn(string name, Vector3 pos, float delay, Action<GameObject> shown)
+        {
+            DOVirtual.DelayedCall(delay, () => SourceManager.Instance.SpawnEffect(name, pos, Quaternion.identity, shown, transform));
+        }
+
+        /// <summary>A caught fish's own catch (not a skill's) settles its queued win on the seat's balance.</summary>
+        private void SettleWin(double win, bool isOther, bool isFeatureKill)
+        {
+            if (!isOther && !isFeatureKill)
+            {
+                m_GameSystem.RemoveMoneyFromList(win, false);
+            }
+        }
+
+        private void ShowNormal(double _win, Vector3 _pos, bool _isotherplayer, bool IsFeatureKill, bool IsMoneyFlyEffect, float StayTime)
+        {
+            Spawn("AwardMoneyText", _pos, 0f, (GameObject obj) =>
+            {
+                AwardMoneyText text = obj.GetComponent<AwardMoneyText>();
+                text.SetFeatureKill(IsFeatureKill);
+                text.SetStayTime(StayTime);
+                text.init(_win, _pos, _isotherplayer);
+                if (IsMoneyFlyEffect)
+                {
+                    text.SetFlyUp();
+                }
+                SettleWin(_win, _isotherplayer, IsFeatureKill);
+            });
+        }
+
+        private void ShowSmall(double _win, Vector3 _pos, bool _isotherplayer, int _Type, float Delay)
+        {
+            Spawn("ShowAwardSmall", _pos, Delay, (GameObject obj) => obj.GetComponent<ShowAwardSmall>().init(_win, _pos, _isotherplayer, GetSpecialFishSprite(_Type)));
+        }
+
+        private void ShowMega(double _win, float Delay)
+        {
+            Spawn("ShowAwardMega", Vector3.zero, Delay, (GameObject obj) => obj.GetComponent<ShowAwardMega>().init(_win, Vector3.zero, false, obj));
+        }
+
+        private void ShowDouble(double _win, int _odds, Vector3 _pos, int _count, int _Type)
+        {
+            Spawn("ShowAwardSmall", _pos, 0f, (GameObject obj) =>
+            {
+                ShowAwardSmall small = obj.GetComponent<ShowAwardSmall>();
+                small.init(_win, _pos, false, GetSpecialFishSprite(_Type));
+                small.ScrollingCoin(_win, _odds, _count);
+            });
+        }
+
+        /// <summary>The win counts up where the seat's caught fish was pulled back to.</summary>
+        private void ShowJumpMoney(double _win, int _odds, int _index, int _seat, float _stayTime, int _pullbackPos, bool IsDoubleFish, bool IsFeatureKill)
+        {
+            Vector3 pos = _pullbackPos == -1 ? MainGameHandler.Instance.GetOtherPullBackPos(_seat)
+                : MainGameHandler.Instance.GetFishPullbackPos(_seat, _pullbackPos, m_GameSystem.getMainPlayerSeat() > 1);
+            Spawn("JumpMoney", pos, 0f, (GameObject obj) =>
+            {
+                obj.GetComponent<JumpMoney>().Init(_win, _odds, pos, _seat, _stayTime, _pullbackPos, IsDoubleFish, IsFeatureKill);
+                SettleWin(_win, _seat != m_GameSystem.getMainPlayerSeat(), IsFeatureKill);
+            });
+        }
+
+        /// <summary>The hits board of a multi catch: another seat's at its hits anchor, one's own in the middle, going to the seat.</summary>
+        private void ShowMultipleHit(double _win, int _count, float _delay, int _seat)
+        {
+            bool isOther = _seat != m_GameSystem.getMainPlayerSeat();
+            Vector3 pos = isOther ? PlayerUIManager.Instance.GetPlayerUICtrl(_seat).OtherHitsPos.transform.position : Vector3.zero;
+            Spawn("ShowAwardHits", pos, 0f, (GameObject obj) =>
+            {
+                ShowAwardHits hits = obj.GetComponent<ShowAwardHits>();
+                hits.SetHitsText(_count);
+                hits.SetTargetPosition(MainGameHandler.Instance.GetEffectPos(_seat));
+                hits.init(_win, pos, isOther, obj);
+            });
+        }
+
+        /// <summary>Each caught fish's coins burst out where it died and fly to the seat.</summary>
+        private void DropItem(ValriZo.FishDieEventArgs _arg, float _delay)
+        {
+            foreach (ValriZo.DieFishData fish in _arg.DieFishDataList)
+            {
+                DropItemManager.Instance.DropCoins(50, fish.Wins, fish.WinType, _arg.PlaySeat, fish.Pos, fish.Odds, fish.Type, fish.Gem, _delay);
+            }
         }
     }
 }
