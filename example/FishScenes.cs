@@ -1,11 +1,11 @@
 // The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
 // name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
-// field, the seat panels, the cannons and bullets, awards, the environment, messages, the exit and the main camera), the
-// scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
+// field, the seat panels, the cannons and bullets, the weapon window, awards, the environment, messages, the exit and the main
+// camera), the scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
 // (Fish2D with its body, radar and steering, a round collider and a model with its sprite layers and masks), one per
 // room's stage (its scenery handler), the game's sounds (AudioStocker) and one per bullet of the gun table (BulletNormal
-// on a body with a round collider), and the awards a catch shows. Art is left blank.
+// on a body with a round collider), the awards a catch shows and the weapon window's gun views. Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -86,6 +86,19 @@ public static class FishScenes
             SceneParts.Set(small.GetComponent(SceneTable.FindType("OceanTreasure.ShowAwardSmall")), "m_HitObjs", new[] { SceneParts.Child(small, "Hits2"), SceneParts.Child(small, "Hits3") });
         prefabs.Add("ShowAwardMega", "UnityEngine.RectTransform", "OceanTreasure.ScrollingNumber", "OceanTreasure.ShowAwardMega");
         prefabs.Add("ShowAwardHits", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardHits");
+        // A gun's view in the weapon window (WeaponSelect: its time left, lock, equip mark, and the frame whose tap moves the row
+        // to it), and the guns' names.
+        prefabs.Add("WeaponView", "UnityEngine.RectTransform", "OceanTreasure.WeaponSelect").Build = view =>
+        {
+            var select = view.GetComponent(SceneTable.FindType("OceanTreasure.WeaponSelect"));
+            SceneParts.Set(select, "m_Time", Part(view, "m_Time", "UnityEngine.UI.Text"));
+            SceneParts.Set(select, "m_Equip", Part(view, "m_Equip", "UnityEngine.UI.Image"));
+            var frame = Part(view, "m_Frame", "UnityEngine.UI.Image", "UnityEngine.UI.Button");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(frame.GetComponent<UnityEngine.UI.Button>().onClick,
+                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), select, "ClickMove"));
+            SceneParts.Set(select, "m_Frame", frame);
+        };
+        prefabs.Add("GunName", "OceanTreasure.SpritesBundle");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
@@ -112,7 +125,7 @@ public static class FishScenes
             "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
             "OceanTreasure.ShowAwardsManager", "OceanTreasure.EnviromentManager", "OceanTreasure.LanguageManager",
             "OceanTreasure.SystemMsgManager", "OceanTreasure.DropItemManager", "OceanTreasure.BulletEffectHandler",
-            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "UnityEngine.Camera").Setup = s =>
+            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "OceanTreasure.ChangeWeaponWindowHandler", "UnityEngine.Camera").Setup = s =>
         {
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter: " + e.Message); }
@@ -235,6 +248,16 @@ public static class FishScenes
             SceneParts.Set(icon, "m_CDMask", Part(item, "CDMask", "UnityEngine.UI.Image").GetComponent<UnityEngine.UI.Image>());
             item.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => skills.SendMessage("OnClickItem", icon));
         }
+
+        // The weapon window (closed until the player's cannon opens it): its arrows, OK and the row its gun views go in. Each seat's
+        // cannon (WeaponUIManager) takes a tap.
+        var weapons = Root(scene, "ChangeWeaponWindowHandler");
+        foreach (var (button, call, arg) in new[] { ("m_LeftBtn", "OnLeftBtn", false), ("m_RightBtn", "OnRigthBtn", false), ("m_OKBtn", "OnPressWeapon", true) })
+            ((GameObject)SceneParts.Get(weapons, button)).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => weapons.SendMessage(call, arg));
+        weapons.gameObject.SetActive(false);
+        var cannons = Root(scene, "MainGameHandler").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.WeaponUIManager"), true);
+        foreach (var cannon in cannons)
+            SceneParts.Child(cannon.gameObject, "CannonButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => cannon.SendMessage("OnClickCannon"));
 
         // Each seat panel's bet buttons, shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
         // for each side of the table.

@@ -146,7 +146,13 @@ public class FishGameTests
     static void TapSeat(string name)
     {
         var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
-        seat.transform.Find(name).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Tap(seat.transform.Find(name));
+    }
+
+    /// <summary>A tap on a button of the game's screen.</summary>
+    static void Tap(Transform button)
+    {
+        button.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
     [Fact]
@@ -170,6 +176,45 @@ public class FishGameTests
             Assert.True(Host.RunUntil(() => level >= 0, 5f));
             Assert.Equal(gems - EntityLibrary.TableManager.GetBetLevel((uint)level).RequireGem, me.gem);
             AssertCoinsInStep(server);
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_gun_picked_in_the_weapon_window_of_ones_cannon_stays_in_the_cannon_and_fires()
+    {
+        EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                var me = GameClient.Instance.getGameSystem().getMainPlayer();
+                var cannon = MainGameHandler.Instance.GetUserInfoHandler(me.seat).m_WeaponUIManager;
+                // A tap on one's cannon asks for the seat's guns; the server's list opens the window on the gun in hand.
+                Tap(cannon.transform.Find("CannonButton"));
+                ChangeWeaponWindowHandler window = null;
+                Assert.True(Host.RunUntil(() => (window = Object.FindObjectsOfType<ChangeWeaponWindowHandler>()
+                    .FirstOrDefault(w => w.m_WeaponViewList.Length == 6 && w.m_WeaponViewList.All(v => v != null))) != null, 10f), "no weapon window");
+                var middle = window.m_WeaponViewList.First(v => v.m_PosName == "M");
+                Assert.Equal(me.weapon, middle.m_GunID);
+                // Left brings the next gun to the middle; OK puts it in the cannon.
+                var next = window.m_WeaponViewList.First(v => v.m_PosName == "R1").m_GunID;
+                Tap(window.transform.Find("m_LeftBtn"));
+                var ok = window.transform.Find("m_OKBtn").GetComponent<UnityEngine.UI.Button>();
+                Assert.True(Host.RunUntil(() => ok.interactable && window.m_WeaponViewList.Any(v => v.m_PosName == "M" && v.m_GunID == next), 5f), "the row did not move");
+                bool answered = false;
+                GameClient.Instance.getPlayerSystem().OnUpdateBetAction += b => answered = true;
+                Tap(ok.transform);
+                Assert.True(Host.RunUntil(() => answered, 5f), "no answer to the pick");
+                Assert.False(window.gameObject.activeSelf);
+                // The server's answer keeps the pick: the cannon holds it and the next shot's bullet is its own.
+                Assert.Equal(next, me.weapon);
+                Assert.True(cannon.GetGunObject(next).activeSelf);
+                string bullet = EntityLibrary.TableManager.GetGunTemplate((uint)next).BulletPrefabName;
+                Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletNormal>().Any(b => b.name.StartsWith(bullet)), 5f), "no " + bullet);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            });
         }
         finally { LeaveToLobby(); }
     }

@@ -9,7 +9,8 @@ namespace OceanTreasure
     /// <summary>
     /// One seat's cannon: the guns it has loaded (by gun id, from the gun table's prefab names), the
     /// one in hand, its turning and its shot effects, and the skills the seat is using. The weapon
-    /// parent turns; each gun's GunManager gives its fire point.
+    /// parent turns; each gun's GunManager gives its fire point. The local player's cannon opens the
+    /// weapon window (a tap on it asks for the gun list).
     /// </summary>
     public class WeaponUIManager : MonoBehaviour
     {
@@ -19,6 +20,8 @@ namespace OceanTreasure
         private Transform m_GunBase;
         [SerializeField]
         private GameObject m_SeatObj;
+        [SerializeField]
+        private ChangeWeaponWindowHandler m_ChangeWeaponWindow;
 
         /// <summary>Skills the seat is using now (WeaponManager.SetIsUsingSkill / SetUnuseSkill).</summary>
         [NonSerialized]
@@ -122,6 +125,36 @@ namespace OceanTreasure
 
             if (FinishLoadGunAction != null)
                 FinishLoadGunAction(gunID);
+        }
+
+        private WeaponSystem GetWeaponSystem()
+        {
+            return (WeaponSystem)ValriZo.GameClient.Instance.getSystem("weapon");
+        }
+
+        private bool IsMainPlayerSeat()
+        {
+            return m_SeatID == ValriZo.GameClient.Instance.getGameSystem().getMainPlayerSeat();
+        }
+
+        /// <summary>A tap on the local player's cannon asks the server for the seat's gun list.</summary>
+        public void OnClickCannon()
+        {
+            if (!IsMainPlayerSeat())
+                return;
+            GetWeaponSystem().WeaponListEvent = OpenWeaponWindow;
+            GetWeaponSystem().onGunInfo();
+        }
+
+        /// <summary>The gun list opens the weapon window; a time-limited gun (limit_time, seconds left) runs out then.</summary>
+        private void OpenWeaponWindow(JSON[] infos)
+        {
+            m_WeaponTiming.Clear();
+            foreach (JSON info in infos)
+                if (info.ToInt("limit_time") > 0)
+                    m_WeaponTiming[info.ToInt("item_id")] = DateTime.Now.AddSeconds(info.ToInt("limit_time"));
+            m_ChangeWeaponWindow.gameObject.SetActive(true);
+            m_ChangeWeaponWindow.Init(infos, this);
         }
 
         /// <summary>Hides every gun (a skill's own weapon takes the seat).</summary>

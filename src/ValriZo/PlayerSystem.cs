@@ -377,6 +377,8 @@ namespace ValriZo
             data["seat"] = player.seat;
             data["value"] = value;
             data["type"] = 1;
+            // The seat's gun goes along, so the answer (read in onUpdateBet) keeps the player's pick.
+            data["weapon"] = player.weapon;
             Send("update_bet", data);
         }
 

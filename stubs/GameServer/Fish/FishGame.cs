@@ -49,6 +49,8 @@ namespace GameServer.Fish
         };
 
         public static readonly int[] Bets = { 10, 20, 50, 100, 200, 500, 1000, 2000, 5000, 10000 };
+        /// <summary>The cannons of the client's gun table a seat may pick (not the base gun 0 nor the skills' own guns).</summary>
+        public static readonly int[] Guns = { 1, 2, 3 };
         const double Rtp = 0.96;
         const int SceneSeconds = 300;
         const int FishLife = 30;
@@ -255,6 +257,7 @@ namespace GameServer.Fish
                 {
                     // the bet's index in the seat's bet list (GameSystem.GetNextBetValue)
                     s.BetIndex = Math.Clamp(d.Int("value"), 0, s.BetMax);
+                    s.Weapon = d.Int("weapon", s.Weapon);     // the gun the seat holds (picked in its weapon window)
                     var v = new JsonObject { ["seat"] = SeatOf(c), ["weapon"] = s.Weapon, ["bet_value"] = Bets[s.BetIndex] };
                     Broadcast("player", "update_bet", v, except: c);
                     return v;
@@ -462,7 +465,8 @@ namespace GameServer.Fish
                     return new JsonObject { ["ok"] = true, ["bet_type_max"] = s.BetMax, ["gem"] = c.Player.Ticket };
                 }
                 case "weapon_info":
-                    return new JsonObject { ["info"] = Js.List(Bets.Select((b, i) => (JsonNode)new JsonObject { ["bet_type"] = i, ["bet_value"] = b, ["unlocked"] = i <= s.BetMax, ["cost_gem"] = 5 * i })) };
+                    // the guns a seat may hold, as ChangeWeaponWindowHandler reads them: each one the seat's, for good (no limit_time)
+                    return new JsonObject { ["info"] = Js.List(Guns.Select(g => (JsonNode)new JsonObject { ["item_id"] = g, ["enable"] = true, ["limit_time"] = 0 })) };
                 default: return Unknown("weapon", cmd);
             }
         }
