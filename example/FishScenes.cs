@@ -259,10 +259,13 @@ public static class FishScenes
         foreach (var cannon in cannons)
             SceneParts.Child(cannon.gameObject, "CannonButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => cannon.SendMessage("OnClickCannon"));
 
-        // Each seat panel's bet buttons, shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
-        // for each side of the table.
+        // Each seat panel's bet buttons, bet upgrade button (its seat's cannon upgrades), shoot button for a skill's weapon, and its
+        // blockers over the bet, item and upgrade buttons (BlockingPanel), one for each side of the table.
+        int seatIndex = 0;
         foreach (var seat in Root(scene, "PlayerUIManager").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.PlayerUICtrl"), true))
         {
+            var seatCannon = cannons[seatIndex++];
+            SceneParts.Child(seat.gameObject, "BetUpgrade").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => seatCannon.SendMessage("OnClickBetUpgrade"));
             // the shoot button of a skill's own weapon (the drill, the electric gun)
             var shoot = SceneParts.Child(seat.gameObject, "SpecialWeaponShoot");
             var ctrl = seat;
@@ -282,6 +285,9 @@ public static class FishScenes
             var blocking = SceneParts.Get(seat, "m_BlockingPanel");
             foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
+            var upgradeBlock = SceneParts.Child(seat.gameObject, "m_BetUpgrade");
+            upgradeBlock.SetActive(false);
+            SceneParts.Set(blocking, "m_BetUpgrade", upgradeBlock);
         }
 
         // The message window (PopWindow_Global.MSGPanel) on the canvas's pop-up layer, beside the backdrop it clones, with the

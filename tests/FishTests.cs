@@ -168,13 +168,19 @@ public class FishGameTests
             TapSeat("MinusBet");
             Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
 
-            // A bet upgrade takes the gems the bet level table asks for the next level and pays its gold.
-            var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
-            int level = -1, gems = me.gem;
-            weapons.BetUpgradeEvent += l => level = l;
-            weapons.onPressBetUpgrade();
-            Assert.True(Host.RunUntil(() => level >= 0, 5f));
+            // The seat's bet upgrade button: the next level costs the gems the bet level table asks and pays its gold, and its bet
+            // is the new top the bet-up button reaches.
+            int level = GameClient.Instance.getGameSystem().GameInfo().BetList.Count, gems = me.gem;
+            TapSeat("BetUpgrade");
+            Assert.True(Host.RunUntil(() => me.gem != gems, 5f), "no upgrade");
             Assert.Equal(gems - EntityLibrary.TableManager.GetBetLevel((uint)level).RequireGem, me.gem);
+            Assert.Equal(me.gem, PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).GetUiGem());
+            for (int i = 0; i < level; i++)
+            {
+                TapSeat("AddBet");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(EntityLibrary.TableManager.GetBetLevel((uint)level).WeaponBet, me.bet_value);
             AssertCoinsInStep(server);
         }
         finally { LeaveToLobby(); }

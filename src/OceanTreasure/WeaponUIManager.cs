@@ -10,7 +10,7 @@ namespace OceanTreasure
     /// One seat's cannon: the guns it has loaded (by gun id, from the gun table's prefab names), the
     /// one in hand, its turning and its shot effects, and the skills the seat is using. The weapon
     /// parent turns; each gun's GunManager gives its fire point. The local player's cannon opens the
-    /// weapon window (a tap on it asks for the gun list).
+    /// weapon window (a tap on it asks for the gun list) and upgrades the bet.
     /// </summary>
     public class WeaponUIManager : MonoBehaviour
     {
@@ -155,6 +155,25 @@ namespace OceanTreasure
                     m_WeaponTiming[info.ToInt("item_id")] = DateTime.Now.AddSeconds(info.ToInt("limit_time"));
             m_ChangeWeaponWindow.gameObject.SetActive(true);
             m_ChangeWeaponWindow.Init(infos, this);
+        }
+
+        /// <summary>The bet upgrade button of the local player's seat: gems buy the next bet level.</summary>
+        public void OnClickBetUpgrade()
+        {
+            if (!IsMainPlayerSeat())
+                return;
+            GetWeaponSystem().BetUpgradeEvent = OnBetUpgrade;
+            GetWeaponSystem().onPressBetUpgrade();
+        }
+
+        /// <summary>The new top level's bet joins the table's bet list; the seat shows the gems left and the reward gold.</summary>
+        private void OnBetUpgrade(int level)
+        {
+            ValriZo.GameSystem game = ValriZo.GameClient.Instance.getGameSystem();
+            if (game.GameInfo().BetList.Count == level)
+                game.GameInfo().BetList.Add(TableManager.GetBetLevel((uint)level).WeaponBet);
+            PlayerUIManager.Instance.SetUIPlayerGem(m_SeatID, game.getMainPlayer().gem, true);
+            game.RemoveMoneyFromList(TableManager.GetBetLevel((uint)level).RewardGold, false);
         }
 
         /// <summary>Hides every gun (a skill's own weapon takes the seat).</summary>
