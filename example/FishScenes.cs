@@ -1,11 +1,11 @@
 // The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
 // name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
-// field, the seat panels, the cannons and bullets, awards, the environment, messages, the exit and the main camera), the
-// scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
+// field, the seat panels, the cannons and bullets, the weapon window, awards, the environment, messages, the exit and the main
+// camera), the scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind
 // (Fish2D with its body, radar and steering, a round collider and a model with its sprite layers and masks), one per
 // room's stage (its scenery handler), the game's sounds (AudioStocker) and one per bullet of the gun table (BulletNormal
-// on a body with a round collider). Art is left blank.
+// on a body with a round collider), the awards a catch shows and the weapon window's gun views. Art is left blank.
 using System;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -78,6 +78,27 @@ public static class FishScenes
         };
         // A row of the daily rank's list.
         prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
+        // The awards a catch shows (ShowAwardsUI spawns them): the money at the fish, the win counted up where the fish was
+        // pulled back, the small board (its word and the two and three hits), the mega board counting the win, the hits board.
+        prefabs.Add("AwardMoneyText", "UnityEngine.RectTransform", "UnityEngine.UI.Text", "UnityEngine.Animator", "OceanTreasure.AwardMoneyText");
+        prefabs.Add("JumpMoney", "UnityEngine.RectTransform", "OceanTreasure.JumpMoney");
+        prefabs.Add("ShowAwardSmall", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardSmall").Build = small =>
+            SceneParts.Set(small.GetComponent(SceneTable.FindType("OceanTreasure.ShowAwardSmall")), "m_HitObjs", new[] { SceneParts.Child(small, "Hits2"), SceneParts.Child(small, "Hits3") });
+        prefabs.Add("ShowAwardMega", "UnityEngine.RectTransform", "OceanTreasure.ScrollingNumber", "OceanTreasure.ShowAwardMega");
+        prefabs.Add("ShowAwardHits", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardHits");
+        // A gun's view in the weapon window (WeaponSelect: its time left, lock, equip mark, and the frame whose tap moves the row
+        // to it), and the guns' names.
+        prefabs.Add("WeaponView", "UnityEngine.RectTransform", "OceanTreasure.WeaponSelect").Build = view =>
+        {
+            var select = view.GetComponent(SceneTable.FindType("OceanTreasure.WeaponSelect"));
+            SceneParts.Set(select, "m_Time", Part(view, "m_Time", "UnityEngine.UI.Text"));
+            SceneParts.Set(select, "m_Equip", Part(view, "m_Equip", "UnityEngine.UI.Image"));
+            var frame = Part(view, "m_Frame", "UnityEngine.UI.Image", "UnityEngine.UI.Button");
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(frame.GetComponent<UnityEngine.UI.Button>().onClick,
+                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), select, "ClickMove"));
+            SceneParts.Set(select, "m_Frame", frame);
+        };
+        prefabs.Add("GunName", "OceanTreasure.SpritesBundle");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
         foreach (var bullet in s_Bullets)
@@ -104,7 +125,7 @@ public static class FishScenes
             "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
             "OceanTreasure.ShowAwardsManager", "OceanTreasure.EnviromentManager", "OceanTreasure.LanguageManager",
             "OceanTreasure.SystemMsgManager", "OceanTreasure.DropItemManager", "OceanTreasure.BulletEffectHandler",
-            "OceanTreasure.PopWindow_Global", "UnityEngine.Camera").Setup = s =>
+            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "OceanTreasure.ChangeWeaponWindowHandler", "UnityEngine.Camera").Setup = s =>
         {
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter: " + e.Message); }
@@ -174,6 +195,7 @@ public static class FishScenes
         var rank = new GameObject("DailyRank", typeof(RectTransform));
         rank.SetActive(false);
         var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
+        SceneParts.Set(rankManager, "m_showAwardsUI", Root(scene, "ShowAwardsUI"));
         Parts(rankManager);
         foreach (var tab in new[] { "m_NowButton", "m_NowImage", "m_LastButton", "m_LastImage" })
         {
@@ -227,10 +249,23 @@ public static class FishScenes
             item.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => skills.SendMessage("OnClickItem", icon));
         }
 
-        // Each seat panel's bet buttons, shoot button for a skill's weapon, and its blockers over the bet and item buttons (BlockingPanel), one
-        // for each side of the table.
+        // The weapon window (closed until the player's cannon opens it): its arrows, OK and the row its gun views go in. Each seat's
+        // cannon (WeaponUIManager) takes a tap.
+        var weapons = Root(scene, "ChangeWeaponWindowHandler");
+        foreach (var (button, call, arg) in new[] { ("m_LeftBtn", "OnLeftBtn", false), ("m_RightBtn", "OnRigthBtn", false), ("m_OKBtn", "OnPressWeapon", true) })
+            ((GameObject)SceneParts.Get(weapons, button)).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => weapons.SendMessage(call, arg));
+        weapons.gameObject.SetActive(false);
+        var cannons = Root(scene, "MainGameHandler").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.WeaponUIManager"), true);
+        foreach (var cannon in cannons)
+            SceneParts.Child(cannon.gameObject, "CannonButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => cannon.SendMessage("OnClickCannon"));
+
+        // Each seat panel's bet buttons, bet upgrade button (its seat's cannon upgrades), shoot button for a skill's weapon, and its
+        // blockers over the bet, item and upgrade buttons (BlockingPanel), one for each side of the table.
+        int seatIndex = 0;
         foreach (var seat in Root(scene, "PlayerUIManager").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.PlayerUICtrl"), true))
         {
+            var seatCannon = cannons[seatIndex++];
+            SceneParts.Child(seat.gameObject, "BetUpgrade").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => seatCannon.SendMessage("OnClickBetUpgrade"));
             // the shoot button of a skill's own weapon (the drill, the electric gun)
             var shoot = SceneParts.Child(seat.gameObject, "SpecialWeaponShoot");
             var ctrl = seat;
@@ -250,6 +285,9 @@ public static class FishScenes
             var blocking = SceneParts.Get(seat, "m_BlockingPanel");
             foreach (var field in new[] { "m_PopItem", "m_ChangeBet" })
                 SceneParts.Set(blocking, field, new[] { SceneParts.Child(seat.gameObject, field + "Left"), SceneParts.Child(seat.gameObject, field + "Right") });
+            var upgradeBlock = SceneParts.Child(seat.gameObject, "m_BetUpgrade");
+            upgradeBlock.SetActive(false);
+            SceneParts.Set(blocking, "m_BetUpgrade", upgradeBlock);
         }
 
         // The message window (PopWindow_Global.MSGPanel) on the canvas's pop-up layer, beside the backdrop it clones, with the

@@ -146,7 +146,13 @@ public class FishGameTests
     static void TapSeat(string name)
     {
         var seat = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat());
-        seat.transform.Find(name).GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+        Tap(seat.transform.Find(name));
+    }
+
+    /// <summary>A tap on a button of the game's screen.</summary>
+    static void Tap(Transform button)
+    {
+        button.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
     }
 
     [Fact]
@@ -162,14 +168,59 @@ public class FishGameTests
             TapSeat("MinusBet");
             Assert.True(Host.RunUntil(() => me.bet_value == 10, 5f), "bet " + me.bet_value + " locked " + PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).IsLockChangeBet + " type " + GameClient.Instance.getGameSystem().GameInfo().BetType + " skills " + string.Join(",", GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Select(m => m.name)));
 
-            // A bet upgrade takes the gems the bet level table asks for the next level and pays its gold.
-            var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
-            int level = -1, gems = me.gem;
-            weapons.BetUpgradeEvent += l => level = l;
-            weapons.onPressBetUpgrade();
-            Assert.True(Host.RunUntil(() => level >= 0, 5f));
+            // The seat's bet upgrade button: the next level costs the gems the bet level table asks and pays its gold, and its bet
+            // is the new top the bet-up button reaches.
+            int level = GameClient.Instance.getGameSystem().GameInfo().BetList.Count, gems = me.gem;
+            TapSeat("BetUpgrade");
+            Assert.True(Host.RunUntil(() => me.gem != gems, 5f), "no upgrade");
             Assert.Equal(gems - EntityLibrary.TableManager.GetBetLevel((uint)level).RequireGem, me.gem);
+            Assert.Equal(me.gem, PlayerUIManager.Instance.GetPlayerUICtrl(me.seat).GetUiGem());
+            for (int i = 0; i < level; i++)
+            {
+                TapSeat("AddBet");
+                Host.Run(0.5f);
+            }
+            Assert.Equal(EntityLibrary.TableManager.GetBetLevel((uint)level).WeaponBet, me.bet_value);
             AssertCoinsInStep(server);
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_gun_picked_in_the_weapon_window_of_ones_cannon_stays_in_the_cannon_and_fires()
+    {
+        EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                var me = GameClient.Instance.getGameSystem().getMainPlayer();
+                var cannon = MainGameHandler.Instance.GetUserInfoHandler(me.seat).m_WeaponUIManager;
+                // A tap on one's cannon asks for the seat's guns; the server's list opens the window on the gun in hand.
+                Tap(cannon.transform.Find("CannonButton"));
+                ChangeWeaponWindowHandler window = null;
+                Assert.True(Host.RunUntil(() => (window = Object.FindObjectsOfType<ChangeWeaponWindowHandler>()
+                    .FirstOrDefault(w => w.m_WeaponViewList.Length == 6 && w.m_WeaponViewList.All(v => v != null))) != null, 10f), "no weapon window");
+                var middle = window.m_WeaponViewList.First(v => v.m_PosName == "M");
+                Assert.Equal(me.weapon, middle.m_GunID);
+                // Left brings the next gun to the middle; OK puts it in the cannon.
+                var next = window.m_WeaponViewList.First(v => v.m_PosName == "R1").m_GunID;
+                Tap(window.transform.Find("m_LeftBtn"));
+                var ok = window.transform.Find("m_OKBtn").GetComponent<UnityEngine.UI.Button>();
+                Assert.True(Host.RunUntil(() => ok.interactable && window.m_WeaponViewList.Any(v => v.m_PosName == "M" && v.m_GunID == next), 5f), "the row did not move");
+                bool answered = false;
+                GameClient.Instance.getPlayerSystem().OnUpdateBetAction += b => answered = true;
+                Tap(ok.transform);
+                Assert.True(Host.RunUntil(() => answered, 5f), "no answer to the pick");
+                Assert.False(window.gameObject.activeSelf);
+                // The server's answer keeps the pick: the cannon holds it and the next shot's bullet is its own.
+                Assert.Equal(next, me.weapon);
+                Assert.True(cannon.GetGunObject(next).activeSelf);
+                string bullet = EntityLibrary.TableManager.GetGunTemplate((uint)next).BulletPrefabName;
+                Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletNormal>().Any(b => b.name.StartsWith(bullet)), 5f), "no " + bullet);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -190,6 +241,30 @@ public class FishGameTests
             Assert.False(string.IsNullOrEmpty(window.MSGText.text), "the message is blank");
             Assert.Equal(5, server.BalanceOf(PlayerData.Instance.m_sAutoID).Value);
             GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_caught_fish_shows_its_win_at_the_fish_and_the_seats_label_takes_it_then()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var game = GameClient.Instance.getGameSystem();
+            var caught = new List<DieFishData>();
+            ((WeaponSystem)GameClient.Instance.getSystem("weapon")).FishDieEvent += e => { if (e.PlaySeat == game.getMainPlayerSeat()) caught.AddRange(e.DieFishDataList); };
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            var label = PlayerUIManager.Instance.GetPlayerUICtrl(game.getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+            AtTheSocketsPace(() =>
+            {
+                // The win shows where the fish died, and the seat's label reads the server's balance with it (well before the
+                // minute after which the client would take it anyway).
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<AwardMoneyText>().Any(a => caught.Any(f =>
+                    a.GetComponent<UnityEngine.UI.Text>().text == f.Wins.ToString("##,###") && a.transform.position == f.Pos)), 5f), "no award at the fish");
+                Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 10f),
+                    "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+            });
         }
         finally { LeaveToLobby(); }
     }
@@ -393,6 +468,29 @@ public class FishGameTests
             board.Find("m_OkBtn").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.False(board.gameObject.activeSelf);
             AssertCoinsInStep(server);
+        }
+        finally
+        {
+            server.SetClockInHour(-1);
+            LeaveToLobby();
+        }
+    }
+
+    [Fact]
+    public void The_daily_rank_opens_on_a_day_with_one_ranked_player_and_shows_its_place()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            // A day of its own (the server's clock days on): the player's catch is its only one.
+            server.SetClockInHour(5 * 86400 + (int)(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600));
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
+            GameObject rank = null;
+            Assert.True(Host.RunUntil(() => (rank = GameObject.Find("DailyRank")) != null
+                && rank.transform.Find("m_MyRankObj/m_RankTxt").GetComponent<UnityEngine.UI.Text>().text == "1", 10f), "no place of one's own");
+            Assert.Equal(GameClient.Instance.getGameSystem().getMainPlayer().name, rank.transform.Find("Top0/m_NameTxt").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(string.Empty, rank.transform.Find("Top1/m_NameTxt").GetComponent<UnityEngine.UI.Text>().text);
         }
         finally
         {
