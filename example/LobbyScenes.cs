@@ -80,6 +80,12 @@ public static class LobbyScenes
             Set(icon, "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
+        // The question a long press on a downloaded machine's icon opens: delete its content, or close.
+        prefabs.Add("SystemMsg/CheckDeleteAssetBundleMsg", "DelAssetBundleMsg").Build = go =>
+        {
+            Button(go, "DeleteButton", go, "PushDeleteBtnUIEvent");
+            Set(go.GetComponent("DelAssetBundleMsg"), "m_CloseButton", Button(go, "CloseButton", go, "ClickCloseButton"));
+        };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
         // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
@@ -301,7 +307,7 @@ public static class LobbyScenes
         var dialog = (GameObject)Get(picker, "m_DownloadDialogObj");
         AddC(dialog, "UIRelated.DownloadDialog");
         Button(dialog, "YesButton", dialog, "OnYes");
-        Button(dialog, "NoButton", dialog, "Hide");
+        Button(dialog, "NoButton", dialog, "OnNo");
     }
 
     static void Build(Scene scene)

@@ -29,7 +29,8 @@ public class DelAssetBundleMsg : MsgButtonHandler
         if (m_GameIcon != null)
         {
             MonoSingleton<AssetDeleter>.Instance.DeleteAssetBundleByGameID(m_GameIcon.GameID);
-            m_GameIcon.ChangeDownloadState(GameIconControl.DownloadState.Idle, string.Empty);
+            m_GameIcon.SetDownloadFinish(false);
+            m_GameIcon.Refresh();
         }
         else if (m_TicketGameIcon != null)
         {

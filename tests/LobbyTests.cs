@@ -100,6 +100,34 @@ public class LobbyTests
         Assert.True(GameFixture.Answered("START_GAME", 0));
     }
 
+    [Fact]
+    public void A_long_press_on_a_downloaded_machine_deletes_its_content_and_the_machine_asks_for_its_download_again()
+    {
+        GameFixture.Boot();
+        GameIconControl icon = null;   // G03: its content comes from the patch server
+        Assert.True(Host.RunUntil(() => (icon = MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(2)) != null && icon.IsAvailable, 10f), "no G03 icon");
+        var dialog = MachineStartMenu.Instance.m_DownloadDialogObj;
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(UICamera.Click(dialog.transform.Find("YesButton").gameObject));
+        // the content downloaded, and the lobby's pop-ups (news) closed
+        Assert.True(PastPopups(() => icon.CanPlay && NetworkForPromo.Instance.getHasNewsMsgShowed() && !SystemMessageControl.IsMsgShow, 30f), "the content was not downloaded; " + GameFixture.LastLines(10));
+
+        Assert.True(UICamera.Hold(icon.gameObject));
+        Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 3f), "no delete question");
+        UICamera.Release(icon.gameObject);
+        var question = SystemMessageControl.MsgGameObject.GetComponent<DelAssetBundleMsg>();
+        Assert.True(UICamera.Click(question.transform.Find("DeleteButton").gameObject));
+        Host.Step();
+        Assert.False(SystemMessageControl.IsMsgShow);
+        Assert.False(MonoSingleton<ResourceManager>.Instance.IsSceneExist(3), "the content is still there");
+
+        // The machine asks for its download again.
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(dialog.activeSelf, "no download dialog");
+        Assert.True(UICamera.Click(dialog.transform.Find("NoButton").gameObject));
+        Assert.False(dialog.activeSelf);
+    }
+
     // ------------------------------------------------------------------ L3 jackpots
 
     [Fact]
