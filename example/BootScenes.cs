@@ -67,6 +67,14 @@ public static class BootScenes
                 var box = go.GetComponent<Msg2ButtonHandler>();
                 box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
                 box.m_NOButton = SceneParts.Button(go, "NO", go, "PushNOBtnUIEvent");
+                if (question != "SystemMsg/ExitAppMsg") return;
+                // the exit question's texts; its OK ends the app
+                UILabel Label(GameObject parent, string name, string text) { var l = SceneParts.Child(parent, name).AddComponent<UILabel>(); l.text = text; return l; }
+                box.m_TopicText = Label(go, "Title", "Exit");
+                box.m_ContentText = Label(go, "Content", "Do you want to leave the game?");
+                box.m_OKButtonText = Label(box.m_OKButton, "Label", "OK");
+                box.m_NOButtonText = Label(box.m_NOButton, "Label", "NO");
+                box.setPushBtnEventType(PushBtnEventType.ExitApp);
             };
         // The in-app web page (the native web view over the game), closed by its button.
         prefabs.Add("SystemMsg/WebWindow_Msg", "WebWindowMsg").Build = go => SceneParts.Button(go, "CloseButton", go, "CloseButton");

@@ -20,6 +20,7 @@ public class MsgButtonHandler : MonoBehaviour
     /// <summary>Width added to a button for its text when the background follows the text.</summary>
     public float m_fBtnTextExtendWidth = 0f;
 
+    [SerializeField]
     protected PushBtnEventType m_PushBtnEventType = PushBtnEventType.NONE;
     protected PromoMsg m_PromoData;
 
@@ -165,6 +166,9 @@ public class MsgButtonHandler : MonoBehaviour
             case PushBtnEventType.UpdateMoneyLoud:
             case PushBtnEventType.UpdateTicketLoud:
                 NetworkConnt.Instance.sendGetUserInfo();
+                break;
+            case PushBtnEventType.ExitApp:
+                Application.Quit();
                 break;
         }
     }

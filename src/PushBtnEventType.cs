@@ -11,4 +11,5 @@ public enum PushBtnEventType
     UpdateMoney,
     UpdateMoneyLoud,
     UpdateTicketLoud,
+    ExitApp,
 }

@@ -188,6 +188,24 @@ public class NetworkTests
         Assert.True(GameFixture.InLobby());
     }
 
+    [Fact]
+    public void The_exit_questions_OK_ends_the_app()
+    {
+        GameFixture.Boot();
+        Host.Run(2f);
+        Host.KeysHeld.Add(KeyCode.Escape);
+        try { Host.Step(2); }
+        finally { Host.KeysHeld.Clear(); }
+        var box = SystemMessageControl.MsgGameObject.GetComponent<Msg2ButtonHandler>();
+        Assert.StartsWith("ExitAppMsg", box.name);
+        Assert.NotEqual(string.Empty, box.m_ContentText.text);
+
+        // The engine's host ends its run (a test's next boot starts the engine afresh).
+        Assert.False(Host.QuitRequested);
+        Assert.True(UICamera.Click(box.m_OKButton));
+        Assert.True(Host.QuitRequested, "the app did not end");
+    }
+
     // ------------------------------------------------------------------ P6 country flag
 
     [Fact]
