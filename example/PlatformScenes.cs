@@ -1,9 +1,9 @@
 // The lobby's sound and settings as the lobby scene file and its prefabs hold them (component classes and serialized
 // field values by name, so the rows may name classes whose files are not in the build yet): the lobby's audio
-// (MainGameAudioManager, whose music source loops and plays on awake; its clip is a blank placeholder), the social
-// starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI), and the settings panel prefab that
-// the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its Facebook, Twitter and WeChat sign-in
-// buttons and its sound switch).
+// (MainGameAudioManager, whose music source loops, started by the lobby as the sound switch allows; its clip is a
+// blank placeholder), the social starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI),
+// and the settings panel prefab that the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its
+// Facebook, Twitter and WeChat sign-in buttons and its sound switch).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -65,7 +65,7 @@ public static class PlatformScenes
         var music = (AudioSource)Get(Root(scene, "MainGameAudioManager"), "LobbyBgAudio");
         music.clip = new AudioClip { name = "LobbyBGM", length = 120f };
         music.loop = true;
-        music.playOnAwake = true;
+        music.playOnAwake = false;
 
         var starter = Root(scene, "SocialUIStarter");
         var button = new GameObject("ToolButton");

@@ -132,6 +132,10 @@ public class NetworkForLogin : MonoBehaviour {
         {
             Local.SetString(SaveType.MACIDFV, Ark.ArkUtility.MacIDFV);
         }
+
+        // The sound switch the player saved (MainGameAudioManager.SaveSoundSetting) holds from the start.
+        LoginData pLoginData = LoginData.Instance;
+        GameManager.Instance.m_bIsSoundOn = pLoginData.GetLocalFlag(pLoginData.GetRecordString(LoginData.SaveKey.SoundSwitchSetup)) != "IsFalse";
     }
 
     public void FBInit()

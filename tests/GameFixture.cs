@@ -92,6 +92,7 @@ public static class GameFixture
             typeof(NetworkConnt).GetField("m_bIsTokenAvailable", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
             // Nor the server site yet: the boot's new network objects (the company-account client) take it again.
             typeof(NetworkConnt).GetField("m_bIsGetServerWebSite", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
+            GameManager.Instance.m_bIsSoundOn = true;   // the sound as a new launch holds it before its saved setting is read
         }
         s_booted = true;
         Host.Boot();

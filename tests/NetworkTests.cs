@@ -243,6 +243,22 @@ public class NetworkTests
         Assert.True(music.isPlaying);
     }
 
+    [Fact]
+    public void The_sound_switched_off_stays_off_when_the_app_starts_again()
+    {
+        GameFixture.BootToLobby("sound-off-device");
+        var music = MainGameAudioManager.Instance.LobbyBgAudio;
+        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
+        Assert.True(UICamera.Click(OpenSettings().m_MusicSwitch.gameObject));
+        Assert.False(music.isPlaying);
+
+        GameFixture.BootToLobby("sound-off-device");
+        // the lobby built its machine menu from the user data, where it starts its music as the switch allows
+        Assert.True(Host.RunUntil(() => MachineStartMenu.Instance != null && MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(0) != null, 10f), "no machine menu");
+        Host.Run(1f);
+        Assert.False(MainGameAudioManager.Instance.LobbyBgAudio.isPlaying, "the music plays with the sound off");
+    }
+
     // ------------------------------------------------------------------ P8 telemetry and logs
 
     [Fact]
