@@ -89,7 +89,7 @@ public static class LobbyScenes
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
         // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
-        // contest info: ContestControl's order), hidden until the server opens them, and its close button.
+        // contest info: ContestControl's order), hidden until the server opens them, its close button and the info tab's days.
         prefabs.Add("ContestRank", "ContestControl").Build = go =>
         {
             var contest = go.GetComponent("ContestControl");
@@ -105,6 +105,21 @@ public static class LobbyScenes
             var close = Child(go, "CloseButton");
             AddC(close, "UnityEngine.BoxCollider");
             Set(contest, "m_CloseButton", close);
+            // The contest info tab's day buttons (yesterday, today), one selected at a time; each lists its day's contests.
+            var days = Array.CreateInstance(SceneTable.FindType("ContestDayItem"), 2);
+            for (int i = 0; i < days.Length; i++)
+            {
+                var day = Child(go, "Day" + i);
+                var toggle = day.AddComponent<UIToggle>();
+                toggle.group = 1;
+                var item = AddC(day, "ContestDayItem");
+                Set(item, "m_ContestControl", contest);
+                Set(item, "m_ButtonToggle", toggle);
+                Set(item, "m_BoxCollider", AddC(day, "UnityEngine.BoxCollider"));
+                EventDelegate.Add(toggle.onChange, new EventDelegate((MonoBehaviour)item, "OnChangeLabelColor"));
+                days.SetValue(FillRefs(item), i);
+            }
+            Set(contest, "m_DailyButton", days);
         };
         // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
         // SaleType), each with three product places (labels, symbol, buy button).

@@ -162,6 +162,42 @@ public class LobbyTests
         Assert.Null(Object.FindObjectOfType<ContestControl>());
     }
 
+    [Fact]
+    public void The_contests_info_page_shows_the_days_contest_and_its_last_week_page_the_week_before()
+    {
+        var server = GameFixture.Server;
+        // a week's first day weeks ahead, where no other player scores (the week's points are the day's)
+        long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int ahead = 28 - (int)((day + 3) % 7);
+        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        try
+        {
+            var host = GameFixture.EnterMachine(0);
+            Assert.True(UICamera.Click(SlotTests.Button("MAX BET")));
+            SlotTests.Spin(host);                                    // the player's contest points of the day and the week
+            GameFixture.BootToLobby(Host.DeviceId);
+            var contest = OpenContest();
+            var me = contest.m_RaceItem;
+            string prize = me.m_RewardLabel.text, score = me.m_ScoreLable.text, rank = me.m_RankNoLabel.text;   // as today's ranking shows them
+            Assert.NotEqual("0", score);
+            // The info page: today's contest, its leader the player, its prizes the one place filled.
+            Assert.True(UICamera.Click(contest.m_TabGO[4]));
+            ContestDayPlayerItem today = null;
+            Assert.True(Host.RunUntil(() => (today = contest.m_ItemGrid.GetComponentsInChildren<ContestDayPlayerItem>().FirstOrDefault()) != null, 5f), "no day's contest");
+            Assert.Equal(PlayerData.Instance.m_sAutoID, today.m_sUsetID);
+            Assert.Equal(prize, today.m_TotalPrizeLabel.text);
+
+            // A week later the last week's page shows that week.
+            server.SetClockInHour((ahead + 7) * 86400 + 10 * 60);
+            GameFixture.BootToLobby(Host.DeviceId);
+            me = OpenContest().m_RaceItem;
+            Assert.True(UICamera.Click(me.m_ContestControl.m_TabGO[3]));
+            Assert.True(Host.RunUntil(() => me.m_ScoreLable.text == score && me.m_RankNoLabel.text == rank, 5f),
+                "last week's ranking shows " + me.m_ScoreLable.text + " at " + me.m_RankNoLabel.text);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
     /// <summary>Taps the lobby's contest icon and steps until its window shows the server's ranking; the window.</summary>
     internal static ContestControl OpenContest()
     {

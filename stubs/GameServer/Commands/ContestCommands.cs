@@ -21,7 +21,8 @@ namespace GameServer.Commands
             r.Add("GET_CONTEST_SETTING", c => Reply.Ok(new JsonObject { ["rank_default_mode"] = 0, ["rank_default_tab"] = 0, ["min_bet"] = 0, ["update_frequency"] = 30 }));
             r.Add("GET_CONTEST_GAME_LIST", c => Reply.Ok(new JsonObject { ["contest_game_list"] = Js.Ints(ContestBook.RaceGames(ContestBook.Hour(World.NowSec))) }));
 
-            r.Add("GET_CONTEST_RANK_PAGE", c => Reply.Ok(new JsonObject { ["page"] = Js.Ints(new[] { 0, 1 }), ["default_page"] = 0 }));
+            // the pages: today's, yesterday's, this week's and last week's ranking (GET_GLOBAL_RANK's ranges) and the contests' info
+            r.Add("GET_CONTEST_RANK_PAGE", c => Reply.Ok(new JsonObject { ["page"] = Js.Ints(new[] { 0, 3, 1, 4, 99 }), ["default_page"] = 0 }));
             r.Add("GET_CONTEST_RANK_DESCRIPTION", c => Reply.Ok(new JsonObject { ["has_daily_rank"] = true, ["has_weekly_rank"] = true, ["contest_length"] = 7, ["top_player_num"] = ContestBook.Prizes.Length }));
             r.Add("GET_CONTEST_RANK_INFO", RankInfo);
             r.Add("GET_CONTEST_RANK_PLAYER_INFO", RankPlayerInfo);
@@ -180,13 +181,12 @@ namespace GameServer.Commands
             ["third_party_info"] = p.ThirdPartyInfo(),
         };
 
-        /// <summary>The daily contests of the current week, each with its prize total, wins and leader.</summary>
+        /// <summary>The daily contests of yesterday and today (the info page's two days), each with its prize total, wins and leader.</summary>
         static JsonObject RankInfo(Ctx c)
         {
             long day = Player.Today;
-            long weekStart = ContestBook.Week(day) * 7 - 3;
             var days = new JsonArray();
-            for (long d = weekStart; d <= day; d++)
+            for (long d = day - 1; d <= day; d++)
             {
                 string sn = ContestBook.DaySn(d);
                 var ranking = ContestBook.PointRanking(c.W, sn);
@@ -200,7 +200,7 @@ namespace GameServer.Commands
                 };
                 days.Add(new JsonObject { ["contest_data"] = new JsonArray { entry } });
             }
-            return Reply.Ok(new JsonObject { ["total_days"] = 7, ["today"] = (int)(day - weekStart), ["contest_info"] = days });
+            return Reply.Ok(new JsonObject { ["total_days"] = 2, ["today"] = 1, ["contest_info"] = days });
         }
 
         static JsonObject RankPlayerInfo(Ctx c)

@@ -122,8 +122,9 @@ namespace GameServer.Contest
             w.Players.Values.Select(p => (p, p.ContestPoints.GetValueOrDefault(sn, -1))).Where(x => x.Item2 >= 0)
              .OrderByDescending(x => x.Item2).ThenBy(x => x.p.ArkId).Select(x => (x.p, x.Item2)).ToList();
 
-        /// <summary>The contest a GET_GLOBAL_RANK range names: this week's for range 1, else today's.</summary>
-        public static string RangeSn(int range) => range == 1 ? WeekSn(Week(Player.Today)) : DaySn(Player.Today);
+        /// <summary>The contest a GET_GLOBAL_RANK range names: this week's for range 1, yesterday's for 3, last week's for 4, else today's.</summary>
+        public static string RangeSn(int range) =>
+            range == 1 ? WeekSn(Week(Player.Today)) : range == 3 ? DaySn(Player.Today - 1) : range == 4 ? WeekSn(Week(Player.Today) - 1) : DaySn(Player.Today);
 
         /// <summary>A rank contest's prize for a place: the daily table, seven times it for a week's contest.</summary>
         public static double ContestPrize(string sn, int rank) => rank >= 1 && rank <= Prizes.Length ? Prizes[rank - 1] * (sn.StartsWith("W") ? 7 : 1) : 0;
