@@ -66,6 +66,9 @@ public static class GameFixture
                 };
                 s_server = GameServer.Server.Start(new GameServer.ServerOptions { ConfigKey = Program.ConfigKey, Seed = 1, GameAssembly = typeof(NetworkConnt).Assembly, LatestVersion = Host.Version });
                 Host.BeforeBoot += () => Program.PointServersAt(s_server, "127.0.0.1");
+                // A launch holds no resource manager of the last one (the last run's lobby made one again as it was torn down,
+                // with that device's content).
+                Host.BeforeBoot += () => typeof(MonoSingleton<ResourceManager>).GetField("st_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             }
             return s_server;
         }
@@ -93,6 +96,7 @@ public static class GameFixture
             // Nor the server site yet: the boot's new network objects (the company-account client) take it again.
             typeof(NetworkConnt).GetField("m_bIsGetServerWebSite", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(NetworkConnt.Instance, false);
             GameManager.Instance.m_bIsSoundOn = true;   // the sound as a new launch holds it before its saved setting is read
+            GameManager.st_sDocumentFolder = Application.persistentDataPath;   // the device's own documents folder
         }
         s_booted = true;
         Host.Boot();
