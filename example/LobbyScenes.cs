@@ -80,10 +80,16 @@ public static class LobbyScenes
             Set(icon, "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
+        // The question a long press on a downloaded machine's icon opens: delete its content, or close.
+        prefabs.Add("SystemMsg/CheckDeleteAssetBundleMsg", "DelAssetBundleMsg").Build = go =>
+        {
+            Button(go, "DeleteButton", go, "PushDeleteBtnUIEvent");
+            Set(go.GetComponent("DelAssetBundleMsg"), "m_CloseButton", Button(go, "CloseButton", go, "ClickCloseButton"));
+        };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");
         // The rank contests' window (ContestEntrance adds a copy): its five tabs (today, yesterday, this week, last week,
-        // contest info: ContestControl's order), hidden until the server opens them, and its close button.
+        // contest info: ContestControl's order), hidden until the server opens them, its close button and the info tab's days.
         prefabs.Add("ContestRank", "ContestControl").Build = go =>
         {
             var contest = go.GetComponent("ContestControl");
@@ -99,6 +105,21 @@ public static class LobbyScenes
             var close = Child(go, "CloseButton");
             AddC(close, "UnityEngine.BoxCollider");
             Set(contest, "m_CloseButton", close);
+            // The contest info tab's day buttons (yesterday, today), one selected at a time; each lists its day's contests.
+            var days = Array.CreateInstance(SceneTable.FindType("ContestDayItem"), 2);
+            for (int i = 0; i < days.Length; i++)
+            {
+                var day = Child(go, "Day" + i);
+                var toggle = day.AddComponent<UIToggle>();
+                toggle.group = 1;
+                var item = AddC(day, "ContestDayItem");
+                Set(item, "m_ContestControl", contest);
+                Set(item, "m_ButtonToggle", toggle);
+                Set(item, "m_BoxCollider", AddC(day, "UnityEngine.BoxCollider"));
+                EventDelegate.Add(toggle.onChange, new EventDelegate((MonoBehaviour)item, "OnChangeLabelColor"));
+                days.SetValue(FillRefs(item), i);
+            }
+            Set(contest, "m_DailyButton", days);
         };
         // The sale page the top bar shows a copy of (flash sale, special-sale gifts, resale): its four layouts (one per
         // SaleType), each with three product places (labels, symbol, buy button).
@@ -301,7 +322,7 @@ public static class LobbyScenes
         var dialog = (GameObject)Get(picker, "m_DownloadDialogObj");
         AddC(dialog, "UIRelated.DownloadDialog");
         Button(dialog, "YesButton", dialog, "OnYes");
-        Button(dialog, "NoButton", dialog, "Hide");
+        Button(dialog, "NoButton", dialog, "OnNo");
     }
 
     static void Build(Scene scene)

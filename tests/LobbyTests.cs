@@ -100,6 +100,34 @@ public class LobbyTests
         Assert.True(GameFixture.Answered("START_GAME", 0));
     }
 
+    [Fact]
+    public void A_long_press_on_a_downloaded_machine_deletes_its_content_and_the_machine_asks_for_its_download_again()
+    {
+        GameFixture.Boot();
+        GameIconControl icon = null;   // G03: its content comes from the patch server
+        Assert.True(Host.RunUntil(() => (icon = MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(2)) != null && icon.IsAvailable, 10f), "no G03 icon");
+        var dialog = MachineStartMenu.Instance.m_DownloadDialogObj;
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(UICamera.Click(dialog.transform.Find("YesButton").gameObject));
+        // the content downloaded, and the lobby's pop-ups (news) closed
+        Assert.True(PastPopups(() => icon.CanPlay && NetworkForPromo.Instance.getHasNewsMsgShowed() && !SystemMessageControl.IsMsgShow, 30f), "the content was not downloaded; " + GameFixture.LastLines(10));
+
+        Assert.True(UICamera.Hold(icon.gameObject));
+        Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 3f), "no delete question");
+        UICamera.Release(icon.gameObject);
+        var question = SystemMessageControl.MsgGameObject.GetComponent<DelAssetBundleMsg>();
+        Assert.True(UICamera.Click(question.transform.Find("DeleteButton").gameObject));
+        Host.Step();
+        Assert.False(SystemMessageControl.IsMsgShow);
+        Assert.False(MonoSingleton<ResourceManager>.Instance.IsSceneExist(3), "the content is still there");
+
+        // The machine asks for its download again.
+        Assert.True(UICamera.Click(icon.gameObject));
+        Assert.True(dialog.activeSelf, "no download dialog");
+        Assert.True(UICamera.Click(dialog.transform.Find("NoButton").gameObject));
+        Assert.False(dialog.activeSelf);
+    }
+
     // ------------------------------------------------------------------ L3 jackpots
 
     [Fact]
@@ -132,6 +160,42 @@ public class LobbyTests
         Assert.True(UICamera.Click(contest.m_CloseButton));
         Host.Step();
         Assert.Null(Object.FindObjectOfType<ContestControl>());
+    }
+
+    [Fact]
+    public void The_contests_info_page_shows_the_days_contest_and_its_last_week_page_the_week_before()
+    {
+        var server = GameFixture.Server;
+        // a week's first day weeks ahead, where no other player scores (the week's points are the day's)
+        long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
+        int ahead = 28 - (int)((day + 3) % 7);
+        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        try
+        {
+            var host = GameFixture.EnterMachine(0);
+            Assert.True(UICamera.Click(SlotTests.Button("MAX BET")));
+            SlotTests.Spin(host);                                    // the player's contest points of the day and the week
+            GameFixture.BootToLobby(Host.DeviceId);
+            var contest = OpenContest();
+            var me = contest.m_RaceItem;
+            string prize = me.m_RewardLabel.text, score = me.m_ScoreLable.text, rank = me.m_RankNoLabel.text;   // as today's ranking shows them
+            Assert.NotEqual("0", score);
+            // The info page: today's contest, its leader the player, its prizes the one place filled.
+            Assert.True(UICamera.Click(contest.m_TabGO[4]));
+            ContestDayPlayerItem today = null;
+            Assert.True(Host.RunUntil(() => (today = contest.m_ItemGrid.GetComponentsInChildren<ContestDayPlayerItem>().FirstOrDefault()) != null, 5f), "no day's contest");
+            Assert.Equal(PlayerData.Instance.m_sAutoID, today.m_sUsetID);
+            Assert.Equal(prize, today.m_TotalPrizeLabel.text);
+
+            // A week later the last week's page shows that week.
+            server.SetClockInHour((ahead + 7) * 86400 + 10 * 60);
+            GameFixture.BootToLobby(Host.DeviceId);
+            me = OpenContest().m_RaceItem;
+            Assert.True(UICamera.Click(me.m_ContestControl.m_TabGO[3]));
+            Assert.True(Host.RunUntil(() => me.m_ScoreLable.text == score && me.m_RankNoLabel.text == rank, 5f),
+                "last week's ranking shows " + me.m_ScoreLable.text + " at " + me.m_RankNoLabel.text);
+        }
+        finally { server.SetClockInHour(-1); }
     }
 
     /// <summary>Taps the lobby's contest icon and steps until its window shows the server's ranking; the window.</summary>

@@ -222,6 +222,24 @@ public class NetworkTests
         Assert.True(GameFixture.InLobby());
     }
 
+    [Fact]
+    public void The_exit_questions_OK_ends_the_app()
+    {
+        GameFixture.Boot();
+        Host.Run(2f);
+        Host.KeysHeld.Add(KeyCode.Escape);
+        try { Host.Step(2); }
+        finally { Host.KeysHeld.Clear(); }
+        var box = SystemMessageControl.MsgGameObject.GetComponent<Msg2ButtonHandler>();
+        Assert.StartsWith("ExitAppMsg", box.name);
+        Assert.NotEqual(string.Empty, box.m_ContentText.text);
+
+        // The engine's host ends its run (a test's next boot starts the engine afresh).
+        Assert.False(Host.QuitRequested);
+        Assert.True(UICamera.Click(box.m_OKButton));
+        Assert.True(Host.QuitRequested, "the app did not end");
+    }
+
     // ------------------------------------------------------------------ P6 country flag
 
     [Fact]
@@ -257,6 +275,22 @@ public class NetworkTests
         Assert.False(MainGameAudioManager.Instance.SoundSwitch);
         Assert.True(UICamera.Click(sound.gameObject));
         Assert.True(music.isPlaying);
+    }
+
+    [Fact]
+    public void The_sound_switched_off_stays_off_when_the_app_starts_again()
+    {
+        GameFixture.BootToLobby("sound-off-device");
+        var music = MainGameAudioManager.Instance.LobbyBgAudio;
+        Assert.True(Host.RunUntil(() => music.isPlaying, 10f), "no lobby music");
+        Assert.True(UICamera.Click(OpenSettings().m_MusicSwitch.gameObject));
+        Assert.False(music.isPlaying);
+
+        GameFixture.BootToLobby("sound-off-device");
+        // the lobby built its machine menu from the user data, where it starts its music as the switch allows
+        Assert.True(Host.RunUntil(() => MachineStartMenu.Instance != null && MachineStartMenu.Instance.m_MachineMenuBuilder.GetGameIconControlAt(0) != null, 10f), "no machine menu");
+        Host.Run(1f);
+        Assert.False(MainGameAudioManager.Instance.LobbyBgAudio.isPlaying, "the music plays with the sound off");
     }
 
     // ------------------------------------------------------------------ P8 telemetry and logs
