@@ -207,7 +207,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         {
             return null;
         }
-        NetworkConnt.ReceiveStartGameArgs args = NetworkConnt.Instance.getStartGameArgs();
+        NetworkConnt.ReceiveStartGameArgs args = gameData.IsTournament ? NetworkConnt.Instance.getTourStartGameArgs() : NetworkConnt.Instance.getStartGameArgs();
         return args != null ? args.m_Data : null;
     }
 

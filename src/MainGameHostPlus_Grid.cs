@@ -46,7 +46,7 @@ public class MainGameHostPlus_Grid : MainGameHost
         {
             return null;
         }
-        NetworkConnt.ReceiveGridStartGameArgs args = NetworkConnt.Instance.getGridStartGameArgs();
+        NetworkConnt.ReceiveGridStartGameArgs args = gameData.IsTournament ? NetworkConnt.Instance.getTourGridStartGameArgs() : NetworkConnt.Instance.getGridStartGameArgs();
         return args != null ? args.m_Data : null;
     }
 

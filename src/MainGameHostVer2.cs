@@ -34,7 +34,7 @@ public class MainGameHostVer2 : MainGameHost
         if (GameManager.m_bIsNetworkMode)
         {
             NetworkConnt.ReceiveMGHostVer2StartGameArgs args = NetworkConnt.Instance.getMGHostVer2StartGameArgs();
-            m_WheelStateController.SendStartGameSetUp(args != null ? args.m_Data : null);
+            m_WheelStateController.SendStartGameSetUp(GetStartGameData());
             if (OnReceivedStartGameFinish != null)
             {
                 OnReceivedStartGameFinish(gameData.IsTournament ? NetworkConnt.Instance.getTourVer2StartGameArgs() : null, args);
@@ -48,7 +48,7 @@ public class MainGameHostVer2 : MainGameHost
         {
             return null;
         }
-        NetworkConnt.ReceiveMGHostVer2StartGameArgs args = NetworkConnt.Instance.getMGHostVer2StartGameArgs();
+        NetworkConnt.ReceiveMGHostVer2StartGameArgs args = gameData.IsTournament ? NetworkConnt.Instance.getTourVer2StartGameArgs() : NetworkConnt.Instance.getMGHostVer2StartGameArgs();
         return args != null ? args.m_Data : null;
     }
 
