@@ -20,9 +20,7 @@ public class ScratchGameCore : MonoBehaviour
     public GameObject m_CollectButton;
 
     public List<string> m_CardList = new List<string>();
-    public string m_sCardSerial = string.Empty;
     public int m_iBet = 0;
-    public int m_iCardBalance = 0;
     public bool m_bIsPlaying = false;
 
     private int m_iPick = -1;
@@ -83,7 +81,6 @@ public class ScratchGameCore : MonoBehaviour
             return;
         }
         m_bIsPlaying = true;
-        m_sCardSerial = args.CardSerialNumber;
         foreach (GameObject button in m_CardButtons) if (button != null) button.SetActive(false);
         ShowCard(args, -1);
         if (m_CollectButton != null) m_CollectButton.SetActive(true);
@@ -92,7 +89,6 @@ public class ScratchGameCore : MonoBehaviour
     /// <summary>Opened cells show their prizes; the cell just picked is scratched open, the others stand open.</summary>
     void ShowCard(NetworkConnt.ScratchCardArgs args, int iScratch)
     {
-        m_iCardBalance = args.CardBalance;
         if (m_CardWinLabel != null) m_CardWinLabel.text = args.CardBalance.ToString("N0");
         for (int i = 0; i < m_Grids.Length && i < args.Grids.Count; i++)
         {

@@ -391,9 +391,19 @@ public class TicketTests
         int tickets = PlayerData.Instance.m_iTicketBalance;
         string serial = scratch.m_CardList[1];
 
-        Assert.True(UICamera.Click(scratch.m_CardButtons[1]));
-        Assert.True(Host.RunUntil(() => scratch.m_bIsPlaying, 10f), "the card was not bought");
-        Assert.Equal(serial, scratch.m_sCardSerial);
+        NetworkConnt.ScratchCardArgs bought = null;
+        EventHandler buy = (s, e) => bought = (NetworkConnt.ScratchCardArgs)e;
+        NetworkConnt.Instance.ReceiveScratchSelectCardEvent += buy;
+        try
+        {
+            Assert.True(UICamera.Click(scratch.m_CardButtons[1]));
+            Assert.True(Host.RunUntil(() => scratch.m_bIsPlaying, 10f), "the card was not bought");
+        }
+        finally
+        {
+            NetworkConnt.Instance.ReceiveScratchSelectCardEvent -= buy;
+        }
+        Assert.Equal(serial, bought.CardSerialNumber);
         Assert.Equal(tickets - scratch.m_iBet, PlayerData.Instance.m_iTicketBalance);
 
         NetworkConnt.ScratchSelectGridArgs cell = null;
@@ -411,7 +421,7 @@ public class TicketTests
         Assert.Equal(cell.Grids[4].Balance, scratch.m_Grids[4].Coin);
         Assert.Equal(cell.Grids[4].BonusLetter ?? string.Empty, scratch.m_Grids[4].BonusLetter);
         Assert.NotEqual(ScratchGameCardGrid.Status.Closed, scratch.m_Grids[4].NowStatus);
-        Assert.Equal(cell.CardBalance, scratch.m_iCardBalance);
+        Assert.Equal(cell.CardBalance.ToString("N0"), scratch.m_CardWinLabel.text);
 
         Assert.True(UICamera.Click(scratch.m_CollectButton));
         Assert.True(Host.RunUntil(() => !scratch.m_bIsPlaying, 10f), "the card was not paid");
