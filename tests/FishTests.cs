@@ -375,6 +375,9 @@ public class FishGameTests
         var server = EnterFishTable();
         // The server's clock a number of days on (at this second of the hour).
         int DaysOn(int days) => days * 86400 + (int)(System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() % 3600);
+        JSON settled = null;
+        System.Action<JSON> listen = reply => settled = reply;
+        GameClient.Instance.getDailyRankSystem().onSettleEvent += listen;
         try
         {
             GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
@@ -385,10 +388,13 @@ public class FishGameTests
             server.SetClockInHour(DaysOn(1));
             CatchReleased(server, 24);
             Host.Run(1f);
-            // The next day the table settles it: the prize board shows the first place's prize, its button takes it.
+            // The next day the table settles it: the prize board shows the prize the server settled, its button takes it.
+            settled = null;
             server.SetClockInHour(DaysOn(2));
             var coin = board.Find("m_WinCoinTxt").GetComponent<UnityEngine.UI.Text>();
-            Assert.True(Host.RunUntil(() => board.gameObject.activeInHierarchy && coin.text == "400,000", 10f), "no prize board: " + coin.text);
+            Assert.True(Host.RunUntil(() => board.gameObject.activeInHierarchy && settled != null, 10f), "no prize board");
+            var prize = settled.ToJSON("data").ToArray<JSON>("promo_info_list")[0].ToJSON("data").ToJSON("reward");
+            Assert.Equal(prize.ToInt("coin").ToString("N0"), coin.text);
             Assert.Contains(("GET_TIGER_SHARK_RANK_REWARD", 0), GameFixture.Commands());
             board.Find("m_OkBtn").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.False(board.gameObject.activeSelf);
@@ -396,6 +402,7 @@ public class FishGameTests
         }
         finally
         {
+            GameClient.Instance.getDailyRankSystem().onSettleEvent -= listen;
             server.SetClockInHour(-1);
             LeaveToLobby();
         }
