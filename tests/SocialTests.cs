@@ -64,8 +64,14 @@ public class SocialTests
         GameFixture.Boot();
         var jackpot = UnityEngine.Object.FindObjectOfType<JackpotInLobby>();
         Assert.NotNull(jackpot);
-        Assert.True(Host.RunUntil(() => jackpot.HighestLabel.gameObject.activeSelf, 10f), "no pool shown");
-        Assert.True(Host.RunUntil(() => jackpot.HighestLabel.text == "5,000,000", 10f), "shown: " + jackpot.HighestLabel.text);
+        double pool = -1;
+        JpStatusDelegate listen = data => pool = data.ToDouble("mega_pool");
+        NetworkConnt.Instance.JpStatusCallbackEvent += listen;
+        try
+        {
+            Assert.True(Host.RunUntil(() => pool > 0 && jackpot.HighestLabel.gameObject.activeSelf && jackpot.HighestLabel.text == pool.ToString("N0"), 30f), "shown: " + jackpot.HighestLabel.text + ", the server's pool: " + pool);
+        }
+        finally { NetworkConnt.Instance.JpStatusCallbackEvent -= listen; }
     }
 
     // ------------------------------------------------------------------ L4 store
