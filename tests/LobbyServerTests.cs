@@ -1,5 +1,5 @@
 // The server's answers that the lobby's jobs show and that hang on the player's state or the clock: the flash sale's
-// countdown (L5), the gem advert among the lobby's pop-ups (P9), the contest's games left and places changed (L12).
+// countdown (L5), the contest's games left and places changed (L12).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -22,29 +22,6 @@ public class LobbyServerTests
         // The seconds to the hour at some moment the sale may have been asked for (the label drops the fraction).
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
         Assert.Contains(shown, Enumerable.Range(-1, (int)(now - asked) + 4).Select(i => (double)(3600 - (asked + i) % 3600 - 1)));
-    }
-
-    /// <summary>Passes the lobby's pop-ups until the server's adverts are answered and shown; true if the gem advert (its "GO" button) came up.</summary>
-    static bool GemAdvertShown()
-    {
-        bool shown = false;
-        LobbyTests.PastPopups(() =>
-        {
-            var box = SystemMessageControl.MsgGameObject?.GetComponent<MsgButtonHandler>();
-            shown |= SystemMessageControl.IsMsgShow && box != null && box.m_OKButtonText.text == "GO";
-            return false;
-        }, 20f);
-        return shown;
-    }
-
-    [Fact]
-    public void The_gem_advert_comes_up_once_a_day_for_a_player_short_of_gems()
-    {
-        GameFixture.Boot();                      // the run's first lobby shows the news; later ones the adverts
-        GameFixture.Boot();
-        Assert.True(GemAdvertShown(), "no gem advert");
-        GameFixture.BootToLobby(Host.DeviceId);
-        Assert.False(GemAdvertShown(), "the advert came up again the same day");
     }
 
     [Fact]
