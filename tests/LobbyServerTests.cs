@@ -11,17 +11,20 @@ using Xunit;
 public class LobbyServerTests
 {
     [Fact]
-    public void The_flash_sale_page_counts_down_to_the_end_of_the_sales_hour()
+    public void The_flash_sale_page_counts_down_the_time_left_in_the_servers_sale()
     {
-        long asked = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        DateTime asked = DateTime.Now;
         GameFixture.Boot();
         FlashSaleItem item = null;
         Assert.True(LobbyTests.PastPopups(() => (item = UnityEngine.Object.FindObjectsOfType<FlashSaleItem>()
             .FirstOrDefault(i => i.TimeLabel.text != string.Empty)) != null, 30f), "no sale countdown");
         double shown = TimeSpan.Parse(item.TimeLabel.text).TotalSeconds;
-        // The seconds to the hour at some moment the sale may have been asked for (the label drops the fraction).
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        Assert.Contains(shown, Enumerable.Range(-1, (int)(now - asked) + 4).Select(i => (double)(3600 - (asked + i) % 3600 - 1)));
+        // The sale's time left in the server's reply, as the client logged it; the label has counted down since (its fraction dropped).
+        const string mark = "AllCmdCallback: <color=yellow>GET_FLASH_SALE</color> cmdData:";
+        string reply;
+        lock (GameFixture.Log) reply = GameFixture.Log.Last(l => l.Value.StartsWith(mark)).Value.Substring(mark.Length);
+        double left = JsonNode.Parse(reply)["data"]["left_time"].GetValue<double>();
+        Assert.InRange(shown, left - (DateTime.Now - asked).TotalSeconds - 1, left);
     }
 
     [Fact]
