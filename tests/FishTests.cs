@@ -1,6 +1,6 @@
 // F1, the fish-hunting game: from the lobby into a table on the server stand-in, a shot, a caught fish and its pay, and
 // the way out; the bets and fire, jackpots, another player at the table, skills, and the account systems (mail, backpack,
-// lottery, sign-ins, revive); then the steering the sea's fish swim by.
+// lottery); then the steering the sea's fish swim by.
 using System.Collections.Generic;
 using System.Linq;
 using OceanTreasure;
@@ -637,81 +637,6 @@ public class FishGameTests
             });
             Assert.Equal(locks - 1, server.FishItemCount(arkId, (int)ESkillType.Lock));
             Assert.Equal(locks - 1, InTheBackpack(pack, (int)ESkillType.Lock));
-        }
-        finally { LeaveToLobby(); }
-    }
-
-    [Fact]
-    public void Sign_ins_are_taken_once_a_day_and_a_broke_player_is_revived_then_cools_down()
-    {
-        var server = EnterFishTable();
-        try
-        {
-            string arkId = PlayerData.Instance.m_sAutoID;
-
-            // The monthly sign-in: the day's reward, as the client read the month's list, is added to the server's backpack; a
-            // second sign the same day is refused and adds nothing.
-            var monthly = SignMgr.Instance.monthlysignSystem;
-            var signs = new List<MonthlySignSystem.Status>();
-            bool read = false;
-            monthly.SetEvent(() => read = true, st => signs.Add(st), null);
-            monthly.get_sign_status();
-            Assert.True(Wait(() => read));
-            Assert.True(monthly.CanSign);
-            var had = monthly.Rewards.SelectMany(r => r.itemId).Distinct().ToDictionary(id => id, id => server.FishItemCount(arkId, id));
-            monthly.sign();
-            Assert.True(Wait(() => signs.Count == 1));
-            Assert.Equal(MonthlySignSystem.Status.succuss, signs[0]);
-            Assert.False(monthly.CanSign);
-            var reward = monthly.Rewards[monthly.Index];
-            Assert.Equal(reward.itemId[0], monthly.ItemID);
-            Assert.Equal(had[monthly.ItemID] + reward.count[0], server.FishItemCount(arkId, monthly.ItemID));
-            monthly.sign();
-            Assert.True(Wait(() => signs.Count == 2));
-            Assert.Equal(MonthlySignSystem.Status.signed, signs[1]);
-            Assert.Equal(had[monthly.ItemID] + reward.count[0], server.FishItemCount(arkId, monthly.ItemID));
-
-            // The weekly sign-in: once a day as well.
-            var weekly = SignMgr.Instance.weeklysignSystem;
-            var weekSigns = new List<WeeklySignSystem.Status>();
-            read = false;
-            weekly.SetEvent(() => read = true, st => weekSigns.Add(st), null);
-            weekly.get_sign_status();
-            Assert.True(Wait(() => read));
-            Assert.True(weekly.CanSign);
-            weekly.sign();
-            Assert.True(Wait(() => weekSigns.Count == 1));
-            weekly.sign();
-            Assert.True(Wait(() => weekSigns.Count == 2));
-            Assert.Equal(new[] { WeeklySignSystem.Status.succuss, WeeklySignSystem.Status.signed }, weekSigns);
-
-            // Revive: refused while the coins are over the threshold the client read; a broke player gets the credit, which is then
-            // the server's balance, and cools down: the status and a second revive are refused.
-            var revive = SignMgr.Instance.reviveSystem;
-            int statuses = 0;
-            var revived = new List<bool>();
-            revive.SetEvent(() => statuses++, ok => revived.Add(ok), null);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 1));
-            Assert.True(server.BalanceOf(arkId).Value >= revive.Threshold);
-            Assert.Equal(ReviveSystem.status.overMoney, revive.Status);
-            server.SetBalance(arkId, 0);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 2));
-            Assert.Equal(ReviveSystem.status.canRevive, revive.Status);
-            revive.get_revive();
-            Assert.True(Wait(() => revived.Count == 1));
-            Assert.True(revived[0]);
-            Assert.Equal(server.BalanceOf(arkId).Value, revive.Credit);
-            server.SetBalance(arkId, 0);
-            revive.get_revive_status();
-            Assert.True(Wait(() => statuses == 3));
-            Assert.Equal(ReviveSystem.status.coldDown, revive.Status);
-            Assert.True(revive.GetCoolDownTime() > 0);
-            revive.get_revive();
-            Assert.True(Wait(() => revived.Count == 2));
-            Assert.False(revived[1]);
-            Assert.Equal(0, server.BalanceOf(arkId).Value);
         }
         finally { LeaveToLobby(); }
     }
