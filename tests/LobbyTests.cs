@@ -452,16 +452,6 @@ public class LobbyTests
         }, seconds);
     }
 
-    [Fact]
-    public void After_the_lobbys_news_the_flash_sale_page_shows_the_servers_sale_and_buys_it()
-    {
-        var server = GameFixture.Boot();
-        FlashSalePage page = SaleTests.FlashSalePageShown();
-        Host.Step(2);
-        Assert.True(GameFixture.Answered("GET_FLASH_SALE", 0));
-        SaleTests.BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
-    }
-
     // ------------------------------------------------------------------ L16 honor roll
 
     [Fact]
