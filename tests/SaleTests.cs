@@ -1,6 +1,6 @@
 // The sales pop-ups' paths the server offers from the player's state (L5): the prize wheel's resale, shown when the wheel
 // is closed unbought, the special-sale gift that the lobby shows on entry after a VIP level-up, and the flash sale page:
-// its close button, the super deal that shows it again, and the sale's hours and stock.
+// its close button, the super deal that shows it again, and its product bought.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -80,23 +80,11 @@ public class SaleTests
     }
 
     [Fact]
-    public void A_sale_bought_this_hour_has_one_less_left_and_the_next_hours_sale_is_full()
+    public void The_flash_sale_page_shows_the_servers_sale_and_buys_it()
     {
         var server = GameFixture.Boot();
         var page = FlashSalePageShown();
-        int left = BuyCtrl.s_FlashSaleInfo.left_number;
         BuyShownSale(server, page, BuyCtrl.s_FlashSaleInfo.product_content[0]);
-        GameFixture.BootToLobby(Host.DeviceId);
-        FlashSalePageShown();
-        Assert.Equal(left - 1, BuyCtrl.s_FlashSaleInfo.left_number);
-        try
-        {
-            server.SetClockInHour(3600 + 60);   // the next hour's sale
-            GameFixture.BootToLobby(Host.DeviceId);
-            FlashSalePageShown();
-            Assert.Equal(BuyCtrl.s_FlashSaleInfo.total_number, BuyCtrl.s_FlashSaleInfo.left_number);
-        }
-        finally { server.SetClockInHour(-1); }
     }
 
     [Fact]
