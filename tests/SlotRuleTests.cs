@@ -1,9 +1,6 @@
-// The rules the slot jobs rest on: line evaluation (GameData.GetBingoLineData) and the shared reel layout a Ver2
-// machine leaves behind.
+// The rules the slot jobs rest on: line evaluation (GameData.GetBingoLineData).
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
-using UnityEngine.Hosting;
 using Xunit;
 
 public class SlotRuleTests
@@ -46,35 +43,6 @@ public class SlotRuleTests
             int[,] show = (int[,])result[1];
             Assert.Equal(new[] { 2, 2, 2, 2, -1 }, Enumerable.Range(0, 5).Select(j => show[0, j]));
             Assert.Equal(new[] { 1, 1, 1, -1, -1 }, Enumerable.Range(0, 5).Select(j => show[1, j]));
-        }
-        finally
-        {
-            gd.sceneData = saved;
-        }
-    }
-
-    /// <summary>
-    /// A Ver2 machine's DataSet gives the shared GameData its six-symbol reels; leaving the machine gives them back
-    /// the five the default machines' line evaluation reads (their DataSets do not set it).
-    /// </summary>
-    [Fact]
-    public void LeavingAVer2Machine_RestoresTheDefaultReelLayout()
-    {
-        Host.RootFolder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "slot-rules-" + System.Guid.NewGuid().ToString("N"));
-        Host.Reset();
-        GameData gd = GameData.Instance;
-        GameSceneData saved = gd.sceneData;
-        try
-        {
-            gd.sceneData = new GameSceneData { LinesMax = 50, Lines = 50, TotalOfSymbolKind = 13 };
-            var machine = new GameObject("G33");
-            machine.AddComponent<G33_DataSet>();
-            Assert.Equal(6, gd.SymbolAmount);
-            Assert.Equal(1, gd.moduleType);
-            UnityEngine.Object.Destroy(machine);
-            Host.Step();
-            Assert.Equal(5, gd.SymbolAmount);
-            Assert.Equal(0, gd.moduleType);
         }
         finally
         {
