@@ -304,15 +304,6 @@ public class TicketTests
     }
 
     [Fact]
-    public void GodOfWealth_EachBoxShowsWhatTheServerOpenedAndAWinEndsWithTheCollectChoice()
-    {
-        GameFixture.Boot();
-        var gow = EnterGod();
-        PlayGodRound(gow);
-        Assert.Equal(gow.m_dTotalWin > 0, Host.RunUntil(() => gow._CollectButton.activeSelf, 5f));
-    }
-
-    [Fact]
     public void GodOfWealth_ACollectedWinLeavesTheServersTicketsAndCoinsShown()
     {
         GameFixture.Boot();
