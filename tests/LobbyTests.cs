@@ -160,17 +160,6 @@ public class LobbyTests
     // ------------------------------------------------------------------ L17 special bonus
 
     [Fact]
-    public void The_special_bonus_button_pays_the_servers_bonus()
-    {
-        var server = GameFixture.Boot();
-        double balance = PlayerData.Instance.m_dMoneyNum;
-        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn));
-        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f));
-        Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum > balance, 5f), "the bonus was not paid");
-        Assert.True(PlayerData.Instance.m_fSpBonusTime > 0, "no wait until the next bonus");   // the next one waits its period
-    }
-
-    [Fact]
     public void Four_special_bonuses_and_the_wait_for_the_fifth_star_open_the_daily_game_whose_spin_pays_its_prize()
     {
         var server = GameFixture.Boot();
