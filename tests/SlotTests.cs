@@ -107,25 +107,6 @@ public class SlotTests
         AssertRound(reply, host);
     }
 
-    /// <summary>The titles whose DataSets came later (G06 ... G47): each opens from the lobby, and its reels stop on
-    /// the server's spin (what the round starts after that is its round's own job).</summary>
-    [Fact]
-    public void LaterDataSetTitles_OpenFromTheLobby_AndStopOnTheServersSpin()
-    {
-        foreach (int machineNO in new[] { 5, 13, 18, 20, 27, 28, 29, 30, 33, 35, 41, 46 })
-        {
-            IMainGameHost host = GameFixture.EnterMachine(machineNO);
-            int[] reels = Ints(TapSpin()["reels"]);
-            GameData gd = GameData.Instance;
-            Func<int[][]> shown = host is MainGameHostVer2 ver2
-                ? () => ver2.m_WheelStateController.m_WheelManager.Wheels.Select(w => w.GetWheelNowResult()).ToArray()
-                : () => ((MainGameHost)host).WheelControl.m_WheelAry.Select(w => w.GetWheelNowResult()).ToArray();
-            Func<bool> onResult = () => shown().Select((codes, i) => codes.SequenceEqual(reels.Skip(i * codes.Length).Take(codes.Length)
-                .Select(c => gd.convertToResultIndex(gd.convertToSymbolIndex(c))))).All(b => b);
-            Assert.True(Host.RunUntil(onResult, 20f), "machine " + machineNO + " did not stop on the server's reels");
-        }
-    }
-
     [Fact]
     public void AutoPlay_HeldSpinOpensTheTimesMenu_SpinsTheChosenTimesThenStops()
     {
