@@ -47,16 +47,6 @@ public static class BonusCoreScenes
         Set(owner, field, value);
     }
 
-    /// <summary>A tappable object under the parent that calls the target's method (NGUI's UIButtonMessage).</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string method)
-    {
-        var go = Part(parent, name, "BoxCollider", "UIButtonMessage");
-        var msg = go.GetComponent("UIButtonMessage");
-        Set(msg, "target", target);
-        Set(msg, "functionName", method);
-        return go;
-    }
-
     /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name.</summary>
     static void Audio()
     {

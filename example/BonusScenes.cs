@@ -29,16 +29,6 @@ public static class BonusScenes
         return def;
     }
 
-    /// <summary>A button: a collider and a message to the target's function when tapped.</summary>
-    static GameObject Button(GameObject go, GameObject target, string functionName)
-    {
-        AddC(go, "UnityEngine.BoxCollider");
-        var press = AddC(go, "UIButtonMessage");
-        Set(press, "target", target);
-        Set(press, "functionName", functionName);
-        return go;
-    }
-
     /// <summary>A cutscene fade (Cutscenes on its TweenAlpha, still until played), inactive, calling back when done.</summary>
     static GameObject Cutscene(GameObject go, GameObject receiver, string callWhenFinished)
     {

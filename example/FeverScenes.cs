@@ -148,16 +148,6 @@ public static class FeverScenes
         Put(fever, "_FeverSymbolArray", Cells(go, "FeverWild", "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
     }
 
-    /// <summary>A button that sends functionName to the target when tapped (NGUI's UIButtonMessage on a collider).</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string functionName)
-    {
-        var go = Part(parent, name, "BoxCollider");
-        var press = AddC(go, "UIButtonMessage");
-        Set(press, "target", target);
-        Set(press, "functionName", functionName);
-        return go;
-    }
-
     /// <summary>One object per cell (wheel * 5 + row), hidden, for the fever symbols a title shows over the reels.</summary>
     static List<GameObject> Cells(GameObject parent, string name, params string[] components)
     {

@@ -19,7 +19,12 @@ public static class SceneParts
     /// <summary>A button under the parent (its collider takes the tap) that sends its function to the target.</summary>
     public static GameObject Button(GameObject parent, string name, GameObject target, string function)
     {
-        var button = Child(parent, name);
+        return Button(Child(parent, name), target, function);
+    }
+
+    /// <summary>The object made a button: its collider takes the tap, and it sends its function to the target.</summary>
+    public static GameObject Button(GameObject button, GameObject target, string function)
+    {
         AddC(button, "UnityEngine.BoxCollider");
         var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
         message.target = target;

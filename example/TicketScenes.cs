@@ -45,9 +45,9 @@ public static class TicketScenes
         Setup(table.Add(scene, "GemPartyHost"), scene, s =>
         {
             var host = Root(s, "GemPartyHost");
-            Button(host.transform, "GemPartyEnter", host.gameObject, "OpenMsg");
-            Button(host.transform, "GemPartySuperSlot", host.gameObject, "SuperSlotPress");
-            Button(host.transform, "GemPartyMario", host.gameObject, "MarioGamePress");
+            Button(host.gameObject, "GemPartyEnter", host.gameObject, "OpenMsg");
+            Button(host.gameObject, "GemPartySuperSlot", host.gameObject, "SuperSlotPress");
+            Button(host.gameObject, "GemPartyMario", host.gameObject, "MarioGamePress");
         });
     }
 
@@ -221,8 +221,8 @@ public static class TicketScenes
             Set(core, b.Item1, AddC(button, "UIButton"));
         }
         root.transform.Find("CollectBtn").gameObject.SetActive(false);      // shown with a win
-        Button(root.transform, "BetBtn", root, "BetPress");
-        Button(root.transform, "MaxBetBtn", root, "MaxBetPress");
+        Button(root, "BetBtn", root, "BetPress");
+        Button(root, "MaxBetBtn", root, "MaxBetPress");
         var doubleUp = Child(root, "DoubleUpBtn");
         AddC(doubleUp, "BoxCollider");
         var doubleUpBtn = AddC(doubleUp, "LuckyWheelNewBtn");
@@ -266,7 +266,7 @@ public static class TicketScenes
         AddC(collect, "TweenScale");
         // The collect board, shown at a round's end, and its other choice: the double-up.
         Obj(jb, "_ObjCollectBoard").SetActive(false);
-        Button(Obj(jb, "_ObjCollectBoard").transform, "Button_DoubleUp", jb.gameObject, "OnClickDoubleUpHandle");
+        Button(Obj(jb, "_ObjCollectBoard"), "Button_DoubleUp", jb.gameObject, "OnClickDoubleUpHandle");
         Sounds(scene, Enum.GetNames(SceneTable.FindType("SOUND_NAME")).Length, 3);
     }
 
@@ -393,16 +393,6 @@ public static class TicketScenes
         for (int i = 0; i < sounds; i++) list.Add(new AudioClip { name = "Sound" + i, length = 1f });
         var bgm = (System.Collections.Generic.List<AudioClip>)Get(audio, "BGMList");
         for (int i = 0; i < music; i++) bgm.Add(new AudioClip { name = "Music" + i, length = 60f });
-    }
-
-    static void Button(Transform parent, string name, GameObject target, string function)
-    {
-        var button = new GameObject(name);
-        button.transform.SetParent(parent, false);
-        AddC(button, "BoxCollider");
-        var message = button.AddComponent<UIButtonMessage>();
-        message.target = target;
-        message.functionName = function;
     }
 
     static GameObject Obj(object target, string name) { return (GameObject)Get(target, name); }
