@@ -13,14 +13,6 @@ using static SceneParts;
 
 public static class BonusCoreScenes
 {
-    /// <summary>An object under the parent with the components named.</summary>
-    static GameObject Part(GameObject parent, string name, params string[] components)
-    {
-        var go = Child(parent, name);
-        foreach (var c in components) AddC(go, c);
-        return go;
-    }
-
     /// <summary>Fills the unset references of the part's game classes (call after setting what the part must point at).</summary>
     static GameObject Filled(GameObject go)
     {

@@ -43,9 +43,9 @@ public static class BonusScenes
     /// <summary>A child with the components a scene file gives it; its tweens and sprite animations wait, off, until played.</summary>
     static GameObject Part(GameObject parent, string name, params string[] classes)
     {
-        var go = Child(parent, name);
-        foreach (var c in classes)
-            if (AddC(go, c) is Behaviour b && (b is UITweener || c == "UISpriteAnimationPlus")) b.enabled = false;
+        var go = SceneParts.Part(parent, name, classes);
+        foreach (var b in go.GetComponents<Behaviour>())
+            if (b is UITweener || b.GetType().Name == "UISpriteAnimationPlus") b.enabled = false;
         return go;
     }
 

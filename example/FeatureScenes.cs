@@ -379,9 +379,7 @@ public static class FeatureScenes
     /// <summary>A child holding the class (and the other components named), returned by the class.</summary>
     static Component Part(GameObject parent, string name, string className, params string[] with)
     {
-        var go = Child(parent, name);
-        foreach (var c in with) AddC(go, c);
-        return AddC(go, className);
+        return AddC(SceneParts.Part(parent, name, with), className);
     }
 
     /// <summary>A sprite animation played once over the atlas's frames of its prefix (and the other components named).</summary>

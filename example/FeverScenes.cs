@@ -22,14 +22,6 @@ public static class FeverScenes
         Set(owner, field, value);
     }
 
-    /// <summary>An object under the parent with the given components.</summary>
-    static GameObject Part(GameObject parent, string name, params string[] components)
-    {
-        var go = Child(parent, name);
-        foreach (var c in components) AddC(go, c);
-        return go;
-    }
-
     /// <summary>The title's music and sound list (AudioManager), on the object it is looked up by.</summary>
     static Component Audio(Scene scene, string name = "AudioManager")
     {

@@ -10,6 +10,7 @@ using System;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
+using static SceneParts;
 
 public static class FishScenes
 {
@@ -340,14 +341,6 @@ public static class FishScenes
 
     static Sprite Blank() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
 
-    static GameObject Part(GameObject parent, string name, params string[] classes)
-    {
-        var go = Array.IndexOf(classes, "UnityEngine.RectTransform") >= 0 ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-        go.transform.SetParent(parent.transform, false);
-        foreach (var c in classes) if (c != "UnityEngine.RectTransform") SceneParts.AddC(go, c);
-        return go;
-    }
-
     /// <summary>A fish's round body (the collider the bullets and skills hit) and its model with the sprites' layers.</summary>
     static void Model(GameObject fish)
     {
@@ -385,13 +378,5 @@ public static class FishScenes
             c.radius = r;
             c.isTrigger = true;
         };
-    }
-
-    static Component Root(Scene scene, string className)
-    {
-        foreach (var go in scene.GetRootGameObjects())
-            foreach (var c in go.GetComponents<Component>())
-                if (c.GetType().Name == className) return c;
-        throw new InvalidOperationException("scene " + scene.name + " holds no " + className);
     }
 }

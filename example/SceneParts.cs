@@ -32,6 +32,15 @@ public static class SceneParts
         return button;
     }
 
+    /// <summary>An object under the parent with the components named (a UI object, on a RectTransform, where they name it).</summary>
+    public static GameObject Part(GameObject parent, string name, params string[] components)
+    {
+        var go = Array.IndexOf(components, "UnityEngine.RectTransform") >= 0 ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (var c in components) if (c != "UnityEngine.RectTransform") AddC(go, c);
+        return go;
+    }
+
     public static Component AddC(GameObject go, string className)
     {
         var type = SceneTable.FindType(className) ?? SceneTable.FindType("UnityEngine." + className);
