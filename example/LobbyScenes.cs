@@ -12,7 +12,6 @@ using static SceneParts;
 
 public static class LobbyScenes
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Lobby/GameIcon";
     const string WheelSlicePrefab = "Lobby/LuckyWheelDisk";
     public const string SalePagePrefab = "Lobby/FlashSalePage";

@@ -5,7 +5,6 @@
 // the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its Facebook, Twitter and WeChat sign-in
 // buttons and its sound switch).
 using System;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.SceneManagement;
@@ -13,8 +12,6 @@ using static SceneParts;
 
 public static class PlatformScenes
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
     /// <summary>The prefabs the lobby loads for its settings.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {

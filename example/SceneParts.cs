@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public static class SceneParts
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     public static GameObject Child(GameObject parent, string name)
     {

@@ -42,8 +42,6 @@ public static class SlotScenes
     // The titles with a pay table of their own (G21, G23, G26), by machine: its manager's and button's class names' prefix.
     static readonly Dictionary<int, string> s_TitlePayTables = new Dictionary<int, string> { { 20, "Aladdin" }, { 22, "RainBowLuck" }, { 25, "NewYear" } };
 
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-
     /// <summary>
     /// Adds a machine's main-game scene: the framework's pieces, the machine's DataSet (null when it has none) and the
     /// title's own components (by class name).

@@ -18,7 +18,6 @@ using static SceneParts;
 
 public static class SocialScenes
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const int ProductRows = 6;
 
     /// <summary>The prefabs the windows are made of.</summary>

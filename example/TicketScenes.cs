@@ -17,7 +17,6 @@ using static SceneParts;
 
 public static class TicketScenes
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string GameIconPrefab = "Ticket/GameIcon";
     const string DragPagePrefab = "Ticket/DragPage";
     const string ScratchCellPrefab = "Ticket/ScratchCell";
