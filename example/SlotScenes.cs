@@ -395,20 +395,27 @@ public static class SlotScenes
         return Array(owner, field, list);
     }
 
-    static void BuildDefaultReels(Scene scene, int kinds)
+    /// <summary>Five reels of the class side by side under the reel root, each with its symbols at the heights.</summary>
+    static List<Component> Reels(Component root, string className, float[] ys, int kinds)
     {
-        var controller = Root(scene, "WheelController");
         var wheels = new List<Component>();
         for (int i = 0; i < 5; i++)
         {
-            var go = Child(controller.gameObject, "Wheel" + i);
+            var go = Child(root.gameObject, className + i);
             go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
-            var wheel = AddC(go, "Wheel");
+            var wheel = AddC(go, className);
             Set(wheel, "wheelNo", i);
-            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, s_DefaultY, kinds));
-            Set(wheel, "DownStopPosition", s_DefaultY[s_DefaultY.Length - 1]);
+            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, ys, kinds));
+            Set(wheel, "DownStopPosition", ys[ys.Length - 1]);
             wheels.Add(wheel);
         }
+        return wheels;
+    }
+
+    static void BuildDefaultReels(Scene scene, int kinds)
+    {
+        var controller = Root(scene, "WheelController");
+        var wheels = Reels(controller, "Wheel", s_DefaultY, kinds);
         Set(controller, "m_WheelAry", Array(controller, "m_WheelAry", wheels));
         var host = Root(scene, "MainGameHostPlus");
         Set(host, "Wheels", Array(host, "Wheels", wheels));
@@ -417,17 +424,7 @@ public static class SlotScenes
     static void BuildVer2Reels(Scene scene, int kinds, float[] ys)
     {
         var manager = Root(scene, "WheelManager");
-        var wheels = new List<Component>();
-        for (int i = 0; i < 5; i++)
-        {
-            var go = Child(manager.gameObject, "WheelNew" + i);
-            go.transform.localPosition = new Vector3(-400 + 200 * i, 0, 0);
-            var wheel = AddC(go, "WheelNew");
-            Set(wheel, "wheelNo", i);
-            Set(wheel, "Symbols", Symbols(wheel, "Symbols", go, ys, kinds));
-            Set(wheel, "DownStopPosition", ys[ys.Length - 1]);
-            wheels.Add(wheel);
-        }
+        var wheels = Reels(manager, "WheelNew", ys, kinds);
         Set(manager, "Wheels", Array(manager, "Wheels", wheels));
         var prewin = Root(scene, "PreWinController");
         var frames = new GameObject[5];
