@@ -13,14 +13,6 @@ using static SceneParts;
 
 public static class BonusCoreScenes
 {
-    /// <summary>An object under the parent with the components named.</summary>
-    static GameObject Part(GameObject parent, string name, params string[] components)
-    {
-        var go = Child(parent, name);
-        foreach (var c in components) AddC(go, c);
-        return go;
-    }
-
     /// <summary>Fills the unset references of the part's game classes (call after setting what the part must point at).</summary>
     static GameObject Filled(GameObject go)
     {
@@ -45,16 +37,6 @@ public static class BonusCoreScenes
         if (old != null && old.gameObject.name == field && old.transform.parent == ((Component)owner).transform)
             Object.DestroyImmediate(old.gameObject);
         Set(owner, field, value);
-    }
-
-    /// <summary>A tappable object under the parent that calls the target's method (NGUI's UIButtonMessage).</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string method)
-    {
-        var go = Part(parent, name, "BoxCollider", "UIButtonMessage");
-        var msg = go.GetComponent("UIButtonMessage");
-        Set(msg, "target", target);
-        Set(msg, "functionName", method);
-        return go;
     }
 
     /// <summary>The scene's sound object, which AudioManager.Instance looks up by its name.</summary>

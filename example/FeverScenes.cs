@@ -22,14 +22,6 @@ public static class FeverScenes
         Set(owner, field, value);
     }
 
-    /// <summary>An object under the parent with the given components.</summary>
-    static GameObject Part(GameObject parent, string name, params string[] components)
-    {
-        var go = Child(parent, name);
-        foreach (var c in components) AddC(go, c);
-        return go;
-    }
-
     /// <summary>The title's music and sound list (AudioManager), on the object it is looked up by.</summary>
     static Component Audio(Scene scene, string name = "AudioManager")
     {
@@ -146,16 +138,6 @@ public static class FeverScenes
             Put(fever, f, Part(go, f, "UISprite", "TweenAlpha"));
         Put(fever, "_FeverAudioManager", Audio(scene));
         Put(fever, "_FeverSymbolArray", Cells(go, "FeverWild", "UISprite", "UITimeLine", "GodOfWild_FeatureSymbol"));
-    }
-
-    /// <summary>A button that sends functionName to the target when tapped (NGUI's UIButtonMessage on a collider).</summary>
-    static GameObject Button(GameObject parent, string name, GameObject target, string functionName)
-    {
-        var go = Part(parent, name, "BoxCollider");
-        var press = AddC(go, "UIButtonMessage");
-        Set(press, "target", target);
-        Set(press, "functionName", functionName);
-        return go;
     }
 
     /// <summary>One object per cell (wheel * 5 + row), hidden, for the fever symbols a title shows over the reels.</summary>

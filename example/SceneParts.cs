@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 
 public static class SceneParts
 {
-    const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+    public const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
     public static GameObject Child(GameObject parent, string name)
     {
@@ -19,12 +19,26 @@ public static class SceneParts
     /// <summary>A button under the parent (its collider takes the tap) that sends its function to the target.</summary>
     public static GameObject Button(GameObject parent, string name, GameObject target, string function)
     {
-        var button = Child(parent, name);
+        return Button(Child(parent, name), target, function);
+    }
+
+    /// <summary>The object made a button: its collider takes the tap, and it sends its function to the target.</summary>
+    public static GameObject Button(GameObject button, GameObject target, string function)
+    {
         AddC(button, "UnityEngine.BoxCollider");
         var message = (UIButtonMessage)AddC(button, "UIButtonMessage");
         message.target = target;
         message.functionName = function;
         return button;
+    }
+
+    /// <summary>An object under the parent with the components named (a UI object, on a RectTransform, where they name it).</summary>
+    public static GameObject Part(GameObject parent, string name, params string[] components)
+    {
+        var go = Array.IndexOf(components, "UnityEngine.RectTransform") >= 0 ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(parent.transform, false);
+        foreach (var c in components) if (c != "UnityEngine.RectTransform") AddC(go, c);
+        return go;
     }
 
     public static Component AddC(GameObject go, string className)

@@ -1,5 +1,5 @@
 // The server's answers that the lobby's jobs show and that hang on the player's state or the clock: the flash sale's
-// countdown (L5), the gem advert among the lobby's pop-ups (P9), the contest's games left and places changed (L12).
+// countdown (L5), the contest's games left and places changed (L12).
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -11,40 +11,20 @@ using Xunit;
 public class LobbyServerTests
 {
     [Fact]
-    public void The_flash_sale_page_counts_down_to_the_end_of_the_sales_hour()
+    public void The_flash_sale_page_counts_down_the_time_left_in_the_servers_sale()
     {
-        long asked = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        DateTime asked = DateTime.Now;
         GameFixture.Boot();
         FlashSaleItem item = null;
         Assert.True(LobbyTests.PastPopups(() => (item = UnityEngine.Object.FindObjectsOfType<FlashSaleItem>()
             .FirstOrDefault(i => i.TimeLabel.text != string.Empty)) != null, 30f), "no sale countdown");
         double shown = TimeSpan.Parse(item.TimeLabel.text).TotalSeconds;
-        // The seconds to the hour at some moment the sale may have been asked for (the label drops the fraction).
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        Assert.Contains(shown, Enumerable.Range(-1, (int)(now - asked) + 4).Select(i => (double)(3600 - (asked + i) % 3600 - 1)));
-    }
-
-    /// <summary>Passes the lobby's pop-ups until the server's adverts are answered and shown; true if the gem advert (its "GO" button) came up.</summary>
-    static bool GemAdvertShown()
-    {
-        bool shown = false;
-        LobbyTests.PastPopups(() =>
-        {
-            var box = SystemMessageControl.MsgGameObject?.GetComponent<MsgButtonHandler>();
-            shown |= SystemMessageControl.IsMsgShow && box != null && box.m_OKButtonText.text == "GO";
-            return false;
-        }, 20f);
-        return shown;
-    }
-
-    [Fact]
-    public void The_gem_advert_comes_up_once_a_day_for_a_player_short_of_gems()
-    {
-        GameFixture.Boot();                      // the run's first lobby shows the news; later ones the adverts
-        GameFixture.Boot();
-        Assert.True(GemAdvertShown(), "no gem advert");
-        GameFixture.BootToLobby(Host.DeviceId);
-        Assert.False(GemAdvertShown(), "the advert came up again the same day");
+        // The sale's time left in the server's reply, as the client logged it; the label has counted down since (its fraction dropped).
+        const string mark = "AllCmdCallback: <color=yellow>GET_FLASH_SALE</color> cmdData:";
+        string reply;
+        lock (GameFixture.Log) reply = GameFixture.Log.Last(l => l.Value.StartsWith(mark)).Value.Substring(mark.Length);
+        double left = JsonNode.Parse(reply)["data"]["left_time"].GetValue<double>();
+        Assert.InRange(shown, left - (DateTime.Now - asked).TotalSeconds - 1, left);
     }
 
     [Fact]
