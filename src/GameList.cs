@@ -6,8 +6,6 @@ public class GameList
 {
     public enum NotifyType
     {
-        DownloadProgress = PatchFileNet.PatchEventType.PROGRESSED,
-        DownloadSuccess = PatchFileNet.PatchEventType.SUCCEED,
-        DownloadError = PatchFileNet.PatchEventType.ERROR
+        DownloadSuccess = PatchFileNet.PatchEventType.SUCCEED
     }
 }

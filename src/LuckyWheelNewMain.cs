@@ -17,8 +17,6 @@ public class LuckyWheelNewMain : MonoBehaviour
     /// <summary>The bets (gems) the server offers, lowest first.</summary>
     public static int[] m_sBet = new int[0];
 
-    private static int st_iLv;
-    private static double st_dExp;
     private static double st_dScore;
     private static int st_iTicket;
 
@@ -68,8 +66,6 @@ public class LuckyWheelNewMain : MonoBehaviour
 
     public static void setInitUserInfo(int iLv, double dExp, double dScore, int iTicket, int[] Bets)
     {
-        st_iLv = iLv;
-        st_dExp = dExp;
         st_dScore = dScore;
         st_iTicket = iTicket;
         m_sBet = Bets;
@@ -82,8 +78,6 @@ public class LuckyWheelNewMain : MonoBehaviour
 
     public void setSyncUserInfo(int iLv, double dExp, double dScore)
     {
-        st_iLv = iLv;
-        st_dExp = dExp;
         st_dScore = dScore;
         ShowUserInfo();
     }

@@ -74,7 +74,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected bool m_bIsFeverProcess;
     private bool m_bReelsReady;
     protected bool m_bIsBonus;
-    protected int m_iFreeSpinTimes;
     protected bool m_bIsFreeGame;
     protected Dictionary<int, object> m_BingoData;
     protected FeatureStep m_FeatureStep;
@@ -609,7 +608,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public void showFreeGameBar(bool bShow, int iCurrent, int iTotal)
     {
-        m_iFreeSpinTimes = iCurrent;
         if (m_FreeGameBar != null)
         {
             m_FreeGameBar.SetActive(bShow);

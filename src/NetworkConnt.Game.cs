@@ -45,8 +45,6 @@ public partial class NetworkConnt
 			eachArgs.m_iCode = 0;
 			eachArgs.m_Data = dataDic;
 			eachArgs.m_gameStateArgs.m_bIsBonus = IsStateOn(gameState, "is_bonus");
-			eachArgs.m_gameStateArgs.m_bIsFever = IsStateOn(gameState, "is_fever");
-			eachArgs.m_gameStateArgs.m_bIsFreeGame = IsStateOn(gameState, "is_free");
 		}
 
 		IList fakeReels = dataDic["fake_reels"] as IList;

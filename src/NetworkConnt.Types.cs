@@ -52,8 +52,6 @@ public partial class NetworkConnt
     public class GameStateArgs
     {
         public bool m_bIsBonus;
-        public bool m_bIsFever;
-        public bool m_bIsFreeGame;
     }
 
     /// <summary>A START_GAME reply for the machines of the original reel framework.</summary>

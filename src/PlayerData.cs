@@ -103,7 +103,6 @@ public class PlayerData
     public int m_iMaxBetIndex;
     public List<BetInfoData> m_BetInfoList = new List<BetInfoData>();
     public List<BetInfoData> m_BetInfoFullList = new List<BetInfoData>();
-    private int m_iMaxMachineCnt;
 
     public int m_iSpinTimes;
     public double m_dMaxSingleWinAmount;
@@ -242,7 +241,6 @@ public class PlayerData
 
     public void SetMaxMachineCnt(int iMachineCnt)
     {
-        m_iMaxMachineCnt = iMachineCnt;
     }
 
     //////////////////////

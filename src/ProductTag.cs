@@ -2,7 +2,6 @@
 public enum ProductTag
 {
     NONE,
-    HOT,
     BEST,
     NEW,
 }

@@ -15,7 +15,6 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
     public TableGameLobby m_Lobby;
     public FishHunterOpenUI m_EnterGameUI;
     public List<TableGameMenuItem> m_Items = new List<TableGameMenuItem>();
-    public string m_strOpenGame = string.Empty;
 
     private Dictionary<TableGameMenuItem, GameInfo> m_GameInfos = new Dictionary<TableGameMenuItem, GameInfo>();
     private string m_strFishHunterJackpotNum = "0";
@@ -48,7 +47,6 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
             if (old != null) Destroy(old.gameObject);
         m_Items.Clear();
         m_GameInfos.Clear();
-        m_strOpenGame = strOpenGame;
 
         foreach (GameInfo info in gameInfoList)
         {

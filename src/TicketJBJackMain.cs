@@ -12,7 +12,6 @@ public class TicketJBJackMain : MonoBehaviour
     public UISpriteAnimation m_SpriteAnimation;
     public TicketJBMainControl m_MainControl;
     public float m_fJumpTime = 0.5f;
-    public string m_sAction = string.Empty;
 
     void Awake()
     {
@@ -31,7 +30,6 @@ public class TicketJBJackMain : MonoBehaviour
     /// <summary>Plays the named action from its first frame; only the jump runs once, the others loop.</summary>
     public void DoAction(string sAction)
     {
-        m_sAction = sAction;
         if (m_SpriteAnimation != null)
         {
             m_SpriteAnimation.namePrefix = sAction;

@@ -16,13 +16,9 @@ public class TicketJBMainAwards : MonoBehaviour
 
     public string[] m_sAwardText = new string[0];
     public int[] m_iAwardType = new int[0];              // BET_TYPE of each square's prize, -1 an extra die
-    public int m_iSelectIndex = 0;
-    public int m_iResultPosition = -1;
 
     public void UpdateAwardsAryInfo(IList itemList, bool bIsRecovery, int iSelectIndex, int iBetValue)
     {
-        m_iSelectIndex = iSelectIndex;
-        m_iResultPosition = -1;
         UpdateAwardsAryInfoDependOnBetValue(itemList, iBetValue);
     }
 
@@ -63,10 +59,9 @@ public class TicketJBMainAwards : MonoBehaviour
         }
     }
 
-    /// <summary>A new bet was chosen: the labels show the new amounts and none is marked as won.</summary>
+    /// <summary>A new bet was chosen: the labels show the new amounts.</summary>
     public void BetChacge()
     {
-        m_iResultPosition = -1;
         UpdateAwardsGUIInfo();
     }
 
@@ -87,7 +82,6 @@ public class TicketJBMainAwards : MonoBehaviour
     /// <summary>Marks the award of the square the jack ended on.</summary>
     public void ResultMode(int iPosition)
     {
-        m_iResultPosition = iPosition;
         for (int i = 0; i < m_AwardLabels.Length; i++)
             if (m_AwardLabels[i] != null) m_AwardLabels[i].color = i == iPosition ? Color.yellow : Color.white;
     }

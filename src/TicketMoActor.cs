@@ -8,7 +8,6 @@ public class TicketMoActor : MonoBehaviour
 {
     public string[] m_ActorSprites = { "actor_lady", "actor_vampire", "actor_catwoman" };
     public float m_fReducedAlpha = 0.5f;
-    public int m_iActorType = -1;
     private UISprite m_Sprite;
 
     UISprite Sprite
@@ -22,7 +21,6 @@ public class TicketMoActor : MonoBehaviour
 
     public void Hide()
     {
-        m_iActorType = -1;
         if (Sprite != null) Sprite.enabled = false;
     }
 
@@ -38,7 +36,6 @@ public class TicketMoActor : MonoBehaviour
 
     void Show(int nActorType, float fAlpha)
     {
-        m_iActorType = nActorType;
         if (Sprite == null) return;
         Sprite.enabled = true;
         Sprite.alpha = fAlpha;

@@ -19,12 +19,10 @@ public class TicketMoAnimation : MonoBehaviour
     public float m_fLoopTime = 2f;
     public float m_fExitTime = 1.5f;
 
-    public AniMode m_Mode = AniMode.NORMAL;
     private float m_fEndTime = -1f;
 
     public void Play(string sType, int nScore, AniMode nMode)
     {
-        m_Mode = nMode;
         if (m_ItemSprite != null)
         {
             m_ItemSprite.enabled = true;

@@ -32,7 +32,6 @@ namespace Lib
 		private readonly bool m_isWebSocket;
 		private readonly bool m_useTLS;
 		private readonly int m_connectTimeoutMS;
-		private readonly SocketProtocalVersion m_version;
 
 		private readonly object m_sendLock = new object();
 		private TcpClient m_tcp;
@@ -58,7 +57,6 @@ namespace Lib
 			m_isWebSocket = isWebSocket;
 			m_useTLS = useTLS;
 			m_connectTimeoutMS = connectTimeoutMS > 0 ? connectTimeoutMS : 3000;
-			m_version = version;
 
 			Thread thread = new Thread(Run);
 			thread.IsBackground = true;
