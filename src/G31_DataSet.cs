@@ -1,5 +1,5 @@
 /// <summary>
-/// G31 IntoTheMine's rules (the Ver2 reels, 5x3: its files read five codes a reel, rows 1 to 3 in view;
+/// G31 IntoTheMine's rules (the Ver2 reels, 5x3: five codes a reel, rows 1 to 3 in view;
 /// 25 lines): the regular symbols 10 to 19 (10 pays most), among them the mine car (17) that the feature drives on
 /// the middle reel (G31_FeatureGameHost.m_iMineCarID), the wild (1) the cars leave, and the diamond (2) on every
 /// reel, the cell G31_FeverTransitCtrl locks in the fever.

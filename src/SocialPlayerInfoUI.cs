@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// The window with another player's profile: it is given the player's id, asks the server for the
-/// profile and closes on its exit button (telling OnPlayerInfoExit).
+/// The window with another player's profile: it shows the player's id it is given and closes on its
+/// exit button (telling OnPlayerInfoExit).
 /// </summary>
 public class SocialPlayerInfoUI : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 namespace App
 {
-    /// <summary>The game's log as the fish game's files name it (App.Debug.Log).</summary>
+    /// <summary>The game's log (com.dalverex.logutil.Debug) in the App namespace.</summary>
     public class Debug : com.dalverex.logutil.Debug
     {
     }
