@@ -289,12 +289,6 @@ public class HonorRollBar : MonoBehaviour
 
     private void GetHonorListCallBack(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        // The network answers a request after its sender is gone: the lobby was left before the reply came, and the bar
-        // and its lists were destroyed with it.
-        if (this == null)
-        {
-            return;
-        }
         if (status != Ark.ArkClient.ResultStatus.Ok)
         {
             Debug.LogError("GetHonorListCallBack: arkType=" + sArkType + " arkStatus=" + status.ToString() + " error=" + www.error);

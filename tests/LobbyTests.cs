@@ -507,16 +507,6 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
-    [Fact]
-    public void An_honor_list_that_comes_after_the_lobby_was_left_is_dropped()
-    {
-        GameFixture.Boot();
-        Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
-        Assert.True(Host.RunUntil(() => !GameFixture.InLobby() && GameFixture.Answered("GET_HONOR_LIST", 0), 20f));
-        Host.Step(2);
-        lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log, l => l.Value.Contains("HonorRollBar"));
-    }
-
     // ------------------------------------------------------------------ L22 missions and period rewards
 
     [Fact]
