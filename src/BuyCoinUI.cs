@@ -265,7 +265,7 @@ public class BuyCoinUI : MonoBehaviour
 
         if (args.m_iCode == (int)ResponeCode.kResponeSucess)
         {
-            if (args.m_ErrorStr == ErrorCls.ErrorStr.success)
+            if (args.m_ErrorStr == P31RestKit.EnumRESTErrorCode.ok)
             {
                 m_bIsGettedItemInfo = true;
             }
