@@ -26,15 +26,13 @@ namespace DG.Tweening
     public static class DOTween
     {
         public static Ease defaultEaseType = Ease.OutQuad;
-        public static LogBehaviour logBehaviour = LogBehaviour.ErrorsOnly;
 
         static readonly List<Tween> tweens = new List<Tween>();
         static DOTweenComponent runner;
 
-        /// <summary>Sets the log level; the runner starts with the first tween.</summary>
+        /// <summary>Starts the runner (else the first tween starts it); the log level is not used.</summary>
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
-            if (logBehaviour.HasValue) DOTween.logBehaviour = logBehaviour.Value;
             EnsureRunner();
         }
 
@@ -77,18 +75,11 @@ namespace DG.Tweening
             return found;
         }
 
-        /// <summary>A tween of any value, read with the getter and written with the setter.</summary>
-        public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-        { return ShortcutExtensions.Make(null, getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t); }
-
         public static Tweener To(DOGetter<double> getter, DOSetter<double> setter, double endValue, float duration)
         { return ShortcutExtensions.Make(null, getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t); }
 
         public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
         { return ShortcutExtensions.Make(null, getter, setter, endValue, duration, (a, b, t) => (int)Math.Round(a + (b - a) * (double)t)); }
-
-        public static Tweener To(DOGetter<long> getter, DOSetter<long> setter, long endValue, float duration)
-        { return ShortcutExtensions.Make(null, getter, setter, endValue, duration, (a, b, t) => (long)Math.Round(a + (b - a) * (double)t)); }
 
         public static Tweener To(DOGetter<Vector3> getter, DOSetter<Vector3> setter, Vector3 endValue, float duration)
         { return ShortcutExtensions.Make(null, getter, setter, endValue, duration, Vector3.LerpUnclamped); }

@@ -25,7 +25,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.onStart = action; return t; }
         /// <summary>Called when the tween starts playing after its delay, and again each time it resumes from a pause.</summary>
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { t.onPlay = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
@@ -53,13 +52,9 @@ namespace DG.Tweening
             if (t.playedOnce && t.onPlay != null) t.onPlay();
             return t;
         }
-        public static T Pause<T>(this T t) where T : Tween { if (t != null && t.active) t.isPlaying = false; return t; }
 
         /// <summary>Ends the tween (a null tween is ignored); with complete, it first jumps to its end.</summary>
         public static void Kill(this Tween t, bool complete = false) { if (t != null) t.Kill(complete); }
-
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t != null && t.active && t.isPlaying; }
 
         /// <summary>For a coroutine: waits until the tween has completed or been killed.</summary>
         public static CustomYieldInstruction WaitForCompletion(this Tween t) { return new WaitForTween(t); }

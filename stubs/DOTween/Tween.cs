@@ -20,7 +20,7 @@ namespace DG.Tweening
     public enum LoopType { Restart, Yoyo }
     public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Ignore, Full3D }
     public enum LogBehaviour { Default, Verbose, ErrorsOnly }
 
     public abstract class Tween

@@ -11,11 +11,6 @@ namespace Facebook.Unity.Example
 
         protected abstract void GetGui();
 
-        protected virtual void OnGUI()
-        {
-            GetGui();
-        }
-
         protected bool Button(string label)
         {
             return GUILayout.Button(label);

@@ -14,7 +14,6 @@ namespace GameServer
     {
         public string Method;
         public string Path;          // without query, e.g. "/ark/command"
-        public string Query;         // raw query without '?'
         public byte[] Body;
         public string ContentType;
 
@@ -134,7 +133,6 @@ namespace GameServer
                 {
                     Method = req.HttpMethod,
                     Path = Uri.UnescapeDataString(q < 0 ? raw : raw.Substring(0, q)),
-                    Query = q < 0 ? string.Empty : raw.Substring(q + 1),
                     Body = body,
                     ContentType = req.ContentType,
                 };
@@ -199,16 +197,9 @@ namespace GameServer
                 case "command":
                     return _account.Handle(req, path.Trim('/'));
             }
-            // The error-log beacon: {ErrLogHost}:{ErrLogPort}/{GameCode} with the report in Base64.
+            // The error-log beacon: {ErrLogHost}:{ErrLogPort}/{GameCode} with the report in Base64; it is answered, not kept.
             if (path.Trim('/').StartsWith(_world.Options.GameCode, StringComparison.Ordinal))
-            {
-                string data = req.Method == "GET" ? req.Query : req.BodyText;
-                string text;
-                try { text = Encoding.ASCII.GetString(Convert.FromBase64String(Uri.UnescapeDataString(data.Contains('=') && data.StartsWith("data=") ? data.Substring(5) : data))); }
-                catch (FormatException) { text = data; }
-                lock (_world.Sync) _world.ErrorLogs.Add(text);
                 return HttpResponse.Text("ok");
-            }
             return HttpResponse.NotFound();
         }
     }

@@ -59,15 +59,6 @@ namespace GameServer
         /// <summary>The Ark URL that website.sc names as ArkHost.</summary>
         public string ArkUrl => BaseUrl + "ark/";
 
-        /// <summary>The patch root (no trailing slash) that announce_status.sc names as PatchUrl_S3/_TS.</summary>
-        public string PatchUrl => BaseUrl + "patch";
-
-        /// <summary>The patch check address (a NetPatch's RemoteHost).</summary>
-        public string PatchCheckUrl => BaseUrl + "patch/check";
-
-        /// <summary>The content file list that PatchFileService loads.</summary>
-        public string FileListUrl => BaseUrl + "patch/filelist.json";
-
         public int Port { get; }
 
         /// <summary>The fish game's table socket (4-byte big-endian length, then UTF-8 payload).</summary>
@@ -302,12 +293,6 @@ namespace GameServer
         public IReadOnlyList<string> RequestLog
         {
             get { lock (World.Sync) return World.RequestLog.ToList(); }
-        }
-
-        /// <summary>Error reports the client sent to the error-log address.</summary>
-        public IReadOnlyList<string> ErrorLogs
-        {
-            get { lock (World.Sync) return World.ErrorLogs.ToList(); }
         }
 
         public void Stop()

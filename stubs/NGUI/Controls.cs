@@ -100,7 +100,7 @@ public class UIToggle : MonoBehaviour
     }
 }
 
-/// <summary>A text field. Typed text goes through onValidate, which may change or drop each character.</summary>
+/// <summary>A text field: setting value runs onChange; nothing is typed, so onValidate is held, not run.</summary>
 public class UIInput : MonoBehaviour
 {
     public delegate char OnValidate(string text, int charIndex, char addedChar);
@@ -108,7 +108,6 @@ public class UIInput : MonoBehaviour
     public static UIInput current;
 
     public OnValidate onValidate;
-    public int characterLimit;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     [SerializeField] protected string mValue = "";
@@ -126,19 +125,6 @@ public class UIInput : MonoBehaviour
             EventDelegate.Execute(onChange);
             current = before;
         }
-    }
-
-    /// <summary>Types the text at the end of the field, as the keyboard does.</summary>
-    public void Insert(string text)
-    {
-        string s = mValue;
-        foreach (char c in text ?? "")
-        {
-            if (characterLimit > 0 && s.Length >= characterLimit) break;
-            char ch = onValidate != null ? onValidate(s, s.Length, c) : c;
-            if (ch != 0) s += ch;
-        }
-        value = s;
     }
 }
 
@@ -180,9 +166,6 @@ public class UISpriteAnimation : MonoBehaviour
     protected float mDelta;
     protected bool mActive = true;
 
-    public int frames { get { return mSpriteNames.Count; } }
-    public bool isPlaying { get { return mActive; } }
-
     void Start() { RebuildSpriteList(); }
 
     void Update()
@@ -212,7 +195,6 @@ public class UISpriteAnimation : MonoBehaviour
     }
 
     public void Play() { mActive = true; }
-    public void Pause() { mActive = false; }
 
     public void ResetToBeginning()
     {

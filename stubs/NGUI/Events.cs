@@ -24,10 +24,6 @@ public class EventDelegate
     public EventDelegate(Callback call) { mCallback = call; }
     public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
 
-    public bool isValid { get { return mCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); } }
-
-    public void Set(Callback call) { mCallback = call; }
-
     /// <summary>Runs the callback, unless it belongs to a destroyed component.</summary>
     public bool Execute()
     {
@@ -74,13 +70,6 @@ public class EventDelegate
         }
     }
 
-    public static void Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null) return;
-        list.Clear();
-        if (callback != null) list.Add(new EventDelegate(callback));
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback) { return Add(list, callback, false); }
 
     public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
@@ -111,14 +100,6 @@ public class EventDelegate
             if (list[i] != null && list[i].Equals(callback)) { list.RemoveAt(i); return true; }
         return false;
     }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list == null || ev == null) return false;
-        for (int i = 0; i < list.Count; ++i)
-            if (list[i] != null && list[i].Equals(ev)) { list.RemoveAt(i); return true; }
-        return false;
-    }
 }
 
 /// <summary>
@@ -131,21 +112,12 @@ public class UICamera : MonoBehaviour
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
-        public Vector2 delta;
-        public Vector2 totalDelta;
-        public GameObject current;
-        public GameObject pressed;
-        public bool dragStarted;
     }
 
     public static MouseOrTouch currentTouch;
-    public static GameObject hoveredObject;
 
     public bool useMouse = true;
     public bool useTouch = true;
-    public bool useKeyboard = true;
-    public bool useController = true;
     public KeyCode submitKey0 = KeyCode.Return;
 
     /// <summary>Sends an NGUI event (OnClick, OnPress, ...) to the object's scripts.</summary>
@@ -173,8 +145,7 @@ public class UICamera : MonoBehaviour
     {
         if (!CanReceive(go)) return false;
         UnityEngine.Hosting.Host.Pointer = screenPos;
-        currentTouch = new MouseOrTouch { pos = screenPos, lastPos = screenPos, current = go, pressed = go };
-        hoveredObject = go;
+        currentTouch = new MouseOrTouch { pos = screenPos };
         Notify(go, "OnPress", true);
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
@@ -188,8 +159,7 @@ public class UICamera : MonoBehaviour
     public static bool Hold(GameObject go)
     {
         if (!CanReceive(go)) return false;
-        currentTouch = new MouseOrTouch { current = go, pressed = go };
-        hoveredObject = go;
+        currentTouch = new MouseOrTouch();
         Notify(go, "OnPress", true);
         currentTouch = null;
         return true;
@@ -198,7 +168,7 @@ public class UICamera : MonoBehaviour
     /// <summary>Lets go of a touch held on the object: OnPress false, then OnClick, as a release on the object pressed.</summary>
     public static void Release(GameObject go)
     {
-        currentTouch = new MouseOrTouch { current = go, pressed = go };
+        currentTouch = new MouseOrTouch();
         Notify(go, "OnPress", false);
         Notify(go, "OnClick", null);
         currentTouch = null;
@@ -208,12 +178,9 @@ public class UICamera : MonoBehaviour
     public static bool Drag(GameObject go, Vector2 delta)
     {
         if (!CanReceive(go)) return false;
-        currentTouch = new MouseOrTouch { current = go, pressed = go };
+        currentTouch = new MouseOrTouch();
         Notify(go, "OnPress", true);
-        currentTouch.delta = delta;
-        currentTouch.totalDelta = delta;
         currentTouch.pos = delta;
-        currentTouch.dragStarted = true;
         Notify(go, "OnDrag", delta);
         Notify(go, "OnPress", false);
         currentTouch = null;
@@ -362,7 +329,7 @@ public class UIButton : UIButtonColor
 /// <summary>Sends a function by name to a target object when its object is clicked (or pressed, released...).</summary>
 public class UIButtonMessage : MonoBehaviour
 {
-    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+    public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease }
 
     public GameObject target;
     public string functionName;

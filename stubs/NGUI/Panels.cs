@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-    public enum RenderQueue { Automatic, StartAt, Explicit }
+    public enum RenderQueue { Automatic, StartAt }
 
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
@@ -31,7 +31,6 @@ public class UIPanel : UIRect
 
     /// <summary>Width of the clip region, or of the screen when the panel does not clip.</summary>
     public float width { get { return mClipRange.z > 0f ? mClipRange.z : Screen.width; } }
-    public float height { get { return mClipRange.w > 0f ? mClipRange.w : Screen.height; } }
 }
 
 /// <summary>Root of a UI: the virtual screen height the UI is laid out for.</summary>
@@ -43,11 +42,7 @@ public class UIRoot : MonoBehaviour
 /// <summary>Keeps its object at a side of the screen seen by uiCamera (held settings: there is no screen here).</summary>
 public class UIAnchor : MonoBehaviour
 {
-    public enum Side { BottomLeft, Left, TopLeft, Top, TopRight, Right, BottomRight, Bottom, Center }
-
     public Camera uiCamera;
-    public Side side = Side.Center;
-    public Vector2 relativeOffset = Vector2.zero;
 }
 
 /// <summary>Lays out its active children in cells, in child order, from its pivot.</summary>
@@ -112,7 +107,7 @@ public class UIGrid : MonoBehaviour
 /// <summary>Content under a clipping panel moved by drags; reports the start and end of each drag.</summary>
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement { Horizontal, Vertical, Unrestricted }
+    public enum Movement { Horizontal, Vertical }
     public enum DragEffect { None, MomentumAndSpring, Momentum }
 
     public delegate void OnDragNotification();

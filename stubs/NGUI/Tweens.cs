@@ -9,7 +9,7 @@ using UnityEngine;
 // Imported by the game's scripts for its play directions.
 namespace AnimationOrTween
 {
-    public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+    public enum Direction { Reverse = -1, Forward = 1 }
 }
 
 /// <summary>NGUI 2.x base of components that keep their own real-time clock; the subclasses here use Unity's time.</summary>
@@ -127,7 +127,6 @@ public abstract class UITweener : MonoBehaviour
 
     /// <summary>Adds a callback run when the tween finishes (kept for later plays).</summary>
     public void AddOnFinished(EventDelegate.Callback del) { EventDelegate.Add(onFinished, del); }
-    public void AddOnFinished(EventDelegate del) { EventDelegate.Add(onFinished, del); }
 
     /// <summary>Applies the eased value of the factor (0 = from, 1 = to).</summary>
     public void Sample(float factor, bool isFinished)
@@ -310,7 +309,6 @@ public class TweenAlpha : UITweener
         get { UIRect r = Find(ref mRect); return r != null ? r.alpha : mAlpha; }
         set { UIRect r = Find(ref mRect); if (r != null) r.alpha = value; else mAlpha = value; }
     }
-    public float alpha { get { return value; } set { this.value = value; } }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
 
@@ -393,11 +391,6 @@ public class TweenWidth : UITweener
     }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.RoundToInt(from * (1f - factor) + to * factor); }
-
-    public static TweenWidth Begin(UIWidget widget, float duration, int width)
-    {
-        return Begin<TweenWidth>(widget.gameObject, duration, c => { c.from = widget.width; c.to = width; });
-    }
 }
 
 /// <summary>Moves, turns and scales the object from one transform's place to another's.</summary>
@@ -428,13 +421,6 @@ public class TweenTransform : UITweener
         t.rotation = Quaternion.Slerp(r0, to.rotation, factor);
         if (isFinished && from == null) mHaveStart = false;
     }
-
-    public static TweenTransform Begin(GameObject go, float duration, Transform to) { return Begin(go, duration, null, to); }
-
-    public static TweenTransform Begin(GameObject go, float duration, Transform from, Transform to)
-    {
-        return Begin<TweenTransform>(go, duration, c => { c.from = from; c.to = to; c.mHaveStart = false; });
-    }
 }
 
 /// <summary>Fades the volume of the AudioSource on the object.</summary>
@@ -450,14 +436,8 @@ public class TweenVolume : UITweener
         get { AudioSource s = Find(ref mSource); return s != null ? s.volume : 0f; }
         set { AudioSource s = Find(ref mSource); if (s != null) s.volume = value; }
     }
-    public float volume { get { return value; } set { this.value = value; } }
 
     protected override void OnUpdate(float factor, bool isFinished) { value = Mathf.Lerp(from, to, factor); }
-
-    public static TweenVolume Begin(GameObject go, float duration, float targetVolume)
-    {
-        return Begin<TweenVolume>(go, duration, c => { c.from = c.value; c.to = targetVolume; });
-    }
 }
 
 /// <summary>Tweens the fill amount of the sprite on the object.</summary>

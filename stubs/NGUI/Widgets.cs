@@ -49,18 +49,13 @@ public class UIWidget : UIRect
 /// <summary>Sprite drawing modes and fill of NGUI 3 sprites.</summary>
 public class UIBasicSprite : UIWidget
 {
-    public enum Type { Simple, Sliced, Tiled, Filled, Advanced }
-    public enum FillDirection { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+    public enum Type { Simple, Sliced, Tiled, Filled }
 
     [SerializeField] protected Type mType = Type.Simple;
-    [SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
     [SerializeField] protected float mFillAmount = 1f;
-    [SerializeField] protected bool mInvert;
 
     public virtual Type type { get { return mType; } set { mType = value; } }
-    public FillDirection fillDirection { get { return mFillDirection; } set { mFillDirection = value; } }
     public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
-    public bool invert { get { return mInvert; } set { mInvert = value; } }
 }
 
 public class UISprite : UIBasicSprite
@@ -113,7 +108,6 @@ public class UISpriteData
 public class UIAtlas : MonoBehaviour
 {
     public List<UISpriteData> spriteList = new List<UISpriteData>();
-    public Material spriteMaterial;
 
     public UISpriteData GetSprite(string name)
     {
@@ -137,13 +131,12 @@ public class UIAtlas : MonoBehaviour
 public class UIFont : MonoBehaviour
 {
     public Material material;
-    public int defaultSize = 16;
 }
 
 /// <summary>Text layout settings shared by labels.</summary>
 public static class NGUIText
 {
-    public enum Alignment { Automatic, Left, Center, Right, Justified }
+    public enum Alignment { Automatic, Left, Center, Right }
 
     static readonly Regex sCodes = new Regex(@"\[(?:[0-9a-fA-F]{6}(?:[0-9a-fA-F]{2})?|-|/?[biusBIUS]|/?sub|/?sup|/?url(?:=[^\]]*)?)\]");
 

@@ -19,7 +19,6 @@ namespace PathologicalGames
         readonly Dictionary<string, SpawnPool> pools = new Dictionary<string, SpawnPool>();
 
         public SpawnPool this[string key] { get { SpawnPool p; return TryGetValue(key, out p) ? p : null; } }
-        public int Count { get { return pools.Count; } }
 
         public bool ContainsKey(string poolName) { SpawnPool p; return TryGetValue(poolName, out p); }
 
@@ -89,7 +88,6 @@ namespace PathologicalGames
         }
 
         public Transform Spawn(Transform prefab) { return Spawn(prefab, prefab.position, prefab.rotation, null); }
-        public Transform Spawn(Transform prefab, Vector3 pos, Quaternion rot) { return Spawn(prefab, pos, rot, null); }
         public Transform Spawn(GameObject prefab, Vector3 pos, Quaternion rot, Transform parent) { return Spawn(prefab.transform, pos, rot, parent); }
 
         /// <summary>An instance of the prefab (a pool for it is made on first use), placed, parented, active and told OnSpawned.</summary>

@@ -1,37 +1,19 @@
 // Stand-in for Prime31 Etcetera for Android (global EtceteraAndroid), written from its callers
 // in src/ (AppActiveStatus, EtceteraAgent). Device features are not rebuilt: local
-// notifications are kept in a list with ids, composers, review prompt and the inline web view
+// notifications get ids and are not shown, composers, review prompt and the inline web view
 // do nothing, and the screen density is the baseline 1.
 using System.Collections.Generic;
 
 public static class EtceteraAndroid
 {
-    public sealed class Notification
-    {
-        public int id;
-        public long secondsFromNow;
-        public string title, subtitle, tickerText, extraData;
-    }
-
-    /// <summary>Notifications scheduled and not yet cleared by checkForNotifications.</summary>
-    public static readonly List<Notification> ScheduledNotifications = new List<Notification>();
     static int lastNotificationId;
 
     public static int scheduleNotification(long secondsFromNow, string title, string subtitle, string tickerText, string extraData)
     {
-        var notification = new Notification
-        {
-            id = ++lastNotificationId, secondsFromNow = secondsFromNow,
-            title = title, subtitle = subtitle, tickerText = tickerText, extraData = extraData,
-        };
-        ScheduledNotifications.Add(notification);
-        return notification.id;
+        return ++lastNotificationId;
     }
 
-    public static void checkForNotifications()
-    {
-        ScheduledNotifications.Clear();
-    }
+    public static void checkForNotifications() { }
 
     public static void showEmailComposer(string toAddress, string subject, string text, bool isHTML) { }
 

@@ -9,7 +9,6 @@ namespace UnityTwitter
     public class RequestTokenResponse
     {
         public string Token { get; set; }
-        public string TokenSecret { get; set; }
     }
 
     public class AccessTokenResponse

@@ -31,20 +31,10 @@ public static class TwitterAndroid
         TwitterManager.Initialized();
     }
 
-    public static bool isLoggedIn()
-    {
-        return s_loggedIn;
-    }
-
     public static void showLoginDialog()
     {
         s_loggedIn = true;
         TwitterManager.LoginSucceeded(LocalPlayer("ScreenName", () => "tw_" + SystemInfo.deviceName));
-    }
-
-    public static void logout()
-    {
-        s_loggedIn = false;
     }
 
     /// <summary>methodType "get" or "post", path as the REST API's (e.g. "/1.1/account/verify_credentials.json").</summary>

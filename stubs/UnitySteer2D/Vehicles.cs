@@ -12,7 +12,6 @@ namespace UnitySteer2D.Behaviors
     {
         [SerializeField] float _maxSpeed = 1f;
         [SerializeField] float _maxForce = 10f;
-        [SerializeField] float _radius = 1f;
         [SerializeField] bool _canMove = true;
 
         Speedometer2D _speedometer;
@@ -21,7 +20,6 @@ namespace UnitySteer2D.Behaviors
         public bool CanMove { get { return _canMove; } set { _canMove = value; } }
         public float MaxSpeed { get { return _maxSpeed; } set { _maxSpeed = Mathf.Max(0f, value); } }
         public float MaxForce { get { return _maxForce; } set { _maxForce = Mathf.Max(0f, value); } }
-        public float Radius { get { return _radius; } set { _radius = Mathf.Max(0f, value); } }
 
         /// <summary>The speed the vehicle aims at.</summary>
         public float TargetSpeed { get; set; }
@@ -94,8 +92,6 @@ namespace UnitySteer2D.Behaviors
 
         Vehicle2D _vehicle;
 
-        public float Weight { get { return _weight; } set { _weight = value; } }
-
         /// <summary>Set once the behaviour has reported reaching its goal.</summary>
         public bool ReportedArrival { get; protected set; }
 
@@ -104,7 +100,6 @@ namespace UnitySteer2D.Behaviors
             get { if (_vehicle == null) _vehicle = GetComponent<Vehicle2D>(); return _vehicle; }
         }
 
-        public Vector2 Force { get { return CalculateForce(); } }
         public Vector2 WeighedForce { get { return CalculateForce() * _weight; } }
 
         protected abstract Vector2 CalculateForce();
@@ -139,9 +134,6 @@ namespace UnitySteer2D.Behaviors
 
         Radar2D _radar;
 
-        public float MinRadius { get { return _minRadius; } set { _minRadius = value; } }
-        public float MaxRadius { get { return _maxRadius; } set { _maxRadius = value; } }
-
         protected override Vector2 CalculateForce()
         {
             if (_radar == null) _radar = GetComponent<Radar2D>();
@@ -175,8 +167,6 @@ namespace UnitySteer2D.Behaviors
 
         readonly List<Vehicle2D> _vehicles = new List<Vehicle2D>();
         int _frame = -1;
-
-        public float DetectionRadius { get { return _detectionRadius; } set { _detectionRadius = value; } }
 
         public List<Vehicle2D> Vehicles
         {

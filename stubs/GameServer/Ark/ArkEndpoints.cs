@@ -96,7 +96,6 @@ namespace GameServer.Ark
                 var extra = d.Obj("extra_data");
                 if (extra != null && extra.Has("name")) p.Nickname = extra.Str("name");
             }
-            p.FromToken = fromToken;
             return new JsonObject { ["auto_id"] = p.ArkId, ["invite_code"] = p.InviteCode };
         }
 
@@ -133,7 +132,6 @@ namespace GameServer.Ark
             _world.AccountsByFrom[key] = p.ArkId;
             p.FromType = d.Str("from_type");
             p.FromId = d.Str("from_id");
-            p.FromToken = d.Str("from_token");
             if (p.FromType == "facebook") p.ThirdPartyId = p.FromId;
             return new JsonObject { ["auto_id"] = p.ArkId, ["invite_code"] = p.InviteCode, ["bind_status"] = 0 };
         }

@@ -70,8 +70,6 @@ namespace GameServer.Commands
 
         public void Add(string name, Handler h) => _handlers[name] = h;
 
-        public bool Knows(string name) => _handlers.ContainsKey(name);
-
         public JsonObject Run(Player p, string name, JsonObject data)
         {
             // Resends go out as DEFAULT: the command's own name is in cmd_data.cmd.

@@ -43,7 +43,6 @@ namespace GameServer.Commands
         static JsonObject Login(Ctx c)
         {
             var p = c.P;
-            p.LoggedIn = true;
             p.LoginCount++;
             p.Cookie = c.W.RandomHex(12);
             p.Lang = c.D.Str("app_lang", p.Lang);

@@ -132,7 +132,6 @@ namespace GameServer.Commands
         {
             c.P.SessionId = c.W.RandomHex(8);
             c.P.SessionSn++;
-            c.P.SessionStart = World.NowSec;
             return Reply.Ok(new JsonObject { ["sid"] = c.P.SessionId, ["ssn"] = c.P.SessionSn });
         }
 

@@ -344,7 +344,7 @@ namespace GameServer.Commands
             int n = 0;
             foreach (var f in me.Friends.Select(c.W.Find).Where(f => f != null))
             {
-                f.Coupons.Add(new Coupon { Id = "C" + c.W.Serial(), Kind = "share", Coin = value, FromId = me.ArkId, ExpireAt = World.NowSec + 86400 });
+                f.Coupons.Add(new Coupon { Id = "C" + c.W.Serial(), Coin = value, FromId = me.ArkId, ExpireAt = World.NowSec + 86400 });
                 n++;
             }
             return Reply.Ok(new JsonObject { ["coupon_id"] = c.D.Str("coupon_id"), ["shared_to"] = n, ["value"] = value });

@@ -156,7 +156,6 @@ namespace GameServer.Commands
                 Serial = c.W.NextSerial,
                 ArkId = c.P.ArkId,
                 PayId = payId,
-                ProductId = product.ProductId,
                 PayType = c.D.Str("pay_type"),
                 Product = product,
                 Event = c.D.Str("event"),
@@ -335,7 +334,6 @@ namespace GameServer.Commands
                 Serial = c.W.NextSerial,
                 ArkId = c.P.ArkId,
                 PayId = product.PayId,
-                ProductId = product.ProductId,
                 PayType = "SMS",
                 Product = product,
             };

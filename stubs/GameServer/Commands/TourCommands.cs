@@ -142,7 +142,6 @@ namespace GameServer.Commands
                 }
                 battle = PkBattle.Join(c.W, p, room, round);
             }
-            p.Pk = new PkState { BattleId = battle.Id };
             return Reply.Ok(new JsonObject { ["battle_id"] = battle.Id, ["game_id"] = battle.GameId, ["round_no"] = battle.Round, ["pkticket"] = p.PkTicket });
         }
 

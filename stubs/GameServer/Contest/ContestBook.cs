@@ -105,8 +105,6 @@ namespace GameServer.Contest
             p.ContestPoints[d] = p.ContestPoints.GetValueOrDefault(d) + points;
             p.ContestPoints[wk] = p.ContestPoints.GetValueOrDefault(wk) + points;
             p.ContestGames[d] = p.ContestGames.GetValueOrDefault(d) + 1;
-            p.ContestScore = p.ContestPoints[d];
-            p.WeekScore = p.ContestPoints[wk];
 
             long hour = Hour(now);
             if (RaceStatusAt(now) == RaceStatus.Contesting && RaceGames(hour).Contains(gameId))

@@ -18,7 +18,6 @@ namespace GameServer.Slots
         public const int TInt = 1, TBool = 2, TFloat = 3, TInts = 4, TFloats = 5;
         public const int OpenOne = 1, OpenAll = 2, Recovery = 3, Result = 4;
 
-        public int GameId;
         public double BetPerLine;
         public double TotalBet;
         public int[] Prizes;          // -1: a miss that costs a life
@@ -60,7 +59,6 @@ namespace GameServer.Slots
             };
             if (own != null)
             {
-                own.GameId = gameId;
                 own.BetPerLine = betPerLine;
                 own.TotalBet = totalBet;
                 own.Rng = rng;
@@ -77,7 +75,6 @@ namespace GameServer.Slots
             }
             return new BonusGame
             {
-                GameId = gameId,
                 BetPerLine = betPerLine,
                 TotalBet = totalBet,
                 Prizes = prizes,

@@ -113,7 +113,6 @@ namespace GameServer.Slots
         protected static JsonObject Bool(int key, bool v) => Js.Kv(key, BonusGame.TBool, v);
         protected static JsonObject Float(int key, double v) => Js.Kv(key, BonusGame.TFloat, v);
         protected static JsonObject Ints(int key, JsonNode v) => Js.Kv(key, BonusGame.TInts, v);
-        protected static JsonObject Floats(int key, IEnumerable<double> v) => Js.Kv(key, BonusGame.TFloats, Js.Doubles(v));
 
         /// <summary>Each reel's codes, top row first: [[reel 0], [reel 1], ...] as FeverData.GetWheelDataToArray reads them.</summary>
         public JsonArray Columns(int[] buffer, bool bottomFirst = false)

@@ -12,8 +12,6 @@ namespace GameServer.Slots
     /// <summary>One title's fixed rules, as its DataSet class holds them.</summary>
     internal sealed class ReelSet
     {
-        public int GameId;
-        public string DataSetName;
         public Layout Layout;
         public int Reels;                 // strips drawn (5, or 15 cells on a grid)
         public int SymbolsPerReel;        // codes taken per strip (5, 6 or 3)
@@ -24,7 +22,6 @@ namespace GameServer.Slots
         public int[,] Lines;              // [line, column] -> row
         public int LinesMax;
         public Dictionary<int, int[]> Odds = new Dictionary<int, int[]>();   // symbol -> odds by count-1
-        public int[] SymbolIndex;
         public int WildId = 1, ScatterId = 2, BonusId = 3;
         public bool Bilateral;
 
@@ -55,7 +52,6 @@ namespace GameServer.Slots
         static readonly Dictionary<int, ReelSet> Cache = new Dictionary<int, ReelSet>();
 
         /// <summary>Why the last title failed to load (for diagnosis).</summary>
-        public static string LastError;
 
         /// <summary>game_id (machine index + 1) → the DataSet class of the title, as GameConfig names the scenes.</summary>
         public static readonly Dictionary<int, string> DataSets = new Dictionary<int, string>
@@ -126,7 +122,7 @@ namespace GameServer.Slots
                     if (type != null)
                     {
                         try { set = Load(gameId, type, asm); }
-                        catch (Exception e) { set = null; LastError = name + ": " + e; }
+                        catch (Exception) { set = null; }
                     }
                 }
                 if (set != null) Cache[gameId] = set;
@@ -185,14 +181,11 @@ namespace GameServer.Slots
             if (strips == null) return null;
             var set = new ReelSet
             {
-                GameId = gameId,
-                DataSetName = type.Name,
                 Layout = layout,
                 Strips = strips,
                 StripLength = strips.GetLength(1),
                 Lines = (GetF("BingoLineTable") as int[,]) ?? lineTable,
                 LinesMax = lineTable.GetLength(0),
-                SymbolIndex = symbols,
                 WildId = (int)GetF("SymbolWildID"),
                 ScatterId = (int)GetF("SymbolScatterID"),
                 BonusId = (int)GetF("SymbolBonusID"),

@@ -11,7 +11,6 @@ namespace GameServer.Slots
         public int BetId = 1;
         public int Lines;
         public double BetPerLine;
-        public double TotalBet => BetPerLine * Lines;
         public int[] LastBuffer;
         public bool Tour;           // spins paid with the tournament ticket's credit
 

@@ -8,16 +8,12 @@ namespace GameServer.Slots
     internal sealed class LineWin
     {
         public int Line;          // 0-based line index
-        public int Symbol;
-        public int Count;
-        public int Odds;
         public double Win;
         public int[] Rows;        // row per column on the line, -1 where the column is not part of the win
     }
 
     internal sealed class SpinOutcome
     {
-        public int[] Buffer;
         public List<LineWin> Lines = new List<LineWin>();
         public double Win;
         public int Bonus;         // bonus symbols in view
@@ -60,7 +56,7 @@ namespace GameServer.Slots
         /// </summary>
         public static SpinOutcome Evaluate(ReelSet set, int[] buffer, int lineCount, double betPerLine, int featureWild = -1)
         {
-            var outcome = new SpinOutcome { Buffer = buffer };
+            var outcome = new SpinOutcome();
             int cols = set.Columns;
             int lines = Math.Min(lineCount <= 0 ? set.LinesMax : lineCount, set.LinesMax);
             int Sym(int line, int col) => set.At(buffer, set.Lines[line, col], col);
@@ -81,7 +77,7 @@ namespace GameServer.Slots
                         {
                             rows[0] = set.Lines[i, 0];
                             double win = betPerLine * odds;
-                            outcome.Lines.Add(new LineWin { Line = i, Symbol = sym, Count = m, Odds = odds, Win = win, Rows = rows });
+                            outcome.Lines.Add(new LineWin { Line = i, Win = win, Rows = rows });
                             outcome.Win += win;
                             paid = true;
                         }
@@ -106,7 +102,7 @@ namespace GameServer.Slots
                         }
                         else
                         {
-                            outcome.Lines.Add(new LineWin { Line = i, Symbol = symb, Count = mb, Odds = oddsb, Win = win, Rows = back });
+                            outcome.Lines.Add(new LineWin { Line = i, Win = win, Rows = back });
                         }
                         outcome.Win += win;
                     }

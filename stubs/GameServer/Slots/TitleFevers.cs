@@ -235,7 +235,7 @@ namespace GameServer.Slots
                 if (odds > 0)
                     _secondLines = Enumerable.Range(0, Math.Min(Lines, Set.LinesMax)).Select(i => new LineWin
                     {
-                        Line = i, Symbol = _symbol, Count = reels.Count, Odds = odds, Win = BetPerLine * odds,
+                        Line = i, Win = BetPerLine * odds,
                         Rows = Enumerable.Range(0, Set.Reels).Select(w => reels.Contains(w) ? Set.Lines[i, w] : -1).ToArray(),
                     }).ToList();
                 _second = _secondLines.Sum(l => l.Win);

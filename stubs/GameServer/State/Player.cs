@@ -8,10 +8,6 @@ namespace GameServer
 {
     internal sealed class Player
     {
-        readonly World _world;
-
-        public Player(World world) { _world = world; }
-
         // --- account ---
         public string ArkId;
         public string InviteCode;
@@ -20,7 +16,6 @@ namespace GameServer
         public long PrevArkTokenUntil;     // unix seconds
         public string FromType;
         public string FromId;
-        public string FromToken;
         public string Cookie;
         public string CompanyKey;
         public string ThirdPartyId = string.Empty;   // facebook id when bound
@@ -31,7 +26,6 @@ namespace GameServer
         public int Gender;
         public string Birthday = string.Empty;
         public string Lang = "en";
-        public bool LoggedIn;
         public long LoginCount;
 
         // --- wallet and progress ---
@@ -59,7 +53,6 @@ namespace GameServer
         public int SpBonusStars;                 // special bonus stars toward the daily game wheel
         public long DailyBonusDay = -1;          // day number of the last daily bonus
         public int DailyBonusStreak;
-        public long PeriodRewardAt;              // next period reward (unix seconds)
         public bool NewbiePackTaken;
         public HashSet<string> TakenLinkRewards = new HashSet<string>();
         public HashSet<string> TakenInviteRewards = new HashSet<string>();
@@ -93,7 +86,6 @@ namespace GameServer
         public Dictionary<string, JackpotWin> JackpotCards = new Dictionary<string, JackpotWin>();
         public string SessionId;
         public int SessionSn;
-        public long SessionStart;
         public double PlaySeconds;
         public Dictionary<string, int> LogCounts = new Dictionary<string, int>();
 
@@ -107,10 +99,7 @@ namespace GameServer
         public Treasure.TreasureState Treasure;
         public Tournament.TourState Tour;                           // the ticket being played
         public List<Tournament.TourState> TourHistory = new List<Tournament.TourState>();
-        public Tournament.PkState Pk;
         public Systems.FishAccount Fish;
-        public double ContestScore;
-        public double WeekScore;
         public Dictionary<string, double> ContestPoints = new Dictionary<string, double>();   // by contest sn (day / week)
         public Dictionary<string, int> ContestGames = new Dictionary<string, int>();
         public Dictionary<string, (int, double)> LastRankSeen = new Dictionary<string, (int, double)>();
@@ -253,9 +242,7 @@ namespace GameServer
     internal sealed class Coupon
     {
         public string Id;
-        public string Kind;
         public double Coin;
-        public int Ticket;
         public string FromId;
         public long ExpireAt;
     }

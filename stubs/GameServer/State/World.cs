@@ -22,7 +22,6 @@ namespace GameServer
         public readonly Dictionary<string, string> AccountsByFrom = new Dictionary<string, string>();
         public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
         public readonly Dictionary<string, Order> Orders = new Dictionary<string, Order>();
-        public readonly List<string> ErrorLogs = new List<string>();
         public readonly List<(string Name, int Status)> CommandLog = new List<(string, int)>();
         public readonly List<string> RequestLog = new List<string>();
 
@@ -104,7 +103,7 @@ namespace GameServer
 
         public Player CreatePlayer(string fromType, string fromId)
         {
-            var p = new Player(this)
+            var p = new Player()
             {
                 ArkId = (NextArkId++).ToString(),
                 InviteCode = RandomHex(8),
@@ -133,7 +132,6 @@ namespace GameServer
         public long Serial;
         public string ArkId;
         public string PayId;
-        public string ProductId;
         public string PayType;
         public Store.Product Product;
         public bool Paid;

@@ -16,7 +16,6 @@ namespace GameServer.Store
         public int PkTicket;
         public int VipPoint;
         public double FreeRate;      // bonus share shown as "free" (0.2 = +20%)
-        public string Event = string.Empty;
         public string SaleId = string.Empty;
         public int PassDays;         // week card: days of daily rewards
 
@@ -104,7 +103,6 @@ namespace GameServer.Store
         {
             var p = P("spec4.99", "week_card", 4.99, 100000, 10);
             p.PassDays = 7;
-            p.Event = "week_card";
             p.SaleId = "week_card_1";
             return p;
         }
@@ -120,7 +118,6 @@ namespace GameServer.Store
             var baseProduct = gems ? Gems[1] : Coins[2];
             string payId = treasure ? TreasureSaleId : gems ? GemSaleId : CoinSaleId;
             var p = P(payId, baseProduct.Kind, treasure ? 0.99 : gems ? 2.99 : baseProduct.Price, baseProduct.Coin, baseProduct.Ticket, free: 1.0);
-            p.Event = evt;
             p.SaleId = "sale_" + evt.ToLowerInvariant();
             return p;
         }

@@ -32,13 +32,12 @@ namespace GameServer.Systems
         public List<(int Item, int Qty, bool Bound)> Items = new List<(int, int, bool)>();
     }
 
-    /// <summary>The fish game's side of a player: backpack, equipment, mail, sign-ins, lottery tickets.</summary>
+    /// <summary>The fish game's side of a player: backpack, equipment, mail, sign-ins.</summary>
     internal sealed class FishAccount
     {
         public Dictionary<(int Item, bool Bound), int> Items = new Dictionary<(int, bool), int>();
         public int Barrel = 20001, Barbette = 20101;
         public List<MailItem> Mails = new List<MailItem>();
-        public int Lottery;
         public HashSet<long> MonthSigned = new HashSet<long>();    // day numbers
         public HashSet<long> WeekSigned = new HashSet<long>();
         public int Retroactive;                                     // retroactive signs used this month
@@ -48,7 +47,6 @@ namespace GameServer.Systems
         public long ReviveAt;
         public string GiftPassword = "000000";
         public bool GiftPasswordOk;
-        public bool InGame;
 
         public int Count(int item) => Items.Where(kv => kv.Key.Item == item).Sum(kv => kv.Value);
 
@@ -488,8 +486,8 @@ namespace GameServer.Systems
             }));
 
             // ---------------------------------------------------------------- Ark player session and password change
-            r.Add("player", "enter", (w, p, d) => { Account(p).InGame = true; return SystemRouter.Ok(new JsonObject { ["ark_id"] = p.ArkId }); });
-            r.Add("player", "exit", (w, p, d) => { Account(p).InGame = false; return SystemRouter.Ok(new JsonObject { ["ark_id"] = p.ArkId }); });
+            r.Add("player", "enter", (w, p, d) => SystemRouter.Ok(new JsonObject { ["ark_id"] = p.ArkId }));
+            r.Add("player", "exit", (w, p, d) => SystemRouter.Ok(new JsonObject { ["ark_id"] = p.ArkId }));
             r.Add("dalverex", "change", (w, p, d) =>
             {
                 var acc = w.CompanyAccounts.Values.FirstOrDefault(x => x.UserId == p.FromId);

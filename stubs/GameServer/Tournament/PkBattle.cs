@@ -42,12 +42,6 @@ namespace GameServer.Tournament
         public PkSide Other(PkSide s) => s == A ? B : A;
     }
 
-    /// <summary>The PK state a player's spins count toward (SPIN / START_GAME with pk_battle_id).</summary>
-    internal sealed class PkState
-    {
-        public string BattleId;
-    }
-
     internal static class PkBattle
     {
         public const int Spins = 20;
@@ -139,12 +133,6 @@ namespace GameServer.Tournament
         {
             var side = Side(c, out var battle);
             return side == null ? (double?)null : battle.Room.LineBet;
-        }
-
-        public static void Bind(Ctx c, Slots.SlotSession s)
-        {
-            var side = Side(c, out var battle);
-            if (side != null && battle.GameId != s.GameId) s.GameId = battle.GameId;
         }
 
         public static bool Charge(Ctx c, double bet)

@@ -19,18 +19,11 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get; set; }
-        public int samples { get; set; }
-        public int channels { get; set; } = 2;
-        public int frequency { get; set; } = 44100;
-        public bool LoadAudioData() { return true; }
     }
 
     public sealed class AnimationClip : Object
     {
         public float length { get; set; }
-        public float frameRate { get; set; } = 60f;
-        public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; }
         public void SampleAnimation(GameObject go, float time) { }
         // The clip's events, sent by name to the playing object's scripts as its time passes (Animation, an Animator's state).
         public AnimationEvent[] events { get; set; } = new AnimationEvent[0];
@@ -41,34 +34,17 @@ namespace UnityEngine
     {
         public string functionName { get; set; }
         public float time { get; set; }
-        public string stringParameter { get; set; }
-        public float floatParameter { get; set; }
-        public int intParameter { get; set; }
-        public Object objectReferenceParameter { get; set; }
         public SendMessageOptions messageOptions { get; set; }
     }
 
     public sealed class Font : Object
     {
         public Font() { }
-        public Font(string name) { this.name = name; }
-        public Material material { get; set; }
-        public bool dynamic { get { return true; } }
-        public int fontSize { get; set; }
-        public bool HasCharacter(char c) { return true; }
-        public void RequestCharactersInTexture(string characters) { }
-        public void RequestCharactersInTexture(string characters, int size) { }
-        public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
     }
-
-    public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
 
     public sealed class Shader : Object
     {
         public static Shader Find(string name) { return new Shader { name = name }; }
-        public int renderQueue { get; set; } = 2000;
-        public bool isSupported { get { return true; } }
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     // A material holds its shader and the properties set on it.
@@ -77,74 +53,22 @@ namespace UnityEngine
         readonly Dictionary<string, object> m_props = new Dictionary<string, object>();
 
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            if (source == null) return;
-            shader = source.shader; renderQueue = source.renderQueue; name = source.name;
-            foreach (var kv in source.m_props) m_props[kv.Key] = kv.Value;
-        }
         internal Material() { }
 
         public Shader shader { get; set; }
         public int renderQueue { get; set; } = 2000;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-        public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-        public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-        public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
         T Get<T>(string key, T fallback) { return m_props.TryGetValue(key, out var v) && v is T t ? t : fallback; }
-        public bool HasProperty(string name) { return m_props.ContainsKey(name); }
         public void SetColor(string name, Color value) { m_props[name] = value; }
         public Color GetColor(string name) { return Get(name, Color.white); }
-        public void SetFloat(string name, float value) { m_props[name] = value; }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { m_props[name] = (float)value; }
-        public int GetInt(string name) { return (int)Get(name, 0f); }
-        public void SetVector(string name, Vector4 value) { m_props[name] = value; }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
         public void SetTexture(string name, Texture value) { m_props[name] = value; }
-        public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetTextureOffset(string name, Vector2 value) { m_props[name + "_ST_offset"] = value; }
-        public Vector2 GetTextureOffset(string name) { return Get(name + "_ST_offset", Vector2.zero); }
         public void SetTextureScale(string name, Vector2 value) { m_props[name + "_ST_scale"] = value; }
-        public Vector2 GetTextureScale(string name) { return Get(name + "_ST_scale", Vector2.one); }
-        public void EnableKeyword(string keyword) { m_props["#" + keyword] = true; }
-        public void DisableKeyword(string keyword) { m_props.Remove("#" + keyword); }
-        public bool IsKeywordEnabled(string keyword) { return m_props.ContainsKey("#" + keyword); }
-        public void CopyPropertiesFromMaterial(Material mat) { foreach (var kv in mat.m_props) m_props[kv.Key] = kv.Value; }
-    }
-
-    public sealed class Mesh : Object
-    {
-        public Vector3[] vertices { get; set; } = new Vector3[0];
-        public int[] triangles { get; set; } = new int[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
-        public Color[] colors { get; set; } = new Color[0];
-        public Color32[] colors32 { get; set; } = new Color32[0];
-        public Bounds bounds { get; set; }
-        public int vertexCount { get { return vertices.Length; } }
-        public void Clear() { vertices = new Vector3[0]; triangles = new int[0]; uv = new Vector2[0]; colors = new Color[0]; colors32 = new Color32[0]; }
-        public void RecalculateBounds()
-        {
-            if (vertices.Length == 0) { bounds = default(Bounds); return; }
-            var b = new Bounds(vertices[0], Vector3.zero);
-            foreach (var v in vertices) b.Encapsulate(v);
-            bounds = b;
-        }
-        public void RecalculateNormals() { }
     }
 
     public class ScriptableObject : Object
     {
-        public static ScriptableObject CreateInstance(string className)
-        {
-            foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-            {
-                var t = a.GetType(className);
-                if (t != null) return CreateInstance(t);
-            }
-            return null;
-        }
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
@@ -171,9 +95,6 @@ namespace UnityEngine
         }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { lock (s_loaded) s_loaded.Clear(); }
         public Object mainAsset { get { return Runtime.Placeholders.Prefab(typeof(GameObject), name); } }
-        public bool isStreamedSceneAssetBundle { get { return false; } }
-        public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
-        public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
         // A prefab named in the host's prefab table (by name or file name) is built as Resources.Load builds it.
         public Object LoadAsset(string name, Type type)
         {
@@ -185,12 +106,6 @@ namespace UnityEngine
             return Runtime.Placeholders.Asset(type, name);
         }
         public Object[] LoadAllAssets() { return new[] { mainAsset }; }
-        public T[] LoadAllAssets<T>() where T : Object { return mainAsset is T t ? new[] { t } : new T[0]; }
-        public Object[] LoadAllAssets(Type type) { var a = mainAsset; return type.IsInstanceOfType(a) ? new[] { a } : new Object[0]; }
-        public string[] GetAllAssetNames() { return new string[0]; }
-        public string[] GetAllScenePaths() { return new string[0]; }
         public void Unload(bool unloadAllLoadedObjects) { destroyed = true; lock (s_loaded) s_loaded.Remove(this); }
-        public static AssetBundle LoadFromMemory(byte[] binary) { return new AssetBundle("memory", binary); }
-        public static AssetBundle LoadFromFile(string path) { return new AssetBundle(path, System.IO.File.Exists(path) ? System.IO.File.ReadAllBytes(path) : new byte[0]); }
     }
 }

@@ -70,17 +70,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            var l = new List<T>();
-            var dir = Host.ResourcesFolder == null ? null : Path.Combine(Host.ResourcesFolder, path);
-            if (dir != null && Directory.Exists(dir))
-                foreach (var f in Directory.GetFiles(dir))
-                    if (!f.EndsWith(".meta") && Load(Path.Combine(path, Path.GetFileNameWithoutExtension(f)), typeof(T)) is T t) l.Add(t);
-            return l.ToArray();
-        }
-        public static Object[] LoadAll(string path) { return LoadAll<Object>(path); }
-
         public static void UnloadAsset(Object assetToUnload)
         {
             foreach (var kv in new List<KeyValuePair<(string, Type), Object>>(s_cache))
@@ -89,6 +78,5 @@ namespace UnityEngine
         public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 
         public static Object[] FindObjectsOfTypeAll(Type type) { return World.FindObjects(type, true).ToArray(); }
-        public static T[] FindObjectsOfTypeAll<T>() where T : Object { return World.FindObjects(typeof(T), true).ConvertAll(o => (T)o).ToArray(); }
     }
 }

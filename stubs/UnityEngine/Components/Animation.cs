@@ -5,9 +5,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-    public enum AnimationPlayMode { Stop = 0, Queue = 1, Mix = 2 }
-    public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+    public enum AnimationPlayMode { Stop = 0, Queue = 1 }
 
     public sealed class AnimationState
     {
@@ -17,7 +15,6 @@ namespace UnityEngine
         public AnimationClip clip { get; internal set; }
         public bool enabled { get; set; }
         public float speed { get; set; } = 1f;
-        public float weight { get; set; }
         public WrapMode wrapMode { get; set; }
         public float length { get { return clip != null ? clip.length : 0f; } }
         public float time
@@ -25,13 +22,6 @@ namespace UnityEngine
             get { return startedAt < 0f ? 0f : (Time.time - startedAt) * speed; }
             set { startedAt = Time.time - (speed != 0f ? value / speed : 0f); }
         }
-        public float normalizedTime
-        {
-            get { return length > 0f ? time / length : (startedAt < 0f ? 0f : 1f); }
-            set { time = value * length; }
-        }
-        public int layer { get; set; }
-        public AnimationBlendMode blendMode { get; set; }
     }
 
     public sealed class Animation : Behaviour, IEnumerable
@@ -42,8 +32,6 @@ namespace UnityEngine
         public AnimationClip clip { get { return m_clip; } set { m_clip = value; if (value != null) State(value.name, value); } }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
-        public bool animatePhysics { get; set; }
-        public AnimationCullingType cullingType { get; set; }
 
         AnimationState State(string name, AnimationClip clip = null)
         {
@@ -59,9 +47,6 @@ namespace UnityEngine
 
         public AnimationState this[string name] { get { return State(name); } }
         public int GetClipCount() { return m_states.Count; }
-        public AnimationClip GetClip(string name) { return m_states.Find(x => x.name == name)?.clip; }
-        public void AddClip(AnimationClip clip, string newName) { State(newName, clip); }
-        public void RemoveClip(string clipName) { m_states.RemoveAll(x => x.name == clipName); }
         public IEnumerator GetEnumerator() { return m_states.ToArray().GetEnumerator(); }
 
         // A state plays until its clip's length has passed (a looping one until stopped).
@@ -73,7 +58,6 @@ namespace UnityEngine
             return s.time < s.length;
         }
         public bool isPlaying { get { return m_states.Exists(Playing); } }
-        public bool IsPlaying(string name) { var s = m_states.Find(x => x.name == name); return s != null && Playing(s); }
 
         public bool Play() { return m_clip != null ? Play(m_clip.name) : m_states.Count > 0 && Play(m_states[0].name); }
         public bool Play(PlayMode mode) { return Play(); }
@@ -110,19 +94,9 @@ namespace UnityEngine
                 }
             }
         }
-        public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
-        public AnimationState PlayQueued(string animation) { Play(animation); return State(animation); }
-        public AnimationState PlayQueued(string animation, QueueMode queue) { Play(animation); return State(animation); }
-        public void Blend(string animation) { }
-        public void Blend(string animation, float targetWeight) { }
         public void Stop() { foreach (var x in m_states) { x.enabled = false; x.startedAt = -1f; } }
-        public void Stop(string name) { var s = m_states.Find(x => x.name == name); if (s != null) { s.enabled = false; s.startedAt = -1f; } }
         public void Rewind() { foreach (var x in m_states) if (x.enabled) x.startedAt = Time.time; }
         public void Rewind(string name) { var s = m_states.Find(x => x.name == name); if (s != null && s.enabled) s.startedAt = Time.time; }
-        public void Sample() { }
     }
-
-    public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 }

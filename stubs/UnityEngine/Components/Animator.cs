@@ -7,31 +7,15 @@ namespace UnityEngine
 {
     public struct AnimatorStateInfo
     {
-        internal int m_name;
-        internal float m_length, m_time;
-        internal bool m_loop;
-        internal string m_nameText;
-        // "State" or "Layer.State"
-        public bool IsName(string name) { return m_nameText != null && (name == m_nameText || name.EndsWith("." + m_nameText)); }
-        public int fullPathHash { get { return m_name; } }
-        public int shortNameHash { get { return m_name; } }
-        public int nameHash { get { return m_name; } }
+        internal float m_length;
         public float length { get { return m_length; } }
-        public float normalizedTime { get { return m_length > 0f ? m_time / m_length : 0f; } }
-        public float speed { get { return 1f; } }
-        public float speedMultiplier { get { return 1f; } }
-        public bool loop { get { return m_loop; } }
         public bool IsTag(string tag) { return false; }
     }
 
     public struct AnimatorClipInfo
     {
         public AnimationClip clip { get; internal set; }
-        public float weight { get; internal set; }
     }
-
-    public enum AnimatorCullingMode { AlwaysAnimate = 0, CullUpdateTransforms = 1, CullCompletely = 2 }
-    public enum AnimatorUpdateMode { Normal = 0, AnimatePhysics = 1, UnscaledTime = 2 }
 
     public class RuntimeAnimatorController : Object
     {
@@ -47,19 +31,13 @@ namespace UnityEngine
         internal const float StateLength = 1f;
 
         readonly Dictionary<int, object> m_params = new Dictionary<int, object>();
-        readonly Dictionary<int, float> m_layerWeights = new Dictionary<int, float>();
         string m_state = "";
         float m_stateStart;
         int m_eventsSent;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
-        public bool applyRootMotion { get; set; }
-        public AnimatorCullingMode cullingMode { get; set; }
-        public AnimatorUpdateMode updateMode { get; set; }
         public int layerCount { get { return 1; } }
-        public bool isInitialized { get { return true; } }
-        public bool hasBoundPlayables { get { return runtimeAnimatorController != null; } }
 
         public static int StringToHash(string name)
         {
@@ -81,24 +59,11 @@ namespace UnityEngine
                     if (StringToHash(t.Key) == id) Play(t.Value);
         }
         public bool GetBool(string name) { return Get<bool>(StringToHash(name)); }
-        public bool GetBool(int id) { return Get<bool>(id); }
         public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }
-        public void SetInteger(int id, int value) { m_params[id] = value; }
-        public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
-        public int GetInteger(int id) { return Get<int>(id); }
-        public void SetFloat(string name, float value) { m_params[StringToHash(name)] = value; }
-        public void SetFloat(int id, float value) { m_params[id] = value; }
-        public float GetFloat(string name) { return Get<float>(StringToHash(name)); }
-        public float GetFloat(int id) { return Get<float>(id); }
         public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
-        public void SetTrigger(int id) { m_params[id] = true; }
-        public void ResetTrigger(string name) { m_params.Remove(StringToHash(name)); }
-        public void ResetTrigger(int id) { m_params.Remove(id); }
-        public void SetLayerWeight(int layerIndex, float weight) { m_layerWeights[layerIndex] = weight; }
-        public float GetLayerWeight(int layerIndex) { return m_layerWeights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f; }
+        public void SetLayerWeight(int layerIndex, float weight) { }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
-        public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)
         {
             m_state = stateName ?? "";
@@ -125,29 +90,15 @@ namespace UnityEngine
                 }
             }
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = 0f) { Play(stateNameHash.ToString(), layer, normalizedTime); }
-        public void CrossFade(string stateName, float transitionDuration) { Play(stateName); }
-        public void CrossFade(string stateName, float transitionDuration, int layer) { Play(stateName, layer); }
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) { Play(stateName); }
-        public void Rebind() { m_params.Clear(); m_state = ""; }
-        public void Update(float deltaTime) { }
-        public void StopPlayback() { }
-        public void StartPlayback() { }
         [System.Obsolete] public void Stop() { }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            return new AnimatorStateInfo
-            {
-                m_name = StringToHash(m_state), m_nameText = m_state, m_length = StateLength,
-                m_time = (Time.time - m_stateStart) * speed
-            };
+            return new AnimatorStateInfo { m_length = StateLength };
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return default(AnimatorStateInfo); }
-        public bool IsInTransition(int layerIndex) { return false; }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex)
         {
-            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = m_state, length = StateLength }, weight = 1f } };
+            return new[] { new AnimatorClipInfo { clip = new AnimationClip { name = m_state, length = StateLength } } };
         }
     }
 
@@ -155,7 +106,6 @@ namespace UnityEngine
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 }

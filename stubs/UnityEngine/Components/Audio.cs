@@ -14,14 +14,6 @@ namespace UnityEngine
         public bool playOnAwake { get; set; } = true;
         public float panStereo { get; set; }
         public float spatialBlend { get; set; }
-        public int priority { get; set; } = 128;
-        public bool ignoreListenerPause { get; set; }
-        public bool ignoreListenerVolume { get; set; }
-        public float time
-        {
-            get { return isPlaying ? Time.time - m_startedAt : 0f; }
-            set { m_startedAt = Time.time - value; }
-        }
 
         // Playing until the clip's length has passed (a blank clip is over at once; a looping source plays until stopped).
         public bool isPlaying
@@ -34,21 +26,10 @@ namespace UnityEngine
         }
 
         public void Play() { m_playing = true; m_startedAt = Time.time; }
-        public void Play(ulong delay) { Play(); }
         public void PlayDelayed(float delay) { m_playing = true; m_startedAt = Time.time + delay; }
-        public void PlayScheduled(double time) { Play(); }
         public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { m_playing = false; }
         public void Pause() { m_playing = false; }
-        public void UnPause() { m_playing = clip != null; }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -47,16 +47,12 @@ namespace UnityEngine.Events
     [Serializable]
     public class UnityEvent<T0, T1> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1> call) { m_listeners.Remove(call); }
         public void Invoke(T0 arg0, T1 arg1) { Fire(arg0, arg1); }
     }
 
     [Serializable]
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0, T1, T2> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { m_listeners.Remove(call); }
         public void Invoke(T0 arg0, T1 arg1, T2 arg2) { Fire(arg0, arg1, arg2); }
     }
 

@@ -23,7 +23,6 @@ namespace UnityEngine.Hosting
         public static RuntimePlatform Platform { get; set; } = RuntimePlatform.Android;
         public static SystemLanguage Language { get; set; } = SystemLanguage.English;
         public static string Version { get; set; } = "1.0.0";
-        public static string Identifier { get; set; } = "com.example.casino";
         public static string DeviceId { get; set; } = "host-device-0001";
         public static int? RandomSeed { get; set; }
 
@@ -140,8 +139,5 @@ namespace UnityEngine.Hosting
             foreach (var go in roots) Lifecycle.DisableForDestroy(go);   // as the engine quits: every object is disabled before any is destroyed
             foreach (var go in roots) Lifecycle.DestroyNow(go);
         }
-
-        // Raises Application.lowMemory.
-        public static void LowMemory() { Application.RaiseLowMemory(); }
     }
 }

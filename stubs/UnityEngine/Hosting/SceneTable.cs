@@ -24,7 +24,6 @@ namespace UnityEngine.Hosting
     {
         readonly List<SceneDef> m_rows = new List<SceneDef>();
 
-        public int Count { get { return m_rows.Count; } }
         public IEnumerable<SceneDef> Rows { get { return m_rows; } }
 
         // Adds a scene, or more root components to a scene already in the table.
@@ -67,7 +66,5 @@ namespace UnityEngine.Hosting
             return d != null && (!d.InBundle || AssetBundle.HoldsScene(name)) ? d : null;
         }
         public SceneDef At(int buildIndex) { return buildIndex >= 0 && buildIndex < m_rows.Count ? m_rows[buildIndex] : null; }
-        public int IndexOf(SceneDef d) { return m_rows.IndexOf(d); }
-        public void Clear() { m_rows.Clear(); }
     }
 }

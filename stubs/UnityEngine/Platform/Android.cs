@@ -13,10 +13,8 @@ namespace UnityEngine
         /// <summary>Java class name of the object that UnityPlayer.currentActivity gives.</summary>
         public const string ActivityClass = "com.unity3d.player.UnityPlayerActivity";
 
-        static readonly Dictionary<string, object> s_statics = new Dictionary<string, object>();
         static readonly Dictionary<string, List<Func<string, object[], object>>> s_handlers = new Dictionary<string, List<Func<string, object[], object>>>();
         static readonly AndroidJavaObject s_activity = new AndroidJavaObject(ActivityClass);
-        readonly Dictionary<string, object> m_fields = new Dictionary<string, object>();
         readonly string m_className;
 
         static AndroidJavaObject()
@@ -55,29 +53,17 @@ namespace UnityEngine
         }
 
         static T As<T>(object value) { return value is T t ? t : default(T); }
-        static bool Held(Dictionary<string, object> d, string key, out object value) { lock (d) return d.TryGetValue(key, out value); }
 
         public void Call(string methodName, params object[] args) { Ask(methodName, args); }
         public T Call<T>(string methodName, params object[] args) { return As<T>(Ask(methodName, args)); }
         public void CallStatic(string methodName, params object[] args) { Ask(methodName, args); }
         public T CallStatic<T>(string methodName, params object[] args) { return As<T>(Ask(methodName, args)); }
-        public T Get<T>(string fieldName) { return As<T>(Held(m_fields, fieldName, out var v) ? v : Ask(fieldName, null)); }
-        public void Set<T>(string fieldName, T val) { lock (m_fields) m_fields[fieldName] = val; }
-        public T GetStatic<T>(string fieldName) { return As<T>(Held(s_statics, m_className + "." + fieldName, out var v) ? v : Ask(fieldName, null)); }
-        public void SetStatic<T>(string fieldName, T val) { lock (s_statics) s_statics[m_className + "." + fieldName] = val; }
-        public IntPtr GetRawObject() { return IntPtr.Zero; }
-        public IntPtr GetRawClass() { return IntPtr.Zero; }
+        public T GetStatic<T>(string fieldName) { return As<T>(Ask(fieldName, null)); }
         public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className) { }
-    }
-
-    public class AndroidJavaProxy
-    {
-        public readonly string javaInterface;
-        public AndroidJavaProxy(string javaInterface) { this.javaInterface = javaInterface; }
     }
 }

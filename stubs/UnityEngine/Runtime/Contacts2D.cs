@@ -90,7 +90,7 @@ namespace UnityEngine.Runtime
                 if (t0 < best)
                 {
                     best = t0;
-                    hit = new RaycastHit2D { collider = c, point = origin + d * t0, distance = t0, normal = -d };
+                    hit = new RaycastHit2D { collider = c };
                 }
             }
             return hit;

@@ -61,7 +61,7 @@ namespace UnityEngine
                     continue;
                 }
                 var current = top.Current;
-                // A CustomYieldInstruction (WWW, WaitUntil ...) is waited on like Unity does: at the earliest next frame.
+                // A CustomYieldInstruction (WWW, a tween's WaitForCompletion) is waited on like Unity does: at the earliest next frame.
                 if (current is IEnumerator nested && !(current is CustomYieldInstruction)) { m_stack.Push(nested); continue; }
                 m_wait = current;
                 m_yieldFrame = Time.frameCount;

@@ -25,11 +25,6 @@ namespace UnityEngine.Runtime
             s_entries.RemoveAll(e => ReferenceEquals(e.target, target) && (name == null || e.name == name));
         }
 
-        internal static bool IsInvoking(MonoBehaviour target, string name)
-        {
-            return s_entries.Exists(e => ReferenceEquals(e.target, target) && (name == null || e.name == name));
-        }
-
         internal static void Run()
         {
             foreach (var e in s_entries.ToArray())

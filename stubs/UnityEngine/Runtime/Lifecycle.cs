@@ -20,8 +20,7 @@ namespace UnityEngine.Runtime
             }
             if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (t != null && go.GetComponent(t) == null) AddComponent(go, t);
+                if (go.GetComponent(rc.m_Type0) == null) AddComponent(go, rc.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = go;
             go.components.Add(c);

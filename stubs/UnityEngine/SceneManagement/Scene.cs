@@ -12,22 +12,17 @@ namespace UnityEngine.SceneManagement
         {
             internal readonly int handle;
             internal readonly string name;
-            internal readonly int buildIndex;
             internal bool loaded = true;
             static int s_next;
-            internal Data(string name, int buildIndex) { handle = ++s_next; this.name = name; this.buildIndex = buildIndex; }
+            internal Data(string name) { handle = ++s_next; this.name = name; }
         }
 
         internal readonly Data data;
         internal Scene(Data data) { this.data = data; }
 
         public string name { get { return data?.name; } }
-        public string path { get { return data == null ? null : "Assets/Scenes/" + data.name + ".unity"; } }
-        public int buildIndex { get { return data?.buildIndex ?? -1; } }
         public bool isLoaded { get { return data != null && data.loaded; } }
         public int handle { get { return data?.handle ?? 0; } }
-        public bool IsValid() { return data != null; }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
 
         public GameObject[] GetRootGameObjects()
         {

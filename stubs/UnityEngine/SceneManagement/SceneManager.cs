@@ -20,28 +20,17 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
         internal static bool Loading { get { return s_pending.Count > 0; } }
-        public static int sceneCount { get { return s_loaded.Count; } }
-        public static int sceneCountInBuildSettings { get { return Host.Scenes.Count; } }
 
         internal static void Reset()
         {
             sceneLoaded = null; sceneUnloaded = null; activeSceneChanged = null;
             s_loaded.Clear(); s_pending.Clear();
-            s_keep = new Scene.Data("DontDestroyOnLoad", -1);
-            s_active = new Scene.Data("", -1);
+            s_keep = new Scene.Data("DontDestroyOnLoad");
+            s_active = new Scene.Data("");
             s_loaded.Add(s_active);
         }
 
         public static Scene GetActiveScene() { return new Scene(s_active); }
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (scene.data == null || !scene.data.loaded) return false;
-            var old = s_active;
-            s_active = scene.data;
-            activeSceneChanged?.Invoke(new Scene(old), scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) { return new Scene(s_loaded[index]); }
         public static Scene GetSceneByName(string name)
         {
             foreach (var d in s_loaded) if (d.name == name) return new Scene(d);
@@ -50,12 +39,8 @@ namespace UnityEngine.SceneManagement
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Queue(Host.Scenes.Loadable(sceneName), sceneName, mode); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, mode); }
         public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { return Queue(Host.Scenes.Loadable(sceneName), sceneName, mode)?.op; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { return Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, LoadSceneMode.Single)?.op; }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex, LoadSceneMode mode) { return Queue(Host.Scenes.At(sceneBuildIndex), "#" + sceneBuildIndex, mode)?.op; }
 
         static Pending Queue(SceneDef def, string asked, LoadSceneMode mode)
         {
@@ -66,15 +51,11 @@ namespace UnityEngine.SceneManagement
             }
             var p = new Pending { def = def, mode = mode, op = new AsyncOperation() };
             p.op.m_isDone = () => p.done;
-            p.op.m_progress = () => 0.9f;
             s_pending.Add(p);
             return p;
         }
 
         [Obsolete] public static bool UnloadScene(string sceneName) { return Unload(GetSceneByName(sceneName)); }
-        [Obsolete] public static bool UnloadScene(Scene scene) { return Unload(scene); }
-        public static AsyncOperation UnloadSceneAsync(string sceneName) { Unload(GetSceneByName(sceneName)); return new AsyncOperation(); }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) { Unload(scene); return new AsyncOperation(); }
 
         static bool Unload(Scene scene)
         {
@@ -105,7 +86,6 @@ namespace UnityEngine.SceneManagement
                 s_pending.Remove(p);
                 Load(p.def, p.mode);
                 p.done = true;
-                p.op.RaiseCompleted();
             }
         }
 
@@ -117,7 +97,7 @@ namespace UnityEngine.SceneManagement
                 foreach (var go in World.All(g => g.transform.parent == null && g.m_scene.data != s_keep)) Lifecycle.DestroyNow(go);
             }
             foreach (var n in def.Missing) Debug.LogWarning("[SceneManager] scene '" + def.Name + "': root class " + n + " is not in the build");
-            var data = new Scene.Data(def.Name, Host.Scenes.IndexOf(def));
+            var data = new Scene.Data(def.Name);
             s_loaded.Add(data);
             var old = s_active;
             s_active = data;    // what the scene builds belongs to it
@@ -134,7 +114,6 @@ namespace UnityEngine.SceneManagement
             def.Setup?.Invoke(scene);
             foreach (var c in roots) if (!c.destroyed) c.gameObject.SetActive(true);
             if (mode == LoadSceneMode.Additive) s_active = old;
-            Time.levelLoadTime = Time.time;
             Debug.Log("[SceneManager] loaded scene '" + def.Name + "'");
             sceneLoaded?.Invoke(scene, mode);
             if (mode == LoadSceneMode.Single) activeSceneChanged?.Invoke(new Scene(old), scene);

@@ -7,22 +7,19 @@ using UnityEngine.Runtime;
 
 namespace UnityEngine
 {
-    public enum ThreadPriority { Low = 0, BelowNormal = 1, Normal = 2, High = 4 }
+    public enum ThreadPriority { Low = 0, Normal = 2, High = 4 }
 
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly Task<WebResult> m_task;
-        readonly float m_started;
 
         public WWW(string url) : this(url, null, null, "GET") { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers, "POST") { }
-        public WWW(string url, byte[] postData) : this(url, postData, null, "POST") { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, "POST") { }
 
         WWW(string url, byte[] body, Dictionary<string, string> headers, string method)
         {
             this.url = url;
-            m_started = Time.realtimeSinceStartup;
             m_task = Web.Send(body == null ? "GET" : method, url, body, headers);
         }
 
@@ -30,7 +27,6 @@ namespace UnityEngine
         public bool isDone { get { return m_task.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
         public float progress { get { return isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return isDone ? 1f : 0f; } }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
 
         WebResult Result
@@ -50,19 +46,11 @@ namespace UnityEngine
 
         // The images and bundles it downloads are only held (there is no renderer to decode them for).
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public Texture2D textureNonReadable { get { return texture; } }
         public AssetBundle assetBundle { get { return new AssetBundle(url, bytes); } }
-        public AudioClip GetAudioClip() { return new AudioClip { name = url }; }
-        public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string EscapeURL(string s, Encoding e) { return EscapeURL(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
-        public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
-        public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
-        public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
     }
 
     public class UnityException : Exception

@@ -11,7 +11,6 @@ namespace UnityEngine.Runtime
     {
         public byte[] bytes = new byte[0];
         public string error;
-        public long status;
         public Dictionary<string, string> headers = new Dictionary<string, string>();
     }
 
@@ -51,7 +50,7 @@ namespace UnityEngine.Runtime
             if (a >= 0) path = Path.Combine(Application.streamingAssetsPath, path.Substring(a + 9));
             try
             {
-                if (File.Exists(path)) { r.bytes = File.ReadAllBytes(path); r.status = 200; }
+                if (File.Exists(path)) r.bytes = File.ReadAllBytes(path);
                 else r.error = "Couldn't open file " + path;
             }
             catch (Exception e) { r.error = e.Message; }
@@ -81,7 +80,6 @@ namespace UnityEngine.Runtime
                     }
                     using (var resp = await s_client.SendAsync(req).ConfigureAwait(false))
                     {
-                        r.status = (long)resp.StatusCode;
                         r.bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         foreach (var h in resp.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
                         foreach (var h in resp.Content.Headers) r.headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
