@@ -58,7 +58,7 @@ public class AladdinBonusCore : BonusMainBase<AladdinBonusCore>
 	/// <summary>A chest was picked.</summary>
 	public void OnTouchItem(int nIndex)
 	{
-		if (!CanPress || HostSend == null)
+		if (!CanPress)
 			return;
 		_nLastTouch = nIndex;
 		_nGameState = GameState.WAIT_SERVER;

@@ -95,10 +95,7 @@ public class AutoPlayHandler : MonoBehaviour
 
     public void SetTimesMenuActive(bool bActive)
     {
-        if (m_TImesMenuRoot != null)
-        {
-            m_TImesMenuRoot.SetActive(bActive);
-        }
+        m_TImesMenuRoot.SetActive(bActive);
     }
 
     /// <summary>
@@ -240,18 +237,14 @@ public class AutoPlayHandler : MonoBehaviour
     /// </summary>
     private bool IsMainGameReady()
     {
-        if (MainGameAgent.Instance == null)
-        {
-            return false;
-        }
         IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
-        InputHandler input = m_BtnReceiver != null ? m_BtnReceiver.GetComponent<InputHandler>() : null;
-        return host != null && host.IsReadyToSpin() && (input == null || input.IsButtonOn());
+        InputHandler input = m_BtnReceiver.GetComponent<InputHandler>();
+        return host.IsReadyToSpin() && input.IsButtonOn();
     }
 
     private void SendSpin()
     {
-        if (m_BtnReceiver != null && !string.IsNullOrEmpty(m_sBtnFunction))
+        if (!string.IsNullOrEmpty(m_sBtnFunction))
         {
             m_BtnReceiver.SendMessage(m_sBtnFunction);
         }

@@ -81,10 +81,7 @@ public class AwardDisplayControl : MonoBehaviour
 
     void Start()
     {
-        if (m_LineEffectManager != null)
-        {
-            m_LineEffectManager.SetUp(Lines.Length);
-        }
+        m_LineEffectManager.SetUp(Lines.Length);
     }
 
     /// <summary>
@@ -105,7 +102,7 @@ public class AwardDisplayControl : MonoBehaviour
 
     public void ShowBetLine(int i, bool bShow)
     {
-        if (i < 0 || i >= Lines.Length || Lines[i].line == null)
+        if (i < 0 || i >= Lines.Length)
         {
             return;
         }
@@ -118,10 +115,7 @@ public class AwardDisplayControl : MonoBehaviour
         {
             ShowBetLine(i, bShow);
         }
-        if (m_LineEffectManager != null)
-        {
-            m_LineEffectManager.ShowAll(bShow);
-        }
+        m_LineEffectManager.ShowAll(bShow);
     }
 
     /// <summary>
@@ -130,16 +124,13 @@ public class AwardDisplayControl : MonoBehaviour
     public void UpdateWinNumbers(bool bUseAnimation = true, bool bForceUpdate = false)
     {
         GameData gameData = GameData.Instance;
-        if (WinNumber != null)
+        if (gameData.WinNum > WinNumber.targetNumber && bUseAnimation)
         {
-            if (gameData.WinNum > WinNumber.targetNumber && bUseAnimation)
-            {
-                WinNumber.SetTargetNumberAnimation(gameData.WinNum, bForceUpdate);
-            }
-            else
-            {
-                WinNumber.SetTargetNumber(gameData.WinNum, 0f, bForceUpdate);
-            }
+            WinNumber.SetTargetNumberAnimation(gameData.WinNum, bForceUpdate);
+        }
+        else
+        {
+            WinNumber.SetTargetNumber(gameData.WinNum, 0f, bForceUpdate);
         }
         if (UpdateWinNumberEvent != null)
         {
@@ -197,10 +188,6 @@ public class AwardDisplayControl : MonoBehaviour
 
     public void ShowScatterFrames(bool bShow)
     {
-        if (ScatterFrameID == null)
-        {
-            return;
-        }
         for (int i = 0; i < ScatterFrameID.Length; i++)
         {
             int id = ScatterFrameID[i];
@@ -314,9 +301,6 @@ public class AwardDisplayControl : MonoBehaviour
             Lines[lineID].frames.ShowBonusFrame(bShow);
             Lines[lineID].frames.ShowFrameSymbols(bShow);
         }
-        if (m_LineEffectManager != null)
-        {
-            m_LineEffectManager.ShowLineEffect(lineID, bShow);
-        }
+        m_LineEffectManager.ShowLineEffect(lineID, bShow);
     }
 }

@@ -10,7 +10,6 @@ public class BankScore : LostScore
 
     public void Dark()
     {
-        if (_ScoreLable != null)
-            _ScoreLable.color = DarkColor;
+        _ScoreLable.color = DarkColor;
     }
 }

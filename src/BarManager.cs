@@ -65,7 +65,7 @@ public class BarManager
     public void SetMoneyNum(double dMoney)
     {
         m_dShownMoney = dMoney;
-        if (m_TopBar != null && m_TopBar.m_MoneyNumber != null)
+        if (m_TopBar.m_MoneyNumber != null)
         {
             m_TopBar.m_MoneyNumber.SetNumberNow(dMoney);
         }
@@ -78,7 +78,7 @@ public class BarManager
     {
         double money = GameData.Instance.IsTournament ? PlayerData.Instance.m_dTournamentCredit : PlayerData.Instance.m_dMoneyNum;
         m_dShownMoney = money;
-        if (m_TopBar != null && m_TopBar.m_MoneyNumber != null)
+        if (m_TopBar.m_MoneyNumber != null)
         {
             if (bUseAnimation)
             {
@@ -103,7 +103,7 @@ public class BarManager
     public void UpdateAddMoneyNum(double dAdd)
     {
         m_dShownMoney += dAdd;
-        if (m_TopBar != null && m_TopBar.m_MoneyNumber != null)
+        if (m_TopBar.m_MoneyNumber != null)
         {
             m_TopBar.m_MoneyNumber.SetTargetNumberAnimation(m_dShownMoney);
         }
@@ -120,7 +120,7 @@ public class BarManager
     public void SetTicketNum(double iTicket)
     {
         m_iShownTicket = (int)iTicket;
-        if (m_TopBar != null && m_TopBar.m_TicketLabel != null)
+        if (m_TopBar != null)
         {
             m_TopBar.m_TicketLabel.text = iTicket.ToString("N0");
         }
@@ -138,7 +138,7 @@ public class BarManager
 
     public void UpdateLvNumbers()
     {
-        if (m_TopBar != null && m_TopBar.m_LevelLabel != null)
+        if (m_TopBar.m_LevelLabel != null)
         {
             m_TopBar.m_LevelLabel.text = PlayerData.Instance.m_iLvNum.ToString();
         }
@@ -146,7 +146,7 @@ public class BarManager
 
     public void UpdateExpNumbers(bool bUseAnimation = true)
     {
-        if (m_TopBar != null && m_TopBar.m_ExpBar != null && PlayerData.Instance.m_dExpMax > 0)
+        if (m_TopBar.m_ExpBar != null && PlayerData.Instance.m_dExpMax > 0)
         {
             m_TopBar.m_ExpBar.sliderValue = (float)(PlayerData.Instance.m_dExpNum / PlayerData.Instance.m_dExpMax);
         }
@@ -157,13 +157,10 @@ public class BarManager
     /// </summary>
     public void SetButtonEnable(bool bEnable)
     {
-        if (m_TopBar != null && m_TopBar.m_BuyCoinsOption != null)
+        if (m_TopBar != null)
         {
             Collider col = m_TopBar.m_BuyCoinsOption.GetComponent<Collider>();
-            if (col != null)
-            {
-                col.enabled = bEnable;
-            }
+            col.enabled = bEnable;
         }
     }
 

@@ -87,7 +87,7 @@ public static class BaseFunc
         aes.Padding = PaddingMode.PKCS7;
         using (SHA256 sha = SHA256.Create())
         {
-            aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(st_sConfigKey ?? string.Empty));
+            aes.Key = sha.ComputeHash(Encoding.UTF8.GetBytes(st_sConfigKey));
         }
         return aes;
     }
@@ -98,8 +98,8 @@ public static class BaseFunc
     /// <summary>Compares dotted versions number by number ("1.10.0" is above "1.9"): -1, 0 or 1.</summary>
     public static int CompareVersion(string sVersionA, string sVersionB)
     {
-        string[] partsA = (sVersionA ?? string.Empty).Split('.');
-        string[] partsB = (sVersionB ?? string.Empty).Split('.');
+        string[] partsA = sVersionA.Split('.');
+        string[] partsB = sVersionB.Split('.');
         int iCount = Math.Max(partsA.Length, partsB.Length);
         for (int i = 0; i < iCount; i++)
         {
@@ -254,22 +254,22 @@ public static class BaseFunc
 
     private static bool IsPNG(byte[] data)
     {
-        return data != null && data.Length > 8 && data[0] == 0x89 && data[1] == 0x50 && data[2] == 0x4E && data[3] == 0x47;
+        return data.Length > 8 && data[0] == 0x89 && data[1] == 0x50 && data[2] == 0x4E && data[3] == 0x47;
     }
 
     private static bool IsJPG(byte[] data)
     {
-        return data != null && data.Length > 3 && data[0] == 0xFF && data[1] == 0xD8 && data[2] == 0xFF;
+        return data.Length > 3 && data[0] == 0xFF && data[1] == 0xD8 && data[2] == 0xFF;
     }
 
     public static bool IsPNG(WWW www)
     {
-        return www != null && string.IsNullOrEmpty(www.error) && IsPNG(www.bytes);
+        return string.IsNullOrEmpty(www.error) && IsPNG(www.bytes);
     }
 
     public static bool IsJPG(WWW www)
     {
-        return www != null && string.IsNullOrEmpty(www.error) && IsJPG(www.bytes);
+        return string.IsNullOrEmpty(www.error) && IsJPG(www.bytes);
     }
 
     //////////////////////
@@ -325,14 +325,12 @@ public static class BaseFunc
 
     public static bool GetSpriteNameExist(UIAtlas atlas, string sSpriteName)
     {
-        return atlas != null && atlas.GetSprite(sSpriteName) != null;
+        return atlas.GetSprite(sSpriteName) != null;
     }
 
     /// <summary>The size a widget takes (a label's printed text).</summary>
     public static Vector2 CalcWidgetSize(UIWidget widget)
     {
-        if (widget == null)
-            return Vector2.zero;
         Vector3 scale = widget.transform.localScale;
         Vector2 size = widget.localSize;
         return new Vector2(size.x * scale.x, size.y * scale.y);

@@ -31,7 +31,7 @@ public class BetBtnBoxCtrl : MonoBehaviour
 
     public bool IsLocked
     {
-        get { return m_Data == null || m_Data.ButtonBoxType == BtnType.LOCK_JP_BTN || m_Data.ButtonBoxType == BtnType.LOCK_NO_JP_BTN; }
+        get { return m_Data.ButtonBoxType == BtnType.LOCK_JP_BTN || m_Data.ButtonBoxType == BtnType.LOCK_NO_JP_BTN; }
     }
 
     public void SaveBoxData(FishHunterEnterGameCtrl.BtnBoxCtrlData data)
@@ -39,14 +39,10 @@ public class BetBtnBoxCtrl : MonoBehaviour
         m_Data = data;
         bool jp = data.ButtonBoxType == BtnType.UNLOCK_JP_BTN || data.ButtonBoxType == BtnType.LOCK_JP_BTN;
 
-        if (m_JPObj != null)
-            m_JPObj.SetActive(jp);
-        if (m_LockObj != null)
-            m_LockObj.SetActive(IsLocked);
-        if (m_BetLabel != null)
-            m_BetLabel.text = IsLocked ? string.Empty : data.BetNum.ToString("N0");
-        if (m_LockLabel != null)
-            m_LockLabel.text = IsLocked ? "LV " + data.RestrictionLevel : string.Empty;
+        m_JPObj.SetActive(jp);
+        m_LockObj.SetActive(IsLocked);
+        m_BetLabel.text = IsLocked ? string.Empty : data.BetNum.ToString("N0");
+        m_LockLabel.text = IsLocked ? "LV " + data.RestrictionLevel : string.Empty;
     }
 
     /// <summary>The button's press (NGUI sends OnClick).</summary>
@@ -55,7 +51,6 @@ public class BetBtnBoxCtrl : MonoBehaviour
         if (IsLocked)
             return;
         GameData.Instance.SetFishHunterChooseBet((int)m_Data.BetNum);
-        if (EnterGameBtnEvent != null)
-            EnterGameBtnEvent();
+        EnterGameBtnEvent();
     }
 }

@@ -54,10 +54,7 @@ public class BonusGameManager
             }
             MethodInfo send = args[1].ParameterType == typeof(Dictionary<int, NetData>) ? sendNetData
                 : args[1].ParameterType == typeof(Dictionary<int, object>) ? sendObjects : null;
-            if (send != null)
-            {
-                field.SetValue(null, Delegate.CreateDelegate(field.FieldType, send));
-            }
+            field.SetValue(null, Delegate.CreateDelegate(field.FieldType, send));
         }
     }
 

@@ -12,11 +12,11 @@ public class Caller : MonoBehaviour
 
     public void ShowTarget()
     {
-        if (m_Target == null || m_Shown != null)
+        if (m_Shown != null)
         {
             return;
         }
-        GameObject parent = LobbyHost.Instance != null ? LobbyHost.Instance.DisconnectPanel.gameObject : transform.root.gameObject;
+        GameObject parent = LobbyHost.Instance.DisconnectPanel.gameObject;
         m_Shown = NGUITools.AddChild(parent, m_Target);
     }
 }

@@ -21,7 +21,7 @@ public class CandyBoss : MonoBehaviour
 
     private void SetState(bool bNormal)
     {
-        if (m_NormalObj != null) m_NormalObj.SetActive(bNormal);
-        if (m_GoodObj != null) m_GoodObj.SetActive(!bNormal);
+        m_NormalObj.SetActive(bNormal);
+        m_GoodObj.SetActive(!bNormal);
     }
 }

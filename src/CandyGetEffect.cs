@@ -26,7 +26,6 @@ public class CandyGetEffect : MonoBehaviour
 	{
 		yield return new WaitForSeconds(m_fEffectTime);
 		gameObject.SetActive(false);
-		if (m_action != null)
-			m_action();
+		m_action();
 	}
 }

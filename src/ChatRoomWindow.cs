@@ -101,10 +101,7 @@ public class ChatRoomWindow : MonoBehaviour
     /// </summary>
     public void RefreshMsgBubble(List<ChatRoomManager.MsgArgs> msgList)
     {
-        if (m_TitleLabel != null)
-        {
-            m_TitleLabel.text = ChatRoomManager.Instance.TargetNickname;
-        }
+        m_TitleLabel.text = ChatRoomManager.Instance.TargetNickname;
 
         foreach (GameObject bubble in m_Bubbles)
         {

@@ -27,7 +27,7 @@ public class DailyBonus : MonoBehaviour
     private void OnReceiveDailyBonus(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
-        if (args == null || args.m_iCode != 0 || args.m_Data == null)
+        if (args.m_iCode != 0)
         {
             Close();
             return;
@@ -37,10 +37,7 @@ public class DailyBonus : MonoBehaviour
         m_DayLabel.text = iDay.ToString();
         m_CoinLabel.text = BaseFunc.RoundDownToPositiveIntStrWithComma(Convert.ToDouble(data["coin"]));
         PlayerData.Instance.m_dMoneyNum = Convert.ToDouble(data["balance"]);
-        if (BarManager.Instance != null)
-        {
-            BarManager.Instance.UpdateMoneyNumbers(true);
-        }
+        BarManager.Instance.UpdateMoneyNumbers(true);
     }
 
     /// <summary>The window's close button.</summary>
@@ -51,10 +48,7 @@ public class DailyBonus : MonoBehaviour
 
     private void Close()
     {
-        if (LobbyHostAgent.Instance != null)
-        {
-            LobbyHostAgent.Instance.SetIsSomethingShowInFront(false);
-        }
+        LobbyHostAgent.Instance.SetIsSomethingShowInFront(false);
         Destroy(gameObject);
     }
 }

@@ -40,7 +40,6 @@ public class DragonAttack : MonoBehaviour
 	IEnumerator attackLater()
 	{
 		yield return new WaitForSeconds(m_fAttackTime);
-		if (m_action != null)
-			m_action();
+		m_action();
 	}
 }

@@ -34,8 +34,7 @@ public class DragonCardGroup : MonoBehaviour
 		yield return new WaitForSeconds(fTime);
 		if (!isFadeOut)
 		{
-			if (m_action != null)
-				m_action();
+			m_action();
 			yield break;
 		}
 		DragonGameSet gameSet = GetComponentInParent<DragonGameSet>();

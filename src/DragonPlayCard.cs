@@ -82,7 +82,7 @@ public class DragonPlayCard : MonoBehaviour
 		yield return new WaitForSeconds(m_fFlopTime);
 		m_back.SetActive(false);
 		m_front.SetActive(true);
-		if (isChosen && m_action != null)
+		if (isChosen)
 			m_action();
 	}
 

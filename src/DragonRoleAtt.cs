@@ -60,7 +60,6 @@ public class DragonRoleAtt : MonoBehaviour
 	IEnumerator attLater(float fTime)
 	{
 		yield return new WaitForSeconds(fTime);
-		if (m_action != null)
-			m_action();
+		m_action();
 	}
 }

@@ -31,7 +31,6 @@ public class DragonRoleDeath : MonoBehaviour
 	IEnumerator deathLater()
 	{
 		yield return new WaitForSeconds(m_fDeathTime);
-		if (m_action != null)
-			m_action();
+		m_action();
 	}
 }

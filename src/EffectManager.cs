@@ -121,10 +121,7 @@ public class EffectManager : MonoBehaviour
     /// </summary>
     public void activeGarbageWin(bool bActive)
     {
-        if (m_GarbageWin != null)
-        {
-            m_GarbageWin.SetActive(bActive);
-        }
+        m_GarbageWin.SetActive(bActive);
     }
 
     /// <summary>
@@ -133,15 +130,8 @@ public class EffectManager : MonoBehaviour
     public void OpenSharePanel(NewAwardProcessData.ShareAwardArgs args)
     {
         m_SharePanelCallback = args.callback;
-        if (m_SharePanel != null)
-        {
-            m_SharePanel.gameObject.SetActive(true);
-            m_SharePanel.setWinNumLabel(args.dWinNum);
-        }
-        else
-        {
-            CloseSharePanel();
-        }
+        m_SharePanel.gameObject.SetActive(true);
+        m_SharePanel.setWinNumLabel(args.dWinNum);
     }
 
     /// <summary>
@@ -149,10 +139,7 @@ public class EffectManager : MonoBehaviour
     /// </summary>
     public void CloseSharePanel()
     {
-        if (m_SharePanel != null)
-        {
-            m_SharePanel.gameObject.SetActive(false);
-        }
+        m_SharePanel.gameObject.SetActive(false);
         CloseSharePanelCallback callback = m_SharePanelCallback;
         m_SharePanelCallback = null;
         // The listeners hear of the close first, so the panel's own callback (a fever's end) has the last word.

@@ -17,8 +17,7 @@ public class FeatureRainbow : MonoBehaviour
 
     public void Play()
     {
-        if (m_RainbowObj != null)
-            m_RainbowObj.SetActive(true);
+        m_RainbowObj.SetActive(true);
         m_Timer.Reset();
         m_bRunning = true;
     }
@@ -26,8 +25,7 @@ public class FeatureRainbow : MonoBehaviour
     public void Reset()
     {
         m_bRunning = false;
-        if (m_RainbowObj != null)
-            m_RainbowObj.SetActive(false);
+        m_RainbowObj.SetActive(false);
     }
 
     void Update()
@@ -35,8 +33,7 @@ public class FeatureRainbow : MonoBehaviour
         if (m_bRunning && m_Timer.IsAbove(m_RunTime))
         {
             m_bRunning = false;
-            if (RainbowRunFinishedDelegate != null)
-                RainbowRunFinishedDelegate();
+            RainbowRunFinishedDelegate();
         }
     }
 }

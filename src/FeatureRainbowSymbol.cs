@@ -17,12 +17,11 @@ public class FeatureRainbowSymbol : MonoBehaviour
 
     public void Play(int iRow)
     {
-        if (m_RowAnims != null && iRow >= 0 && iRow < m_RowAnims.Length && m_RowAnims[iRow] != null)
+        if (iRow >= 0 && iRow < m_RowAnims.Length)
         {
             m_RowAnims[iRow].SetActive(true);
             UISpriteAnimationPlus anim = m_RowAnims[iRow].GetComponent<UISpriteAnimationPlus>();
-            if (anim != null)
-                anim.PlaySpriteAnim(true);
+            anim.PlaySpriteAnim(true);
         }
         m_Timer.Reset();
         m_bPlaying = true;
@@ -30,12 +29,9 @@ public class FeatureRainbowSymbol : MonoBehaviour
 
     public void Hide()
     {
-        if (m_RowAnims == null)
-            return;
         for (int i = 0; i < m_RowAnims.Length; i++)
         {
-            if (m_RowAnims[i] != null)
-                m_RowAnims[i].SetActive(false);
+            m_RowAnims[i].SetActive(false);
         }
     }
 
@@ -44,8 +40,7 @@ public class FeatureRainbowSymbol : MonoBehaviour
         if (m_bPlaying && m_Timer.IsAbove(m_PlayTime))
         {
             m_bPlaying = false;
-            if (PlayFinished != null)
-                PlayFinished();
+            PlayFinished();
         }
     }
 }

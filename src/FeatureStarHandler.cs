@@ -10,24 +10,21 @@ public class FeatureStarHandler : MonoBehaviour
 
     public void SetStandbyStar(int[] iStarIndexAry)
     {
-        if (m_Stars == null || iStarIndexAry == null)
+        if (iStarIndexAry == null)
             return;
         for (int i = 0; i < iStarIndexAry.Length; i++)
         {
             int idx = iStarIndexAry[i];
-            if (idx >= 0 && idx < m_Stars.Length && m_Stars[idx] != null)
+            if (idx >= 0 && idx < m_Stars.Length)
                 m_Stars[idx].SetActive(true);
         }
     }
 
     public void ResetAll()
     {
-        if (m_Stars == null)
-            return;
         for (int i = 0; i < m_Stars.Length; i++)
         {
-            if (m_Stars[i] != null)
-                m_Stars[i].SetActive(false);
+            m_Stars[i].SetActive(false);
         }
     }
 }

@@ -25,7 +25,7 @@ public class FeverData
     /// </summary>
     public int[] GetWheelDataToArray(IList lWheelData)
     {
-        if (lWheelData == null || lWheelData.Count <= 0)
+        if (lWheelData.Count <= 0)
         {
             return null;
         }

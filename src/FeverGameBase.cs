@@ -97,12 +97,7 @@ public class FeverGameBase : MonoBehaviour
     private void ReceiveFeverNextLevel(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
-        IList data = args.m_FeverData != null ? args.m_FeverData["fever_map"] as IList : null;
-        if (data == null)
-        {
-            Debug.LogError(GetType().Name + " FeverData error");
-            return;
-        }
+        IList data = args.m_FeverData["fever_map"] as IList;
         OnFeverNextLevel(data, Convert.ToInt32(args.m_FeverData["fever_id"]));
     }
 
@@ -117,7 +112,7 @@ public class FeverGameBase : MonoBehaviour
         foreach (int line in lineIDs)
         {
             bool[] match = m_AwardControl.GetAwardFrameMatchList(line);
-            for (int j = 0; match != null && j < match.Length; j++)
+            for (int j = 0; j < match.Length; j++)
             {
                 match[j] = cells[line, j] != -1;
             }
@@ -155,7 +150,7 @@ public class FeverGameBase : MonoBehaviour
     /// </summary>
     protected IEnumerator SendShowWinEffectEvent(bool showSymbolAnimation = true, bool showFeid = false, bool bSendFinish = false)
     {
-        if (showSymbolAnimation && m_EffectControl != null && CheckIsNormalWinAbove())
+        if (showSymbolAnimation && CheckIsNormalWinAbove())
         {
             m_EffectControl.PlayWinEffect(GameData.Instance.m_WinType);
             if (!m_EffectControl.IsEffectPlaying())
@@ -175,10 +170,6 @@ public class FeverGameBase : MonoBehaviour
     /// </summary>
     protected float PlayAlarm(bool bPlay)
     {
-        if (m_AlarmAudio == null)
-        {
-            return 0f;
-        }
         if (!bPlay)
         {
             m_AlarmAudio.Stop();
@@ -191,10 +182,7 @@ public class FeverGameBase : MonoBehaviour
     protected void ShowStartSpGameBtn(bool bShow)
     {
         m_bIsForceStartSpGame = false;
-        if (m_StartSpGameBtn != null)
-        {
-            m_StartSpGameBtn.SetActive(bShow);
-        }
+        m_StartSpGameBtn.SetActive(bShow);
     }
 
     protected bool GetIsForceStartSpGame()

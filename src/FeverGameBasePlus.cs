@@ -33,32 +33,29 @@ public class FeverGameBasePlus : FeverGameBase
     /// </summary>
     protected void ShowLine(int iLineCount, int[] lineIDs, int[,] showBingo)
     {
-        if (m_AwardControl == null || lineIDs == null || showBingo == null)
+        if (lineIDs == null)
         {
             return;
         }
         foreach (int line in lineIDs)
         {
             bool[] match = line < iLineCount ? m_AwardControl.GetAwardFrameMatchList(line) : null;
-            for (int j = 0; match != null && j < match.Length && j < showBingo.GetLength(1); j++)
+            for (int j = 0; j < match.Length && j < showBingo.GetLength(1); j++)
             {
                 match[j] = showBingo[line, j] != -1;
             }
         }
         m_AwardControl.AwardLineIDAry = lineIDs;
-        if (m_ResultArray != null)
+        int rows = m_ResultArray.Length / WheelCount;
+        int[,] grid = new int[rows, WheelCount];
+        for (int i = 0; i < WheelCount; i++)
         {
-            int rows = m_ResultArray.Length / WheelCount;
-            int[,] grid = new int[rows, WheelCount];
-            for (int i = 0; i < WheelCount; i++)
+            for (int j = 0; j < rows; j++)
             {
-                for (int j = 0; j < rows; j++)
-                {
-                    grid[j, i] = m_ResultArray[i * rows + j];
-                }
+                grid[j, i] = m_ResultArray[i * rows + j];
             }
-            m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, showBingo, null, null, WheelCount);
         }
+        m_AwardControl.AwardLineSymbolAry = GameData.Instance.GetSymbolIDWithBingoLineID(lineIDs, grid, showBingo, null, null, WheelCount);
         m_AwardControl.StartFeverDisplaySequence();
         ShowBingoAndWinNum(m_TotalWin);
     }
@@ -117,18 +114,12 @@ public class FeverGameBasePlus : FeverGameBase
     public void SetWinNum(double dWin, bool bUseAnimation)
     {
         GameData.Instance.WinNum = dWin;
-        if (m_AwardControl != null)
-        {
-            m_AwardControl.UpdateWinNumbers(bUseAnimation, false);
-        }
+        m_AwardControl.UpdateWinNumbers(bUseAnimation, false);
     }
 
     public void StopShowBingo()
     {
-        if (m_AwardControl != null)
-        {
-            m_AwardControl.StopFeverDisplaySequence();
-        }
+        m_AwardControl.StopFeverDisplaySequence();
     }
 
     protected int[] GetPreWinArray(IList list)

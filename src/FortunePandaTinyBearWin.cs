@@ -14,31 +14,22 @@ public class FortunePandaTinyBearWin : MonoBehaviour
 
     public void PlayRun()
     {
-        if (m_RunObj != null)
-            m_RunObj.SetActive(true);
-        if (m_RunAnim != null)
-        {
-            m_RunAnim.gameObject.SetActive(true);
-            m_RunAnim.PlaySpriteAnim(true);
-        }
+        m_RunObj.SetActive(true);
+        m_RunAnim.gameObject.SetActive(true);
+        m_RunAnim.PlaySpriteAnim(true);
         CallMusic();
     }
 
     /// <summary>Also an animation event of the run.</summary>
     public void CallMusic()
     {
-        if (MusicCallBackEvent != null)
-            MusicCallBackEvent();
+        MusicCallBackEvent();
     }
 
     public void CloseAll()
     {
-        if (m_RunAnim != null)
-        {
-            m_RunAnim.ResetSpriteAnim();
-            m_RunAnim.gameObject.SetActive(false);
-        }
-        if (m_RunObj != null)
-            m_RunObj.SetActive(false);
+        m_RunAnim.ResetSpriteAnim();
+        m_RunAnim.gameObject.SetActive(false);
+        m_RunObj.SetActive(false);
     }
 }

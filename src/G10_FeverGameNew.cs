@@ -115,9 +115,9 @@ public class G10_FeverGameNew : FeverGameBase
     public void PlayAudio(G10_FEAVER_SOUND eSound)
     {
         int idx = (int)eSound;
-        if (m_Sounds == null || idx < 0 || idx >= m_Sounds.Length || m_Sounds[idx] == null)
+        if (idx < 0 || idx >= m_Sounds.Length)
             return;
-        if (GameManager.Instance != null && !GameManager.Instance.m_bIsSoundOn)
+        if (!GameManager.Instance.m_bIsSoundOn)
             return;
         m_Sounds[idx].Play();
     }

@@ -184,7 +184,7 @@ public class G31_FeverGameHost : FeverGameBasePlus
     /// </summary>
     private void ShowDiamonds()
     {
-        for (int i = 0; m_LockAry != null && i < m_LockAry.Length && i < m_DiamondSymbolGroup.m_DiamondSymAry.Length; i++)
+        for (int i = 0; i < m_LockAry.Length && i < m_DiamondSymbolGroup.m_DiamondSymAry.Length; i++)
         {
             int row = i % SymbolMax;
             if (m_LockAry[i] != 1 || row < 1 || row > 3)

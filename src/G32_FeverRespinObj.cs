@@ -19,14 +19,12 @@ public class G32_FeverRespinObj : MonoBehaviour
     public void Display(bool bShow, int nRespin)
     {
         m_bIsEnable = bShow;
-        if (m_Root != null)
-            m_Root.SetActive(bShow);
+        m_Root.SetActive(bShow);
         ChangeNumber(nRespin);
     }
 
     public void ChangeNumber(int nRespin)
     {
-        if (m_NumberLabel != null)
-            m_NumberLabel.text = nRespin.ToString();
+        m_NumberLabel.text = nRespin.ToString();
     }
 }

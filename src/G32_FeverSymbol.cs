@@ -18,8 +18,7 @@ public class G32_FeverSymbol : MonoBehaviour
         {
             m_iSymbolType = value;
             UISprite sprite = m_Sprite != null ? m_Sprite : GetComponent<UISprite>();
-            if (sprite != null)
-                sprite.spriteName = string.Format(m_SpriteNameFormat, value);
+            sprite.spriteName = string.Format(m_SpriteNameFormat, value);
         }
     }
 }

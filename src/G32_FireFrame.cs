@@ -12,7 +12,7 @@ public class G32_FireFrame : MonoBehaviour
     public void SetFireFrame(int nFrameType)
     {
         UISprite sprite = m_Sprite != null ? m_Sprite : GetComponent<UISprite>();
-        if (sprite != null && nFrameType >= 0 && nFrameType < m_FrameSpriteNames.Length)
+        if (nFrameType >= 0 && nFrameType < m_FrameSpriteNames.Length)
             sprite.spriteName = m_FrameSpriteNames[nFrameType];
     }
 }

@@ -40,8 +40,6 @@ public class G32_FreeGame : FreeGameBase
 
     private void FadeFreeGameBG(float fFrom, float fTo)
     {
-        if (_FreeGameBG == null)
-            return;
         _FreeGameBG.enabled = false;
         _FreeGameBG.Reset();
         _FreeGameBG.from = fFrom;

@@ -45,7 +45,6 @@ public class G33_PandaWild : MonoBehaviour
 
     private void UpdateLabel()
     {
-        if (m_PlusWildCountLabel != null)
-            m_PlusWildCountLabel.text = m_iPlusWildCount.ToString();
+        m_PlusWildCountLabel.text = m_iPlusWildCount.ToString();
     }
 }

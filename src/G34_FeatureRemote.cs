@@ -72,8 +72,6 @@ public class G34_FeatureRemote : FeatureRemote
     /// </summary>
     public override bool checkClientHaveFeature(int[] iResultAry)
     {
-        if (iResultAry == null)
-            return false;
         for (int i = 0; i < iResultAry.Length; i++)
         {
             int row = i % 5;
@@ -85,7 +83,7 @@ public class G34_FeatureRemote : FeatureRemote
 
     public override void setServerResultData(int[,] iFeatureResultAry, int[] iResultAry)
     {
-        m_ResultAry = iResultAry == null ? null : (int[])iResultAry.Clone();
+        m_ResultAry = (int[])iResultAry.Clone();
     }
 
     /// <summary>
@@ -93,9 +91,9 @@ public class G34_FeatureRemote : FeatureRemote
     /// </summary>
     public override void PlayShowTimeByResult(int[,] iFeatureResultAry, int[] iResultAry)
     {
-        m_ResultAry = iResultAry == null ? null : (int[])iResultAry.Clone();
+        m_ResultAry = (int[])iResultAry.Clone();
         m_HitCells.Clear();
-        if (iFeatureResultAry != null && m_ResultAry != null)
+        if (m_ResultAry != null)
         {
             int wildID = GameData.Instance.WildID;
             for (int row = 0; row < iFeatureResultAry.GetLength(0) && row < 3; row++)
@@ -107,11 +105,8 @@ public class G34_FeatureRemote : FeatureRemote
                         continue;
                     int type = IsFeatureSymbol(m_ResultAry[cell]) ? m_ResultAry[cell] : iFeatureResultAry[row, wheel];
                     G34_FeatureSymbol sym = GetFeatureSymbol(wheel, row);
-                    if (sym != null)
-                    {
-                        sym.gameObject.SetActive(true);
-                        sym.StartFeatureSymbol(type);
-                    }
+                    sym.gameObject.SetActive(true);
+                    sym.StartFeatureSymbol(type);
                     m_ResultAry[cell] = wildID;
                     m_HitCells.Add(cell);
                 }
@@ -124,12 +119,9 @@ public class G34_FeatureRemote : FeatureRemote
 
     public override void HideFeatureObj()
     {
-        if (m_FeatureSymbols == null)
-            return;
         for (int i = 0; i < m_FeatureSymbols.Length; i++)
         {
-            if (m_FeatureSymbols[i] != null)
-                m_FeatureSymbols[i].gameObject.SetActive(false);
+            m_FeatureSymbols[i].gameObject.SetActive(false);
         }
     }
 
@@ -143,11 +135,9 @@ public class G34_FeatureRemote : FeatureRemote
                     foreach (int cell in m_HitCells)
                     {
                         G34_FeatureSymbol sym = GetFeatureSymbol(cell / 5, cell % 5 - 1);
-                        if (sym != null)
-                            sym.PlayKnifeFlyAnim();
+                        sym.PlayKnifeFlyAnim();
                     }
-                    if (m_Knifes != null)
-                        m_Knifes.PlayFlyAnim();
+                    m_Knifes.PlayFlyAnim();
                     m_State = FeatureState.Fly;
                 }
                 break;
@@ -155,7 +145,7 @@ public class G34_FeatureRemote : FeatureRemote
             case FeatureState.Fly:
                 if (m_Timer.IsAbove(m_fFlyTime, true))
                 {
-                    if (!m_bIsFeverControl && m_MainGameHost != null)
+                    if (!m_bIsFeverControl)
                     {
                         foreach (int cell in m_HitCells)
                             m_MainGameHost.FeatureGameChangeSymbolToWild(cell / 5, cell % 5);
@@ -170,8 +160,7 @@ public class G34_FeatureRemote : FeatureRemote
                     foreach (int cell in m_HitCells)
                     {
                         G34_FeatureSymbol sym = GetFeatureSymbol(cell / 5, cell % 5 - 1);
-                        if (sym != null)
-                            sym.EndFeatureSymbol();
+                        sym.EndFeatureSymbol();
                     }
                     HideFeatureObj();
                     m_HitCells.Clear();
@@ -189,7 +178,7 @@ public class G34_FeatureRemote : FeatureRemote
     private G34_FeatureSymbol GetFeatureSymbol(int iWheel, int iRow)
     {
         int idx = iWheel * 3 + iRow;
-        if (m_FeatureSymbols == null || iRow < 0 || idx < 0 || idx >= m_FeatureSymbols.Length)
+        if (iRow < 0 || idx < 0 || idx >= m_FeatureSymbols.Length)
             return null;
         return m_FeatureSymbols[idx];
     }

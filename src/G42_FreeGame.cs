@@ -94,7 +94,7 @@ public class G42_FreeGame : FreeGameBase
     private void OnReceiveSpin(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
-        IList reels = m_bIsRunning && args != null && args.m_Data != null ? args.m_Data["reels"] as IList : null;
+        IList reels = m_bIsRunning ? args.m_Data["reels"] as IList : null;
         if (reels == null)
         {
             return;

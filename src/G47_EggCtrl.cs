@@ -32,17 +32,11 @@ public class G47_EggCtrl : MonoBehaviour
     public void EggReset()
     {
         m_iAwardID = -1;
-        if (m_EggSprite != null)
-        {
-            m_EggSprite.enabled = true;
-            m_EggSprite.spriteName = m_IdleSpriteName;
-        }
-        if (m_EggAnim != null)
-            m_EggAnim.enabled = false;
-        if (m_AwardSprite != null)
-            m_AwardSprite.enabled = false;
-        if (m_Mask != null)
-            m_Mask.SetActive(false);
+        m_EggSprite.enabled = true;
+        m_EggSprite.spriteName = m_IdleSpriteName;
+        m_EggAnim.enabled = false;
+        m_AwardSprite.enabled = false;
+        m_Mask.SetActive(false);
         ClosePreWinParticle();
     }
 
@@ -55,11 +49,9 @@ public class G47_EggCtrl : MonoBehaviour
     public void ShowAwardNow(Int16 iAwardID)
     {
         m_iAwardID = iAwardID;
-        if (m_EggAnim != null)
-            m_EggAnim.enabled = false;
-        if (m_EggSprite != null)
-            m_EggSprite.enabled = false;
-        if (m_AwardSprite != null && iAwardID >= 0 && iAwardID < m_AwardSpriteNames.Length)
+        m_EggAnim.enabled = false;
+        m_EggSprite.enabled = false;
+        if (iAwardID >= 0 && iAwardID < m_AwardSpriteNames.Length)
         {
             m_AwardSprite.spriteName = m_AwardSpriteNames[iAwardID];
             m_AwardSprite.enabled = true;
@@ -78,7 +70,7 @@ public class G47_EggCtrl : MonoBehaviour
         {
             MaskAward();
         }
-        else if (OnAwardShowOut != null)
+        else
         {
             OnAwardShowOut();
         }
@@ -86,31 +78,26 @@ public class G47_EggCtrl : MonoBehaviour
 
     public void MaskAward()
     {
-        if (m_Mask != null)
-            m_Mask.SetActive(true);
+        m_Mask.SetActive(true);
     }
 
     public void OpenPreWinParticle()
     {
-        if (m_PreWinParticle != null)
-            m_PreWinParticle.SetActive(true);
+        m_PreWinParticle.SetActive(true);
     }
 
     public void ClosePreWinParticle()
     {
-        if (m_PreWinParticle != null)
-            m_PreWinParticle.SetActive(false);
+        m_PreWinParticle.SetActive(false);
     }
 
     public bool IsPreWinShowing()
     {
-        return m_PreWinParticle != null && m_PreWinParticle.activeSelf;
+        return m_PreWinParticle.activeSelf;
     }
 
     private void PlayEggAnim(string sPrefix, UITweener.Style style)
     {
-        if (m_EggAnim == null)
-            return;
         m_EggAnim.namePrefix = sPrefix;
         m_EggAnim.style = style;
         m_EggAnim.enabled = true;

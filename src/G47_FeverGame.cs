@@ -73,12 +73,7 @@ public class G47_FeverGame : FeverGameBasePlus
     private void OnNextLevel(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveFeverNextLevelArgs args = e as NetworkConnt.ReceiveFeverNextLevelArgs;
-        IList map = args != null && args.m_iCode == 0 && args.m_Data != null ? args.m_Data["fever_map"] as IList : null;
-        if (map == null)
-        {
-            m_SelectItemList.SetColliderActive(true);
-            return;
-        }
+        IList map = args.m_iCode == 0 ? args.m_Data["fever_map"] as IList : null;
         m_SelectItemList.FlopItem(m_sPicked, Convert.ToInt16(GetValue(map, FeverDataKey.EGG)), false);
         int iJackpot = Convert.ToInt32(GetValue(map, FeverDataKey.JACKPOT));
         if (iJackpot < 0)
@@ -117,10 +112,6 @@ public class G47_FeverGame : FeverGameBasePlus
 
     private static object GetValue(IList map, FeverDataKey key)
     {
-        if (map == null)
-        {
-            return null;
-        }
         foreach (IDictionary data in map)
         {
             if (Convert.ToInt32(data["key"]) == (int)key)

@@ -19,14 +19,13 @@ public class G47_SymbolChangeBarCtrl : MonoBehaviour
         public void ChangeBarByLevel(G47_SpecialBetLineCtrl.BetLevel level)
         {
             int idx = (int)level;
-            if (m_Sprite != null && idx >= 0 && idx < m_LevelSpriteNames.Length)
+            if (idx >= 0 && idx < m_LevelSpriteNames.Length)
                 m_Sprite.spriteName = m_LevelSpriteNames[idx];
         }
 
         public void Show(bool bShow)
         {
-            if (m_Root != null)
-                m_Root.SetActive(bShow);
+            m_Root.SetActive(bShow);
         }
     }
 

@@ -28,7 +28,7 @@ public class GameIconPrefabControl : MonoBehaviour
 
     public static GameObject createAnimateGameIcon(GameObject prefab, GameObject parent)
     {
-        if (prefab == null || parent == null)
+        if (parent == null)
             return null;
         return NGUITools.AddChild(parent, prefab);
     }

@@ -85,11 +85,11 @@ public class GameLogic_Lobby : MonoBehaviour
     public GameLevel GetChosenLevel()
     {
         OceanKingData chosen = GameData.Instance.m_OceanKingData;
-        if (chosen == null || chosen.iChooseBet == 0)
+        if (chosen.iChooseBet == 0)
             return GameLevel.standard;
         foreach (GameInfo info in TableGameData.Instance.TableGameInfoList)
         {
-            if (info.m_iGameID != FishGameID || info.m_BetUIInfoList == null)
+            if (info.m_iGameID != FishGameID)
                 continue;
             int index = 0;
             foreach (System.Collections.IDictionary button in info.m_BetUIInfoList)
@@ -138,10 +138,8 @@ public class GameLogic_Lobby : MonoBehaviour
 
     private void OnSeaSynced()
     {
-        if (FishMaintainer.Instance != null)
-            FishMaintainer.Instance.InitFishScripDone -= OnSeaSynced;
-        if (SceneLoading.instance != null)
-            SceneLoading.instance.Restriction = true;
+        FishMaintainer.Instance.InitFishScripDone -= OnSeaSynced;
+        SceneLoading.instance.Restriction = true;
     }
 
     /// <summary>
@@ -157,8 +155,7 @@ public class GameLogic_Lobby : MonoBehaviour
     public void GotoUnloadScene()
     {
         currentScene = scene.Lobby;
-        if (Global.Instance.GameClient() != null)
-            Global.Instance.GameClient().ExitGame(0);
+        Global.Instance.GameClient().ExitGame(0);
         Destroy(Global.Instance.gameObject);
         // The fish game's sources (and the loading page's hooks on them) go with it.
         Destroy(SourceManager.Instance.gameObject);

@@ -25,8 +25,7 @@ public class GladiatorBgAnimationMain : MonoBehaviour
 
     public void RoleStopAni()
     {
-        if (m_RoleAnim != null)
-            m_RoleAnim.PauseSpriteAnim();
+        m_RoleAnim.PauseSpriteAnim();
     }
 
     public void JumpStage(int iStage)
@@ -73,8 +72,6 @@ public class GladiatorBgAnimationMain : MonoBehaviour
 
     private static void Play(UISpriteAnimationPlus anim, string sPrefix, UITweener.Style style)
     {
-        if (anim == null)
-            return;
         anim.namePrefix = sPrefix;
         anim.style = style;
         anim.ResetSpriteAnim();

@@ -25,11 +25,9 @@ public class GladiatorBgChoiceBtn : MonoBehaviour
         m_isTouchable = true;
         for (int i = 0; i < m_KindObjs.Length; i++)
         {
-            if (m_KindObjs[i] != null)
-                m_KindObjs[i].SetActive(false);
+            m_KindObjs[i].SetActive(false);
         }
-        if (m_ScoreLabel != null)
-            m_ScoreLabel.gameObject.SetActive(false);
+        m_ScoreLabel.gameObject.SetActive(false);
         SpriteChangeGrayOrNormal(false);
     }
 
@@ -52,11 +50,9 @@ public class GladiatorBgChoiceBtn : MonoBehaviour
 
     public void SpriteChangeGrayOrNormal(bool bGray)
     {
-        if (m_BtnSprite != null)
-            m_BtnSprite.spriteName = bGray ? m_GraySprite : m_NormalSprite;
+        m_BtnSprite.spriteName = bGray ? m_GraySprite : m_NormalSprite;
         Collider col = GetComponent<Collider>();
-        if (col != null)
-            col.enabled = !bGray && !m_bIsOpen;
+        col.enabled = !bGray && !m_bIsOpen;
     }
 
     private void Open(Color color)
@@ -65,17 +61,12 @@ public class GladiatorBgChoiceBtn : MonoBehaviour
         m_isTouchable = false;
         for (int i = 0; i < m_KindObjs.Length; i++)
         {
-            if (m_KindObjs[i] != null)
-                m_KindObjs[i].SetActive(i == m_iKind + 1);
+            m_KindObjs[i].SetActive(i == m_iKind + 1);
         }
-        if (m_ScoreLabel != null)
-        {
-            m_ScoreLabel.gameObject.SetActive(m_iKind == 0);
-            m_ScoreLabel.text = m_iScore.ToString();
-            m_ScoreLabel.color = color;
-        }
+        m_ScoreLabel.gameObject.SetActive(m_iKind == 0);
+        m_ScoreLabel.text = m_iScore.ToString();
+        m_ScoreLabel.color = color;
         Collider col = GetComponent<Collider>();
-        if (col != null)
-            col.enabled = false;
+        col.enabled = false;
     }
 }

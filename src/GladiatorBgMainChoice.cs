@@ -12,7 +12,7 @@ public class GladiatorBgMainChoice : MonoBehaviour
     {
         foreach (GladiatorBgChoiceBtn btn in m_ChoiceBtns)
         {
-            if (btn == null || btn.m_bIsOpen)
+            if (btn.m_bIsOpen)
                 continue;
             if (bDark)
                 btn.OpenAll();

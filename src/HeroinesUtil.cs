@@ -11,7 +11,6 @@ public static class HeroinesUtil
     public static IEnumerator DelayedLambdaArg(float fDelay, Action action)
     {
         yield return new WaitForSeconds(fDelay);
-        if (action != null)
-            action();
+        action();
     }
 }

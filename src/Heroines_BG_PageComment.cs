@@ -12,7 +12,7 @@ public class Heroines_BG_PageComment : MonoBehaviour
 
     void OnPress(bool isDown)
     {
-        if (isDown && TableBtnClick != null)
+        if (isDown)
             TableBtnClick(this, new Heroines_BG_TableBtnClickArgs(Type));
     }
 }

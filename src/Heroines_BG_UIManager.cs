@@ -58,14 +58,12 @@ public class Heroines_BG_UIManager : MonoBehaviour
 
     private void OnPlayerBtn(object sender, System.EventArgs e)
     {
-        if (PlayerBtnClick != null)
-            PlayerBtnClick(this, new Heroines_BG_SelectBtnClickArgs(((UIButtonEventSender.OnTriggerArgs)e).ID));
+        PlayerBtnClick(this, new Heroines_BG_SelectBtnClickArgs(((UIButtonEventSender.OnTriggerArgs)e).ID));
     }
 
     private void OnAtkBtn(object sender, System.EventArgs e)
     {
-        if (AttackBtnClick != null)
-            AttackBtnClick(this, new Heroines_BG_SelectBtnClickArgs(((UIButtonEventSender.OnTriggerArgs)e).ID));
+        AttackBtnClick(this, new Heroines_BG_SelectBtnClickArgs(((UIButtonEventSender.OnTriggerArgs)e).ID));
     }
 
     #region Heroine buttons

@@ -17,35 +17,32 @@ public class Heroines_MG_FeveInforController : MonoBehaviour
     public void Reset()
     {
         SetInforObjAll(false);
-        if (m_AllWinLabel != null)
-            m_AllWinLabel.text = string.Empty;
+        m_AllWinLabel.text = string.Empty;
     }
 
     public void SetInforObjAll(bool bActive)
     {
         for (int i = 0; i < m_InforObjs.Length; i++)
         {
-            if (m_InforObjs[i] != null)
-                m_InforObjs[i].SetActive(bActive);
+            m_InforObjs[i].SetActive(bActive);
         }
     }
 
     public void SetInforObj(Heroines_MG_FeveInforControllerType type, bool bActive)
     {
         int idx = (int)type;
-        if (idx < m_InforObjs.Length && m_InforObjs[idx] != null)
+        if (idx < m_InforObjs.Length)
             m_InforObjs[idx].SetActive(bActive);
     }
 
     public void SetAllWin(int allWin)
     {
-        if (m_AllWinLabel != null)
-            m_AllWinLabel.text = "x" + allWin;
+        m_AllWinLabel.text = "x" + allWin;
     }
 
     public void PlayFrameAlpha(float fFrom, float fTo)
     {
-        PlayAlpha(m_FrameAlpha, fFrom, fTo, m_FrameAlpha != null ? m_FrameAlpha.duration : 0f, UITweener.Style.Once);
+        PlayAlpha(m_FrameAlpha, fFrom, fTo, m_FrameAlpha.duration, UITweener.Style.Once);
     }
 
     public void PlayInforAlpha(float fFrom, float fTo, float fDuration, UITweener.Style style)
@@ -60,16 +57,12 @@ public class Heroines_MG_FeveInforController : MonoBehaviour
 
     public void PlayLightToScoreAnim()
     {
-        if (m_LightToScoreAnim == null)
-            return;
         m_LightToScoreAnim.ResetSpriteAnim();
         m_LightToScoreAnim.PlaySpriteAnim(true);
     }
 
     private static void PlayAlpha(TweenAlpha tw, float fFrom, float fTo, float fDuration, UITweener.Style style)
     {
-        if (tw == null)
-            return;
         tw.enabled = false;
         tw.Reset();
         tw.from = fFrom;

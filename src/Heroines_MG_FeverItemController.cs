@@ -52,8 +52,7 @@ public class Heroines_MG_FeverItemController : MonoBehaviour
     public void SetCollider(bool bEnable)
     {
         Collider col = GetComponent<Collider>();
-        if (col != null)
-            col.enabled = bEnable;
+        col.enabled = bEnable;
     }
 
     public void SetBtnClickAnim(bool bPlay)
@@ -95,7 +94,7 @@ public class Heroines_MG_FeverItemController : MonoBehaviour
     void OnClick()
     {
         Heroines_MG_FeverGame game = Heroines_MG_FeverGame.Instance;
-        int index = game != null ? game.m_feverItemList.IndexOf(this) : -1;
+        int index = game.m_feverItemList.IndexOf(this);
         if (index >= 0)
             game.OnTouchItem(index);
     }

@@ -13,17 +13,13 @@ public class Heroines_MG_FeverResultPayTableController : MonoBehaviour
 
     public void SetFreeSpinLabel(int freeSpin)
     {
-        if (m_FreeSpinLabel != null)
-            m_FreeSpinLabel.text = freeSpin.ToString();
+        m_FreeSpinLabel.text = freeSpin.ToString();
     }
 
     public void SetScoreLabel(double totalWin, int allWin, double finalWin)
     {
-        if (m_TotalWinLabel != null)
-            m_TotalWinLabel.text = totalWin.ToString("N0");
-        if (m_AllWinLabel != null)
-            m_AllWinLabel.text = "x" + allWin;
-        if (m_FinalWinLabel != null)
-            m_FinalWinLabel.text = finalWin.ToString("N0");
+        m_TotalWinLabel.text = totalWin.ToString("N0");
+        m_AllWinLabel.text = "x" + allWin;
+        m_FinalWinLabel.text = finalWin.ToString("N0");
     }
 }

@@ -31,10 +31,7 @@ public class LoginMsg : MonoBehaviour
     public void ShowLoginPanel()
     {
         SetError(string.Empty, string.Empty);
-        if (m_IGSIDLoginPanel != null)
-        {
-            m_IGSIDLoginPanel.SetActive(true);
-        }
+        m_IGSIDLoginPanel.SetActive(true);
     }
 
     /// <summary>The panel's login button: logs in with the account typed.</summary>
@@ -51,7 +48,7 @@ public class LoginMsg : MonoBehaviour
     /// <summary>The panel's register button: registers the account typed.</summary>
     public void PushRegisterBtnUIEvent()
     {
-        if (IGSIDLogin.Instance == null || m_AccountInput == null || m_PasswordInput == null)
+        if (m_AccountInput == null)
         {
             return;
         }
@@ -76,10 +73,7 @@ public class LoginMsg : MonoBehaviour
     /// <summary>Shows or hides the loading circle; a shown one counts as a loading wait of that many seconds.</summary>
     public void ShowLoadingCircle(bool bIsShow, float fTimeOut)
     {
-        if (m_LoadingCircle != null)
-        {
-            m_LoadingCircle.SetActive(bIsShow);
-        }
+        m_LoadingCircle.SetActive(bIsShow);
         if (bIsShow)
         {
             NetworkForDisconnect.setLoading(fTimeOut);
@@ -92,13 +86,7 @@ public class LoginMsg : MonoBehaviour
 
     private void SetError(string sTopic, string sMsg)
     {
-        if (m_ErrorTopic != null)
-        {
-            m_ErrorTopic.text = sTopic;
-        }
-        if (m_ErrorContent != null)
-        {
-            m_ErrorContent.text = sMsg;
-        }
+        m_ErrorTopic.text = sTopic;
+        m_ErrorContent.text = sMsg;
     }
 }

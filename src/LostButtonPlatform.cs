@@ -31,8 +31,7 @@ public class LostButtonPlatform : MonoBehaviour
     {
         foreach (LostMoveButton b in _Buttons)
         {
-            if (b != null)
-                b.Reset();
+            b.Reset();
         }
         isClick = false;
     }
@@ -41,8 +40,7 @@ public class LostButtonPlatform : MonoBehaviour
     {
         foreach (LostMoveButton b in _Buttons)
         {
-            if (b != null)
-                b.DisableTouch();
+            b.DisableTouch();
         }
     }
 
@@ -51,7 +49,7 @@ public class LostButtonPlatform : MonoBehaviour
         for (int i = 0; i < _Buttons.Length; i++)
         {
             LostMoveButton b = _Buttons[i];
-            if (b == null || i >= Moves.Length)
+            if (i >= Moves.Length)
                 continue;
             if (b.IsClick)
             {

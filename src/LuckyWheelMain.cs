@@ -10,14 +10,8 @@ public class LuckyWheelMain : MonoBehaviour
 
     public void initWait()
     {
-        if (m_WaitObj != null)
-        {
-            m_WaitObj.SetActive(true);
-        }
-        if (m_WheelRoot != null)
-        {
-            m_WheelRoot.SetActive(false);
-        }
+        m_WaitObj.SetActive(true);
+        m_WheelRoot.SetActive(false);
     }
 
     /// <summary>
@@ -25,13 +19,7 @@ public class LuckyWheelMain : MonoBehaviour
     /// </summary>
     public void EndWait()
     {
-        if (m_WaitObj != null)
-        {
-            m_WaitObj.SetActive(false);
-        }
-        if (m_WheelRoot != null)
-        {
-            m_WheelRoot.SetActive(true);
-        }
+        m_WaitObj.SetActive(false);
+        m_WheelRoot.SetActive(true);
     }
 }

@@ -69,11 +69,8 @@ public class LuckyWheelNewMain : MonoBehaviour
         st_dScore = dScore;
         st_iTicket = iTicket;
         m_sBet = Bets;
-        if (Instance != null)
-        {
-            Instance.SelectBet = Instance.m_iSelectBet;
-            Instance.ShowUserInfo();
-        }
+        Instance.SelectBet = Instance.m_iSelectBet;
+        Instance.ShowUserInfo();
     }
 
     public void setSyncUserInfo(int iLv, double dExp, double dScore)
@@ -109,14 +106,8 @@ public class LuckyWheelNewMain : MonoBehaviour
     public void startScaleToShow()
     {
         LuckyWheelMain Main = GetComponentInParent<LuckyWheelMain>();
-        if (Main != null)
-        {
-            Main.EndWait();
-        }
-        if (LobbyHost.Instance != null)
-        {
-            LobbyHost.Instance.ShowLoadingCircle(false);
-        }
+        Main.EndWait();
+        LobbyHost.Instance.ShowLoadingCircle(false);
         gameObject.SetActive(true);
         transform.localScale = Vector3.one * 0.1f;
         transform.DOScale(Vector3.one, 0.3f);
@@ -208,11 +199,8 @@ public class LuckyWheelNewMain : MonoBehaviour
         ShowUserInfo();
         PlayerData.Instance.m_dMoneyNum = st_dScore;
         PlayerData.Instance.m_iTicketBalance = st_iTicket;
-        if (BarManager.Instance != null)
-        {
-            BarManager.Instance.UpdateMoneyNumbers(true);
-            BarManager.Instance.UpdateTicketNumbers(true);
-        }
+        BarManager.Instance.UpdateMoneyNumbers(true);
+        BarManager.Instance.UpdateTicketNumbers(true);
         m_SpinBtn.setClickable(true);
     }
 

@@ -133,10 +133,7 @@ public class MachineStartMenu : MonoBehaviour
         m_PressingGic = null;
 
         UIButtonEventSender.OnTriggerArgs trigArgs = e as UIButtonEventSender.OnTriggerArgs;
-        if (trigArgs != null)
-        {
-            SelectMachine(trigArgs.ID);
-        }
+        SelectMachine(trigArgs.ID);
     }
 
     /// <summary>
@@ -151,8 +148,8 @@ public class MachineStartMenu : MonoBehaviour
             return;
         }
 
-        GameIconControl gic = m_MachineMenuBuilder != null ? m_MachineMenuBuilder.GetGameIconControlAt(iMachineNO) : null;
-        if (gic == null || !gic.IsAvailable)
+        GameIconControl gic = m_MachineMenuBuilder.GetGameIconControlAt(iMachineNO);
+        if (!gic.IsAvailable)
         {
             Debug.Log("MachineStartMenu machine " + iMachineNO + " is not open", Debug.PrintLevel.all);
             return;
@@ -162,14 +159,8 @@ public class MachineStartMenu : MonoBehaviour
         {
             Debug.Log("MachineStartMenu start machine " + iMachineNO, Debug.PrintLevel.all);
             m_bIsStartGaming = true;
-            if (MainGameAudioManager.Instance != null)
-            {
-                MainGameAudioManager.Instance.PlayStartMachineSound();
-            }
-            if (DecideMachineEvent != null)
-            {
-                DecideMachineEvent(this, new DecideMachineArgs(iMachineNO));
-            }
+            MainGameAudioManager.Instance.PlayStartMachineSound();
+            DecideMachineEvent(this, new DecideMachineArgs(iMachineNO));
         }
         else if (!gic.IsGameExist() && !gic.IsGameDownloading() && PlayerData.Instance.m_iLvNum >= gic.debugLevelLimit)
         {
@@ -180,7 +171,7 @@ public class MachineStartMenu : MonoBehaviour
     private void OnGameIconPress(object sender, EventArgs e)
     {
         UIButtonEventSender.OnTriggerArgs trigArgs = e as UIButtonEventSender.OnTriggerArgs;
-        if (m_bIsStartGaming || IsDrag || trigArgs == null || m_MachineMenuBuilder == null)
+        if (m_bIsStartGaming || IsDrag)
         {
             return;
         }
@@ -188,7 +179,7 @@ public class MachineStartMenu : MonoBehaviour
         // Only downloaded content can be deleted: not a game built into the app, nor one still
         // downloading.
         GameIconControl gic = m_MachineMenuBuilder.GetGameIconControlAt(trigArgs.ID);
-        if (gic != null && gic.IsGameExist() && !gic.IsGameDownloading()
+        if (gic.IsGameExist() && !gic.IsGameDownloading()
             && !MonoSingleton<ResourceManager>.Instance.IsSceneBuiltIn(trigArgs.ID + 1))
         {
             m_PressingGic = gic;
@@ -201,11 +192,7 @@ public class MachineStartMenu : MonoBehaviour
     /// </summary>
     private void OnPatch(int nType, int nGroup, object Args = null)
     {
-        GameIconControl gic = m_MachineMenuBuilder != null ? m_MachineMenuBuilder.GetGameIconControlAt(nGroup - 1) : null;
-        if (gic == null)
-        {
-            return;
-        }
+        GameIconControl gic = m_MachineMenuBuilder.GetGameIconControlAt(nGroup - 1);
 
         switch ((PatchFileNet.PatchEventType)nType)
         {
@@ -235,13 +222,10 @@ public class MachineStartMenu : MonoBehaviour
     void Start()
     {
         m_bIsStartGaming = false;
-        if (m_DownloadDialogObj != null)
-        {
-            m_DownloadDialogObj.SetActive(false);
-        }
+        m_DownloadDialogObj.SetActive(false);
         // The lobby's own menu serves the lobby for its whole life; the slots race board sets and
         // clears its menu while it shows the list.
-        if (m_MachineMenuBuilder != null && m_MachineMenuBuilder.m_buildType == MachineMenuBuilder_NoPage.BuildType.GameLobby)
+        if (m_MachineMenuBuilder.m_buildType == MachineMenuBuilder_NoPage.BuildType.GameLobby)
         {
             SetInstance();
             SetPatchFileEvent();

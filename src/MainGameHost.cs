@@ -106,14 +106,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected virtual void Start()
     {
-        if (AwardController == null && InputController != null)
-        {
-            AwardController = InputController.awardDiaplayControl;
-        }
-        if (m_FeverGame != null)
-        {
-            FeverGameAgent.Instance.FeverGame = m_FeverGame;
-        }
+        FeverGameAgent.Instance.FeverGame = m_FeverGame;
         if (GameManager.m_bIsNetworkMode)
         {
             NetworkConnt.Instance.ReceiveSpinEvent += OnReceiveSpin;
@@ -128,14 +121,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             gameData.m_bIsEnteredBonus = false;
             gameData.BonusWinNum = PlayerData.Instance.m_dMoneyNum - BonusGameManager.Instance.BalanceAtEntry;
             gameData.WinNum += gameData.BonusWinNum;
-            if (AwardController != null)
-            {
-                AwardController.UpdateWinNumbers(false, false);
-            }
-            if (m_ResultMsg != null)
-            {
-                m_ResultMsg.setBonusGameMsgAndShow(gameData.BonusWinNum);
-            }
+            AwardController.UpdateWinNumbers(false, false);
+            m_ResultMsg.setBonusGameMsgAndShow(gameData.BonusWinNum);
         }
     }
 
@@ -156,10 +143,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected virtual void ApplyStartGameData()
     {
         IDictionary data = GetStartGameData();
-        if (data == null)
-        {
-            return;
-        }
         if (data.Contains("lines_max"))
         {
             gameData.sceneData.LinesMax = Convert.ToInt32(data["lines_max"]);
@@ -176,19 +159,16 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             gameData.sceneData.BetIndex = gameData.sceneData.BetIDTransToClientReadFormat(Convert.ToInt32(data["bet_id"]));
         }
         IList view = data.Contains("view_reels") ? data["view_reels"] as IList : null;
-        if (view != null && view.Count > 0)
+        if (view.Count > 0)
         {
             m_ResultAry = ToIntArray(view);
         }
         // The server's pay table (each symbol's odds by count), which the help's odds pages show.
         IDictionary odds = data["odds"] as IDictionary;
-        if (odds != null)
+        gameData.sceneData.OddsDic = new Dictionary<int, List<int>>();
+        foreach (DictionaryEntry symbol in odds)
         {
-            gameData.sceneData.OddsDic = new Dictionary<int, List<int>>();
-            foreach (DictionaryEntry symbol in odds)
-            {
-                gameData.sceneData.OddsDic[Convert.ToInt32(symbol.Key)] = new List<int>(ToIntArray((IList)symbol.Value));
-            }
+            gameData.sceneData.OddsDic[Convert.ToInt32(symbol.Key)] = new List<int>(ToIntArray((IList)symbol.Value));
         }
         // A round the server keeps pending goes on once the reels are up: the fever from its
         // fever_map, the free spins from their count.
@@ -207,32 +187,21 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             return null;
         }
         NetworkConnt.ReceiveStartGameArgs args = NetworkConnt.Instance.getStartGameArgs();
-        return args != null ? args.m_Data : null;
+        return args.m_Data;
     }
 
     /// <summary>
-    /// Shows the first reels: the START_GAME reels, or a draw from the strips offline.
+    /// Shows the first reels: the START_GAME reels.
     /// </summary>
     protected virtual void SetupReels()
     {
-        if (WheelControl == null)
-        {
-            return;
-        }
-        if (m_ResultAry == null && gameData.sceneData.AllReelDataTable != null)
-        {
-            m_ResultAry = (int[])gameData.getStopReelSymbol().Clone();
-        }
-        if (m_ResultAry != null)
-        {
-            WheelControl.ChangeWheelSymbol(m_ResultAry, WheelControl.m_WheelAry.Length, gameData.SymbolAmount);
-        }
+        WheelControl.ChangeWheelSymbol(m_ResultAry, WheelControl.m_WheelAry.Length, gameData.SymbolAmount);
     }
 
     protected virtual void Update()
     {
-        // The reels take their first symbols once the DataSet has laid out the scene's tables.
-        if (!m_bReelsReady && gameData.sceneData.SymbolIndexTable != null)
+        // The reels take their first symbols on the host's first frame.
+        if (!m_bReelsReady)
         {
             m_bReelsReady = true;
             SetupReels();
@@ -250,7 +219,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
                 UpdateFeature();
                 break;
             case State.FeverGame:
-                if (m_FeverGame == null || m_FeverGame.IsEnding)
+                if (m_FeverGame.IsEnding)
                 {
                     m_bIsFeverProcess = false;
                     SetPlayMode(m_bIsFreeGame ? NewAwardProcessCtrl.PlayMode.FreeGame : NewAwardProcessCtrl.PlayMode.Normal);
@@ -288,11 +257,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         if (!bFeatureSpin)
         {
             // The objects the last feature left on the reels go when they spin again.
-            if (m_FeatureRemote != null)
-            {
-                m_FeatureRemote.HideFeatureObj();
-            }
-            if (m_ResultMsg != null && m_ResultMsg.gameObject.activeSelf)
+            m_FeatureRemote.HideFeatureObj();
+            if (m_ResultMsg.gameObject.activeSelf)
             {
                 m_ResultMsg.CloseMsg();
             }
@@ -304,15 +270,12 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         m_dServerWin = 0;
         m_dBalance = -1;
 
-        if (AwardController != null)
+        if (AwardController.IsAwardPlaying)
         {
-            if (AwardController.IsAwardPlaying)
-            {
-                AwardController.StopAwardDisplaySequence();
-            }
-            gameData.WinNum = 0;
-            AwardController.UpdateWinNumbers(false, false);
+            AwardController.StopAwardDisplaySequence();
         }
+        gameData.WinNum = 0;
+        AwardController.UpdateWinNumbers(false, false);
 
         // The bet leaves the balance at once; the server's balance replaces it when the round ends.
         // A free spin takes none.
@@ -329,10 +292,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         }
         BarManager.Instance.UpdateMoneyNumbers(false);
 
-        if (m_AudioController != null)
-        {
-            m_AudioController.PlayNormalSpinMusic();
-        }
+        m_AudioController.PlayNormalSpinMusic();
         SpinWheels();
 
         if (GameManager.m_bIsNetworkMode)
@@ -404,40 +364,23 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     public virtual void ShowSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
     {
         WheelNew wheel = GetWheel(iWheelIndex);
-        if (wheel != null)
-        {
-            wheel.ShowSymbolForSingle(iSymbolIndex);
-        }
+        wheel.ShowSymbolForSingle(iSymbolIndex);
     }
 
     public virtual void HideSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
     {
         WheelNew wheel = GetWheel(iWheelIndex);
-        if (wheel != null)
-        {
-            wheel.HideSymbolForSingle(iSymbolIndex);
-        }
+        wheel.HideSymbolForSingle(iSymbolIndex);
     }
 
     public virtual void OpenShareAwardPanel(NewAwardProcessData.ShareAwardArgs args)
     {
-        if (args == null)
-        {
-            return;
-        }
-        if (EffectController != null)
-        {
-            EffectController.OpenSharePanel(args);
-        }
-        else if (args.callback != null)
-        {
-            args.callback();
-        }
+        EffectController.OpenSharePanel(args);
     }
 
     public GameObject getMsgShowPanel()
     {
-        return m_MsgShowPanel != null ? m_MsgShowPanel : gameObject;
+        return m_MsgShowPanel;
     }
 
     public virtual void SetMaxlineStatus()
@@ -499,12 +442,9 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     private void OnReceiveGuideNextStep(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
-        IDictionary guide = args != null && args.m_Data != null ? args.m_Data["guide"] as IDictionary : null;
-        if (guide != null)
-        {
-            PlayerData.Instance.m_tutorialStateID = Convert.ToInt32(guide["state"]);
-            PlayerData.Instance.m_tutorialStepID = Convert.ToInt32(guide["step"]);
-        }
+        IDictionary guide = args.m_Data != null ? args.m_Data["guide"] as IDictionary : null;
+        PlayerData.Instance.m_tutorialStateID = Convert.ToInt32(guide["state"]);
+        PlayerData.Instance.m_tutorialStepID = Convert.ToInt32(guide["step"]);
     }
 
     public bool IsFeverProccess()
@@ -519,7 +459,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public bool IsShowSpinResult()
     {
-        return m_State == State.StopWheelEnd || (AwardController != null && AwardController.IsAwardPlaying);
+        return m_State == State.StopWheelEnd || AwardController.IsAwardPlaying;
     }
 
     #endregion
@@ -528,8 +468,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected virtual WheelNew GetWheel(int iWheelIndex)
     {
-        Wheel[] wheels = WheelControl != null ? WheelControl.m_WheelAry : Wheels;
-        if (wheels == null || iWheelIndex < 0 || iWheelIndex >= wheels.Length)
+        Wheel[] wheels = WheelControl.m_WheelAry;
+        if (iWheelIndex < 0 || iWheelIndex >= wheels.Length)
         {
             return null;
         }
@@ -546,11 +486,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     public virtual void FeatureGameChangeSymbolByIndex(int iWheelIndex, int iSymbolIndex, int iSymbolID)
     {
-        if (WheelControl != null)
-        {
-            WheelControl.ChangeWheelSymbol(iWheelIndex, iSymbolIndex, iSymbolID);
-        }
-        if (m_ResultAry != null && iWheelIndex * gameData.SymbolAmount + iSymbolIndex < m_ResultAry.Length)
+        WheelControl.ChangeWheelSymbol(iWheelIndex, iSymbolIndex, iSymbolID);
+        if (iWheelIndex * gameData.SymbolAmount + iSymbolIndex < m_ResultAry.Length)
         {
             m_ResultAry[iWheelIndex * gameData.SymbolAmount + iSymbolIndex] = iSymbolID;
         }
@@ -590,7 +527,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     public virtual void SetFakeWheel(short[][] fakeWheelData)
     {
-        if (fakeWheelData == null || WheelControl == null)
+        if (fakeWheelData == null)
         {
             return;
         }
@@ -608,14 +545,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public void showFreeGameBar(bool bShow, int iCurrent, int iTotal)
     {
-        if (m_FreeGameBar != null)
-        {
-            m_FreeGameBar.SetActive(bShow);
-        }
-        if (m_FreeGameBarLabel != null)
-        {
-            m_FreeGameBarLabel.text = iTotal >= 0 ? iCurrent + "/" + iTotal : iCurrent.ToString();
-        }
+        m_FreeGameBar.SetActive(bShow);
+        m_FreeGameBarLabel.text = iTotal >= 0 ? iCurrent + "/" + iTotal : iCurrent.ToString();
     }
 
     public void FreeGameBarShow(bool bShow, int iCurrent, int iTotal)
@@ -628,7 +559,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     public bool ShowLvUpAndBigWinWindow()
     {
-        if (EffectController != null && gameData.IsWinTypeAbove(GameData.WIN_TYPE.SmallWin))
+        if (gameData.IsWinTypeAbove(GameData.WIN_TYPE.SmallWin))
         {
             EffectController.PlayWinEffect(gameData.m_WinType);
         }
@@ -636,7 +567,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         gameData.IsLvup = false;
         // The spin's level-up (LevelUpCtrl holds it) opens the level-up message on the top bar's message panel.
         TopBarControl topBar = BarManager.Instance.GetTopBarControl();
-        if (LevelUpCtrl.Instance.IsLvUp && topBar != null)
+        if (LevelUpCtrl.Instance.IsLvUp)
         {
             SystemMessageControl.LvUpMsgShow(topBar.m_MsgPanel);
             bLevelUp = true;
@@ -722,7 +653,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     private void OnReceiveSpin(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
-        if (m_State != State.SpinRequest || args == null || args.m_Data == null)
+        if (m_State != State.SpinRequest)
         {
             return;
         }
@@ -747,7 +678,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
         gameData.m_strJPTicket = null;
-        if (args != null && args.m_Data != null && args.m_Data.Contains("award"))
+        if (args.m_Data != null && args.m_Data.Contains("award"))
         {
             gameData.m_JpData = new JackpotMegaData(args.m_Data);
         }
@@ -784,10 +715,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected virtual void OnAllWheelStopped()
     {
-        if (m_AudioController != null)
-        {
-            m_AudioController.StopNormalSpinMusic();
-        }
+        m_AudioController.StopNormalSpinMusic();
 
         if (m_bIsFeatureSpin)
         {
@@ -799,7 +727,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             return;
         }
 
-        IDictionary gameState = m_SpinData != null ? m_SpinData["game_state"] as IDictionary : null;
+        IDictionary gameState = m_SpinData["game_state"] as IDictionary;
         if (GameManager.m_bIsNetworkMode)
         {
             ReadFreeState(gameState);
@@ -825,7 +753,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     protected void ShowRoundWin()
     {
         // The lines the server paid: on the reels as its feature left them.
-        IList featureReels = m_SpinData != null ? m_SpinData["feature_reels"] as IList : null;
+        IList featureReels = m_SpinData["feature_reels"] as IList;
         int[] board = featureReels != null ? ToIntArray(featureReels) : m_ResultAry;
         m_BingoData = GetBingoLines(board);
         ShowBingoLines(m_BingoData, board);
@@ -833,11 +761,8 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
         gameData.ThisWinNum = m_dServerWin;
         gameData.WinNum = gameData.IsFreeSpin ? gameData.FreeTotalWin : m_dServerWin;
         gameData.SetWinType();
-        if (AwardController != null)
-        {
-            AwardController.UpdateWinNumbers(true, false);
-        }
-        if (m_dServerWin > 0 && m_AudioController != null)
+        AwardController.UpdateWinNumbers(true, false);
+        if (m_dServerWin > 0)
         {
             m_AudioController.PlayGeneralWinSound();
         }
@@ -848,7 +773,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             PlayerData.Instance.m_dMoneyNum = m_dBalance;
         }
         // A tournament round plays on the ticket's credit, which the reply's user_info gives.
-        IDictionary userInfo = m_SpinData != null ? m_SpinData["user_info"] as IDictionary : null;
+        IDictionary userInfo = m_SpinData["user_info"] as IDictionary;
         if (gameData.IsTournament && userInfo != null && userInfo.Contains("tournament_balance"))
         {
             PlayerData.Instance.m_dTournamentCredit = Convert.ToDouble(userInfo["tournament_balance"]);
@@ -862,10 +787,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected virtual bool StartFeature()
     {
-        if (m_FeatureRemote == null)
-        {
-            return false;
-        }
         m_FeatureMap = GetFeatureMap(m_SpinData);
         if (m_FeatureMap != null)
         {
@@ -922,7 +843,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected void HandControlBack()
     {
-        if (m_FeatureRemote != null && (m_State == State.FeatureGame || m_bIsFeatureSpin))
+        if (m_State == State.FeatureGame || m_bIsFeatureSpin)
         {
             m_FeatureRemote.IsMainControlBack = true;
         }
@@ -945,14 +866,10 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected virtual bool StartFever()
     {
-        if (m_FeverGame == null)
-        {
-            return false;
-        }
         bool bFever = m_FeverGame.IsClientCheckFever && m_FeverGame.CheckClientHaveFever(m_ResultAry);
         if (GameManager.m_bIsNetworkMode)
         {
-            IDictionary gameState = m_SpinData != null ? m_SpinData["game_state"] as IDictionary : null;
+            IDictionary gameState = m_SpinData["game_state"] as IDictionary;
             bFever = IsStateOn(gameState, "is_fever");
         }
         if (!bFever)
@@ -979,7 +896,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected void ResumeRound()
     {
-        if (m_ResumeFeverData != null && m_FeverGame != null)
+        if (m_ResumeFeverData != null)
         {
             EnableInput(false);
             m_State = State.FeverGame;
@@ -1024,18 +941,15 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             m_bIsFreeGame = bFree;
             SetPlayMode(bFree ? NewAwardProcessCtrl.PlayMode.FreeGame : NewAwardProcessCtrl.PlayMode.Normal);
             showFreeGameBar(bFree, gameData.FreeSpinTimes, gameData.FreeTotalTimes);
-            if (m_AudioController != null)
+            if (bFree)
             {
-                if (bFree)
-                {
-                    m_AudioController.PlayFreeSpinMusic();
-                }
-                else
-                {
-                    m_AudioController.StopFreeSpinMusic();
-                }
+                m_AudioController.PlayFreeSpinMusic();
             }
-            if (!bFree && m_ResultMsg != null)
+            else
+            {
+                m_AudioController.StopFreeSpinMusic();
+            }
+            if (!bFree)
             {
                 m_ResultMsg.setFreeGameMsgAndShow(gameData.FreeTotalTimes, gameData.FreeTotalWin);
             }
@@ -1068,28 +982,22 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected virtual void SetPlayMode(NewAwardProcessCtrl.PlayMode mode)
     {
-        if (NewAwardProcessCtrl.Instance != null)
-        {
-            NewAwardProcessCtrl.Instance.GameMode = mode;
-        }
+        NewAwardProcessCtrl.Instance.GameMode = mode;
     }
 
     protected void EnableInput(bool bEnable)
     {
-        if (InputController != null)
-        {
-            InputController.EnableSpinBetButtons(bEnable);
-        }
+        InputController.EnableSpinBetButtons(bEnable);
     }
 
     protected static int[,] GetFeatureMap(IDictionary data)
     {
-        if (data == null || !data.Contains("feature_map"))
+        if (!data.Contains("feature_map"))
         {
             return null;
         }
         IList rows = data["feature_map"] as IList;
-        if (rows == null || rows.Count == 0)
+        if (rows.Count == 0)
         {
             return null;
         }
@@ -1111,10 +1019,6 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
     /// </summary>
     protected virtual void ShowBingoLines(Dictionary<int, object> bingo, int[] resultAry)
     {
-        if (AwardController == null)
-        {
-            return;
-        }
         if (bingo == null)
         {
             AwardController.AwardLineIDAry = null;
@@ -1130,7 +1034,7 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
             // a line that does not pay are marked too, so they count only on paid lines.
             bool paid = showBingo[i, 0] != -1 || showBingo[i, last] != -1;
             bool[] match = AwardController.GetAwardFrameMatchList(i);
-            for (int j = 0; match != null && j < match.Length && j <= last; j++)
+            for (int j = 0; j < match.Length && j <= last; j++)
             {
                 match[j] = paid && showBingo[i, j] != -1;
             }
@@ -1187,15 +1091,11 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     protected static int ToInt(IDictionary data, string sKey)
     {
-        return data != null && data[sKey] != null ? Convert.ToInt32(data[sKey]) : 0;
+        return data != null ? Convert.ToInt32(data[sKey]) : 0;
     }
 
     protected static int[] ToIntArray(IList list)
     {
-        if (list == null)
-        {
-            return null;
-        }
         int[] result = new int[list.Count];
         for (int i = 0; i < list.Count; i++)
         {

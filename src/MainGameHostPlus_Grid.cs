@@ -47,19 +47,12 @@ public class MainGameHostPlus_Grid : MainGameHost
             return null;
         }
         NetworkConnt.ReceiveGridStartGameArgs args = NetworkConnt.Instance.getGridStartGameArgs();
-        return args != null ? args.m_Data : null;
+        return args.m_Data;
     }
 
     protected override void SetupReels()
     {
-        if (m_ResultAry == null && gameData.sceneData.AllReelDataTable != null)
-        {
-            m_ResultAry = DrawLocalResult();
-        }
-        if (m_ResultAry != null)
-        {
-            WheelController.ChangeWheelSymbol(m_ResultAry, WheelController.Wheels.Length, WheelController.SYMBOL_AMOUNT);
-        }
+        WheelController.ChangeWheelSymbol(m_ResultAry, WheelController.Wheels.Length, WheelController.SYMBOL_AMOUNT);
     }
 
     protected override WheelNew GetWheel(int iWheelIndex)

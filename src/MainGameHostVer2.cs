@@ -34,7 +34,7 @@ public class MainGameHostVer2 : MainGameHost
         if (GameManager.m_bIsNetworkMode)
         {
             NetworkConnt.ReceiveMGHostVer2StartGameArgs args = NetworkConnt.Instance.getMGHostVer2StartGameArgs();
-            m_WheelStateController.SendStartGameSetUp(args != null ? args.m_Data : null);
+            m_WheelStateController.SendStartGameSetUp(args.m_Data);
             if (OnReceivedStartGameFinish != null)
             {
                 OnReceivedStartGameFinish(gameData.IsTournament ? NetworkConnt.Instance.getTourVer2StartGameArgs() : null, args);
@@ -49,14 +49,14 @@ public class MainGameHostVer2 : MainGameHost
             return null;
         }
         NetworkConnt.ReceiveMGHostVer2StartGameArgs args = NetworkConnt.Instance.getMGHostVer2StartGameArgs();
-        return args != null ? args.m_Data : null;
+        return args.m_Data;
     }
 
     protected override void SetupReels()
     {
         IDictionary data = GetStartGameData();
-        IList fake = data != null && data.Contains("fake_reels") ? data["fake_reels"] as IList : null;
-        if (fake != null && fake.Count > 0)
+        IList fake = data.Contains("fake_reels") ? data["fake_reels"] as IList : null;
+        if (fake.Count > 0)
         {
             short[][] fakeReels = new short[fake.Count][];
             for (int i = 0; i < fake.Count; i++)
@@ -74,14 +74,7 @@ public class MainGameHostVer2 : MainGameHost
         {
             Manager.SetupClientFakeReel();
         }
-        if (m_ResultAry == null && gameData.sceneData.AllReelDataTable != null)
-        {
-            m_ResultAry = DrawLocalResult();
-        }
-        if (m_ResultAry != null)
-        {
-            Manager.ResetSymbolByResult(Manager.Wheels, m_ResultAry);
-        }
+        Manager.ResetSymbolByResult(Manager.Wheels, m_ResultAry);
     }
 
     /// <summary>
@@ -107,7 +100,7 @@ public class MainGameHostVer2 : MainGameHost
         Manager.ChangeSymbolForSingle(info, iSymbolIndex, iWheelIndex);
         Manager.ChangeOneSymbol(info, iSymbolIndex, iWheelIndex);
         int symbols = Manager.Wheels[iWheelIndex].Symbols.Length;
-        if (m_ResultAry != null && iWheelIndex * symbols + iSymbolIndex < m_ResultAry.Length)
+        if (iWheelIndex * symbols + iSymbolIndex < m_ResultAry.Length)
         {
             m_ResultAry[iWheelIndex * symbols + iSymbolIndex] = iSymbolID;
         }
@@ -146,7 +139,7 @@ public class MainGameHostVer2 : MainGameHost
             if (OnShowStopWheelEffectEvent != null)
             {
                 m_iEventCounter = OnShowStopWheelEffectEvent.GetInvocationList().Length;
-                OnShowStopWheelEffectEvent(m_SpinData != null ? m_SpinData : new Hashtable());
+                OnShowStopWheelEffectEvent(m_SpinData);
             }
             SendSpecialFakeWheel();
         }
@@ -155,8 +148,8 @@ public class MainGameHostVer2 : MainGameHost
 
     private void SendSpecialFakeWheel()
     {
-        IList fake = m_SpinData != null && m_SpinData.Contains("fake_reels") ? m_SpinData["fake_reels"] as IList : null;
-        if (SpecialFakeWheelCtrl == null || fake == null)
+        IList fake = m_SpinData.Contains("fake_reels") ? m_SpinData["fake_reels"] as IList : null;
+        if (SpecialFakeWheelCtrl == null)
         {
             return;
         }

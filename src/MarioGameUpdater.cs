@@ -41,11 +41,11 @@ public class MarioGameUpdater : MonoBehaviour
     {
         NetworkConnt.Instance.ReceiveStartMarioGameEvent += ReceiveStart;
         NetworkConnt.Instance.ReceiveSpinMarioGameEvent += ReceiveSpin;
-        if (m_BetButton != null) UIEventListener.Get(m_BetButton).onClick = OnBet;
-        if (m_SpinButton != null) UIEventListener.Get(m_SpinButton).onClick = OnSpin;
-        if (m_CollectButton != null) UIEventListener.Get(m_CollectButton).onClick = OnCollect;
-        if (m_DoubleUpButton != null) UIEventListener.Get(m_DoubleUpButton).onClick = OnDoubleUp;
-        if (m_CloseButton != null) UIEventListener.Get(m_CloseButton).onClick = OnClose;
+        UIEventListener.Get(m_BetButton).onClick = OnBet;
+        UIEventListener.Get(m_SpinButton).onClick = OnSpin;
+        UIEventListener.Get(m_CollectButton).onClick = OnCollect;
+        UIEventListener.Get(m_DoubleUpButton).onClick = OnDoubleUp;
+        UIEventListener.Get(m_CloseButton).onClick = OnClose;
         ShowWinButtons(false);
         GameConfig.Instance.TicketGameName = GameName;
         NetworkConnt.Instance.sendStartMarioGame();
@@ -87,10 +87,9 @@ public class MarioGameUpdater : MonoBehaviour
     /// <summary>Each lamp shows what it pays for the chosen bet (coins, else tickets).</summary>
     void ShowAwards()
     {
-        if (m_BetLabel != null) m_BetLabel.text = Bet.ToString("N0");
+        m_BetLabel.text = Bet.ToString("N0");
         for (int i = 0; i < m_AwardLabels.Length && i < m_AwardCoin.Count; i++)
         {
-            if (m_AwardLabels[i] == null) continue;
             m_AwardLabels[i].text = m_AwardCoin[i] > 0 ? (m_AwardCoin[i] * Bet).ToString("N0")
                 : m_AwardTicket[i] > 0 ? (m_AwardTicket[i] * Bet).ToString("N0") : string.Empty;
         }
@@ -146,13 +145,13 @@ public class MarioGameUpdater : MonoBehaviour
     {
         m_iLit = iIndex;
         for (int i = 0; i < m_Lamps.Length; i++)
-            if (m_Lamps[i] != null) m_Lamps[i].SetActive(i == iIndex);
+            m_Lamps[i].SetActive(i == iIndex);
     }
 
     void ShowWinButtons(bool bShow)
     {
-        if (m_CollectButton != null) m_CollectButton.SetActive(bShow);
-        if (m_DoubleUpButton != null) m_DoubleUpButton.SetActive(bShow);
+        m_CollectButton.SetActive(bShow);
+        m_DoubleUpButton.SetActive(bShow);
     }
 
     void OnCollect(GameObject btn)

@@ -24,8 +24,7 @@ public class MoTrigger : MonoBehaviour
     public void EnableTouch(bool b)
     {
         Collider col = GetComponent<Collider>();
-        if (col != null)
-            col.enabled = b;
+        col.enabled = b;
     }
 
     void OnPress(bool isDown)

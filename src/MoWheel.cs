@@ -23,7 +23,6 @@ public class MoWheel : MonoBehaviour
     void Awake()
     {
         if (m_Disk == null) m_Disk = transform;
-        if (m_ItemSet == null) m_ItemSet = GetComponentInParent<MoItemSet>();
     }
 
     void Update()
@@ -37,8 +36,7 @@ public class MoWheel : MonoBehaviour
     /// <summary>The spin time has run and the target is known: the item set stops the wheel there.</summary>
     protected virtual void OnStop(int nTarget)
     {
-        if (m_ItemSet != null)
-            m_ItemSet.OnWheelStop(nTarget);
+        m_ItemSet.OnWheelStop(nTarget);
     }
 
     public void SetScore(List<int> score)
@@ -82,7 +80,6 @@ public class MoWheel : MonoBehaviour
     /// <summary>Turns the disk so that the target slot (or slot 0) is under the pointer.</summary>
     public void SyncAngle()
     {
-        if (m_Disk == null) return;
         int slot = Target < 0 ? 0 : Target;
         Vector3 e = m_Disk.localEulerAngles;
         m_Disk.localEulerAngles = new Vector3(e.x, e.y, 360 - slot * (360 / Part));

@@ -11,8 +11,7 @@ public class Msg2ButtonHandler : MsgButtonHandler
 
     public void SetNOButtonText(string sText, bool bIsChangeBGSize)
     {
-        if (m_NOButtonText != null)
-            m_NOButtonText.text = sText ?? string.Empty;
+        m_NOButtonText.text = sText;
     }
 
     public void setIsShowClose(bool bIsShowClose)

@@ -37,10 +37,8 @@ public class MsgButtonHandler : MonoBehaviour
     public void SetContent(string sContent, bool bIsChangeBGSize, bool bIsShowTopic, bool bIsShowReward)
     {
         SetText(m_ContentText, sContent);
-        if (m_TopicText != null)
-            m_TopicText.gameObject.SetActive(bIsShowTopic || !string.IsNullOrEmpty(m_TopicText.text));
-        if (m_RewardText != null)
-            m_RewardText.gameObject.SetActive(bIsShowReward);
+        m_TopicText.gameObject.SetActive(bIsShowTopic || !string.IsNullOrEmpty(m_TopicText.text));
+        m_RewardText.gameObject.SetActive(bIsShowReward);
     }
 
     public void SetContentByID(Txt pMsgID)
@@ -55,21 +53,17 @@ public class MsgButtonHandler : MonoBehaviour
 
     public void SetButtonShow(bool bIsShow)
     {
-        if (m_OKButton != null)
-            m_OKButton.SetActive(bIsShow);
+        m_OKButton.SetActive(bIsShow);
     }
 
     public void SetClosedButtonShow(bool bIsShow)
     {
-        if (m_CloseButton != null)
-            m_CloseButton.SetActive(bIsShow);
+        m_CloseButton.SetActive(bIsShow);
     }
 
     /// <summary>Shows the item of that index beside the content (the others are hidden).</summary>
     public void SetItemActiveAndContentPos(int iItemIndex)
     {
-        if (m_Items == null)
-            return;
         for (int i = 0; i < m_Items.Length; i++)
         {
             if (m_Items[i] != null)
@@ -85,8 +79,6 @@ public class MsgButtonHandler : MonoBehaviour
     public void SetNewsData(PromoMsg promoData)
     {
         NewsMsg newsData = promoData as NewsMsg;
-        if (newsData == null)
-            return;
         SetTopicText(newsData.m_sTitle, false);
         SetContent(newsData.m_sContent, false, true, false);
         if (!string.IsNullOrEmpty(newsData.m_sOKBtnText))
@@ -97,8 +89,6 @@ public class MsgButtonHandler : MonoBehaviour
     {
         m_PromoData = promoData;
         RewardMsg rewardData = promoData as RewardMsg;
-        if (rewardData == null)
-            return;
         SetTopicText(rewardData.m_sTopic, false);
         SetContent(rewardData.m_sContent, false, true, !string.IsNullOrEmpty(rewardData.m_sReward));
         SetText(m_RewardText, rewardData.m_sReward);
@@ -178,14 +168,13 @@ public class MsgButtonHandler : MonoBehaviour
     protected void CloseEvent()
     {
         // The lobby holds its next pop-up while one is in front (LobbyHost.ShowOneNewsMsg set it).
-        if (LobbyHostAgent.Instance != null && LobbyHostAgent.Instance.GetIsSomethingShowInFront())
+        if (LobbyHostAgent.Instance.GetIsSomethingShowInFront())
             LobbyHostAgent.Instance.SetIsSomethingShowInFront(false);
         SystemMessageControl.SystemMsgHide(true);
     }
 
     private static void SetText(UILabel label, string sText)
     {
-        if (label != null)
-            label.text = sText ?? string.Empty;
+        label.text = sText;
     }
 }

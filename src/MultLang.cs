@@ -90,10 +90,7 @@ public static class MultLang
 
     public static void SetLabel(UILabel label, string sText)
     {
-        if (label != null)
-        {
-            label.text = sText;
-        }
+        label.text = sText;
     }
 
     public static void SetLabel(UILabel label, MultLangSet set, int iID)
@@ -106,7 +103,7 @@ public static class MultLang
     {
         string[] item = GetItem(set, type, iID);
         int iValue;
-        if (widget == null || item == null)
+        if (item == null)
         {
             return;
         }

@@ -22,9 +22,6 @@ public class NGUISpriteChange : MonoBehaviour
             return;
         }
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null)
-        {
-            sprite.spriteName = m_sprites[index];
-        }
+        sprite.spriteName = m_sprites[index];
     }
 }

@@ -48,16 +48,13 @@ public partial class NetworkConnt
 		}
 
 		IList fakeReels = dataDic["fake_reels"] as IList;
-		if (fakeReels != null)
+		// one reel set (a strip per reel): G47_SpecialBetLineCtrl reads m_iFakeReels[0]
+		short[][] strips = new short[fakeReels.Count][];
+		for (int i = 0; i < fakeReels.Count; i++)
 		{
-			// one reel set (a strip per reel): G47_SpecialBetLineCtrl reads m_iFakeReels[0]
-			short[][] strips = new short[fakeReels.Count][];
-			for (int i = 0; i < fakeReels.Count; i++)
-			{
-				strips[i] = ToShortArray(fakeReels[i] as IList);
-			}
-			ver2Args.m_iFakeReels = new short[][][] { strips };
+			strips[i] = ToShortArray(fakeReels[i] as IList);
 		}
+		ver2Args.m_iFakeReels = new short[][][] { strips };
 		ver2Args.m_iViewReels = ToShortArray(dataDic["view_reels"] as IList);
 		ver2Args.m_iWheelNum = dataDic.Contains("wheel_num") ? Convert.ToInt32(dataDic["wheel_num"]) : (fakeReels != null ? fakeReels.Count : 0);
 		ver2Args.m_iFakeSymNum = dataDic.Contains("fake_sym_num") ? Convert.ToInt32(dataDic["fake_sym_num"]) : 0;
@@ -67,7 +64,7 @@ public partial class NetworkConnt
 	/// <summary>A game-state flag, sent as 0/1 or as a boolean.</summary>
 	private static bool IsStateOn(IDictionary gameState, string sKey)
 	{
-		if (gameState == null || !gameState.Contains(sKey) || gameState[sKey] == null)
+		if (!gameState.Contains(sKey))
 		{
 			return false;
 		}
@@ -77,10 +74,6 @@ public partial class NetworkConnt
 
 	private static short[] ToShortArray(IList list)
 	{
-		if (list == null)
-		{
-			return null;
-		}
 		short[] array = new short[list.Count];
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -95,10 +88,6 @@ public partial class NetworkConnt
 	/// </summary>
 	private void setUserInfo(IDictionary userInfoDic, bool bWithBalance)
 	{
-		if (userInfoDic == null)
-		{
-			return;
-		}
 		if (userInfoDic.Contains("level"))
 			userData.m_iLvNum = Convert.ToInt32(userInfoDic["level"]);
 		if (userInfoDic.Contains("exp"))
@@ -112,12 +101,9 @@ public partial class NetworkConnt
 		if (userInfoDic.Contains("tournament_score"))
 			userData.m_dTournamentScore = Convert.ToDouble(userInfoDic["tournament_score"]);
 		IDictionary vipDic = userInfoDic["vip"] as IDictionary;
-		if (vipDic != null)
-		{
-			userData.m_iVIPType = Convert.ToInt32(vipDic["vip_type"]);
-			userData.m_iVIPPointNum = Convert.ToInt32(vipDic["vip_point"]);
-			userData.m_iVIPLv = userData.m_iVIPType + 1;
-		}
+		userData.m_iVIPType = Convert.ToInt32(vipDic["vip_type"]);
+		userData.m_iVIPPointNum = Convert.ToInt32(vipDic["vip_point"]);
+		userData.m_iVIPLv = userData.m_iVIPType + 1;
 	}
 	#endregion
 
@@ -128,42 +114,25 @@ public partial class NetworkConnt
 	/// </summary>
 	private void recevieSpin(IDictionary dataDic)
 	{
-		if (dataDic == null)
-		{
-			return;
-		}
 		setUserInfo(dataDic["user_info"] as IDictionary, false);
 
 		IDictionary levelUp = dataDic["level_up"] as IDictionary;
 		if (levelUp != null)
 		{
 			IList expRange = levelUp["exp_range"] as IList;
-			if (expRange != null)
-			{
-				makeExpRange(expRange, false);
-			}
-			if (ReceiveLevelUpInfoEvent != null)
-			{
-				ReceiveLevelUpInfoEvent(this, new ReceiveDataArgs { m_Data = dataDic });
-			}
+			makeExpRange(expRange, false);
+			ReceiveLevelUpInfoEvent(this, new ReceiveDataArgs { m_Data = dataDic });
 		}
 
-		if (ReceiveSpinEvent != null)
-		{
-			ReceiveSpinEvent(this, new ReceiveDataArgs { m_Data = dataDic });
-		}
+		ReceiveSpinEvent(this, new ReceiveDataArgs { m_Data = dataDic });
 	}
 
 	/// <summary>ENTER_NEXT_LEVEL: the bonus game's step goes to the bonus game; the player's state is updated.</summary>
 	private void recevieEnterNextLevel(IDictionary dataDic)
 	{
-		if (dataDic == null)
-		{
-			return;
-		}
 		int iBonusProtocolID = Convert.ToInt32(dataDic["bonus_id"]);
 		Dictionary<int, object> bonusMap = makeBonusMap(dataDic["bonus_map"] as IList);
-		if (bonusMap != null && iBonusProtocolID >= 0)
+		if (iBonusProtocolID >= 0)
 		{
 			NetworkConntForBonus.setRecevie(iBonusProtocolID, bonusMap);
 			setUserInfo(dataDic["user_info"] as IDictionary, true);
@@ -174,15 +143,12 @@ public partial class NetworkConnt
 	private void recevieFeverNextLevel(IDictionary dataDic, int iCode)
 	{
 		NetworkForDisconnect.cancelLoading();
-		if (ReceiveFeverNextLevelDataEvent != null)
-		{
-			ReceiveFeverNextLevelArgs args = new ReceiveFeverNextLevelArgs();
-			args.m_iCode = iCode;
-			args.m_Data = dataDic;
-			args.m_FeverData = dataDic;
-			ReceiveFeverNextLevelDataEvent(this, args);
-		}
-		if (iCode == 0 && dataDic != null)
+		ReceiveFeverNextLevelArgs args = new ReceiveFeverNextLevelArgs();
+		args.m_iCode = iCode;
+		args.m_Data = dataDic;
+		args.m_FeverData = dataDic;
+		ReceiveFeverNextLevelDataEvent(this, args);
+		if (iCode == 0)
 		{
 			setUserInfo(dataDic["user_info"] as IDictionary, true);
 		}
@@ -194,10 +160,6 @@ public partial class NetworkConnt
 	/// </summary>
 	private Dictionary<int, object> makeBonusMap(IList mapList)
 	{
-		if (mapList == null)
-		{
-			return null;
-		}
 		Dictionary<int, object> map = new Dictionary<int, object>();
 		try
 		{
@@ -255,7 +217,7 @@ public partial class NetworkConnt
 	/// </summary>
 	private void makeExpRange(IList expRangeList, bool bIsCurrent)
 	{
-		if (expRangeList == null || expRangeList.Count < 3)
+		if (expRangeList.Count < 3)
 		{
 			return;
 		}
@@ -293,48 +255,31 @@ public partial class NetworkConnt
 		foreach (FriendGiftResult result in args.m_FriendGiftList)
 		{
 			FriendData friend = userData.getFriendData(result.m_sFrinedID);
-			if (friend != null && result.m_bSuccess)
+			if (result.m_bSuccess)
 			{
 				friend.m_bSendGiftStatus = false;
 			}
 		}
-		if (ReceiveSendGiftEvent != null)
-		{
-			ReceiveSendGiftEvent(this, args);
-		}
+		ReceiveSendGiftEvent(this, args);
 	}
 
 	/// <summary>COLLECT_GIFT: the gifts collected go to the listeners; the balance is updated.</summary>
 	private void recevieCollectGift(IDictionary dataDic)
 	{
 		ReceiveCollectGiftArgs args = new ReceiveCollectGiftArgs();
-		args.m_iCode = (dataDic == null) ? -1 : 0;
+		args.m_iCode = 0;
 		args.m_sSuccessIDAry = ReadGiftResults(dataDic, args.m_FriendGiftList);
-		if (dataDic != null)
-		{
-			setUserInfo(dataDic["user_info"] as IDictionary, true);
-		}
-		if (ReceiveCollectGiftEvent != null)
-		{
-			ReceiveCollectGiftEvent(this, args);
-		}
+		setUserInfo(dataDic["user_info"] as IDictionary, true);
+		ReceiveCollectGiftEvent(this, args);
 	}
 
 	/// <summary>Reads success_list and fail_list into results; gives the ids that succeeded.</summary>
 	private static string[] ReadGiftResults(IDictionary dataDic, List<FriendGiftResult> results)
 	{
 		List<string> successIDs = new List<string>();
-		if (dataDic == null)
-		{
-			return successIDs.ToArray();
-		}
 		foreach (string sKey in new string[] { "success_list", "fail_list" })
 		{
 			IList list = dataDic[sKey] as IList;
-			if (list == null)
-			{
-				continue;
-			}
 			foreach (object id in list)
 			{
 				FriendGiftResult result = new FriendGiftResult();
@@ -406,7 +351,7 @@ public partial class NetworkConnt
 	/// </summary>
 	private void recevieTournamentEnterGame(ReceiveCodeArgs codeArgs, IDictionary dataDic)
 	{
-		if (codeArgs.m_iCode == 0 && dataDic != null)
+		if (codeArgs.m_iCode == 0)
 		{
 			if (dataDic.Contains("ticket_serial_id"))
 			{
@@ -417,13 +362,10 @@ public partial class NetworkConnt
 			setUserInfo(dataDic["user_info"] as IDictionary, true);
 			m_bIsTourStartGameReceived = true;
 		}
-		if (ReceiveTournamentEnterGameEvent != null)
-		{
-			ReceiveDataArgs args = new ReceiveDataArgs(codeArgs.m_iCode);
-			args.m_sDescribe = codeArgs.m_sDescribe;
-			args.m_Data = dataDic;
-			ReceiveTournamentEnterGameEvent(this, args);
-		}
+		ReceiveDataArgs args = new ReceiveDataArgs(codeArgs.m_iCode);
+		args.m_sDescribe = codeArgs.m_sDescribe;
+		args.m_Data = dataDic;
+		ReceiveTournamentEnterGameEvent(this, args);
 	}
 
 	/// <summary>The tournament's rooms (the reply of the room list) go to the room list's listeners.</summary>
@@ -515,7 +457,7 @@ public partial class NetworkConnt
 		Debug.Log("TournamentTapCallback: sArkType=" + sArkType + " arkStatus=" + status.ToString() + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
 		JSON data = cmdData.ToJSON("data");
 		gameData.m_RoomDataList = new List<TournamentRoomData>();
-		if (data != null && data.ToBoolean("enable"))
+		if (data.ToBoolean("enable"))
 		{
 			TournamentRoomData room = new TournamentRoomData();
 			room.m_sTourID = data.ToString("tournament_id");

@@ -52,12 +52,12 @@ public class NewAwardProcessCtrl : MonoBehaviour
 
     public bool IsMainGameIdle()
     {
-        IMainGameHost host = MainGameAgent.Instance != null ? MainGameAgent.Instance.getMainGameHostInstance() : null;
-        return host == null || host.IsReadyToSpin();
+        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
+        return host.IsReadyToSpin();
     }
 
     public bool IsWinEffectPlaying()
     {
-        return m_EffectController != null && m_EffectController.IsEffectPlaying();
+        return m_EffectController.IsEffectPlaying();
     }
 }

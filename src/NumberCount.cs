@@ -19,8 +19,8 @@ public class NumberCount : NumberAnimation
 
     void LateUpdate()
     {
-        UILabel label = targetUI != null ? targetUI : targetUIPlus;
-        if (label != null && m_bShowExtra && !label.text.EndsWith("+"))
+        UILabel label = targetUI;
+        if (m_bShowExtra && !label.text.EndsWith("+"))
         {
             label.text += "+";
         }

@@ -16,8 +16,6 @@ public class OceanBackground : MonoBehaviour
 
     public void Change(int nStage, float fTime)
     {
-        if (m_StageObjs == null)
-            return;
         for (int i = 0; i < m_StageObjs.Length; i++)
         {
             GameObject o = m_StageObjs[i];

@@ -20,7 +20,7 @@ public class OceanDolphin : MonoBehaviour
     {
         gameObject.SetActive(true);
         int idx = (int)act;
-        if (m_Anim == null || idx >= m_ActPrefixes.Length)
+        if (idx >= m_ActPrefixes.Length)
             return;
         m_Anim.namePrefix = m_ActPrefixes[idx];
         m_Anim.style = act == ActType.READY ? UITweener.Style.Loop : UITweener.Style.Once;

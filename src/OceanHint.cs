@@ -10,7 +10,7 @@ public class OceanHint : MonoBehaviour
 
     public void Change(int nStage)
     {
-        if (m_Sprite != null && nStage >= 0 && nStage < m_StageSpriteNames.Length)
+        if (nStage >= 0 && nStage < m_StageSpriteNames.Length)
             m_Sprite.spriteName = m_StageSpriteNames[nStage];
     }
 }

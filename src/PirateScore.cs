@@ -15,8 +15,6 @@ public class PirateScore : MonoBehaviour
         if (Point < 0)
             return;
         UILabel label = _ScoreLabel != null ? _ScoreLabel : GetComponent<UILabel>();
-        if (label == null)
-            return;
         label.enabled = true;
         label.text = Point.ToString();
         if (!bDirect)
@@ -29,7 +27,6 @@ public class PirateScore : MonoBehaviour
     public void Hide()
     {
         UILabel label = _ScoreLabel != null ? _ScoreLabel : GetComponent<UILabel>();
-        if (label != null)
-            label.enabled = false;
+        label.enabled = false;
     }
 }

@@ -10,24 +10,17 @@ public class PirateSword : MonoBehaviour
     public void Show()
     {
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite == null)
-            return;
         sprite.color = Color.white;
         sprite.enabled = true;
         UISpriteAnimationPlus anim = GetComponent<UISpriteAnimationPlus>();
-        if (anim != null)
-        {
-            anim.enabled = false;
-            anim.Reset();
-            anim.enabled = true;
-        }
+        anim.enabled = false;
+        anim.Reset();
+        anim.enabled = true;
     }
 
     public void ShowDraken()
     {
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite == null)
-            return;
         sprite.color = m_DarkColor;
         sprite.enabled = true;
     }
@@ -35,10 +28,8 @@ public class PirateSword : MonoBehaviour
     public void Hide()
     {
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null)
-            sprite.enabled = false;
+        sprite.enabled = false;
         UISpriteAnimationPlus anim = GetComponent<UISpriteAnimationPlus>();
-        if (anim != null)
-            anim.enabled = false;
+        anim.enabled = false;
     }
 }

@@ -317,15 +317,8 @@ public class PlayerData
     public void setCollectedGiftData(string sGiftUID)
     {
         GiftData gift = m_GiftList.Find(delegate(GiftData obj) { return obj.m_sGiftUID == sGiftUID; });
-        if (gift == null)
-        {
-            return;
-        }
         FriendData friend = getFriendData(gift.m_sFriendID);
-        if (friend != null)
-        {
-            friend.m_bCollectGiftStatus = false;
-        }
+        friend.m_bCollectGiftStatus = false;
         m_GiftList.Remove(gift);
     }
 

@@ -13,14 +13,8 @@ public class PropsListButton : ItemConter
         bIsAutoCloseShow = bShow;
         if (!bShow)
         {
-            if (objAmountShowBase != null)
-            {
-                objAmountShowBase.gameObject.SetActive(false);
-            }
-            if (objAmountLable != null)
-            {
-                objAmountLable.gameObject.SetActive(false);
-            }
+            objAmountShowBase.gameObject.SetActive(false);
+            objAmountLable.gameObject.SetActive(false);
         }
     }
 }

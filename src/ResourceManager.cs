@@ -66,7 +66,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
     void Update()
     {
-        if (EnablePatch && m_PatchManager != null)
+        if (EnablePatch)
         {
             if (m_PatchManager.RemoteHost != PatchHost())
                 AddGroups();
@@ -89,7 +89,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     /// <summary>A game can be played: its scene is in the build or its content is downloaded.</summary>
     public bool IsSceneExist(int nGroup)
     {
-        return IsSceneBuiltIn(nGroup) || (m_PatchManager != null && m_PatchManager.IsBundleExist(nGroup));
+        return IsSceneBuiltIn(nGroup) || m_PatchManager.IsBundleExist(nGroup);
     }
 
     public bool IsSceneExist(List<int> groupList)
@@ -140,7 +140,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
     public string[] GetTitleArray()
     {
-        return m_PatchManager != null ? m_PatchManager.GetTitleArray() : null;
+        return m_PatchManager.GetTitleArray();
     }
 
     /// <summary>Downloads a game's content (bForce: even while another download runs).</summary>
@@ -167,8 +167,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
     /// <summary>Looks for content updates again (now, or at the next polling time).</summary>
     public void ResetCheckTime(bool bNow = false)
     {
-        if (m_PatchManager != null)
-            m_PatchManager.EnablePolling(bNow);
+        m_PatchManager.EnablePolling(bNow);
     }
 
     /// <summary>Listens to the download events (bAdd: alongside the others, else instead of them).</summary>
@@ -188,7 +187,6 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
     private void OnPatch(int nType, int nGroup, object Args = null)
     {
-        if (m_OnPatchEvent != null)
-            m_OnPatchEvent(nType, nGroup, Args);
+        m_OnPatchEvent(nType, nGroup, Args);
     }
 }

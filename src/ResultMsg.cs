@@ -32,26 +32,17 @@ public class ResultMsg : MonoBehaviour
         {
             m_TimesLabel.text = iFreeGameTimes.ToString();
         }
-        if (m_WinLabel != null)
-        {
-            m_WinLabel.text = dFreeGameWin.ToString("N0");
-        }
+        m_WinLabel.text = dFreeGameWin.ToString("N0");
     }
 
     public void setBonusGameMsg(double dBonusGameWin)
     {
-        if (m_WinLabel != null)
-        {
-            m_WinLabel.text = dBonusGameWin.ToString("N0");
-        }
+        m_WinLabel.text = dBonusGameWin.ToString("N0");
     }
 
     public void showBlackBlock(bool bShow)
     {
-        if (m_BlackBlock != null)
-        {
-            m_BlackBlock.SetActive(bShow);
-        }
+        m_BlackBlock.SetActive(bShow);
     }
 
     /// <summary>
@@ -59,7 +50,7 @@ public class ResultMsg : MonoBehaviour
     /// </summary>
     public void TourCloseShareButton()
     {
-        if (m_ShareButton != null && GameData.Instance.IsTournament)
+        if (GameData.Instance.IsTournament)
         {
             m_ShareButton.SetActive(false);
         }

@@ -55,15 +55,11 @@ public class RotaryWheelCtrl : MonoBehaviour
     /// <summary>The prizes of the slots (their texts), and the pictures to show instead when given.</summary>
     public void InitData(string[] awards, List<string> viewList, bool bReset)
     {
-        m_Awards = awards ?? new string[0];
+        m_Awards = awards;
         m_ViewList = viewList;
-        if (m_SlotLabels != null)
+        for (int i = 0; i < m_SlotLabels.Length && i < m_Awards.Length; i++)
         {
-            for (int i = 0; i < m_SlotLabels.Length && i < m_Awards.Length; i++)
-            {
-                if (m_SlotLabels[i] != null)
-                    m_SlotLabels[i].text = m_Awards[i];
-            }
+            m_SlotLabels[i].text = m_Awards[i];
         }
         if (bReset)
         {

@@ -10,7 +10,7 @@ public class Score : LostScore
 
     public void ShowDrakPoint()
     {
-        if (Point < 0 || _ScoreLable == null)
+        if (Point < 0)
             return;
         _ScoreLable.enabled = true;
         _ScoreLable.text = Point.ToString();

@@ -35,14 +35,11 @@ public class ScratchGameCore : MonoBehaviour
         NetworkConnt.Instance.ReceiveScratchSelectGridEvent += ReceiveSelectGrid;
         NetworkConnt.Instance.ReceiveScratchCollectAwardEvent += ReceiveCollect;
         for (int i = 0; i < m_CardButtons.Length; i++)
-            if (m_CardButtons[i] != null) UIEventListener.Get(m_CardButtons[i]).onClick = OnCardClick;
+            UIEventListener.Get(m_CardButtons[i]).onClick = OnCardClick;
         for (int i = 0; i < m_Grids.Length; i++)
-            if (m_Grids[i] != null && m_Grids[i].ClickRegionBtn != null) UIEventListener.Get(m_Grids[i].ClickRegionBtn.gameObject).onClick = OnGridClick;
-        if (m_CollectButton != null)
-        {
-            UIEventListener.Get(m_CollectButton).onClick = OnCollect;
-            m_CollectButton.SetActive(false);
-        }
+            if (m_Grids[i].ClickRegionBtn != null) UIEventListener.Get(m_Grids[i].ClickRegionBtn.gameObject).onClick = OnGridClick;
+        UIEventListener.Get(m_CollectButton).onClick = OnCollect;
+        m_CollectButton.SetActive(false);
         TicketGameManager.Instance.ShowLoadingCircle();
         NetworkConnt.Instance.sendGetScratchGameInfo();
         NetworkConnt.Instance.sendGetScratchUserInfo();
@@ -62,8 +59,8 @@ public class ScratchGameCore : MonoBehaviour
         NetworkConnt.ScratchGameInfoArgs args = (NetworkConnt.ScratchGameInfoArgs)e;
         if (!args.Islegal) return;
         m_iBet = args.Bet;
-        if (m_BetLabel != null) m_BetLabel.text = args.Bet.ToString("N0");
-        if (m_BestWinLabel != null) m_BestWinLabel.text = args.BestBalance.ToString("N0");
+        m_BetLabel.text = args.Bet.ToString("N0");
+        m_BestWinLabel.text = args.BestBalance.ToString("N0");
     }
 
     /// <summary>The player's card: the cards on offer, or the card being scratched with its opened cells.</summary>
@@ -78,22 +75,22 @@ public class ScratchGameCore : MonoBehaviour
             m_bIsPlaying = false;
             m_CardList = new List<string>(args.CardList);
             for (int i = 0; i < m_CardButtons.Length; i++)
-                if (m_CardButtons[i] != null) m_CardButtons[i].SetActive(i < m_CardList.Count);
+                m_CardButtons[i].SetActive(i < m_CardList.Count);
             foreach (ScratchGameCardGrid grid in m_Grids) grid.Cover();
             return;
         }
         m_bIsPlaying = true;
         m_sCardSerial = args.CardSerialNumber;
-        foreach (GameObject button in m_CardButtons) if (button != null) button.SetActive(false);
+        foreach (GameObject button in m_CardButtons) button.SetActive(false);
         ShowCard(args, -1);
-        if (m_CollectButton != null) m_CollectButton.SetActive(true);
+        m_CollectButton.SetActive(true);
     }
 
     /// <summary>Opened cells show their prizes; the cell just picked is scratched open, the others stand open.</summary>
     void ShowCard(NetworkConnt.ScratchCardArgs args, int iScratch)
     {
         m_iCardBalance = args.CardBalance;
-        if (m_CardWinLabel != null) m_CardWinLabel.text = args.CardBalance.ToString("N0");
+        m_CardWinLabel.text = args.CardBalance.ToString("N0");
         for (int i = 0; i < m_Grids.Length && i < args.Grids.Count; i++)
         {
             NetworkConnt.ScratchGrid cell = args.Grids[i];
@@ -104,7 +101,7 @@ public class ScratchGameCore : MonoBehaviour
             }
             if (i == iScratch)
             {
-                m_Grids[i].Setup(cell.Balance, cell.Ticket, cell.BonusLetter ?? string.Empty, args is NetworkConnt.ScratchSelectGridArgs && ((NetworkConnt.ScratchSelectGridArgs)args).IsSuperWin, null);
+                m_Grids[i].Setup(cell.Balance, cell.Ticket, cell.BonusLetter, args is NetworkConnt.ScratchSelectGridArgs && ((NetworkConnt.ScratchSelectGridArgs)args).IsSuperWin, null);
                 m_Grids[i].Scratch();
             }
             else if (!m_Grids[i].IsSetted)
@@ -129,7 +126,7 @@ public class ScratchGameCore : MonoBehaviour
         if (!m_bIsPlaying || m_iPick >= 0) return;
         for (int i = 0; i < m_Grids.Length; i++)
         {
-            if (m_Grids[i].ClickRegionBtn == null || m_Grids[i].ClickRegionBtn.gameObject != region) continue;
+            if (m_Grids[i].ClickRegionBtn.gameObject != region) continue;
             if (m_Grids[i].NowStatus != ScratchGameCardGrid.Status.Closed) return;
             m_iPick = i;
             NetworkConnt.Instance.sendScratchSelectGrid(i);
@@ -164,7 +161,7 @@ public class ScratchGameCore : MonoBehaviour
         for (int i = 0; i < m_Grids.Length && i < args.Grids.Count; i++)
         {
             if (m_Grids[i].IsSetted) continue;
-            m_Grids[i].Setup(args.Grids[i].Balance, args.Grids[i].Ticket, args.Grids[i].BonusLetter ?? string.Empty, false, null);
+            m_Grids[i].Setup(args.Grids[i].Balance, args.Grids[i].Ticket, args.Grids[i].BonusLetter, false, null);
             m_Grids[i].Open();
         }
         TicketGameManager.Instance.UpdateCoin(args.Balance - PlayerData.Instance.m_dMoneyNum, true);

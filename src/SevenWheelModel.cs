@@ -22,7 +22,7 @@ public class SevenWheelModel : MonoBehaviour
         public void ChangeInitSymbolByID(int iAngleX, int iAngleY, int iAngleZ)
         {
             m_bIsSpinning = false;
-            if (m_Drum != null) m_Drum.localEulerAngles = new Vector3(iAngleX, iAngleY, iAngleZ);
+            m_Drum.localEulerAngles = new Vector3(iAngleX, iAngleY, iAngleZ);
         }
 
         public void StopAt(int iSymbol)
@@ -62,7 +62,7 @@ public class SevenWheelModel : MonoBehaviour
     void Update()
     {
         foreach (Reel reel in m_Wheels)
-            if (reel.m_bIsSpinning && reel.m_Drum != null)
+            if (reel.m_bIsSpinning)
                 reel.m_Drum.Rotate(m_fSpinSpeed * Time.deltaTime, 0f, 0f);
     }
 
@@ -75,7 +75,7 @@ public class SevenWheelModel : MonoBehaviour
 
     public void SetStopCover(int[] result)
     {
-        m_StopCover = result ?? new int[0];
+        m_StopCover = result;
     }
 
     public void StopByCoroutine()

@@ -54,11 +54,6 @@ public class ShowUIManager
     private void ShowStore(VIPWindow.StatePanel page)
     {
         TopBarControl topBar = GetTopbarCtrl();
-        if (topBar == null)
-        {
-            Debug.LogError("ShowUIManager: no top bar for the store");
-            return;
-        }
         VIPWindow.st_State = page;
         if (page == VIPWindow.StatePanel.BuyTicket || page == VIPWindow.StatePanel.VIPStatus)
         {
@@ -80,10 +75,7 @@ public class ShowUIManager
     /// </summary>
     public void ShowWebEmbedUrl(string sUrl)
     {
-        if (LobbyHost.Instance != null)
-        {
-            LobbyHost.Instance.ShowWebMsg(sUrl);
-        }
+        LobbyHost.Instance.ShowWebMsg(sUrl);
     }
 
     public void ShowNewsUI()

@@ -37,10 +37,7 @@ public class SlotsRaceAwardCtrl : MonoBehaviour
         if (m_AwardQueue.Count == 0)
         {
             gameObject.SetActive(false);
-            if (SlotsRaceParseData.Instance != null)
-            {
-                SlotsRaceParseData.Instance.SendGetContestScore();
-            }
+            SlotsRaceParseData.Instance.SendGetContestScore();
             return;
         }
 

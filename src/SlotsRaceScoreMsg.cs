@@ -29,10 +29,7 @@ public class SlotsRaceScoreMsg : MonoBehaviour
     public void OnClickClose()
     {
         gameObject.SetActive(false);
-        if (Event_CloseMsg != null)
-        {
-            Event_CloseMsg();
-        }
+        Event_CloseMsg();
     }
 
     private static string Change(int Value)
@@ -42,7 +39,7 @@ public class SlotsRaceScoreMsg : MonoBehaviour
 
     private static void SetLabel(UILabel[] Labels, int Index, string Text)
     {
-        if (Index >= 0 && Index < Labels.Length && Labels[Index] != null)
+        if (Index >= 0 && Index < Labels.Length)
         {
             Labels[Index].text = Text;
         }

@@ -48,7 +48,7 @@ public class SlotsRaceTipBoard : MonoBehaviour
         {
             int GameID = ListData[i];
             GameInfo Info = GameData.Instance.m_GamesInfoList.Find(obj => obj.m_iGameID == GameID);
-            Names[i] = Info != null && !string.IsNullOrEmpty(Info.m_strGameNm) ? Info.m_strGameNm : GameConfig.Instance.ConvertIndexToMGsceneName(GameID - 1);
+            Names[i] = !string.IsNullOrEmpty(Info.m_strGameNm) ? Info.m_strGameNm : GameConfig.Instance.ConvertIndexToMGsceneName(GameID - 1);
         }
         m_ContentLabel.text = string.Join("\n", Names);
     }
@@ -108,10 +108,7 @@ public class SlotsRaceTipBoard : MonoBehaviour
 
     public void OnClickButton(GameObject Button)
     {
-        if (Event_ClickButton != null)
-        {
-            Event_ClickButton(this, Array.IndexOf(m_Buttons, Button));
-        }
+        Event_ClickButton(this, Array.IndexOf(m_Buttons, Button));
     }
 
     /// <summary>

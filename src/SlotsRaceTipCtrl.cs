@@ -23,21 +23,15 @@ public class SlotsRaceTipCtrl : MonoBehaviour
     {
         foreach (SlotsRaceTipBoard _Board in m_Boards)
         {
-            if (_Board != null)
-            {
-                _Board.Event_ClickButton += OnClickButton;
-                _Board.Event_Close += OnCloseBoard;
-            }
+            _Board.Event_ClickButton += OnClickButton;
+            _Board.Event_Close += OnCloseBoard;
         }
     }
 
     public void SetBoard(int Type, SlotsRaceData Data)
     {
         SlotsRaceTipBoard _Board = GetBoard(Type);
-        if (_Board != null)
-        {
-            _Board.Set(Data);
-        }
+        _Board.Set(Data);
     }
 
     public void ShowBoard(int Type, SlotsRaceData Data, bool IsAnimation)
@@ -63,17 +57,14 @@ public class SlotsRaceTipCtrl : MonoBehaviour
     public void ShowBoard(int Type, JSON Data, bool IsAnimation)
     {
         SlotsRaceTipBoard _Board = GetBoard(Type);
-        if (_Board != null)
-        {
-            _Board.Set(Data);
-            _Board.Show(IsAnimation);
-        }
+        _Board.Set(Data);
+        _Board.Show(IsAnimation);
     }
 
     public bool CheckBoardIsShown(int Type)
     {
         SlotsRaceTipBoard _Board = GetBoard(Type);
-        return _Board != null && _Board.IsShown;
+        return _Board.IsShown;
     }
 
     /// <summary>
@@ -83,7 +74,7 @@ public class SlotsRaceTipCtrl : MonoBehaviour
     {
         foreach (SlotsRaceTipBoard _Board in m_Boards)
         {
-            if (_Board != null && _Board.IsShown)
+            if (_Board.IsShown)
             {
                 _Board.Set(Data);
             }
@@ -105,10 +96,7 @@ public class SlotsRaceTipCtrl : MonoBehaviour
 
     private void OnClickButton(SlotsRaceTipBoard Board, int Index)
     {
-        if (Event_ClickBoard != null)
-        {
-            Event_ClickBoard((BoardType)Array.IndexOf(m_Boards, Board), Index);
-        }
+        Event_ClickBoard((BoardType)Array.IndexOf(m_Boards, Board), Index);
     }
 
     private void OnCloseBoard(SlotsRaceTipBoard Board)

@@ -32,7 +32,7 @@ public class SocialGiftData
 
     public bool HaveGift
     {
-        get { return m_GiftList != null && m_GiftList.Count > 0; }
+        get { return m_GiftList.Count > 0; }
     }
 
     public GiftType GetGiftType(string sGiftType)

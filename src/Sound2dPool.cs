@@ -26,25 +26,17 @@ public class Sound2dPool
     /// <summary>A free source, or null when all MaxResourceCount sources are in use.</summary>
     public AudioSource Acquire()
     {
-        while (m_FreeSources.Count > 0)
+        if (m_FreeSources.Count > 0)
         {
-            AudioSource src = m_FreeSources.Pop();
-            if (src != null)
-                return src;
-            m_iCreated--;
+            return m_FreeSources.Pop();
         }
         Create(Mathf.Max(1, m_iAcquireCreateCount));
         return m_FreeSources.Count > 0 ? m_FreeSources.Pop() : null;
     }
 
-    /// <summary>Gives a source back; a destroyed one frees its place for a new source.</summary>
+    /// <summary>Gives a source back.</summary>
     public void Release(AudioSource src)
     {
-        if (src == null)
-        {
-            m_iCreated--;
-            return;
-        }
         if (!m_FreeSources.Contains(src))
             m_FreeSources.Push(src);
     }

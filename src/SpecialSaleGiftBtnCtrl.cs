@@ -48,7 +48,7 @@ public class SpecialSaleGiftBtnCtrl : MonoBehaviour
         while (showQueue.Count > 0)
         {
             FlashSaleInfo info = showQueue.Dequeue();
-            if (!info.enable || (!m_bIsClick && info.hasSaw) || m_TopBarCtrl == null)
+            if (!info.enable || (!m_bIsClick && info.hasSaw))
             {
                 continue;
             }

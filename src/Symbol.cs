@@ -115,14 +115,11 @@ public class Symbol : MonoBehaviour
         }
 
         NGUISpriteChange change = GetComponent<NGUISpriteChange>();
-        if (change != null && info.SpriteIndex >= 0 && info.SpriteIndex < change.SpriteTotalNum)
+        if (info.SpriteIndex >= 0 && info.SpriteIndex < change.SpriteTotalNum)
         {
             change.ChangeSprite(info.SpriteIndex);
         }
-        if (sprite != null)
-        {
-            sprite.enabled = true;
-        }
+        sprite.enabled = true;
     }
 
     public void ChangeSprite(int spriteIndex)
@@ -133,7 +130,7 @@ public class Symbol : MonoBehaviour
     public void Show()
     {
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null && Info.Type != Types.Empty)
+        if (Info.Type != Types.Empty)
         {
             sprite.enabled = true;
         }
@@ -143,10 +140,7 @@ public class Symbol : MonoBehaviour
     {
         StopAnim();
         UISprite sprite = GetComponent<UISprite>();
-        if (sprite != null)
-        {
-            sprite.enabled = false;
-        }
+        sprite.enabled = false;
     }
 
     public void SetActive(bool bActive)

@@ -37,10 +37,6 @@ public class SymbolAnimCover : MonoBehaviour
 
     public void ChangeSymbol(Symbol.Infomation[] infos)
     {
-        if (infos == null)
-        {
-            return;
-        }
         for (int i = 0; i < infos.Length; i++)
         {
             ChangeOneSymbol(infos[i], i);
@@ -50,7 +46,7 @@ public class SymbolAnimCover : MonoBehaviour
     public void ChangeOneSymbol(Symbol.Infomation info, int index)
     {
         Symbol[] sorted = Sorted;
-        if (info == null || index < 0 || index >= sorted.Length)
+        if (index < 0 || index >= sorted.Length)
         {
             return;
         }

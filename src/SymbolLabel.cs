@@ -12,7 +12,7 @@ public class SymbolLabel : MonoBehaviour
 
     void LateUpdate()
     {
-        if (m_Label == null || m_Symbol == null) return;
+        if (m_Symbol == null) return;
         float textWidth = m_Label.localSize.x * m_Label.transform.localScale.x;
         float symbolWidth = m_Symbol.localSize.x * m_Symbol.transform.localScale.x;
         float left = -(symbolWidth + m_iGap + textWidth) / 2f;

@@ -37,8 +37,7 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
 
     void ReceiveJpStatus(JSON jpStatus)
     {
-        if (jpStatus != null)
-            m_strFishHunterJackpotNum = jpStatus.ToDouble("mega_pool").ToString("N0");
+        m_strFishHunterJackpotNum = jpStatus.ToDouble("mega_pool").ToString("N0");
     }
 
     public void BuildMenu(List<GameInfo> gameInfoList, string strOpenGame)
@@ -50,9 +49,9 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
 
         foreach (GameInfo info in gameInfoList)
         {
-            GameObject o = m_ItemPrefab != null ? Instantiate(m_ItemPrefab) as GameObject : new GameObject();
+            GameObject o = Instantiate(m_ItemPrefab) as GameObject;
             o.name = info.m_strGameNm;
-            if (m_Grid != null) o.transform.parent = m_Grid;
+            o.transform.parent = m_Grid;
             TableGameMenuItem item = o.GetComponent<TableGameMenuItem>();
             if (item == null) item = o.AddComponent<TableGameMenuItem>();
             m_Items.Add(item);
@@ -64,17 +63,14 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
     void OnItemClick(GameObject o)
     {
         TableGameMenuItem item = o.GetComponent<TableGameMenuItem>();
-        if (m_EnterGameUI != null)
-            m_EnterGameUI.OpenUI(item);
-        else
-            SendClickTableGameCmd(item);
+        m_EnterGameUI.OpenUI(item);
     }
 
     /// <summary>Asks the server to seat the player at the item's game, when the server lists it as available.</summary>
     public void SendClickTableGameCmd(TableGameMenuItem item)
     {
         GameInfo info;
-        if (item == null || !m_GameInfos.TryGetValue(item, out info) || !info.m_bIsAvailable)
+        if (!m_GameInfos.TryGetValue(item, out info) || !info.m_bIsAvailable)
             return;
         m_ClickedGame = info;
         JSON json = new JSON();
@@ -85,7 +81,7 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
     /// <summary>Status 10: the player is at a table already (the reply is handed here, not to the common handler).</summary>
     void ClickTableGameCallback(string sArkType, Ark.ArkClient.ResultStatus status, JSON cmdData, string sSN, WWW www, JSON extraLocalData)
     {
-        if (status != Ark.ArkClient.ResultStatus.Ok || m_ClickedGame == null)
+        if (status != Ark.ArkClient.ResultStatus.Ok)
             return;
         int iCode = cmdData.ToJSON("status").ToInt("id");
         if (iCode == 10)
@@ -95,7 +91,7 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
         }
         if (iCode != 0)
             return;
-        TableGameLobby lobby = m_Lobby != null ? m_Lobby : FindObjectOfType(typeof(TableGameLobby)) as TableGameLobby;
-        if (lobby != null) lobby.LoadGame(m_ClickedGame.m_strGameNm);
+        TableGameLobby lobby = m_Lobby;
+        lobby.LoadGame(m_ClickedGame.m_strGameNm);
     }
 }

@@ -24,10 +24,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void SetToStandby(int iStage, int[] iCanSelect)
     {
         StageBoard b = Board(iStage);
-        if (b == null)
-            return;
-        if (b.m_Root != null)
-            b.m_Root.SetActive(true);
+        b.m_Root.SetActive(true);
         for (int i = 0; i < b.m_ScoreLabels.Length; i++)
         {
             SetActive(b.m_ScoreLabels, i, false);
@@ -53,8 +50,6 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void ClickConfirm(int iStage, int iChoice)
     {
         StageBoard b = Board(iStage);
-        if (b == null)
-            return;
         SetActive(b.m_CanSelectMarks, iChoice, false);
         SetActive(b.m_SelectedMarks, iChoice, true);
     }
@@ -62,7 +57,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void ShowScore(int iStage, int iChoice, int iKind, int iValue)
     {
         StageBoard b = Board(iStage);
-        if (b != null && iKind == 0)
+        if (iKind == 0)
             SetScore(b, iChoice, iValue, Color.white);
     }
 
@@ -73,7 +68,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void OpenAllButThis(int iStage, int iChoice, int[] iCanSelect, int[] iKinds, int[] iValues, bool bFinish)
     {
         StageBoard b = Board(iStage);
-        if (b == null || iValues == null || iCanSelect == null)
+        if (iValues == null)
             return;
         for (int p = 0; p < iCanSelect.Length && p < iValues.Length; p++)
         {
@@ -85,7 +80,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
                     SetScore(b, i, iValues[p], Color.white);
                 continue;
             }
-            if (iKinds == null || p >= iKinds.Length || iKinds[p] == 0)
+            if (p >= iKinds.Length || iKinds[p] == 0)
                 SetScore(b, i, iValues[p], m_OtherColor);
         }
     }
@@ -93,7 +88,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
     public void CloseScore(int iStage)
     {
         StageBoard b = Board(iStage);
-        if (b != null && b.m_Root != null)
+        if (b.m_Root != null)
             b.m_Root.SetActive(false);
     }
 
@@ -104,7 +99,7 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
 
     private static void SetScore(StageBoard b, int idx, int iValue, Color color)
     {
-        if (idx < 0 || idx >= b.m_ScoreLabels.Length || b.m_ScoreLabels[idx] == null)
+        if (idx < 0 || idx >= b.m_ScoreLabels.Length)
             return;
         UILabel l = b.m_ScoreLabels[idx];
         l.gameObject.SetActive(true);
@@ -114,18 +109,18 @@ public class ThreePigsBgMainSelectSuit : MonoBehaviour
 
     private static void SetActive(Component[] list, int idx, bool bActive)
     {
-        if (idx >= 0 && idx < list.Length && list[idx] != null)
+        if (idx >= 0 && idx < list.Length)
             list[idx].gameObject.SetActive(bActive);
     }
 
     private static void SetActive(GameObject[] list, int idx, bool bActive)
     {
-        if (idx >= 0 && idx < list.Length && list[idx] != null)
+        if (idx >= 0 && idx < list.Length)
             list[idx].SetActive(bActive);
     }
 
     private static bool Contains(int[] ary, int v)
     {
-        return ary != null && System.Array.IndexOf(ary, v) >= 0;
+        return System.Array.IndexOf(ary, v) >= 0;
     }
 }

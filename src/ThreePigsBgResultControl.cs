@@ -12,12 +12,9 @@ public class ThreePigsBgResultControl : MonoBehaviour
 
     public void ShowResult(int iTotalWin, float fPerLineBet)
     {
-        if (m_objResultTable != null)
-            m_objResultTable.SetActive(true);
+        m_objResultTable.SetActive(true);
         float fWin = iTotalWin * fPerLineBet;
-        if (m_Score != null)
-            m_Score.text = "$" + fWin.ToString("N0");
-        if (m_Rule != null)
-            m_Rule.text = iTotalWin.ToString("N0") + "X $" + fPerLineBet.ToString("N0") + " = $" + fWin.ToString("N0");
+        m_Score.text = "$" + fWin.ToString("N0");
+        m_Rule.text = iTotalWin.ToString("N0") + "X $" + fPerLineBet.ToString("N0") + " = $" + fWin.ToString("N0");
     }
 }

@@ -15,10 +15,7 @@ public class ThreePigsMgFeverMainSymbolLock : MonoBehaviour
     {
         for (int i = 0; i < m_LockObjects.Length; i++)
         {
-            if (m_LockObjects[i] != null)
-            {
-                m_LockObjects[i].SetActive(lockMap != null && i < lockMap.Length && lockMap[i] != 0);
-            }
+            m_LockObjects[i].SetActive(lockMap != null && i < lockMap.Length && lockMap[i] != 0);
         }
     }
 

@@ -20,7 +20,7 @@ public class TicketCenterLobby : MonoSingleton<TicketCenterLobby>
     {
         NetworkConnt.Instance.ReceiveTicketLobbyInfoAryFormatEvent += ReceiveTicketLobbyInfo;
         GameData.Instance.ResetTCBetIndex();
-        if (m_LoadingCircle != null) m_LoadingCircle.SetActive(true);
+        m_LoadingCircle.SetActive(true);
         NetworkConnt.Instance.SendGetTicketLobbyInfoAryFormat();
     }
 
@@ -34,15 +34,14 @@ public class TicketCenterLobby : MonoSingleton<TicketCenterLobby>
         if (m_bIsBuildMenuFinished || !m_IsDataReady)
             return;
         m_bIsBuildMenuFinished = true;
-        if (m_LoadingCircle != null) m_LoadingCircle.SetActive(false);
-        if (m_GameMenu != null)
-            m_GameMenu.BuildMenu(TicketGameData.Instance.TicketGameInfoList, GameConfig.Instance.TicketGameName);
+        m_LoadingCircle.SetActive(false);
+        m_GameMenu.BuildMenu(TicketGameData.Instance.TicketGameInfoList, GameConfig.Instance.TicketGameName);
     }
 
     void ReceiveTicketLobbyInfo(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = (NetworkConnt.ReceiveDataArgs)e;
-        if (args.m_iCode > 0 || args.m_Data == null || !args.m_Data.Contains("game_list"))
+        if (args.m_iCode > 0 || !args.m_Data.Contains("game_list"))
         {
             Debug.LogError("Ticket Lobby Info Error Code is " + args.m_iCode);
             return;

@@ -7,8 +7,6 @@ public class TicketDUButtonLight : MonoBehaviour
 
     public void LightEffectManager(bool bIsOn)
     {
-        if (m_Lights == null)
-            return;
         foreach (GameObject light in m_Lights)
         {
             if (light != null)

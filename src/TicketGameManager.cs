@@ -24,7 +24,7 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
     public void UpdateTicket(double dChange, bool bIsShow)
     {
         PlayerData.Instance.m_iTicketBalance += (int)dChange;
-        if (bIsShow && m_TicketLabel != null)
+        if (bIsShow)
             m_TicketLabel.text = PlayerData.Instance.m_iTicketBalance.ToString("N0");
     }
 
@@ -32,21 +32,19 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
     public void UpdateCoin(double dChange, bool bIsShow)
     {
         PlayerData.Instance.m_dMoneyNum += dChange;
-        if (bIsShow && m_CoinLabel != null)
+        if (bIsShow)
             m_CoinLabel.text = PlayerData.Instance.m_dMoneyNum.ToString("N0");
     }
 
     /// <summary>Shows a ticket change the server has not confirmed yet (the player's data is not touched).</summary>
     public void HintUpdateTicketNotSyncPlayerData(int iChange)
     {
-        if (m_TicketLabel != null)
-            m_TicketLabel.text = (PlayerData.Instance.m_iTicketBalance + iChange).ToString("N0");
+        m_TicketLabel.text = (PlayerData.Instance.m_iTicketBalance + iChange).ToString("N0");
     }
 
     public void ShowLoadingCircle()
     {
-        if (m_LoadingCircle != null)
-            m_LoadingCircle.SetActive(true);
+        m_LoadingCircle.SetActive(true);
         NetworkForDisconnect.setLoading(70f);
     }
 
@@ -70,13 +68,9 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
         if (m_DoubleUpScreen != null)
             return;
         GameObject prefab = Resources.Load("TicketDoubleUp") as GameObject;
-        if (prefab != null)
-        {
-            m_DoubleUpScreen = Instantiate(prefab);
-            TicketDoubleCore core = m_DoubleUpScreen.GetComponent<TicketDoubleCore>();
-            if (core != null)
-                core.m_sGameName = sGameKey;
-        }
+        m_DoubleUpScreen = Instantiate(prefab);
+        TicketDoubleCore core = m_DoubleUpScreen.GetComponent<TicketDoubleCore>();
+        core.m_sGameName = sGameKey;
     }
 
     public void ExitDoubleGame()

@@ -16,8 +16,7 @@ public class TicketGameSuperWin : MonoBehaviour
 
     void Start()
     {
-        if (m_CloseButton != null)
-            UIEventListener.Get(m_CloseButton).onClick = OnClickClose;
+        UIEventListener.Get(m_CloseButton).onClick = OnClickClose;
     }
 
     /// <summary>Counts the win up from zero.</summary>

@@ -11,11 +11,6 @@ public class TicketJBDice : MonoBehaviour
     public string m_sFacePrefix = "dice_";
     public int m_iNumber = 1;
 
-    void Awake()
-    {
-        if (m_Sprite == null) m_Sprite = GetComponent<UISprite>();
-    }
-
     void Update()
     {
         if (m_isTurn) ShowFace(Random.Range(1, 7));
@@ -30,6 +25,6 @@ public class TicketJBDice : MonoBehaviour
     void ShowFace(int iNumber)
     {
         m_iNumber = iNumber;
-        if (m_Sprite != null) m_Sprite.spriteName = m_sFacePrefix + iNumber;
+        m_Sprite.spriteName = m_sFacePrefix + iNumber;
     }
 }

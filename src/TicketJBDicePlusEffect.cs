@@ -9,7 +9,7 @@ public class TicketJBDicePlusEffect : MonoBehaviour
     public void StartDicePlusEffect(int iBonus)
     {
         int i = iBonus - 1;
-        if (i < 0 || i >= m_Effects.Length || m_Effects[i] == null) return;
+        if (i < 0 || i >= m_Effects.Length) return;
         m_Effects[i].SetActive(true);
         StartCoroutine(Hide(m_Effects[i]));
     }

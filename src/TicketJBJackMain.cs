@@ -44,7 +44,6 @@ public class TicketJBJackMain : MonoBehaviour
     IEnumerator JumpEnd()
     {
         yield return new WaitForSeconds(m_fJumpTime);
-        if (m_MainControl != null)
-            m_MainControl.SendMessage("JackActionCheck");
+        m_MainControl.SendMessage("JackActionCheck");
     }
 }

@@ -24,7 +24,7 @@ public class TicketJBMainAwards : MonoBehaviour
 
     public void UpdateAwardsAryInfoDependOnBetValue(IList itemList, int iBetValue)
     {
-        int count = itemList == null ? 0 : itemList.Count;
+        int count = itemList.Count;
         m_sAwardText = new string[count];
         m_iAwardType = new int[count];
         for (int i = 0; i < count; i++)
@@ -53,9 +53,8 @@ public class TicketJBMainAwards : MonoBehaviour
     {
         for (int i = 0; i < m_sAwardText.Length && i < m_AwardLabels.Length; i++)
         {
-            if (m_AwardLabels[i] != null) m_AwardLabels[i].text = m_sAwardText[i];
-            if (m_AwardIcons[i] != null)
-                m_AwardIcons[i].spriteName = m_iAwardType[i] < 0 ? "icon_dice" : m_iAwardType[i] == (int)BET_TYPE.TICKET ? "icon_ticket" : "icon_coin";
+            m_AwardLabels[i].text = m_sAwardText[i];
+            m_AwardIcons[i].spriteName = m_iAwardType[i] < 0 ? "icon_dice" : m_iAwardType[i] == (int)BET_TYPE.TICKET ? "icon_ticket" : "icon_coin";
         }
     }
 
@@ -68,8 +67,8 @@ public class TicketJBMainAwards : MonoBehaviour
     /// <summary>Shows (or hides) the awards; after the first showing of a round the bet explanation follows.</summary>
     public void ShowAwards(bool bIsShow, bool bIsResult)
     {
-        if (m_AwardsPanel != null) m_AwardsPanel.SetActive(bIsShow);
-        if (bIsShow && !bIsResult && m_MainControl != null)
+        m_AwardsPanel.SetActive(bIsShow);
+        if (bIsShow && !bIsResult)
             StartCoroutine(ShowThenComment());
     }
 
@@ -83,6 +82,6 @@ public class TicketJBMainAwards : MonoBehaviour
     public void ResultMode(int iPosition)
     {
         for (int i = 0; i < m_AwardLabels.Length; i++)
-            if (m_AwardLabels[i] != null) m_AwardLabels[i].color = i == iPosition ? Color.yellow : Color.white;
+            m_AwardLabels[i].color = i == iPosition ? Color.yellow : Color.white;
     }
 }

@@ -15,9 +15,9 @@ public class TicketJBMessageBoardShowInfo : MonoBehaviour
 
     public void ExplainBoardUpdate(IList itemList, int iBetValue, int iBetType)
     {
-        if (m_BetLabel != null) m_BetLabel.text = iBetValue.ToString("N0");
-        if (m_BetTypeIcon != null) m_BetTypeIcon.spriteName = Icon(iBetType);
-        if (m_TopAwardLabel != null && itemList != null && itemList.Count > 0)
+        m_BetLabel.text = iBetValue.ToString("N0");
+        m_BetTypeIcon.spriteName = Icon(iBetType);
+        if (itemList != null && itemList.Count > 0)
         {
             IDictionary top = (IDictionary)itemList[itemList.Count - 1];
             foreach (string key in new[] { "ticket", "balance" })
@@ -31,14 +31,14 @@ public class TicketJBMessageBoardShowInfo : MonoBehaviour
 
     public void CollectBoardUpdate(int iAwardItem, int iAwardOdd)
     {
-        if (m_CollectLabel != null) m_CollectLabel.text = iAwardOdd.ToString("N0");
-        if (m_CollectIcon != null) m_CollectIcon.spriteName = Icon(iAwardItem);
+        m_CollectLabel.text = iAwardOdd.ToString("N0");
+        m_CollectIcon.spriteName = Icon(iAwardItem);
     }
 
     /// <summary>The award has been collected: the board shows nothing left.</summary>
     public void ScoreTOZero()
     {
-        if (m_CollectLabel != null) m_CollectLabel.text = "0";
+        m_CollectLabel.text = "0";
     }
 
     static string Icon(int iType)

@@ -7,13 +7,8 @@ public class TicketJBRollBtn : MonoBehaviour
     public string m_sOnSprite = "btn_roll";
     public string m_sOffSprite = "btn_roll_gray";
 
-    void Awake()
-    {
-        if (m_Sprite == null) m_Sprite = GetComponent<UISprite>();
-    }
-
     public void DoAction(bool bIsOn)
     {
-        if (m_Sprite != null) m_Sprite.spriteName = bIsOn ? m_sOnSprite : m_sOffSprite;
+        m_Sprite.spriteName = bIsOn ? m_sOnSprite : m_sOffSprite;
     }
 }

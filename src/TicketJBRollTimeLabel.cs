@@ -6,11 +6,6 @@ public class TicketJBRollTimeLabel : MonoBehaviour
     public UILabelPlus _UILabelPlus;
     public float m_fFadeTime = 0.3f;
 
-    void Awake()
-    {
-        if (_UILabelPlus == null) _UILabelPlus = GetComponent<UILabelPlus>();
-    }
-
     public void FadeIn()
     {
         _UILabelPlus.enabled = true;

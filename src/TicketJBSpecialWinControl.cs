@@ -14,8 +14,7 @@ public class TicketJBSpecialWinControl : MonoBehaviour
 
     void Start()
     {
-        if (m_CloseButton != null)
-            UIEventListener.Get(m_CloseButton).onClick = OnClose;
+        UIEventListener.Get(m_CloseButton).onClick = OnClose;
     }
 
     public void OpenSpecialWin(int iKind, int iAmount)

@@ -21,7 +21,7 @@ public class TicketMoActor : MonoBehaviour
 
     public void Hide()
     {
-        if (Sprite != null) Sprite.enabled = false;
+        Sprite.enabled = false;
     }
 
     public void Show(int nActorType)
@@ -36,7 +36,6 @@ public class TicketMoActor : MonoBehaviour
 
     void Show(int nActorType, float fAlpha)
     {
-        if (Sprite == null) return;
         Sprite.enabled = true;
         Sprite.alpha = fAlpha;
         if (nActorType >= 0 && nActorType < m_ActorSprites.Length) Sprite.spriteName = m_ActorSprites[nActorType];

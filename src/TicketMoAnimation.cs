@@ -39,8 +39,8 @@ public class TicketMoAnimation : MonoBehaviour
     public void Stop()
     {
         m_fEndTime = -1f;
-        if (m_ItemSprite != null) m_ItemSprite.enabled = false;
-        if (m_ScoreLabel != null) m_ScoreLabel.enabled = false;
+        m_ItemSprite.enabled = false;
+        m_ScoreLabel.enabled = false;
     }
 
     public bool IsPlaying()

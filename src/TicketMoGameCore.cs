@@ -31,10 +31,10 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
         NetworkConnt.Instance.ReceiveEnterTicketMosterEvent += ReceiveEnter;
         NetworkConnt.Instance.ReceiveStartTicketMosterEvent += ReceiveStart;
         NetworkConnt.Instance.ReceiveNextLevelTicketMosterEvent += ReceiveNextLevel;
-        if (_CollectButton != null) UIEventListener.Get(_CollectButton).onClick = OnCollect;
-        if (_DoubleUpButton != null) UIEventListener.Get(_DoubleUpButton).onClick = OnDoubleUp;
+        UIEventListener.Get(_CollectButton).onClick = OnCollect;
+        UIEventListener.Get(_DoubleUpButton).onClick = OnDoubleUp;
         ShowEndButtons(false);
-        if (_ItemSet != null) _ItemSet.EnableTouch(false);
+        _ItemSet.EnableTouch(false);
         TicketGameManager.Instance.ShowLoadingCircle();
         NetworkConnt.Instance.SendEnterTicketMoster();
     }
@@ -68,7 +68,7 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
     /// <summary>A pick's result has been shown: it is counted, and the next pick or the end follows.</summary>
     public void OnTouchResult(int nPoint)
     {
-        if (nPoint > 0 && _TotalWin != null) _TotalWin.AddPoints(nPoint);
+        if (nPoint > 0) _TotalWin.AddPoints(nPoint);
         if (nPoint == -1 && _Life != null) _Life.DecLife();
         if (m_bRoundEnd)
         {
@@ -80,7 +80,7 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
 
     bool UseWheel()
     {
-        return _ItemSet != null && _ItemSet.Wheel != null && _ItemSet.Trigger != null;
+        return _ItemSet.Wheel != null && _ItemSet.Trigger != null;
     }
 
     /// <summary>The slot under the trigger, or the first slot not yet opened.</summary>
@@ -102,21 +102,21 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
         foreach (GameObject o in _ItemSet._AllItemObj)
         {
             TicketMoItem item = o.GetComponent<TicketMoItem>();
-            if (item != null && !m_Opened.Contains(item.Index)) item.EnableTouch(true);
+            if (!m_Opened.Contains(item.Index)) item.EnableTouch(true);
         }
     }
 
     void ShowEndButtons(bool bShow)
     {
-        if (_CollectButton != null) _CollectButton.SetActive(bShow);
-        if (_DoubleUpButton != null) _DoubleUpButton.SetActive(bShow);
+        _CollectButton.SetActive(bShow);
+        _DoubleUpButton.SetActive(bShow);
     }
 
     void SetInitState(bool bInit)
     {
         bIsInitState = bInit;
-        if (_PlayButton != null) _PlayButton.SetActive(bInit);
-        if (_SpinButton != null) _SpinButton.SetActive(!bInit);
+        _PlayButton.SetActive(bInit);
+        _SpinButton.SetActive(!bInit);
     }
 
     void ReceiveEnter(object sender, EventArgs e)
@@ -131,7 +131,7 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
         string state = Convert.ToString(args.m_Data["game_state"]);
         m_Opened.Clear();
         m_bRoundEnd = false;
-        if (_ItemSet != null) _ItemSet.Reset(0);
+        _ItemSet.Reset(0);
         if (state == "recover")
         {
             SetInitState(false);
@@ -164,13 +164,10 @@ public class TicketMoGameCore : MonoSingleton<TicketMoGameCore>
         SetInitState(false);
         m_Opened.Clear();
         m_bRoundEnd = false;
-        if (_TotalWin != null) _TotalWin.SetPoints(0);
-        if (_Life != null) _Life.Reset();
-        if (_ItemSet != null)
-        {
-            _ItemSet.Reset(0);
-            _ItemSet.EnableTouch(true);
-        }
+        _TotalWin.SetPoints(0);
+        _Life.Reset();
+        _ItemSet.Reset(0);
+        _ItemSet.EnableTouch(true);
     }
 
     void ReceiveNextLevel(object sender, EventArgs e)

@@ -30,7 +30,7 @@ public class TicketWinnerUpdater : MonoBehaviour
     void ReceiveTicketGameWinner(object sender, System.EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = (NetworkConnt.ReceiveDataArgs)e;
-        if (args.m_iCode > 0 || args.m_Data == null || !args.m_Data.Contains("winners"))
+        if (args.m_iCode > 0 || !args.m_Data.Contains("winners"))
             return;
         m_Winners.Clear();
         foreach (object o in (IList)args.m_Data["winners"])

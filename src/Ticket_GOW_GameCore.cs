@@ -43,9 +43,9 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
         NetworkConnt.Instance.ReceiveStartTicketGodEvent += ReceiveStart;
         NetworkConnt.Instance.ReceiveNextLevelTicketGodEvent += ReceiveNextLevel;
         for (int i = 0; i < _Boxes.Length; i++)
-            if (_Boxes[i] != null) UIEventListener.Get(_Boxes[i]).onClick = OnBox;
-        if (_CollectButton != null) UIEventListener.Get(_CollectButton).onClick = OnCollect;
-        if (_DoubleUpButton != null) UIEventListener.Get(_DoubleUpButton).onClick = OnDoubleUp;
+            UIEventListener.Get(_Boxes[i]).onClick = OnBox;
+        UIEventListener.Get(_CollectButton).onClick = OnCollect;
+        UIEventListener.Get(_DoubleUpButton).onClick = OnDoubleUp;
         ShowEndButtons(false);
         ShowBet();
         TicketGameManager.Instance.ShowLoadingCircle();
@@ -94,18 +94,18 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
 
     void ShowBet()
     {
-        if (_BetLabel != null && m_iBetIndex < m_BetValues.Length) _BetLabel.text = m_BetValues[m_iBetIndex].ToString("N0");
+        if (m_iBetIndex < m_BetValues.Length) _BetLabel.text = m_BetValues[m_iBetIndex].ToString("N0");
     }
 
     void ShowTotalWin()
     {
-        if (_TotalWinLabel != null) _TotalWinLabel.text = m_dTotalWin.ToString("N0");
+        _TotalWinLabel.text = m_dTotalWin.ToString("N0");
     }
 
     void ShowEndButtons(bool bShow)
     {
-        if (_CollectButton != null) _CollectButton.SetActive(bShow);
-        if (_DoubleUpButton != null) _DoubleUpButton.SetActive(bShow);
+        _CollectButton.SetActive(bShow);
+        _DoubleUpButton.SetActive(bShow);
     }
 
     void ResetRound()
@@ -114,8 +114,8 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
         m_iGodCount = 0;
         m_iCollectOpened = 0;
         m_bRoundEnd = false;
-        foreach (Ticket_GOW_CollectItem c in _CollectItems) if (c != null) c.Reset();
-        foreach (UILabel l in _BoxLabels) if (l != null) l.text = string.Empty;
+        foreach (Ticket_GOW_CollectItem c in _CollectItems) c.Reset();
+        foreach (UILabel l in _BoxLabels) l.text = string.Empty;
         ShowTotalWin();
     }
 
@@ -123,7 +123,7 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
     {
         if (!m_bIsPlaying || m_iPick >= 0) return;
         int index = Array.IndexOf(_Boxes, box);
-        if (index < 0 || (index < _BoxLabels.Length && _BoxLabels[index] != null && _BoxLabels[index].text != string.Empty)) return;
+        if (index < 0 || (index < _BoxLabels.Length && _BoxLabels[index].text != string.Empty)) return;
         m_iPick = index;
         NetworkConnt.Instance.sendNextLevelTicketGod(index, GameName);
     }
@@ -134,15 +134,12 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
         TicketGameManager.Instance.HideLoadingCircle();
         ResetRound();
         IDictionary odds = args.OddsInfo as IDictionary;
-        if (odds != null)
-        {
-            IList bets = (IList)odds["bet_value"];
-            m_BetValues = new int[bets.Count];
-            for (int i = 0; i < bets.Count; i++) m_BetValues[i] = Convert.ToInt32(bets[i]);
-            m_sBetType = Convert.ToString(odds["bet_type"]);
-            m_iBetIndex = Math.Max(0, Math.Min(m_iBetIndex, m_BetValues.Length - 1));
-            ShowBet();
-        }
+        IList bets = (IList)odds["bet_value"];
+        m_BetValues = new int[bets.Count];
+        for (int i = 0; i < bets.Count; i++) m_BetValues[i] = Convert.ToInt32(bets[i]);
+        m_sBetType = Convert.ToString(odds["bet_type"]);
+        m_iBetIndex = Math.Max(0, Math.Min(m_iBetIndex, m_BetValues.Length - 1));
+        ShowBet();
         if (args.ProtocolID == "recover")
         {
             m_bIsPlaying = true;
@@ -174,7 +171,7 @@ public class Ticket_GOW_GameCore : MonoSingleton<Ticket_GOW_GameCore>
             item = Convert.ToInt32(args.OpenItem);
         else if (args.BoxItems is IList && ((IList)args.BoxItems).Count > 0)
             item = Convert.ToInt32(((IList)args.BoxItems)[((IList)args.BoxItems).Count - 1]);
-        if (pick >= 0 && pick < _BoxLabels.Length && _BoxLabels[pick] != null)
+        if (pick >= 0 && pick < _BoxLabels.Length)
             _BoxLabels[pick].text = item > 0 ? "x" + item : item < 0 ? "GOD" : "END";
         if (item > 0)
         {

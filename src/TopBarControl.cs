@@ -60,13 +60,10 @@ public class TopBarControl : MonoBehaviour
     /// </summary>
     void Update()
     {
-        if (TreasureChest != null && m_TreasureData != GameData.Instance.m_TreasureGameData)
+        if (m_TreasureData != GameData.Instance.m_TreasureGameData)
         {
             m_TreasureData = GameData.Instance.m_TreasureGameData;
-            if (m_TreasureData != null)
-            {
-                TreasureChest.Set(m_TreasureData);
-            }
+            TreasureChest.Set(m_TreasureData);
         }
     }
 
@@ -131,7 +128,7 @@ public class TopBarControl : MonoBehaviour
     {
         m_FlashSaleInfo = BuyCtrl.s_FlashSaleInfo;
         FlashSalePage page = ShowPage(m_FlashSaleUI);
-        if (page != null && page.DarkSceen != null)
+        if (page.DarkSceen != null)
         {
             page.DarkSceen.SetActive(bShowDark);
         }
@@ -172,20 +169,13 @@ public class TopBarControl : MonoBehaviour
     /// </summary>
     private FlashSalePage ShowPage(GameObject page)
     {
-        if (page == null)
-        {
-            return null;
-        }
-        m_ShownPage = (GameObject)Instantiate(page, m_MsgPanel != null ? m_MsgPanel.transform : transform);
+        m_ShownPage = (GameObject)Instantiate(page, m_MsgPanel.transform);
         m_ShownPage.SetActive(true);
         return m_ShownPage.GetComponent<FlashSalePage>();
     }
 
     private static void Show(GameObject obj, bool bShow)
     {
-        if (obj != null)
-        {
-            obj.SetActive(bShow);
-        }
+        obj.SetActive(bShow);
     }
 }

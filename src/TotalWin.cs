@@ -17,10 +17,7 @@ public class TotalWin : MonoBehaviour
     public void SetPoints(int iPoints)
     {
         m_iPoints = iPoints;
-        if (m_Label != null)
-        {
-            m_Label.text = m_iPoints.ToString("N0");
-        }
+        m_Label.text = m_iPoints.ToString("N0");
     }
 
     public void AddPoints(int iPoints)

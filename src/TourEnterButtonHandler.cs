@@ -29,12 +29,9 @@ public class TourEnterButtonHandler : MsgButtonHandler
         GameID = iGameID;
         m_iPlayers = iPlayers;
         m_iTotalPlayers = iTotalPlayers;
-        if (m_MoneyLabel != null)
-            m_MoneyLabel.text = dMoney.ToString("N0");
-        if (m_GemLabel != null)
-            m_GemLabel.text = dGem.ToString("N0");
-        if (m_LeftTimeLabel != null)
-            m_LeftTimeLabel.text = BaseFunc.getTimeString((float)dLeftTime);
+        m_MoneyLabel.text = dMoney.ToString("N0");
+        m_GemLabel.text = dGem.ToString("N0");
+        m_LeftTimeLabel.text = BaseFunc.getTimeString((float)dLeftTime);
         ShowPlayers();
     }
 
@@ -48,7 +45,7 @@ public class TourEnterButtonHandler : MsgButtonHandler
     {
         PlayBtnSound();
         CloseEvent();
-        if (m_EventReceiver != null && !string.IsNullOrEmpty(m_sOKFuncName))
+        if (!string.IsNullOrEmpty(m_sOKFuncName))
             m_EventReceiver.SendMessage(m_sOKFuncName, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -62,7 +59,6 @@ public class TourEnterButtonHandler : MsgButtonHandler
 
     private void ShowPlayers()
     {
-        if (m_PlayersLabel != null)
-            m_PlayersLabel.text = m_iPlayers + " / " + m_iTotalPlayers;
+        m_PlayersLabel.text = m_iPlayers + " / " + m_iTotalPlayers;
     }
 }

@@ -17,26 +17,17 @@ public class TourGameFinishedWin : MonoBehaviour
 
     public void SetRank(int iRank)
     {
-        if (m_RankLabel != null)
-        {
-            m_RankLabel.text = iRank.ToString();
-        }
+        m_RankLabel.text = iRank.ToString();
     }
 
     public void SetScore(double dScore)
     {
-        if (m_ScoreLabel != null)
-        {
-            m_ScoreLabel.text = dScore.ToString("N0");
-        }
+        m_ScoreLabel.text = dScore.ToString("N0");
     }
 
     public void SetUpdateTime(string sTime)
     {
-        if (m_TimeLabel != null)
-        {
-            m_TimeLabel.text = sTime;
-        }
+        m_TimeLabel.text = sTime;
     }
 
     public void Location(Transform layer)

@@ -41,15 +41,11 @@ public class TourRewardCtrl
     private void ReceiveTourRewardEventFun(object sender, EventArgs e)
     {
         NetworkConnt.ReceiveDataArgs args = e as NetworkConnt.ReceiveDataArgs;
-        if (args == null || args.m_iCode != 0 || args.m_Data == null)
+        if (args.m_iCode != 0)
         {
             return;
         }
         IList rewardList = args.m_Data["reward_list"] as IList;
-        if (rewardList == null)
-        {
-            return;
-        }
         foreach (IDictionary rewardDic in rewardList)
         {
             TourRewardData data = new TourRewardData();

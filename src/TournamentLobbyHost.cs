@@ -23,10 +23,10 @@ public class TournamentLobbyHost : MonoBehaviour
     /// <summary>Offers the tab's running tournament: its entry fee, time left and players.</summary>
     void Start()
     {
-        if (GameData.Instance.m_RoomDataList == null || GameData.Instance.m_RoomDataList.Count == 0)
+        if (GameData.Instance.m_RoomDataList.Count == 0)
             return;
         m_Room = GameData.Instance.m_RoomDataList[0];
-        SystemMessageControl.EnterTourGameMsgShow(m_MsgLayerObj != null ? m_MsgLayerObj : gameObject, gameObject, "EnterTourGame", "LeaveTourLobby",
+        SystemMessageControl.EnterTourGameMsgShow(m_MsgLayerObj, gameObject, "EnterTourGame", "LeaveTourLobby",
             m_Room.m_dEntryFee, 0, m_Room.m_sTourID, m_Room.m_dTimeLeft, m_Room.m_iPlayers, m_Room.m_iMaxPlayers, m_Room.m_iGameID);
     }
 

@@ -22,7 +22,7 @@ public class TweenSync : MonoBehaviour
 
     public void Add(GameObject go)
     {
-        if (go == null || m_Objs.Contains(go))
+        if (m_Objs.Contains(go))
             return;
         m_Objs.Add(go);
         Restart(go);

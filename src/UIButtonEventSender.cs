@@ -60,7 +60,7 @@ public class UIButtonEventSender : MonoBehaviour
 
     private void Send()
     {
-        if (enabled && OnTriggerEvent != null)
+        if (enabled)
         {
             OnTriggerEvent(this, new OnTriggerArgs(ID));
         }

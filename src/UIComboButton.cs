@@ -43,9 +43,6 @@ public class UIComboButton : MonoBehaviour
     /// </summary>
     public void handleFG()
     {
-        if (m_CheckMark != null)
-        {
-            m_CheckMark.SetActive(m_bCheckMode && GameData.Instance.getPropsIndex() != PropsInfo.PropsType.Default);
-        }
+        m_CheckMark.SetActive(m_bCheckMode && GameData.Instance.getPropsIndex() != PropsInfo.PropsType.Default);
     }
 }

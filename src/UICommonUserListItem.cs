@@ -64,26 +64,17 @@ public class UICommonUserListItem : UIListItemCommon
 
     public void SetUserPictureVisible(bool bIsVisible)
     {
-        if (m_UserPicture != null)
-        {
-            m_UserPicture.gameObject.SetActive(bIsVisible);
-        }
+        m_UserPicture.gameObject.SetActive(bIsVisible);
     }
 
     public void SetUserName(string sName)
     {
-        if (m_NameField != null)
-        {
-            m_NameField.text = sName;
-        }
+        m_NameField.text = sName;
     }
 
     public void SetMessage(string sMessage)
     {
-        if (m_Message != null)
-        {
-            m_Message.text = sMessage;
-        }
+        m_Message.text = sMessage;
     }
 
     /// <summary>

@@ -49,31 +49,18 @@ public class UIDragEventSender : MonoBehaviour
     /// </summary>
     public static void DetachEvent(GameObject go)
     {
-        if (go == null)
-        {
-            return;
-        }
         UIDragEventSender sender = go.GetComponent<UIDragEventSender>();
-        if (sender != null)
-        {
-            sender.OnDragEvent = null;
-            sender.OnPressEvent = null;
-        }
+        sender.OnDragEvent = null;
+        sender.OnPressEvent = null;
     }
 
     void OnDrag(Vector2 delta)
     {
-        if (OnDragEvent != null)
-        {
-            OnDragEvent(this, new OnDragArgs(delta));
-        }
+        OnDragEvent(this, new OnDragArgs(delta));
     }
 
     void OnPress(bool isPressed)
     {
-        if (OnPressEvent != null)
-        {
-            OnPressEvent(this, new OnPressArgs(isPressed));
-        }
+        OnPressEvent(this, new OnPressArgs(isPressed));
     }
 }

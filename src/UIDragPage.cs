@@ -23,7 +23,7 @@ public class UIDragPage : MonoBehaviour
     public void AttachToHook(GameObject obj, int hookIndex)
     {
         Transform parent = transform;
-        if (hooks != null && hookIndex >= 0 && hookIndex < hooks.Length && hooks[hookIndex] != null)
+        if (hookIndex >= 0 && hookIndex < hooks.Length)
         {
             parent = hooks[hookIndex];
         }
@@ -34,17 +34,11 @@ public class UIDragPage : MonoBehaviour
 
     void OnPress(bool isPressed)
     {
-        if (m_Manager != null)
-        {
-            m_Manager.Press(isPressed);
-        }
+        m_Manager.Press(isPressed);
     }
 
     void OnDrag(Vector2 delta)
     {
-        if (m_Manager != null)
-        {
-            m_Manager.Drag(delta);
-        }
+        m_Manager.Drag(delta);
     }
 }

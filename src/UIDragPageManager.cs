@@ -113,7 +113,7 @@ public class UIDragPageManager : MonoBehaviour
             iNextPage = Mathf.Clamp(m_iCurrPage + (fDragged > 0f ? 1 : -1), 0, Mathf.Max(iPageTotalCnt - 1, 0));
         }
 
-        if (iNextPage != m_iCurrPage && pageChangeIconFun != null)
+        if (iNextPage != m_iCurrPage)
         {
             int iNowPage = m_iCurrPage;
             m_iCurrPage = iNextPage;

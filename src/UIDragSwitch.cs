@@ -52,7 +52,7 @@ public class UIDragSwitch : MonoBehaviour
 
     private void Send(bool bToState)
     {
-        if (!enabled || eventReceiver == null || string.IsNullOrEmpty(functionName))
+        if (!enabled || string.IsNullOrEmpty(functionName))
         {
             return;
         }

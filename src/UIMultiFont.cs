@@ -10,6 +10,6 @@ public class UIMultiFont : MonoBehaviour
     public string text
     {
         get { return label != null ? label.text : string.Empty; }
-        set { if (label != null) label.text = value; }
+        set { label.text = value; }
     }
 }

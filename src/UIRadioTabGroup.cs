@@ -48,7 +48,7 @@ public class UIRadioTabGroup : MonoBehaviour
 
     public void HideTabButton(int iIndex)
     {
-        if (m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length && m_TabButtons[iIndex] != null)
+        if (iIndex >= 0 && iIndex < m_TabButtons.Length)
             m_TabButtons[iIndex].SetActive(false);
     }
 
@@ -58,16 +58,15 @@ public class UIRadioTabGroup : MonoBehaviour
     /// </summary>
     public bool GetIsTabHidden(int iIndex)
     {
-        return m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length
-            && m_TabButtons[iIndex] != null && m_TabButtons[iIndex].activeSelf;
+        return iIndex >= 0 && iIndex < m_TabButtons.Length && m_TabButtons[iIndex].activeSelf;
     }
 
     private void Select(int iIndex, bool bTellReceiver)
     {
-        if (m_TabButtons != null && iIndex >= 0 && iIndex < m_TabButtons.Length && !GetIsTabHidden(iIndex))
+        if (iIndex >= 0 && iIndex < m_TabButtons.Length && !GetIsTabHidden(iIndex))
             return;
         m_iSelected = iIndex;
-        if (bTellReceiver && m_Receiver != null)
+        if (bTellReceiver)
             m_Receiver.SendMessage("OnTabSelect", iIndex, SendMessageOptions.DontRequireReceiver);
     }
 }

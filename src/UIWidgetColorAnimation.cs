@@ -14,13 +14,12 @@ public class UIWidgetColorAnimation : MonoBehaviour
     void Awake()
     {
         m_Widget = GetComponent<UIWidget>();
-        if (m_Widget != null)
-            m_color = m_Widget.color;
+        m_color = m_Widget.color;
     }
 
     void LateUpdate()
     {
-        if (m_Widget != null && m_Widget.color != m_color)
+        if (m_Widget.color != m_color)
             m_Widget.color = m_color;
     }
 }

@@ -8,8 +8,6 @@ public static class UnityExtensionMethods
     public static void ResetMainCameraPositionXY()
     {
         Camera cam = Camera.main;
-        if (cam == null)
-            return;
         Vector3 p = cam.transform.localPosition;
         cam.transform.localPosition = new Vector3(0f, 0f, p.z);
     }
@@ -49,17 +47,17 @@ public static class UnityExtensionMethods
         sr.color = c;
     }
 
-    /// <summary>The child at the path under this object (as Transform.Find), or null.</summary>
+    /// <summary>The child at the path under this object (as Transform.Find).</summary>
     public static GameObject FindChild(this GameObject go, string path)
     {
         Transform t = go.transform.Find(path);
-        return t == null ? null : t.gameObject;
+        return t.gameObject;
     }
 
-    /// <summary>The child at the path under this component's object (as Transform.Find), or null.</summary>
+    /// <summary>The child at the path under this component's object (as Transform.Find).</summary>
     public static GameObject FindChild(this Component c, string path)
     {
         Transform t = c.transform.Find(path);
-        return t == null ? null : t.gameObject;
+        return t.gameObject;
     }
 }

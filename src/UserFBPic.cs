@@ -16,7 +16,7 @@ public class UserFBPic : MonoBehaviour
     /// <summary>Shows the picture of that Facebook id, fetched (once) into the picture folder.</summary>
     public void SetUserPic(string sFBID, bool bIsShowDefault = true, bool bIsDownload = true)
     {
-        m_sFBID = sFBID ?? string.Empty;
+        m_sFBID = sFBID;
         bool bHasID = !string.IsNullOrEmpty(m_sFBID);
         SetUserPictureVisible(bHasID);
         SetDefaultPictureVisible(!bHasID || bIsShowDefault);

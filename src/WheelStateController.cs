@@ -36,17 +36,14 @@ public class WheelStateController : MonoBehaviour
 
     void OnDestroy()
     {
-        if (m_WheelManager != null)
-        {
-            m_WheelManager.OnReadyToShowNextWheelEvent -= StopNextWheel;
-            m_WheelManager.OnEndEachWheelPreWinEvent -= EndWheelPreWin;
-            m_WheelManager.OnReadyToShowEachWheelPreWinEvent -= ShowWheelPreWin;
-        }
+        m_WheelManager.OnReadyToShowNextWheelEvent -= StopNextWheel;
+        m_WheelManager.OnEndEachWheelPreWinEvent -= EndWheelPreWin;
+        m_WheelManager.OnReadyToShowEachWheelPreWinEvent -= ShowWheelPreWin;
     }
 
     public void SendStartGameSetUp(IDictionary dataDic)
     {
-        if (OnStartGameSetUpEvent != null && dataDic != null)
+        if (OnStartGameSetUpEvent != null)
         {
             OnStartGameSetUpEvent(dataDic);
         }
@@ -55,11 +52,8 @@ public class WheelStateController : MonoBehaviour
     public void SpinAll()
     {
         m_iStoppingWheel = -1;
-        if (m_PreWinController != null)
-        {
-            m_PreWinController.StopAllWheelPreWin();
-            m_PreWinController.StopAllWheelSymbolPreWin();
-        }
+        m_PreWinController.StopAllWheelPreWin();
+        m_PreWinController.StopAllWheelSymbolPreWin();
         m_WheelManager.SpinAll(WheelManager.SpinSpeed.Normal, WheelNew.RotateDirection.Down);
     }
 
@@ -70,7 +64,7 @@ public class WheelStateController : MonoBehaviour
     public WheelPrewinState[] GetPrewinStates(IDictionary spinData)
     {
         WheelPrewinState[] states = new WheelPrewinState[m_WheelManager.Wheels.Length];
-        IList list = spinData != null && spinData.Contains("pre_win_wheel_ary") ? spinData["pre_win_wheel_ary"] as IList : null;
+        IList list = spinData.Contains("pre_win_wheel_ary") ? spinData["pre_win_wheel_ary"] as IList : null;
         for (int i = 0; list != null && i < states.Length && i < list.Count; i++)
         {
             states[i] = Convert.ToInt32(list[i]) != 0 ? WheelPrewinState.Prewin : WheelPrewinState.NoPrewin;
@@ -89,7 +83,7 @@ public class WheelStateController : MonoBehaviour
         {
             bHavePrewin |= prewinAry[i] != WheelPrewinState.NoPrewin;
         }
-        if (m_PreWinController != null && prewinAry != null)
+        if (prewinAry != null)
         {
             // No single cell is lit, only whole reels.
             int symbols = m_WheelManager.Wheels[0].Symbols.Length;

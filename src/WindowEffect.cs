@@ -70,7 +70,6 @@ public class WindowEffect : MonoBehaviour
     void OnWindowOut()
     {
         gameObject.SetActive(false);
-        if (_EventReceiver != null)
-            _EventReceiver.SendMessage(_CallWhenOut, SendMessageOptions.DontRequireReceiver);
+        _EventReceiver.SendMessage(_CallWhenOut, SendMessageOptions.DontRequireReceiver);
     }
 }

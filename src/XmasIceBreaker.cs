@@ -53,8 +53,7 @@ public class XmasIceBreaker : MonoBehaviour
         if (m_bPlayingGift && m_Timer.IsAbove(m_fGiftTime))
         {
             m_bPlayingGift = false;
-            if (XmasFeverGame.Instance != null)
-                XmasFeverGame.Instance.PlayIceEnd();
+            XmasFeverGame.Instance.PlayIceEnd();
         }
     }
 }

@@ -35,7 +35,6 @@ public class XmasIcicle : MonoBehaviour
     /// <summary>Tells the fever game that the rise is over.</summary>
     protected virtual void RiseOver()
     {
-        if (XmasFeverGame.Instance != null)
-            XmasFeverGame.Instance.IceUpLater();
+        XmasFeverGame.Instance.IceUpLater();
     }
 }

@@ -8,7 +8,6 @@ public class XmasIcicleThwart : XmasIcicle
     protected override void RiseOver()
     {
         gameObject.SetActive(false);
-        if (XmasFeverGame.Instance != null)
-            XmasFeverGame.Instance.IceUpThwartLater();
+        XmasFeverGame.Instance.IceUpThwartLater();
     }
 }

@@ -49,8 +49,6 @@ public class XmasWizard : MonoBehaviour
 
     private void PlayAnim(string sPrefix, UITweener.Style style)
     {
-        if (m_Anim == null)
-            return;
         m_Anim.namePrefix = sPrefix;
         m_Anim.style = style;
         m_Anim.ResetSpriteAnim();

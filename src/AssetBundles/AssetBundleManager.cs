@@ -98,7 +98,7 @@ namespace AssetBundles
                 www.Dispose();
             }
 
-            if (s_Wanted > 0 && onDownLoadPerc != null)
+            if (s_Wanted > 0)
             {
                 float done = (s_Wanted - s_Downloading.Count) / (float)s_Wanted;
                 onDownLoadPerc(done, current == null ? 1f : currentProgress, current ?? string.Empty);

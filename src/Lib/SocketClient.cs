@@ -70,7 +70,7 @@ namespace Lib
 			{
 				return false;
 			}
-			byte[] payload = Encoding.UTF8.GetBytes(body ?? string.Empty);
+			byte[] payload = Encoding.UTF8.GetBytes(body);
 			try
 			{
 				lock (m_sendLock)
@@ -117,10 +117,7 @@ namespace Lib
 					return;
 				}
 				m_isConnected = true;
-				if (m_onOpen != null)
-				{
-					m_onOpen();
-				}
+				m_onOpen();
 				if (m_isWebSocket)
 				{
 					ReadWebSocket();
@@ -221,10 +218,7 @@ namespace Lib
 
 		private void Deliver(string body)
 		{
-			if (m_onMsg != null)
-			{
-				m_onMsg(body);
-			}
+			m_onMsg(body);
 		}
 
 		/// <summary>Closes once; onClose is told the first time.</summary>
@@ -242,22 +236,13 @@ namespace Lib
 					m_ws.Abort();
 					m_ws.Dispose();
 				}
-				if (m_stream != null)
-				{
-					m_stream.Dispose();
-				}
-				if (m_tcp != null)
-				{
-					m_tcp.Close();
-				}
+				m_stream.Dispose();
+				m_tcp.Close();
 			}
 			catch (Exception)
 			{
 			}
-			if (m_onClose != null)
-			{
-				m_onClose();
-			}
+			m_onClose();
 		}
 	}
 }

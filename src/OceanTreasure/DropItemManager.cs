@@ -44,7 +44,7 @@ namespace OceanTreasure
                 yield return new WaitForSeconds(delay);
 
             Vector3 target = pos;
-            if (PlayerUIManager.Instance != null && PlayerUIManager.Instance.GetPlayerUICtrl(seat) != null)
+            if (PlayerUIManager.Instance.GetPlayerUICtrl(seat) != null)
                 target = PlayerUIManager.Instance.GetPlayerUICtrl(seat).GetMoneyBackPos();
 
             for (int i = 0; i < count; ++i)

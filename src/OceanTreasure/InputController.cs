@@ -49,8 +49,7 @@ namespace OceanTreasure
             if ((int)eventData.button == 0)
             {
                 m_bLeftPress = true;
-                if (MouseLeftBtnDown != null)
-                    MouseLeftBtnDown();
+                MouseLeftBtnDown();
             }
             else if ((int)eventData.button == 1 && MouseRightBtnDown != null)
             {
@@ -81,14 +80,12 @@ namespace OceanTreasure
         private void SetMousePos(Vector2 screenPos)
         {
             Camera cam = Camera.main;
-            m_vMousePos = cam != null ? (Vector2)cam.ScreenToWorldPoint(screenPos) : screenPos;
+            m_vMousePos = (Vector2)cam.ScreenToWorldPoint(screenPos);
         }
 
         private void Update()
         {
             WeaponManager weapons = WeaponManager.Instance;
-            if (weapons == null)
-                return;
             if (Input.GetKeyDown(KeyCode.Space)) weapons.OnSpaceKeyDown();
             if (Input.GetKeyUp(KeyCode.Space)) weapons.OnSpaceKeyUp();
             if (Input.GetKeyDown(KeyCode.LeftArrow)) weapons.OnLeftKeyDown();

@@ -24,7 +24,7 @@ namespace OceanTreasure
         private void Awake()
         {
             Instance = this;
-            if (m_UserInfoHandlers == null || m_UserInfoHandlers.Length == 0 || m_UserInfoHandlers[0] == null)
+            if (m_UserInfoHandlers.Length == 0)
                 m_UserInfoHandlers = GetComponentsInChildren<UserInfoHandler>(true);
         }
 
@@ -56,15 +56,13 @@ namespace OceanTreasure
         public Vector2 GetWeaponPos(int seat)
         {
             UserInfoHandler info = GetUserInfoHandler(seat);
-            if (info == null)
-                return Vector2.zero;
-            return info.m_WeaponUIManager != null ? info.m_WeaponUIManager.GetGunBasePos() : info.GetPlayerPos();
+            return info.m_WeaponUIManager.GetGunBasePos();
         }
 
         public Vector3 GetPlayerPos(int seat)
         {
             UserInfoHandler info = GetUserInfoHandler(seat);
-            return info != null ? info.GetPlayerPos() : Vector3.zero;
+            return info.GetPlayerPos();
         }
 
         public Vector3 GetEffectPos(int seat)
@@ -77,7 +75,7 @@ namespace OceanTreasure
         public Vector3 GetFishPullbackPos(int seat, int index, bool isFlip = false)
         {
             UserInfoHandler info = GetUserInfoHandler(seat);
-            Vector3 pos = info != null ? info.GetPullBackPos(index) : Vector3.zero;
+            Vector3 pos = info.GetPullBackPos(index);
             return isFlip ? GetFlipPosWorld(pos) : pos;
         }
 
@@ -85,7 +83,7 @@ namespace OceanTreasure
         public Vector3 GetOtherPullBackPos(int seat)
         {
             UserInfoHandler info = GetUserInfoHandler(seat);
-            return info != null ? info.GetOtherPullBackPos() : Vector3.zero;
+            return info.GetOtherPullBackPos();
         }
 
         /// <summary>A world position turned half round about the table's centre.</summary>

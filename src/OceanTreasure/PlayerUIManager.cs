@@ -40,7 +40,7 @@ namespace OceanTreasure
         private void Awake()
         {
             Instance = this;
-            if (m_PlayerUICtrls == null || m_PlayerUICtrls.Length == 0 || m_PlayerUICtrls[0] == null)
+            if (m_PlayerUICtrls.Length == 0)
                 m_PlayerUICtrls = GetComponentsInChildren<PlayerUICtrl>(true);
         }
 
@@ -62,15 +62,12 @@ namespace OceanTreasure
         {
             m_MySeat = mySeat;
             for (int i = 0; i < m_PlayerUICtrls.Length; ++i)
-                if (m_PlayerUICtrls[i] != null)
-                    m_PlayerUICtrls[i].InitPlayerUI(i, mySeat);
+                m_PlayerUICtrls[i].InitPlayerUI(i, mySeat);
         }
 
         public void PlayerJoin(Player player)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(player.seat);
-            if (ctrl == null)
-                return;
             ctrl.PlayerInOut(true);
             ctrl.SetPlayerDate(player);
             ctrl.UpdateMoneyText(player.coin);
@@ -89,16 +86,14 @@ namespace OceanTreasure
         public void UpdateUIBet(int seat, int bet)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            if (ctrl != null)
-                ctrl.SetBet(bet);
+            ctrl.SetBet(bet);
         }
 
         /// <summary>Moves the panel's balance by creditDiff.</summary>
         public void UpdateUIPlayerMoney(int seat, double creditDiff, bool isScale = true)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            if (ctrl != null)
-                ctrl.UpdateMoneyText(ctrl.GetUiMoney() + creditDiff, isScale && seat == m_MySeat);
+            ctrl.UpdateMoneyText(ctrl.GetUiMoney() + creditDiff, isScale && seat == m_MySeat);
         }
 
         /// <summary>Takes a shot's bet off the panel's balance before the server answers.</summary>
@@ -110,8 +105,7 @@ namespace OceanTreasure
         public void SetUIPlayerMoney(int seat, double money, bool isScale = false)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            if (ctrl != null)
-                ctrl.UpdateMoneyText(money, isScale);
+            ctrl.UpdateMoneyText(money, isScale);
         }
 
         public void UpdateUIPlayerGem(int seat, int gemDiff, bool isScale = true)
@@ -124,8 +118,7 @@ namespace OceanTreasure
         public void SetUIPlayerGem(int seat, int gem, bool isScale = false)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            if (ctrl != null)
-                ctrl.UpdateDiamonText(gem, isScale);
+            ctrl.UpdateDiamonText(gem, isScale);
         }
 
         /// <summary>Adds a held win to the seat's balance after delay seconds.</summary>
@@ -144,7 +137,7 @@ namespace OceanTreasure
         public void HandleAutoShoot(bool isAutoShoot)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(m_MySeat);
-            if (ctrl != null && !ctrl.GetHideAuto())
+            if (!ctrl.GetHideAuto())
                 ctrl.ActiveAutoShootImage(isAutoShoot);
         }
 
@@ -152,13 +145,12 @@ namespace OceanTreasure
         public void BlockUserFeaturesFunc(bool active)
         {
             PlayerUICtrl ctrl = GetPlayerUICtrl(m_MySeat);
-            if (ctrl != null)
-                ctrl.BlockUserFeaturesFunc(active);
+            ctrl.BlockUserFeaturesFunc(active);
         }
 
         public Sprite GetVIPSprite(int vipLv)
         {
-            if (m_VIPSprites == null || m_VIPSprites.Length == 0)
+            if (m_VIPSprites.Length == 0)
                 return null;
             return m_VIPSprites[Mathf.Clamp(vipLv, 0, m_VIPSprites.Length - 1)];
         }
@@ -191,15 +183,15 @@ namespace OceanTreasure
         /// <summary>Not enough coins to shoot: the player is told so.</summary>
         public void OnOpenInGameBuyCoinView()
         {
-            if (PopWindow_Global.Instance != null && PopWindow_Global.Instance.MSGPanel != null)
+            if (PopWindow_Global.Instance.MSGPanel != null)
                 PopWindow_Global.Instance.MSGPanel.UpdateMSG(Msg_behavior_advance._Msg.MoneyNotEnough);
         }
 
         #region Player info card
         public Vector2 GetPlayerInfoSize()
         {
-            RectTransform rt = m_PlayerInfo != null ? m_PlayerInfo.GetComponent<RectTransform>() : null;
-            return rt != null ? rt.sizeDelta : Vector2.zero;
+            RectTransform rt = m_PlayerInfo.GetComponent<RectTransform>();
+            return rt.sizeDelta;
         }
 
         /// <summary>
@@ -208,8 +200,6 @@ namespace OceanTreasure
         /// </summary>
         public bool CheckPlayerInfoOpened(int userID, Vector3 pos)
         {
-            if (m_PlayerInfo == null)
-                return false;
             if (m_PlayerInfo.gameObject.activeSelf && m_PlayerInfo.PlayerID == userID.ToString())
             {
                 ClosePlayerInfo();
@@ -220,16 +210,13 @@ namespace OceanTreasure
 
         public void OpenPlayerInfo(int userID, Vector3 pos, Transform parent)
         {
-            if (m_PlayerInfo == null)
-                return;
             m_PlayerInfo.Show();
             m_PlayerInfo.ShowFromLobby(userID, pos, parent);
         }
 
         public void ClosePlayerInfo()
         {
-            if (m_PlayerInfo != null)
-                m_PlayerInfo.Hide();
+            m_PlayerInfo.Hide();
         }
         #endregion
     }

@@ -19,8 +19,7 @@ namespace OceanTreasure
                 {
                     m_SpriteDic = new Dictionary<string, Sprite>();
                     foreach (Sprite sprite in m_Sprites)
-                        if (sprite != null)
-                            m_SpriteDic[sprite.name] = sprite;
+                        m_SpriteDic[sprite.name] = sprite;
                 }
                 return m_SpriteDic;
             }

@@ -33,8 +33,7 @@ namespace OceanTreasure
         private void Awake()
         {
             Instance = this;
-            if (m_MsgRoot != null)
-                m_MsgRoot.SetActive(false);
+            m_MsgRoot.SetActive(false);
         }
 
         private void OnDestroy()
@@ -51,11 +50,9 @@ namespace OceanTreasure
         public void UpdateSystemMsg(string key, ESystemMsgType type = ESystemMsgType.NormaldMsg)
         {
             m_MsgType = type;
-            string text = LanguageManager.Instance != null ? LanguageManager.Instance.GetStaticString(key) : null;
-            if (m_MsgText != null)
-                m_MsgText.text = string.IsNullOrEmpty(text) ? key : text;
-            if (m_MsgRoot != null)
-                m_MsgRoot.SetActive(true);
+            string text = LanguageManager.Instance.GetStaticString(key);
+            m_MsgText.text = string.IsNullOrEmpty(text) ? key : text;
+            m_MsgRoot.SetActive(true);
 
             if (m_HideCoroutine != null)
                 StopCoroutine(m_HideCoroutine);
@@ -74,8 +71,7 @@ namespace OceanTreasure
         {
             if (delay > 0f)
                 yield return new WaitForSeconds(delay);
-            if (m_MsgRoot != null)
-                m_MsgRoot.SetActive(false);
+            m_MsgRoot.SetActive(false);
             m_MsgType = ESystemMsgType.NormaldMsg;
             m_HideCoroutine = null;
         }

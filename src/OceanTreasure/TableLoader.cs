@@ -43,7 +43,7 @@ namespace OceanTreasure
             foreach (string name in TableManager.TableNames)
             {
                 TextAsset asset = Resources.Load<TextAsset>(TableFolder + name);
-                if (asset == null || asset.bytes == null || asset.bytes.Length == 0)
+                if (asset.bytes == null || asset.bytes.Length == 0)
                 {
                     Debug.LogError("TableLoader: table " + name + " not found");
                     allRead = false;

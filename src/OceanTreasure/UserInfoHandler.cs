@@ -22,23 +22,23 @@ namespace OceanTreasure
 
         public Vector3 GetPlayerPos()
         {
-            return m_PlayerPos != null ? m_PlayerPos.position : transform.position;
+            return m_PlayerPos.position;
         }
 
         public Vector3 GetEffectPos()
         {
-            return m_EffectPos != null ? m_EffectPos.position : GetPlayerPos();
+            return m_EffectPos.position;
         }
 
         public Vector3 GetOtherPullBackPos()
         {
-            return m_OtherPullBackPos != null ? m_OtherPullBackPos.position : GetPlayerPos();
+            return m_OtherPullBackPos.position;
         }
 
         /// <summary>The index-th place where the seat's own caught fish gather (the last one past the end).</summary>
         public Vector3 GetPullBackPos(int index)
         {
-            if (m_PullBackPos == null || m_PullBackPos.Length == 0)
+            if (m_PullBackPos.Length == 0)
                 return GetEffectPos();
             Transform t = m_PullBackPos[Mathf.Clamp(index, 0, m_PullBackPos.Length - 1)];
             return t != null ? t.position : GetEffectPos();
@@ -51,8 +51,7 @@ namespace OceanTreasure
 
         public void DestroyHint()
         {
-            if (m_Hint != null)
-                Destroy(m_Hint);
+            Destroy(m_Hint);
             m_Hint = null;
         }
     }

@@ -34,12 +34,6 @@ namespace OceanTreasure
         private int m_CurrentGunID = -1;
         private int m_SeatID = -1;
 
-        private void Awake()
-        {
-            if (m_WeaponParent == null)
-                m_WeaponParent = gameObject;
-        }
-
         public GameObject GetWeaponParent()
         {
             return m_WeaponParent;
@@ -48,15 +42,14 @@ namespace OceanTreasure
         /// <summary>Where the cannon turns about, in world space.</summary>
         public Vector3 GetGunBasePos()
         {
-            return m_GunBase != null ? m_GunBase.position : m_WeaponParent.transform.position;
+            return m_GunBase.position;
         }
 
         public void PlayerJoin(int seat)
         {
             m_SeatID = seat;
             UsingSkills.Clear();
-            if (m_SeatObj != null)
-                m_SeatObj.SetActive(true);
+            m_SeatObj.SetActive(true);
             m_WeaponParent.SetActive(true);
         }
 
@@ -75,22 +68,17 @@ namespace OceanTreasure
         public GameObject ChangeGun(int gunID, bool ForceRotate = false, bool UseAppearAnim = false, bool UseLeaveAnim = false)
         {
             GameObject gun;
-            if (m_Guns.TryGetValue(gunID, out gun) && gun != null)
+            if (m_Guns.TryGetValue(gunID, out gun))
             {
                 ShowGun(gunID, UseAppearAnim);
                 return gun;
             }
 
             GunTemplate template = TableManager.GetGunTemplate((uint)gunID);
-            if (template == null)
-            {
-                Debug.LogError("WeaponUIManager: no gun " + gunID + " in the gun table");
-                return null;
-            }
 
             SourceManager.Instance.LoadWeapon(template.PrefabName, (GameObject prefab) =>
             {
-                if (prefab == null || this == null)
+                if (this == null)
                     return;
                 GameObject loaded = Instantiate(prefab);
                 loaded.name = template.PrefabName;
@@ -106,8 +94,7 @@ namespace OceanTreasure
         private void ShowGun(int gunID, bool useAppearAnim)
         {
             foreach (KeyValuePair<int, GameObject> kv in m_Guns)
-                if (kv.Value != null)
-                    kv.Value.SetActive(kv.Key == gunID);
+                kv.Value.SetActive(kv.Key == gunID);
             m_CurrentGunID = gunID;
 
             GameObject gun = m_Guns[gunID];
@@ -148,8 +135,8 @@ namespace OceanTreasure
         public GameObject GetBulletFirePos(int gunID)
         {
             GameObject gun = GetGunObject(gunID);
-            GunManager gunManager = gun != null ? gun.GetComponent<GunManager>() : null;
-            if (gunManager != null && gunManager.GetBulletFirePos() != null)
+            GunManager gunManager = gun.GetComponent<GunManager>();
+            if (gunManager != null)
                 return gunManager.GetBulletFirePos();
             return m_WeaponParent;
         }

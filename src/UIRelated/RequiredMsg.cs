@@ -12,10 +12,7 @@ public class RequiredMsg : MonoBehaviour
     /// </summary>
     protected void OnButtonSound()
     {
-        if (MainGameAudioManager.Instance != null)
-        {
-            MainGameAudioManager.Instance.PlayDoUISound(true);
-        }
+        MainGameAudioManager.Instance.PlayDoUISound(true);
     }
 }
 }

@@ -31,8 +31,6 @@ namespace ValriZo
 
         public void AddItem(int id, int quantity)
         {
-            if (Item == null)
-                Item = new List<item>();
             Item.Add(new item { id = id, quantity = quantity });
         }
     }

@@ -107,24 +107,18 @@ namespace ValriZo
         private void OnTableJoined(ArkSocketClient client, JSON json)
         {
             bool joined = client != null;
-            Global.DebugLog("GameClient join table " + (joined ? "ok" : "failed") + ": " + (json == null ? "null" : json.serialized));
+            Global.DebugLog("GameClient join table " + (joined ? "ok" : "failed") + ": " + json.serialized);
             if (!joined && m_GameSystem.OnJoinTableFail != null)
                 m_GameSystem.OnJoinTableFail();
-            if (OnJoinTableEvent != null)
-                OnJoinTableEvent(joined);
+            OnJoinTableEvent(joined);
         }
 
         /// <summary>A message from the table: to the system named by "sys".</summary>
         private void OnMessage(ArkSocketClient client, JSON json)
         {
-            if (json == null || !json.fields.ContainsKey("sys"))
+            if (!json.fields.ContainsKey("sys"))
                 return;
             BaseSystem system = getSystem(json.ToString("sys"));
-            if (system == null)
-            {
-                Global.DebugLog("GameClient: no system for " + json.serialized);
-                return;
-            }
             system.onMessqge(json);
         }
 
@@ -158,8 +152,6 @@ namespace ValriZo
         {
             Global.DebugLog("GameClient ExitGame reason " + reason);
             m_bExiting = true;
-            if (m_Socket == null)
-                return;
             if (m_Socket.IsConnected)
                 m_Socket.sendCmd("leave", new JSON(), "table");
             m_Socket.closeSocket();

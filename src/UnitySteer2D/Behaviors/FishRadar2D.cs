@@ -19,8 +19,7 @@ namespace UnitySteer2D.Behaviors
             if (Time.time < m_NextDetection)
                 return;
             m_NextDetection = Time.time + DetectionInterval;
-            if (OnDetected != null)
-                OnDetected(this);
+            OnDetected(this);
         }
     }
 }
