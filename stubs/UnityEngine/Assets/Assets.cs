@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: plain assets (text, audio clips, animation clips, fonts, shaders, materials, meshes, bundles); they hold their values.
+// Stand-in for the Unity engine: plain assets (text, audio clips, animation clips, fonts, shaders, materials, bundles); they hold their values.
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: colliders and rigidbodies; there is no physics engine: they hold their values; 2D triggers and
-// 2D ray casts work on the 2D colliders' shapes (Runtime/Contacts2D.cs), 3D casts hit nothing.
+// Stand-in for the Unity engine: colliders and 2D rigidbodies; there is no physics engine: they hold their values; 2D triggers
+// and 2D ray casts work on the 2D colliders' shapes (Runtime/Contacts2D.cs).
 namespace UnityEngine
 {
     public class Collider : Component

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the Android Java bridge; there is no Java VM. Calls and field reads go to the handlers
-// registered for the object's Java class name (AndroidJavaObject.Register), else answer defaults; fields set are held.
+// Stand-in for the Unity engine: the Android Java bridge; there is no Java VM. Calls and static field reads go to the handlers
+// registered for the object's Java class name (AndroidJavaObject.Register), else answer defaults.
 // UnityPlayer.currentActivity is one activity object whose runOnUiThread runs the runnable at once.
 using System;
 using System.Collections.Generic;
