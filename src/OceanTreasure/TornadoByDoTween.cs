@@ -6,7 +6,7 @@ namespace OceanTreasure
     /// <summary>
     /// The whirl that carries the fish of a multi-hit to the player's side: Init places it at the
     /// seat's pull-back point; each appended fish spins and shrinks into it over Duration seconds,
-    /// starting from its own angle.
+    /// starting from its own angle, and its win then jumps up at the whirl (the seat's pull-back point 3).
     /// </summary>
     public class TornadoByDoTween : MonoBehaviour
     {
@@ -34,7 +34,9 @@ namespace OceanTreasure
                 Transform t = fish.transform;
                 t.DOMove(transform.position, Duration).SetEase(Ease.InCubic);
                 t.DORotate(new Vector3(0f, 0f, angle * 360f), Duration).SetEase(Ease.InCubic);
-                t.DOScale(Vector3.zero, Duration).SetEase(Ease.InCubic);
+                int index = i;
+                t.DOScale(Vector3.zero, Duration).SetEase(Ease.InCubic).OnComplete(() =>
+                    ShowAwardsManager.Instance.ShowJumpMoney(args.Wins[index], args.Odds[index], index, m_Seat, args.StayTimeList[index], 3));
             }
         }
     }
