@@ -257,7 +257,13 @@ public static class TicketScenes
         foreach (GameObject go in (GameObject[])Get(jb, "_ObjRollTimeLabelAry")) AddC(go, "TweenScale");
         foreach (GameObject go in (GameObject[])Get(jb, "_ObjPlanePositionAry")) AddC(go, "Animation");
         foreach (GameObject go in (GameObject[])Get(jb, "_ObjPlusOneRollAry")) AddC(go, "TicketJBPlusOneRollEffect");
-        foreach (GameObject go in (GameObject[])Get(jb, "_ObjJackPositionAry")) AddC(go, "TicketJBJackMain");
+        foreach (GameObject go in (GameObject[])Get(jb, "_ObjJackPositionAry"))
+        {
+            var jack = AddC(go, "TicketJBJackMain");
+            Set(jack, "m_Sprite", AddC(go, "UISprite"));
+            Set(jack, "m_SpriteAnimation", AddC(go, "UISpriteAnimation"));
+            Set(jack, "m_MainControl", jb);
+        }
         // The objects the game finds by name: the comment panel and the collect button.
         AddC(new GameObject("Panel(Comment)"), "TweenScale");
         var collect = new GameObject("Button_Collect");

@@ -13,30 +13,20 @@ public class TicketJBJackMain : MonoBehaviour
     public TicketJBMainControl m_MainControl;
     public float m_fJumpTime = 0.5f;
 
-    void Awake()
-    {
-        if (m_Sprite == null) m_Sprite = GetComponent<UISprite>();
-        if (m_SpriteAnimation == null) m_SpriteAnimation = GetComponent<UISpriteAnimation>();
-        if (m_MainControl == null) m_MainControl = GetComponentInParent<TicketJBMainControl>();
-    }
-
     /// <summary>Shows or hides the jack on this square.</summary>
     public void UISpriteControl(bool bShow)
     {
-        if (m_Sprite != null) m_Sprite.enabled = bShow;
-        if (m_SpriteAnimation != null) m_SpriteAnimation.enabled = bShow;
+        m_Sprite.enabled = bShow;
+        m_SpriteAnimation.enabled = bShow;
     }
 
     /// <summary>Plays the named action from its first frame; only the jump runs once, the others loop.</summary>
     public void DoAction(string sAction)
     {
-        if (m_SpriteAnimation != null)
-        {
-            m_SpriteAnimation.namePrefix = sAction;
-            m_SpriteAnimation.loop = sAction != "jump";
-            m_SpriteAnimation.RebuildSpriteList();
-            m_SpriteAnimation.ResetToBeginning();
-        }
+        m_SpriteAnimation.namePrefix = sAction;
+        m_SpriteAnimation.loop = sAction != "jump";
+        m_SpriteAnimation.RebuildSpriteList();
+        m_SpriteAnimation.ResetToBeginning();
         if (sAction == "jump")
             StartCoroutine(JumpEnd());
     }
