@@ -23,16 +23,10 @@ public class TicketMoAnimation : MonoBehaviour
 
     public void Play(string sType, int nScore, AniMode nMode)
     {
-        if (m_ItemSprite != null)
-        {
-            m_ItemSprite.enabled = true;
-            m_ItemSprite.spriteName = sType;
-        }
-        if (m_ScoreLabel != null)
-        {
-            m_ScoreLabel.enabled = nScore >= 0;
-            m_ScoreLabel.text = nScore.ToString();
-        }
+        m_ItemSprite.enabled = true;
+        m_ItemSprite.spriteName = sType;
+        m_ScoreLabel.enabled = nScore >= 0;
+        m_ScoreLabel.text = nScore.ToString();
         m_fEndTime = Time.time + (nMode == AniMode.LOOP ? m_fLoopTime : nMode == AniMode.EXIT ? m_fExitTime : m_fNormalTime);
     }
 
