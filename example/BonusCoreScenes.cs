@@ -153,6 +153,8 @@ public static class BonusCoreScenes
             var score = Part(panel, "Score", "UILabel", "TweenAlpha", "TweenPosition", "Score");
             var ghost = Part(panel, "Ghost", "UISprite", "TweenAlpha", "Ghost");
             ((Behaviour)ghost.GetComponent("TweenAlpha")).enabled = false;   // Ghost.ShowGhost turns its fade on
+            ((Behaviour)score.GetComponent("TweenAlpha")).enabled = false;   // LostScore.ShowPoint turns its fade and rise on
+            ((Behaviour)score.GetComponent("TweenPosition")).enabled = false;
             Set(score.GetComponent("Score"), "_ScoreLable", score.GetComponent("UILabel"));
             Set(score.GetComponent("Score"), "_EventReceiver", core.gameObject);
             Set(score.GetComponent("Score"), "_CallWhenFinished", "OnDisplay");

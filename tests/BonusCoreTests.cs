@@ -43,6 +43,18 @@ public class BonusCoreTests
     }
 
     [Fact]
+    public void G01_StartPageLeftAWhile_NothingShowsBeforeAPress()
+    {
+        double balance = BonusTests.EnterBonus(0);
+        Main core = Core<Main>();
+        Host.Run(5f);   // the start page left a while: no panel shows its score or ghost before a press
+        Assert.True(UICamera.Click(OK(core._CommentObj)));
+        BonusTests.Pick<Fabric>(f => f.gameObject, () => core._ResultObj.activeSelf);
+        GameFixture.NoExceptionLogged();
+        Result(core._ResultObj, balance, core._TotalWin.Points, core.PerLineBet);
+    }
+
+    [Fact]
     public void G21_Chests_ThreePicksOrTakeAll()
     {
         double balance = BonusTests.EnterBonus(20);
