@@ -67,7 +67,7 @@ public class LoginMsg : MonoBehaviour
     public void ShowLoginFailMsg()
     {
         ShowLoadingCircle(false, 0f);
-        SystemMessageControl.SystemGuestOrFacebookMsgShow(null, true);
+        SystemMessageControl.SystemGuestOrFacebookMsgShow(GameObject.FindGameObjectWithTag("Message"), true);
     }
 
     /// <summary>Shows or hides the loading circle; a shown one counts as a loading wait of that many seconds.</summary>

@@ -181,6 +181,9 @@ public class NetworkTests
         Assert.Equal(0, GameFixture.CommandCount("LOGIN"));
         Host.Step();
         Assert.Equal(MultLang.GetText(Txt.Login_Error), popup.m_TopicText.text);
+        // on the boot's message layer, with nothing thrown
+        Assert.Same(GameObject.FindGameObjectWithTag("Message").transform, popup.transform.parent);
+        GameFixture.NoExceptionLogged();
 
         Assert.True(UICamera.Click(popup.m_NOButton));
         Assert.True(Host.RunUntil(() => GameFixture.InLobby() && NetworkConnt.Instance.getIsCmdLoginEnd(), 60f), GameFixture.LastLines(10));
