@@ -79,11 +79,16 @@ public static class LobbyScenes
             Set(icon, "m_BorderSpriteNames", new[] { "icon_frame", "icon_frame_select" });
             Set(icon, "m_DownloadHintLabel", AddC(Child(Child(go, "DownloadHint"), "Label"), "UILabel"));
         };
-        // The question a long press on a downloaded machine's icon opens: delete its content, or close.
+        // The question a long press on a downloaded machine's icon opens: delete its content, or close; with its texts.
         prefabs.Add("SystemMsg/CheckDeleteAssetBundleMsg", "DelAssetBundleMsg").Build = go =>
         {
-            Button(go, "DeleteButton", go, "PushDeleteBtnUIEvent");
-            Set(go.GetComponent("DelAssetBundleMsg"), "m_CloseButton", Button(go, "CloseButton", go, "ClickCloseButton"));
+            var box = go.GetComponent("DelAssetBundleMsg");
+            var delete = Button(go, "DeleteButton", go, "PushDeleteBtnUIEvent");
+            Set(box, "m_CloseButton", Button(go, "CloseButton", go, "ClickCloseButton"));
+            UILabel Label(GameObject parent, string name, string text) { var l = Child(parent, name).AddComponent<UILabel>(); l.text = text; return l; }
+            Set(box, "m_TopicText", Label(go, "Title", "Delete"));
+            Set(box, "m_ContentText", Label(go, "Content", "Delete this game's download? You can download it again."));
+            Set(box, "m_OKButtonText", Label(delete, "Label", "Delete"));
         };
         prefabs.Add(WheelSlicePrefab, "LuckyWheelDisk");
         prefabs.Add("DailyBonus", "DailyBonus").Build = go => Button(go, "CloseButton", go, "OnClickClose");

@@ -116,6 +116,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => SystemMessageControl.IsMsgShow, 3f), "no delete question");
         UICamera.Release(icon.gameObject);
         var question = SystemMessageControl.MsgGameObject.GetComponent<DelAssetBundleMsg>();
+        Assert.NotEqual(string.Empty, question.m_ContentText.text);
         Assert.True(UICamera.Click(question.transform.Find("DeleteButton").gameObject));
         Host.Step();
         Assert.False(SystemMessageControl.IsMsgShow);
