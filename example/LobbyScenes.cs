@@ -300,6 +300,8 @@ public static class LobbyScenes
     public static void BuildTourParts(Scene scene)
     {
         var tour = Root(scene, "TourSceneManager");
+        // the scene holds no lower bar of its own (m_LowerPartController is the tournament bar's, set in Awake): no blank one
+        UnityEngine.Object.DestroyImmediate(((Component)Get(tour, "m_LowerPartController")).gameObject);
         Set(tour, "m_GameTempleTransform", Child(tour.gameObject, "GameTemple").transform);
         Set(tour, "m_LowerParentTransform", Child(tour.gameObject, "LowerParent").transform);
         Set(tour, "m_sNewLowerPrefabName", TourLowerPrefab);

@@ -238,6 +238,32 @@ public class SlotTests
         GameFixture.BackInTheMainGame();
     }
 
+    /// <summary>The lines, bet and total-bet labels show the lines and bet InputHandler holds.</summary>
+    internal static void AssertBetLabels(UILabel lines, UILabel bet, UILabel totalBet)
+    {
+        GameData data = GameData.Instance;
+        Assert.Equal(data.sceneData.Lines.ToString(), lines.text);
+        Assert.EndsWith("  x  " + data.BetPerLine.ToString("N0"), bet.text);
+        Assert.Equal((data.sceneData.MaxWays != -1 ? data.MaxWaysTotalBet : data.TotalBet).ToString("N0"), totalBet.text);
+    }
+
+    [Fact]
+    public void ControlBar_ShowsTheLinesAndBet_BetPlusAndMinusChangeThem()
+    {
+        GameFixture.EnterMachine(0);
+        MainGameUIAgent bar = UnityEngine.Object.FindObjectOfType<MainGameUIAgent>();
+        AssertBetLabels(bar.lineLabelUI, bar.betLabelUI, bar.totalBetLabelUI);
+        double bet = GameData.Instance.BetPerLine;
+        Assert.True(UICamera.Click(Button("BET Button+")));
+        Host.Run(1f);
+        Assert.NotEqual(bet, GameData.Instance.BetPerLine);
+        AssertBetLabels(bar.lineLabelUI, bar.betLabelUI, bar.totalBetLabelUI);
+        Assert.True(UICamera.Click(Button("BET Button-")));
+        Host.Run(1f);
+        Assert.Equal(bet, GameData.Instance.BetPerLine);
+        AssertBetLabels(bar.lineLabelUI, bar.betLabelUI, bar.totalBetLabelUI);
+    }
+
     [Fact]
     public void Spin_WithTooLittleBalance_SendsNoSpinAndOffersCoins()
     {
