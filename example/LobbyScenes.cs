@@ -213,7 +213,18 @@ public static class LobbyScenes
             string[] presses = { "OnMaxLineButtonPress", "GameHelpShowSwitch", "OnSpinButtonPress", "AddBetButtonsPress", "DecBetButtonsPress",
                                  "AddLineButtonsPress", "DecLineButtonsPress", null };
             var buttons = Array.CreateInstance(SceneTable.FindType("UIComboButton"), presses.Length);
-            for (int i = 0; i < presses.Length; i++) buttons.SetValue(AddC(Button(go, "Button" + i, go, presses[i]), "UIComboButton"), i);
+            for (int i = 0; i < presses.Length; i++)
+            {
+                var button = Button(go, "Button" + i, go, presses[i]);
+                buttons.SetValue(AddC(button, "UIComboButton"), i);
+                if (i < 3 || i > 6) continue;
+                // the bet and line buttons, held to repeat: pressed on the touch, one step on its release
+                button.GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
+                var release = (UIButtonMessage)AddC(button, "UIButtonMessage");
+                release.target = go;
+                release.functionName = presses[i].Replace("Press", "Release");
+                release.trigger = UIButtonMessage.Trigger.OnRelease;
+            }
             Set(bar, "m_ControlButton", buttons);
             foreach (var label in new[] { "m_ScoreLabel", "m_CreditLabel" }) AddC(((Component)Get(bar, label)).gameObject, "NumberAnimation");
         };
@@ -302,6 +313,7 @@ public static class LobbyScenes
         var tour = Root(scene, "TourSceneManager");
         // the scene holds no lower bar of its own (m_LowerPartController is the tournament bar's, set in Awake): no blank one
         UnityEngine.Object.DestroyImmediate(((Component)Get(tour, "m_LowerPartController")).gameObject);
+        Set(tour, "m_OriLowerPartDynamic", Root(scene, "MainGameUIAgent").gameObject);   // the control bar the tournament bar stands for
         Set(tour, "m_GameTempleTransform", Child(tour.gameObject, "GameTemple").transform);
         Set(tour, "m_LowerParentTransform", Child(tour.gameObject, "LowerParent").transform);
         Set(tour, "m_sNewLowerPrefabName", TourLowerPrefab);

@@ -753,6 +753,32 @@ public class LobbyTests
     }
 
     [Fact]
+    public void The_tournament_machines_lower_bar_shows_the_lines_and_bet_and_its_bet_buttons_change_them()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);
+        try
+        {
+            var offer = OpenTournamentOffer();
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => TourSceneManager.Instance != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f));
+            var bar = TourSceneManager.Instance.m_LowerPartController;
+            Assert.Null(Object.FindObjectOfType<MainGameUIAgent>());   // its bar stands for the control bar
+            SlotTests.AssertBetLabels(bar.m_LineLabel, bar.m_BetLabel, bar.m_TotalBetLabel);
+            double bet = GameData.Instance.BetPerLine;
+            Assert.True(UICamera.Click(bar.m_ControlButton[3].gameObject));   // BET+
+            Host.Run(1f);
+            Assert.NotEqual(bet, GameData.Instance.BetPerLine);
+            SlotTests.AssertBetLabels(bar.m_LineLabel, bar.m_BetLabel, bar.m_TotalBetLabel);
+            Assert.True(UICamera.Click(bar.m_ControlButton[4].gameObject));   // BET-
+            Host.Run(1f);
+            Assert.Equal(bet, GameData.Instance.BetPerLine);
+            SlotTests.AssertBetLabels(bar.m_LineLabel, bar.m_BetLabel, bar.m_TotalBetLabel);
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
     public void An_entry_the_coins_do_not_cover_is_refused_with_its_message_once_and_the_player_stays_in_the_tournament_lobby()
     {
         var server = GameFixture.Boot();
