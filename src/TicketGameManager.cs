@@ -31,7 +31,7 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
     public void UpdateTicket(double dChange, bool bIsShow)
     {
         PlayerData.Instance.m_iTicketBalance += (int)dChange;
-        if (bIsShow)
+        if (bIsShow && m_TicketLabel != null)
             m_TicketLabel.text = PlayerData.Instance.m_iTicketBalance.ToString("N0");
     }
 
@@ -39,7 +39,7 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
     public void UpdateCoin(double dChange, bool bIsShow)
     {
         PlayerData.Instance.m_dMoneyNum += dChange;
-        if (bIsShow)
+        if (bIsShow && m_CoinLabel != null)
             m_CoinLabel.text = PlayerData.Instance.m_dMoneyNum.ToString("N0");
     }
 

@@ -326,6 +326,7 @@ public class LobbyTests
         int status = GameFixture.Commands().Last(c => c.Name == "SPIN_LUCKY_WHEEL").Status;
         var message = SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
         Assert.EndsWith("(" + status + ")", message.m_ContentText.text);
+        Host.Run(1f);   // and nothing thrown in the frames after it
         GameFixture.NoExceptionLogged();
         Assert.True(UICamera.Click(message.m_OKButton));
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "LoadingScene", 5f), "the message did not go back to the lobby");
