@@ -78,7 +78,7 @@ public class BarManager
     {
         double money = GameData.Instance.IsTournament ? PlayerData.Instance.m_dTournamentCredit : PlayerData.Instance.m_dMoneyNum;
         m_dShownMoney = money;
-        if (m_TopBar.m_MoneyNumber != null)
+        if (m_TopBar != null && m_TopBar.m_MoneyNumber != null)
         {
             if (bUseAnimation)
             {

@@ -472,6 +472,10 @@ public class TicketTests
         Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(seven.m_CollectBtn.gameObject)));
         Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID), PlayerData.Instance.m_dMoneyNum);
         Assert.Equal(tickets + (int)win[2], PlayerData.Instance.m_iTicketBalance);
+        // The labels count up once the win has flown to them.
+        Host.Run(2f);
+        Assert.Equal((tickets + (int)win[2]).ToString("N0"), TicketGameManager.Instance.m_TicketLabel.text);
+        Assert.Equal(server.BalanceOf(PlayerData.Instance.m_sAutoID)?.ToString("N0"), TicketGameManager.Instance.m_CoinLabel.text);
     }
 
     [Fact]
