@@ -187,6 +187,7 @@ public class ResourceManager : MonoSingleton<ResourceManager>
 
     private void OnPatch(int nType, int nGroup, object Args = null)
     {
-        m_OnPatchEvent(nType, nGroup, Args);
+        if (m_OnPatchEvent != null)
+            m_OnPatchEvent(nType, nGroup, Args);
     }
 }

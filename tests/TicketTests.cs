@@ -240,6 +240,7 @@ public class TicketTests
         // The board reloads showing the tickets as it starts.
         JackBeanAsksForABet(jb);
         Assert.Equal(Convert.ToInt32(user["ticket"]).ToString("N0"), TicketGameManager.Instance.m_TicketLabel.text);
+        GameFixture.NoExceptionLogged();
     }
 
     /// <summary>Plays rounds until one wins (a round that won nothing: another bet).</summary>
