@@ -46,12 +46,14 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
     /// <summary>Shows a ticket change the server has not confirmed yet (the player's data is not touched).</summary>
     public void HintUpdateTicketNotSyncPlayerData(int iChange)
     {
-        m_TicketLabel.text = (PlayerData.Instance.m_iTicketBalance + iChange).ToString("N0");
+        if (m_TicketLabel != null)
+            m_TicketLabel.text = (PlayerData.Instance.m_iTicketBalance + iChange).ToString("N0");
     }
 
     public void ShowLoadingCircle()
     {
-        m_LoadingCircle.SetActive(true);
+        if (m_LoadingCircle != null)
+            m_LoadingCircle.SetActive(true);
         NetworkForDisconnect.setLoading(70f);
     }
 

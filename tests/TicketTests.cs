@@ -480,6 +480,26 @@ public class TicketTests
     }
 
     [Fact]
+    public void TripleSeven_TheLobbysGemPartySuperSlotSpinsAndItsWinIsTakenThroughTheDoubleUpWithNothingThrown()
+    {
+        var server = GameFixture.Boot();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);     // the bet an earlier test's machine left chosen is allowed
+        Assert.True(UICamera.Click(GameObject.Find("GemPartySuperSlot")));
+        SevenSlotCore seven = null;
+        Assert.True(Host.RunUntil(() => (seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>()) != null && seven.m_bIsIdle, 10f), "the machine did not get ready");
+
+        // The lobby's ticket games' manager has neither labels nor loading circle: the spin's hint of the bet and the
+        // double-up's wait show on none.
+        Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject));
+        Assert.True(Host.RunUntil(() => seven.m_DoubleUpBtn.gameObject.activeSelf, 15f), "no double-up choice after the spin");
+        Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(seven.m_DoubleUpBtn.gameObject)));
+        Host.Run(2f);
+        Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(TicketDoubleCore.Instance.m_TicketSuitManager.m_PressObjList[6])));
+        Assert.True(Host.RunUntil(() => TicketDoubleCore.Instance == null && seven.m_bIsIdle, 15f), "the double-up did not go back to the machine");
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
     public void TripleSeven_TheBetButtonsStepToTheServersMaxBetAndASpinIsChargedIt()
     {
         var server = GameFixture.Boot();
