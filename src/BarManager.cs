@@ -103,7 +103,7 @@ public class BarManager
     public void UpdateAddMoneyNum(double dAdd)
     {
         m_dShownMoney += dAdd;
-        if (m_TopBar.m_MoneyNumber != null)
+        if (m_TopBar != null && m_TopBar.m_MoneyNumber != null)
         {
             m_TopBar.m_MoneyNumber.SetTargetNumberAnimation(m_dShownMoney);
         }

@@ -92,6 +92,12 @@ public class BattleTests
         GameFixture.PaidPurchase(server, BuyCtrl.s_PKTicketProductList[0].m_sPayID, pack.transform.Find("BuyButton").gameObject);
         Assert.True(Host.RunUntil(() => !store.gameObject.activeInHierarchy, 10f), "the store stayed open");
         Assert.Equal(pack.m_TicketCntLabel.text, BattleTourLobby.Instance.m_BattleTourPKTicketInfoCtrl.m_PKTicketNumLebel.text);
+        // The purchase result closes on its OK (the contest lobby has no top bar to count the coins on).
+        VpObtainedMsg result = null;
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
+                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+        Host.Run(1f);
         GameFixture.NoExceptionLogged();
     }
 }
