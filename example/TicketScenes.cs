@@ -31,7 +31,12 @@ public static class TicketScenes
         prefabs.Add(DragPagePrefab, "UIDragPage");
         prefabs.Add("TicketDoubleUp", "TicketDoubleCore").Build = BuildDoubleUp;
         prefabs.Add(SmallPokerPrefab, "TicketPokerManager").Build = BuildCard;
-        prefabs.Add("TripleSevenMachine", "SevenSlotCore").Build = BuildSeven;
+        prefabs.Add("TripleSevenMachine", "SevenSlotCore").Build = go =>
+        {
+            BuildSeven(go);
+            Set(go.GetComponent("SevenSlotCore"), "m_GameRoot", go);   // the lobby's machine closes back to the lobby
+            Button(go, "CloseBtn", go, "ClosedMachine");
+        };
         prefabs.Add(SuperWinPrefab, "TicketGameSuperWin");
         prefabs.Add(ScratchCellPrefab, "ScratchGameCardGrid");
         prefabs.Add("MarioGame_newOne", "MarioGameUpdater").Build = BuildMario;

@@ -480,7 +480,7 @@ public class TicketTests
     }
 
     [Fact]
-    public void TripleSeven_TheLobbysGemPartySuperSlotSpinsAndItsWinIsTakenThroughTheDoubleUpWithNothingThrown()
+    public void TripleSeven_TheLobbysGemPartySuperSlotSpinsItsWinIsTakenThroughTheDoubleUpAndItClosesWithNothingThrown()
     {
         var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);     // the bet an earlier test's machine left chosen is allowed
@@ -496,6 +496,8 @@ public class TicketTests
         Host.Run(2f);
         Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(TicketDoubleCore.Instance.m_TicketSuitManager.m_PressObjList[6])));
         Assert.True(Host.RunUntil(() => TicketDoubleCore.Instance == null && seven.m_bIsIdle, 15f), "the double-up did not go back to the machine");
+        Assert.True(UICamera.Click(seven.transform.Find("CloseBtn").gameObject));
+        Assert.True(Host.RunUntil(() => seven == null, 2f), "the machine did not close");
         GameFixture.NoExceptionLogged();
     }
 

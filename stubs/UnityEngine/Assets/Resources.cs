@@ -52,7 +52,9 @@ namespace UnityEngine
             var made = new List<Component>();
             foreach (var t in row.Roots) { var c = go.AddComponent(t); if (c != null) made.Add(c); }
             row.Build?.Invoke(go);
+            Placeholders.InPrefab = true;
             foreach (var c in made) Placeholders.Fill(c, made, 0);
+            Placeholders.InPrefab = false;
             if (type == typeof(Object) || type == typeof(GameObject)) return go;
             return go.GetComponent(type) ?? go.GetComponentInChildren(type, true);
         }

@@ -8,6 +8,9 @@ namespace UnityEngine.Runtime
 {
     internal static class Placeholders
     {
+        // Set while a prefab row's components are filled.
+        internal static bool InPrefab;
+
         // Gives a component built by a scene load or a placeholder prefab what a scene file would: blank placeholders for
         // unset references, "" and empty lists for null ones. Components already in the scene are reused for references
         // of their type, as a scene file points at them.
@@ -75,6 +78,8 @@ namespace UnityEngine.Runtime
                 if (roots != null)
                     foreach (var r in roots) if (type.IsInstanceOfType(r)) return r;
                 if (type.IsAbstract || type == typeof(Component) || type == typeof(Behaviour) || type == typeof(MonoBehaviour)) return null;
+                // a prefab holds no scene's one manager (a type holding its static Instance): that reference stays unset
+                if (InPrefab && type.GetField("Instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.DeclaredOnly)?.FieldType == type) return null;
                 var go = Child(owner, name, typeof(RectTransform).IsAssignableFrom(type));
                 if (typeof(Transform).IsAssignableFrom(type)) return go.transform;
                 var c = go.AddComponent(type);
