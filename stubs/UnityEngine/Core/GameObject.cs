@@ -10,6 +10,7 @@ namespace UnityEngine
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool m_activeSelf = true;
         [NonSerialized] internal bool isAsset;             // a prefab or placeholder asset: not in any scene, gets no messages
+        [NonSerialized] internal bool m_waking;            // a root of the scene being loaded, on at the load's end unless the scene keeps it off
         [NonSerialized] internal SceneManagement.Scene m_scene;
         [NonSerialized] Transform m_transform;
         [NonSerialized] string m_tag = "Untagged";
@@ -53,6 +54,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            m_waking &= value;
             if (m_activeSelf == value) return;
             bool before = activeInHierarchy;
             m_activeSelf = value;

@@ -11,7 +11,7 @@ namespace UnityEngine.Hosting
         public readonly List<Type> Roots = new List<Type>();
         // Root classes named in the table that are not in the build (logged when the scene loads).
         public readonly List<string> Missing = new List<string>();
-        // Runs after the roots and their placeholders are made, before their Awake.
+        // Runs after the roots and their placeholders are made, before their Awake; a root it switches off stays off, as one saved off.
         public Action<Scene> Setup;
         // A prefab row (Host.Prefabs): runs on the object made from the row (Resources.Load, AssetBundle.LoadAsset), after its root
         // components are added and before placeholders fill their unset references; the place for children a prefab file holds.

@@ -107,12 +107,13 @@ namespace UnityEngine.SceneManagement
             {
                 var go = new GameObject(type.Name);
                 go.m_activeSelf = false;
+                go.m_waking = true;
                 var c = go.AddComponent(type);
                 if (c != null) roots.Add(c);
             }
             foreach (var c in roots.ToArray()) Placeholders.Fill(c, roots, 0);
             def.Setup?.Invoke(scene);
-            foreach (var c in roots) if (!c.destroyed) c.gameObject.SetActive(true);
+            foreach (var c in roots) if (!c.destroyed && c.gameObject.m_waking) c.gameObject.SetActive(true);
             if (mode == LoadSceneMode.Additive) s_active = old;
             Debug.Log("[SceneManager] loaded scene '" + def.Name + "'");
             sceneLoaded?.Invoke(scene, mode);
