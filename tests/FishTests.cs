@@ -226,6 +226,28 @@ public class FishGameTests
     }
 
     [Fact]
+    public void The_weapon_window_is_closed_at_the_seat_and_each_tap_on_ones_cannon_opens_it_with_one_row_of_guns()
+    {
+        EnterFishTable();
+        try
+        {
+            Assert.Empty(Object.FindObjectsOfType<ChangeWeaponWindowHandler>());
+            var cannon = MainGameHandler.Instance.GetUserInfoHandler(GameClient.Instance.getGameSystem().getMainPlayerSeat()).m_WeaponUIManager;
+            for (int open = 0; open < 2; open++)
+            {
+                Tap(cannon.transform.Find("CannonButton"));
+                ChangeWeaponWindowHandler window = null;
+                Assert.True(Host.RunUntil(() => (window = Object.FindObjectOfType<ChangeWeaponWindowHandler>()) != null
+                    && window.m_WeaponViewList.All(v => v != null), 10f), "no weapon window");
+                Assert.Equal(6, Object.FindObjectsOfType<WeaponSelect>().Length);
+                Tap(window.transform.Find("m_OKBtn"));
+                Assert.False(window.gameObject.activeSelf);
+            }
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void Fire_at_a_bet_above_the_seats_coins_is_held_and_the_message_window_says_so()
     {
         var server = EnterFishTable(5);

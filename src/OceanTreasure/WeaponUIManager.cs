@@ -133,13 +133,16 @@ namespace OceanTreasure
             GetWeaponSystem().onGunInfo();
         }
 
-        /// <summary>The gun list opens the weapon window; a time-limited gun (limit_time, seconds left) runs out then.</summary>
+        /// <summary>The gun list opens the weapon window with its own views (Init loads six; the last open's go); a time-limited
+        /// gun (limit_time, seconds left) runs out then.</summary>
         private void OpenWeaponWindow(JSON[] infos)
         {
             m_WeaponTiming.Clear();
             foreach (JSON info in infos)
                 if (info.ToInt("limit_time") > 0)
                     m_WeaponTiming[info.ToInt("item_id")] = DateTime.Now.AddSeconds(info.ToInt("limit_time"));
+            foreach (WeaponSelect view in m_ChangeWeaponWindow.m_WeaponViewList)
+                Destroy(view.gameObject);
             m_ChangeWeaponWindow.gameObject.SetActive(true);
             m_ChangeWeaponWindow.Init(infos, this);
         }
