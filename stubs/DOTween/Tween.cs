@@ -235,6 +235,8 @@ namespace DG.Tweening
                 }
                 else if (!it.tween.isComplete)
                 {
+                    // a nested tween whose target is destroyed ends its whole sequence, callbacks after it unfired (safe mode)
+                    if (it.tween.TargetGone()) { Kill(false); return; }
                     float local = pos - it.time;
                     float end = it.tween.delay + it.tween.fullDuration;
                     it.tween.Goto(local < end ? local : end);
