@@ -192,7 +192,7 @@ public static class FishScenes
         SceneParts.Set(Root(scene, "PlayerUIManager"), "m_PlayerInfo", card.GetComponent(SceneTable.FindType("OceanTreasure.PlayerProfileUI")));
 
         // The daily rank (DailyRankManager, closed until its button opens it): the now and last tabs, the top three, one's own
-        // place, the list of the others, the time left, and the prize board of a settled day.
+        // place, the list of the others, the time left, the prize board of a settled day, and its close button.
         var rank = new GameObject("DailyRank", typeof(RectTransform));
         rank.SetActive(false);
         var rankManager = AddComponent(rank, "OceanTreasure.DailyRankManager");
@@ -232,6 +232,7 @@ public static class FishScenes
         }
         SceneParts.Set(prize, "TitleLang", new[] { Blank(), Blank() });
         Part(new GameObject("RankBar"), "RankButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => rankManager.SendMessage("Open"));
+        Part(rank, "CloseButton", "UnityEngine.UI.Button").GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => rankManager.SendMessage("Close"));
 
         // The skill bar: an icon a backpack skill, whose button uses it (SkillUIManager.OnClickItem).
         var bar = new GameObject("SkillBar");

@@ -506,6 +506,21 @@ public class FishGameTests
         }
     }
 
+    [Fact]
+    public void The_daily_ranks_close_button_closes_it()
+    {
+        EnterFishTable();
+        try
+        {
+            Tap(GameObject.Find("RankButton").transform);
+            GameObject rank = null;
+            Assert.True(Host.RunUntil(() => (rank = GameObject.Find("DailyRank")) != null, 10f), "the daily rank did not open");
+            Tap(rank.transform.Find("CloseButton"));
+            Assert.False(rank.activeSelf, "the daily rank stays open");
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ skills
 
     /// <summary>The skill the seat runs now, by its object's name (SkillSystem.GetObjectName), or null.</summary>
