@@ -45,7 +45,7 @@ public static class FishScenes
             prefabs.Add("Skill_" + skill, "OceanTreasure.Skill" + skill).Build = Skill;
         // The boards a special catch or skill declares (PlayerDeclaredBoard: its animated board with the foreground, and the money).
         foreach (var board in new[] { "Drill", "Electric", "Vortex", "Flash", "Bomb", "BlazingDragon" })
-            prefabs.Add("SpecialDeclare_" + board, "UnityEngine.RectTransform", "OceanTreasure.PlayerDeclaredBoard", "AnimationEvents").Build = DeclaredBoard;
+            prefabs.Add("SpecialDeclare_" + board, "UnityEngine.RectTransform", "OceanTreasure.PlayerDeclaredBoard").Build = DeclaredBoard;
         // A fish a skill kills burns (FishBurnEffect).
         prefabs.Add("FireExplosionEffect", "OceanTreasure.FishBurnEffect");
         // The skills' own guns (gun table 54001 the drill, 55001 the electric gun); the electric gun's bullet takes the fish its
@@ -356,13 +356,23 @@ public static class FishScenes
             SceneParts.Set(box, image, Part(row, image, "UnityEngine.UI.Image").GetComponent<UnityEngine.UI.Image>());
     }
 
+    /// <summary>A declared board: its animator (with the animation events its clips send) whose IsEnd plays the closing clip
+    /// that ends in the board's hide (AnimationEvents.OnEnd), and how long the board stays after its win's count, by the win's
+    /// sound tier (odds up to 60, 150, 250 and above): the board's own 1.5 s, half a second more for each tier up.</summary>
     static void DeclaredBoard(GameObject board)
     {
         var animated = Part(board, "Board", "UnityEngine.Animator");
+        Host.Fill(AddComponent(animated, "AnimationEvents"));
         Part(animated, "Foreground");
+        var end = new AnimationClip { name = "End", length = 1f };
+        end.AddEvent(new AnimationEvent { functionName = "OnEnd", time = 1f });
+        var controller = new RuntimeAnimatorController { animationClips = new[] { end } };
+        controller.transitions["IsEnd"] = end.name;
+        animated.GetComponent<Animator>().runtimeAnimatorController = controller;
         var component = board.GetComponent(SceneTable.FindType("OceanTreasure.PlayerDeclaredBoard"));
         SceneParts.Set(component, "m_Animator", animated.GetComponent<Animator>());
         SceneParts.Set(component, "m_MoneyText", Part(animated, "Money", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
+        SceneParts.Set(component, "m_WaitCloseTimeList", new System.Collections.Generic.List<float> { 1.5f, 2f, 2.5f, 3f });
     }
 
     /// <summary>A skill's beams and lines (ThunderLine) stretch a sprite of their own.</summary>

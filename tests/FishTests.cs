@@ -269,6 +269,28 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void A_caught_dragons_declared_board_hides_in_its_time_and_the_seats_label_takes_the_win()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+            AtTheSocketsPace(() =>
+            {
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_FireDragon);
+                PlayerDeclaredBoard board = null;
+                Assert.True(Host.RunUntil(() => (board = Object.FindObjectOfType<PlayerDeclaredBoard>()) != null, 10f), "no declared board");
+                // The board counts the win up, stays its time and hides; the seat's label then reads the server's balance.
+                Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 15f), "the board did not hide");
+                Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 5f),
+                    "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ jackpots
 
     /// <summary>The seat's bet goes up to the jackpot's gate (100) and its next hit wins the jackpot; gives the win once its board shows.</summary>

@@ -86,7 +86,9 @@ namespace UnityEngine
                 while (a.m_eventsSent < clip.events.Length && clip.events[a.m_eventsSent].time <= time)
                 {
                     var e = clip.events[a.m_eventsSent++];
+                    int sent = a.m_eventsSent;
                     a.SendMessage(e.functionName, e.messageOptions);
+                    if (a.m_eventsSent != sent) break;   // the event played a state: its clip's events are sent from there on
                 }
             }
         }
