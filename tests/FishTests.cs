@@ -307,6 +307,13 @@ public class FishGameTests
                 Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 15f), "the board did not hide");
                 Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 5f),
                     "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+                // The win is settled once: a shot a minute on (when held credits expire) finds it no longer held.
+                Host.Run(61f);
+                Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
+                Host.Step(3);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                Host.Run(2f);
+                lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log, l => l.Value.StartsWith("Data stayed in list"));
             });
             GameFixture.NoExceptionLogged();
         }

@@ -121,7 +121,7 @@ namespace OceanTreasure
             ctrl.UpdateDiamonText(gem, isScale);
         }
 
-        /// <summary>Adds a held win to the seat's balance after delay seconds.</summary>
+        /// <summary>Adds a held win to the seat's balance after delay seconds; one's own settles its entry in the credit list.</summary>
         public void DoDelayHUDCoin(double coin, int seat, float delay)
         {
             StartCoroutine(DelayHUDCoin(coin, seat, delay));
@@ -130,7 +130,10 @@ namespace OceanTreasure
         private IEnumerator DelayHUDCoin(double coin, int seat, float delay)
         {
             yield return new WaitForSeconds(delay);
-            UpdateUIPlayerMoney(seat, coin, true);
+            if (seat == m_MySeat)
+                ValriZo.GameClient.Instance.getGameSystem().RemoveMoneyFromList(coin, false);
+            else
+                UpdateUIPlayerMoney(seat, coin, true);
         }
 
         /// <summary>Shows the local player's auto-shoot state on the fire button.</summary>
