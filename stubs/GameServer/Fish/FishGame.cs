@@ -309,7 +309,6 @@ namespace GameServer.Fish
             var odds = new List<int>();
             double win = 0;
             var specials = new List<SeaFish>();
-            var started = new HashSet<string>();
             foreach (int fid in fishIds.Distinct().Take(30))
             {
                 if (!_sea.TryGetValue(fid, out var f)) continue;
@@ -342,9 +341,9 @@ namespace GameServer.Fish
                 {
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest
                     if (area == null) (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
-                    // the seat's one drill or electric gun runs on: a crab of its kind in its area, or a second in this hit, starts
-                    // no second one (the client would drop it or run two, and its start clears the running one's totals)
-                    if (skill == "sk_bomb" || area != skill && started.Add(skill))
+                    // the seat's one drill or electric gun runs on: a crab of its kind in its area starts no second one (the
+                    // client would drop it, and its start clears the running one's totals)
+                    if (area != skill || skill == "sk_bomb")
                         Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
                 }
             }
