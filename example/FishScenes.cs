@@ -57,6 +57,12 @@ public static class FishScenes
             var bullet = Part(gun, "Bullet", "OceanTreasure.BulletElectric");
             Body(300f)(bullet);
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
+            // its shot (IsFire) plays the fire clip, whose end (AnimationEvents.OnEnd) ends the skill (SkillElectric.ShootEnd)
+            var fire = new AnimationClip { name = "Fire", length = 1f };
+            fire.AddEvent(new AnimationEvent { functionName = "OnEnd", time = 1f });
+            var controller = new RuntimeAnimatorController { animationClips = new[] { fire } };
+            controller.transitions["IsFire"] = fire.name;
+            gun.GetComponent<Animator>().runtimeAnimatorController = controller;
         };
         // The jackpot panel's winner rows, and the board of one's own jackpot win (JackpotWinner: the award counted up, its
         // Get button, and its animator, whose finish (IsFinished) plays the clip that pays the win out).

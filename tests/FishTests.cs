@@ -679,7 +679,7 @@ public class FishGameTests
                     CatchReleased(server, type);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
                     // The drill and the electric gun fire at a tap on the seat's shoot button.
-                    Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 60f), skill + " did not end");
+                    Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 20f), skill + " did not end");
                     AssertCoinsInStep(server);
                 }
             });
