@@ -85,11 +85,10 @@ public static class BootScenes
                 box.m_NOButton = SceneParts.Button(go, "NO", go, "PushNOBtnUIEvent");
                 if (question != "SystemMsg/ExitAppMsg") return;
                 // the exit question's texts; its OK ends the app
-                UILabel Label(GameObject parent, string name, string text) { var l = SceneParts.Child(parent, name).AddComponent<UILabel>(); l.text = text; return l; }
-                box.m_TopicText = Label(go, "Title", "Exit");
-                box.m_ContentText = Label(go, "Content", "Do you want to leave the game?");
-                box.m_OKButtonText = Label(box.m_OKButton, "Label", "OK");
-                box.m_NOButtonText = Label(box.m_NOButton, "Label", "NO");
+                box.m_TopicText = SceneParts.Label(go, "Title", "Exit");
+                box.m_ContentText = SceneParts.Label(go, "Content", "Do you want to leave the game?");
+                box.m_OKButtonText = SceneParts.Label(box.m_OKButton, "Label", "OK");
+                box.m_NOButtonText = SceneParts.Label(box.m_NOButton, "Label", "NO");
                 box.setPushBtnEventType(PushBtnEventType.ExitApp);
             };
         // Another player's profile (the winners' and friends' heads open it), closed by its exit button.

@@ -58,11 +58,7 @@ public static class FishScenes
             Body(300f)(bullet);
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
             // its shot (IsFire) plays the fire clip, whose end (AnimationEvents.OnEnd) ends the skill (SkillElectric.ShootEnd)
-            var fire = new AnimationClip { name = "Fire", length = 1f };
-            fire.AddEvent(new AnimationEvent { functionName = "OnEnd", time = 1f });
-            var controller = new RuntimeAnimatorController { animationClips = new[] { fire } };
-            controller.transitions["IsFire"] = fire.name;
-            gun.GetComponent<Animator>().runtimeAnimatorController = controller;
+            SceneParts.PlaysOn(gun.GetComponent<Animator>(), "IsFire", "Fire", "OnEnd");
         };
         // The jackpot panel's winner rows, and the board of one's own jackpot win (JackpotWinner: the award counted up, its
         // Get button, and its animator, whose finish (IsFinished) plays the clip that pays the win out).
@@ -77,11 +73,7 @@ public static class FishScenes
             UnityEditor.Events.UnityEventTools.AddPersistentListener(button.onClick,
                 (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), winner, "OnGetClick"));
             SceneParts.Set(winner, "m_GetButtonTool", get.GetComponent(SceneTable.FindType("OceanTreasure.ButtonTool")));
-            var finish = new AnimationClip { name = "Finished", length = 1f };
-            finish.AddEvent(new AnimationEvent { functionName = "OnDragonBoardFinished", time = 1f });
-            var controller = new RuntimeAnimatorController { animationClips = new[] { finish } };
-            controller.transitions["IsFinished"] = finish.name;
-            board.GetComponent<Animator>().runtimeAnimatorController = controller;
+            SceneParts.PlaysOn(board.GetComponent<Animator>(), "IsFinished", "Finished", "OnDragonBoardFinished");
         };
         // A row of the daily rank's list.
         prefabs.Add("DailyRankRow", "UnityEngine.RectTransform", "OceanTreasure.DailyRankObj");
@@ -370,11 +362,7 @@ public static class FishScenes
         var animated = Part(board, "Board", "UnityEngine.Animator");
         Host.Fill(AddComponent(animated, "AnimationEvents"));
         Part(animated, "Foreground");
-        var end = new AnimationClip { name = "End", length = 1f };
-        end.AddEvent(new AnimationEvent { functionName = "OnEnd", time = 1f });
-        var controller = new RuntimeAnimatorController { animationClips = new[] { end } };
-        controller.transitions["IsEnd"] = end.name;
-        animated.GetComponent<Animator>().runtimeAnimatorController = controller;
+        SceneParts.PlaysOn(animated.GetComponent<Animator>(), "IsEnd", "End", "OnEnd");
         var component = board.GetComponent(SceneTable.FindType("OceanTreasure.PlayerDeclaredBoard"));
         SceneParts.Set(component, "m_Animator", animated.GetComponent<Animator>());
         SceneParts.Set(component, "m_MoneyText", Part(animated, "Money", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());

@@ -85,7 +85,6 @@ public static class LobbyScenes
             var box = go.GetComponent("DelAssetBundleMsg");
             var delete = Button(go, "DeleteButton", go, "PushDeleteBtnUIEvent");
             Set(box, "m_CloseButton", Button(go, "CloseButton", go, "ClickCloseButton"));
-            UILabel Label(GameObject parent, string name, string text) { var l = Child(parent, name).AddComponent<UILabel>(); l.text = text; return l; }
             Set(box, "m_TopicText", Label(go, "Title", "Delete"));
             Set(box, "m_ContentText", Label(go, "Content", "Delete this game's download? You can download it again."));
             Set(box, "m_OKButtonText", Label(delete, "Label", "Delete"));

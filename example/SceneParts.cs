@@ -16,6 +16,24 @@ public static class SceneParts
         return go;
     }
 
+    /// <summary>A label under the parent with its text.</summary>
+    public static UILabel Label(GameObject parent, string name, string text)
+    {
+        var label = Child(parent, name).AddComponent<UILabel>();
+        label.text = text;
+        return label;
+    }
+
+    /// <summary>An animator whose bool parameter plays a one-second clip that ends in the message named (an animation event).</summary>
+    public static void PlaysOn(Animator animator, string parameter, string clip, string message)
+    {
+        var played = new AnimationClip { name = clip, length = 1f };
+        played.AddEvent(new AnimationEvent { functionName = message, time = 1f });
+        var controller = new RuntimeAnimatorController { animationClips = new[] { played } };
+        controller.transitions[parameter] = clip;
+        animator.runtimeAnimatorController = controller;
+    }
+
     /// <summary>A button under the parent (its collider takes the tap) that sends its function to the target.</summary>
     public static GameObject Button(GameObject parent, string name, GameObject target, string function)
     {
