@@ -73,7 +73,7 @@ public class UITimeLine : MonoBehaviour
         {
             if (e.Frame == m_iFrame)
             {
-                e.Receiver.SendMessage(e.Method, e.Arg, SendMessageOptions.DontRequireReceiver);
+                (e.Receiver != null ? e.Receiver : gameObject).SendMessage(e.Method, e.Arg, SendMessageOptions.DontRequireReceiver);
             }
         }
     }
