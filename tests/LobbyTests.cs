@@ -235,8 +235,8 @@ public class LobbyTests
             for (int star = 1; star <= 4; star++)
             {
                 Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn), "no special bonus to collect at star " + star);
-                Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f), "the bonus was not collected");
-                Assert.Equal(star, PlayerData.Instance.m_iSpBonusState);
+                Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0) && PlayerData.Instance.m_iSpBonusState == star, 10f),
+                    "the bonus was not collected: star " + PlayerData.Instance.m_iSpBonusState);
                 server.SetClockInHour(star * 4 * 3600);
                 GameFixture.BootToLobby(Host.DeviceId);
                 Host.Step(2);
