@@ -393,7 +393,12 @@ public class FishGameTests
             Assert.True(Host.RunUntil(() => get.interactable, 20f), "Get was not offered");
             get.OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 20f), "the board did not close");
+            // The win reaches the seat's label as its coins reach the seat, not at the minute's expiry.
+            var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+            Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 3f),
+                "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
             AssertCoinsInStep(server);
+            GameFixture.NoExceptionLogged();
         }
         finally { LeaveToLobby(); }
     }

@@ -126,6 +126,7 @@ namespace OceanTreasure
             if (GameSystem.getMainPlayerSeat() == m_SeatID)
             {
                 ValriZo.GameClient.Instance.getGameSystem().AddMoneyToList(m_TargetWinValue);
+                PlayerUIManager.Instance.DoDelayHUDCoin(m_TargetWinValue, m_SeatID, DropItemManager.Instance.FlyTime);
             }
             DropItemManager.Instance.DropCoins(1000, m_TargetWinValue, 0, m_SeatID);
             DOVirtual.DelayedCall(WaitTime, () =>
