@@ -224,7 +224,7 @@ public static class LobbyScenes
                 if (i < 3 || i > 6) continue;
                 // the bet and line buttons, held to repeat: pressed on the touch, one step on its release
                 button.GetComponent<UIButtonMessage>().trigger = UIButtonMessage.Trigger.OnPress;
-                var release = (UIButtonMessage)AddC(button, "UIButtonMessage");
+                var release = button.AddComponent<UIButtonMessage>();
                 release.target = go;
                 release.functionName = presses[i].Replace("Press", "Release");
                 release.trigger = UIButtonMessage.Trigger.OnRelease;

@@ -265,7 +265,7 @@ public static class SlotScenes
             if (buttons[i, 2] != null)
             {
                 Set(press, "trigger", Enum.Parse(press.GetType().GetField("trigger").FieldType, "OnPress"));
-                var release = AddC(go, "UIButtonMessage");
+                var release = go.AddComponent(press.GetType());
                 Set(release, "target", input);
                 Set(release, "functionName", buttons[i, 2]);
                 Set(release, "trigger", Enum.Parse(release.GetType().GetField("trigger").FieldType, "OnRelease"));
