@@ -265,6 +265,26 @@ public class SlotTests
     }
 
     [Fact]
+    public void ControlBar_BetPlusHeld_StepsTheBetOnItsOwn_ATapStepsOnce()
+    {
+        GameFixture.EnterMachine(32);   // opens at level 16: eight bets allowed
+        UILabel label = UnityEngine.Object.FindObjectOfType<MainGameUIAgent>().betLabelUI;
+        double[] bets = GameData.Instance.sceneData.BetList;
+        Func<int> shown = () => Array.FindIndex(bets, b => label.text.EndsWith("  x  " + b.ToString("N0")));
+        int start = shown();
+        GameObject plus = Button("BET Button+");
+        Assert.True(UICamera.Hold(plus));
+        Host.Run(1.5f);
+        UICamera.Release(plus);
+        Host.Run(0.5f);
+        int held = shown();
+        Assert.True(held >= start + 3, "held 1.5 s, the bet went from step " + start + " to " + held);
+        Assert.True(UICamera.Click(plus));
+        Host.Run(0.5f);
+        Assert.Equal(held + 1, shown());
+    }
+
+    [Fact]
     public void Spin_WithTooLittleBalance_SendsNoSpinAndOffersCoins()
     {
         IMainGameHost host = GameFixture.EnterMachine(0);
