@@ -63,7 +63,9 @@ namespace DG.Tweening
         {
             if (!active || !isPlaying || isComplete) return;
             if (TargetGone()) { Kill(false); return; }
-            Goto(elapsedDelay + elapsed + dt);
+            // an error inside the tween (a callback, a target lost under it) ends it with a warning (safe mode)
+            try { Goto(elapsedDelay + elapsed + dt); }
+            catch (Exception e) { Debug.LogWarning("An error inside a tween (" + e.TargetSite + ") was taken care of, the tween is killed > " + e.Message); Kill(false); }
         }
 
         /// <summary>Moves the tween to a time counted from its start, delay included.</summary>
