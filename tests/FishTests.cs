@@ -105,6 +105,33 @@ public class FishGameTests
         }
     }
 
+    [Fact]
+    public void Leaving_the_table_while_a_caught_giant_nemos_win_counts_up_logs_no_exception()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            // A caught double fish's win counts up where it is pulled back to (a fish hit with it that dies first shows its
+            // own win instead: a giant nemo comes again); the exit is tapped while it counts.
+            System.Func<bool> counting = () => Object.FindObjectsOfType<JumpMoney>().Any(j => j.gameObject.activeInHierarchy);
+            for (int i = 0; i < 5 && !counting(); i++)
+            {
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_GiantNemo);
+                AtTheSocketsPace(() => Host.RunUntil(counting, 5f));
+            }
+            Assert.True(counting(), "no win counting up");
+            Tap(GameObject.Find("ExitButton").transform);
+            AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby"));
+            Host.Run(3f);   // the count's tween, running on with no target, ends meanwhile
+            GameFixture.NoExceptionLogged();
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
     static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {
