@@ -109,11 +109,15 @@ public static class SlotScenes
             Set(press, "functionName", "OnCloseClick");
         };
         prefabs.Add("SliceListener", "SliceInputHandler", "UnityEngine.BoxCollider");
-        var topBar = prefabs.Add("TopBarPrefab", "TopBarControl", "NumberAnimation", "UILabel");
+        var topBar = prefabs.Add("TopBarPrefab", "TopBarControl");
         topBar.Build = go =>
         {
-            // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
+            // The coins (NumberAnimation counts them on their label), the gems (tickets) and the level, each on its own label.
             var bar = go.GetComponent(SceneTable.FindType("TopBarControl"));
+            Set(bar, "m_MoneyNumber", Part(go, "MoneyNumber", "UILabel", "NumberAnimation").GetComponent("NumberAnimation"));
+            Set(bar, "m_TicketLabel", AddC(Child(go, "TicketLabel"), "UILabel"));
+            Set(bar, "m_LevelLabel", AddC(Child(go, "LevelLabel"), "UILabel"));
+            // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
             go.tag = "TopBar";   // the sale pages and VIP windows find the bar by its tag
             foreach (var page in new[] { "m_FlashSaleUI", "m_SpecialSaleGiftUI", "m_ReSaleCoinUI", "m_ReSaleGemUI", "m_ReSaleLuckyWheelUI" })
                 Set(bar, page, Resources.Load(LobbyScenes.SalePagePrefab, typeof(GameObject)));   // the sale pages it shows a copy of
