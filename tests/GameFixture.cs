@@ -71,6 +71,8 @@ public static class GameFixture
                 // A launch holds no resource manager of the last one (the last run's lobby made one again as it was torn down,
                 // with that device's content).
                 Host.BeforeBoot += () => typeof(MonoSingleton<ResourceManager>).GetField("st_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                // Nor the tournament results the last run's player had still to be shown (the lobby holds the bar's coins and gems back by them).
+                Host.BeforeBoot += () => TourRewardCtrl.Instance.m_ShowRewardList.Clear();
             }
             return s_server;
         }

@@ -46,6 +46,41 @@ public class LobbyTests
         Assert.True(GameFixture.Answered("START_GAME", 0));
     }
 
+    /// <summary>Steps on (past the pop-ups) until the top bar's labels, as the player reads them, show the server's coins
+    /// (once counted) and the player's gems and level.</summary>
+    static void AssertTopBar(GameServer.Server server)
+    {
+        var bar = BarManager.Instance.GetTopBarControl();
+        System.Func<string> shown = () => bar.m_MoneyNumber.GetLabelTxt + " / " + bar.m_TicketLabel.text + " / " + bar.m_LevelLabel.text;
+        System.Func<string> owed = () => server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("N0") + " / "
+                                         + PlayerData.Instance.m_iTicketBalance.ToString("N0") + " / " + PlayerData.Instance.m_iLvNum;
+        Assert.True(PastPopups(() => shown() == owed(), 10f), "the bar's coins / gems / level read " + shown() + ", not " + owed());
+    }
+
+    [Fact]
+    public void The_top_bar_shows_the_coins_gems_and_level_each_on_its_label_after_a_collect_a_purchase_and_a_spin()
+    {
+        var server = GameFixture.Boot();
+        AssertTopBar(server);
+        Assert.True(UICamera.Click(LobbyHost.Instance.SpecialBonusBtnOn), "no special bonus to collect");
+        Assert.True(Host.RunUntil(() => GameFixture.Answered("GET_SPECIAL_BONUS", 0), 10f), "the bonus was not collected");
+        AssertTopBar(server);
+        int gems = PlayerData.Instance.m_iTicketBalance;
+        OpenStoreTab(1);
+        GameFixture.PaidPurchase(server, "gem0.99", StoreRow(1, "0.99").gameObject);
+        VpObtainedMsg result = null;   // the purchase's message, once it shows the gems bought and its OK is on
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null && PlayerData.Instance.m_iTicketBalance > gems
+            && result.m_LabelTickets.text == (PlayerData.Instance.m_iTicketBalance - gems).ToString("N0") && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+        AssertTopBar(server);
+        GameFixture.BootToLobby(Host.DeviceId);   // the game started again, in the lobby (the store's row holds no close button)
+        Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
+        GameFixture.TapMachineIcon(0);
+        SlotTests.Spin(GameFixture.WaitForMainGame());
+        AssertTopBar(server);
+        GameFixture.NoExceptionLogged();
+    }
+
     [Fact]
     public void A_locked_machine_does_not_start()
     {
