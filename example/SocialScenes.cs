@@ -219,8 +219,7 @@ public static class SocialScenes
                 Set(item, "BestFlagObj", flags);
                 UnityEngine.Object.DestroyImmediate(((Component)Get(item, "m_purchaseUICtrl")).gameObject);   // the row's blank store
                 Set(item, "m_purchaseUICtrl", ctrl);
-                var click = (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), item, "OnBuyBtnClicked");
-                EventDelegate.Add(row.GetComponent<UIButton>().onClick, click);
+                EventDelegate.Add(row.GetComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)item, "OnBuyBtnClicked"));
                 rows.SetValue(item, i);
             }
             Set(page, "m_ProductItem", rows);

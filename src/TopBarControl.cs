@@ -30,6 +30,7 @@ public class TopBarControl : MonoBehaviour
     private bool m_bIsTacoCallBuyUI;
     private FlashSaleInfo m_FlashSaleInfo;
     private GameObject m_ShownPage;
+    private GameObject m_ShownBuyCoinUI;
     private TreasureGame.TopData m_TreasureData;
 
     /// <summary>
@@ -96,14 +97,18 @@ public class TopBarControl : MonoBehaviour
         ShowBuyCoinUI();
     }
 
+    /// <summary>
+    /// Shows a copy of the bar's store (the store destroys itself when it closes).
+    /// </summary>
     public void ShowBuyCoinUI()
     {
-        Show(m_BuyCoinUI, true);
+        m_ShownBuyCoinUI = (GameObject)Instantiate(m_BuyCoinUI, m_BuyCoinUI.transform.parent);
+        Show(m_ShownBuyCoinUI, true);
     }
 
     public void CloseBuyCoinUI()
     {
-        Show(m_BuyCoinUI, false);
+        Destroy(m_ShownBuyCoinUI);
     }
 
     public void OpenBuyTicketUI()

@@ -44,15 +44,14 @@ public class SocialTests
         GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
-        var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
-        Assert.False(store.activeSelf);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>());
 
         // A swipe to the left shows the next banner (the server's second, a coin offer); a tap on it opens the store on the coin page.
         Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
         Host.Run(1.5f);
         Assert.True(UICamera.Click(banners.m_DragArea));
 
-        Assert.True(store.activeSelf);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>());   // a copy of the bar's store, shown
         Assert.Equal(VIPWindow.StatePanel.BuyCoin, VIPWindow.st_State);
     }
 
