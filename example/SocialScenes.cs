@@ -241,8 +241,9 @@ public static class SocialScenes
         Set(vip.GetComponent("VIPWindow"), "m_VIPStatusPanel", status);
         Set(bar, "m_BuyTicketUI", vip);
 
-        // The store's tabs (coins, gems, the pass), each selecting its page.
+        // The store's tabs (coins, gems, the pass), each selecting its page, and its close button.
         Tabs((UIRadioTabGroup)Get(ctrl, "m_TabRoot"), store, "CoinTab", "GemTab", "PassTab");
+        Button(store, "CloseButton", store, "CloseUI");
     }
 
     /// <summary>The carousel: the banner picture that is copied once per place, and the container that slides (its

@@ -73,7 +73,7 @@ public class LobbyTests
             && result.m_LabelTickets.text == (PlayerData.Instance.m_iTicketBalance - gems).ToString("N0") && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
         Assert.True(UICamera.Click(result.m_OkBtn));
         AssertTopBar(server);
-        GameFixture.BootToLobby(Host.DeviceId);   // the game started again, in the lobby (the store's row holds no close button)
+        GameFixture.BootToLobby(Host.DeviceId);   // the game started again, in the lobby
         Assert.True(server.PlainSpins(PlayerData.Instance.m_sAutoID));
         GameFixture.TapMachineIcon(0);
         SlotTests.Spin(GameFixture.WaitForMainGame());

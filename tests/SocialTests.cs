@@ -157,6 +157,18 @@ public class SocialTests
         Assert.False(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "the committed receipt is still kept");
     }
 
+    [Fact]
+    public void The_stores_close_goes_back_to_the_lobby_and_the_store_opens_again()
+    {
+        GameFixture.Boot();
+        var store = OpenStore().GetComponentInParent<PurchaseUICtrl>();
+        Assert.True(UICamera.Click(store.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>() == null, 5f), "the store stayed");
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        OpenStore();
+        GameFixture.NoExceptionLogged();
+    }
+
     // ------------------------------------------------------------------ L7 carrier billing
 
     [Fact]
