@@ -219,8 +219,7 @@ public static class SocialScenes
                 Set(item, "BestFlagObj", flags);
                 UnityEngine.Object.DestroyImmediate(((Component)Get(item, "m_purchaseUICtrl")).gameObject);   // the row's blank store
                 Set(item, "m_purchaseUICtrl", ctrl);
-                var click = (EventDelegate.Callback)Delegate.CreateDelegate(typeof(EventDelegate.Callback), item, "OnBuyBtnClicked");
-                EventDelegate.Add(row.GetComponent<UIButton>().onClick, click);
+                EventDelegate.Add(row.GetComponent<UIButton>().onClick, new EventDelegate((MonoBehaviour)item, "OnBuyBtnClicked"));
                 rows.SetValue(item, i);
             }
             Set(page, "m_ProductItem", rows);
@@ -242,8 +241,9 @@ public static class SocialScenes
         Set(vip.GetComponent("VIPWindow"), "m_VIPStatusPanel", status);
         Set(bar, "m_BuyTicketUI", vip);
 
-        // The store's tabs (coins, gems, the pass), each selecting its page.
+        // The store's tabs (coins, gems, the pass), each selecting its page, and its close button.
         Tabs((UIRadioTabGroup)Get(ctrl, "m_TabRoot"), store, "CoinTab", "GemTab", "PassTab");
+        Button(store, "CloseButton", store, "CloseUI");
     }
 
     /// <summary>The carousel: the banner picture that is copied once per place, and the container that slides (its

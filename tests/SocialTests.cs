@@ -44,15 +44,14 @@ public class SocialTests
         GameFixture.Boot();
         var banners = BannerIconCtrl.Instance;
         Assert.NotNull(banners);
-        var store = LobbyHost.Instance.m_TopBarCtrl.m_BuyCoinUI;
-        Assert.False(store.activeSelf);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>());
 
         // A swipe to the left shows the next banner (the server's second, a coin offer); a tap on it opens the store on the coin page.
         Assert.True(UICamera.Drag(banners.m_DragArea, new Vector2(-100, 0)));
         Host.Run(1.5f);
         Assert.True(UICamera.Click(banners.m_DragArea));
 
-        Assert.True(store.activeSelf);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>());   // a copy of the bar's store, shown
         Assert.Equal(VIPWindow.StatePanel.BuyCoin, VIPWindow.st_State);
     }
 
@@ -156,6 +155,18 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => server.BalanceOf(me) > before, 10f), "the kept receipt was not committed");
         Host.Run(1f);   // the commit's reply reaches the client
         Assert.False(BuyCtrl.Instance.HandleStorageAndUnfinishReceipt(), "the committed receipt is still kept");
+    }
+
+    [Fact]
+    public void The_stores_close_goes_back_to_the_lobby_and_the_store_opens_again()
+    {
+        GameFixture.Boot();
+        var store = OpenStore().GetComponentInParent<PurchaseUICtrl>();
+        Assert.True(UICamera.Click(store.transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>() == null, 5f), "the store stayed");
+        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        OpenStore();
+        GameFixture.NoExceptionLogged();
     }
 
     // ------------------------------------------------------------------ L7 carrier billing
