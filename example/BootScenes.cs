@@ -57,7 +57,7 @@ public static class BootScenes
         panel.SetActive(false);
     }
 
-    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, update, player info, web page.</summary>
+    /// <summary>The system message boxes (SystemMessageControl loads them from "SystemMsg/"): text, news, guest-or-Facebook, exit, update, player info, web page, tournament prize.</summary>
     public static void AddPrefabs(SceneTable prefabs)
     {
         // each with its OK button
@@ -95,5 +95,16 @@ public static class BootScenes
         prefabs.Add("SystemMsg/UserInfo(Dynamic)", "SocialPlayerInfoUI").Build = go => SceneParts.Button(go, "ExitButton", go, "OnExitClick");
         // The in-app web page (the native web view over the game), closed by its button.
         prefabs.Add("SystemMsg/WebWindow_Msg", "WebWindowMsg").Build = go => SceneParts.Button(go, "CloseButton", go, "CloseButton");
+        // A tournament's prize (the lobby shows it after the tournament ended): the place, the coins and the gems won, and its OK,
+        // which asks for the player's data again (the lobby's bar held the prize back until the message showed).
+        prefabs.Add("SystemMsg/TourRewardMsg", "TourRewardHandler").Build = go =>
+        {
+            var box = go.GetComponent<TourRewardHandler>();
+            box.m_RankLabel = SceneParts.Label(go, "Rank", "");
+            box.m_CoinLabel = SceneParts.Label(go, "Coin", "");
+            box.m_TicketLabel = SceneParts.Label(go, "Ticket", "");
+            box.m_OKButton = SceneParts.Button(go, "OK", go, "PushOKBtnUIEvent");
+            box.setPushBtnEventType(PushBtnEventType.UpdateMoney);
+        };
     }
 }
