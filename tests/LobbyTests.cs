@@ -790,6 +790,39 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_tournament_prize_shows_in_the_lobby_with_the_place_and_prizes_and_its_OK_lets_the_bar_show_the_coins_and_gems()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(2 * 3600 + 10 * 60);   // a later hour's tournament, which no other test's player joins
+        try
+        {
+            var offer = OpenTournamentOffer();
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            Assert.True(Host.RunUntil(() => TourSceneManager.Instance != null && MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin(), 60f));
+            server.SetClockInHour(3 * 3600 + 10);   // the hour ends: the spin shows the result, the first place
+            Assert.True(UICamera.Click(TourSceneManager.Instance.m_LowerPartController.m_ControlButton[2].gameObject));
+            TourGameFinishedWin result = null;
+            Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<TourGameFinishedWin>()) != null, 30f), "no result window");
+            Assert.True(UICamera.Click(result.transform.Find("BackButton").gameObject));
+            // the tournament lobby (which collects the prize) and its offer's cancel: the lobby shows the prize
+            Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == GameConfig.Instance.TournamentLobbyName
+                && (offer = Object.FindObjectOfType<TourEnterButtonHandler>()) != null, 30f), "not back in the tournament lobby");
+            Assert.True(UICamera.Click(offer.transform.Find("CancelButton").gameObject));
+            Assert.True(Host.RunUntil(GameFixture.InLobby, 30f), "not back in the lobby");
+            TourRewardHandler prize = null;
+            Assert.True(PastPopups(() => (prize = Object.FindObjectOfType<TourRewardHandler>()) != null, 30f), "no tournament prize message");
+            Assert.Equal("1 / 1", prize.m_RankLabel.text);
+            Assert.Equal("100,000", prize.m_CoinLabel.text);
+            Assert.Equal("10", prize.m_TicketLabel.text);
+            Assert.True(UICamera.Click(prize.m_OKButton));
+            Assert.False(SystemMessageControl.MsgGameObject == prize.gameObject, "the prize message stayed open");
+            AssertTopBar(server);   // no longer held back by the prize
+            GameFixture.NoExceptionLogged();
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
     public void The_tournament_machines_lower_bar_shows_the_lines_and_bet_and_its_bet_buttons_change_them()
     {
         var server = GameFixture.Boot();
