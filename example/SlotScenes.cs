@@ -130,10 +130,7 @@ public static class SlotScenes
             Set(top, "m_ChangeParticle", AddC(Child(chest, "ChangeParticle"), "UnityEngine.ParticleSystem"));
             Set(bar, "TreasureChest", top);
             chest.SetActive(true);
-            // The buy-coins window the bar opens, closed at first.
-            var buyCoins = Child(go, "BuyCoinUI");
-            buyCoins.SetActive(false);
-            Set(bar, "m_BuyCoinUI", buyCoins);
+            SocialScenes.BuildStore(bar);   // the store and gem window the bar opens, closed at first
             Set(bar, "m_BuyCoinsOption", Button(go, "BuyCoinsOption", go, "OpenBuyCoinUI"));   // and the buy button that opens it
             Set(bar, "m_BuyTicketOption", Button(go, "BuyTicketOption", go, "OpenBuyTicketUI"));   // the gems' (tickets') buy button
             var hint = AddC(Child(go, "SlotsRaceHint"), "SlotsRaceHintCtrl");

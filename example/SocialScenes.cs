@@ -185,7 +185,7 @@ public static class SocialScenes
     {
         table.Add(scene, "BannerIconCtrl", "JackpotInLobby").Setup += s =>
         {
-            foreach (Action<Scene> build in new Action<Scene>[] { BuildStore, BuildBanners, BuildJackpot, BuildSocialButtons })
+            foreach (Action<Scene> build in new Action<Scene>[] { BuildBanners, BuildJackpot, BuildSocialButtons })
             {
                 try { build(s); }
                 catch (Exception e) { Debug.LogError("[SocialScenes] " + scene + ": " + e.Message); }
@@ -193,11 +193,9 @@ public static class SocialScenes
         };
     }
 
-    static void BuildStore(Scene scene)
+    /// <summary>The store and gem window under the top bar (the prefab the lobbies and main games share).</summary>
+    public static void BuildStore(Component bar)
     {
-        // The lobby's top bar (made from the top bar prefab when the lobby loads).
-        var bar = (Component)Get(Root(scene, "LobbyHost"), "m_TopBarCtrl");
-        if (bar == null) throw new InvalidOperationException("scene " + scene.name + " has no top bar");
         var store = Make("Social/PurchaseUI", bar.transform, "BuyCoinUI");
         store.SetActive(false);
         Set(bar, "m_BuyCoinUI", store);

@@ -490,6 +490,21 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_main_games_top_bar_opens_the_store_which_buys_paid_and_closes_back_to_the_machine()
+    {
+        GameFixture.EnterMachine(0);
+        var server = GameFixture.Server;
+        VIPWindow.st_State = VIPWindow.StatePanel.BuyCoin;
+        Assert.True(UICamera.Click(BarManager.Instance.GetTopBarControl().m_BuyCoinsOption));
+        GameFixture.PaidPurchase(server, "coin0.99", StoreRow(0, "0.99").gameObject);
+        AssertTopBar(server);
+        Assert.True(UICamera.Click(Object.FindObjectOfType<PurchaseUICtrl>().transform.Find("CloseButton").gameObject));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<PurchaseUICtrl>() == null, 5f), "the store stayed");
+        GameFixture.BackInTheMainGame();
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
     public void A_purchase_that_reaches_the_next_VIP_level_shows_the_VIP_up_message()
     {
         var server = GameFixture.Boot();
