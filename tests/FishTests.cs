@@ -311,8 +311,7 @@ public class FishGameTests
                 // minute after which the client would take it anyway).
                 Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<AwardMoneyText>().Any(a => caught.Any(f =>
                     a.GetComponent<UnityEngine.UI.Text>().text == f.Wins.ToString("##,###") && a.transform.position == f.Pos)), 5f), "no award at the fish");
-                Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 10f),
-                    "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+                AssertTheLabelReadsTheServer(server, label, 10f);
             });
         }
         finally { LeaveToLobby(); }
@@ -332,8 +331,7 @@ public class FishGameTests
                 Assert.True(Host.RunUntil(() => (board = Object.FindObjectOfType<PlayerDeclaredBoard>()) != null, 10f), "no declared board");
                 // The board counts the win up, stays its time and hides; the seat's label then reads the server's balance.
                 Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 15f), "the board did not hide");
-                Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 5f),
-                    "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+                AssertTheLabelReadsTheServer(server, label, 5f);
                 // The win is settled once: a shot a minute on (when held credits expire) finds it no longer held.
                 Host.Run(61f);
                 Press(FishMaintainer.Instance.FishList.First(f => f.IsAttackable()).transform.position);
@@ -422,8 +420,7 @@ public class FishGameTests
             Assert.True(Host.RunUntil(() => !board.gameObject.activeInHierarchy, 20f), "the board did not close");
             // The win reaches the seat's label as its coins reach the seat, not at the minute's expiry.
             var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
-            Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 3f),
-                "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+            AssertTheLabelReadsTheServer(server, label, 3f);
             AssertCoinsInStep(server);
             GameFixture.NoExceptionLogged();
         }
@@ -627,6 +624,17 @@ public class FishGameTests
         }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
     }
 
+    /// <summary>
+    /// The seat's label reads the server's balance within the time given, once no declared board is shown (a skill or dragon
+    /// caught on the way hands its win to the seat as its board hides).
+    /// </summary>
+    static void AssertTheLabelReadsTheServer(GameServer.Server server, UnityEngine.UI.Text label, float seconds)
+    {
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<PlayerDeclaredBoard>() == null, 40f), "a declared board stays");
+        Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), seconds),
+            "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+    }
+
     /// <summary>A skill weapon that waits for the player (the drill, the electric gun) is fired by a tap on its shoot button.</summary>
     static void TapSpecialShoot()
     {
@@ -652,8 +660,7 @@ public class FishGameTests
         }, 40f), "the board stays; its money reads '" + money.text + "'");
         Assert.NotEqual("", counted);
         var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
-        Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), 5f),
-            "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
+        AssertTheLabelReadsTheServer(server, label, 5f);
     }
 
     /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
