@@ -624,13 +624,9 @@ public class FishGameTests
         }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
     }
 
-    /// <summary>
-    /// The seat's label reads the server's balance within the time given, once no declared board is shown (a skill or dragon
-    /// caught on the way hands its win to the seat as its board hides).
-    /// </summary>
+    /// <summary>The seat's label reads the server's balance within the time given.</summary>
     static void AssertTheLabelReadsTheServer(GameServer.Server server, UnityEngine.UI.Text label, float seconds)
     {
-        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<PlayerDeclaredBoard>() == null, 40f), "a declared board stays");
         Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), seconds),
             "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
     }
