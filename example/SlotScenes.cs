@@ -112,11 +112,15 @@ public static class SlotScenes
         var topBar = prefabs.Add("TopBarPrefab", "TopBarControl");
         topBar.Build = go =>
         {
-            // The coins (NumberAnimation counts them on their label), the gems (tickets) and the level, each on its own label.
+            // The coins (NumberAnimation counts them on their label), the gems (tickets) and the level, each on its own label;
+            // the level's LvNumCtrl and the exp bar's ExpBarNumberAnimation show a level-up's level and exp (LevelUpMsg).
             var bar = go.GetComponent(SceneTable.FindType("TopBarControl"));
             Set(bar, "m_MoneyNumber", Part(go, "MoneyNumber", "UILabel", "NumberAnimation").GetComponent("NumberAnimation"));
             Set(bar, "m_TicketLabel", AddC(Child(go, "TicketLabel"), "UILabel"));
-            Set(bar, "m_LevelLabel", AddC(Child(go, "LevelLabel"), "UILabel"));
+            Set(bar, "m_LevelLabel", Part(go, "LevelLabel", "UILabel", "LvNumCtrl").GetComponent("UILabel"));
+            var exp = Part(go, "ExpBar", "UISlider", "ExpBarNumberAnimation");
+            Set(bar, "m_ExpBar", exp.GetComponent("UISlider"));
+            Set(exp.GetComponent("ExpBarNumberAnimation"), "m_ExpBar", exp.GetComponent("UISlider"));
             // The treasure chest with its sprite and touch area; the slots-race hint with its places in the main and bonus games.
             go.tag = "TopBar";   // the sale pages and VIP windows find the bar by its tag
             foreach (var page in new[] { "m_FlashSaleUI", "m_SpecialSaleGiftUI", "m_ReSaleCoinUI", "m_ReSaleGemUI", "m_ReSaleLuckyWheelUI" })

@@ -423,6 +423,10 @@ public class LobbyTests
         Assert.True(UICamera.Click(message.transform.Find("CloseBtn").gameObject));
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LevelUpMsg>() == null, 5f), "the message stayed open");
         Assert.Equal(PlayerData.Instance.m_iLvNum, PlayerData.Instance.m_iCurrentLvNum);
+        // The machine's top bar shows the new level and the experience into it, as the server gave them.
+        var bar = BarManager.Instance.GetTopBarControl();
+        Assert.Equal(PlayerData.Instance.m_iLvNum.ToString(), bar.m_LevelLabel.text);
+        Assert.Equal((float)(PlayerData.Instance.m_dExpNum / PlayerData.Instance.m_dExpMax), bar.m_ExpBar.value);
     }
 
     // ------------------------------------------------------------------ L20 VIP
