@@ -82,11 +82,14 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
         core.m_sGameName = sGameKey;
     }
 
+    /// <summary>Closes the double-up screen; the top bar shows the coins and tickets its take left the player.</summary>
     public void ExitDoubleGame()
     {
         if (m_DoubleUpScreen != null)
             Destroy(m_DoubleUpScreen);
         m_DoubleUpScreen = null;
+        BarManager.Instance.UpdateMoneyNumbers(true);
+        BarManager.Instance.UpdateTicketNumbers(true);
     }
 
     /// <summary>Reloads the ticket game through the loading scene (the game in play when no double-up named one).</summary>

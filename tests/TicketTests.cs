@@ -480,7 +480,7 @@ public class TicketTests
     }
 
     [Fact]
-    public void TripleSeven_TheLobbysGemPartySuperSlotSpinsItsWinIsTakenThroughTheDoubleUpAndItClosesWithNothingThrown()
+    public void TripleSeven_TheLobbysGemPartySuperSlotSpinsItsWinIsTakenThroughTheDoubleUpOntoTheTopBarAndItClosesWithNothingThrown()
     {
         var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);     // the bet an earlier test's machine left chosen is allowed
@@ -496,6 +496,11 @@ public class TicketTests
         Host.Run(2f);
         Reply("ReceiveDoubleUpTicketGameRewardEvent", () => Assert.True(UICamera.Click(TicketDoubleCore.Instance.m_TicketSuitManager.m_PressObjList[6])));
         Assert.True(Host.RunUntil(() => TicketDoubleCore.Instance == null && seven.m_bIsIdle, 15f), "the double-up did not go back to the machine");
+        // The lobby's top bar shows the coins and gems the take left the player.
+        var bar = BarManager.Instance.GetTopBarControl();
+        Func<string> shown = () => bar.m_MoneyNumber.GetLabelTxt + " / " + bar.m_TicketLabel.text;
+        string owed = server.BalanceOf(PlayerData.Instance.m_sAutoID)?.ToString("N0") + " / " + PlayerData.Instance.m_iTicketBalance.ToString("N0");
+        Assert.True(Host.RunUntil(() => shown() == owed, 5f), "the bar reads " + shown() + ", not " + owed);
         Assert.True(UICamera.Click(seven.transform.Find("CloseBtn").gameObject));
         Assert.True(Host.RunUntil(() => seven == null, 2f), "the machine did not close");
         GameFixture.NoExceptionLogged();
