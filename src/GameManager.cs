@@ -70,7 +70,8 @@ public class GameManager
     }
     /// <summary>
     /// The step of the app the back key acts in: the bonus game is shown inside the main game's step, the VIP lobby is
-    /// a lobby, the table-game lobby is left as the ticket center is (back to the lobby).
+    /// a lobby, the table-game lobby is left as the ticket center is (back to the lobby), at the fish table (a table game) the
+    /// key acts as in a ticket game (it only closes an open store).
     /// </summary>
     public Define.eStep Step
     {
@@ -80,7 +81,7 @@ public class GameManager
             {
                 case State.MainGame: case State.BonusGame: return Define.eStep.GAME_MAIN;
                 case State.Lobby: case State.VIPLobby: return Define.eStep.GAME_LOBBY;
-                case State.TicketGame: return Define.eStep.GAME_TICKET;
+                case State.TicketGame: case State.TableGame: return Define.eStep.GAME_TICKET;
                 case State.TicketCenterLobby: case State.TableGameLobby: return Define.eStep.GAME_TICKET_CENTER;
                 case State.TournamentLobby: return Define.eStep.GAME_TOURNAMENT;
                 default: return Define.eStep.NONE;

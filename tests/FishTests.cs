@@ -106,6 +106,20 @@ public class FishGameTests
     }
 
     [Fact]
+    public void The_back_key_at_the_table_throws_nothing_and_the_seat_stays()
+    {
+        EnterFishTable();
+        try
+        {
+            Host.KeysHeld.Add(KeyCode.Escape); try { Host.Step(2); } finally { Host.KeysHeld.Clear(); }
+            Host.Run(1f);
+            Assert.Equal(GameLogic_Lobby.GameSceneName, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void Leaving_the_table_while_a_caught_giant_nemos_win_counts_up_logs_no_exception()
     {
         var server = EnterFishTable();
