@@ -824,7 +824,7 @@ public class AndroidStub : MonoBehaviour
             Debug.Log("AndroidKeyEscapAction CloseSocialUI start");
             SocialUIStarter.CloseSocialUI();
         }
-        else if (GameManager.Instance.bOpenBuyCoin && BarManager.Instance != null && !TournamentLobbyHost.Instance.IsLoading)
+        else if (GameManager.Instance.bOpenBuyCoin && BarManager.Instance != null)
         {
             if (GetIsBuying())
             {

@@ -22,9 +22,9 @@ public class BarManager
     }
 
     /// <summary>
-    /// Set while the bar's own app page (watch and earn) is open.
+    /// Set while the bar's store is open (the store's close clears it).
     /// </summary>
-    public bool m_OpenBarApp = false;
+    public bool m_OpenBarApp { get { return GameManager.Instance.bOpenBuyCoin; } }
 
     private TopBarControl m_TopBar;
     private double m_dShownMoney;

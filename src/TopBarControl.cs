@@ -71,6 +71,7 @@ public class TopBarControl : MonoBehaviour
     void OnDestroy()
     {
         BarManager.Instance.ReleaseObj(this);
+        GameManager.Instance.bOpenBuyCoin = false;   // a store left open goes with the bar
         TacoCtrl.s_TacoSaleInfoCallback -= OnTacoSale;
     }
 
@@ -98,17 +99,22 @@ public class TopBarControl : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows a copy of the bar's store (the store destroys itself when it closes).
+    /// Shows a copy of the bar's store (the store destroys itself when it closes); the back key closes it while it is open.
     /// </summary>
     public void ShowBuyCoinUI()
     {
         m_ShownBuyCoinUI = (GameObject)Instantiate(m_BuyCoinUI, m_BuyCoinUI.transform.parent);
+        GameManager.Instance.bOpenBuyCoin = true;
         Show(m_ShownBuyCoinUI, true);
     }
 
+    /// <summary>
+    /// The back key's close: the store's own close, and the key works again once let go (AndroidStub turns it off at each press).
+    /// </summary>
     public void CloseBuyCoinUI()
     {
-        Destroy(m_ShownBuyCoinUI);
+        m_ShownBuyCoinUI.GetComponent<PurchaseUICtrl>().CloseUI();
+        AndroidStub.Instance.StartCoroutine("delayOpenKeyPad", 0.5f);
     }
 
     public void OpenBuyTicketUI()

@@ -164,8 +164,22 @@ public class SocialTests
         var store = OpenStore().GetComponentInParent<PurchaseUICtrl>();
         Assert.True(UICamera.Click(store.transform.Find("CloseButton").gameObject));
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>() == null, 5f), "the store stayed");
-        Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
+        Assert.False(LobbyHostAgent.Instance.IsBuyCoinPageOpen());   // the lobby goes on (its entry messages wait while the store is open)
         OpenStore();
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
+    public void The_back_key_closes_the_open_store_and_the_next_asks_whether_to_leave_the_app()
+    {
+        GameFixture.Boot();
+        OpenStore();
+        Host.KeysHeld.Add(KeyCode.Escape); try { Host.Step(2); } finally { Host.KeysHeld.Clear(); }
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<PurchaseUICtrl>() == null, 5f), "the store stayed");
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>(), m => m.name.StartsWith("ExitAppMsg"));
+        Host.Run(1f);   // the key is let go
+        Host.KeysHeld.Add(KeyCode.Escape); try { Host.Step(2); } finally { Host.KeysHeld.Clear(); }
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<Msg2ButtonHandler>(), m => m.name.StartsWith("ExitAppMsg"));
         GameFixture.NoExceptionLogged();
     }
 
