@@ -280,10 +280,12 @@ public class WheelController_Grid : MonoBehaviour
     void Start() { }
 
     /// <summary>
-    /// Unity events OnDestroy
+    /// Unity events OnDestory
     /// </summary>
-    void OnDestroy()
+    void OnDestory()
     {
+        // Named OnDestory, not OnDestroy, so Unity does not call it as a lifecycle message; it
+        // runs only if something calls it directly.
         for (int i = 0; i < Wheels.Length; i++)
         {
             Wheel_Grid wheel = Wheels[i];

@@ -251,6 +251,17 @@ public class FeverTests
     }
 
     [Fact]
+    public void G35_ThreeKingdoms_TheBackKeyLeavesTheMachineForTheLobbyWithNothingThrown()
+    {
+        GameFixture.EnterMachine(34);
+        Host.KeysHeld.Add(KeyCode.Escape);
+        try { Host.Step(2); }
+        finally { Host.KeysHeld.Clear(); }
+        Assert.True(Host.RunUntil(GameFixture.InLobby, 60f), GameFixture.LastLines(10));
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
     public void G34_MaxBoxZombies_FeverSpinsKnifeTheZombiesIntoWilds()
     {
         // The fever ends on its result page's button.
