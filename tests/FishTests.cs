@@ -553,6 +553,8 @@ public class FishGameTests
             Assert.Contains(("GET_TIGER_SHARK_RANK_REWARD", 0), GameFixture.Commands());
             board.Find("m_OkBtn").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
             Assert.False(board.gameObject.activeSelf);
+            // The prize reaches the seat's label as its coins reach the seat, not at the minute's expiry.
+            AssertTheLabelReadsTheServer(server, PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>(), 3f);
             AssertCoinsInStep(server);
         }
         finally

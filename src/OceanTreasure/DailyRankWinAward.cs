@@ -113,6 +113,7 @@ namespace OceanTreasure
         {
             GameClient.Instance.getPlayerSystem().OnReFlashEvent -= onReflashCoinCB;
             DropItemManager.Instance.DropCoins(1000, m_WinCoin, 0, GameClient.Instance.getGameSystem().getMainPlayerSeat(), Vector3.zero);
+            PlayerUIManager.Instance.DoDelayHUDCoin(m_WinCoin, GameClient.Instance.getGameSystem().getMainPlayerSeat(), DropItemManager.Instance.FlyTime);
             isGeting = false;
         }
 
