@@ -132,6 +132,34 @@ public class FishGameTests
         }
     }
 
+    [Fact]
+    public void Leaving_the_table_as_a_catchs_award_is_about_to_show_logs_no_exception()
+    {
+        // A table left once: the transition scene's bundle is then in, so the next exit takes the table away two frames on.
+        EnterFishTable();
+        Tap(GameObject.Find("ExitButton").transform);
+        AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby"));
+        var server = EnterFishTable();
+        try
+        {
+            // The exit is tapped right after the frame in which the fish dies: its award shows the next frame, and its effect
+            // comes after the table has gone.
+            bool shown = false;
+            ShowAwardsManager.Instance.ShowNormalEvent += (win, pos, isOther, isFeatureKill, flyUp, stay) => shown = true;
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            Assert.False(shown, "the award showed before the exit");
+            Tap(GameObject.Find("ExitButton").transform);
+            AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby"));
+            Assert.True(shown, "no award shown");
+            GameFixture.NoExceptionLogged();
+        }
+        finally
+        {
+            GameManager.Instance.LoadPassSceneToLobby();
+            Host.RunUntil(GameFixture.InLobby, 30f);
+        }
+    }
+
     /// <summary>Fires at fish until one is caught and at least the given seconds of play have passed.</summary>
     static void CatchAFish(GameServer.Server server, float minSeconds = 0f)
     {

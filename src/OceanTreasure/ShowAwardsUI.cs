@@ -49,7 +49,9 @@ namespace OceanTreasure
         /// <summary>Spawns an award effect under this UI after the delay.</summary>
         private void Spawn(string name, Vector3 pos, float delay, Action<GameObject> shown)
         {
-            DOVirtual.DelayedCall(delay, () => SourceManager.Instance.SpawnEffect(name, pos, Quaternion.identity, shown, transform));
+            // An effect that comes after the table and this UI are gone (SourceManager, kept across scenes, loads it on into
+            // the transition) is not shown: its seat went with the table.
+            DOVirtual.DelayedCall(delay, () => SourceManager.Instance.SpawnEffect(name, pos, Quaternion.identity, obj => { if (this != null) shown(obj); }, transform));
         }
 
         /// <summary>A caught fish's own catch (not a skill's) settles its queued win on the seat's balance.</summary>
