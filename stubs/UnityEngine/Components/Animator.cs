@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Animator; it keeps its parameters and the state last played. Of a controller's state machine
-// only the transitions its asset names are kept (a bool parameter set true enters a state), and the events of a state's clip
-// are sent as it plays.
+// only the default state (entered as the animator's object becomes active) and the transitions its asset names are kept (a
+// bool parameter set true enters a state), and the events of a state's clip are sent as it plays.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,6 +23,8 @@ namespace UnityEngine
         // The states that a bool parameter set true enters, by parameter (as the controller's asset holds them); a state plays
         // the clip of its name.
         public Dictionary<string, string> transitions { get; } = new Dictionary<string, string>();
+        // The state an animator enters as its object becomes active (the controller's default state); none when empty.
+        public string defaultState { get; set; } = "";
     }
 
     public class Animator : Behaviour
@@ -62,6 +64,12 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { m_params[StringToHash(name)] = value; }
         public void SetTrigger(string name) { m_params[StringToHash(name)] = true; }
         public void SetLayerWeight(int layerIndex, float weight) { }
+
+        // An animator starts in its controller's default state as its object becomes active.
+        internal void Enter()
+        {
+            if (runtimeAnimatorController != null && runtimeAnimatorController.defaultState != "") Play(runtimeAnimatorController.defaultState);
+        }
 
         public void Play(string stateName) { Play(stateName, -1, 0f); }
         public void Play(string stateName, int layer, float normalizedTime)

@@ -32,6 +32,7 @@ namespace UnityEngine.Runtime
         internal static void Activate(Component c)
         {
             if (c is AudioSource a) { if (a.enabled && a.playOnAwake && a.clip != null && !a.isPlaying) a.Play(); return; }
+            if (c is Animator an) { if (an.enabled) an.Enter(); return; }
             if (!(c is MonoBehaviour mb) || mb.destroyed) return;
             if (!mb.awoken)
             {
