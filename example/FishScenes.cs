@@ -100,6 +100,13 @@ public static class FishScenes
         prefabs.Add("GunName", "OceanTreasure.SpritesBundle");
         // The skills' effects that are measured by their sprite.
         prefabs.Add("IceFlowerEffect", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
+        // The flash's ball on each fish it strikes, and its lightning (ThunderLine) from the flash fish to that fish.
+        prefabs.Add("Skill_FlashBall", "UnityEngine.SpriteRenderer").Build = go => go.GetComponent<SpriteRenderer>().sprite = Blank();
+        prefabs.Add("Skill_FlashLine", "UnityEngine.SpriteRenderer").Build = go =>
+        {
+            go.GetComponent<SpriteRenderer>().sprite = Blank();
+            AddComponent(go, "OceanTreasure.ThunderLine");
+        };
         foreach (var bullet in s_Bullets)
             prefabs.Add(bullet, "OceanTreasure.BulletNormal", "UnityEngine.Rigidbody2D").Build = Body(12f);
     }
@@ -369,7 +376,9 @@ public static class FishScenes
         SceneParts.Set(component, "m_WaitCloseTimeList", new System.Collections.Generic.List<float> { 1.5f, 2f, 2.5f, 3f });
     }
 
-    /// <summary>A skill's beams and lines (ThunderLine) stretch a sprite of their own.</summary>
+    /// <summary>A skill's beams and lines (ThunderLine) stretch a sprite of their own. Its explosion (the bomb's and the flash's
+    /// m_Explosion, hidden until the skill sets it off) plays a clip whose start and end (AnimationEvents.OnStart, OnEnd) call
+    /// the skill's OnExplosionStart (the bomb's kills) and OnExplosionEnd (the skill goes on), as its prefab keeps them.</summary>
     static void Skill(GameObject skill)
     {
         var component = skill.GetComponents<Component>()[1];
@@ -380,6 +389,17 @@ public static class FishScenes
             line.GetComponent<SpriteRenderer>().sprite = Blank();
             field.SetValue(component, AddComponent(line, "OceanTreasure.ThunderLine"));
         }
+        if (component.GetType().GetField("m_Explosion", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null) return;
+        var explosion = Part(skill, "m_Explosion", "UnityEngine.Animator");
+        explosion.SetActive(false);
+        var events = AddComponent(explosion, "AnimationEvents");
+        Host.Fill(events);
+        foreach (var (unityEvent, call) in new[] { ("AnimationStart", "OnExplosionStart"), ("AnimationEnd", "OnExplosionEnd") })
+            if (component.GetType().GetMethod(call) != null)
+                UnityEditor.Events.UnityEventTools.AddPersistentListener((UnityEngine.Events.UnityEvent)events.GetType().GetField(unityEvent).GetValue(events),
+                    (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), component, call));
+        SceneParts.PlaysWhenShown(explosion.GetComponent<Animator>(), "Explosion", "OnStart", "OnEnd");
+        SceneParts.Set(component, "m_Explosion", explosion);
     }
 
     static Sprite Blank() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);

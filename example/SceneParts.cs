@@ -34,6 +34,16 @@ public static class SceneParts
         animator.runtimeAnimatorController = controller;
     }
 
+    /// <summary>An animator whose default state plays, as its object becomes active, a one-second clip that sends the messages
+    /// named at its start and its end (animation events).</summary>
+    public static void PlaysWhenShown(Animator animator, string clip, string start, string end)
+    {
+        var played = new AnimationClip { name = clip, length = 1f };
+        played.AddEvent(new AnimationEvent { functionName = start, time = 0f });
+        played.AddEvent(new AnimationEvent { functionName = end, time = 1f });
+        animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { played }, defaultState = clip };
+    }
+
     /// <summary>A button under the parent (its collider takes the tap) that sends its function to the target.</summary>
     public static GameObject Button(GameObject parent, string name, GameObject target, string function)
     {
