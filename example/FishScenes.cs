@@ -17,6 +17,9 @@ public static class FishScenes
     /// <summary>The bullets of the gun table (src/Resources/FishTables/GunTemplate).</summary>
     static readonly string[] s_Bullets = { "Bullet_00", "Bullet_01", "Bullet_02", "Bullet_03" };
 
+    /// <summary>The boards a special catch or skill declares (the prefabs "SpecialDeclare_" + name).</summary>
+    static readonly string[] s_DeclaredBoards = { "Drill", "Electric", "Vortex", "Flash", "Bomb", "BlazingDragon" };
+
     /// <summary>The fish game's enter panel (FishHunterOpenUI opens it in the table-game lobby).</summary>
     public const string EnterPanel = "FishHunter/EnterGameUI";
 
@@ -44,7 +47,7 @@ public static class FishScenes
         foreach (var skill in new[] { "Lock", "Summon", "Freeze", "Laser", "Drill", "Electric", "Bomb", "Flash", "Wind" })
             prefabs.Add("Skill_" + skill, "OceanTreasure.Skill" + skill).Build = Skill;
         // The boards a special catch or skill declares (PlayerDeclaredBoard: its animated board with the foreground, and the money).
-        foreach (var board in new[] { "Drill", "Electric", "Vortex", "Flash", "Bomb", "BlazingDragon" })
+        foreach (var board in s_DeclaredBoards)
             prefabs.Add("SpecialDeclare_" + board, "UnityEngine.RectTransform", "OceanTreasure.PlayerDeclaredBoard").Build = DeclaredBoard;
         // A fish a skill kills burns (FishBurnEffect).
         prefabs.Add("FireExplosionEffect", "OceanTreasure.FishBurnEffect");
@@ -81,6 +84,8 @@ public static class FishScenes
         // pulled back, the small board (its word and the two and three hits), the mega board counting the win, the hits board.
         prefabs.Add("AwardMoneyText", "UnityEngine.RectTransform", "UnityEngine.UI.Text", "UnityEngine.Animator", "OceanTreasure.AwardMoneyText");
         prefabs.Add("JumpMoney", "UnityEngine.RectTransform", "OceanTreasure.JumpMoney");
+        // The "+amount" that rises where coins come in (a declared board's counted fish).
+        prefabs.Add("AddMoneyText", "UnityEngine.RectTransform", "UnityEngine.UI.Text", "OceanTreasure.AddMoneyText");
         prefabs.Add("ShowAwardSmall", "UnityEngine.RectTransform", "OceanTreasure.ShowAwardSmall").Build = small =>
             SceneParts.Set(small.GetComponent(SceneTable.FindType("OceanTreasure.ShowAwardSmall")), "m_HitObjs", new[] { SceneParts.Child(small, "Hits2"), SceneParts.Child(small, "Hits3") });
         prefabs.Add("ShowAwardMega", "UnityEngine.RectTransform", "OceanTreasure.ScrollingNumber", "OceanTreasure.ShowAwardMega");
@@ -131,7 +136,8 @@ public static class FishScenes
             "OceanTreasure.PlayerUIManager", "OceanTreasure.WeaponManager", "OceanTreasure.BulletHandler",
             "OceanTreasure.ShowAwardsManager", "OceanTreasure.EnviromentManager", "OceanTreasure.LanguageManager",
             "OceanTreasure.SystemMsgManager", "OceanTreasure.DropItemManager", "OceanTreasure.BulletEffectHandler",
-            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "OceanTreasure.ChangeWeaponWindowHandler", "UnityEngine.Camera").Setup = s =>
+            "OceanTreasure.PopWindow_Global", "OceanTreasure.ShowAwardsUI", "OceanTreasure.ChangeWeaponWindowHandler", "UnityEngine.Camera",
+            "OceanTreasure.EffectPreloadHandler").Setup = s =>
         {
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[FishScenes] FishHunter: " + e.Message); }
@@ -149,6 +155,11 @@ public static class FishScenes
         cam.transform.position = new Vector3(0f, 0f, -100f);
         var rig = new GameObject("CameraRig");
         camera.transform.SetParent(rig.transform, false);
+
+        // The effects loaded as the table starts (EffectPreloadHandler): the declared boards, which a skill fills as soon as it
+        // asks for one (SkillWind gives its board the win at once).
+        SceneParts.Set(Root(scene, "EffectPreloadHandler"), "m_PreloadEffect",
+            new System.Collections.Generic.List<string>(Array.ConvertAll(s_DeclaredBoards, b => "SpecialDeclare_" + b)));
 
         // The UI canvas's camera and root (dialogue bubbles, stage titles and summoned fish's cards go there).
         var canvasCamera = new GameObject("CanvasCamera");
@@ -363,7 +374,8 @@ public static class FishScenes
 
     /// <summary>A declared board: its animator (with the animation events its clips send) whose IsEnd plays the closing clip
     /// that ends in the board's hide (AnimationEvents.OnEnd), and how long the board stays after its win's count, by the win's
-    /// sound tier (odds up to 60, 150, 250 and above): the board's own 1.5 s, half a second more for each tier up.</summary>
+    /// sound tier (odds up to 60, 150, 250 and above): the board's own 1.5 s, half a second more for each tier up; and where a
+    /// counted fish's "+amount" rises from.</summary>
     static void DeclaredBoard(GameObject board)
     {
         var animated = Part(board, "Board", "UnityEngine.Animator");
@@ -374,6 +386,7 @@ public static class FishScenes
         SceneParts.Set(component, "m_Animator", animated.GetComponent<Animator>());
         SceneParts.Set(component, "m_MoneyText", Part(animated, "Money", "UnityEngine.UI.Text").GetComponent<UnityEngine.UI.Text>());
         SceneParts.Set(component, "m_WaitCloseTimeList", new System.Collections.Generic.List<float> { 1.5f, 2f, 2.5f, 3f });
+        SceneParts.Set(component, "m_AddMoneyPos", Part(board, "AddMoneyPos", "UnityEngine.RectTransform").transform);
     }
 
     /// <summary>A skill's beams and lines (ThunderLine) stretch a sprite of their own. Its explosion (the bomb's and the flash's

@@ -681,6 +681,28 @@ public class FishGameTests
         TapSeat("SpecialWeaponShoot");
     }
 
+    /// <summary>
+    /// The running skill's declared board counts the skill's win up and hides in its time (the player firing a skill weapon that
+    /// waits for a tap), and the seat's label then reads the server's balance: the board gave it the win as it hid, well before
+    /// the minute after which the client would take a held win anyway.
+    /// </summary>
+    static void AssertTheBoardCountsAndPays(GameServer.Server server)
+    {
+        PlayerDeclaredBoard board = null;
+        Assert.True(Host.RunUntil(() => (board = Object.FindObjectOfType<PlayerDeclaredBoard>()) != null, 5f), "no declared board");
+        var money = board.transform.Find("Board/Money").GetComponent<UnityEngine.UI.Text>();
+        string counted = "";
+        Assert.True(Host.RunUntil(() =>
+        {
+            TapSpecialShoot();
+            if (money.text != "") counted = money.text;
+            return !board.gameObject.activeInHierarchy;
+        }, 40f), "the board stays; its money reads '" + money.text + "'");
+        Assert.NotEqual("", counted);
+        var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+        AssertTheLabelReadsTheServer(server, label, 5f);
+    }
+
     /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
     static void CatchReleased(GameServer.Server server, int type, int feature = 0)
     {
@@ -759,10 +781,12 @@ public class FishGameTests
                     CatchReleased(server, type);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
                     // The drill and the electric gun fire at a tap on the seat's shoot button.
+                    AssertTheBoardCountsAndPays(server);
                     Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill(skill) == null; }, 20f), skill + " did not end");
                     AssertCoinsInStep(server);
                 }
             });
+            GameFixture.NoExceptionLogged();
         }
         finally { LeaveToLobby(); }
     }
@@ -780,9 +804,11 @@ public class FishGameTests
                 {
                     CatchReleased(server, type, feature);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
+                    AssertTheBoardCountsAndPays(server);
                     AssertCoinsInStep(server);
                 }
             });
+            GameFixture.NoExceptionLogged();
         }
         finally { LeaveToLobby(); }
     }

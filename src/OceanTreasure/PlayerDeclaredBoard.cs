@@ -387,6 +387,19 @@ namespace OceanTreasure
             m_DieFishIdList.Add(DieFishID);
         }
 
+        /// <summary>
+        /// The part of the final coin that no update brings (a skill's own share, not a fish's) is counted after the
+        /// updates given, DelayTime seconds on.
+        /// </summary>
+        public void AddRestOfFinalCoin(float DelayTime)
+        {
+            double rest = m_FinalCoin - m_TargetCoin;
+            foreach (DeclaredBoardUpdateData data in m_UpdateDataList)
+                rest -= data.UpdateMoney;
+            if (rest > 0)
+                AddUpdateMoneyToList(rest, 0, DelayTime);
+        }
+
         private void SetShowMoneyAndScrolling()
         {
             SetMoneyText(m_CurrentCoin, 0d, false,3f,true);
@@ -553,9 +566,9 @@ namespace OceanTreasure
                 if (m_UpdateDataList[i].UpdateDelayTime < 0)
                 {
                     m_UpdateDataList[i].UpdateDelayTime = 0;
-                    // A lone remaining update that brings the total to the final amount is marked
-                    // as the end, which plays the result sound and schedules the close.
-                    if (m_UpdateDataList.Count == 1 && m_FinalCoin == (m_TargetCoin + m_UpdateDataList[i].UpdateMoney))
+                    // A lone remaining update that brings the total to (or past) the final amount, once
+                    // it is set, is marked as the end, which plays the result sound and schedules the close.
+                    if (m_UpdateDataList.Count == 1 && m_IsFinal && m_FinalCoin <= (m_TargetCoin + m_UpdateDataList[i].UpdateMoney))
                         UpdateMoneyText(m_UpdateDataList[i].UpdateMoney, m_UpdateDataList[i].UpdateScrollTime, true);
                     else
                         UpdateMoneyText(m_UpdateDataList[i].UpdateMoney, m_UpdateDataList[i].UpdateScrollTime);

@@ -9,7 +9,7 @@ namespace OceanTreasure
     /// The award UI: it shows what ShowAwardsManager raises for a catch (the money at the fish, the
     /// counting wins, the small, mega and hits boards, the dropped coins) and holds the declared
     /// boards, and its pictures, the special fish and title sprites by their id. The local player's
-    /// win reaches the seat's balance when its money is shown.
+    /// win reaches the seat's balance when its money is shown; a skill's, when its declared board hides.
     /// </summary>
     public class ShowAwardsUI : MonoBehaviour
     {
@@ -24,6 +24,8 @@ namespace OceanTreasure
         private List<SpecialFishSprite> m_SpecialFishSprites = new List<SpecialFishSprite>();
 
         private ValriZo.GameSystem m_GameSystem;
+        /// <summary>The wins of one's own skill kills, whose awards leave them to the skill's declared board.</summary>
+        private readonly List<double> m_SkillWins = new List<double>();
 
         void Start()
         {
@@ -37,6 +39,14 @@ namespace OceanTreasure
             manager.ShowMultipleHitEvent += ShowMultipleHit;
             manager.DropItemEvent += DropItem;
             manager.CreateSpecialDeclaredEvent += (seat, board) => board.transform.SetParent(transform, false);
+            ValriZo.GameClient.Instance.getSkillSystem().Event_SingleFishAward += SkillKill;
+            ValriZo.GameClient.Instance.getSkillSystem().Event_SkillDestroy += SkillEnd;
+        }
+
+        void OnDestroy()
+        {
+            ValriZo.GameClient.Instance.getSkillSystem().Event_SingleFishAward -= SkillKill;
+            ValriZo.GameClient.Instance.getSkillSystem().Event_SkillDestroy -= SkillEnd;
         }
 
         /// <summary>The sprite set for this id, null when there is none.</summary>
@@ -54,10 +64,36 @@ namespace OceanTreasure
             DOVirtual.DelayedCall(delay, () => SourceManager.Instance.SpawnEffect(name, pos, Quaternion.identity, obj => { if (this != null) shown(obj); }, transform));
         }
 
-        /// <summary>A caught fish's own catch (not a skill's) settles its queued win on the seat's balance.</summary>
-        private void SettleWin(double win, bool isOther, bool isFeatureKill)
+        /// <summary>
+        /// A skill's kill counts up on the skill's declared board a feature award's delay after it dies (later by its own
+        /// award delay); the board hands the seat the skill's whole win as it hides, so the kill's award settles none of it.
+        /// </summary>
+        private void SkillKill(EventArgs e)
         {
-            if (!isOther && !isFeatureKill)
+            ValriZo.FishDieEventArgs arg = (ValriZo.FishDieEventArgs)e;
+            ShowAwardsManager manager = ShowAwardsManager.Instance;
+            PlayerDeclaredBoard board = manager.FindSpecialDeclare(arg.PlaySeat);
+            foreach (ValriZo.DieFishData fish in arg.DieFishDataList)
+            {
+                if (board != null)
+                    board.AddUpdateMoneyToList(fish.Wins, fish.Sid, manager.FeatureDelay + fish.DelayAwardsTime);
+                if (arg.PlaySeat == m_GameSystem.getMainPlayerSeat())
+                    m_SkillWins.Add(fish.Wins);
+            }
+        }
+
+        /// <summary>At a skill's end its board counts, after its fish, the rest of the skill's win (its crab's own share).</summary>
+        private void SkillEnd(SkillModel skill, int seat)
+        {
+            PlayerDeclaredBoard board = ShowAwardsManager.Instance.FindSpecialDeclare(seat);
+            if (board != null)
+                board.AddRestOfFinalCoin(ShowAwardsManager.Instance.FeatureDelay);
+        }
+
+        /// <summary>A caught fish's own catch (not a skill's) settles its queued win on the seat's balance.</summary>
+        private void SettleWin(double win, bool isOther)
+        {
+            if (!isOther && !m_SkillWins.Remove(win))
             {
                 m_GameSystem.RemoveMoneyFromList(win, false);
             }
@@ -75,7 +111,7 @@ namespace OceanTreasure
                 {
                     text.SetFlyUp();
                 }
-                SettleWin(_win, _isotherplayer, IsFeatureKill);
+                SettleWin(_win, _isotherplayer);
             });
         }
 
@@ -107,7 +143,7 @@ namespace OceanTreasure
             Spawn("JumpMoney", pos, 0f, (GameObject obj) =>
             {
                 obj.GetComponent<JumpMoney>().Init(_win, _odds, pos, _seat, _stayTime, _pullbackPos, IsDoubleFish, IsFeatureKill);
-                SettleWin(_win, _seat != m_GameSystem.getMainPlayerSeat(), IsFeatureKill);
+                SettleWin(_win, _seat != m_GameSystem.getMainPlayerSeat());
             });
         }
 
