@@ -41,10 +41,12 @@ namespace GameServer.Fish
 
     internal sealed partial class FishTable
     {
-        /// <summary>Odds by fish type (Fish2D.enumFishType): small fish pay little and die often, bosses the reverse.</summary>
+        /// <summary>Odds by fish type (Fish2D.enumFishType): small fish pay little and die often, bosses the reverse. A fish that may
+        /// carry a special feature (types below 19) pays the odds the client's fish table gives its kind (Fish2D.FishKind's least),
+        /// which the client counts a flash fish's own share by.</summary>
         public static readonly int[] OddsByType =
         {
-            2, 3, 4, 5, 6, 8, 10, 12, 15, 18, 20, 25, 30, 35, 40, 45, 60, 80, 100, 150,
+            2, 3, 4, 5, 6, 7, 8, 9, 10, 12, 15, 18, 20, 25, 30, 35, 40, 90, 250, 150,
             200, 30, 30, 30, 250, 120, 80, 150, 200, 100, 15, 5, 120, 25, 40, 180, 200, 250, 90,
         };
 
@@ -55,7 +57,7 @@ namespace GameServer.Fish
         const int SceneSeconds = 300;
         const int FishLife = 30;
         // special fish (Fish2D.enumFishSubType, field "6" at position "7"): 1 wind, 2 flash, 6 treasure; and the flash shark type
-        const int FeatureWind = 1, FeatureFlash = 2, FeatureTreasure = 6, FlashShark = 54, FlashSharkOdds = 50;
+        const int FeatureWind = 1, FeatureFlash = 2, FeatureTreasure = 6, FlashShark = 54, FlashSharkOdds = 80;
         const double SpecialChance = 0.06, TreasureDropChance = 0.3;
         const int LightningMax = 10, WindMax = 10;
 
@@ -320,6 +322,9 @@ namespace GameServer.Fish
                 _sea.Remove(fid);
                 f.AreaCaught = area != null;
                 if (f.Feature == FeatureWind || f.Feature == FeatureFlash || f.Type == FlashShark) specials.Add(f);
+                // a flash fish's coins come with its lightning, which the client counts it in, so a hit's answer leaves it out (the
+                // client would pay it there too); a flash shark stays in a bullet's (the client leaves it out of a bullet's payout)
+                if (f.Feature == FeatureFlash || f.Type == FlashShark && area != null) continue;
                 double coin = bet * f.Odds;
                 win += coin;
                 ids.Add(fid);
@@ -411,9 +416,10 @@ namespace GameServer.Fish
             var struck = targets.Where(x => x.Id != flash.Id && _sea.ContainsKey(x.Id)).Take(LightningMax).ToList();
             foreach (var x in struck) _sea.Remove(x.Id);
             double win = bet * struck.Sum(x => x.Odds);
-            Pay(c, win);
-            // the client leaves a flash shark (a special fish) out of a bullet's payout: its own coins come with the lightning
-            int own = flash.Type == FlashShark && !flash.AreaCaught ? flash.Odds : 0;
+            // the client counts the flash fish among the struck, at its own odds: its coins are paid here (a flash shark's that a
+            // bullet caught, with the bullet's hit)
+            int own = flash.Odds;
+            Pay(c, win + (flash.Type == FlashShark && !flash.AreaCaught ? 0 : bet * own));
             Broadcast("skill", "sk_flash", new JsonObject
             {
                 ["id"] = flash.Id, ["seat"] = SeatOf(c), ["fish"] = Js.Ints(struck.Select(x => x.Id)), ["odds"] = Js.Ints(struck.Select(x => x.Odds)),
@@ -431,8 +437,9 @@ namespace GameServer.Fish
                 Lightning(c, shark, s.FlashRange.Where(_sea.ContainsKey).Select(id => _sea[id]), bet);
                 s.FlashRange = null;
             }
-            // a released shark (a test's, caught by a hit elsewhere) gets no range from the client: it strikes its neighbours
-            else if (shark.Doomed) Lightning(c, shark, Nearest(shark, LightningMax), bet);
+            // a released shark (a test's, caught by a hit elsewhere) or one a skill's area caught gets no range from the client (a
+            // bullet's hit on the shark sends one): it strikes its neighbours
+            else if (shark.Doomed || shark.AreaCaught) Lightning(c, shark, Nearest(shark, LightningMax), bet);
             else s.FlashCaught = shark;
         }
 
