@@ -566,9 +566,9 @@ namespace OceanTreasure
                 if (m_UpdateDataList[i].UpdateDelayTime < 0)
                 {
                     m_UpdateDataList[i].UpdateDelayTime = 0;
-                    // A lone remaining update that brings the total to (or past) the final amount, once
-                    // it is set, is marked as the end, which plays the result sound and schedules the close.
-                    if (m_UpdateDataList.Count == 1 && m_IsFinal && m_FinalCoin <= (m_TargetCoin + m_UpdateDataList[i].UpdateMoney))
+                    // A lone remaining update that brings the total to the final amount is marked
+                    // as the end, which plays the result sound and schedules the close.
+                    if (m_UpdateDataList.Count == 1 && m_FinalCoin == (m_TargetCoin + m_UpdateDataList[i].UpdateMoney))
                         UpdateMoneyText(m_UpdateDataList[i].UpdateMoney, m_UpdateDataList[i].UpdateScrollTime, true);
                     else
                         UpdateMoneyText(m_UpdateDataList[i].UpdateMoney, m_UpdateDataList[i].UpdateScrollTime);
