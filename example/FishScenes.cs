@@ -157,9 +157,10 @@ public static class FishScenes
         camera.transform.SetParent(rig.transform, false);
 
         // The effects loaded as the table starts (EffectPreloadHandler): the declared boards, which a skill fills as soon as it
-        // asks for one (SkillWind gives its board the win at once).
-        SceneParts.Set(Root(scene, "EffectPreloadHandler"), "m_PreloadEffect",
-            new System.Collections.Generic.List<string>(Array.ConvertAll(s_DeclaredBoards, b => "SpecialDeclare_" + b)));
+        // asks for one (SkillWind gives its board the win at once), and the flash's ball and line, set on a struck fish at once.
+        var preload = new System.Collections.Generic.List<string>(Array.ConvertAll(s_DeclaredBoards, b => "SpecialDeclare_" + b));
+        preload.AddRange(new[] { "Skill_FlashBall", "Skill_FlashLine" });
+        SceneParts.Set(Root(scene, "EffectPreloadHandler"), "m_PreloadEffect", preload);
 
         // The UI canvas's camera and root (dialogue bubbles, stage titles and summoned fish's cards go there).
         var canvasCamera = new GameObject("CanvasCamera");
