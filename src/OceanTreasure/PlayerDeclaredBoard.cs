@@ -35,6 +35,9 @@ namespace OceanTreasure
         public bool IsMainPlayer = false;
         [System.NonSerialized]
         public bool IsHaveScore = false;
+        /// <summary>The board shows a win that another board hands to the seat (a skill's dragon kill, in the skill's win).</summary>
+        [System.NonSerialized]
+        public bool IsWinHandedByOther = false;
         [SerializeField]
         private List<float> m_WaitCloseTimeList;
         private bool m_IsShowingMoneyText = false;
@@ -159,6 +162,7 @@ namespace OceanTreasure
 
             IsMainPlayer = false;
             IsHaveScore = false;
+            IsWinHandedByOther = false;
             m_Scrolling = false;
             m_IsFinal = false;
             m_IsGivePlayerCoin = false;
@@ -257,7 +261,7 @@ namespace OceanTreasure
                 PlayerUIManager.Instance.GetPlayerUICtrl(SeatID).SetHideAuto(false, WeaponManager.Instance.IsAutoShoot);
             if (PlayerUIManager.Instance != null && !m_IsGivePlayerCoin)
             {
-                if (m_FinalCoin > 0)
+                if (m_FinalCoin > 0 && !IsWinHandedByOther)
                     PlayerUIManager.Instance.DoDelayHUDCoin(m_FinalCoin, m_SeatID, 0.5f);
                 m_IsGivePlayerCoin = true;
             }
@@ -385,6 +389,12 @@ namespace OceanTreasure
         public void AddDieFishIDToList(int DieFishID)
         {
             m_DieFishIdList.Add(DieFishID);
+        }
+
+        /// <summary>Whether the board counts this fish (one added by AddDieFishIDToList).</summary>
+        public bool HoldsDieFish(int DieFishID)
+        {
+            return m_DieFishIdList.IndexOf(DieFishID) != -1;
         }
 
         /// <summary>

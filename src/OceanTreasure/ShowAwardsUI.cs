@@ -26,6 +26,8 @@ namespace OceanTreasure
         private ValriZo.GameSystem m_GameSystem;
         /// <summary>The wins of one's own skill kills, whose awards leave them to the skill's declared board.</summary>
         private readonly List<double> m_SkillWins = new List<double>();
+        /// <summary>The seats of the dragons a skill killed whose own boards are still to come.</summary>
+        private readonly List<int> m_SkillDragons = new List<int>();
 
         void Start()
         {
@@ -38,7 +40,7 @@ namespace OceanTreasure
             manager.ShowJumpMoneyEvent += ShowJumpMoney;
             manager.ShowMultipleHitEvent += ShowMultipleHit;
             manager.DropItemEvent += DropItem;
-            manager.CreateSpecialDeclaredEvent += (seat, board) => board.transform.SetParent(transform, false);
+            manager.CreateSpecialDeclaredEvent += BoardCreated;
             ValriZo.GameClient.Instance.getSkillSystem().Event_SingleFishAward += SkillKill;
             ValriZo.GameClient.Instance.getSkillSystem().Event_SkillDestroy += SkillEnd;
         }
@@ -65,29 +67,43 @@ namespace OceanTreasure
         }
 
         /// <summary>
-        /// A skill's kill counts up on the skill's declared board a feature award's delay after it dies (later by its own
-        /// award delay); the board hands the seat the skill's whole win as it hides, so the kill's award settles none of it.
+        /// A skill's kill counts up on the skill's declared board, the one that holds its fish id (another board of the seat
+        /// holds other fish), a feature award's delay after it dies (later by its own award delay); the board hands the seat
+        /// the skill's whole win as it hides, so the kill's award settles none of it. A dragon that shows its own board is
+        /// counted there too, but its win comes to the seat with the skill's.
         /// </summary>
         private void SkillKill(EventArgs e)
         {
             ValriZo.FishDieEventArgs arg = (ValriZo.FishDieEventArgs)e;
             ShowAwardsManager manager = ShowAwardsManager.Instance;
-            PlayerDeclaredBoard board = manager.FindSpecialDeclare(arg.PlaySeat);
             foreach (ValriZo.DieFishData fish in arg.DieFishDataList)
             {
+                PlayerDeclaredBoard board = Array.Find(GetComponentsInChildren<PlayerDeclaredBoard>(), b => b.SeatID == arg.PlaySeat && b.HoldsDieFish(fish.Sid));
                 if (board != null)
                     board.AddUpdateMoneyToList(fish.Wins, fish.Sid, manager.FeatureDelay + fish.DelayAwardsTime);
-                if (arg.PlaySeat == m_GameSystem.getMainPlayerSeat())
+                if (arg.ShowUI && FishRules.IsDragonFish((UnitySteer2D.Behaviors.Fish2D.enumFishKind)fish.Kind))
+                    m_SkillDragons.Add(arg.PlaySeat);
+                else if (arg.PlaySeat == m_GameSystem.getMainPlayerSeat())
                     m_SkillWins.Add(fish.Wins);
             }
         }
 
-        /// <summary>At a skill's end its board counts, after its fish, the rest of the skill's win (its crab's own share).</summary>
+        /// <summary>
+        /// A dragon's board for a skill's kill (the first to come for the seat) shows the dragon's win and hands none of it: the
+        /// skill's board hands it with the skill's win.
+        /// </summary>
+        private void BoardCreated(int seat, GameObject board)
+        {
+            board.transform.SetParent(transform, false);
+            if (board.name.StartsWith("SpecialDeclare_BlazingDragon") && m_SkillDragons.Remove(seat))
+                board.GetComponent<PlayerDeclaredBoard>().IsWinHandedByOther = true;
+        }
+
+        /// <summary>At a skill's end its own board counts, after its fish, the rest of the skill's win (its crab's own share).</summary>
         private void SkillEnd(SkillModel skill, int seat)
         {
-            PlayerDeclaredBoard board = ShowAwardsManager.Instance.FindSpecialDeclare(seat);
-            if (board != null)
-                board.AddRestOfFinalCoin(ShowAwardsManager.Instance.FeatureDelay);
+            if (skill.DeclaredBoard != null && skill.DeclaredBoard.isActiveAndEnabled)
+                skill.DeclaredBoard.AddRestOfFinalCoin(ShowAwardsManager.Instance.FeatureDelay);
         }
 
         /// <summary>A caught fish's own catch (not a skill's) settles its queued win on the seat's balance.</summary>

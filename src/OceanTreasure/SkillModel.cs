@@ -41,6 +41,8 @@ namespace OceanTreasure
 		protected SkillSystem m_SkillSystem;
         protected GameSystem m_GameSystem;
         protected PlayerDeclaredBoard m_DeclaredBoard;      // 由各Skill 管理自己該的宣告板的時機
+        /// <summary>The skill's own declared board (null until the award manager hands it over).</summary>
+        public PlayerDeclaredBoard DeclaredBoard { get { return m_DeclaredBoard; } }
         protected float m_LimitTime = 10f;                      // 技能時間
         protected int m_SkillLv = 1;                           // 技能等級
         //==============
