@@ -382,10 +382,11 @@ namespace GameServer.Fish
             s.Gem += gem;
         }
 
-        /// <summary>The fish nearest to where this one swam in (spawn spots), for the lightning: fish still on the screen, not
-        /// within the last third of their life (the client's paths may take them off the screen before the sea's time is up).</summary>
+        /// <summary>The fish nearest to where this one swam in (spawn spots), for the lightning: fish still on the client's screen
+        /// when the strike reaches them, those that swam in within the last two seconds (the client strikes a fish two seconds
+        /// after the answer, and one that has swum off by then is back in its pool; a fish takes longer to cross the screen).</summary>
         List<SeaFish> Nearest(SeaFish from, int n) =>
-            _sea.Values.Where(x => x.Leaves - Now > FishLife / 3).OrderBy(x => (x.X - from.X) * (x.X - from.X) + (x.Y - from.Y) * (x.Y - from.Y)).Take(n).ToList();
+            _sea.Values.Where(x => Now - x.Born <= 1).OrderBy(x => (x.X - from.X) * (x.X - from.X) + (x.Y - from.Y) * (x.Y - from.Y)).Take(n).ToList();
 
         /// <summary>A hit treasure fish that lives on now and then drops coins (fish/f7 feature 6) to the seat that hit it.</summary>
         void TreasureDrop(FishConnection c, SeaFish f, double bet)
