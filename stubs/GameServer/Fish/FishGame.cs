@@ -344,8 +344,9 @@ namespace GameServer.Fish
                 string skill = f.Type == 21 || f.Type == 34 ? "sk_bomb" : f.Type == 23 ? "sk_drill" : f.Type == 22 ? "sk_electric" : null;
                 if (skill != null)
                 {
-                    // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest
-                    if (area == null) (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
+                    // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest; a bomb crab is its
+                    // bomb's either way (the bomb's range answer names it, or the client's bomb never goes off)
+                    if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
                     // the seat's one drill or electric gun runs on: a crab of its kind in its area starts no second one (the
                     // client would drop it, and its start clears the running one's totals)
                     if (area != skill || skill == "sk_bomb")
@@ -603,7 +604,7 @@ namespace GameServer.Fish
                     var ended = crabs.Take(cmd == "sk_bomb_range" ? 1 : crabs.Count).ToList();
                     crabs.RemoveRange(0, ended.Count);
                     var crab = ended.FirstOrDefault();
-                    int crabOdds = ended.Sum(x => x.Odds);
+                    int crabOdds = ended.Where(x => !x.AreaCaught).Sum(x => x.Odds);
                     double crabWin = bet * crabOdds;
                     string area = cmd.StartsWith("sk_bomb") ? "sk_bomb" : cmd.StartsWith("sk_electric") ? "sk_electric" : "sk_drill";
                     var hit = Hit(c, list, bet, boost: 3, area: area);     // may catch another skill crab, whose skill follows
