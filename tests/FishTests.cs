@@ -402,10 +402,9 @@ public class FishGameTests
         int won = 0;
         GameClient.Instance.getJackpotSystem().Event_WinJackpot += (seat, win, jp, info) => won = win;
         Assert.True(server.WinFishJackpotNext(PlayerData.Instance.m_sAutoID));
-        var target = FishMaintainer.Instance.FishList.First(f => f.IsAttackable());
-        Press(target.transform.position);
-        Assert.True(Host.RunUntil(() => { if (target.IsAttackable()) Drag(target.transform.position); return won > 0; }, 30f), "no jackpot");
-        InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+        // (A released fish is hit for sure, whatever the sea holds.)
+        CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+        Assert.True(Host.RunUntil(() => won > 0, 10f), "no jackpot");
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<JackpotWinner>() != null, 10f), "no jackpot board");
         return won;
     }
@@ -668,9 +667,13 @@ public class FishGameTests
         }, 90f), "client " + me.coin + " server " + server.BalanceOf(arkId).Value);
     }
 
-    /// <summary>The seat's label reads the server's balance within the time given.</summary>
+    /// <summary>
+    /// The seat's label reads the server's balance within the time given, once no declared board is shown (a skill or dragon
+    /// caught on the way hands its win to the seat as its board hides).
+    /// </summary>
     static void AssertTheLabelReadsTheServer(GameServer.Server server, UnityEngine.UI.Text label, float seconds)
     {
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<PlayerDeclaredBoard>() == null, 40f), "a declared board stays");
         Assert.True(Host.RunUntil(() => label.text == server.BalanceOf(PlayerData.Instance.m_sAutoID).Value.ToString("##,###"), seconds),
             "label " + label.text + " server " + server.BalanceOf(PlayerData.Instance.m_sAutoID));
     }
@@ -807,6 +810,27 @@ public class FishGameTests
                     AssertTheBoardCountsAndPays(server);
                     AssertCoinsInStep(server);
                 }
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
+    public void A_wind_fish_and_a_flash_fish_caught_by_one_shot_count_each_on_its_own_board()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                // Both released fish die at the one hit: the seat shows the wind's board and the flash's at once, each counts its
+                // own skill's kills and hides; the seat's label then reads the server's balance.
+                server.ReleaseFish(PlayerData.Instance.m_sAutoID, 3, 1);
+                CatchReleased(server, 3, 2);
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<PlayerDeclaredBoard>().Length >= 2, 10f), "not two boards");
+                var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+                AssertTheLabelReadsTheServer(server, label, 5f);
             });
             GameFixture.NoExceptionLogged();
         }
