@@ -403,6 +403,10 @@ public static class FishScenes
             line.GetComponent<SpriteRenderer>().sprite = Blank();
             field.SetValue(component, AddComponent(line, "OceanTreasure.ThunderLine"));
         }
+        // The summon's clip (on the skill's own object, whose script takes its events) brings its fish once the magic circle has
+        // moved to its spot (half a second), then ends the skill.
+        if (component.GetType().GetMethod("OnSummonFish") != null)
+            SceneParts.PlaysWhenShown(skill.AddComponent<Animator>(), "Summon", "OnSummonFish", "OnAnimationEnd", 0.75f);
         if (component.GetType().GetField("m_Explosion", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null) return;
         var explosion = Part(skill, "m_Explosion", "UnityEngine.Animator");
         explosion.SetActive(false);

@@ -35,11 +35,11 @@ public static class SceneParts
     }
 
     /// <summary>An animator whose default state plays, as its object becomes active, a one-second clip that sends the messages
-    /// named at its start and its end (animation events).</summary>
-    public static void PlaysWhenShown(Animator animator, string clip, string start, string end)
+    /// named at its start (or that far in) and its end (animation events).</summary>
+    public static void PlaysWhenShown(Animator animator, string clip, string start, string end, float startAt = 0f)
     {
         var played = new AnimationClip { name = clip, length = 1f };
-        played.AddEvent(new AnimationEvent { functionName = start, time = 0f });
+        played.AddEvent(new AnimationEvent { functionName = start, time = startAt });
         played.AddEvent(new AnimationEvent { functionName = end, time = 1f });
         animator.runtimeAnimatorController = new RuntimeAnimatorController { animationClips = new[] { played }, defaultState = clip };
     }

@@ -756,6 +756,16 @@ public class FishGameTests
                     icon.GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 5f), skill + " did not start");
                     if (!paid) Assert.Equal((int.Parse(had) - 1).ToString(), count.text);
+                    if (skill != "Summon") continue;
+                    // The summon's clip brings the boss of the server's answer (as the client logged it) and ends the skill.
+                    const string mark = "[Skill][Boardcast : OnSummonReceive]Callback = ";
+                    System.Text.Json.Nodes.JsonNode boss;
+                    lock (GameFixture.Log) boss = System.Text.Json.Nodes.JsonNode.Parse(GameFixture.Log.Last(l => l.Value.StartsWith(mark)).Value.Substring(mark.Length))["fish_info"][0];
+                    Fish2D fish = null;
+                    Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID((int)boss["fish_id"])) != null && RunningSkill(skill) == null, 5f),
+                        "the summoned boss " + boss["fish_id"] + " did not come or the summon did not end");
+                    Assert.Equal((int)boss["fish_type"][0], (int)fish.type);
+                    GameFixture.NoExceptionLogged();
                 }
                 Assert.Equal(gems - spent, seat.GetUiGem());
                 // The laser's hits (two bets each) and the locked shots are charged by the server; the seat's coins follow (the charges
