@@ -795,6 +795,38 @@ public class FishGameTests
     }
 
     [Fact]
+    public void A_drill_whose_area_catches_a_laser_crab_starts_no_electric_gun_and_the_seat_stays_with_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                CatchReleased(server, 23);
+                Assert.True(Host.RunUntil(() => RunningSkill("Drill") != null, 10f), "Drill did not start");
+                // Once the bullets fired at the drill crab have landed, a laser crab (22) comes while the drill is held; the drill,
+                // fired by a tap, catches it (a released fish dies at the table's next hit): no electric gun starts, the crab is paid
+                // with the drill's win, and the seat's coins and label stay with the server's.
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0, 20f), "bullets fly on");
+                int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 22);
+                Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "no laser crab");
+                Assert.True(Host.RunUntil(() =>
+                {
+                    TapSpecialShoot();
+                    Assert.Null(RunningSkill("Electric"));
+                    return RunningSkill("Drill") == null;
+                }, 30f), "the drill did not end");
+                Assert.False(FishMaintainer.Instance.GetFishBySID(id)?.IsAttackable() ?? false, "the drill did not catch the laser crab");
+                AssertCoinsInStep(server);
+                var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+                AssertTheLabelReadsTheServer(server, label, 5f);
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void A_caught_wind_fish_flash_fish_or_flash_shark_sweeps_the_sea_and_pays()
     {
         var server = EnterFishTable();

@@ -243,7 +243,8 @@ namespace GameServer
         }
 
         /// <summary>A test's hook: a fish of the given type (Fish2D.enumFishType) and special feature enters the sea of the
-        /// player's fish table and dies at the next bullet's hit there. Gives its id, 0 when the player sits at no table.</summary>
+        /// player's fish table and dies at the next bullet's (or skill area's) hit there. Gives its id, 0 when the player sits
+        /// at no table.</summary>
         public int ReleaseFish(string arkId, int type, int feature = 0)
         {
             lock (World.Sync)

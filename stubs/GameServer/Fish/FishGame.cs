@@ -15,7 +15,7 @@ namespace GameServer.Fish
         public int Feature, Position, Size = 1;
         public long Born;          // table time (s) the fish entered
         public long Leaves;
-        public bool Doomed;        // dies at the next bullet's hit at the table (a test's released fish)
+        public bool Doomed;        // dies at the next hit at the table, a bullet's or a skill area's (a test's released fish)
         public bool AreaCaught;    // caught by a skill's area, whose answer paid its own coins
     }
 
@@ -164,7 +164,7 @@ namespace GameServer.Fish
         }
 
         /// <summary>A test's hook: a fish of this type (and special feature) enters the sea, told to every seat, and dies at the
-        /// next bullet's hit at the table, wherever it lands. Gives its id.</summary>
+        /// next bullet's (or skill area's) hit at the table, wherever it lands. Gives its id.</summary>
         public int Release(int type, int feature)
         {
             var f = Spawn(_world.Rng, Now, type);
@@ -347,9 +347,10 @@ namespace GameServer.Fish
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest; a bomb crab is its
                     // bomb's either way (the bomb's range answer names it, or the client's bomb never goes off)
                     if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
-                    // the seat's one drill or electric gun runs on: a crab of its kind in its area starts no second one (the
-                    // client would drop it, and its start clears the running one's totals)
-                    if (area != skill || skill == "sk_bomb")
+                    // the seat's one drill or electric gun runs on: a drill or laser crab in its area starts no second one of
+                    // either kind (the client drops one of its kind, whose start clears the running one's totals; one of the
+                    // other kind showed its board empty and its win never reached the seat)
+                    if (skill == "sk_bomb" || area != "sk_drill" && area != "sk_electric")
                         Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
                 }
             }
@@ -607,7 +608,8 @@ namespace GameServer.Fish
                     int crabOdds = ended.Where(x => !x.AreaCaught).Sum(x => x.Odds);
                     double crabWin = bet * crabOdds;
                     string area = cmd.StartsWith("sk_bomb") ? "sk_bomb" : cmd.StartsWith("sk_electric") ? "sk_electric" : "sk_drill";
-                    var hit = Hit(c, list, bet, boost: 3, area: area);     // may catch another skill crab, whose skill follows
+                    // may catch another skill crab, whose skill follows; a test's released fish dies at an area's hit too
+                    var hit = Hit(c, list.Concat(_sea.Values.Where(f => f.Doomed).Select(f => f.Id)), bet, boost: 3, area: area);
                     var reply = new JsonObject
                     {
                         ["status"] = 0,
