@@ -142,8 +142,9 @@ namespace GameServer.Fish
                 Id = _nextFishId++,
                 Type = type,
                 Odds = type == FlashShark ? FlashSharkOdds : OddsByType[Math.Min(type, OddsByType.Length - 1)],
-                // now and then a small or middle fish is a special one
-                Feature = type < 19 && rng.NextDouble() < SpecialChance ? new[] { FeatureWind, FeatureFlash, FeatureTreasure }[rng.Next(3)] : 0,
+                // now and then a small or middle fish is a special one; the wind not on a double fish (types 13 to 18): the client's
+                // vortex takes its fish before their awards, and a double fish's award moves the fish to the seat (none left)
+                Feature = type < 19 && rng.NextDouble() < SpecialChance ? new[] { FeatureWind, FeatureFlash, FeatureTreasure }[rng.Next(type < 13 ? 0 : 1, 3)] : 0,
                 X = rng.Next(101),
                 Y = rng.Next(101),
                 O = rng.Next(360),
