@@ -53,7 +53,13 @@ public static class FishScenes
         prefabs.Add("FireExplosionEffect", "OceanTreasure.FishBurnEffect");
         // The skills' own guns (gun table 54001 the drill, 55001 the electric gun); the electric gun's bullet takes the fish its
         // round field covers.
-        prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents");
+        // The drill's fire point is at its barrel's tip, ahead of where the cannon turns about (its shot flies that way).
+        prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents").Build = gun =>
+        {
+            var tip = Part(gun, "BulletFirePos");
+            tip.transform.localPosition = new Vector3(0f, 100f, 0f);
+            SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.GunManager")), "m_BulletFirePos", tip);
+        };
         prefabs.Add("Bullet_Drill", "OceanTreasure.BulletDrill", "UnityEngine.Rigidbody2D").Build = Body(40f);
         prefabs.Add("Gun_Electric", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents", "OceanTreasure.BulletElectricContainer").Build = gun =>
         {
@@ -275,6 +281,11 @@ public static class FishScenes
             ((GameObject)SceneParts.Get(weapons, button)).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => weapons.SendMessage(call, arg));
         weapons.gameObject.SetActive(false);
         var cannons = Root(scene, "MainGameHandler").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.WeaponUIManager"), true);
+        // Each seat (its cannon, player and effects) sits at its side of the ocean's edge, a quarter in: seats 0 and 1 at the
+        // bottom, 2 and 3 at the top as their flip through the centre (the table is turned half round for them).
+        var seats = (Array)SceneParts.Get(Root(scene, "MainGameHandler"), "m_UserInfoHandlers");
+        for (int i = 0; i < seats.Length; i++)
+            ((Component)seats.GetValue(i)).transform.position = new Vector3(i % 2 == 0 ? -480f : 480f, -540f, 0f) * (i < 2 ? 1 : -1);
         foreach (var cannon in cannons)
             SceneParts.Child(cannon.gameObject, "CannonButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => cannon.SendMessage("OnClickCannon"));
 

@@ -837,6 +837,34 @@ public class FishGameTests
     }
 
     [Fact]
+    public void A_drill_fired_after_a_press_on_the_sea_flies_from_the_cannon_through_the_pressed_spot()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                CatchReleased(server, 23);
+                // Once the drill gun is in the cannon (its shoot button shows), a press on the sea turns it there and a tap on the
+                // shoot button fires the drill, which flies through the pressed spot (within a fish's body) as it leaves.
+                var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
+                Assert.True(Host.RunUntil(() => shoot.activeInHierarchy, 20f), "the drill gun did not come");
+                var spot = new Vector3(300f, -250f, 0f);
+                Press(spot);
+                Host.Step(5);
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                BulletDrill drill = null;
+                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return (drill = Object.FindObjectOfType<BulletDrill>()) != null; }, 5f), "the drill was not fired");
+                float nearest = float.MaxValue;
+                Host.RunUntil(() => (nearest = Mathf.Min(nearest, Vector3.Distance(drill.transform.position, spot))) < 60f, 1f);
+                Assert.True(nearest < 60f, "the drill came no nearer than " + nearest + " to the pressed spot; it is at " + drill.transform.position);
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void A_caught_wind_fish_flash_fish_or_flash_shark_sweeps_the_sea_and_pays()
     {
         var server = EnterFishTable();
