@@ -53,16 +53,18 @@ public static class FishScenes
         prefabs.Add("FireExplosionEffect", "OceanTreasure.FishBurnEffect");
         // The skills' own guns (gun table 54001 the drill, 55001 the electric gun); the electric gun's bullet takes the fish its
         // round field covers.
-        // The drill's fire point is at its barrel's tip, ahead of where the cannon turns about (its shot flies that way).
-        prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents").Build = gun =>
+        // Each one's fire point is at its barrel's tip, ahead of where the cannon turns about (its shot flies that way).
+        Action<GameObject> firePoint = gun =>
         {
             var tip = Part(gun, "BulletFirePos");
             tip.transform.localPosition = new Vector3(0f, 100f, 0f);
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.GunManager")), "m_BulletFirePos", tip);
         };
+        prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents").Build = firePoint;
         prefabs.Add("Bullet_Drill", "OceanTreasure.BulletDrill", "UnityEngine.Rigidbody2D").Build = Body(40f);
         prefabs.Add("Gun_Electric", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents", "OceanTreasure.BulletElectricContainer").Build = gun =>
         {
+            firePoint(gun);
             var bullet = Part(gun, "Bullet", "OceanTreasure.BulletElectric");
             Body(300f)(bullet);
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectricContainer")), "m_BulletElectric", bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletElectric")));
