@@ -19,7 +19,7 @@ public class FishGameTests
     /// game's icon opens its enter panel, a tap on an open room's bet asks the server for a seat (CLICK_TABLE_GAME) and the
     /// fish game loads; waits until the seat is taken and fish swim.
     /// </summary>
-    internal static GameServer.Server EnterFishTable(double? coins = null)
+    internal static GameServer.Server EnterFishTable(double? coins = null, System.Action seated = null)
     {
         var server = GameFixture.Boot();
         if (coins.HasValue) server.SetBalance(PlayerData.Instance.m_sAutoID, coins.Value);     // what the seat sits down with
@@ -29,6 +29,8 @@ public class FishGameTests
         BetBtnBoxCtrl room = null;
         Assert.True(Host.RunUntil(() => (room = Object.FindObjectsOfType<BetBtnBoxCtrl>().FirstOrDefault(b => !b.IsLocked)) != null, 10f), "no open room");
         Assert.True(UICamera.Click(room.gameObject));
+        // what happens as the table has given the seat (game/join_table), before the seat asks for the sea's fish
+        if (seated != null) { Assert.True(Host.RunUntil(() => Global.Instance.GameClient()?.getGameSystem().GameInfo().id != null, 60f)); seated(); }
         Assert.True(Host.RunUntil(() => GameClient.Instance != null && GameClient.Instance.getGameSystem().getMainPlayer() != null
             && FishMaintainer.Instance != null && FishMaintainer.Instance.FishList.Any(f => f.IsAttackable()), 60f),
             "no seat at a fish table with fish in the sea; last log: " + GameFixture.LastLines(10));
@@ -103,6 +105,24 @@ public class FishGameTests
             GameManager.Instance.LoadPassSceneToLobby();
             Host.RunUntil(GameFixture.InLobby, 30f);
         }
+    }
+
+    [Fact]
+    public void A_fish_born_as_the_seat_is_taken_comes_to_it_once()
+    {
+        // The fish enters the sea after the table gave the seat and before the seat asked for the sea's fish (fish/f4); it came
+        // in both the new fish's push and the sea's list: two fish of one id, one untracked, logged "already exit".
+        int id = 0;
+        EnterFishTable(seated: () => id = GameFixture.Server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_Nemo));
+        try
+        {
+            Assert.NotEqual(0, id);
+            Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 5f), "the fish did not come");
+            Host.Run(1f);
+            Assert.Single(Object.FindObjectsOfType<Fish2D>(), f => f.sid == id);
+            lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log, l => l.Value.Contains("already exit"));
+        }
+        finally { LeaveToLobby(); }
     }
 
     [Fact]

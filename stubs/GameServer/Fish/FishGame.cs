@@ -37,6 +37,7 @@ namespace GameServer.Fish
         // with the skill's last answer
         public Dictionary<string, List<SeaFish>> Crabs = new Dictionary<string, List<SeaFish>>();
         public bool JackpotNext;   // a test's hook: the next hit at a bet over the gate wins the jackpot
+        public bool SeaTold;       // the seat has the sea's list (fish/f4): new fish (f1) come to it from then on, not before
     }
 
     internal sealed partial class FishTable
@@ -124,9 +125,16 @@ namespace GameServer.Fish
                 _spawnedUntil++;
                 var f = Spawn(rng, _spawnedUntil);
                 born++;
-                if (_spawnedUntil >= now - 1) Broadcast("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
+                if (_spawnedUntil >= now - 1) Born(f);
             }
             if (_spawnedUntil < now) _spawnedUntil = now;
+        }
+
+        /// <summary>A new fish is told (fish/f1) to the seats that have the sea's list; a seat yet to ask for it finds the fish
+        /// there, once (told both, its client made two fish of one id).</summary>
+        void Born(SeaFish f)
+        {
+            foreach (var p in Players.Where(p => S(p).SeaTold).ToList()) p.Push("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
         }
 
         SeaFish Spawn(Random rng, long at, int type = -1)
@@ -171,7 +179,7 @@ namespace GameServer.Fish
             var f = Spawn(_world.Rng, Now, type);
             f.Feature = feature;
             f.Doomed = true;
-            Broadcast("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
+            Born(f);
             return f.Id;
         }
 
@@ -488,6 +496,7 @@ namespace GameServer.Fish
             switch (cmd)
             {
                 case "f4":
+                    S(c).SeaTold = true;
                     return new JsonObject { ["13"] = (int)Now, ["14"] = Scene, ["11"] = Js.List(_sea.Values.Select(f => (JsonNode)FishJson(f))) };
                 case "f5":
                     return new JsonObject { ["13"] = (int)Now, ["14"] = Scene };
