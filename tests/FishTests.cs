@@ -121,6 +121,8 @@ public class FishGameTests
             Host.Run(1f);
             Assert.Single(Object.FindObjectsOfType<Fish2D>(), f => f.sid == id);
             lock (GameFixture.Log) Assert.DoesNotContain(GameFixture.Log, l => l.Value.Contains("already exit"));
+            // (caught, so the sea keeps no released fish for the next test's hits)
+            CatchReleased(GameFixture.Server, (int)Fish2D.enumFishType.enumType_Nemo, id: id);
         }
         finally { LeaveToLobby(); }
     }
@@ -726,10 +728,10 @@ public class FishGameTests
         AssertTheLabelReadsTheServer(server, label, 5f);
     }
 
-    /// <summary>A special fish (a test's released fish) enters the sea; the player fires at it until it is caught.</summary>
-    static void CatchReleased(GameServer.Server server, int type, int feature = 0)
+    /// <summary>A special fish (a test's released fish, or the one given, released already) enters the sea; the player fires at it until it is caught.</summary>
+    static void CatchReleased(GameServer.Server server, int type, int feature = 0, int id = 0)
     {
-        int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
+        if (id == 0) id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
         Fish2D fish = null;
         AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"));
         // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
