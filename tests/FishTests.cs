@@ -836,10 +836,11 @@ public class FishGameTests
             {
                 CatchReleased(server, 23);
                 Assert.True(Host.RunUntil(() => RunningSkill("Drill") != null, 10f), "Drill did not start");
-                // Once the bullets fired at the drill crab have landed, a laser crab (22) comes while the drill is held; the drill,
-                // fired by a tap, catches it (a released fish dies at the table's next hit): no electric gun starts, the crab is paid
-                // with the drill's win, and the seat's coins and label stay with the server's.
-                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0, 20f), "bullets fly on");
+                // Once the bullets fired at the drill crab have landed and the server has answered their hits (a landed bullet's hit
+                // is still on its way, and a released fish dies at the table's next hit), a laser crab (22) comes while the drill is
+                // held; the drill, fired by a tap, catches it: no electric gun starts, the crab is paid with the drill's win, and the
+                // seat's coins and label stay with the server's.
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(PlayerData.Instance.m_sAutoID), 20f), "bullets fly on");
                 int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 22);
                 Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "no laser crab");
                 Assert.True(Host.RunUntil(() =>

@@ -254,6 +254,12 @@ namespace GameServer
             }
         }
 
+        /// <summary>A test's hook: every bullet the player paid for at a fish table has had its hit answered there.</summary>
+        public bool FishShotsAnswered(string arkId)
+        {
+            lock (World.Sync) return World.FishTableList.All(t => t.ShotsAnswered(arkId));
+        }
+
         /// <summary>A test's hook: the player's next hit at a fish table, at a bet over its jackpot's gate, wins its jackpot.</summary>
         public bool WinFishJackpotNext(string arkId)
         {

@@ -163,6 +163,9 @@ namespace GameServer.Fish
             return f;
         }
 
+        /// <summary>A test's hook: every bullet the player paid for has had its hit answered (a landed bullet's hit is on its way).</summary>
+        public bool ShotsAnswered(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).All(x => S(x).Shots.Count == 0);
+
         /// <summary>A test's hook: the player's next hit at a bet over the jackpot's gate wins the table's jackpot.</summary>
         public bool WinJackpotNext(string arkId)
         {
