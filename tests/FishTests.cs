@@ -929,6 +929,27 @@ public class FishGameTests
         finally { LeaveToLobby(); }
     }
 
+    [Fact]
+    public void A_fish_caught_by_the_shot_that_catches_a_wind_fish_leaves_the_sea_too()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            // A wind fish (a special fish) and a plain fish die at the one hit on the wind fish: the plain fish is caught on the
+            // screen as well, not left swimming there, dead on the server and past every bullet.
+            AtTheSocketsPace(() =>
+            {
+                int wind = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 3, 1);
+                int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_Nemo);
+                Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "the plain fish did not come");
+                CatchReleased(server, 3, 1, wind);
+                Assert.True(Host.RunUntil(() => !(FishMaintainer.Instance.GetFishBySID(id)?.IsAttackable() ?? false), 5f), "the plain fish swims on");
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
     // ------------------------------------------------------------------ the fish game's account systems (the Ark server's side)
 
     static bool Wait(System.Func<bool> done) => Host.RunUntil(done, 10f);

@@ -470,7 +470,10 @@ namespace GameServer.Fish
                     if (!s.Shots.Remove(id)) return new JsonObject { ["status"] = 1, ["msg"] = "unknown bullet", ["1"] = id, ["2"] = SeatOf(c), ["3"] = c.Player.Balance, ["8"] = new JsonObject() };
                     double bet = Bets[s.BetIndex];
                     var list = d.Arr("7")?.Select(n => Js.ToInt(n)) ?? Enumerable.Empty<int>();
-                    var hit = Hit(c, list.Concat(_sea.Values.Where(f => f.Doomed).Select(f => f.Id)), bet);
+                    // the special fish (a skill crab, a flash shark, a wind fish) come last among the dead: the client stops at the
+                    // first one (its skill's own answer shows it), and a fish after it stayed on its screen, dead here, unhittable
+                    var hit = Hit(c, list.Concat(_sea.Values.Where(f => f.Doomed).Select(f => f.Id)).OrderBy(i =>
+                        _sea.TryGetValue(i, out var f) && (f.Type is 21 or 22 or 23 or 34 or FlashShark || f.Feature == FeatureWind)), bet);
                     var reply = new JsonObject { ["1"] = id, ["2"] = SeatOf(c), ["9"] = bet, ["3"] = c.Player.Balance, ["8"] = hit.Dead };
                     Broadcast("weapon", "w2", reply, except: c);
                     return reply;
