@@ -283,11 +283,12 @@ public static class FishScenes
             ((GameObject)SceneParts.Get(weapons, button)).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => weapons.SendMessage(call, arg));
         weapons.gameObject.SetActive(false);
         var cannons = Root(scene, "MainGameHandler").GetComponentsInChildren(SceneTable.FindType("OceanTreasure.WeaponUIManager"), true);
-        // Each seat (its cannon, player and effects) sits at its side of the ocean's edge, a quarter in: seats 0 and 1 at the
-        // bottom, 2 and 3 at the top as their flip through the centre (the table is turned half round for them).
+        // Each seat (its cannon, player and effects) sits at its side of the ocean's edge, a quarter in and its cannon's pivot a
+        // little above the edge (a shot turned sideways crosses the sea, not along its wall): seats 0 and 1 at the bottom, 2 and 3
+        // at the top as their flip through the centre (the table is turned half round for them).
         var seats = (Array)SceneParts.Get(Root(scene, "MainGameHandler"), "m_UserInfoHandlers");
         for (int i = 0; i < seats.Length; i++)
-            ((Component)seats.GetValue(i)).transform.position = new Vector3(i % 2 == 0 ? -480f : 480f, -540f, 0f) * (i < 2 ? 1 : -1);
+            ((Component)seats.GetValue(i)).transform.position = new Vector3(i % 2 == 0 ? -480f : 480f, -480f, 0f) * (i < 2 ? 1 : -1);
         foreach (var cannon in cannons)
             SceneParts.Child(cannon.gameObject, "CannonButton").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => cannon.SendMessage("OnClickCannon"));
 
