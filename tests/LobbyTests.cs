@@ -205,7 +205,7 @@ public class LobbyTests
         // a week's first day weeks ahead, where no other player scores (the week's points are the day's)
         long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
         int ahead = 28 - (int)((day + 3) % 7);
-        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        server.SetClockInHour(ahead * 86400 + 2 * 60);    // (before the hour's slots race starts, as below)
         try
         {
             var host = GameFixture.EnterMachine(0);
@@ -593,7 +593,9 @@ public class LobbyTests
         // a day days ahead, where no other player scores, on a week's first day (its end leaves the week running)
         long day = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds() / 86400;
         int ahead = 14 - (int)((day + 3) % 7);
-        server.SetClockInHour(ahead * 86400 + 10 * 60);
+        // (before the hour's slots race starts: its titles change by the hour, and a spin in one would have the next lobby show
+        // the race's result first)
+        server.SetClockInHour(ahead * 86400 + 2 * 60);
         try
         {
             SlotTests.Spin(GameFixture.EnterMachine(0));            // a new player's contest points of the day
