@@ -839,8 +839,9 @@ public class FishGameTests
                 // Once the bullets fired at the drill crab have landed and the server has answered their hits (a landed bullet's hit
                 // is still on its way, and a released fish dies at the table's next hit), a laser crab (22) comes while the drill is
                 // held; the drill, fired by a tap, catches it: no electric gun starts, the crab is paid with the drill's win, and the
-                // seat's coins and label stay with the server's.
-                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(PlayerData.Instance.m_sAutoID), 20f), "bullets fly on");
+                // seat's coins and label stay with the server's. (A bullet bounces until it meets a fish, and the sea's fish swim on
+                // the wall clock, far slower than the game's frames: a bullet in an empty stretch of sea may fly a game minute.)
+                Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(PlayerData.Instance.m_sAutoID), 90f), "bullets fly on");
                 int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 22);
                 Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "no laser crab");
                 Assert.True(Host.RunUntil(() =>
