@@ -736,7 +736,8 @@ public class FishGameTests
         AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the released fish did not come"));
         // (A skill crab of the sea caught meanwhile takes the cannon until its weapon is fired and done.)
         // Fire is held on the fish (the released fish dies at the next bullet's hit), let go and taken again each second (a tap
-        // fires a skill weapon that waits for one).
+        // fires a skill weapon that waits for one). (The sea's fish swim on the wall clock, far slower than these frames: a fish
+        // off the screen's corner, where bullets don't reach, may stay there a game minute.)
         int frames = 0;
         Assert.True(Host.RunUntil(() =>
         {
@@ -749,7 +750,7 @@ public class FishGameTests
             }
             else Drag(fish.transform.position);
             return false;
-        }, 40f), "the released fish " + type + "/" + feature + " was not caught");
+        }, 90f), "the released fish " + type + "/" + feature + " was not caught");
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
     }
 
