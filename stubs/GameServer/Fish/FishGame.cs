@@ -175,8 +175,8 @@ namespace GameServer.Fish
             return true;
         }
 
-        /// <summary>A test's hook: a fish of this type (and special feature) enters the sea, told to the seats that have its list, and dies at the
-        /// next bullet's (or skill area's) hit at the table, wherever it lands. Gives its id.</summary>
+        /// <summary>A test's hook: a fish of this type (and special feature) enters the sea, told to the seats that have its
+        /// list, and dies at the next bullet's (or skill area's) hit at the table, wherever it lands. Gives its id.</summary>
         public int Release(int type, int feature)
         {
             var f = Spawn(_world.Rng, Now, type);
