@@ -61,7 +61,21 @@ public static class FishScenes
             SceneParts.Set(gun.GetComponent(SceneTable.FindType("OceanTreasure.GunManager")), "m_BulletFirePos", tip);
         };
         prefabs.Add("Gun_Drill", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents").Build = firePoint;
-        prefabs.Add("Bullet_Drill", "OceanTreasure.BulletDrill", "UnityEngine.Rigidbody2D").Build = Body(40f);
+        // The drill bullet's explosion (BoomEffect, hidden until it goes off) plays a clip whose end (AnimationEvents.OnEnd) hands
+        // the bullet back to its pool (BulletDrill.Finished).
+        prefabs.Add("Bullet_Drill", "OceanTreasure.BulletDrill", "UnityEngine.Rigidbody2D").Build = bullet =>
+        {
+            Body(40f)(bullet);
+            var drill = bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletDrill"));
+            var boom = Part(bullet, "BoomEffect", "UnityEngine.Animator", "AnimationEvents");
+            boom.SetActive(false);
+            var events = boom.GetComponent("AnimationEvents");
+            Host.Fill(events);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener((UnityEngine.Events.UnityEvent)SceneParts.Get(events, "AnimationEnd"),
+                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), drill, "Finished"));
+            SceneParts.PlaysWhenShown(boom.GetComponent<Animator>(), "Explosion", "OnStart", "OnEnd");
+            SceneParts.Set(drill, "BoomEffect", boom.GetComponent<Animator>());
+        };
         prefabs.Add("Gun_Electric", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents", "OceanTreasure.BulletElectricContainer").Build = gun =>
         {
             firePoint(gun);

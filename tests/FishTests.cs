@@ -890,6 +890,29 @@ public class FishGameTests
     }
 
     [Fact]
+    public void A_drill_that_went_off_goes_back_to_its_pool_once_its_explosion_has_played()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                CatchReleased(server, 23);
+                // A tap on the shoot button fires the drill; it goes off (its explosion shows), the explosion plays (a second) and
+                // the bullet is back in the bullets' pool: no drill bullet is left in the scene.
+                BulletDrill drill = null;
+                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return (drill = Object.FindObjectOfType<BulletDrill>()) != null; }, 20f), "the drill was not fired");
+                Assert.True(Host.RunUntil(() => drill.BoomEffect.gameObject.activeSelf, 30f), "the drill did not go off");
+                Host.Run(2f);
+                Assert.Empty(Object.FindObjectsOfType<BulletDrill>());
+                Assert.False(PathologicalGames.PoolManager.Pools["Bullet"].IsSpawned(drill.transform), "the drill is not back in its pool");
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void A_caught_wind_fish_flash_fish_or_flash_shark_sweeps_the_sea_and_pays()
     {
         var server = EnterFishTable();
