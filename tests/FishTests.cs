@@ -862,6 +862,51 @@ public class FishGameTests
     }
 
     [Fact]
+    public void A_laser_crab_a_bullet_catches_while_the_drill_is_held_starts_no_electric_gun_and_the_seat_stays_with_the_server()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            AtTheSocketsPace(() =>
+            {
+                // A laser crab (22) caught first runs its electric gun, fired by a tap (the crab's look is loaded from then on: a
+                // released one is on the screen before a bullet's hit can name it).
+                CatchReleased(server, 22);
+                Assert.True(Host.RunUntil(() => RunningSkill("Electric") != null, 10f), "Electric did not start");
+                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill("Electric") == null; }, 30f), "Electric did not end");
+                CatchReleased(server, 23);
+                // The fire stays held on the sea until the drill gun is in the cannon (its shoot button shows); a laser crab then
+                // comes and dies at the hit of a bullet still flying: no electric gun starts beside the drill, and once the drill,
+                // fired by a tap, has ended, no crab waits for its pay and the seat's coins and label are the server's.
+                string me = PlayerData.Instance.m_sAutoID;
+                var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
+                Press(new Vector3(0f, 500f, 0f));
+                Assert.True(Host.RunUntil(() => shoot.activeInHierarchy, 20f), "the drill gun did not come");
+                InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                server.ReleaseFish(me, 22);
+                Assert.True(Host.RunUntil(() =>
+                {
+                    Assert.Null(RunningSkill("Electric"));
+                    return Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(me);
+                }, 90f), "bullets fly on");
+                Assert.True(server.FishCrabsPending(me) >= 2, "no bullet caught the laser crab");
+                Assert.True(Host.RunUntil(() =>
+                {
+                    TapSpecialShoot();
+                    Assert.Null(RunningSkill("Electric"));
+                    return RunningSkill("Drill") == null;
+                }, 30f), "the drill did not end");
+                AssertCoinsInStep(server);
+                Assert.Equal(0, server.FishCrabsPending(me));
+                var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
+                AssertTheLabelReadsTheServer(server, label, 5f);
+            });
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
+
+    [Fact]
     public void A_drill_fired_after_a_press_on_the_sea_flies_from_the_cannon_through_the_pressed_spot()
     {
         var server = EnterFishTable();

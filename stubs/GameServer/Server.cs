@@ -260,6 +260,12 @@ namespace GameServer
             lock (World.Sync) return World.FishTableList.All(t => t.ShotsAnswered(arkId));
         }
 
+        /// <summary>A test's hook: the skill crabs the player caught at a fish table whose coins wait for their skill's last answer.</summary>
+        public int FishCrabsPending(string arkId)
+        {
+            lock (World.Sync) return World.FishTableList.Sum(t => t.CrabsPending(arkId));
+        }
+
         /// <summary>A test's hook: the player's next hit at a fish table, at a bet over its jackpot's gate, wins its jackpot.</summary>
         public bool WinFishJackpotNext(string arkId)
         {

@@ -36,6 +36,10 @@ namespace GameServer.Fish
         // the skill crabs this seat caught, by skill, first caught first: their own coins, paid at the catch, come to the client
         // with the skill's last answer
         public Dictionary<string, List<SeaFish>> Crabs = new Dictionary<string, List<SeaFish>>();
+        // the drill or electric gun the seat holds, from its start until its last answer (or the client's own 60 s limit, after
+        // which it has ended unanswered), and since when
+        public string Gun;
+        public long GunAt;
         public bool JackpotNext;   // a test's hook: the next hit at a bet over the gate wins the jackpot
         public bool SeaTold;       // the seat has the sea's list (fish/f4): new fish (f1) come to it from then on, not before
     }
@@ -165,6 +169,9 @@ namespace GameServer.Fish
 
         /// <summary>A test's hook: every bullet the player paid for has had its hit answered (a landed bullet's hit is on its way).</summary>
         public bool ShotsAnswered(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).All(x => S(x).Shots.Count == 0);
+
+        /// <summary>A test's hook: the skill crabs the player caught whose coins wait for their skill's last answer.</summary>
+        public int CrabsPending(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).Sum(x => S(x).Crabs.Values.Sum(l => l.Count));
 
         /// <summary>A test's hook: the player's next hit at a bet over the jackpot's gate wins the table's jackpot.</summary>
         public bool WinJackpotNext(string arkId)
@@ -358,12 +365,17 @@ namespace GameServer.Fish
                 {
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest; a bomb crab is its
                     // bomb's either way (the bomb's range answer names it, or the client's bomb never goes off)
-                    if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(skill, out var pending) ? pending : S(c).Crabs[skill] = new List<SeaFish>()).Add(f);
-                    // the seat's one drill or electric gun runs on: a drill or laser crab in its area starts no second one of
-                    // either kind (the client drops one of its kind, whose start clears the running one's totals; one of the
-                    // other kind showed its board empty and its win never reached the seat)
-                    if (skill == "sk_bomb" || area != "sk_drill" && area != "sk_electric")
+                    string held = skill != "sk_bomb" && Now - S(c).GunAt < 60 ? S(c).Gun : null;
+                    if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(held ?? skill, out var pending) ? pending : S(c).Crabs[held ?? skill] = new List<SeaFish>()).Add(f);
+                    // the seat's one drill or electric gun runs on: a drill or laser crab caught while it is held, by its area or
+                    // a bullet, starts no second one of either kind (the client drops one of its kind, whose start clears the
+                    // running one's totals; one of the other kind took the cannon, and the held one's board stayed), a bullet's
+                    // is paid with the held gun's last answer
+                    if (skill == "sk_bomb" || held == null && area != "sk_drill" && area != "sk_electric")
+                    {
                         Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
+                        if (skill != "sk_bomb") (S(c).Gun, S(c).GunAt) = (skill, Now);
+                    }
                 }
             }
             Pay(c, win);
@@ -616,7 +628,9 @@ namespace GameServer.Fish
                     // the client leaves a skill crab out of the payout of the hit that caught it
                     string crabSkill = cmd == "sk_bomb_range" ? "sk_bomb" : cmd == "sk_electric_hit" ? "sk_electric" : cmd == "sk_drill_bomb" ? "sk_drill" : null;
                     // a bomb's range is its own crab's (bombs go off apart, the first caught first); the seat's one drill or
-                    // electric gun also ends the crabs of its kind caught while it ran (the client starts no second one)
+                    // electric gun also ends the crabs of either kind bullets caught while it was held (the client starts no
+                    // second one), and the seat holds it no longer
+                    if (crabSkill == s.Gun) s.Gun = null;
                     var crabs = crabSkill != null && s.Crabs.TryGetValue(crabSkill, out var pending) ? pending : new List<SeaFish>();
                     var ended = crabs.Take(cmd == "sk_bomb_range" ? 1 : crabs.Count).ToList();
                     crabs.RemoveRange(0, ended.Count);
