@@ -877,13 +877,14 @@ public class FishGameTests
                 CatchReleased(server, 23);
                 // The fire stays held on the sea until the drill gun is in the cannon (its shoot button shows); a laser crab then
                 // comes and dies at the hit of a bullet still flying: no electric gun starts beside the drill, and once the drill,
-                // fired by a tap, has ended, no crab waits for its pay and the seat's coins and label are the server's.
+                // fired by a tap, has ended, the crab has left the sea (the drill's answer named it), no crab waits for its pay and
+                // the seat's coins and label are the server's.
                 string me = PlayerData.Instance.m_sAutoID;
                 var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
                 Press(new Vector3(0f, 500f, 0f));
                 Assert.True(Host.RunUntil(() => shoot.activeInHierarchy, 20f), "the drill gun did not come");
                 InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
-                server.ReleaseFish(me, 22);
+                int crab = server.ReleaseFish(me, 22);
                 Assert.True(Host.RunUntil(() =>
                 {
                     Assert.Null(RunningSkill("Electric"));
@@ -896,6 +897,7 @@ public class FishGameTests
                     Assert.Null(RunningSkill("Electric"));
                     return RunningSkill("Drill") == null;
                 }, 30f), "the drill did not end");
+                Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(crab) == null, 5f), "the laser crab swims on");
                 AssertCoinsInStep(server);
                 Assert.Equal(0, server.FishCrabsPending(me));
                 var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();

@@ -17,6 +17,7 @@ namespace GameServer.Fish
         public long Leaves;
         public bool Doomed;        // dies at the next hit at the table, a bullet's or a skill area's (a test's released fish)
         public bool AreaCaught;    // caught by a skill's area, whose answer paid its own coins
+        public bool Held;          // a drill or laser crab a bullet caught while the seat held a gun (no start took it off the client's sea)
     }
 
     internal sealed class SeatState
@@ -366,6 +367,7 @@ namespace GameServer.Fish
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest; a bomb crab is its
                     // bomb's either way (the bomb's range answer names it, or the client's bomb never goes off)
                     string held = skill != "sk_bomb" && Now - S(c).GunAt < 60 ? S(c).Gun : null;
+                    f.Held = held != null;
                     if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(held ?? skill, out var pending) ? pending : S(c).Crabs[held ?? skill] = new List<SeaFish>()).Add(f);
                     // the seat's one drill or electric gun runs on: a drill or laser crab caught while it is held, by its area or
                     // a bullet, starts no second one of either kind (the client drops one of its kind, whose start clears the
@@ -637,6 +639,9 @@ namespace GameServer.Fish
                     var crab = ended.FirstOrDefault();
                     int crabOdds = ended.Where(x => !x.AreaCaught).Sum(x => x.Odds);
                     double crabWin = bet * crabOdds;
+                    // a crab a bullet caught while the gun was held is named among the fish it killed (the client keeps it on its sea
+                    // until an answer names it), its coins in the crab's share of the totals
+                    var held = ended.Where(x => x.Held).ToList();
                     string area = cmd.StartsWith("sk_bomb") ? "sk_bomb" : cmd.StartsWith("sk_electric") ? "sk_electric" : "sk_drill";
                     // may catch another skill crab, whose skill follows; a test's released fish dies at an area's hit too
                     var hit = Hit(c, list.Concat(_sea.Values.Where(f => f.Doomed).Select(f => f.Id)), bet, boost: 3, area: area);
@@ -645,9 +650,9 @@ namespace GameServer.Fish
                         ["status"] = 0,
                         ["seat"] = seat,
                         ["id"] = cmd == "sk_bomb_range" ? crab?.Id ?? 0 : d.Int("id"),
-                        ["fish"] = Js.Ints(hit.Ids),
-                        ["fish_id"] = Js.Ints(hit.Ids),
-                        ["odds"] = Js.Ints(hit.Odds),
+                        ["fish"] = Js.Ints(hit.Ids.Concat(held.Select(x => x.Id))),
+                        ["fish_id"] = Js.Ints(hit.Ids.Concat(held.Select(x => x.Id))),
+                        ["odds"] = Js.Ints(hit.Odds.Concat(held.Select(x => x.Odds))),
                         ["total_odds"] = hit.Odds.Sum() + crabOdds,
                         ["total_win"] = hit.Win + crabWin,
                         ["win"] = hit.Win,
