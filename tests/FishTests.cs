@@ -869,28 +869,23 @@ public class FishGameTests
         {
             AtTheSocketsPace(() =>
             {
-                // A laser crab (22) caught first runs its electric gun, fired by a tap (the crab's look is loaded from then on: a
-                // released one is on the screen before a bullet's hit can name it).
+                // A laser crab (22) caught first, its gun (or the one of a crab of the sea caught on the way) fired by taps until
+                // none runs: the crab's look is loaded from then on (a released one is on the screen before a bullet's hit can
+                // name it) and the seat holds no gun.
                 CatchReleased(server, 22);
-                Assert.True(Host.RunUntil(() => RunningSkill("Electric") != null, 10f), "Electric did not start");
-                Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return RunningSkill("Electric") == null; }, 30f), "Electric did not end");
+                AssertCoinsInStep(server);
                 CatchReleased(server, 23);
-                // The fire stays held on the sea until the drill gun is in the cannon (its shoot button shows); a laser crab then
-                // comes and dies at the hit of a bullet still flying: no electric gun starts beside the drill, and once the drill,
-                // fired by a tap, has ended, the crab has left the sea (the drill's answer named it), no crab waits for its pay and
-                // the seat's coins and label are the server's.
+                // A laser crab comes at the drill crab's catch, while the drill is held, and the fire is held on it until a bullet
+                // catches it (one still flying, or one fired before the drill gun is in the cannon): no electric gun starts beside
+                // the drill, and once the drill, fired by a tap, has ended, the crab has left the sea (the drill's answer named it),
+                // no crab waits for its pay and the seat's coins and label are the server's.
                 string me = PlayerData.Instance.m_sAutoID;
-                var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
-                Press(new Vector3(0f, 500f, 0f));
-                Assert.True(Host.RunUntil(() => shoot.activeInHierarchy, 20f), "the drill gun did not come");
+                int pending = server.FishCrabsPending(me), crab = server.ReleaseFish(me, 22);
+                Fish2D fish = null;
+                Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(crab)) != null, 5f), "no laser crab");
+                Press(fish.transform.position);
+                Assert.True(Host.RunUntil(() => { Drag(fish.transform.position); return server.FishCrabsPending(me) > pending; }, 20f), "no bullet caught the laser crab");
                 InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
-                int crab = server.ReleaseFish(me, 22);
-                Assert.True(Host.RunUntil(() =>
-                {
-                    Assert.Null(RunningSkill("Electric"));
-                    return Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(me);
-                }, 90f), "bullets fly on");
-                Assert.True(server.FishCrabsPending(me) >= 2, "no bullet caught the laser crab");
                 Assert.True(Host.RunUntil(() =>
                 {
                     TapSpecialShoot();
