@@ -769,6 +769,8 @@ public class FishGameTests
                 foreach (var skill in new[] { "Lock", "Freeze", "Summon", "Laser" })
                 {
                     Host.Run(1f);     // taps apart, as a player's are
+                    // (a drill or laser crab the lock's shots caught holds the skill bar until its weapon is done)
+                    Assert.True(Host.RunUntil(() => RunningSkill("Drill") == null && RunningSkill("Electric") == null, 90f), "a caught crab's skill did not end");
                     var icon = GameObject.Find("Skill" + skill);
                     var item = icon.GetComponent<SkillIcon>();
                     var count = icon.transform.Find("Count").GetComponent<UnityEngine.UI.Text>();
