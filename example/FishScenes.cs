@@ -67,14 +67,7 @@ public static class FishScenes
         {
             Body(40f)(bullet);
             var drill = bullet.GetComponent(SceneTable.FindType("OceanTreasure.BulletDrill"));
-            var boom = Part(bullet, "BoomEffect", "UnityEngine.Animator", "AnimationEvents");
-            boom.SetActive(false);
-            var events = boom.GetComponent("AnimationEvents");
-            Host.Fill(events);
-            UnityEditor.Events.UnityEventTools.AddPersistentListener((UnityEngine.Events.UnityEvent)SceneParts.Get(events, "AnimationEnd"),
-                (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), drill, "Finished"));
-            SceneParts.PlaysWhenShown(boom.GetComponent<Animator>(), "Explosion", "OnStart", "OnEnd");
-            SceneParts.Set(drill, "BoomEffect", boom.GetComponent<Animator>());
+            SceneParts.Set(drill, "BoomEffect", Explosion(bullet, "BoomEffect", drill, ("AnimationEnd", "Finished")).GetComponent<Animator>());
         };
         prefabs.Add("Gun_Electric", "OceanTreasure.GunManager", "UnityEngine.Animator", "AnimationEvents", "OceanTreasure.BulletElectricContainer").Build = gun =>
         {
@@ -436,16 +429,23 @@ public static class FishScenes
         if (component.GetType().GetMethod("OnSummonFish") != null)
             SceneParts.PlaysWhenShown(skill.AddComponent<Animator>(), "Summon", "OnSummonFish", "OnAnimationEnd", 0.75f);
         if (component.GetType().GetField("m_Explosion", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic) == null) return;
-        var explosion = Part(skill, "m_Explosion", "UnityEngine.Animator");
+        SceneParts.Set(component, "m_Explosion", Explosion(skill, "m_Explosion", component, ("AnimationStart", "OnExplosionStart"), ("AnimationEnd", "OnExplosionEnd")));
+    }
+
+    /// <summary>An explosion under the parent, hidden until it goes off: shown, it plays a one-second clip whose start and end
+    /// (AnimationEvents) call the target's methods named.</summary>
+    static GameObject Explosion(GameObject parent, string name, Component target, params (string unityEvent, string call)[] calls)
+    {
+        var explosion = Part(parent, name, "UnityEngine.Animator");
         explosion.SetActive(false);
         var events = AddComponent(explosion, "AnimationEvents");
         Host.Fill(events);
-        foreach (var (unityEvent, call) in new[] { ("AnimationStart", "OnExplosionStart"), ("AnimationEnd", "OnExplosionEnd") })
-            if (component.GetType().GetMethod(call) != null)
+        foreach (var (unityEvent, call) in calls)
+            if (target.GetType().GetMethod(call) != null)
                 UnityEditor.Events.UnityEventTools.AddPersistentListener((UnityEngine.Events.UnityEvent)events.GetType().GetField(unityEvent).GetValue(events),
-                    (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), component, call));
+                    (UnityEngine.Events.UnityAction)Delegate.CreateDelegate(typeof(UnityEngine.Events.UnityAction), target, call));
         SceneParts.PlaysWhenShown(explosion.GetComponent<Animator>(), "Explosion", "OnStart", "OnEnd");
-        SceneParts.Set(component, "m_Explosion", explosion);
+        return explosion;
     }
 
     static Sprite Blank() => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
