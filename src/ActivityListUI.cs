@@ -112,8 +112,12 @@ public class ActivityListUI : CommonGridListView<ActivityListItem, ActivityListU
         Debug.Log("ActivityListUI Lobby.ReceiveCollectCouponEventFun start ", Debug.PrintLevel.all);
 
         // Each collect reply takes the next slot and marks it busy until this handler ends, so
-        // Update applies the balance only after no reply is in progress. The slot index only
-        // grows, so more than 100 replies without a Start would run past the array.
+        // Update applies the balance only after no reply is in progress. The slot index starts
+        // again at 0 whenever no reply is in progress.
+        if (!IsSomeOneReceving())
+        {
+            m_uiRecevingIndexMax = 0;
+        }
         uint uiRecevingIndex = m_uiRecevingIndexMax;
         m_bIsRecevingAry[uiRecevingIndex] = true;
         m_uiRecevingIndexMax++;
@@ -793,8 +797,8 @@ public class ActivityListUI : CommonGridListView<ActivityListItem, ActivityListU
     /// </summary>
     private bool IsSomeOneReceving()
     {
-        // Only slots up to the highest index used are checked. Those slots go back to unused only
-        // when Start runs again.
+        // Only slots up to the highest index used are checked. That index goes back to 0 when a
+        // reply starts while no other reply is in progress.
         for (int i = 0; i < m_uiRecevingIndexMax; i++)
         {
             if (m_bIsRecevingAry[i])
