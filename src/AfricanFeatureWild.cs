@@ -61,6 +61,7 @@ public class AfricanFeatureWild : IgnoreTimeScale
         // A second call while a play is still running is ignored; the flag is cleared only when
         // the animation reports it has finished.
         if (_IsPlaying) return;
+        _IsPlaying = true;
 
         m_SpriteWild.gameObject.SetActive(true);
         m_AniPlusWild.Reset();
