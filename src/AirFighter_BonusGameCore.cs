@@ -116,6 +116,8 @@ public class AirFighter_BonusGameCore : MonoSingleton<AirFighter_BonusGameCore>
 	void Start () 
 	{
 		_EndCutObj.SetActive(false);
+		if (s_fPerLineBet >= 0)
+			PerLineBet = s_fPerLineBet;
 
 		// jump to bonus game.
 		SwitchState((s_nStage < 0) ? GameState.INIT : GameState.RECOVERY);
