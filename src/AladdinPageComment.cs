@@ -16,7 +16,7 @@ public class AladdinPageComment : MonoBehaviour {
 
 		float fWin = n * fPerLineBet;
 		_BonusWin.text = "$" + fWin.ToString("N0");
-		_Rule.text = n.ToString() + " X $" + fPerLineBet.ToString("N0") + " = $" + fWin.ToString("N0");
+		_Rule.text = n.ToString() + " X $" + fPerLineBet.ToString("#,0.##") + " = $" + fWin.ToString("N0");
 		return fWin;
 	}
 
