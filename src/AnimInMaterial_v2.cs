@@ -72,6 +72,7 @@ public class AnimInMaterial_v2 : MonoBehaviour {
 	public void PlayFromBegin(int _times=-1){
 		times= _times;
 		count=0;
+		time=0;
 		this.gameObject.SetActive(true);
 	}
 
