@@ -141,6 +141,7 @@ public class AppActiveStatus : MonoBehaviour
     {
         Debug.Log("OnApplicationPause( " + bPause + " )");
         double iDuation = 0;
+        bool bReconnected = false;
 
         //Reset 登入FB timer
         m_fRecordLoginFBFailTime = 0;
@@ -197,6 +198,7 @@ public class AppActiveStatus : MonoBehaviour
                     // Resetting the background time stops a later resume from measuring against
                     // the old pause and reconnecting again.
                     m_dateTimeWhenGotoBackground = DateTime.UtcNow;
+                    bReconnected = true;
                     NetworkForDisconnect.DoReconnt(LoginType.Default);
                 }
             }
@@ -219,7 +221,8 @@ public class AppActiveStatus : MonoBehaviour
 
                                 LobbyHost.st_bIsShouldWebShow = true;
 
-                                NetworkForDisconnect.DoReconnt(LoginType.Default);
+                                if (bReconnected == false)
+                                    NetworkForDisconnect.DoReconnt(LoginType.Default);
                             }
                         }
                     }
