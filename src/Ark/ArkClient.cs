@@ -1680,6 +1680,12 @@ namespace Ark
 		// GetAccessToken async done
 		private void twitterGetAccesTokenCallback(bool success, AccessTokenResponse response)
 		{
+			if (!success || response == null || string.IsNullOrEmpty(response.Token))
+			{
+				ArkDebug.LogError("twitter get AccessToken failed");
+				this.lastThirdPartyLoginInputParameter.callback("twitter_login", ResultStatus.ThirdPartyError, null, "-104", null, this.lastThirdPartyLoginInputParameter.extraLocalData);
+				return;
+			}
 			ArkDebug.Log("ScreenName: " + response.ScreenName);
 			ArkDebug.Log("UserId: " + response.UserId);
 
