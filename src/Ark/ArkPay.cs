@@ -263,7 +263,7 @@ namespace Ark
 						ArkWebview.Inst.ArkUrlCallbacks.Remove(AppWebPayDispatcher); // remove callback in main thread
 						
 						ArkDebug.Log("appWebBuyCallback: " + result);
-						string[] split = result.Split('/');
+						string[] split = result.Split(new char[] {'/'}, 2);
 						switch(split[0]) {
 						case "cancel":
 							callback(2, null, "User canceled");
@@ -274,8 +274,8 @@ namespace Ark
 							break;
 							
 						case "result":
-							// Only split[1] is decoded, so the Base64 must not contain '/'; a '/'
-							// would cut the payload and FromBase64String would throw.
+							// The split stops at the first '/', so split[1] holds the whole
+							// Base64 payload, including any '/' it contains.
 							string decodedResult = Encoding.UTF8.GetString(Convert.FromBase64String(split[1]));
 							JSON productJSON = new JSON();
 							productJSON.serialized = decodedResult;
@@ -866,9 +866,8 @@ namespace Ark
 				}
 				string pay_id = payData.ToJSON("products").ToJSON(productId).ToString("pay_id");
 				string price = payData.ToJSON("products").ToJSON(productId).ToString("price");
-				// Computed but never used. float.Parse follows the device culture and throws if
-				// "price" is missing or not a number.
-				string ark_pay_price = ((float.Parse(price) * 100f)).ToString();
+				// Computed but never used. float.Parse throws if "price" is missing or not a number.
+				string ark_pay_price = ((float.Parse(price, System.Globalization.CultureInfo.InvariantCulture) * 100f)).ToString();
 				
 				if(string.IsNullOrEmpty(pay_id)) {
 					throw new ArkException("Invalid productId: " + productId);
@@ -1008,7 +1007,7 @@ namespace Ark
 				string price = payData.ToJSON("products").ToJSON(productId).ToString("price");
 				// Price in hundredths, as WeChat takes the amount in cents: "6.00" gives 600. This
 				// float math can round, for example 0.29 * 100 is not exactly 29.
-				string ark_pay_price = ((float.Parse(price) * 100f)).ToString();
+				string ark_pay_price = ((float.Parse(price, System.Globalization.CultureInfo.InvariantCulture) * 100f)).ToString(System.Globalization.CultureInfo.InvariantCulture);
 				
 				if(string.IsNullOrEmpty(pay_id)) {
 					throw new ArkException("Invalid productId: " + productId);
@@ -1263,11 +1262,11 @@ namespace Ark
 				
 				JSON[] receiptArray = load.ToArray<JSON>("data");
 				for(int i = 0; i < receiptArray.Length; i++) {
-					// Stops at MaxReceipt + 1 entries, keeping the oldest. The next save then
-					// trims one from the front through ensureReceiptLength.
-					if(_data.Count > MaxReceipt) 
+					// When MaxReceipt is above 0, only the newest MaxReceipt entries are kept,
+					// matching the trimming done by ensureReceiptLength.
+					if(MaxReceipt > 0 && receiptArray.Length - i > MaxReceipt) 
 					{
-						break;
+						continue;
 					}
 					_data.Add(receiptArray[i]);
 				}
