@@ -517,7 +517,7 @@ namespace Ark
 					queueCount = m_cmdCallback.Count;
 				}catch(Exception){
 				}
-				while (queueCount > 0) {
+				while (queueCount > 0 && m_socketClient != null && m_socketClient.isConnected) {
 					List<string> keys = null;
 					try{
 						// Iterates over a snapshot of the keys because _onMsg can remove entries
@@ -535,12 +535,15 @@ namespace Ark
 								// 如果需要 客户端做通讯超时检测
 								System.DateTime now = System.DateTime.Now;
 								// Timeouts are checked only when m_timeout is positive, so a
-								// timeoutMS of 0 turns them off. A timed-out request stays in
-								// m_cmdCallback with m_isWaiting false, so a late reply still
-								// finds and removes it.
+								// timeoutMS of 0 turns them off. A timed-out request is removed
+								// from m_cmdCallback, so a late reply runs no request callback.
 								if (sending_data.m_isWaiting && sending_data != null && m_timeout > 0) {
 									if ((now - sending_data.m_time).TotalMilliseconds >= m_timeout && sending_data.m_isWaiting) {
 										sending_data.m_isWaiting = false;
+										try{
+											m_cmdCallback.Remove (cmd_key);
+										}catch(Exception){
+										}
 										// A null json with errorCode -1 tells the caller the
 										// request timed out. sendCmd uses -2 when the socket is
 										// not connected.
