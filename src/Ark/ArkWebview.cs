@@ -338,13 +338,13 @@ namespace Ark
             Dictionary<string, object> dictionary = null;
             if (extraData != null)
             {
-                // extraData is Base64 encoded but not URL-escaped, so '+', '/' and '=' reach the
-                // query string as they are.
+                // extraData is Base64 encoded and then URL-escaped, so '+', '/' and '=' reach the
+                // query string escaped.
                 dictionary = new Dictionary<string, object>
                 {
                     {
                         "extra_data",
-                        Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(extraData.serialized))
+                        Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(extraData.serialized)))
                     }
                 };
             }
