@@ -266,6 +266,7 @@ public class ArkClientForIGSID
             ark_type = result_data.GetField("ark_type").str;
             ark_data_result = result_data.GetField("ark_data");
             Debug.Log("doCommand OK!!! : " + result_data.print());
+            strReturnVaule = result_data.print();
          }
          catch (FormatException e)
          {
