@@ -219,6 +219,7 @@ public class AudioManager : MonoBehaviour {
  
 	public void OnFadeIn() {
 		GetComponent<AudioSource>().clip = BGMList[_nGameState];
+		GetComponent<AudioSource>().Play();
         FadeIn();
 	}
 
