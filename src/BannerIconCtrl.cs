@@ -292,6 +292,12 @@ public class BannerIconCtrl : MonoBehaviour
             }
         }
         
+		if (BannerIconInfoList.Count <= 0)
+		{
+			m_BaseBannerBG.SetActive(true);
+			return;
+		}
+
 		m_BannerBGList = new List<GameObject>();
 		// Each banner is spaced one base texture width apart, and each swipe moves the container
 		// by that same amount.
@@ -331,6 +337,11 @@ public class BannerIconCtrl : MonoBehaviour
             MainGameAudioManager.Instance.PlayDoUISound();
         }
       
+		if (m_BannerIcnInfoList == null)
+		{
+			return;
+		}
+
 		// The tap acts on m_iCurPageIndex. During a tween that index has already moved to the
 		// destination page.
 		switch (m_BannerIcnInfoList[m_iCurPageIndex].m_BtnLinkType)
