@@ -229,7 +229,7 @@ namespace BattleTournament
         }
 
         /// <summary>
-        /// Also subscribes to the win-number event on every call, so each call adds another
+        /// Also subscribes to the win-number event on every call, keeping a single
         /// handler.
         /// </summary>
         public void SetMyTopBarData(string _name, string _country, float _winScore, int _leftTime = -1, int _leftSpin = -1, string _fbID = "")
@@ -260,6 +260,7 @@ namespace BattleTournament
                 m_AudioMgr.PlaySound((int)Sound.WELCOME);
             }
 
+            AwardDisplayControl.UpdateWinNumberEvent -= UpdateWinNumberInterface;
             AwardDisplayControl.UpdateWinNumberEvent += UpdateWinNumberInterface;
             m_bIsInitPlayerData = true;
         }
