@@ -32,6 +32,8 @@ namespace BattleTournament
         private Dictionary<FeatureSignType, FeatureSign> m_FeatureSignDict;
         private FeatureSign m_CurFeatureSign;
         private FeatureSign m_CurFreeGameSign;
+        private Coroutine m_FeatureSlideOutCo;
+        private Coroutine m_FreeGameSlideOutCo;
 
         // Use this for initialization
         public void Start()
@@ -72,7 +74,8 @@ namespace BattleTournament
                 }
                 else
                 {
-                    StartCoroutine(SlideOutSign(m_CurFeatureSign, 0f));
+                    if (m_FeatureSlideOutCo != null) StopCoroutine(m_FeatureSlideOutCo);
+                    m_FeatureSlideOutCo = StartCoroutine(SlideOutSign(m_CurFeatureSign, 0f));
                 }
                 return;
             }
@@ -92,7 +95,8 @@ namespace BattleTournament
                 StartCoroutine(SlideInSign(targetSign));
                 // Queues the slide-out after the stay time, so each feature badge shows only for a
                 // limited time.
-                StartCoroutine(SlideOutSign(targetSign, targetSign.m_fStayTime));
+                if (m_FeatureSlideOutCo != null) StopCoroutine(m_FeatureSlideOutCo);
+                m_FeatureSlideOutCo = StartCoroutine(SlideOutSign(targetSign, targetSign.m_fStayTime));
 
                 BattleTourCtrl.Instance.PlaySound(BattleTourDefine.SOUND.OTHER_WIN);
             }
@@ -111,6 +115,7 @@ namespace BattleTournament
                 FeatureSign _freeGameSign = null;
                 m_FeatureSignDict.TryGetValue(FeatureSignType.FREE_GAME, out _freeGameSign);
                 m_CurFreeGameSign = _freeGameSign;
+                if (m_FreeGameSlideOutCo != null) StopCoroutine(m_FreeGameSlideOutCo);
                 StartCoroutine(SlideInSign(m_CurFreeGameSign, true));
             }
             else
@@ -121,7 +126,7 @@ namespace BattleTournament
                 }
                 else
                 {
-                    StartCoroutine(SlideOutSign(m_CurFreeGameSign, 0f, true));
+                    m_FreeGameSlideOutCo = StartCoroutine(SlideOutSign(m_CurFreeGameSign, 0f, true));
                     // Cleared now rather than when the slide-out ends, so a quick re-show can
                     // start a new slide-in.
                     m_CurFreeGameSign = null;
