@@ -144,6 +144,11 @@ namespace BattleTournament
 				}
 				yield return new WaitForSeconds(0.1f);
 			}
+			if (this.m_Status == BattleTourDownloadProc.Status.DownloadNext)
+			{
+				MonoSingleton<ResourceManager>.Instance.RemovePatchFileEvent(new NetPatch.PatchEventMethod(this.OnPatch), true);
+				this.m_Status = BattleTourDownloadProc.Status.Idle;
+			}
 			yield break;
 		}
 
