@@ -91,9 +91,8 @@ namespace BattleTournament
                     }
                     else
                     {
-                        // Slots past the data length keep whatever they showed before, since they
-                        // are not closed here.
-                        break;
+                        // Slots past the data length are closed so they show nothing.
+                        m_LeaderBoardItemObj[i].Close();
                     }
                 }
             }
