@@ -98,6 +98,7 @@ namespace BattleTournament
 		public void Close()
 		{
 			gameObject.SetActive( false );
+			m_BattleID = string.Empty;
 		}
 		#endregion
 	}
