@@ -87,8 +87,14 @@ namespace BattleTournament
 				case BattleTourLobby.WorkFlow.CheckAppVersion:
 					if (!string.IsNullOrEmpty(this.m_strCheckAppVersion))
 					{
-						this.CheckAppVersion(this.m_strCheckAppVersion);
-						this.m_WorkFlow = BattleTourLobby.WorkFlow.Proccessing;
+						if (this.CheckAppVersion(this.m_strCheckAppVersion))
+						{
+							this.GetNextFlow();
+						}
+						else
+						{
+							this.m_WorkFlow = BattleTourLobby.WorkFlow.Proccessing;
+						}
 					}
 					else
 					{
