@@ -102,16 +102,26 @@ namespace BattleTournament
 			// 依門票需求數判斷是否為免費活動;
 			if(m_iStartRoundOneNeedTickets <= 0) // 免費活動
 			{
-				// The free-pass objects are switched on here but never switched back off. A reused
-				// window that goes from a free event to a paid one keeps the free look.
+				// The free-pass objects are switched on here and switched back off for a paid
+				// event, so a reused window shows the current event's look.
 				m_RoundOneNeedTicketObj.SetActive (false);
 				m_RoundOneFreePassObj.SetActive (true);
+			}
+			else
+			{
+				m_RoundOneNeedTicketObj.SetActive (true);
+				m_RoundOneFreePassObj.SetActive (false);
 			}
 			
 			if(m_iStartRoundFourNeedTickets <= 0)// 免費活動
 			{
 				m_RoundFourNeedTicketObj.SetActive (false);
 				m_RoundFourFreePassObj.SetActive (true);
+			}
+			else
+			{
+				m_RoundFourNeedTicketObj.SetActive (true);
+				m_RoundFourFreePassObj.SetActive (false);
 			}
 			
 			// 依門票餘額判斷按鈕Active
