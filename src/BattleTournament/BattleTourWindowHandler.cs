@@ -40,9 +40,8 @@ namespace BattleTournament
             Instance = this;
 
             DarkSetActive(false);
-            // Close callbacks are wired only for entries that exist at Start. Windows loaded later
-            // from Resources do not get this callback, so for them the dark blocker hides only
-            // through CloseMsg.
+            // Close callbacks are wired here for entries that exist at Start. Windows loaded later
+            // from Resources get this callback when they are created.
             SetupCloseCallback();
         }
 
@@ -117,6 +116,11 @@ namespace BattleTournament
                         m_MsgPrefabList[nIndex].transform.parent = m_MsgRoot;
                         m_MsgPrefabList[nIndex].transform.localPosition = Vector3.zero;
                         m_MsgPrefabList[nIndex].transform.localScale = Vector3.one;
+                        BattleTourMsgBase msgBase = m_MsgPrefabList[nIndex].GetComponent<BattleTourMsgBase>();
+                        if (msgBase != null)
+                        {
+                            msgBase.SetCloseInternalCallback(CloseCallback);
+                        }
                         Debug.LogError("[pk競賽館製作期log]create " + name,this);
                     }
                 }
