@@ -108,7 +108,8 @@ namespace BattleTournament
         }
 
         private void PlayButtonClickSound() {
-            BattleTourCtrl.Instance.PlaySound(BattleTourDefine.SOUND.BUTTON_CLICK);
+            if (BattleTourCtrl.Instance != null)
+                BattleTourCtrl.Instance.PlaySound(BattleTourDefine.SOUND.BUTTON_CLICK);
         }
         
     }
