@@ -19,6 +19,8 @@ public class CameraShake : MonoBehaviour
 	{
 		originPosition = transform.position;
 		originRotation = transform.rotation;
+		newPosition = originPosition;
+		newRotation = originRotation;
 	}
 
 	void Update()
@@ -51,9 +53,9 @@ public class CameraShake : MonoBehaviour
 	/// </summary>
 	void End()
 	{
-		// Restores the pose from Start, not the one captured in Shake.
-		transform.position = originPosition;
-		transform.rotation = originRotation;
+		// Restores the pose captured in Shake, not the one from Start.
+		transform.position = newPosition;
+		transform.rotation = newRotation;
 		this.enabled = false;
 	}
 
