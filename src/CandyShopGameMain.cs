@@ -182,10 +182,10 @@ public class CandyShopGameMain : MonoBehaviour
 		//點選罐子後會檢查是不是最後一顆 如果是 直接給server算過的總分
 		else if (_nGameState==GameState.PLAY && _candyGame.checkIsLastCandyForClient(nIndex) )
 		{				
-			// The total is the catcher's accumulated points, reported with a per-line bet of 1.
+			// The total is the catcher's accumulated points, reported with no per-line bet so the result window keeps its own.
 			Params[(int)0] = (int)_TotalWin.Points;							
 			Params[(int)1] = null;							
-			Params[(int)2] = 1f; 
+			Params[(int)2] = -1f; 
 			ReceiveData((int)MessageDefine.MSG_ClientViewCommand_ReplayUseSkill, Params);
 		}
 	}
