@@ -27,7 +27,7 @@ public class ChatBlacklistItem : UICommonUserListItem
 		if (UserName != null)
 		{ 
 			// Produces "userID(nickname)".
-			UserName.text = string.Format(userID + "{0}" + nickname + "{1}", "(", ")");
+			UserName.text = string.Format("{0}({1})", userID, nickname);
 		}
 		SetUserPic(_fbID, false, true);
 	}
