@@ -13,7 +13,7 @@ public class CoinLightEffect : MonoBehaviour
 
 
 	// Use this for initialization
-	void Start () 
+	void OnEnable () 
 	{
 		m_uiTexture = this.GetComponent<UITexture>();
 		m_uiSprite = this.GetComponent<UISprite>();
@@ -25,8 +25,7 @@ public class CoinLightEffect : MonoBehaviour
 	/// </summary>
 	void OnDisable()
 	{
-		// References are dropped on disable and only refilled in Start, so after a re-enable Play
-		// and Stop do nothing.
+		// References are dropped on disable and refilled in OnEnable.
 		m_uiTexture = null;
 		m_uiSprite = null;
 		m_tws = null;
