@@ -33,13 +33,13 @@ public class Comment : MonoBehaviour {
         if (!_BonusWin || !_Rule) return 0;
  
         // A zero result is paid as ComfortBet; example: n 0 becomes 5, and with PerLineBet 0.1 the
-        // win is 0.5, shown as "$1" by N0 rounding.
+        // win is 0.5, shown as "$0.5".
         if(n == 0) n += ComfortBet;
 
         float fExpress = n * PerLineBet;
  
-        _BonusWin.text = "$" + fExpress.ToString("N0");
-        _Rule.text = n.ToString() + " X $" + PerLineBet.ToString("N0")  + " = $" + fExpress.ToString("N0");
+        _BonusWin.text = "$" + fExpress.ToString("#,0.##");
+        _Rule.text = n.ToString() + " X $" + PerLineBet.ToString("#,0.##")  + " = $" + fExpress.ToString("#,0.##");
 
         return fExpress;
     }
