@@ -170,7 +170,8 @@ public class CommonGridListView<L,D>: MonoBehaviour
 		}
 		// No recycling until there is at least as much data as the indices point at. With fewer
 		// data entries than pool slots this returns every frame.
-		if( m_ManagedItemsDataList.Count == 0 || m_iFrontObjIndex >= m_ManagedItemsDataList.Count || m_iBackObjIndex >= m_ManagedItemsDataList.Count )
+		if( m_ManagedItemsDataList.Count == 0 || m_iFrontObjIndex >= m_ManagedItemsDataList.Count || m_iBackObjIndex >= m_ManagedItemsDataList.Count
+			|| m_iFrontObjIndex >= m_ManagedItemsList.Count || m_iBackObjIndex >= m_ManagedItemsList.Count )
 		{
 			return;
 		}
