@@ -137,6 +137,8 @@ public class ContestControl : MonoBehaviour
         m_ContestRankType = ContestType;
         //開啟loading動畫
         m_LoadingCircle.SetActive(true);
+        // 停時間
+        isTimeCountDown = false;
         // 送出取得排行API
         m_System.SendGetContestRank(ContestType);
         // Plain assignment replaces any earlier handler, so repeated tab switches never stack
@@ -157,6 +159,8 @@ public class ContestControl : MonoBehaviour
         }
         //開啟loading動畫
         m_LoadingCircle.SetActive(true);
+        // 停時間
+        isTimeCountDown = false;
         // 取戰況資訊
         m_System.SendGetContestRankInfo();
         m_System.ReceiveContestRankInfo = OnGetContestRankInfo;
@@ -243,7 +247,10 @@ public class ContestControl : MonoBehaviour
             m_TabToggle[4].value = true;
         }
         // The cast relies on ContestRankType values matching the server page codes above.
-        InitContent((ContestRankType)GetRankPage.default_page);
+        if (GetRankPage.default_page == 99)
+            InitContestRankInfo();
+        else
+            InitContent((ContestRankType)GetRankPage.default_page);
     }
 
     /// <summary>
@@ -518,8 +525,7 @@ public class ContestControl : MonoBehaviour
     /// <param name="GO"></param>
     public void OnTabButton(GameObject GO)
     {
-        // Stops the countdown at once; clicking the tab that is already shown reloads nothing.
-        isTimeCountDown = false;
+        // Clicking the tab that is already shown reloads nothing.
         if (GO == m_TabGO[0] && m_ContestRankType != ContestRankType.Daily)
             InitContent(ContestRankType.Daily);
         else if (GO == m_TabGO[1] && m_ContestRankType != ContestRankType.Yesterday)
