@@ -531,6 +531,8 @@ public class Easter_FeverGame : FeverGameBase {
                 break;
             case FeverState.PLAYALARM:
                 // Called before PlayAlarm; it clears the locks and opens the covers.
+                if (!m_bIsNetMode)
+                    SetFreeSpinTimes();
                 GameReset();
 
                 Delay(PlayAlarm(false), FeverState.SHOW_START_BTN);
@@ -678,6 +680,7 @@ public class Easter_FeverGame : FeverGameBase {
     {
         m_nNextFeverState = nNextState;
         m_fDelay = fTime;
+        m_timer.Reset();
         SwitchState(FeverState.DELAY,false);
     }
 
@@ -924,6 +927,8 @@ public class Easter_FeverGame : FeverGameBase {
     private bool IsHaveFeatureWild(int[,] iFeatureData)
     {
         // Any cell not equal to -1 in the 3x5 feature map counts as a feature.
+        if (iFeatureData == null)
+            return false;
         for (int i = 0; i < 3; i++)
         {
             for (int j = 0; j < 5; j++)
