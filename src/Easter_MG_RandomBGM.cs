@@ -6,10 +6,10 @@ public class Easter_MG_RandomBGM : MonoBehaviour
 	public int m_bgmCount = 0;
 
 	// Use this for initialization
-	void Start()
+	void OnEnable()
 	{
-		// Subscribed in Start but removed in OnDisable, so after a disable and re-enable the
-		// handlers are not subscribed again.
+		// Subscribed in OnEnable and removed in OnDisable, so after a disable and re-enable the
+		// handlers are subscribed again.
 		MainGameAudioManager.PlayNormalSpinMusicEvent += PlayRandomSpinBgm;
 		MainGameAudioManager.StopNormalSpinMusicEvent += StopRandomSpinBgm;
         MainGameAudioManager.StopAllSoundEvent += StopRandomSpinBgm;
