@@ -163,6 +163,10 @@ public class ExternalCallForJS : MonoBehaviour
 	public void onPostFeed(string strData)
 	{
 		Debug.Log ("ExternalCallForJS:onPostFeed:" + strData, Debug.PrintLevel.all);
+		Action<string, object> handler = _handlerOnPostFeed;
+		_handlerOnPostFeed = null;
+		if (handler != null)
+			handler (strData, null);
 	}
 	
 	/// <summary>
