@@ -859,6 +859,7 @@ public class FacebookFriendListUI : CommonGridListView<FacebookListItem, Faceboo
         }
         m_inviteNameList.Clear();
         m_inviteFBIDList.Clear();
+        m_inviteListItem.Clear();
         m_ListItemNumber = 0;
 
         // Clearing the already-invited flag and setting m_bIsFirstBuild makes Update wait for the
