@@ -213,7 +213,7 @@ public class FlagCtrl
 
    public bool SetFlagDataFromDic( IDictionary resultDic )
    {
-      if( IsReceived )
+      if( IsReceived && m_Dic != null )
       {
          return true;
       }
