@@ -64,6 +64,13 @@ public class FlashSaleCtrl : MonoBehaviour
         InvokeRepeating("UpdateStatus", 0.1f, 0.5f);
     }
 
+    void OnDestroy()
+    {
+        BuyCtrl.s_BuyProductCallback -= OnBuyItemComplete;
+        BuyCtrl.s_FlashSaleNumCallback -= OnReceiceAskCanBuyNum;
+        BuyCtrl.s_FlashSaleInfoCallback -= OnReceiveInfo;
+    }
+
     void OnReceiveInfo(object o, System.EventArgs e)
     {
         // Replies that arrive outside WaitInfo are dropped, so a late or repeated reply cannot
@@ -129,7 +136,7 @@ public class FlashSaleCtrl : MonoBehaviour
         }
 
         // Only the first product's flash-sale ID is queried.
-        if (_flashSaleInfo.enable && _flashSaleInfo.product_content.Length >= 1)
+        if (_flashSaleInfo.enable && _flashSaleInfo.product_content != null && _flashSaleInfo.product_content.Length >= 1)
         {
             ProductInfo product = _flashSaleInfo.product_content[0];
             if (null != product)
