@@ -408,8 +408,11 @@ public class FlashSalePage : MonoBehaviour
                     SaleItems[(int)m_SaleType].gameObject.SetActive(true);
 
                     ShowLoadingCircle(false);
-                    // Reads product_content[0]; a sale with no products throws here.
-                    BuyCtrl.Instance.SendFlashSalePopUp(m_FlashSaleInfo.product_content[0].m_sFlashSaleID, m_FlashSaleInfo.m_EventType);
+                    // Reads product_content[0]; a sale with no products sends no pop-up.
+                    if (m_FlashSaleInfo.product_content != null && m_FlashSaleInfo.product_content.Length > 0)
+                    {
+                        BuyCtrl.Instance.SendFlashSalePopUp(m_FlashSaleInfo.product_content[0].m_sFlashSaleID, m_FlashSaleInfo.m_EventType);
+                    }
                     m_stateNow = States.SHOW_CLOSE_BTN;
                     break;
                 }
