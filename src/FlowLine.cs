@@ -128,6 +128,7 @@ public class FlowLine : MonoBehaviour
 		if( nextFlow != string.Empty ){
 			m_currentFlow = null;
 			SetCurrentFlow(nextFlow);
+			if( m_currentFlow == null ) m_currentFlow = tempFlow;
 			PlayInAnim();
 		}
 	}
