@@ -240,9 +240,8 @@ public class G08_FeatureRemote : FeatureRemote
             }
         }
 
-            // Rows are sized by wheels with a hit. A wheel whose result holds the feature symbol
-            // in more than one row writes more rows than were allocated.
-            m_iFeatureWildIndexAry = new int[playCount, 3];
+            // Rows are sized for up to three per wheel with a hit, one per matching row.
+            m_iFeatureWildIndexAry = new int[playCount * 3, 3];
             i = 0;
 
             for (j = 0; j < iFeatureHitAry.Length; j++)
