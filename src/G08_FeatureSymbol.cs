@@ -242,6 +242,10 @@ public class G08_FeatureSymbol : MonoBehaviour
         if (m_TweenScale != null)
         {
             // Stops a ping-pong pulse left running from the previous play.
+            if (m_TweenScale.enabled)
+            {
+                m_NumberAnimation.transform.localScale = m_TweenScale.from;
+            }
             m_TweenScale.enabled = false;
         }
     }
