@@ -54,6 +54,7 @@ public class G09_FeatureRemote : FeatureRemote
         // -1 means no bomb was found, and ShowTime then hides no symbol.
         m_iStartWheel = -1;
         m_iStartSymIndex = -1;
+        m_iBoomToWildID = null;
         if (m_FeatureSymbolArray.Length > 0)
         {
             int iStartIndex;
@@ -112,9 +113,9 @@ public class G09_FeatureRemote : FeatureRemote
                                 m_iWheelSymbolChangeAry[i * 5 + j + 1] = 1;
                             }
                         }
-                        // i-1 > 0 skips wheel 0 as a left neighbour, so a bomb on wheel 1 marks
-                        // nothing to its left.
-                        if (i - 1 > 0)
+                        // i-1 >= 0 includes wheel 0 as a left neighbour, so a bomb on wheel 1 marks
+                        // its left side too.
+                        if (i - 1 >= 0)
                         {
                             int iWheelIndex = i-1;
                             if (iFeatureResultAry[j - 1, iWheelIndex] > 0)
@@ -177,13 +178,17 @@ public class G09_FeatureRemote : FeatureRemote
                     }
                 }
             }
-            // Always true once created, so the blast plays even when no neighbour was hit.
-            if (iBoomID != null && iBoomID.Length > 0)
+            // Plays only when a bomb was found, even when no neighbour was hit.
+            if (m_iStartWheel != -1 && iBoomID != null && iBoomID.Length > 0)
             {
                 PlayAudio(G09_FeatureSound.Boom);
 
                 PlayBoom(m_iBoomStartID, iBoomID);
                 _status = FeatureActionState.ShowTime;
+            }
+            else
+            {
+                m_bIsEnding = true;
             }
         }
     }

@@ -106,7 +106,7 @@ namespace GameServer.Slots
                     if (brow + 1 <= 3) around.Add((bw, brow + 1));
                     foreach (int w in new[] { bw - 1, bw + 1 })
                     {
-                        if (w < 1 || w > 4) continue;   // the class never marks reel 0 as a neighbour
+                        if (w < 0 || w > 4) continue;
                         for (int row = brow - 1; row <= brow + 1; row++)
                             if (row >= 1 && row <= 3) around.Add((w, row));
                     }
