@@ -163,6 +163,7 @@ public class G11_FeatureRemote : FeatureRemote
 			if (m_bIsLocalMode)
 			{
 				m_bNeedChangeResult = true;
+				m_IsClientCheckFeature = true;
 				m_bIsNeedCheckResult = true; 
 				
 			} 
