@@ -60,6 +60,7 @@ public class G11_FeatureSymbol : MonoBehaviour
 		// the number.
 		if (iSpriteIndex >= 0 && iSpriteIndex < 3)
 		{
+			m_NumberSP.gameObject.SetActiveRecursively(true);
 			m_NumberSP.spriteName = m_PrefixNumberName + iSpriteIndex.ToString();
 			m_NumberSP.MakePixelPerfect();
 		}
