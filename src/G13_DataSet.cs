@@ -11,7 +11,7 @@ public class G13_DataSet : MonoBehaviour
 	GameData _gameData = GameData.Instance;
 
 	/// <summary>
-	/// Update clears this once LinesMax is positive. Setup itself runs directly from Start.
+	/// Update clears this once LinesMax and TotalOfSymbolKind are positive, and runs setup then.
 	/// </summary>
 	bool m_Init;   // 수정 가능 코드, 인잇 체크 
 		
@@ -102,15 +102,15 @@ public class G13_DataSet : MonoBehaviour
 	void Start ()
 	{
 		m_Init =  true;
-		SetInit();
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		if(m_Init && _gameData.sceneData.LinesMax >0)
+		if(m_Init && _gameData.sceneData.LinesMax >0 && _gameData.sceneData.TotalOfSymbolKind >0)
 		{
 			m_Init = false;
+			SetInit();
 		}
 	}
 	
