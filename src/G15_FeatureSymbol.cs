@@ -93,6 +93,7 @@ public class G15_FeatureSymbol : MonoBehaviour {
 		_Wild.SetActive(false);
 		
 		_nNextMode = FeatureMode.LOCKLOOP;
+		_fDelayTime = -1f;
 	}
 	
 	// anim
