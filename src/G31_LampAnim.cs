@@ -120,8 +120,8 @@ public class G31_LampAnim : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only "fever" and "normal" trigger a crossfade. Any other name, such as "MainGameNormal" or
-	/// "PrewinGlow", just waits m_fIdleTime and does nothing.
+	/// "fever", "normal", "MainGameNormal" and "PrewinGlow" trigger a crossfade. Any other name
+	/// just waits m_fIdleTime and does nothing.
 	/// </summary>
 	IEnumerator CrossfadeToNextAnim(string nextAnim)
 	{
@@ -132,6 +132,12 @@ public class G31_LampAnim : MonoBehaviour {
 		
 		if(nextAnim == "normal")
 			ChangeLampAnimToFeverProcess();
+
+		if(nextAnim == "MainGameNormal")
+			ChangeLampAnimToMGOrigin();
+
+		if(nextAnim == "PrewinGlow")
+			ChangeLampAnimToMGPrein();
 	}
 
 	void ChangeLampAnimToMGOrigin()
