@@ -433,9 +433,9 @@ public class G32_FeverGame : FeverGameBase
 					StartFreeGameMode();
 				}
 				
-				m_nResultAry = null;
-				
 				m_WheelControl.ChangeWheelSymbol(m_nResultAry, 5, 6);
+				
+				m_nResultAry = null;
 				
 				GetLockData(m_nLockWheelAry);
 				
@@ -456,6 +456,7 @@ public class G32_FeverGame : FeverGameBase
 	void Delay(float fTime, FeverState nNextState) {
         m_NextState = nNextState;
 		m_fDelayTime = fTime;
+		m_timer.Reset();
 		SwitchState(FeverState.DELAY, false);
 	}
 	
