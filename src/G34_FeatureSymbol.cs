@@ -106,10 +106,10 @@ public class G34_FeatureSymbol : MonoBehaviour {
                     Delay(0.1f, FeatureMode.DEATH);
                     break;
 
-                // DEATH is never left, so SetAnimalDeath runs again on every later frame; END is
-                // not reached from any code path here, so IsAnimEnd stays false.
+                // DEATH sets the final symbol once and moves to END, which marks IsAnimEnd.
                 case FeatureMode.DEATH:
                     SetAnimalDeath();
+                    SetFeatureMode(FeatureMode.END);
                     break;
 
                 case FeatureMode.END:
