@@ -323,6 +323,7 @@ public class G34_FeverGame : FeverGameBase {
             // RESULT.
             if (!m_bIsRespin || m_nBingoLin == null)
             {
+                _Host.m_FeatureRemote.GetComponent<G34_FeatureRemote> ().IsFeverControl = false;
                 Delay (0.5f, FeverState.RESULT);
                 return;
             }
