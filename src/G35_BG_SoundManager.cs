@@ -89,7 +89,12 @@ public class G35_BG_SoundManager : MonoSingleton<G35_BG_SoundManager>
 		   
 		audioSource.Play();
 		// The data entry keeps the source it plays on, so stop, mute and volume calls reach it
-		// through this reference; playing the same entry again overwrites it.
+		// through this reference; playing the same entry again stops and releases the earlier source first.
+		if ( this.m_soundPlayingList.Remove( data ) )
+		{
+			data.m_audioSource.Stop();
+			ReleasePoolResource( data.m_audioSource );
+		}
 		data.m_audioSource		= audioSource;
 		this.m_soundPlayingList.Add(data);
 
@@ -137,6 +142,11 @@ public class G35_BG_SoundManager : MonoSingleton<G35_BG_SoundManager>
 		audioSource.pitch = data.m_pitch;
 
 		audioSource.Play();
+		if (this.m_soundPlayingList.Remove(data))
+		{
+			data.m_audioSource.Stop();
+			ReleasePoolResource(data.m_audioSource);
+		}
 		data.m_audioSource = audioSource;
 		this.m_soundPlayingList.Add(data);
 
@@ -156,13 +166,13 @@ public class G35_BG_SoundManager : MonoSingleton<G35_BG_SoundManager>
 			return false;
 		}
 
-		// Only the stored volume of the first matching entry changes; the live AudioSource keeps
-		// its volume until a later unmute copies the value across.
+		// The stored volume and the live AudioSource of the first matching entry both change.
 		foreach ( SoundData data in this.m_soundPlayingList )
 		{
 			if ( data.m_soundID == _id )
 			{
 				data.m_volume = volume;
+				data.m_audioSource.volume = volume;
 				return true;
 			}
 		}
