@@ -354,6 +354,7 @@ public class G35_FeverGame : FeverGameBase
     {
         m_NextState = nNextState;
         m_fDelay = fTime;
+        m_timer.Reset();
         SwitchState(FeverState.DELAY);
     }
     #endregion
@@ -447,8 +448,8 @@ public class G35_FeverGame : FeverGameBase
         for (int i = 0; i < _nResultReelArray.Length; i++)
         {
             // This maps the flat index to [row, column] for display. For example, i = 7 gives
-            // column 1 and row 1.
-            int _columnIndex = i / 5;
+            // column 2 and row 1.
+            int _columnIndex = i / 3;
             int _rowIndex = i % 3;
             _nAllreelArray[_rowIndex, _columnIndex] = _nResultReelArray[i];
         }
