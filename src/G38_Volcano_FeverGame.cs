@@ -284,7 +284,7 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 				int num = 0;
 				for (int i = 0; i < m_iLockWildArray.Length; i++)
 				{
-					if (m_iLockWildArray[i]>0)
+					if (m_iLockWildArray[i]>0 && i%6 != 0 && i%6 != 5)
 					{
 						m_WildControlParameters.m_bShowStickyWild[num] = true;
 						if (m_WildControlParameters.m_iFirstwildLockID < 0) 
@@ -292,8 +292,8 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 							m_WildControlParameters.m_iFirstwildLockID = i;
 						}
 					}
-					// num is advanced after the check, so a lock flag in a hidden row lands on the
-					// next visible slot. Wild flags are only set, never cleared, so locked wilds
+					// num is advanced after the check, and lock flags in hidden rows are ignored.
+					// Wild flags are only set, never cleared, so locked wilds
 					// build up over spins.
 					if (i%6 != 0 && i%6 !=5)
 					{
@@ -861,9 +861,9 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 		{
 			for (i = 0; i < SymbolMax; ++i)
 			{
-				// Row 0 is skipped and rows 1..SymbolMax-1 map to visible slot j*4+i-1. A result
+				// Rows 0 and SymbolMax-1 are skipped and rows 1..SymbolMax-2 map to visible slot j*4+i-1. A result
 				// is returned only when at least iCountMatch symbols match, otherwise null.
-				if ((i >= 1) && (i<SymbolMax))
+				if ((i >= 1) && (i<SymbolMax - 1))
 				{
 					if (pDataBuffer[j * SymbolMax + i] == iType)
 					{
