@@ -134,6 +134,8 @@ public class G42_FSWildSymbolWheel : MonoBehaviour
         for (int i = 0; i < arr.Length; i++) {
             m_iFakeWheelArr[i] = arr[i];
         }
+        if (m_iFakeWheelCurrentIndex >= m_iFakeWheelArr.Length)
+            m_iFakeWheelCurrentIndex = 0;
         m_SymbolWheelstate = SymbolWheelState.SPINNING;
     }
 
