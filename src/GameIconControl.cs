@@ -223,10 +223,10 @@ public class GameIconControl : MonoBehaviour {
 						
 						//顯示限制的vip		
 						if(data.m_iVipLock > 0) {
-							// m_VipLockSpriteChange is read here before the null checks below, so
-							// it must be assigned whenever a VIP lock is positive. A lock level at
-							// or past the sprite count falls back to sprite 0.
-							if(data.m_iVipLock >= m_VipLockSpriteChange.m_sprites.Count)
+							// m_VipLockSpriteChange may be unassigned, in which case no sprite is
+							// changed. A lock level at or past the sprite count falls back to
+							// sprite 0.
+							if(m_VipLockSpriteChange != null && data.m_iVipLock >= m_VipLockSpriteChange.m_sprites.Count)
 							{
 								if(m_VipLockSpriteChange != null)
 								    m_VipLockSpriteChange.ChangeSprite(0);
@@ -276,11 +276,12 @@ public class GameIconControl : MonoBehaviour {
 		}
 				
 		// New and feature boards are mutually exclusive, with New winning. m_FeatureFlagBoard is
-		// dereferenced in the New case without a null check.
+		// optional in both cases.
 		if(m_NewFlagBoard != null){	//特色看板和New只能選其中一個顯示
 			if(data.m_bIsNew){
 				m_NewFlagBoard.SetActive(true);
-				m_FeatureFlagBoard.SetActive(false);
+				if(m_FeatureFlagBoard != null)
+					m_FeatureFlagBoard.SetActive(false);
 			}else{
 				m_NewFlagBoard.SetActive(false);
 				if(m_FeatureFlagBoard != null){	//特色看板和New只能選其中一個顯示
@@ -751,10 +752,10 @@ public class GameIconControl : MonoBehaviour {
 	
 	private void Update()
 	{
-		if(m_DownloadState == DownloadState.Loading)
+		if(m_DownloadState == DownloadState.Loading && m_DownloadHintLabel != null)
 		{
-			// This reads m_DownloadHintLabel with no null check, so the Loading state needs the
-			// label to be assigned.
+			// The timeout check reads m_DownloadHintLabel, so it runs only when the label is
+			// assigned.
 			if(m_LastDownloadHintLabel != m_DownloadHintLabel.text)
 			{
 				m_DownloadTimer.Reset();
