@@ -261,10 +261,11 @@ public class GameSceneData
 		m_iBetIndex = -1;
 
 		m_BetInfoData = PlayerData.Instance.m_BetInfoFullList.Find(delegate(BetInfoData obj) { return obj.BetID == id; }); 
-		// Only logs; a missing ID then throws on the BetValue read below.
+		// A missing ID is logged and gives the lowest allowed index.
 		if (m_BetInfoData == null)
 		{
 			Debug.LogError("----BetMaxTransToClientReadFormat Error, ID doesn't exist in FullList");
+			return BetIndexMin;
 		}
 
 		if (m_BetInfoData.BetValue > BetList[BetList.Length -1])
@@ -329,6 +330,7 @@ public class GameSceneData
         if (m_BetInfoData == null)
         {
             Debug.LogError("----BetMaxTransToClientReadFormat Error, ID doesn't exist in FullList");
+            return BetIndexMax;
         }
         int checkSameAsBetValue = 1;
 
@@ -363,6 +365,7 @@ public class GameSceneData
         if (m_BetInfoData == null)
         {
             Debug.LogError("----BetMaxTransToClientReadFormat Error, ID doesn't exist in FullList");
+            return BetIndexMin;
         }
         int checkSameAsBetValue = -1;
 
