@@ -320,6 +320,14 @@ public class GiftCollectListItem
         {
             m_bIsDoAction = false;
 
+            if (!m_bSuccess)
+            {
+                m_LoadingObj.SetActive(false);
+                m_CollectButton.gameObject.SetActiveRecursively(!m_Data.m_bHasCollected);
+                m_GiftBackButton.gameObject.SetActiveRecursively(m_Data.m_bHasCollected && !m_Data.m_bHasSentGiftBack);
+                return;
+            }
+
             switch (m_ReceiveType)
             {
                 case ReceiveType.Colloected:
