@@ -38,6 +38,7 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 	private GiftCollectListItem m_DealItem;
 	private DEAL_EVENT m_iDeelEvent = DEAL_EVENT.DEFAULT_EVENT;
 	private string m_sDealID = string.Empty;
+	private bool m_bFreeSpinBackLayoutDone = false;
 	LobbyGiftUIMgr giftUIMgr;
 	private static GiftCollectUI _instance;
 	#endregion	
@@ -223,10 +224,8 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 			giftIDList.Add(giftID);
 			
 			// The dictionary maps gift IDs to rows so the collect callback can find the row behind
-			// each successful ID. A gift already waiting for a result is not added again.
-			if (!m_NowCollectItemDic.ContainsKey(giftID)) {
-				m_NowCollectItemDic.Add(giftID, listItem);
-			}
+			// each successful ID. An existing entry is pointed at the current row.
+			m_NowCollectItemDic[giftID] = listItem;
 			
 			m_pNetwork.sendCollectGift(giftIDList);
 			
@@ -282,19 +281,17 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 		for (i = 0; i < m_ManagedItemsList.Count; i++) {
 			if (m_ManagedItemsList[i].CanCollect && !m_ManagedItemsList[i].IsHandling) {
 				
-				// The added count grows with the list index: with spins from earlier items, the
-				// item at index 2 is checked as adding 15. The loop stops at the first gift over
+				// The added count grows with the number of gifts gathered: with spins from earlier
+				// gathered gifts, the third one is checked as adding 15. The loop stops at the first gift over
 				// its type's limit, and only the gifts gathered before that stop are sent.
-				if(CheckGiftHasOverLimit(m_ManagedItemsList[i].GiftTypeID, 5*(i+1))//Add FreeSpin 5 for each gift
+				if(CheckGiftHasOverLimit(m_ManagedItemsList[i].GiftTypeID, 5*(giftIDList.Count+1))//Add FreeSpin 5 for each gift
 						){
 					SystemMessageControl.SystemMsgShow(LobbyHost.Instance.DisconnectPanel.gameObject, SystemMessageControl.MsgKind.StringMsg, Txt.Free_Spins_Is_Full, PushBtnEventType.NONE, Txt.NON, Txt.NON);
 					break;
 				}
 				
 				
-				if (!m_NowCollectItemDic.ContainsKey(m_ManagedItemsList[i].GiftID)) {
-					m_NowCollectItemDic.Add(m_ManagedItemsList[i].GiftID, m_ManagedItemsList[i]);
-				}
+				m_NowCollectItemDic[m_ManagedItemsList[i].GiftID] = m_ManagedItemsList[i];
 				
 				m_ManagedItemsList[i].SetHandling(true);
 				giftIDList.Add(m_ManagedItemsList[i].GiftID);
@@ -656,12 +653,15 @@ public class GiftCollectUI : CommonGridListView<GiftCollectListItem, GiftCollect
 			BaseFunc.SetButtonEnble(m_CollectAllButton, true, 0.15f);
 			if(GameData.Instance.m_APP_MODE == GameData.APP_MODE.APPLE_VIEW){
 				m_CollectLabel.text = "FREE SPIN BACK ALL";
-				// Moves the label 50 left and widens the background by 90 each time this branch
-				// runs, so repeated calls keep moving them further.
+				// Moves the label 50 left and widens the background by 90 the first time this
+				// branch runs; later calls leave them where they are.
+				if (!m_bFreeSpinBackLayoutDone) {
+				m_bFreeSpinBackLayoutDone = true;
 				m_CollectLabel.transform.localPosition = new Vector3(m_CollectLabel.transform.localPosition.x - 50, m_CollectLabel.transform.localPosition.y, m_CollectLabel.transform.localPosition.z);
 				UISlicedSprite bgSpr = m_CollectAllButton.transform.FindChild("Background").GetComponent<UISlicedSprite>();
 				bgSpr.transform.localScale = new Vector3(bgSpr.transform.localScale.x + 90, bgSpr.transform.localScale.y, bgSpr.transform.localScale.z);
 				bgSpr.transform.localPosition = new Vector3(bgSpr.transform.localPosition.x - 50, bgSpr.transform.localPosition.y, bgSpr.transform.localPosition.z);
+				}
 			}else{
 				MultLang.SetLabel(m_CollectLabel, Txt.GIFT_BACK_ALL);
 				MultLang.SetWidgetSize(m_CollectLabel, MultLangSet._Lobby, MultLang.WidgetType.Label, 167);
