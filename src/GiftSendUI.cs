@@ -72,8 +72,8 @@ public class GiftSendUI : CommonGridListView<GiftSendListItem, FriendData>
 	private int m_iNumDoneItem;
 
 	/// <summary>
-	/// Maps a friend ID to the row awaiting a reply. Only existing keys are skipped on add, so a
-	/// repeated send to the same ID keeps the first row. Start creates this map, so OnDestroy
+	/// Maps a friend ID to the row awaiting a reply. A repeated send to the same ID replaces the
+	/// earlier row. Start creates this map, so OnDestroy
 	/// throws if Start never ran.
 	/// </summary>
 	private Dictionary<string, GiftSendListItem> m_NowSendItemDic = null;
@@ -233,10 +233,7 @@ public class GiftSendUI : CommonGridListView<GiftSendListItem, FriendData>
 			friendIdList.Add( playerID );
 
 
-			if( m_NowSendItemDic.ContainsKey( playerID ) == false )
-			{
-				m_NowSendItemDic.Add( playerID, menuItem );
-			}
+			m_NowSendItemDic[ playerID ] = menuItem;
 
 			m_pNetwork.sendSendGift( friendIdList );
 
@@ -286,10 +283,7 @@ public class GiftSendUI : CommonGridListView<GiftSendListItem, FriendData>
 					
 					friendIdList.Add( m_ManagedItemsList[i].UserID );
 
-					if( m_NowSendItemDic.ContainsKey( m_ManagedItemsList[i].UserID ) == false )
-					{
-						m_NowSendItemDic.Add( m_ManagedItemsList[i].UserID, m_ManagedItemsList[i] );
-					}
+					m_NowSendItemDic[ m_ManagedItemsList[i].UserID ] = m_ManagedItemsList[i];
 				}
 			}
 			
