@@ -833,7 +833,7 @@ public class GladitorFeverMain : FeverGameBase
                     m_iTotalSpinTime = Convert.ToInt32(transferInfoData["value"]);
                     break;
                 case FeverDataKey.TOTAL_WIN:
-                    m_iWinNumber = Convert.ToInt32(transferInfoData["value"]);
+                    m_iWinNumber = Convert.ToDouble(transferInfoData["value"]);
                     break;
                 case FeverDataKey.SET_MAP:
                     m_iWheelMapAry = null;
@@ -889,7 +889,7 @@ public class GladitorFeverMain : FeverGameBase
                     m_iTotalSpinTime = Convert.ToInt32(transferInfoData["value"]);
                     break;
                 case FeverDataKey.TOTAL_WIN:
-                    m_iWinNumber = Convert.ToInt32(transferInfoData["value"]);
+                    m_iWinNumber = Convert.ToDouble(transferInfoData["value"]);
                     break;
                 case FeverDataKey.RE_SET_CHANGE_MAP:
                     m_iWheelMapAry = FeverData.Instance.GetWheelDataToArray((IList)transferInfoData["value"]);
@@ -938,7 +938,7 @@ public class GladitorFeverMain : FeverGameBase
                     m_iTotalSpinTime = Convert.ToInt32(transferInfoData["value"]);
                     break;
                 case FeverDataKey.TOTAL_WIN:
-                    m_iWinNumber = Convert.ToInt32(transferInfoData["value"]);
+                    m_iWinNumber = Convert.ToDouble(transferInfoData["value"]);
                     break;
                 case FeverDataKey.SET_MAP:
                     m_iWheelMapAry = null;
