@@ -63,10 +63,13 @@ public class GodOfWild_MainBGM : MonoBehaviour
     private void PlayNormalSpinMusic(object sender, EventArgs e)
     {
 		// With looping on, the index wraps to cycle through BGMList. With looping off, it keeps
-		// counting up, so once every clip has played, BGMList[_nBgmNum] throws. An empty list
-		// divides by zero.
-		if (IsBgmLoop) {
+		// counting up, so once every clip has played, no further clip is started. An empty list
+		// plays nothing.
+		if (IsBgmLoop && BGMList.Count > 0) {
 			_nBgmNum = _nBgmNum % BGMList.Count;
+		}
+		if (_nBgmNum >= BGMList.Count) {
+			return;
 		}
         _music.clip = BGMList[_nBgmNum];
         _music.Play();
