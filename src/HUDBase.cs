@@ -57,6 +57,9 @@ public abstract class HUDBase : MonoBehaviour {
             return;
         }
 
+        // A wait or exit left from a paused play is dropped, so it cannot end this one.
+        StopAllCoroutines();
+        CancelInvoke("ExitAnimationOver");
         m_bIsPlay = true;
         m_HUDFinishCallBackFunction = CallBack;
         Init();
