@@ -317,6 +317,7 @@ public class HUDManager : MonoBehaviour
 
     private void OnEnable()
     {
+        Instance = this;
         m_HUDIsPlay = false;
     }
 
