@@ -42,6 +42,9 @@ public class HalloWin_BG_Leaf : MonoBehaviour {
         m_Anim.namePrefix = "BG_Select_b_";
         m_Anim.framesPerSecond = 10;
 
+        m_bShake = false;
+        m_Anim.enabled = true;
+
         m_Anim.ResetSpriteAnim();
         m_Anim.PlaySpriteAnim();
     }
@@ -51,6 +54,8 @@ public class HalloWin_BG_Leaf : MonoBehaviour {
         m_Sprite.spriteName = "BG_Select_a_001";
 
         m_Anim.namePrefix = "BG_Select_a_";
+
+        m_Anim.enabled = true;
 
         m_Anim.ResetSpriteAnim();
         m_Anim.PlaySpriteAnim();
