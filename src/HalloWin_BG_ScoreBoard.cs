@@ -36,6 +36,7 @@ public class HalloWin_BG_ScoreBoard : MonoBehaviour {
 
     public void SetScoreLabels(int[] nScore)
     {
+        m_nScores = new List<int>(nScore);
         for(int i = 0; i < _AllScoreObj.Count; i++)
         {
             if(i < nScore.Length)
@@ -52,6 +53,7 @@ public class HalloWin_BG_ScoreBoard : MonoBehaviour {
 
     public void SetScoreLabels(List<int> nScore)
     {
+        m_nScores = new List<int>(nScore);
         for (int i = 0; i < _AllScoreObj.Count; i++)
         {
             if (i < nScore.Count)
