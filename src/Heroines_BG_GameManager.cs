@@ -238,6 +238,14 @@ public class Heroines_BG_GameManager : MonoSingleton<Heroines_BG_GameManager>
         // Every pass through ResetRoundGame decrements this count, so five fight entries take it
         // from 5 to 0, which marks the last round.
         s_leftRoundCount = DEFAULT_ROUND_COUNT;
+        if (s_nState < 0)
+        {
+            for (int i = 0; i < s_playerScoreList.Count; i++)
+            {
+                s_playerScoreList[i].playerInex = i;
+                s_playerScoreList[i].score = 0;
+            }
+        }
 
         InitRoundGame();
         // A non-negative s_nState means Recovery ran before this scene started.
@@ -442,6 +450,7 @@ public class Heroines_BG_GameManager : MonoSingleton<Heroines_BG_GameManager>
                 }
                 if (_statusTimer.IsAbove(_timeData.KING_TENSTION_ANIM_DELAY_TIME))
                 {
+                    _statusTimer.Reset();
                     _playerMgr.PlayPlayerAnim("KING_TENSION");
                     // Flips the king's facing between 0 and 180 degrees.
                     m_kingRotationAngle_Y = m_kingRotationAngle_Y == 0.0f ? 180 : 0;
@@ -726,7 +735,7 @@ public class Heroines_BG_GameManager : MonoSingleton<Heroines_BG_GameManager>
 								break;
 						}
 
-                        m_totalWin = s_playerScoreList[ThisRoundPlayerIndex].score;
+                        m_totalWin = s_playerScoreList.First(x => x.playerInex == ThisRoundPlayerIndex).score;
                     }
 
                     #region Show Reward Setting
