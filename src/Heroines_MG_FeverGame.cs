@@ -1225,7 +1225,7 @@ public class Heroines_MG_FeverGame : FeverGameBase
                 SetRecoverData(_listData);
                 // Uses the multiplier value just restored to choose where the resumed round
                 // continues.
-                ChangeStatus((m_nThisRoundAllWin_Net >= 0) ? GameStatus_.READY : GameStatus_.READY_TO_SPIN);
+                ChangeStatus((m_nThisRoundAllWin_Net <= 0) ? GameStatus_.READY : GameStatus_.READY_TO_SPIN);
                 break;
             case FeverDataType._END:            //  此Fever遊戲結束
                 SetFreeSpinData(_listData);
