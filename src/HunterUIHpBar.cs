@@ -20,7 +20,7 @@ public class HunterUIHpBar : MonoBehaviour
     public float m_damageTime = 1;
     private float m_factor = 0;
     /// <summary>
-    /// With m_IgnoreTimeScale set, the delta comes from Time.time differences tracked by hand
+    /// With m_IgnoreTimeScale set, the delta comes from Time.realtimeSinceStartup differences tracked by hand
     /// instead of Time.deltaTime.
     /// </summary>
     public bool m_IgnoreTimeScale = true; private float m_lastTime;
@@ -43,13 +43,13 @@ public class HunterUIHpBar : MonoBehaviour
     {
         // Resetting the timestamp on enable keeps the time spent disabled from counting as one
         // large delta.
-        m_lastTime = Time.time;
+        m_lastTime = Time.realtimeSinceStartup;
     }
 
     void Update()
     {
-        var _delta = m_IgnoreTimeScale ? Time.time - m_lastTime : Time.deltaTime;
-        m_lastTime = Time.time;
+        var _delta = m_IgnoreTimeScale ? Time.realtimeSinceStartup - m_lastTime : Time.deltaTime;
+        m_lastTime = Time.realtimeSinceStartup;
         if( m_hpBar.fillAmount != m_damageBar.fillAmount )
         {
             if( m_damageTime > 0 )
