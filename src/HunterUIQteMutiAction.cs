@@ -35,19 +35,19 @@ public class HunterUIQteMutiAction : MonoBehaviour, IHunterUIQteAction
 		m_oriPercents = new float[len];
 		m_factors = new float[len];
 
-		m_lastTime = Time.time;		
+		m_lastTime = Time.realtimeSinceStartup;		
 	}
 
 	void Start()
 	{		
-		m_lastTime = Time.time;
+		m_lastTime = Time.realtimeSinceStartup;
 	}
 
 	void Update()
 	{
 		// With m_ignoreTimeScale the step is wall time since the previous Update, so bars keep
 		// easing while Time.timeScale is zero.
-		float deltaTime = m_ignoreTimeScale ? Time.time - m_lastTime : Time.deltaTime;
+		float deltaTime = m_ignoreTimeScale ? Time.realtimeSinceStartup - m_lastTime : Time.deltaTime;
 
 		for (int i=0, imax=m_bars.Length; i<imax; ++i)
         {			
@@ -74,7 +74,7 @@ public class HunterUIQteMutiAction : MonoBehaviour, IHunterUIQteAction
 			m_warningNums.GotoAndPlayFrame(2);
 			--m_nextShowWarningNumSec;
 		}
-		m_lastTime = Time.time;
+		m_lastTime = Time.realtimeSinceStartup;
 	}
 
 	#region Public Method
