@@ -30,7 +30,7 @@ public class HunterUITimerBar : MonoBehaviour
 		m_tarPercent = m_oriPercent = percent;
         m_factor = 0f;
 
-		m_lastTime = Time.time;
+		m_lastTime = Time.realtimeSinceStartup;
 	}
 
 	void Update()
@@ -65,7 +65,7 @@ public class HunterUITimerBar : MonoBehaviour
 		// Tween bar
 		if (m_tarPercent != m_uiTimerBar.fillAmount)
 		{
-			float deltaTime = m_ignoreTimeScale ? Time.time - m_lastTime : Time.deltaTime;
+			float deltaTime = m_ignoreTimeScale ? Time.realtimeSinceStartup - m_lastTime : Time.deltaTime;
 
 			if (m_duration > 0f)
 			{
@@ -85,7 +85,7 @@ public class HunterUITimerBar : MonoBehaviour
 			m_acticeUpdate = m_timer.enabled;
 		}
 
-		m_lastTime = Time.time;
+		m_lastTime = Time.realtimeSinceStartup;
 	}
 
 	#region Public Method
