@@ -24,7 +24,7 @@ public class IconFlyer : MonoBehaviour
 			// Assumes IconAmount still matches the array built by the last Play.
 			for(int i = 0; i < IconAmount; ++i)
 			{
-				DOTween.Kill(m_Tweener[i]);
+				m_Tweener[i].Kill();
 			}
 		}
 	}
