@@ -607,7 +607,7 @@ public class JackpotWinnerBase : MonoBehaviour
 
         _Data.UserID = _JsonData.ToString("user_id");
         _Data.UserName = _JsonData.ToString("nickname");
-        _Data.RewardAmount = _JsonData.ToInt("award");
+        _Data.RewardAmount = _JsonData.ToDouble("award");
         _Data.JpType = _JsonData.ToString("jp_type");
         _Data.Country = _JsonData.ToString("country");
 
