@@ -35,12 +35,16 @@ public class LineLight : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Only the flag is set here; DoShineLight flips the light each frame while the flag stays
+	/// Sets the flag and starts DoShineLight, which flips the light each frame while the flag stays
 	/// true, and only a coroutine running it makes it blink.
 	/// </summary>
 	public void ShineLight()
 	{
-		m_IsShine = true;
+		if (!m_IsShine)
+		{
+			m_IsShine = true;
+			StartCoroutine(DoShineLight());
+		}
 	}
 	
 	public void UnShineLight()
