@@ -1537,8 +1537,9 @@ public class LoadScenePass : MonoBehaviour
             Debug.LogError("伺服器回傳異常,跳錯誤or返回大廳-" + error_status_msg);
             m_bIsJoinGameOK = false;
             // On a rejected join, the PK flag is cleared, so later frames no longer take the PK
-            // branches in Update.
+            // branches in Update; start-game counts as sent, so the rejected game is not started.
             GameData.Instance.IsPKTournament = false;
+            m_bHasSentStartGameCmd = true;
             if (SystemMessageControl.MsgGameObject != null)
             {
                 SystemMessageControl.MsgGameObject.transform.localPosition = new Vector3(0, 0, -10);
