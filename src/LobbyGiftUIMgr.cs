@@ -81,13 +81,14 @@ public class LobbyGiftUIMgr : MonoBehaviour
         switch (id)
         {
             case (0):
-                // Each tab destroys only the other tab's panel before creating its own.
+                // Each tab destroys only the other tab's panel before creating its own, unless its own is already open.
                 if (m_GiftSendUI != null)
                 {
                     Destroy(m_GiftSendUI);
                     m_GiftSendUI = null;
                 }
                 LobbyHost.st_LobbyPage = LobbyPage.Gift_Collect;
+                if (m_GiftCollectUI != null) break;
                 m_GiftCollectUI = (GameObject)Instantiate(m_GiftCollectPanelPrefab, transform.position, Quaternion.identity);
                 
                 m_GiftCollectUI.transform.parent = transform;
@@ -100,6 +101,7 @@ public class LobbyGiftUIMgr : MonoBehaviour
                     m_GiftCollectUI = null;
                 }
                 LobbyHost.st_LobbyPage = LobbyPage.Gift_Send;
+                if (m_GiftSendUI != null) break;
                 m_GiftSendUI = (GameObject)Instantiate(m_GiftSendPanelPrefab, transform.position, Quaternion.identity);
                
                 m_GiftSendUI.transform.parent = transform;
