@@ -632,8 +632,8 @@ public class LogCtrl
 	}
 		
 	/// <summary>
-	/// intervals is the current clock base minus the stored start_time. It is not the stored
-	/// end_time minus start_time, so it also counts the time the app was closed between runs.
+	/// intervals is the stored end_time minus the stored start_time, so the time the app was
+	/// closed between runs is not counted.
 	/// </summary>
 	private void SendSessionLengthLog( string sSessionJson )
 	{
@@ -644,7 +644,7 @@ public class LogCtrl
 			// start_time is stored as a string in the record and has to parse as Int64. A
 			// malformed value lands in the catch block and the session is not sent.
 			Int64 iStart = Convert.ToInt64( logJson.ToString( "start_time" ) );
-			Int64 iEnd = m_TimeStamper.GetBase_16;	// 再算更精準些
+			Int64 iEnd = Convert.ToInt64( logJson.ToString( "end_time" ) );	// 再算更精準些
 
 			Int64 iIntervals = iEnd - iStart;
 			logJson["intervals"] = iIntervals;
