@@ -75,6 +75,7 @@ public class LostFinalBonus : MonoBehaviour {
     public void SetTouchChest(int[] Chest, int nChestID) {
         int i = 0;
         int nType = 0;
+        _lBonus = new List<int>(Chest);
         foreach (LostChest chest in _TreasureChests) {
             // The max test comes first, so when values tie the max and the min, the chest gets
             // type 0.
@@ -109,7 +110,7 @@ public class LostFinalBonus : MonoBehaviour {
 
     public void OnBonusEnd()
     {
-        // _nSelectChest indexes the locally generated _lBonus, so a chest must have been chosen
+        // _nSelectChest indexes _lBonus (local or server values), so a chest must have been chosen
         // (not -1) before this runs.
         LostMain.Instance.AddBonusWin(_lBonus[_nSelectChest]);
         LostMain.Instance.SwitchState(LostMain.GameState.PLAY);
