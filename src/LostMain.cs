@@ -90,7 +90,7 @@ public class LostMain : MonoBehaviour {
     private float       _fLastTime, _fDelay;
     private float       _fLastSyncMute;
     
-    private int     _nTotalWin;
+    private int     _nTotalWin = -1;
     /// <summary>
     /// A value of -1 in these statics means nothing is pending; they are filled by SetPerLineBet
     /// and Recovery before the scene starts, and each is reset to -1 once it has been used.
@@ -328,7 +328,7 @@ public class LostMain : MonoBehaviour {
                 _FinalBonus.SetActiveRecursively(true);
 				break;
             case GameState.RESULT:
-                // _nTotalWin starts at 0 and is only replaced by SetResult, so a server total
+                // _nTotalWin starts at -1 and is only replaced by SetResult, so a server total
                 // overwrites the displayed points here.
                 if (_nTotalWin >= 0) {
                     _TotalWin.SetPoints(_nTotalWin);
