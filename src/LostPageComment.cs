@@ -12,8 +12,8 @@ public class LostPageComment : MonoBehaviour {
 
     #region ---------- << Response Method >> ----------
     /// <summary>
-    /// Returns the payout n × PerLineBet and shows it as the rule line, e.g. "1200 X $0 = $120"
-    /// when PerLineBet is 0.1, because N0 rounds to whole numbers. Returns 0 if either label is
+    /// Returns the payout n × PerLineBet and shows it as the rule line, e.g. "1200 X $0.1 = $120"
+    /// when PerLineBet is 0.1. Returns 0 if either label is
     /// missing.
     /// </summary>
     public float SetScore(int n)
@@ -23,7 +23,7 @@ public class LostPageComment : MonoBehaviour {
         float fTotal = n * PerLineBet;
         
         _BonusWin.text  = "$" + fTotal.ToString("N0");
-        _Rule.text = n.ToString() + " X $" + PerLineBet.ToString("N0") + " = $" + fTotal.ToString("N0");
+        _Rule.text = n.ToString() + " X $" + PerLineBet.ToString("#,0.##") + " = $" + fTotal.ToString("N0");
 
 		return fTotal;
     }
