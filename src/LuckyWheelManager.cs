@@ -153,9 +153,9 @@ public class LuckyWheelManager : MonoBehaviour {
 		if( GameData.Instance.TCBetIndex >= 0 )
 			LuckyWheelNewMain.Instance.SelectBet = GameData.Instance.TCBetIndex;
 		
-		// The comparison is >=, so an index equal to the length passes here and then indexes
-		// m_sBet one past its end.
-		if( LuckyWheelNewMain.m_sBet.Length >= TicketGameBetData.Instance.m_iTicketSpinRichBet )
+		// The comparison is >, so only an index below the length passes here and then indexes
+		// m_sBet.
+		if( LuckyWheelNewMain.m_sBet.Length > TicketGameBetData.Instance.m_iTicketSpinRichBet )
 		{
 			LuckyWheelNewMain.Instance.SelectBet = TicketGameBetData.Instance.m_iTicketSpinRichBet;
 			LuckyWheelNewMain.Instance.SetWheelInfoByBetRemberBet(LuckyWheelNewMain.m_sBet[LuckyWheelNewMain.Instance.SelectBet]);
