@@ -28,6 +28,18 @@ public class MachineMenuBuilder : MonoBehaviour {
 		
 		gameIconsList.Clear();
 		
+		foreach ( GameObject obj in dragPages )
+		{
+			Destroy(obj);
+		}
+		dragPages.Clear();
+		dragPageManager.ClearAllDragPage();
+		foreach ( GameObject obj in gameIcons )
+		{
+			Destroy(obj);
+		}
+		gameIcons.Clear();
+		
 		while(pageList.Count > 0){
 			GameObject destroyme = pageList[0].gameObject;
 			pageList.Remove(pageList[0]);
@@ -114,7 +126,7 @@ public class MachineMenuBuilder : MonoBehaviour {
 		ClearOldMachineMenu();
 		
 		// Rounds up, so 11 games with 4 hooks give 3 pages. An empty list gives 0 pages and
-		// startPage is then clamped to -1.
+		// startPage is then clamped to 0.
 		int pageCnt = (int)Mathf.Ceil((float) gameInfoList.Count / (float) iconsPerPage);
 		int totalCnt = pageCnt * iconsPerPage;
 		
@@ -128,6 +140,7 @@ public class MachineMenuBuilder : MonoBehaviour {
 		
 		// Clamps a saved page that no longer exists, for example after the game list got shorter.
 		if ( startPage >= pageCnt) startPage = (pageCnt-1);
+		if ( startPage < 0 ) startPage = 0;
 		
 		
 		m_gRealDragPage = Instantiate(gameDragPagePrefab, transform.position, Quaternion.identity) as GameObject;
@@ -209,8 +222,8 @@ public class MachineMenuBuilder : MonoBehaviour {
 			}
 		}
 		
-		// The drag pages are tracked in dragPages, not pageList, so ClearOldMachineMenu does not
-		// destroy them.
+		// The drag pages are tracked in dragPages, not pageList; ClearOldMachineMenu destroys
+		// them through dragPages.
 		pageList.Clear();
 		
 		dragPageManager.Init();
