@@ -198,7 +198,7 @@ public class MainGameAudioManager : MonoBehaviour
 		if(Normal_Spin_Audio && !m_StopAllSoundArgs.m_NormalSpinAutomatically){
 			Normal_Spin_Audio.Stop();  
 		}
-		if(Free_Spin_Audio && !m_StopAllSoundArgs.m_FreeSpinAutomatically){
+		if(Free_Result_Audio && !m_StopAllSoundArgs.m_FreeResultAutomatically){
 			Free_Result_Audio.Stop();  
 		}
 		if(Spin_Click_Audio){
