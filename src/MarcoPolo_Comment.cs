@@ -17,15 +17,15 @@ public class MarcoPolo_Comment : MonoBehaviour {
 		
 		// Example: 250 picks at 0.1 per line give 25.
 		float fScore = n * PerLineBet;
-		_BonusWin.text = "$" + fScore.ToString("N0");
+		_BonusWin.text = "$" + fScore.ToString("#,0.##");
 		int Mpl = MarcoPolo_GameCore.Instance.Multiple;
 		if(Mpl==0){
-			_Rule.text = n.ToString() + " X $" + PerLineBet.ToString("N0") + " = $" + fScore.ToString("N0");
+			_Rule.text = n.ToString() + " X $" + PerLineBet.ToString("#,0.##") + " = $" + fScore.ToString("#,0.##");
 		}else{
 			// Splits the total back into the base count so the rule line reads base X multiple X
 			// bet; integer division drops any remainder.
 			n/=Mpl;
-			_Rule.text = n.ToString()+"[ff0000] X "+Mpl+"[-] X $" + PerLineBet.ToString("N0") + " = $" + fScore.ToString("N0");
+			_Rule.text = n.ToString()+"[ff0000] X "+Mpl+"[-] X $" + PerLineBet.ToString("#,0.##") + " = $" + fScore.ToString("#,0.##");
 		}
 		return fScore;
 		
