@@ -163,12 +163,13 @@ public class MarcoPolo_GameCore : MonoBehaviour {
 		if(s_fPerLineBet>=0){
 			PerLineBet = s_fPerLineBet;
 			s_fPerLineBet = -1f;
+		}else{
+			// Without a bet from SetPerLineBet, clearing PerLineBet means the result screen keeps
+			// the Comment's own bet unless protocol 4 later supplies a non-negative one.
+			PerLineBet = -1f;
 		}
 		
 		_ResultObj.SetActiveRecursively(true);
-		// Clearing PerLineBet here means the result screen keeps the Comment's own bet unless
-		// protocol 4 later supplies a non-negative one.
-		PerLineBet = -1f;
 		// A positive stored stage means server state was received before this scene started, so
 		// play resumes instead of starting over.
 		SetGameState( s_nStage <= 0 ? GameState.INIT : GameState.RECOVERY );
