@@ -43,7 +43,7 @@ public class MoComment : MonoBehaviour
 		}
 		
 		if (_RuleObj) {
-        _RuleObj.GetComponent<UILabelPlus>().text = n.ToString() + " X $" + PerLineBet.ToString("N0") + " = $" + f.ToString("N0");
+        _RuleObj.GetComponent<UILabelPlus>().text = n.ToString() + " X $" + PerLineBet.ToString("#,0.##") + " = $" + f.ToString("N0");
     }
 		
 		return f;
