@@ -121,8 +121,9 @@ public class MoItemSet : MonoBehaviour
 	{
 		StartWheel(-1);
 		// Target is forced to -1 so the spin result must come from the server reply.
-		Wheel.Target = -1;
-		return Wheel.Target;
+		if(Wheel != null)
+			Wheel.Target = -1;
+		return Wheel != null ? Wheel.Target : -1;
 	}
 
 	public int StartWheel(int nIndex)
@@ -159,7 +160,7 @@ public class MoItemSet : MonoBehaviour
 			
 		}
 		
-		return Wheel.Target;
+		return Wheel != null ? Wheel.Target : -1;
 	}
 	
 	public void StopWheel()
@@ -181,8 +182,9 @@ public class MoItemSet : MonoBehaviour
 				
 				AudioManager.Instance.StopSound((int)AudioManager.KEY.WHEELREAD);
 				AudioManager.Instance.PlaySound((int)AudioManager.KEY.WHEELSTART);
-				// Assumes this object has an Animation component whenever bAnimation is true.
-				anim.Play("Wheel03_Animation", PlayMode.StopAll);
+				// Plays the stop effect when this object has an Animation component.
+				if(anim != null)
+					anim.Play("Wheel03_Animation", PlayMode.StopAll);
 				
 				float fAngle = AngleObj ? AngleObj.transform.eulerAngles.z : gameObject.transform.eulerAngles.z;
 				Show(Trigger.RotateIndex(fAngle));
