@@ -160,15 +160,7 @@ public class NetPatch : MonoBehaviour
         if (IsBundleExist(strName) == false)
             return null;
 
-        WWW www = new WWW(FileURI + _strGameDirectory + strName + "." + Extension);
-
-        if (string.IsNullOrEmpty(www.error) == false)
-        {
-            Debug.Log(www.error);
-            return null;
-        }
-
-        AssetBundle bundle = www.assetBundle;
+        AssetBundle bundle = AssetBundle.LoadFromFile(_strGameDirectory + strName + "." + Extension);
 
         if (bundle == null)
             return null;
@@ -293,15 +285,7 @@ public class NetPatch : MonoBehaviour
             return true;
         }
 
-        WWW www = new WWW(FileURI + _strGameDirectory + strBundle + "." + Extension);
-
-        if (string.IsNullOrEmpty(www.error) == false)
-        {
-            Debug.Log(www.error);
-            return false;
-        }
-
-        AssetBundle bundle = www.assetBundle;
+        AssetBundle bundle = AssetBundle.LoadFromFile(_strGameDirectory + strBundle + "." + Extension);
 
         if (bundle == null)
             return false;
@@ -354,15 +338,7 @@ public class NetPatch : MonoBehaviour
             return true;
         }
 
-        WWW www = new WWW(FileURI + _strGameDirectory + strBundle + "." + Extension);
-
-        if (string.IsNullOrEmpty(www.error) == false)
-        {
-            Debug.Log(www.error);
-            return false;
-        }
-
-        AssetBundle bundle = www.assetBundle;
+        AssetBundle bundle = AssetBundle.LoadFromFile(_strGameDirectory + strBundle + "." + Extension);
 
         if (bundle == null)
         {
@@ -392,9 +368,14 @@ public class NetPatch : MonoBehaviour
         bundle.LoadAllAssets();
 
         if (LoadScene != null)
+        {
+            UnityEngine.Events.UnityAction<Scene, LoadSceneMode> onLoaded = null;
+            onLoaded = (scene, mode) => { SceneManager.sceneLoaded -= onLoaded; bundle.Unload(false); };
+            SceneManager.sceneLoaded += onLoaded;
             LoadScene(strBundle);
-
-        bundle.Unload(false);
+        }
+        else
+            bundle.Unload(false);
         
         return true;
     }

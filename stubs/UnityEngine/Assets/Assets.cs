@@ -93,6 +93,8 @@ namespace UnityEngine
         {
             lock (s_loaded) return s_loaded.Exists(b => System.IO.Path.GetFileNameWithoutExtension(b.name) == sceneName);
         }
+        // A bundle file read from the device's disk; null when there is none.
+        public static AssetBundle LoadFromFile(string path) { return System.IO.File.Exists(path) ? new AssetBundle(path, System.IO.File.ReadAllBytes(path)) : null; }
         public static void UnloadAllAssetBundles(bool unloadAllObjects) { lock (s_loaded) s_loaded.Clear(); }
         public Object mainAsset { get { return Runtime.Placeholders.Prefab(typeof(GameObject), name); } }
         // A prefab named in the host's prefab table (by name or file name) is built as Resources.Load builds it.
