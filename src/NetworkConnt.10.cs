@@ -152,7 +152,9 @@ public partial class NetworkConnt
         
         jsonData["target"] = targetID;
         // NOTE: backward/forward could be nil/not send
-        jsonData["seek"] = (double)DateTime.Now.Ticks;
+        jsonData["seek"]     = seekPos;
+        jsonData["backward"] = backwardNum;
+        jsonData["forward"]  = forwardNum;
 
         sendCmd(CMD.PULL_MSG, jsonData, CmdData.LEVEL.NORMAL, PullMsgCallback);
     }
