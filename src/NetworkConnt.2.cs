@@ -765,6 +765,8 @@ public partial class NetworkConnt
                     {
                         Debug.LogError(ex.Message);
                         Debug.LogError(ex.StackTrace);
+                        m_bThirdPartyLogining = false;
+                        SetDisconnect(ErrorType.CleintProtect, 999);
                     }
 				}
 
