@@ -800,9 +800,10 @@ public partial class NetworkConnt
 			   p.Type == (int)NetData.Param.BOOL ||
 			   p.Type == (int)NetData.Param.FLOAT
 			   ){
-				// Scalar values are written with their default string form; a bool gives "True" or
-				// "False", and a float uses the current culture.
-				jsonValue = "{\"key\":" + i + ", \"type\":" + p.Type + ", \"value\":" + p.Data + "}";
+				// Scalar values are written as JSON literals; a bool gives "true" or "false", and a
+				// float uses the invariant culture.
+				string sScalar = (p.Data is bool) ? ((bool)p.Data ? "true" : "false") : Convert.ToString(p.Data, System.Globalization.CultureInfo.InvariantCulture);
+				jsonValue = "{\"key\":" + i + ", \"type\":" + p.Type + ", \"value\":" + sScalar + "}";
 			}
 			else
 			{
