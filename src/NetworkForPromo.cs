@@ -353,6 +353,7 @@ public class NetworkForPromo : MonoBehaviour
                         switch (get_promo_info_args.m_PromoViewType[i])
                         {
                         case "SEND_DECORATION":
+                            reward_msg = new RewardMsg();
                             reward_msg.m_sDecorateGiverID = get_promo_info_args.m_DecorateGiverID[i];
                             reward_msg.m_sDecorateGiverNickName = get_promo_info_args.m_DecorateGiverNickName[i];
                             reward_msg.m_sDecorateGiverFBID = get_promo_info_args.m_DecorateGiverFBID[i];
@@ -361,6 +362,8 @@ public class NetworkForPromo : MonoBehaviour
                             reward_msg.m_sDecorateMessage = get_promo_info_args.m_DecorateMessage[i];
                             reward_msg.m_iBoardType = 5;
                             reward_msg.m_MsgType = (SystemMessageControl.MsgKind.GET_DECORATE);
+                            m_ShowRewardList.Add(reward_msg);
+                            m_bIsPromoRewardShow = true;
                             break;
 			            case "NORMAL_REWARD":
 			            case "SPECIAL_REWARD":
