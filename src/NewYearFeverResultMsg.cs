@@ -51,12 +51,12 @@ public class NewYearFeverResultMsg : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Hides FeverStartMsg, not FeverEndMsg.
+	/// Hides FeverEndMsg.
 	/// </summary>
 	void OnEndClose()
 	{
 		
 		DarkObj.SetActive(false);
-		FeverStartMsg.SetActive(false);
+		FeverEndMsg.SetActive(false);
 	}
 }
