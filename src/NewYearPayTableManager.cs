@@ -54,6 +54,7 @@ public class NewYearPayTableManager : MonoBehaviour
 	
 	void Awake()
 	{
+		_Instance = this;
 		
 		//===
 		// 有Slice的子遊戲新介面
