@@ -436,8 +436,17 @@ public class OceanMain : MonoBehaviour
     {        
         switch (nPrtId)
         {
-            // Errors are ignored, so the round stays in SUSPEND.
+            // An error while waiting in SUSPEND gives the pick back: the touched treasure stops
+            // flashing and it, like the others still closed, can be picked again.
             case 0:  // JSON Error Response
+				if (_nGameState == GameState.SUSPEND)
+				{
+					Treasure touched = _TreasureBox._AllTreasureObj[_nLastTouch].GetComponentInChildren<Treasure>();
+					touched.Show();
+					touched.EnableTouch(true);
+					SetGameState(GameState.PLAY);
+					GameEnableTouch();
+				}
 				break;
 			case 1:
 				SetData( (int)Params[0] );//摸哪, 給主機什麼數值索引, 主機回傳什麼點數
