@@ -482,8 +482,8 @@ namespace OceanTreasure
             AudioSource source = null;
             if (m_BGMSource.TryGetValue(sKey, out source))
             {
-                // Asking for the current track again does nothing, so it does not restart.
-                if (m_PlayingBGM != source)
+                // Asking for the current track again while it plays does nothing, so it does not restart.
+                if (m_PlayingBGM != source || !source.isPlaying)
                 {
                     source.volume = fVolume;
                     source.loop = bLoop;
@@ -517,7 +517,7 @@ namespace OceanTreasure
             float fch_time = 1.0f;
             // The local copy keeps the tween and the delayed stop pointed at the old source after
             // m_PlayingBGM is reassigned.
-            if (m_PlayingBGM != null)
+            if (m_PlayingBGM != null && (!m_BGMSource.ContainsKey(sKey) || m_BGMSource[sKey] != m_PlayingBGM))
             {
                 AudioSource currentBGM = m_PlayingBGM;
                 DOVirtual.Float(1f, 0f, fch_time, percentage => {
