@@ -47,7 +47,7 @@ namespace OceanTreasure
 
 		/// <summary>
 		/// A type that is not a valid index is resolved by scanning for a template whose Level
-		/// equals it; if none matches, index ends at the table count and the array access throws.
+		/// equals it; if none matches, an error is logged and no bullet is spawned.
 		/// </summary>
 		public void CreateBullet(Vector3 vShootDirection, int iSeatID, string sBulletID, int iBulletType, float fBulletLifeTime, string sFeatureID = "", GameObject Target = null)
 		{
@@ -61,6 +61,11 @@ namespace OceanTreasure
 					if(iBulletType == (long)v.Level)
 						break;
 					index++;
+				}
+				if (index >= BulletPrefabsName.Length)
+				{
+					Debug.LogError("No bullet prefab for bullet type " + iBulletType);
+					return;
 				}
 			}
             // Spawning is callback based, so position and rotation are set only once the pooled
