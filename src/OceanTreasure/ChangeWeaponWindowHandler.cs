@@ -190,7 +190,7 @@ namespace OceanTreasure
                     m_WeaponViewList[ii] = ObjScript;
 
                     ObjView.transform.localScale = Vector3.one;
-                    ObjView.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    ObjView.transform.rotation = Quaternion.identity;
 
                     if (m_WeaponUIManager == null)
                     {
@@ -431,8 +431,7 @@ namespace OceanTreasure
         }
         /// <summary>
         /// An empty L1 means nothing lies to the left, so Right (which pulls L1 into the middle) is
-        /// disabled. An empty R1 disables Left in the same way. The first match returns, so at most
-        /// one arrow is turned off.
+        /// disabled. An empty R1 disables Left in the same way. Both arrows can be turned off.
         /// </summary>
         private void CheckArrowBtn()
         {
@@ -441,14 +440,10 @@ namespace OceanTreasure
                 if (m_WeaponViewList[i].m_PosName == "L1" && m_WeaponViewList[i].m_GunID == 0)
                 {
                     m_RightBtn.GetComponent<Button>().interactable = false;
-                    m_LeftBtn.GetComponent<Button>().interactable = true;
-                    return;
                 }
                 else if (m_WeaponViewList[i].m_PosName == "R1" && m_WeaponViewList[i].m_GunID == 0)
                 {
                     m_LeftBtn.GetComponent<Button>().interactable = false;
-                    m_RightBtn.GetComponent<Button>().interactable = true;
-                    return;
                 }
             }
         }
