@@ -535,14 +535,18 @@ namespace OceanTreasure
                     isGetting = false;
                     return;
                 }
+                if (m_UIRankData.Count > _lastIndex + 1)
+                {
+                    UpdateUI(_lastIndex + 1, m_UIRankData.Count - (_lastIndex + 1), isNowPage);
+                }
                 isGetting = true;
                 if (isNowPage)
                 {
-                    m_DailyRankSystem.now(_lastIndex + 1, _count);
+                    m_DailyRankSystem.now(m_UIRankData.Count, _count);
                 }
                 else
                 {
-                    m_DailyRankSystem.last(_lastIndex + 1, _count);
+                    m_DailyRankSystem.last(m_UIRankData.Count, _count);
                 }
             }
         }
