@@ -49,7 +49,7 @@ namespace OceanTreasure
 
             // Scrollers are gathered in Awake, so those under the inactive boss background are
             // found too and can be started later.
-            m_BGScrollers = GetComponentsInChildren<BGScroller>();
+            m_BGScrollers = GetComponentsInChildren<BGScroller>(true);
 
         }
 
