@@ -202,6 +202,9 @@ namespace OceanTreasure
             yield return new WaitForSeconds(m_fShootEffectTime);
             for (int i = 0; i < m_WeaponComponents.Length; i++)
             {
+                if (m_WeaponComponents[i] == null)
+                    continue;
+
                 if (m_vInitPos.Length > i)
                 {
                     m_WeaponComponents[i].transform.DOLocalMove(m_vInitPos[i], m_fFinishShootTime);
