@@ -33,6 +33,13 @@ namespace OceanTreasure
         /// </summary>
         private IEnumerator Play()
         {
+            foreach (var _Image in GetComponentsInChildren<Image>())
+            {
+                var _C = _Image.color;
+                _C.a = 1;
+                _Image.color = _C;
+            }
+
             var _Color = m_BackGround.color;
             _Color.a = 0;
             m_BackGround.color = _Color;
