@@ -149,10 +149,11 @@ namespace OceanTreasure
         }
 
         /// <summary>
-        /// Keys match the _Msg values 0..58. Dictionary.Add throws on a key already present.
+        /// Keys match the _Msg values 0..58. It is cleared first, so it can run again.
         /// </summary>
         void InitMsgDict()
         {
+            MSG_content.Clear();
             MSG_content.Add(0, "no word");
             MSG_content.Add(1, "注册失败");
             MSG_content.Add(2, "帐号必须是6~50个\n英文或数字组合");
@@ -272,8 +273,8 @@ namespace OceanTreasure
             else
             {
                 EventListener.VoidDelegate fuck = (EventListener.VoidDelegate)abc;
-                fuck(btn);
                 abc = null;
+                fuck(btn);
             }
         }
 
@@ -290,6 +291,10 @@ namespace OceanTreasure
             {
                 return;
            }
+            if (MSG_content.Count == 0)
+            {
+                InitMsgDict();
+            }
             // Both branches bind the same confirm handler; only the stored callback differs.
             if (AfterFunc != null)
             {
@@ -344,6 +349,10 @@ namespace OceanTreasure
             {
                 return;
             }
+            if (MSG_content.Count == 0)
+            {
+                InitMsgDict();
+            }
             // YesFunc is bound directly, not through PlayBtnSound. The window stays open unless
             // YesFunc closes it, and the stored callback is left as it was.
             EventListener.Get(MSGBtn_Confirm).onClick = YesFunc;
@@ -374,6 +383,8 @@ namespace OceanTreasure
                 MSGText.text = MSG_content[(int)MSGType];
             }
             
+
+            MSGBtn_Back.SetActive(true);
 
             // Needs an entry like "confirm|back" for this type: a missing key throws, and a value
             // without '|' makes strs[1] throw. The back label exists only on DoubleMsg windows.
@@ -428,14 +439,18 @@ namespace OceanTreasure
         }
 
         /// <summary>
-        /// The confirm button is rebound only when funcs is given; otherwise the earlier binding
-        /// stays.
+        /// The confirm button runs funcs when given; otherwise it closes the window.
         /// </summary>
         public void ErrorCode(string errors, EventListener.VoidDelegate funcs = null)
         {
             if (funcs != null)
             {
                 EventListener.Get(MSGBtn_Confirm).onClick = funcs;
+            }
+            else
+            {
+                abc = null;
+                EventListener.Get(MSGBtn_Confirm).onClick = PlayBtnSound;
             }
             Debug.LogError(errors);
             MSGText.text = errors;
