@@ -217,8 +217,11 @@ namespace OceanTreasure
 					{
 						// group
 						GroupData groupData = GroupFactor.GetGroupData(it_child);
-						string groupDataStr = JsonUtility.ToJson(groupData);
-						mainGroupData.GroupDataJsonList.Add(groupDataStr);
+						if (groupData != null)
+						{
+							string groupDataStr = JsonUtility.ToJson(groupData);
+							mainGroupData.GroupDataJsonList.Add(groupDataStr);
+						}
 					}
 				}
 				return mainGroupData;
@@ -247,8 +250,7 @@ namespace OceanTreasure
 		{
 			public static GroupData GetGroupData(Transform target)
 			{
-				// A null group is still turned into JSON by the caller, so the saved entry has
-				// default values, not nothing.
+				// A null group is skipped by the caller, so nothing is saved for it.
 				if (target.childCount < 1)
 				{
 					return null;
@@ -273,8 +275,11 @@ namespace OceanTreasure
 						continue;
 
 					LineData lineData = LineFactor.GetLineData(it_child_2);
-					string lineStr = JsonUtility.ToJson(lineData);
-					groupData.LineDataJsonList.Add(lineStr);
+					if (lineData != null)
+					{
+						string lineStr = JsonUtility.ToJson(lineData);
+						groupData.LineDataJsonList.Add(lineStr);
+					}
 				}
 
 
@@ -396,8 +401,8 @@ namespace OceanTreasure
 						{
 							ratio = ratio * lineData.BaseSpeed * 100f;
 						}
-						// With a ratio of zero, pdx / ratio becomes infinity, or NaN when pdx is
-						// also zero, so the times after it are unusable.
+						// With a ratio of zero, the segment adds no time, so the times after it
+						// stay finite.
 						if (ratio <= 0.0f)
 						{
 							Debug.Log("Line {" + lineData.Name + "} speed error.", Debug.PrintLevel.all);
@@ -407,7 +412,7 @@ namespace OceanTreasure
 						// Each entry adds segment length divided by speed, so TimeCountArray holds
 						// the time taken to reach each point.
 						float pdx = (lineData.PtArray[i] - lineData.PtArray[i - 1]).magnitude;
-						float count = pdx / ratio;
+						float count = (ratio > 0.0f) ? pdx / ratio : 0.0f;
 						lineData.TimeCountArray[i] = count + lineData.TimeCountArray[i - 1];
 					}
 				}
