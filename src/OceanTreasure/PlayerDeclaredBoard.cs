@@ -68,13 +68,14 @@ namespace OceanTreasure
         private Tween m_WaitToShowMoney;
         private Tween m_DelayJumpMoney;
         private Tween m_JumpMoney;
+        private Tween m_WaitToNarrow;
 
         private AnimationEvents m_AniEvents;
 
 
         /// <summary>
-        /// The narrow delay is tracked by string id rather than by a reference, so it is killed by
-        /// that key.
+        /// The narrow delay is tracked by its own tween reference, so only this board's delay is
+        /// killed.
         /// </summary>
         void OnDestroy()
         {
@@ -84,12 +85,12 @@ namespace OceanTreasure
                 m_AniEvents.AnimationEnd.RemoveListener(this.OnStartCounter);
             }
 
-            DOTween.Kill(m_ScrollingTween);
-            DOTween.Kill(m_HideTween);
-            DOTween.Kill(m_WaitToNarrowKey);
-            DOTween.Kill(m_WaitToShowMoney);
-            DOTween.Kill(m_DelayJumpMoney);
-            DOTween.Kill(m_JumpMoney);
+            m_ScrollingTween.Kill();
+            m_HideTween.Kill();
+            m_WaitToNarrow.Kill();
+            m_WaitToShowMoney.Kill();
+            m_DelayJumpMoney.Kill();
+            m_JumpMoney.Kill();
         }
 
         /// <summary>
@@ -120,7 +121,7 @@ namespace OceanTreasure
                 }
             }
 
-            if (m_AddMoneyPos != null)
+            if (m_AddMoneyPos != null && !m_IsAddEventInAnimation)
             {
                 // Stores the offset as absolute values so that Show can mirror it into the right
                 // quadrant for each seat.
@@ -159,6 +160,8 @@ namespace OceanTreasure
             m_Animator.SetBool("IsEnd", false);
             m_Animator.SetInteger("Seat", -1);
             m_Animator.Play("Idle");
+            m_WaitToNarrow.Kill();
+            m_WaitToNarrow = null;
 
             IsMainPlayer = false;
             IsHaveScore = false;
@@ -220,7 +223,8 @@ namespace OceanTreasure
 
             // Adds one extra second before the board narrows, and keeps running independently of
             // timeScale.
-            DOVirtual.DelayedCall(NarrowDelayTime + 1, () =>
+            m_WaitToNarrow.Kill();
+            m_WaitToNarrow = DOVirtual.DelayedCall(NarrowDelayTime + 1, () =>
             {
                 m_Animator.SetBool("IsNarrow", true);
             }, true).SetId<Tween>(m_WaitToNarrowKey);
@@ -372,10 +376,11 @@ namespace OceanTreasure
             {
                 // Small-fish entries whose delays are within 0.1 s of each other are merged.
                 // Example: 0.50 and 0.55 both add to one entry.
-                if (m_UpdateDataList[i].DataIsSmallFiah && Mathf.Abs(m_UpdateDataList[i].UpdateDelayTime - DelayTime) < 0.1f)
+                if (IsSmaillFish && m_UpdateDataList[i].DataIsSmallFiah && Mathf.Abs(m_UpdateDataList[i].UpdateDelayTime - DelayTime) < 0.1f)
                 {
                     m_UpdateDataList[i].UpdateMoney += money;
                     IsHasData = true;
+                    break;
                 }
             }
 
@@ -564,7 +569,7 @@ namespace OceanTreasure
         }
 
         /// <summary>
-        /// Counts down the queued updates. An update is applied once its timer goes below zero and
+        /// Counts down the queued updates. An update is applied once its timer reaches zero and
         /// is then removed, and i is stepped back so the next entry isn't skipped.
         /// </summary>
         private void Update()
@@ -573,7 +578,7 @@ namespace OceanTreasure
             {
                 if (m_UpdateDataList[i].UpdateDelayTime > 0)
                     m_UpdateDataList[i].UpdateDelayTime -= Time.deltaTime;
-                if (m_UpdateDataList[i].UpdateDelayTime < 0)
+                if (m_UpdateDataList[i].UpdateDelayTime <= 0)
                 {
                     m_UpdateDataList[i].UpdateDelayTime = 0;
                     // A lone remaining update that brings the total to the final amount is marked
