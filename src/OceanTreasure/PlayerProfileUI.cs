@@ -311,6 +311,7 @@ namespace OceanTreasure
             else if (FriendStatus == EFriendStatus.CanDelete)
             {
                 NetworkConnt.Instance.sendDelFriend(m_UserID);
+                FriendStatus = EFriendStatus.CanAdd;
                 SetFriendStatusButton(EFriendStatus.CanAdd);
             }
         }
