@@ -252,7 +252,10 @@ namespace OceanTreasure
                 _diefishdataList[i].Pos = _pullbackpos;
 
                 //雙倍 簡單獎勵特效管理
-                StartCoroutine(DelayShowMoneyAward(arg, IsOtherPlayer));
+                if (i == 0)
+                {
+                    StartCoroutine(DelayShowMoneyAward(arg, IsOtherPlayer));
+                }
 
                 int angle = m_GameSystem.getMainPlayerSeat() > 1 ? -1 : 1;
 
@@ -275,7 +278,10 @@ namespace OceanTreasure
 
             // The tornado gets a fresh list on every main player multi catch, so it only holds the
             // fish of this catch.
-            m_MultiHitFishArgs = new MultiHItFishArgs();
+            if (!IsOtherPlayer)
+            {
+                m_MultiHitFishArgs = new MultiHItFishArgs();
+            }
             int angle = m_GameSystem.getMainPlayerSeat() > 1 ? -1 : 1;
 
             for (int i = 0; i < arg.DieFishDataList.Count; ++i)
@@ -391,7 +397,10 @@ namespace OceanTreasure
 
                 _diefishdataList[i].Pos = _pullbackpos;
 
-                StartCoroutine(DelayShowMoneyAward(arg, m_GameSystem.getMainPlayerSeat() != arg.PlaySeat));
+                if (i == 0)
+                {
+                    StartCoroutine(DelayShowMoneyAward(arg, m_GameSystem.getMainPlayerSeat() != arg.PlaySeat));
+                }
 
                 int angle = m_GameSystem.getMainPlayerSeat() > 1 ? -1 : 1;
 
