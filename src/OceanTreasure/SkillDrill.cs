@@ -342,6 +342,7 @@ namespace OceanTreasure
         {   
             if (!m_IsReadyToShot)
             {
+                if (m_Seq != null) m_Seq.Kill();
                 m_DrillObject.transform.position = m_TargetPosition;
                 m_DrillObject.transform.localScale = m_OriginScale;
                 if (m_DrillGun == null)
@@ -349,6 +350,7 @@ namespace OceanTreasure
                     m_SkillSystem.StopSkill(ESkillType.Lock, SeatID);
                     m_SkillSystem.StopSkill(ESkillType.Laser, SeatID);
                     m_DrillObject.SetActive(false);
+                    m_WeaponManager.m_WeaponUIManager[SeatID].FinishLoadGunAction -= OnWeaponChangeFinished;
                     m_DrillGun = m_WeaponManager.ChangeWeaponUI(SeatID, m_DrillWeaponID, false, false, false);
                 }
                 m_DrillGun = m_WeaponManager.GetGunObject(m_DrillWeaponID, SeatID);
