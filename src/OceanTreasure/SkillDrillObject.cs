@@ -20,11 +20,20 @@ namespace OceanTreasure
         public DynamicList<SkillDrill> m_Skills;
 
         /// <summary>
-        /// These running totals of hit odds and coins are reset on each "sk_drill" start and added
-        /// into the explosion total. They are shared across all seats.
+        /// Running totals of hit odds and coins are kept per seat, reset on each "sk_drill" start for
+        /// that seat and added into the explosion total. m_Odds and m_Coin hold the totals of the
+        /// seat whose explosion is being scored.
         /// </summary>
         private int m_Odds;
         private int m_Coin;
+        private Dictionary<int, int> m_SeatOdds = new Dictionary<int, int>();
+        private Dictionary<int, int> m_SeatCoin = new Dictionary<int, int>();
+
+        private int GetSeatTotal(Dictionary<int, int> Totals, int Seat)
+        {
+            int _Value;
+            return Totals.TryGetValue(Seat, out _Value) ? _Value : 0;
+        }
 
         public SkillDrillObject(SkillSystem SkillSys, GameClient m_Client)
         {
@@ -48,11 +57,6 @@ namespace OceanTreasure
         //收到鑽頭準備
         public void OnInfoReceive(JSON JsonData)
         {
-            // The totals are reset before the null check, so even an empty packet clears the
-            // previous drill's sums.
-            m_Odds = 0;
-            m_Coin = 0;
-
             if (JsonData == null)
             {
                 Debug.LogWarning("[Skill Drill][Boardcast : OnInfoReceive] Data is NULL.");
@@ -72,6 +76,9 @@ namespace OceanTreasure
                 Debug.LogError("[Skill Drill][Boardcast : OnInfoReceive] Drill is exist!");
                 return;
             }
+            // The seat's totals are reset only when its new drill is accepted.
+            m_SeatOdds[_KillerSeat] = 0;
+            m_SeatCoin[_KillerSeat] = 0;
             //[---設定資料---]
             int _Time = JsonData.ToInt("time");
             int _CrabID = JsonData.ToInt("crab");
@@ -157,8 +164,8 @@ namespace OceanTreasure
                 }
                 
 
-                m_Odds += _Odds;
-                m_Coin += _Coin;
+                m_SeatOdds[_Seat] = GetSeatTotal(m_SeatOdds, _Seat) + _Odds;
+                m_SeatCoin[_Seat] = GetSeatTotal(m_SeatCoin, _Seat) + _Coin;
 
                 _Drill.SetDrillScore(_Fish, _Coin, _Odds);
             }
@@ -221,6 +228,8 @@ namespace OceanTreasure
             int _Bet = JsonData.ToInt("bet");
 
             double _Credits = JsonData.ToDouble("credits");
+            m_Odds = GetSeatTotal(m_SeatOdds, _Seat);
+            m_Coin = GetSeatTotal(m_SeatCoin, _Seat);
 
             //找到鑽頭
             SkillDrill _Drill = m_Skills.Find((SkillDrill s) => { return s.SeatID == _Seat; });
@@ -235,8 +244,8 @@ namespace OceanTreasure
             if (_Drill == null)
             {
                 Debug.LogWarning("[Skill][" + "sk_drill_bomb" + "] SkillDrill" + _Seat + " is NULL!");
-                PlayerUIManager.Instance.UpdateUIPlayerMoney(_Seat, _TotalWin, false);
-                m_GameSystem.getPlayer(_Seat).coin += _TotalWin;
+                PlayerUIManager.Instance.UpdateUIPlayerMoney(_Seat, _TotalWin + m_Coin, false);
+                m_GameSystem.getPlayer(_Seat).coin += _TotalWin + m_Coin;
                 return;
             }
 
