@@ -39,6 +39,19 @@ namespace OceanTreasure
             m_DimondObject.SetActive(false);
         }
 
+        /// <summary>
+        /// A disable stops the cooldown coroutine before it clears the click lock, so the cooldown
+        /// starts again here.
+        /// </summary>
+        private void OnEnable()
+        {
+            if (IsClickLocked && !VipNotEnough)
+            {
+                StopCDEffect();
+                ShowCDEffect();
+            }
+        }
+
         public void Init(int Index, SkillIconData Data)
         {
             IconIndex = Index;
@@ -80,6 +93,8 @@ namespace OceanTreasure
         {
             StopCDEffect();
             IsUsing = false;
+            IsClickLocked = false;
+            m_CDMask.fillAmount = 0;
         }
 
         public void SetCount(int Count)
