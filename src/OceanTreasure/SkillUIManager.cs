@@ -32,6 +32,14 @@ namespace OceanTreasure
             Init();
         }
         /// <summary>
+        /// Coroutines stop when the object is disabled, so a throttle cut short starts again here.
+        /// </summary>
+        void OnEnable()
+        {
+            if (m_bRejectSkUsing)
+                StartCoroutine(DelayRejectSkill());
+        }
+        /// <summary>
         /// Unsubscribes the same five handlers that SetListener added, so the skill system keeps no
         /// references to this destroyed component.
         /// </summary>
