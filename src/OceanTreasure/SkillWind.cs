@@ -108,10 +108,12 @@ namespace OceanTreasure
 
         public void FeatureVortex(int[] Fishes, double PlayerBet)
         {
-            // With no fish, m_DieFishes is never assigned, so UnuseSkill depends on it having been
-            // set by an earlier use.
+            // With no fish, m_DieFishes is left empty, so UnuseSkill pays out no fish.
             if (Fishes == null || Fishes.Length == 0)
+            {
+                m_DieFishes = new Fish2D[0];
                 return;
+            }
             m_PlayerBet = PlayerBet;
             m_DieFishes = new Fish2D[Fishes.Length];
             for (int i = 0; i < Fishes.Length; i++)
