@@ -106,8 +106,9 @@ namespace OceanTreasure{
         {
             FromObj = From;
             ToObj = To;
-            m_bTrace = Trace;
+            m_bTrace = true;
             TraceThunder();
+            m_bTrace = Trace;
         }
 
         /// <summary>
