@@ -337,8 +337,8 @@ namespace OceanTreasure
 		private IEnumerator DelayInitGun()
 		{
 			yield return null;
-			// Retries on the next frame while fewer than four managers are present. Each null slot
-			// starts its own retry, so several retries can run at once.
+			// Retries on the next frame while fewer than four managers are present. At most one
+			// retry is started per pass.
 			if (m_WeaponUIManager.Length < m_TOTAL_WEAPONS)
 				StartCoroutine(DelayInitGun());
 			else
@@ -346,7 +346,10 @@ namespace OceanTreasure
 				for (int i = 0; i < m_TOTAL_WEAPONS; ++i)
 				{
 					if (m_WeaponUIManager[i] == null)
+					{
 						StartCoroutine(DelayInitGun());
+						break;
+					}
 				}
 			}
 		}
@@ -796,7 +799,7 @@ namespace OceanTreasure
 			{
 				m_WeaponUIManager[i] = m_MainGameHandler.GetUserInfoHandler(i).m_WeaponUIManager;
 			}
-			if(m_WeaponUIManager.Length <= 0 || m_WeaponUIManager[0] == null)
+			if(m_WeaponUIManager.Length <= 0 || Array.Exists(m_WeaponUIManager, w => w == null))
 				StartCoroutine(DelayGetWeaponUIManagers());
 		}
 
@@ -812,7 +815,7 @@ namespace OceanTreasure
 			while (count < 60)
 			{
 				yield return null;
-				if (m_WeaponUIManager.Length <= 0 || m_WeaponUIManager[0] == null)
+				if (m_WeaponUIManager.Length <= 0 || Array.Exists(m_WeaponUIManager, w => w == null))
 				{
 					int valueSet = 0;
 					for (int i = 0; i < m_MainGameHandler.GetUserInfoHandler().Length; ++i)
