@@ -212,8 +212,8 @@ namespace OceanTreasure
             Vector3 pos = m_Gun.transform.localPosition;
             pos.y += 10;
             m_Gun.transform.localPosition = pos;
-            // A Quaternion of all zeros is not the identity rotation.
-            m_Gun.transform.rotation = new Quaternion(0, 0, 0, 0);
+            // Resets the rotation to the identity.
+            m_Gun.transform.rotation = Quaternion.identity;
 
             if (m_GumImage == null)
             {
