@@ -514,8 +514,8 @@ namespace OceanTreasure
                 {
                     if (IsCustomFeatureFish(fish2D))
                     {
-                        // break, not continue: fish after the first special one are also skipped.
-                        break;
+                        // Only the special fish itself is skipped; later fish are still handled.
+                        continue;
                     }
 
                     dieFishArray[i].Type = (int)fish2D.type;
