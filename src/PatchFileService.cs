@@ -269,6 +269,11 @@ public class PatchFileService : MonoSingleton<PatchFileService>
     /// </summary>
     public string GetLastestVersionFromFileList( string gameTitle, string version )
     {
+        return GetLastestVersionFromFileList( ResultDic, gameTitle, version );
+    }
+
+    private string GetLastestVersionFromFileList( IDictionary fileList, string gameTitle, string version )
+    {
         string lastestVersion = "0.0.0";
         Version v;
         int compareResult = 0;
@@ -284,9 +289,9 @@ public class PatchFileService : MonoSingleton<PatchFileService>
             v = new Version( version );
         }
         
-        if ( ResultDic != null && ResultDic.Contains( gameTitle ) )
+        if ( fileList != null && fileList.Contains( gameTitle ) )
         {
-            IDictionary versionArrayUsePointAsArrayAtt = ( IDictionary )ResultDic[ gameTitle ];
+            IDictionary versionArrayUsePointAsArrayAtt = ( IDictionary )fileList[ gameTitle ];
             // Every key must parse as a Version, or the constructor throws.
             foreach( string customerVersionToken in versionArrayUsePointAsArrayAtt.Keys )
             {
@@ -546,7 +551,7 @@ public class PatchFileService : MonoSingleton<PatchFileService>
 		{
             // The entry used is the nearest version at or below the app version, not necessarily
             // an exact match.
-            string lastestVersion = GetLastestVersionFromFileList( gameTitle, version );
+            string lastestVersion = GetLastestVersionFromFileList( resDic, gameTitle, version );
 
 			IDictionary data = ( IDictionary )resDic[gameTitle];
 			if( data.Contains( lastestVersion ) ) 
