@@ -89,7 +89,7 @@ public class PlayAnimStepByStep : MonoBehaviour
 
             for (int i = 0; i < UISpriteAry.Length; i++)
             {
-                if (ParticleAry[i].isPlaying)
+                if (UISpriteAry[i].isPlaying)
                 {
                     return true;
                 }
@@ -114,6 +114,8 @@ public class PlayAnimStepByStep : MonoBehaviour
     // Stop Animation
     public void Stop()
     {
+        StopAllCoroutines();
+
         for (int i = 0; i < ActiveObject.Length; i++)
         {
             ActiveObject[i].SetActive(false);
@@ -133,6 +135,8 @@ public class PlayAnimStepByStep : MonoBehaviour
     {
         // Rewinds the clips and restarts particles and sprite animations, and hides every step
         // object so the next Play begins from nothing shown.
+        StopAllCoroutines();
+
         for (int i = 0; i < AnimAry.Length; i++)
         {
             AnimAry[i].Rewind();
