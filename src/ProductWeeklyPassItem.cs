@@ -73,6 +73,7 @@ public class ProductWeeklyPassItem : MonoBehaviour
 			CheckReceiveTime();
 		}
 		else if(m_IsStopCheckReceiveTime
+			&& (Status != PassInfo.StatusType.Baught || m_DistanceTime.TotalSeconds > 0)
 			&& LobbyHostAgent.Instance != null
 			&& !LobbyHostAgent.Instance.GetIsSomethingShowInFront())
 		{
