@@ -291,6 +291,8 @@ public class PurchaseUICtrl : MonoBehaviour
             m_Stores[i].IsShowProductBG = BackgroundEnabled;
             GetBackgroundImage(i, BackgroundUrl);
         }        
+
+        if (m_IsDownloadingBackground <= 0) ChckRealFinished();
     }
 
     #endregion UTIL_FUNC
