@@ -165,6 +165,7 @@ public class RankAwardCtrl : MonoBehaviour
     {
         // The custom object is re-parented under the message root; Reset destroys every child
         // there on the next show.
+        m_MessageRoot.SetActive(true);
         MessageObject.transform.parent = m_MessageRoot.transform;
         MessageObject.transform.localPosition = new Vector3(0, 0);
         MessageObject.transform.localScale = new Vector3(1, 1, 1);
