@@ -155,10 +155,11 @@ public class RotaryData
             m_ResaleInfo.enable = false;
 
             Debug.LogError("SetRotaryResaleData Error!! " + e.ToString());
+            return;
         }
 
-        // Runs even after the catch, so a failed parse still ends enabled and marked as having
-        // data.
+        // Runs only after a successful parse, since the catch returns early; the offer then ends
+        // enabled and marked as having data.
         m_ResaleInfo.enable = true;
         m_ResaleInfo.m_isGetData = true;
 
