@@ -353,6 +353,7 @@ public class RotaryRightUICtrl : MonoBehaviour
         m_RotaryWheelCtrl.AssignNum = m_resultData.m_iHitIndex;
         // testMode makes Init pass m_sAwards to the wheel, so m_sAwards must already hold strings
         // here.
+        HandleAssignWheelAward(m_fAwards);
         Init(vProduct, true);
 
         m_Status = State.ReadyToSpin;
