@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Turns a drag on this collider into roulette rotation, or into a spin once a fast upward flick is
-/// seen.
+/// Turns a drag on this collider into roulette rotation, or into a spin once a fast downward flick
+/// is seen.
 /// </summary>
 public class RouletteSliceHandler : MonoBehaviour
 {
@@ -21,8 +21,8 @@ public class RouletteSliceHandler : MonoBehaviour
     {
         BoxCollider ThisCollider = this.gameObject.GetComponent<BoxCollider>();
         // Sets the size and offset of the drag area before the object is moved under the target.
-        ThisCollider.transform.localPosition = new Vector3(0, 30, 0);
-        ThisCollider.transform.localScale = new Vector3(846, 434, 0);
+        ThisCollider.center = new Vector3(0, 30, 0);
+        ThisCollider.size = new Vector3(846, 434, 0);
         this.gameObject.transform.parent = pTarget;
         this.gameObject.transform.localPosition = new Vector3(0, 0, 0);
         this.gameObject.transform.localScale = new Vector3(1, 1, 1);
@@ -43,7 +43,8 @@ public class RouletteSliceHandler : MonoBehaviour
             return;
         }
         // NGUI drag delta is in screen pixels per frame and y grows upward, so -delta.y beyond the
-        // limit is a flick upward stronger than pLimit.
+        // limit is a flick downward stronger than pLimit, the way a drag turns the roulette
+        // clockwise below.
         if (-delta.y > m_fSliceLimit)
         {
             m_IsSlice = true;
