@@ -233,14 +233,14 @@ public class ScratchGameCardGrid : MonoBehaviour
             }
 
             BackSpriteFireRoot.SetActive(true);
-            StartCoroutine(delayToSparkFire(delay));
-            StartCoroutine(delayToLitFire(delay + sparkDelay));
-            StartCoroutine(delayToMeltBackSprite(delay + lightDelay));
+            StartCoroutine("delayToSparkFire", delay);
+            StartCoroutine("delayToLitFire", delay + sparkDelay);
+            StartCoroutine("delayToMeltBackSprite", delay + lightDelay);
         }
         else 
         {
-            // These string-name stops do not match coroutines started by passing an IEnumerator,
-            // so delays already pending can still fire after the effect is switched off.
+            // These string-name stops match the coroutines started by name above, so delays
+            // already pending are cancelled when the effect is switched off.
             StopCoroutine("delayToSparkFire");
             StopCoroutine("delayToLitFire");
             StopCoroutine("delayToMeltBackSprite");
@@ -987,12 +987,11 @@ public class ScratchGameCardGrid : MonoBehaviour
 
                 if (IsSuperWin)
                 {
-                    // The fire effect was already started from ScalingForward, so it only starts
-                    // here when Opened is reached another way, such as a direct Open() call. In
-                    // that case it starts with no delay and without the stepped spark and light
-                    // timing. Coming from BonusMoveToPos2 would start it twice, so that path is
-                    // excluded too.
-                    if (_lastStatus != Status.BonusMoveToPos2 && _lastStatus != Status.ScalingForward)
+                    // The fire effect may already have been started from ScalingForward, so it
+                    // only starts here when its root is not yet active, such as after a direct
+                    // Open() call. In that case it starts with no delay and without the stepped
+                    // spark and light timing.
+                    if (!BackSpriteFireRoot.activeSelf)
                     {
                         switchScratchAnim(false, true, false);
                         switchBackSpriteFire(true, 0f, false);
