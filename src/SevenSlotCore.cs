@@ -316,6 +316,7 @@ public class SevenSlotCore : MonoBehaviour
 				}
                 else if (m_iServerErrorCode > 0){
                     TicketGameManager.Instance.ShowMsgByErrorCode(m_iServerErrorCode);
+                    m_iServerErrorCode = 0;
                 }
 				
                 break;
