@@ -17,7 +17,7 @@ public class SevenSlotPullBar : MonoBehaviour {
     bool m_bCanPress = true;
 
     public void SetCanPull ( bool bEnable) {
-        m_bOnPull = bEnable;
+        m_bOnPull = !bEnable;
     }
 
     void OnDrag(Vector2 delta) {
