@@ -16,8 +16,8 @@ public class SliceInputHandler : MonoBehaviour
 		
 		BoxCollider boxCollider = gameObject.GetComponent<BoxCollider>();
 		// Collider position and size are fixed values in the parent's local units.
-		boxCollider.transform.localPosition = new Vector3(0.0f , 30.0f , 0.0f);
-		boxCollider.transform.localScale 	= new Vector3(846.0f , 434.0f , 0.0f);	
+		boxCollider.center = new Vector3(0.0f , 30.0f , 0.0f);
+		boxCollider.size 	= new Vector3(846.0f , 434.0f , 0.0f);	
 		
 		this.gameObject.transform.parent		= pTarget;
 		this.gameObject.transform.localPosition	= new Vector3(0.0f,0.0f,0.0f);
