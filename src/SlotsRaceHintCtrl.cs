@@ -42,6 +42,7 @@ public class SlotsRaceHintCtrl : MonoBehaviour
             return;
         }
         m_state = State.Show;
+        CancelInvoke("HideHintObj");
 
         // The tween is reset and its ends are set from the current game state before each show, so
         // a panel shown in the bonus game uses the bonus positions.
