@@ -180,7 +180,7 @@ public class SlotsRaceParseData : MonoBehaviour {
 		// The server's update_frequency sets the next poll interval.
 		m_WaitTime				=	m_Data.m_iUpdateFrequency;
 		m_SlotsRaceData			=	m_Data;
-		if(m_Data.m_iStatus == (int)EnumDef.SLOTSRACE_FLOW_STATUS.AWARDING && m_Data.m_sContestSn.Length == 0)
+		if(m_Data.m_iStatus == (int)EnumDef.SLOTSRACE_FLOW_STATUS.AWARDING && m_Data.m_sContestSn.Length == 0 && ContestSn.Length > 0)
 		{
 			NowFinishContestSn	=	ContestSn;
 		}
@@ -203,7 +203,7 @@ public class SlotsRaceParseData : MonoBehaviour {
 		m_Data				=	GetMainUIServerData(receiveData.m_Data);
 		m_Timer.Reset();
 		m_WaitTime			=	m_Data.m_iUpdateFrequency;
-		if(m_Data.m_iStatus == (int)EnumDef.SLOTSRACE_FLOW_STATUS.AWARDING && m_Data.m_sContestSn.Length == 0)
+		if(m_Data.m_iStatus == (int)EnumDef.SLOTSRACE_FLOW_STATUS.AWARDING && m_Data.m_sContestSn.Length == 0 && ContestSn.Length > 0)
 		{
 			NowFinishContestSn	=	ContestSn;
 		}
@@ -266,6 +266,7 @@ public class SlotsRaceParseData : MonoBehaviour {
 		if(m_ReceiveContestScoreMsgIsTimeOut)
 		{
 			m_ReceiveContestScoreMsgIsTimeOut	=	false;
+			SetNextLobbyHostState();
 			return;
 		}
 		m_TimeOutTimer	=	null;
