@@ -508,6 +508,7 @@ public class SlotsRaceRankTable : MonoBehaviour {
 		m_iMyRank = 0;
 
 		m_CurrentRootObj.SetActive(true);
+		m_CurrentRootObj.transform.localPosition = new Vector3(m_CurrentOriginPos.x, m_CurrentOriginPos.y, m_CurrentOriginPos.z);
 		m_CurrentNoPlayerRootObj.SetActive(true);
 		for (int i = 0; i < m_SlotsRaceCurrentRankInfo.Length; i++) {
 			m_SlotsRaceCurrentRankInfo[i].gameObject.SetActive(false);
