@@ -91,8 +91,7 @@ public class SpecialSaleGiftCtrl : MonoBehaviour
         }
         
 
-        // Subscribed for every event kind, but OnDestroy never removes it, so a destroyed instance
-        // stays on this static event.
+        // Subscribed for every event kind and removed in OnDestroy.
         BuyCtrl.s_FlashSaleNumCallback += OnReceiceAskCanBuyNum;
 
 
@@ -125,6 +124,8 @@ public class SpecialSaleGiftCtrl : MonoBehaviour
 
                 break;
         }
+
+        BuyCtrl.s_FlashSaleNumCallback -= OnReceiceAskCanBuyNum;
     }
 
 
@@ -208,7 +209,7 @@ public class SpecialSaleGiftCtrl : MonoBehaviour
 
         // Only the first product is asked about, and it is always asked as Flash_Sale, whatever
         // this instance's event kind is.
-        if (_flashSaleInfo.enable && _flashSaleInfo.product_content.Length >= 1)
+        if (_flashSaleInfo.enable && _flashSaleInfo.product_content != null && _flashSaleInfo.product_content.Length >= 1)
         {
             ProductInfo product = _flashSaleInfo.product_content[0];
             if (product != null)
