@@ -95,23 +95,23 @@ public class SymbolAnimPlus : MonoBehaviour {
 			case Symbol.Types.Wild:
 				// Leaves the sprite alone only when there is neither an atlas nor a style
 				// override. If the style flag is on but the atlas is null, the sprite's atlas is
-				// still set to null.
+				// kept and only the style is applied.
 				if (WildAnimAtlas == null && !UseWildAnimationStyle) return;
-					_spirte.atlas = WildAnimAtlas;
+					if (WildAnimAtlas != null) _spirte.atlas = WildAnimAtlas;
 				if (UseWildAnimationStyle && _animationPlus != null) {
 					_animationPlus.style = WildAnimationStyle;
 				}
 				break;
 			case Symbol.Types.Scatter:
 				if (ScatterAnimAtlas == null && !UseScatterAnimationStyle) return;
-					_spirte.atlas = ScatterAnimAtlas;
+					if (ScatterAnimAtlas != null) _spirte.atlas = ScatterAnimAtlas;
 				if (UseScatterAnimationStyle && _animationPlus != null) {
 					_animationPlus.style = ScatterAnimationStyle;
 				}
 				break;
 			case Symbol.Types.Bonus:
 				if (BonusAnimAtlas == null && !UseBonusAnimationStyle) return;
-					_spirte.atlas = BonusAnimAtlas;
+					if (BonusAnimAtlas != null) _spirte.atlas = BonusAnimAtlas;
 				if (UseBonusAnimationStyle && _animationPlus != null) {
 					_animationPlus.style = BonusAnimationStyle;
 				}
