@@ -1105,8 +1105,8 @@ public class SystemMessageControl {
   }
 
   public static GameObject ShowFlashSale(GameObject pTarget, bool bShowDark) {
-    // The VpObtainedUP_Msg prefab is loaded here, so it must carry FlashSalePage or Init throws.
-    CreateMsg(pTarget, MsgKind.VpObtainedUP_Msg, false);
+    // The FlashSale prefab is loaded here, so it must carry FlashSalePage or Init throws.
+    CreateMsg(pTarget, MsgKind.FlashSaleMsg, false);
 
     if (!bShowDark && m_BlackBlockGo != null) {
       UISprite sprite = m_BlackBlockGo.GetComponentInChildren<UISprite>();
