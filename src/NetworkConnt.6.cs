@@ -686,9 +686,8 @@ public partial class NetworkConnt
             {
                 str += ",";
             }
-            // Floats use the current culture's format, so some locales write a comma as the
-            // decimal mark.
-            str = str + string.Empty + array[i];
+            // Floats use the invariant culture's format, so the decimal mark is always a dot.
+            str = str + string.Empty + array[i].ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         str += "]";
 
