@@ -394,7 +394,10 @@ namespace BattleTournament
         }
 
         private void PlayButtonClickSound() {
-            BattleTourCtrl.Instance.PlaySound(BattleTourDefine.SOUND.BUTTON_CLICK);
+            if (BattleTourCtrl.Instance != null)
+            {
+                BattleTourCtrl.Instance.PlaySound(BattleTourDefine.SOUND.BUTTON_CLICK);
+            }
         }
 
         /// <summary>
