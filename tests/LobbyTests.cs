@@ -199,6 +199,19 @@ public class LobbyTests
     }
 
     [Fact]
+    public void The_contests_countdown_runs_on_after_a_tap_on_the_tab_already_shown()
+    {
+        GameFixture.Boot();
+        var contest = OpenContest();
+        Host.Run(0.5f);                                  // past the loading circle: today's time left counts down
+        Assert.True(UICamera.Click(contest.m_TabGO[0]));  // today's tab, the one shown
+        string left = contest.m_TimeLeftLabel.text;
+        System.Threading.Thread.Sleep(1100);             // the time left follows the clock
+        Host.Step();
+        Assert.NotEqual(left, contest.m_TimeLeftLabel.text);
+    }
+
+    [Fact]
     public void The_contests_info_page_shows_the_days_contest_and_its_last_week_page_the_week_before()
     {
         var server = GameFixture.Server;
