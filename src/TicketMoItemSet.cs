@@ -147,8 +147,11 @@ public class TicketMoItemSet : MonoBehaviour
     {
         StartWheel(-1);
         // Target is forced to -1 after starting, so this overload always returns -1.
-        Wheel.Target = -1;
-        return Wheel.Target;
+        if(Wheel)
+        {
+            Wheel.Target = -1;
+        }
+        return Wheel ? Wheel.Target : -1;
     }
     public int StartWheel(int nIndex)
     {
@@ -200,7 +203,7 @@ public class TicketMoItemSet : MonoBehaviour
                 }
             }
         }
-        return Wheel.Target;
+        return Wheel ? Wheel.Target : -1;
     }
 
     public void StopWheel()
