@@ -145,7 +145,7 @@ public class BuyCoinUIAllStore : MonoBehaviour
 	    }
 
         // Shows the select page first, then forces the own circle off and asks for the loading
-        // circle on, so the window opens hidden behind a loader until SetBuyCoinLoading(false).
+        // circle on; Update takes it off again on the next frame unless SetBuyCoinLoading(true).
         ShowPage(BuyCoinPage.SelectPanel);
         ShowSelfLoadingCircle(false);
         ShowLoadingCircle(true);
