@@ -245,6 +245,9 @@ public class SocialTests
         Assert.True(UICamera.Click(window.transform.Find("TabGroup/CollectTab").gameObject));
         GiftCollectListItem gift = null;
         Assert.True(Host.RunUntil(() => (gift = UnityEngine.Object.FindObjectsOfType<GiftCollectListItem>().FirstOrDefault(g => g.CanCollect)) != null, 10f), "no gift is listed");
+        Assert.True(UICamera.Click(window.transform.Find("TabGroup/CollectTab").gameObject));   // the open page's tab again
+        Host.Step(2);
+        Assert.Single(UnityEngine.Object.FindObjectsOfType<GiftCollectUI>());
         Assert.True(UICamera.Click(gift.m_CollectButton.gameObject));
         Assert.True(Host.RunUntil(() => gift.m_GiftBackButton.gameObject.activeInHierarchy, 10f), "no send-back button");
         int sends = GameFixture.CommandCount("SEND_GIFT");
