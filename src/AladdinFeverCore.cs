@@ -965,6 +965,7 @@ public class AladdinFeverCore : FeverGameBase
     {
         m_NextGameState = n_NextState;
         m_fDelay = fTime;
+        m_Timer.Reset();
         SwitchState(GameState.DELAY, false);
     }
 
