@@ -471,6 +471,7 @@ public class GodOfWild_FeverGame : FeverGameBase
     {
         _nNextGameState = nNextState;
         _fDelay = fTime;
+        _timer.Reset();
         SwitchState(GameState.DELAY, false);
     }
 
