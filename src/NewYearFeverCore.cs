@@ -441,6 +441,7 @@ public class NewYearFeverCore : FeverGameBase
 	{
 		m_NextGameState = n_NextState;
 		m_fDelay = fTime;
+		m_timer.Reset();
 		// Music sync is turned off so that DELAY, value 100, is never sent to the audio manager as
 		// a music state.
 		SwitchState(GameState.DELAY, false);
