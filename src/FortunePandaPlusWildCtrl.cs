@@ -215,6 +215,7 @@ public class FortunePandaPlusWildCtrl :  MonoBehaviour
 				// reads them on later frames.
 				m_NextState = nNextState;
 				m_fDelay = fTime;
+				m_Timer.Reset();
 				SwitchState( State.DELAY );
 		}
 
