@@ -55,6 +55,7 @@ public class AladdinPayTableManager : MonoBehaviour
 
     void Awake()
     {
+        _Instance = this;
         _SliceControll.AddToParentAndSetTransform(_SliceBG, 40f);
         
     }
