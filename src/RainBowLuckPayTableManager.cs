@@ -45,6 +45,7 @@ public class RainBowLuckPayTableManager : MonoBehaviour
 
 	void Awake()
 	{
+		_Instance = this;
 		// This runs in Awake because Start deactivates the panel afterwards.
 		_SliceControll.AddToParentAndSetTransform(_SliceBG, 40.0f);
 	}
