@@ -532,6 +532,36 @@ public class TicketTests
         Assert.Equal(tickets - bets[max], Convert.ToInt32(((IDictionary)spin["user_info"])["ticket"]));
     }
 
+    /// <summary>
+    /// The machine keeps the bet the last player spun at; a player whose level does not allow it has the spin refused,
+    /// and the refusal is shown once.
+    /// </summary>
+    [Fact]
+    public void TripleSeven_ASpinTheServerRefusesShowsItsMessageOnce()
+    {
+        var server = GameFixture.Boot();
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 10);
+        EnterTicketGame("SuperSeven");
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        Assert.True(UICamera.Click(seven.transform.Find("MaxBetBtn").gameObject));
+        Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
+
+        GameFixture.Boot();     // a new player, whose level allows a lower bet
+        server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
+        try
+        {
+            EnterTicketGame("SuperSeven");
+            seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+            Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+            Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_TRIPLE_SEVEN_SLOT", 6), 10f), "the spin was not refused");
+            Host.Run(1f);
+            Assert.Single(UnityEngine.Object.FindObjectsOfType<MsgButtonHandler>());
+        }
+        finally { TicketGameBetData.Instance.m_iTicketSuperSevenBet = 0; }     // the next machine starts at a bet level 8 allows
+    }
+
     // ---------------------------------------------------------------- P4 the main-game video
 
     [Fact]
