@@ -272,7 +272,7 @@ public class Heroines_BG_UIManager : MonoBehaviour
     {
         float fWin = totalWin * allWinN * m_perLineBet;
         m_resultScore.text = "$" + fWin.ToString("N0");
-        m_resultRule.text = totalWin + " X " + allWinN + " X $" + m_perLineBet.ToString("N0") + " = $" + fWin.ToString("N0");
+        m_resultRule.text = totalWin + " X " + allWinN + " X $" + m_perLineBet.ToString("#,0.##") + " = $" + fWin.ToString("N0");
         return fWin;
     }
     #endregion
