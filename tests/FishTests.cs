@@ -1141,4 +1141,52 @@ public class FishGameTests
         Assert.True(Mathf.Abs(moved.y) < Mathf.Abs(moved.x) * 0.1f, "the fish drifted sideways: " + moved);
         Assert.Equal(Fish2D.enumFishState.enumFishMoving, fish.state);
     }
+
+    [Fact]
+    public void A_drill_whose_hits_came_before_another_players_drill_started_pays_them_with_its_explosion()
+    {
+        var server = EnterFishTable();
+        try
+        {
+            using (var other = new OtherSeat(server, "fish-drill-" + PlayerData.Instance.m_sAutoID, GameClient.Instance.getGameSystem().GameInfo().id))
+            {
+                Assert.True(Host.RunUntil(() => GameClient.Instance.getGameSystem().getPlayer(other.Seat) != null, 10f), "the other player did not sit down");
+                AtTheSocketsPace(() =>
+                {
+                    // The player's drill, fired at a fish (once the drill gun is in the cannon and the bullets fired at its crab
+                    // landed and answered), catches it with a hit (a released fish dies at the drill's first hit, on it or another);
+                    // then the other player catches a drill crab; the player's drill goes off and pays its hits too.
+                    string me = PlayerData.Instance.m_sAutoID;
+                    var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
+                    bool ready = false;
+                    for (int tries = 0; tries < 3 && !ready; tries++)
+                    {
+                        // (A drill left 30 s in the cannon while the bullets flew on fires itself: it is let end and another crab caught.)
+                        CatchReleased(server, 23);
+                        Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(me), 90f), "bullets fly on");
+                        ready = Host.RunUntil(() => shoot.activeInHierarchy, 5f);
+                        if (!ready) Assert.True(Host.RunUntil(() => RunningSkill("Drill") == null, 60f), "the drill that fired itself did not end");
+                    }
+                    Assert.True(ready, "no drill gun in the cannon");
+                    int id = server.ReleaseFish(me, (int)Fish2D.enumFishType.enumType_Nemo);
+                    Fish2D fish = null;
+                    Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(id)) != null && fish.IsAttackable(), 10f), "the fish did not come");
+                    Press(fish.transform.position);
+                    Host.Step(5);
+                    InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+                    Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return Object.FindObjectOfType<BulletDrill>() != null; }, 5f), "the drill was not fired");
+                    Assert.True(Host.RunUntil(() => !fish.IsAttackable(), 10f), "the drill did not catch the fish");
+                    server.ReleaseFish(other.Player.Id, 23);
+                    other.Send("weapon", "w1", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["4"] = 0, ["5"] = 0 });
+                    other.Send("weapon", "w2", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["7"] = new System.Text.Json.Nodes.JsonArray() });
+                    string drill = SkillSystem.GetObjectName("Drill", other.Seat);
+                    Assert.True(Host.RunUntil(() => GameClient.Instance.getSkillSystem().m_SkillRoot.GetComponentsInChildren<SkillModel>().Any(m => m.name == drill), 10f), "no drill for the other player");
+                    Assert.True(Host.RunUntil(() => RunningSkill("Drill") == null, 30f), "the drill did not end");
+                    AssertCoinsInStep(server);
+                });
+            }
+            GameFixture.NoExceptionLogged();
+        }
+        finally { LeaveToLobby(); }
+    }
 }
