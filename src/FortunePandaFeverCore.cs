@@ -180,6 +180,7 @@ public class FortunePandaFeverCore : FeverGameBasePlus
     {
         m_NextGameState = n_NextState;
         m_fDelay = fTime;
+        m_Timer.Reset();
         // The music sync flag is false, so a delay does not count as a real state change.
         SwitchState(GameState.DELAY, false);
     }
@@ -313,7 +314,7 @@ public class FortunePandaFeverCore : FeverGameBasePlus
             #region Deley
             case GameState.DELAY:
                 // Because of the second argument, the timer restarts once the wait has passed. It
-                // is also reset here after the switch, so the next Delay starts from zero.
+                // is also reset here after the switch, and Delay resets it, so each wait starts from zero.
                 if (m_Timer.IsAbove(m_fDelay, true))
                 {
                     SwitchState(m_NextGameState);
