@@ -182,7 +182,7 @@ public class FishGameTests
             // comes after the table has gone.
             bool shown = false;
             ShowAwardsManager.Instance.ShowNormalEvent += (win, pos, isOther, isFeatureKill, flyUp, stay) => shown = true;
-            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            CatchReleasedNemoFirst(server);
             Assert.False(shown, "the award showed before the exit");
             Tap(GameObject.Find("ExitButton").transform);
             AtTheSocketsPace(() => Assert.True(Host.RunUntil(() => TableGameMenu.Instance != null && TableGameMenu.Instance.m_Items.Count > 0, 30f), "not back in the table-game lobby"));
@@ -367,7 +367,7 @@ public class FishGameTests
             var game = GameClient.Instance.getGameSystem();
             var caught = new List<DieFishData>();
             ((WeaponSystem)GameClient.Instance.getSystem("weapon")).FishDieEvent += e => { if (e.PlaySeat == game.getMainPlayerSeat()) caught.AddRange(e.DieFishDataList); };
-            CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+            CatchReleasedNemoFirst(server);
             var label = PlayerUIManager.Instance.GetPlayerUICtrl(game.getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
             AtTheSocketsPace(() =>
             {
@@ -729,7 +729,7 @@ public class FishGameTests
     }
 
     /// <summary>A special fish (a test's released fish, or the one given, released already) enters the sea; the player fires at it until it is caught.</summary>
-    static void CatchReleased(GameServer.Server server, int type, int feature = 0, int id = 0)
+    static int CatchReleased(GameServer.Server server, int type, int feature = 0, int id = 0)
     {
         if (id == 0) id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, type, feature);
         Fish2D fish = null;
@@ -752,6 +752,22 @@ public class FishGameTests
             return false;
         }, 90f), "the released fish " + type + "/" + feature + " was not caught");
         InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
+        return id;
+    }
+
+    /// <summary>
+    /// A released nemo is caught as the first fish of its shot's catch: the award is the first dead fish's kind's, so a fish the
+    /// same shot caught and listed first (a double or treasure fish) shows its own, none at the nemo; a nemo comes again then.
+    /// </summary>
+    static void CatchReleasedNemoFirst(GameServer.Server server)
+    {
+        int first = 0, id = -1;
+        var weapons = (WeaponSystem)GameClient.Instance.getSystem("weapon");
+        System.Action<FishDieEventArgs> die = e => first = e.DieFishDataList[0].Sid;
+        weapons.FishDieEvent += die;
+        for (int i = 0; i < 5 && first != id; i++) id = CatchReleased(server, (int)Fish2D.enumFishType.enumType_Nemo);
+        weapons.FishDieEvent -= die;
+        Assert.Equal(id, first);
     }
 
     [Fact]
