@@ -15,6 +15,8 @@ public class TextGradient : BaseMeshEffect
 
     public override void ModifyMesh(VertexHelper vh)
     {
+        if (IsActive() == false)
+            return;
         float minY = -1;
         float maxY = -1;
         for (int i = 0; i < vh.currentVertCount; i++)
