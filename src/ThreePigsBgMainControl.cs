@@ -197,6 +197,7 @@ public class ThreePigsBgMainControl : MonoBehaviour {
                 // Recovery skips the init request, because the static Recovery already holds the
                 // server state. The score display is set before the recovery state applies it.
                 RecoverDataSet();
+                m_isServerConnect = false;
                 ChangeGameState(GameState.RECOVERY, 0.1f);
             }
         }
@@ -275,6 +276,7 @@ public class ThreePigsBgMainControl : MonoBehaviour {
             m_ThreePigsBg3DZoneMain.SetHouseRecovery(s_iBonusStage, m_iServerBtnClickable, s_iItemValue);
             m_ThreePigsBgMainSelectSuit.SetToRecover(m_iStage, m_iServerBtnClickable, m_iServerItemValueAry);
         }
+        ChangeGameState(GameState.PLAY, 0.1f);
         m_isRecover = false;
     }
 
