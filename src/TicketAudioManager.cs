@@ -191,6 +191,8 @@ public class TicketAudioManager : TicketGameAudio
             this.InitSoundPool();
         }
 
+        _ReleaseFinishedSounds();
+
         // A null source from the pool, for example when the limit is reached, drops the request.
         AudioSource src = m_sound2dPool.Acquire();
         if (!_CheckAudioSource(src))
@@ -285,6 +287,22 @@ public class TicketAudioManager : TicketGameAudio
         else
         {
             Debug.Log("<color='#ff0000'>[" + this.gameObject.name + "][AudioManager]</color> BGM '" + key + "' Is Exist!", Debug.PrintLevel.all);
+        }
+    }
+
+    private void _ReleaseFinishedSounds()
+    {
+        if (m_soundPlayingList == null)
+        {
+            return;
+        }
+        foreach (string key in new List<string>(m_soundPlayingList.Keys))
+        {
+            AudioSource src = m_soundPlayingList[key];
+            if (src != null && !src.loop && !src.isPlaying)
+            {
+                this.StopPoolSound(key);
+            }
         }
     }
 
