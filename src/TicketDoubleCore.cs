@@ -564,6 +564,8 @@ public class TicketDoubleCore : MonoBehaviour {
 				if(m_isCanTake) {
 					SendClickData();
 				}
+			} else if(m_BtnChoose == BtnChoose.LeaveBtn) {
+				LeaveDoubleUp ();
 			} else {
 				m_isCanTake = false;
 				CardPress ();
@@ -1117,6 +1119,7 @@ public class TicketDoubleCore : MonoBehaviour {
 		if(_dataDic.Contains("win_type"))
 		{
 			m_iServerWinType = System.Convert.ToInt32(_dataDic["win_type"]);
+			m_iWinType = m_iServerWinType;
 			// A win type of -1 is the only loss signal; any other value, present or not as a
 			// multiplier, counts as a win, and without this key m_iWinFlag keeps its value from
 			// the previous hand.
