@@ -77,8 +77,8 @@ public class TicketGameAudio : MonoBehaviour
             audioContent.Clip = sound;
             audioContent.IsOneShot = false;
             audioContent.WaitingTime = delay;
-            // Queued sounds store a volume that already includes the master volume.
-            audioContent.Volume = volume * ArgsCtrl.Instance.m_fAllMusicVolume;
+            // Queued sounds keep the raw volume; play applies the master volume when they fire.
+            audioContent.Volume = volume;
             _soundClipWaitingList.Add(audioContent);
         }
     }
@@ -102,7 +102,8 @@ public class TicketGameAudio : MonoBehaviour
             audioContent.Clip = sound;
             audioContent.IsOneShot = false;
             audioContent.WaitingTime = delay;
-            audioContent.Volume = volume * ArgsCtrl.Instance.m_fAllMusicVolume;
+            audioContent.IsLoop = loop;
+            audioContent.Volume = volume;
             _soundClipWaitingList.Add(audioContent);
         }
     }
@@ -206,7 +207,7 @@ public class TicketGameAudio : MonoBehaviour
                 }
                 else
                 {
-                    play(_soundClipWaitingList[i].Source, _soundClipWaitingList[i].Clip, false, 0, _soundClipWaitingList[i].Volume);
+                    play(_soundClipWaitingList[i].Source, _soundClipWaitingList[i].Clip, _soundClipWaitingList[i].IsLoop, 0, _soundClipWaitingList[i].Volume);
                 }
                 _soundClipWaitingList.Remove(_soundClipWaitingList[i]);
                 // Stops right after a removal so no entry is skipped by the shifted index. At most
@@ -225,6 +226,7 @@ public class TicketGameAudio : MonoBehaviour
         public AudioClip Clip;
         public float WaitingTime;
         public bool IsOneShot = true;
+        public bool IsLoop = false;
         public float Volume = 1.0f;
     }
     private System.Collections.Generic.List<AudioContent> _soundClipWaitingList =
