@@ -220,6 +220,9 @@ public class TicketGameMenu : MonoSingleton<TicketGameMenu> {
     /// </summary>
     private void OnGameIconSelect( object sender, EventArgs e )
     {
+        m_PressingGic = null;
+        m_PressTimer.Reset();
+
         if( m_bIsStartGaming == true )
         {
             return;
@@ -462,8 +465,14 @@ public class TicketGameMenu : MonoSingleton<TicketGameMenu> {
     void Awake()
     {
         m_ResourceManager = MonoSingleton<ResourceManager>.Instance;
-        // Registered in Awake and removed in OnDisable, so events stop once the menu is off.
-        m_ResourceManager.SetPatchFileEvent( OnPatch, true );
+    }
+    void OnEnable()
+    {
+        // Registered in OnEnable and removed in OnDisable, so events stop once the menu is off.
+        if( m_ResourceManager != null )
+        {
+            m_ResourceManager.SetPatchFileEvent( OnPatch, true );
+        }
     }
     void OnDisable()
     {
