@@ -87,6 +87,9 @@ public class TicketGameMenuItem : MonoBehaviour {
     public void Refresh()
     {
         m_bDownloadFailed = false;
+        m_DownloadState = GameIconControl.DownloadState.Idle;
+        m_LastDownloadHintLabel = string.Empty;
+        m_DownloadTimer.Reset();
         if( m_DownloadHintLabel != null )
         {
             m_DownloadHintLabel.text = string.Empty;
