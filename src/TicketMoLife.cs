@@ -75,11 +75,12 @@ public class TicketMoLife : MonoBehaviour
         // 生命上限自動調整
         if(n > MaxLife)
         {
-            // Raising the amount above MaxLife raises the cap; Reset then refills to the new
-            // MaxLife.
+            // Raising the amount above MaxLife raises the cap; the remaining life is then set to
+            // the requested amount.
             MaxLife = n;
         }
-        Reset();
+        _nRemainLife = n;
+        Refresh();
     }
     public bool IsAlive()
     {
