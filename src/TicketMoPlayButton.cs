@@ -32,9 +32,9 @@ public class TicketMoPlayButton : MonoBehaviour
 
 	void OnPress(bool isDown)
     {
-        // The 10-ticket check and deduction run on every press event, including the release,
-        // before the isDown test.
-        if(TicketGameManager.Instance.CheckTicketEnough(10))
+        // The 10-ticket check and deduction run only on the press-down event,
+        // never on the release.
+        if(isDown && TicketGameManager.Instance.CheckTicketEnough(10))
         {
             TicketGameManager.Instance.UpdateTicket(-10d, true);
 
