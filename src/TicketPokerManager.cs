@@ -193,9 +193,11 @@ public class TicketPokerManager : MonoBehaviour {
         }
 
         iTween.ShakePosition(m_CameraObj, iTween.Hash("amount", m_ShakeScale, "time", .5f));
-        // Unlike Start and PokerReset, this has no null check, so a missing smoke object throws
-        // here.
-        m_SmokeParticleObj.SetActive(true);
+        // Like Start and PokerReset, a missing smoke object is skipped.
+        if (m_SmokeParticleObj != null)
+        {
+            m_SmokeParticleObj.SetActive(true);
+        }
 
         //通知AudioManager播放水平搖晃的音效
         _AudioManager.PlaySound(4);
