@@ -44,6 +44,7 @@ public class Ticket_GOW_CollectItem : MonoBehaviour
 		_uIcon.enabled = false;
 		_uFlash.enabled = false;
 		_bIsOpen = false;
+		_fDelay = -1.0f;
 	}
 	
 	/// <summary>
