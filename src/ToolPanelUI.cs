@@ -121,6 +121,7 @@ public class ToolPanelUI : UnityEngine.MonoBehaviour {
         bTemp = !bTemp;
         NetworkConnt.Instance.sendSetMessage(bTemp);
         PlayerData.Instance.m_bIsChatMsgEnable = bTemp;
+        sw.dragSwitch.UpdateVisual(bTemp);
 	}
 
 	private void OnFanPageButtonClick()
