@@ -129,6 +129,7 @@ public class TourGameManager : MonoSingleton<TourGameManager>
         {
             // Cleared first so the result window is opened on only one frame.
             m_bIsCreditCleanAndResult = false;
+            m_bReceivedCreditCleanAndResult = false;
             OpenGameFinishedWindow(m_iRank, m_dScore, BaseFunc.getTimeString(m_fTimeLeft));
             ShowLoading(false);
         }
@@ -151,6 +152,7 @@ public class TourGameManager : MonoSingleton<TourGameManager>
                     if (m_bServerAllowEnter)
                     {
                         EnterTourGame();
+                        ChangeProccessStatus(ProccessStatus.IDLE);
                     }
                 }
                 else
@@ -171,6 +173,8 @@ public class TourGameManager : MonoSingleton<TourGameManager>
                         {
                             HandleErrorMsg();
                         }
+                        m_iServerErrorCode = 0;
+                        ChangeProccessStatus(ProccessStatus.IDLE);
                     }
                 }
                 break;
@@ -229,7 +233,7 @@ public class TourGameManager : MonoSingleton<TourGameManager>
         {
             // Once the window is destroyed, Unity's == makes m_gameFinishedWin compare equal to
             // null, so TourFinishProccess and OpenGameFinishedWindow can run again.
-            DestroyImmediate(m_gameFinishedWin);
+            DestroyImmediate(m_gameFinishedWin.gameObject);
         }
     }
 
@@ -315,6 +319,9 @@ public class TourGameManager : MonoSingleton<TourGameManager>
 
         // UpdateStatus reads this to choose between a popup and quiet handling of an error.
         m_bIsRequestNewGame = bNewGame;
+        m_iServerErrorCode = 0;
+        m_bIsRecivedTournamentEnterGame = false;
+        m_bServerAllowEnter = false;
 
         ShowLoading(bShowLoading);
 
