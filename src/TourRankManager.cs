@@ -218,7 +218,7 @@ public class TourRankManager : MonoSingleton<TourRankManager> {
 				}
 				break;
 			case RankState.BLUR_START:
-				ChangeRank(cons_RankBuffer, cons_PlayRankMoveTime);
+				ChangeRank(m_iChangeRankNum > 0 ? cons_RankBuffer : -cons_RankBuffer, cons_PlayRankMoveTime);
 				Delay(cons_PlayRankMoveTime, RankState.BLUR_MOVED);
 				break;
 			case RankState.BLUR_MOVED:
