@@ -199,7 +199,7 @@ public class TourSceneManager : MonoBehaviour
 	public Transform GetUniAncor()
 	{
 		// When the tag is missing it falls back to a UIPanel under this object's
-		// UniformScreenControl; that lookup fails if no such component is found.
+		// UniformScreenControl; it returns null if no such component is found.
 		GameObject uniPanel = GameObject.FindGameObjectWithTag("UniPanel");
 		Transform  uniPanelTrans = null;
 		
@@ -210,7 +210,9 @@ public class TourSceneManager : MonoBehaviour
 		else
 		{
 			Debug.LogError("tag UniPanel not set");
-			uniPanel = this.gameObject.GetComponentInChildren<UniformScreenControl>().GetComponentInChildren<UIPanel>().gameObject;
+			UniformScreenControl uniCtrl = this.gameObject.GetComponentInChildren<UniformScreenControl>();
+			UIPanel uniUIPanel = (uniCtrl != null) ? uniCtrl.GetComponentInChildren<UIPanel>() : null;
+			uniPanel = (uniUIPanel != null) ? uniUIPanel.gameObject : null;
 			
 			if (uniPanel != null)
 			{
