@@ -249,6 +249,9 @@ namespace TreasureGame
 			ShowButton(_Enter.Keys, _Enter.NeedKeys);
 			m_DrawButton.SetButtonEnable(m_System.GameStatus > EGameStatus.NONE);
 
+			if (m_TimerCoroutine != null) {
+				StopCoroutine(m_TimerCoroutine);
+			}
 			m_TimerCoroutine											= StartCoroutine(DoTimer());
 
 			m_TotalWinObject.gameObject.SetActive(true);
