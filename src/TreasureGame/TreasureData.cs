@@ -92,13 +92,13 @@ namespace TreasureGame
 		}
 
 		public EPrize Type {
-			get { return m_Prize.Type; }
+			get { return m_Prize != null ? m_Prize.Type : default(EPrize); }
 		}
 		public double Balance {
-			get {return m_Prize.Balance; }
+			get {return m_Prize != null ? m_Prize.Balance : 0; }
 		}
 		public EPrizeRank Rank {
-			get { return m_Prize.Rank; }
+			get { return m_Prize != null ? m_Prize.Rank : default(EPrizeRank); }
 		}
 	}
 	[System.Serializable]
