@@ -52,6 +52,7 @@ namespace TreasureGame
                 }
                 else
                 {
+                    _Obj.Root.SetActive(true);
                     ProductData _TmpData = Data[_Obj.DataIndex];
                     string _Lang = MultLang.GetText(MultLangSet._Lobby, MultLangIndex);
                     _Obj.CostLabel.text = _TmpData.Price.ToString();
