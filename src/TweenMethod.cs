@@ -238,7 +238,7 @@ public sealed class TweenMethod {
 					_pos = _pos / 0.5f;
 
 					if (_pos < 1) {
-						_pos = 0.5f * BounceCalculate(_pos);
+						_pos = 0.5f * (1 - BounceCalculate(1 - _pos));
 					} else {
 						--_pos;
 						_pos = 0.5f * (BounceCalculate(_pos) + 1);
