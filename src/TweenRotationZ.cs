@@ -72,7 +72,8 @@ public class TweenRotationZ : UITweener
 	static public TweenRotationZ Begin (GameObject go, float duration, float rot)
 	{
 		TweenRotationZ comp = UITweener.Begin<TweenRotationZ>(go, duration);
-		comp.from = comp.RotationZ;
+		Vector3 e = comp.cachedTransform.localRotation.eulerAngles;
+		comp.from = (comp.axis == Type.X_AXIS) ? e.x : (comp.axis == Type.Y_AXIS) ? e.y : e.z;
 		comp.to = rot;
 		return comp;
 	}
