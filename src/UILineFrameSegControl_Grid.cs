@@ -119,8 +119,9 @@ public class UILineFrameSegControl_Grid : MonoBehaviour
                 }
                 else
                 {
-                    // On an empty match, inFrameSegments stays null, and ShowFrames then throws
-                    // when it loops over it for this frame.
+                    // On an empty match, inFrameSegments is set to an empty array, so ShowFrames
+                    // loops over nothing for this frame.
+                    awardMatchSet[i].inFrameSegments = new UISpriteLineSegment[0];
                     Debug.LogError("In Frame Segment List should not be null! ID-" + i);
                 }
             }
