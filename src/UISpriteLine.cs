@@ -75,6 +75,13 @@ public class UISpriteLine : MonoBehaviour
             after.nextSeg.prevSeg = seg;
             after.nextSeg = seg;
 
+            if (lineSegments != null)
+            {
+                int afterIndex = lineSegments.IndexOf(after);
+                if (afterIndex >= 0) lineSegments.Insert(afterIndex + 1, seg);
+                else lineSegments.Add(seg);
+            }
+
             UpdateSegments(false);
         }
     }
