@@ -332,7 +332,7 @@ public class UISpriteLineSegment : MonoBehaviour, IControlNode
                 // order.
                 sprite.spriteName = LineTypeNames[(int)typeSpriteLine];
                 
-                transf.localScale = Vector3.one;
+                transf.localScale = new Vector3(transf.localScale.x, transf.localScale.y, 1F);
             }
         }
         else
