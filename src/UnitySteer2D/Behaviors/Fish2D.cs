@@ -91,6 +91,7 @@ namespace UnitySteer2D.Behaviors
             if (m_ColliderHandler == null)
             {
                 Debug.LogError("Collider Handler is null FishType:"+ type.ToString());
+                return null;
             }
 
             Collider2D collider;
