@@ -648,7 +648,7 @@ namespace UnitySteer2D.Behaviors
 
             if (type >= Fish2D.enumFishType.enumType_Gurnard01Bomb3X && type <= Fish2D.enumFishType.enumType_GurnardLightning)
             {
-                tmpType = Fish2D.enumFishType.enumType_SingleNemo;
+                tmpType = Fish2D.enumFishType.enumType_SingleGurnard;
             }
 
             SpawnFish(tmpType, _SubType, (GameObject _FishObj) =>
@@ -740,6 +740,14 @@ namespace UnitySteer2D.Behaviors
                         case Fish2D.enumFishType.enumType_Army08:
                             fish.Despawn();
                             FishArmyGenerate("ARMY_08", syncTime, ref _sid);
+                            break;
+                        case Fish2D.enumFishType.enumType_Army09:
+                            fish.Despawn();
+                            FishArmyGenerate("ARMY_09", syncTime, ref _sid);
+                            break;
+                        case Fish2D.enumFishType.enumType_Army10:
+                            fish.Despawn();
+                            FishArmyGenerate("ARMY_10", syncTime, ref _sid);
                             break;
 
                         case Fish2D.enumFishType.enumType_Butterfly:
@@ -937,7 +945,7 @@ namespace UnitySteer2D.Behaviors
                                 pos.z = fish.craft.vPosition.z + rotateV[2];
 
                                 int _index = i;
-                                Fish2D.enumFishSubType _ArraySubType = (Fish2D.enumFishSubType)fishSubType[_index];
+                                Fish2D.enumFishSubType _ArraySubType = (Fish2D.enumFishSubType)fishSubType[_index + 1];
                                 SpawnFish(type, _ArraySubType, (GameObject _ArrayFishObj) =>
                                 {
                                     if (_ArrayFishObj == null)
