@@ -56,6 +56,7 @@ namespace UnitySteer2D.Behaviors
             }
             else
                 _velocity = Vector2.zero;
+            _speed = _velocity.magnitude;
         }
     }
 }
