@@ -133,6 +133,8 @@ namespace UnitySteer2D.Behaviors
                 // example, a 200 ms hitch advances only 0.0333 s.
                 if (delta > 0.0333f)
                     delta = 0.0333f;
+                if (delta < 0)
+                    delta = 0;
 
                 accumulator += delta;
                 // Fixed-step accumulator. At 1/90 s, a capped 0.0333 s frame runs 2 steps and
@@ -187,6 +189,8 @@ namespace UnitySteer2D.Behaviors
                 m_PrevTime = currentTime;
                 if (delta > 0.0333f)
                     delta = 0.0333f;
+                if (delta < 0)
+                    delta = 0;
 
                 accumulator += delta;
                 while (accumulator >= dt)
@@ -227,6 +231,8 @@ namespace UnitySteer2D.Behaviors
                 // when real time frame delate too big
                 if (delta > 0.0333f)
                     delta = 0.0333f;
+                if (delta < 0)
+                    delta = 0;
 
                 if (!sfi.isPause)
                 {
@@ -384,7 +390,7 @@ namespace UnitySteer2D.Behaviors
 
                             norForwardVd = vd;
 
-                            if (norForwardVd.magnitude <= me.SeparationDis)
+                            if (norForwardVd.magnitude <= me.SeparationDis && norForwardVd.magnitude > 0)
                             {
                                 // The push points away from the neighbour's side and shrinks with
                                 // distance. A neighbour with x exactly 0 gives no push.
