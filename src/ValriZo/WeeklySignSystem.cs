@@ -130,8 +130,9 @@ namespace ValriZo
                     SignStatus = Status.dataRest;
                     break;
                 case 99:
-                    // This calls errorevent without a null check.
-                    errorevent();
+                    // This calls errorevent only when one was set.
+                    if (errorevent != null)
+                        errorevent();
                     return;
             }
             if (SignStatus == Status.succuss)
