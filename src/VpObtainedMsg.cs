@@ -350,7 +350,10 @@ public class VpObtainedMsg : MonoBehaviour
 				_ShowPanel = transform.parent.gameObject;
 			}
             if (_ShowPanel == null)
+			{
+			    ObtainFinished();
 			    yield break;
+			}
         }
         SystemMessageControl.VIPUpMsgShow(_ShowPanel, m_vipInfo);
 
