@@ -5,10 +5,10 @@ public class Wedding_BGMController : MonoBehaviour
 	public BgmManager _BgmMgr;
 	public int _BgmAmount;
 	/// <summary>
-	/// Subscribes in Start but unsubscribes in OnDisable, so after a disable and re-enable the
-	/// handlers stay unsubscribed.
+	/// Subscribes in OnEnable and unsubscribes in OnDisable, so after a disable and re-enable the
+	/// handlers are subscribed again.
 	/// </summary>
-	private void Start()
+	private void OnEnable()
 	{
 		MainGameAudioManager.PlayNormalSpinMusicEvent += PlayRandomSpinBgm;
 		MainGameAudioManager.StopNormalSpinMusicEvent += StopRandomSpinBgm;
