@@ -383,9 +383,7 @@ public class WheelController_Grid : MonoBehaviour
     /// <param name="Mode"></param>
     public void SpinAll(SlotGame.WheelSpeed speed, Wheel_Grid.RotateDirection direction, SlotGame.GamePlayMode Mode = SlotGame.GamePlayMode.Normal)
     {
-        // Reset before checking the wheels, so the count is cleared even if the spin is refused
-        // below.
-        WheelStopConut = 0;
+        // The stop count is reset below only once the spin is accepted.
         m_StopOnTime = false;
         //send spin event to all wheel.
         bool isAllStoped = true;
@@ -403,6 +401,7 @@ public class WheelController_Grid : MonoBehaviour
 
         if (isAllStoped)
         {
+            WheelStopConut = 0;
             if (Event_SpinAll != null)
                 Event_SpinAll();
             // Each wheel goes through SpinSingle, which checks the state again and picks the
@@ -1096,7 +1095,7 @@ public class WheelController_Grid : MonoBehaviour
                        
                         // A later line can replace the first prewin only if its second hit comes
                         // in an earlier column than the current start.
-                        if ((!m_HavePreWin) || ((m_PreWinWheelStartID != -1) && (m_PreWinWheelStartID > j)))
+                        if ((!m_HavePreWin) || ((m_PreWinWheelStartID != -1) && (m_PreWinWheelStartID > j * REEL_ROW)))
                         {
                             // Assumes a 5-column grid: column 4 is the last one, so no reel
                             // follows it.
@@ -1222,8 +1221,8 @@ public class WheelController_Grid : MonoBehaviour
                     {
                         if (_PrewinSetting[j] != -1)
                         {
-                            // Since _prewinCount is never increased, scatter prewin reels are
-                            // marked 0, not 1.
+                            // _prewinCount becomes 1 once the prewin start is set, so scatter
+                            // prewin reels are marked 1.
                             _Response[j * REEL_ROW + i] = _prewinCount;
                         }
                         else
@@ -1251,6 +1250,7 @@ public class WheelController_Grid : MonoBehaviour
                     if ((!_HavePreWin) && (_iPrewinWheelStartID == -1) && (_iInLineCount == 2) && (j != 4) && (_PrewinSetting[j + 1] != -1))
                     {
                         _HavePreWin = true;
+                        _prewinCount++;
                         _iPrewinWheelStartID = j * REEL_ROW;      //easy for counting
                     }
                 }
