@@ -336,10 +336,8 @@ public class WheelManager : MonoBehaviour
         {
             if (Wheels[i].Status != WheelNew.State.Rotating)
             {
-                // Returns rather than skipping the wheel, so any wheel not rotating leaves that
-                // wheel and every wheel after it unstopped. Wheels before it have already been
-                // scheduled.
-                return;
+                // Skips a wheel that is not rotating; the wheels after it are still scheduled.
+                continue;
             }
 
             int[] tempArray = new int[Wheels[i].Symbols.Length];
