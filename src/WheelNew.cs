@@ -875,7 +875,7 @@ public class WheelNew : MonoBehaviour
                 // With result symbols, the wheel may only start braking once every queued result
                 // has been placed on a symbol and the changed symbols are in order. Until then it
                 // keeps rotating at ReadyStopSpeed.
-                if (_changeSymbolMethod == ChangeSymbolMethod.Result)
+                if (_changeSymbolMethod == ChangeSymbolMethod.Result && (this._symbolHasChanged.Count > 0 || this._symbolChangeResult.Count > 0))
                 {
                     if (this.CheckTheOrderOfSymbolsAreCurrect() && this._symbolChangeResult.Count <= 0)
                     {
