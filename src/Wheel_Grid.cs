@@ -565,16 +565,17 @@ public class Wheel_Grid : MonoBehaviour {
         m_WhiteSymbol = new GameObject[Symbols.Length];
         for(int i = 0; i < Symbols.Length; i++) {
             _symbolsBasePosition[i] = Symbols[i].transform.localPosition;
-            // One white overlay is created only for the middle index, and only when shine is
-            // enabled at start. The shine loops index m_WhiteSymbol for every middle row, so other
-            // slots stay null.
-            if(m_bShinyNow && i == (Symbols.Length / 2)) {
+            // One white overlay is created for each inner index, and only when shine is
+            // enabled at start. The shine loops index m_WhiteSymbol for every inner row, so only
+            // the first and last slots stay null. Overlay i sits on the mirrored symbol Length-1-i,
+            // the i-th from the bottom once the wheel stops.
+            if(m_bShinyNow && i > 0 && i < Symbols.Length - 1) {
                 m_WhiteSymbol[i] = Instantiate(Resources.Load("SymbolWhite")) as GameObject;
                 if(m_WhiteSymbol[i] != null) {
                     m_WhiteSymbol[i].name = "ShinySymbol_" + i;
                     m_WhiteSymbol[i].transform.parent = this.gameObject.transform;
-                    m_WhiteSymbol[i].transform.localPosition = Symbols[Symbols.Length / 2].transform.localPosition + new Vector3(0, 0, -1.0f);
-                    m_WhiteSymbol[i].transform.localScale = Symbols[Symbols.Length / 2].transform.localScale;
+                    m_WhiteSymbol[i].transform.localPosition = Symbols[Symbols.Length - 1 - i].transform.localPosition + new Vector3(0, 0, -1.0f);
+                    m_WhiteSymbol[i].transform.localScale = Symbols[Symbols.Length - 1 - i].transform.localScale;
                     m_WhiteSymbol[i].SetActiveRecursively(false);
                 }
             }
@@ -743,10 +744,10 @@ public class Wheel_Grid : MonoBehaviour {
                     // The timer is reset inside the loop. It restarts on each pass, and the last
                     // reset is the one that counts.
                     _statusTimer.Reset();
-                    // This is called once per symbol, so the stop events and shine effects fire
-                    // Symbols.Length times in the same frame.
-                    CallWhenWheelStop();
                 }
+                // This is called once for the wheel, so the stop events and shine effects fire
+                // once in the frame.
+                CallWhenWheelStop();
                 
             }
             // The extra frame of time makes sure the tween has finished before the state switches
