@@ -271,6 +271,7 @@ public class XmasFeverGame : FeverGameBase {
 
 		m_bIsAddScore = false;
 		m_bIsWinScoreStop = false;
+		m_bIsSendResult = false;
 
 		m_bIsNetMode = GameManager.m_bIsNetworkMode;
 		m_bPlayFeverGame = true;
