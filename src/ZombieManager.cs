@@ -224,11 +224,6 @@ public class ZombieManager : MonoBehaviour
                 }
 
                 PlayLisferAnim(LisferMove_idle, LisferFace_idle);
-                // When the list is empty this call also starts a small blast, so the shown code
-                // starts BlowUpZombieByType(SMALL) twice. Note that m_iZombieID is a character
-                // index here, but chooseZombieById treats its argument as a wheel slot.
-                if (m_ZombieChooseList.Count <= 0)
-                    Instance.chooseZombieById(m_iZombieID);
                 SwitchState(State.NONE);
                 break;
 
