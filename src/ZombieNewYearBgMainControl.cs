@@ -240,7 +240,7 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
             case GameState.ENTER:
                 break;
             case GameState.INIT:
-                SendData((int)GameState.INIT);
+                InitGameStart();
                 break;
             case GameState.RECOVERY:
                 {
@@ -274,6 +274,8 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
                 break;
             case GameState.RESULT:
                 AudioManager.Instance.SetMusicState(3);
+				if (s_fPerLineBet >= 0)
+					m_iServerPerLineBet = s_fPerLineBet;
 				m_ThreePigsBgResultControl.ShowResult(m_iServerTotalWin, m_iServerPerLineBet);
 
                 break;
@@ -829,8 +831,8 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
 			m_iTotalWin = (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
 
-        // Receiving any init reply counts as connected. INIT then sends the init request again
-        // through GameStateCheck.
+        // Receiving any init reply counts as connected. INIT then starts play through
+        // GameStateCheck.
         m_isServerConnect = true;
         ChangeGameState(GameState.INIT, 0.1f);
     }
