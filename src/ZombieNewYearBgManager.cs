@@ -163,6 +163,7 @@ public class ZombieNewYearBgManager : MonoBehaviour {
 		}
 		else if(!m_isRecovery)
 		{
+			m_isServerConnect = false;
 			SendDataInit();
 			FreeSpinListLights[0].SetActive(true);
 			ChangeGameState(GameState.BEGINANIM, 0.1f);
@@ -299,7 +300,7 @@ public class ZombieNewYearBgManager : MonoBehaviour {
 		}
 		else if(_nGameState == GameState.WAITFORCONNECT) {
 			MovieStop();
-			if(m_isServerConnect) {
+			if(m_isServerConnect && m_NextGameState != GameState.ENTER) {
 				ChangeGameState(GameState.ENTER, 0.5f);
 			}
 		}
