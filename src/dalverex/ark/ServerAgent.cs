@@ -137,6 +137,7 @@ namespace dalverex.ark {
             m_cLoginToken.MAC = m_cSettings.MacAddress;
             m_cLoginToken.IDFV = m_cSettings.IDFV;
             try {
+                m_cThread = new Thread(this.ThreadProc);
                 m_cThread.Start();
             }
             catch {
