@@ -234,7 +234,10 @@ public class TicketMoItemSet : MonoBehaviour
                 }
                 float angle = AngleObj ? AngleObj.transform.eulerAngles.z : gameObject.transform.eulerAngles.z;
                 // Highlights the slot under the pointer at the stop angle.
-                Show(Trigger.RotateIndex(angle));
+                if(Trigger)
+                {
+                    Show(Trigger.RotateIndex(angle));
+                }
             }
         }
         for(int i=0; i<AttachList.Count; i++)
