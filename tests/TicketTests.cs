@@ -361,6 +361,21 @@ public class TicketTests
     }
 
     [Fact]
+    public void DoubleUp_TheLeaveButtonGoesBackToTheGame()
+    {
+        GameFixture.Boot();
+        var gow = EnterGod();
+        PlayGodRoundsUntilAWin(gow);
+        Assert.True(Host.RunUntil(() => gow._DoubleUpButton.activeSelf, 5f));
+        Reply("ReceiveEnterTicketDoubleUpEvent", () => Assert.True(UICamera.Click(gow._DoubleUpButton)));
+        Host.Run(1f);
+
+        Assert.True(UICamera.Click(TicketDoubleCore.Instance.m_TicketSuitManager.m_PressObjList[7]));
+        Assert.True(Host.RunUntil(() => TicketDoubleCore.Instance == null && SceneManager.GetActiveScene().name == "Olympus", 30f), "leave did not go back to the game");
+        GameFixture.NoExceptionLogged();
+    }
+
+    [Fact]
     public void MonsterBar_APickedTileShowsTheServersItem()
     {
         var server = GameFixture.Boot();
