@@ -190,8 +190,8 @@ namespace ValriZo
                     SignStatus = Status.dataRest;
                     break;
                 case 99:
-                    // This calls errorevent without a null check, unlike the status fetch.
-                    errorevent();
+                    if (errorevent != null)
+                        errorevent();
                     return;
             }
             if (SignStatus == Status.succuss)
