@@ -70,6 +70,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void A_ticket_pack_that_reaches_the_next_VIP_level_in_the_contest_lobby_leaves_its_purchase_result_closable()
+    {
+        var server = GameFixture.Boot();
+        LobbyTests.BuyPaid(server, "9.99");   // 99 VP: the pack's 9 open VIP 1 (at 100)
+        VpObtainedMsg result = null;
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null
+                                        && result.m_OkBtn.GetComponent<UIButton>().isEnabled, 10f), "no purchase result");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() == null, 5f), "the lobby's purchase result stayed");
+        Assert.True(UICamera.Click(JoinTheFirstRoom().m_JoinRoundOneBtn.gameObject));
+        PKBuyTicketWindow store = null;
+        Assert.True(Host.RunUntil(() => (store = Object.FindObjectOfType<PKBuyTicketWindow>()) != null && store.gameObject.activeInHierarchy, 10f), "the ticket store did not open");
+        GameFixture.PaidPurchase(server, BuyCtrl.s_PKTicketProductList[0].m_sPayID, store.m_ProductUIAry[0].transform.Find("BuyButton").gameObject);
+        Assert.True(Host.RunUntil(() => (result = Object.FindObjectOfType<VpObtainedMsg>()) != null && PlayerData.Instance.m_iVIPType == 1, 10f), "no VIP-up");
+        Host.Step(2);
+        // The contest lobby has no lobby host, message panel or top bar for the VIP-up message: the result's OK still turns on.
+        Assert.True(Host.RunUntil(() => result.m_OkBtn.GetComponent<UIButton>().isEnabled, 15f), "the purchase result's OK stayed off");
+        Assert.True(UICamera.Click(result.m_OkBtn));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() == null, 5f), "the purchase result stayed");
+    }
+
+    [Fact]
     public void A_room_joined_without_tickets_opens_the_ticket_store_whose_paid_pack_gives_its_tickets()
     {
         var server = GameFixture.Boot();
