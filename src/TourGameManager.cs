@@ -712,6 +712,7 @@ public class TourGameManager : MonoSingleton<TourGameManager>
         // Called by name through UIButtonMessage, which is wired in ClickImmediatelyResult.
         // Setting m_bIsGameFinished keeps LateUpdate from starting the close path as well.
         m_bIsCreditCleanAndResult = true;
+        m_iServerErrorCode = 0;
 
         m_bIsGameFinished = true;
 
