@@ -1007,7 +1007,7 @@ namespace UnitySteer2D.Behaviors
                                 pos.z = fish.craft.vPosition.z + rotateV[2];
 
                                 int _index = i;
-                                Fish2D.enumFishSubType _ArraySubType = (Fish2D.enumFishSubType)fishSubType[_index];
+                                Fish2D.enumFishSubType _ArraySubType = (Fish2D.enumFishSubType)fishSubType[_index + 1];
                                 SpawnFish(type, _ArraySubType, (GameObject _ArrayFishObj) =>
                                 {
                                     if (_ArrayFishObj == null)
