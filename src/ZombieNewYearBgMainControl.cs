@@ -221,6 +221,7 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
             m_ThreePigsBg3DZoneMain.SetHouseRecovery(s_iBonusStage, m_iServerBtnClickable, s_iItemValue);
             m_ThreePigsBgMainSelectSuit.SetToRecover(m_iStage, m_iServerBtnClickable, m_iServerItemValueAry);
         }
+        ChangeGameState(GameState.SPIN, 0.1f);
         // m_isRecover is static and survives into the next bonus round, so it is cleared here so
         // the next entry starts fresh.
         m_isRecover = false;
