@@ -5,7 +5,7 @@ public class Easter_SymbolSoundController : MonoBehaviour
 	public BgmManager _BgmMgr;
 
 	// Use this for initialization
-	void Start ()
+	void OnEnable ()
 	{
 		MainGameAudioManager.PlaySymbolWinSoundEvent += PlaySymbolWinSound;
 		MainGameAudioManager.StopAllSoundEvent += StopSymbolWinSound;
