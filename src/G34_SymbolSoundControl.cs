@@ -8,15 +8,14 @@ public class G34_SymbolSoundControl : MonoBehaviour
 {
     public BgmManager _BgmMgr;
 
-    void Start ()
+    void OnEnable ()
     {
         MainGameAudioManager.PlaySymbolWinSoundEvent += this.PlaySymbolWinSound;
         MainGameAudioManager.StopAllSoundEvent += this.StopSymbolWinSound;
     }
 
     /// <summary>
-    /// Unsubscribes on disable but subscribes only in Start, so re-enabling the object does not
-    /// subscribe again.
+    /// Unsubscribes on disable and subscribes again in OnEnable when the object is re-enabled.
     /// </summary>
     void OnDisable ()
     {
