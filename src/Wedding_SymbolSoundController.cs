@@ -8,15 +8,15 @@ public class Wedding_SymbolSoundController : MonoBehaviour
 {
     public BgmManager _BgmMgr;
 
-    void Start()
+    void OnEnable()
     {
         MainGameAudioManager.PlaySymbolWinSoundEvent += new System.EventHandler(PlaySymbolWinSound);
         MainGameAudioManager.StopAllSoundEvent += new System.EventHandler(StopSymbolWinSound);
     }
     
     /// <summary>
-    /// The handlers are added in Start but removed in OnDisable. Re-enabling the object does not
-    /// add them again.
+    /// The handlers are added in OnEnable and removed in OnDisable, so re-enabling the object adds
+    /// them again.
     /// </summary>
     void OnDisable()
     {
