@@ -692,12 +692,12 @@ public class Wheel_Grid : MonoBehaviour {
             // In Result mode, braking waits until the whole result queue has been written onto
             // symbols and the changed symbols are in spin order. The first changed symbol is then
             // the one tested against BreakingPosition.
-            if(_changeSymbolMethod == ChangeSymbolMethod.Result) {
+            if(_changeSymbolMethod == ChangeSymbolMethod.Result && (_symbolHasChanged.Count > 0 || _symbolChangeResult.Count > 0)) {
                
                 if(CheckTheOrderOfSymbolsAreCurrect() == true && _symbolChangeResult.Count <= 0) {
                     // Peek throws on an empty queue. It is reached only after Count <= 0, which
-                    // means at least one symbol was changed, unless the result array itself was
-                    // empty.
+                    // means at least one symbol was changed; an empty result array stops as
+                    // without results.
                     Debug.Log("Wheel[  " + wheelNo + "  ] ReadyToStop: ChangeSymbolMethod.Result (Y:" + _symbolHasChanged.Peek().transform.localPosition + ") (Stop:" + _stopPosition + ")", Debug.PrintLevel.all);
                     if(IsGetOrOverThisPoint(_symbolHasChanged.Peek().transform.localPosition, _stopPosition, ref _stopDeviation, BreakingPosition)) {
                         PlaySoundWhenStop();
