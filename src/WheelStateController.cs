@@ -51,6 +51,9 @@ public class WheelStateController : MonoBehaviour
 
     public void SpinAll()
     {
+        // A spin the reels refuse (one still stopping) leaves their stop sequence running.
+        if (!m_WheelManager.IsAllStop())
+            return;
         m_iStoppingWheel = -1;
         m_PreWinController.StopAllWheelPreWin();
         m_PreWinController.StopAllWheelSymbolPreWin();
