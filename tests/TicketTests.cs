@@ -468,14 +468,20 @@ public class TicketTests
         Assert.Equal(args.HitAwardCoin > 0 || args.HitAwardTicket > 0, mario.m_CollectButton.activeSelf);
     }
 
+    static SevenSlotCore EnterTripleSeven()
+    {
+        EnterTicketGame("SuperSeven");
+        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
+        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        return seven;
+    }
+
     [Fact]
     public void TripleSeven_ASpinStopsTheReelsOnTheServersSymbolsLightsItsRowAndCollectingPaysIt()
     {
         var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
-        EnterTicketGame("SuperSeven");
-        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
-        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        var seven = EnterTripleSeven();
 
         IDictionary spin = Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
         Assert.True(Host.RunUntil(() => seven.m_CollectBtn.gameObject.activeSelf, 15f), "no collect choice after the spin");
@@ -556,9 +562,7 @@ public class TicketTests
     {
         var server = GameFixture.Boot();
         server.SetLevel(PlayerData.Instance.m_sAutoID, 10);
-        EnterTicketGame("SuperSeven");
-        var seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
-        Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+        var seven = EnterTripleSeven();
         Assert.True(UICamera.Click(seven.transform.Find("MaxBetBtn").gameObject));
         Reply("ReceivedSpinTripleSevenSlotHandler", () => Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject)));
 
@@ -566,9 +570,7 @@ public class TicketTests
         server.SetLevel(PlayerData.Instance.m_sAutoID, 8);
         try
         {
-            EnterTicketGame("SuperSeven");
-            seven = UnityEngine.Object.FindObjectOfType<SevenSlotCore>();
-            Assert.True(Host.RunUntil(() => seven.m_bIsIdle, 10f), "the machine did not get ready");
+            seven = EnterTripleSeven();
             Assert.True(UICamera.Click(seven.m_SpinBtn.gameObject));
             Assert.True(Host.RunUntil(() => GameFixture.Answered("SPIN_TRIPLE_SEVEN_SLOT", 6), 10f), "the spin was not refused");
             Host.Run(1f);
