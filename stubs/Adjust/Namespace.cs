@@ -1,4 +1,4 @@
-// Stand-in for the adjust analytics SDK: NetworkConnt.3.cs imports com.adjust.sdk and makes no
+// Stand-in for the adjust analytics SDK: NetworkConnt.LoginAndUserInfo.cs imports com.adjust.sdk and makes no
 // call into it, so the namespace holds only a marker.
 namespace com.adjust.sdk
 {

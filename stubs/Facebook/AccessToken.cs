@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK's access token (see FB.cs). It is declared in the global
-// namespace rather than Facebook.Unity: NetworkConnt.2.cs and NetworkConnt.11.cs import both
+// namespace rather than Facebook.Unity: NetworkConnt.FlagsAndConnect.cs and NetworkConnt.SocialThirdPartyTicket.cs import both
 // Facebook.Unity and dalverex.ark, which has the game's own AccessToken, and mean Facebook's by
 // the plain name; a global type is found before either import, while code inside dalverex.ark
 // still finds its own.

@@ -1,5 +1,5 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity), written from its callers
-// in src/ (Ark/ArkClient, NetworkForLogin, NetworkConnt.2/.11, SocialFriend,
+// in src/ (Ark/ArkClient, NetworkForLogin, NetworkConnt.FlagsAndConnect/.SocialThirdPartyTicket, SocialFriend,
 // FacebookFriendListUI, LogCtrl, Facebook/Unity/Example). Sign-in and the social graph are not
 // rebuilt. Init answers at once. A login signs in the local player: the user id, access token
 // and name are made once on this device (id and token random, name the device name) and kept
