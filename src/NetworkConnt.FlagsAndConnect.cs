@@ -476,7 +476,7 @@ public partial class NetworkConnt
 		// The stored error code is the enum's integer value plus iErrorCode, not the two joined as
 		// text. With ErrorType.CleintProtect and 902, it is that enum value + 902. The same sum is
 		// what goes to the error log further down.
-		m_sErrorCode = "" + ((int)errType + (int)iErrorCode);
+		m_sErrorCode = "" + ((int)errType + iErrorCode);
 		Debug.LogError("m_sErrorCode: " + m_sErrorCode);
 		// Clearing these three flags makes getIsConnecting/getIsCmdLogin report idle, so callers
 		// stop waiting on a login that will not finish.
@@ -963,7 +963,7 @@ public partial class NetworkConnt
 	{
 		Debug.Log("OnJSONParseFailed: [" + iErrOffset + ":" + strErrDesc + "]");
 		// The JSON error offset is used as the error code.
-		SetDisconnect(ErrorType.NetwortFail, (int)iErrOffset, strErrDesc, jstrData);
+		SetDisconnect(ErrorType.NetwortFail, iErrOffset, strErrDesc, jstrData);
 	}
 
 	/// <summary>
@@ -1021,7 +1021,7 @@ public partial class NetworkConnt
 			return UpdateAppType.Default;
 		}
 
-		System.Collections.IDictionary dicUpdateInfo = updateInfoDic as System.Collections.IDictionary;
+		System.Collections.IDictionary dicUpdateInfo = updateInfoDic;
 
 		int iIsEnable = 0;
 		string sTheNewestVersion = string.Empty;

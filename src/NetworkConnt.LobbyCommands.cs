@@ -706,7 +706,7 @@ public partial class NetworkConnt
                             var promoDataDic = (IDictionary)promoDic["data"];
                             getPromoInfoArgs.m_PromoData.Add(promoDataDic);
 
-                            var IsLevelUp = (bool)(promoDataDic["vip_level_up"] != null ? Convert.ToBoolean(promoDataDic["vip_level_up"]) : false);
+                            var IsLevelUp = promoDataDic["vip_level_up"] != null ? Convert.ToBoolean(promoDataDic["vip_level_up"]) : false;
                             if (IsLevelUp)
                             {
                                 var dataArgs= new ReceiveDataArgs();
@@ -723,10 +723,10 @@ public partial class NetworkConnt
                             if (promoDic.Contains("data"))
                             {
                                 var data = (IDictionary)promoDic["data"];
-                                var iGiverID = (string)(data["giver_id"] != null ? Convert.ToString(data["giver_id"]) : String.Empty);
+                                var iGiverID = data["giver_id"] != null ? Convert.ToString(data["giver_id"]) : String.Empty;
                                 getPromoInfoArgs.m_DecorateGiverID.Add(iGiverID);
 
-                                var sGiverNickName = (string)(data["giver_name"] != null ? Convert.ToString(data["giver_name"]) : String.Empty);
+                                var sGiverNickName = data["giver_name"] != null ? Convert.ToString(data["giver_name"]) : String.Empty;
                                 getPromoInfoArgs.m_DecorateGiverNickName.Add(sGiverNickName);
 
                                 var sGiverThirdParty = (IDictionary)data["giver_third_party_info"];
@@ -736,13 +736,13 @@ public partial class NetworkConnt
                                     getPromoInfoArgs.m_DecorateGiverFBID.Add(sGiverFBID);
                                 }
 
-                                var sDecoName = (string)(data["deco_name"] != null ? Convert.ToString(data["deco_name"]) : String.Empty);
+                                var sDecoName = data["deco_name"] != null ? Convert.ToString(data["deco_name"]) : String.Empty;
                                 getPromoInfoArgs.m_DecorateDecoName.Add(sDecoName);
 
-                                var iDecoPicKey = (int)(data["deco_pic"] != null ? Convert.ToInt32(data["deco_pic"]) : 0);
+                                var iDecoPicKey = data["deco_pic"] != null ? Convert.ToInt32(data["deco_pic"]) : 0;
                                 getPromoInfoArgs.m_DecorateDecoPic.Add(iDecoPicKey);
 
-                                var sDecoMsg = (string)(data["send_message"] != null ? Convert.ToString(data["send_message"]) : String.Empty);
+                                var sDecoMsg = data["send_message"] != null ? Convert.ToString(data["send_message"]) : String.Empty;
                                 getPromoInfoArgs.m_DecorateMessage.Add(sDecoMsg);
                             }
 

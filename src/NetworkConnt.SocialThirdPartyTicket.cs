@@ -238,7 +238,7 @@ public partial class NetworkConnt
 
         // The list parsing runs before the event fires, so listeners see the updated
         // TableGameData.
-        recevieGetTableGamesInfo((IList)resultContent.m_ListData);
+        recevieGetTableGamesInfo(resultContent.m_ListData);
 
         if (ReceiveTableGamesInfoEvent != null)
         {
