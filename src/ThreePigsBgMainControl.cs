@@ -105,8 +105,8 @@ public class ThreePigsBgMainControl : MonoBehaviour {
     {
         Dictionary<int, object> sendData = new Dictionary<int, object>();
         Debug.Log("SendDataInit ", Debug.PrintLevel.all);
-        sendData[0] = (int)-1;
-        HostSend((int)1, sendData);
+        sendData[0] = -1;
+        HostSend(1, sendData);
     }
 	/// <summary>
 	/// Static, and set from three places: ResolveInitData, the static Recovery, and
@@ -665,7 +665,7 @@ public class ThreePigsBgMainControl : MonoBehaviour {
     {
         Dictionary<int, object> sendData = new Dictionary<int, object>();
         sendData[0] = _select;
-        HostSend((int)1, sendData);        
+        HostSend(1, sendData);        
         Debug.Log(" --- Send Data ---  :: " + _select, Debug.PrintLevel.all);
     }
     
@@ -722,17 +722,17 @@ public class ThreePigsBgMainControl : MonoBehaviour {
         m_iFakeServerSendCanSelectBtnAry[4] = 4;
         //ItemKind ItemValue相對應
         m_iFakeServerItemKindAry = new int[5];
-        m_iFakeServerItemKindAry[0] = (int)-1;
-        m_iFakeServerItemKindAry[1] = (int)0;
-        m_iFakeServerItemKindAry[2] = (int)0;
-        m_iFakeServerItemKindAry[3] = (int)0;
-        m_iFakeServerItemKindAry[4] = (int)1;
+        m_iFakeServerItemKindAry[0] = -1;
+        m_iFakeServerItemKindAry[1] = 0;
+        m_iFakeServerItemKindAry[2] = 0;
+        m_iFakeServerItemKindAry[3] = 0;
+        m_iFakeServerItemKindAry[4] = 1;
         m_iFakeServerItemValueAry = new int[5];
-        m_iFakeServerItemValueAry[0] = (int)50;
-        m_iFakeServerItemValueAry[1] = (int)100;
-        m_iFakeServerItemValueAry[2] = (int)200;
-        m_iFakeServerItemValueAry[3] = (int)300;
-        m_iFakeServerItemValueAry[4] = (int)400;
+        m_iFakeServerItemValueAry[0] = 50;
+        m_iFakeServerItemValueAry[1] = 100;
+        m_iFakeServerItemValueAry[2] = 200;
+        m_iFakeServerItemValueAry[3] = 300;
+        m_iFakeServerItemValueAry[4] = 400;
         m_iServerStage = 1;
         m_iStage = m_iServerStage;
         m_isServerConnect = true;
@@ -756,19 +756,19 @@ public class ThreePigsBgMainControl : MonoBehaviour {
 
         switch (m_iFakeServerItemKindAry[_iPlayerSelect])
         {
-            case (int)-1: //*壞掉*
+            case -1: //*壞掉*
                 m_iServerItemKind = m_iFakeServerItemKindAry[_iPlayerSelect];
                 m_iServerItemValue = m_iFakeServerItemValueAry[_iPlayerSelect];
                 m_iServerItemKindAry = m_iFakeServerItemKindAry;
                 m_iServerItemValueAry = m_iFakeServerItemValueAry;
                 Debug.LogWarning("000000");
                 break;
-            case (int)0:
+            case 0:
                 m_iServerItemKind = m_iFakeServerItemKindAry[_iPlayerSelect];
                 m_iServerItemValue = m_iFakeServerItemValueAry[_iPlayerSelect];
                     Debug.LogWarning("1111111");
                 break;
-            case (int)1: //*過關(跟tack)*
+            case 1: //*過關(跟tack)*
                 m_iServerItemKind = m_iFakeServerItemKindAry[_iPlayerSelect];
                 m_iServerItemValue = m_iFakeServerItemValueAry[_iPlayerSelect];
                 m_iServerItemKindAry = m_iFakeServerItemKindAry;

@@ -453,11 +453,11 @@ public class XmasFeverGame : FeverGameBase {
 			double[] iceScoreList = testIceScoreList[m_testIndex];
 
 			for(i = 0 ; i < resultIDList.Length ; i++){
-				resultAry[resultIDList[i]] = (int)m_cWildID;
+				resultAry[resultIDList[i]] = m_cWildID;
 			}
 
 			for(i = 0 ; i < posIDList.Length ; i++){
-				wizardPosAry[posIDList[i]] = (int)m_cNeedCheckWhildID;
+				wizardPosAry[posIDList[i]] = m_cNeedCheckWhildID;
 			}
 
 			m_resultArray = resultAry;
@@ -1439,7 +1439,7 @@ public class XmasFeverGame : FeverGameBase {
 			// A wild on reel rows 1..3 creates a wizard on the mirrored wizard row unless one
 			// already stands at that spot. Each new position is recorded so its symbol can be
 			// hidden after the laughter.
-			if( m_resultArray[i] == (int)m_cWildID ){
+			if( m_resultArray[i] == m_cWildID ){
 
 				int wheel = i / 5;
 				int row = i % 5;

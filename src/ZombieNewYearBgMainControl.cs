@@ -90,7 +90,7 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
 
         // -1 in ITEM_KIND asks the server for the initial state. A pick sends its index, from 0
         // up, under the same key and protocol id 1.
-        SendData[(int)BonusDataKey.ITEM_KIND] = (object)(-1);
+        SendData[(int)BonusDataKey.ITEM_KIND] = -1;
         HostSend(1, SendData);
     }
     //
@@ -628,7 +628,7 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
     {
         Dictionary<int, object> SendData = new Dictionary<int, object>();
 
-        SendData[(int)BonusDataKey.ITEM_KIND] = (object)(_select);
+        SendData[(int)BonusDataKey.ITEM_KIND] = _select;
 
         HostSend(1, SendData);
         Debug.Log(" --- Send Data ---  :: " + _select, Debug.PrintLevel.all);
@@ -672,15 +672,15 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         m_isFakeServerBtnClickable[4] = true;
 
         m_iFakeServerSendCanSelectBtnAry = new int[5];
-        m_iFakeServerSendCanSelectBtnAry[(int)0] = _iSeverSend;
+        m_iFakeServerSendCanSelectBtnAry[0] = _iSeverSend;
         _iSeverSend += 1;
-        m_iFakeServerSendCanSelectBtnAry[(int)1] = _iSeverSend;
+        m_iFakeServerSendCanSelectBtnAry[1] = _iSeverSend;
         _iSeverSend += 1;
-        m_iFakeServerSendCanSelectBtnAry[(int)2] = _iSeverSend;
+        m_iFakeServerSendCanSelectBtnAry[2] = _iSeverSend;
         _iSeverSend += 1;
-        m_iFakeServerSendCanSelectBtnAry[(int)3] = _iSeverSend;
+        m_iFakeServerSendCanSelectBtnAry[3] = _iSeverSend;
         _iSeverSend += 1;
-        m_iFakeServerSendCanSelectBtnAry[(int)4] = _iSeverSend;
+        m_iFakeServerSendCanSelectBtnAry[4] = _iSeverSend;
         _iSeverSend += 1;
 
         m_iFakeServerItemKindAry = new int[5];
