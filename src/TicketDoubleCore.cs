@@ -946,14 +946,14 @@ public class TicketDoubleCore : MonoBehaviour {
 			// "[md]" shows the limit in units of one million; for example a bet limit of 250000000
 			// shows as 250. "[md]" wins when both tags exist, and only the first matching tag is
 			// replaced.
-			_changeMoney = (int)(m_BetLimit/1000000);
+			_changeMoney = m_BetLimit/1000000;
 			_convetStr = "[md]";
 		}
 		else if(isContainD)
 		{
 			// "[d]" shows the limit in units of one hundred million; for example 250000000 shows
 			// as 2.
-			_changeMoney = (int)(m_BetLimit/100000000);
+			_changeMoney = m_BetLimit/100000000;
 			_convetStr = "[d]"; 
 		}
 		

@@ -1315,8 +1315,8 @@ public class TicketJBMainControl : MonoBehaviour
 
 
                 //Generate bet value ary
-                m_iServerBetValueAryLength = ((System.Collections.ICollection)_oneBetAry).Count;
-                m_iServerBetValueAry = new int[(int)(m_iServerBetValueAryLength)];
+                m_iServerBetValueAryLength = _oneBetAry.Count;
+                m_iServerBetValueAry = new int[m_iServerBetValueAryLength];
                 for (int i = 0; i < m_iServerBetValueAryLength; i++)
                 {
                     m_iServerBetValueAry[i] = System.Convert.ToInt32(_oneBetAry[i]);

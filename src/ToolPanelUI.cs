@@ -162,7 +162,7 @@ public class ToolPanelUI : UnityEngine.MonoBehaviour {
 				break;
 		}
 		
-		JSON json = (JSON) new JSON();
+		JSON json = new JSON();
 		
 		json ["ark_id"] = userData.m_sArkID ;
 		json ["ark_token"] = userData.m_sArkToken ;
