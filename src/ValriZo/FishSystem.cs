@@ -228,13 +228,13 @@ namespace ValriZo
 				if (_type != 24)
 				{
 					FishMaintainer.Instance.FishActive((Fish2D.enumFishType)_type, _x, _y, _o, _feature_array,
-					0, _id, (int)_size, false, syncTime);
+					0, _id, _size, false, syncTime);
 				}
 			}
 			else
 			{
 				FishMaintainer.Instance.FishActive((Fish2D.enumFishType)_type, _x, _y, _o, _feature_array,
-					0, _id, (int)_size, false, 0);
+					0, _id, _size, false, 0);
 			}
 		}
 

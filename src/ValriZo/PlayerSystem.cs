@@ -465,7 +465,7 @@ namespace ValriZo
             }
             Player _player = new Player();
             int Relationship = 0;
-            var Data = (System.Collections.IDictionary)args.m_Data;
+            var Data = args.m_Data;
             _player.id = Convert.ToInt32(Data["user_id"]);
             _player.name = Convert.ToString(Data["nickname"]);
             _player.level = Convert.ToInt32(Data["level"]);
