@@ -91,7 +91,6 @@ public class TableGameMenu : MonoSingleton<TableGameMenu>
         }
         if (iCode != 0)
             return;
-        TableGameLobby lobby = m_Lobby;
-        lobby.LoadGame(m_ClickedGame.m_strGameNm);
+        m_Lobby.LoadGame(m_ClickedGame.m_strGameNm);
     }
 }

@@ -78,8 +78,7 @@ public class TicketGameManager : MonoSingleton<TicketGameManager>
             return;
         GameObject prefab = Resources.Load("TicketDoubleUp") as GameObject;
         m_DoubleUpScreen = Instantiate(prefab);
-        TicketDoubleCore core = m_DoubleUpScreen.GetComponent<TicketDoubleCore>();
-        core.m_sGameName = sGameKey;
+        m_DoubleUpScreen.GetComponent<TicketDoubleCore>().m_sGameName = sGameKey;
     }
 
     /// <summary>Closes the double-up screen; the top bar shows the coins and tickets its take left the player.</summary>
