@@ -27,8 +27,7 @@ public static class UnityExtensionMethods
         Camera main = Camera.main;
         if (main == null || overlayCamera == null)
             return worldPos;
-        Vector3 screen = main.WorldToScreenPoint(worldPos);
-        return overlayCamera.ScreenToWorldPoint(screen);
+        return overlayCamera.ScreenToWorldPoint(main.WorldToScreenPoint(worldPos));
     }
 
     /// <summary>Zero local position and rotation, unit local scale (after parenting a spawned object).</summary>
@@ -50,14 +49,12 @@ public static class UnityExtensionMethods
     /// <summary>The child at the path under this object (as Transform.Find).</summary>
     public static GameObject FindChild(this GameObject go, string path)
     {
-        Transform t = go.transform.Find(path);
-        return t.gameObject;
+        return go.transform.Find(path).gameObject;
     }
 
     /// <summary>The child at the path under this component's object (as Transform.Find).</summary>
     public static GameObject FindChild(this Component c, string path)
     {
-        Transform t = c.transform.Find(path);
-        return t.gameObject;
+        return c.transform.Find(path).gameObject;
     }
 }

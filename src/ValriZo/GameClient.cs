@@ -118,8 +118,7 @@ namespace ValriZo
         {
             if (!json.fields.ContainsKey("sys"))
                 return;
-            BaseSystem system = getSystem(json.ToString("sys"));
-            system.onMessqge(json);
+            getSystem(json.ToString("sys")).onMessqge(json);
         }
 
         private void OnClose(ArkSocketClient client)
