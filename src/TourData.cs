@@ -75,7 +75,7 @@ public class TourTopMessageCtrl
                         // InvalidCastException.
                         foreach (long iPrize in node_prizeArr)
                         {
-                            m_dCoinPrizeList.Add((double)iPrize);
+                            m_dCoinPrizeList.Add(iPrize);
                             m_dCoinPrizeTotel += iPrize;
                             Debug.Log("coin iPrize: "+iPrize, Debug.PrintLevel.all);
                         }

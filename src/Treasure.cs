@@ -106,7 +106,7 @@ public class Treasure : MonoBehaviour
 	    if (_Score.Point < 0)
 	    {
 	        _FishObj.GetComponent<UISprite>().enabled = true;
-	        _FishObj.GetComponent<UISprite>().color = nMode == 0 ? new Color32((byte)255, (byte)255, (byte)255, (byte)255) : new Color32((byte)110, (byte)110, (byte)110, (byte)255);
+	        _FishObj.GetComponent<UISprite>().color = nMode == 0 ? new Color32(255, 255, 255, 255) : new Color32(110, 110, 110, 255);
 	        TweenAlpha alpha = _FishObj.GetComponent<TweenAlpha>();
 	        if (alpha)
 	        {
@@ -129,7 +129,7 @@ public class Treasure : MonoBehaviour
 	    else
 	    {
 		    _Score.Show();
-			_Score.GetComponent<UILabel>().color = nMode == 0 || nMode == 2 ? new Color32((byte)255, (byte)255, (byte)255, (byte)255) : new Color32((byte)110, (byte)110, (byte)110, (byte)255);
+			_Score.GetComponent<UILabel>().color = nMode == 0 || nMode == 2 ? new Color32(255, 255, 255, 255) : new Color32(110, 110, 110, 255);
 		    if (Opened)
 			    AudioManager.Instance.PlaySound( 2 );
 			if( nMode == 2 )

@@ -1319,7 +1319,7 @@ public class XmasFeverGame : FeverGameBase {
 		if(m_WizardOfPlayIce != null)
 		{
 			m_WizardOfPlayIce.PlayIce();
-			yield return new WaitForSeconds((float)2);
+			yield return new WaitForSeconds(2);
 
 			// The gift animation is expected to finish by calling PlayIceEnd, which pays the score
 			// and checks the next row.
