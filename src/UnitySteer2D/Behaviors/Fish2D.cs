@@ -1579,7 +1579,7 @@ namespace UnitySteer2D.Behaviors
             m_isBackSwim = true;
             Pre_rotation = this.transform.rotation;
             SetForce(50f);
-            Border_rotation =  Quaternion.Euler(0, 0, (float)_Angle);
+            Border_rotation =  Quaternion.Euler(0, 0, _Angle);
             Vector3 Arb = new Vector3(0,0,0);
             // Arb is a reference axis for each edge. An angle over 90 degrees between it and the
             // velocity flips the sign of rotateBack, which decides whether the fish turns
