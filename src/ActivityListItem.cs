@@ -318,7 +318,7 @@ public class ActivityListItem : UICommonUserListItem
                 if (Pic != null && Pic.texture != null && Pic.error == null)
                 {
                     Texture tmp = m_CouponPicture.mainTexture;
-                    m_CouponPicture.mainTexture = (Texture)Pic.texture;
+                    m_CouponPicture.mainTexture = Pic.texture;
                     // Destroys the previous texture after swapping it out, so it is not leaked.
                     UnityEngine.Object.DestroyImmediate(tmp);
                     m_CouponPicture.shader = Shader.Find("Unlit/Transparent Colored");

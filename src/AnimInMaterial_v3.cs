@@ -45,7 +45,7 @@ public class AnimInMaterial_v3 : MonoBehaviour {
 
 			// Maps step count onto the sheet; with NeedFrame 50 and 24 tiles, step 25 gives index
 			// 12.
-			index = CalculateIndex (NeedFrame, 0.0f, (float)FrameCnt, 0.0f, uvAnimationTileX * uvAnimationTileY);
+			index = CalculateIndex (NeedFrame, 0.0f, FrameCnt, 0.0f, uvAnimationTileX * uvAnimationTileY);
 			Vector2 size = new Vector2 (1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
 			float u = index % uvAnimationTileX;
 			float v = index / uvAnimationTileX;
@@ -71,7 +71,7 @@ public class AnimInMaterial_v3 : MonoBehaviour {
 				GetComponent<Renderer> ().material.SetTextureScale ("_MainTex", size);
 
 		} else {
-			index = CalculateIndex (NeedFrame, 0.0f, (float)FrameCnt, 0.0f, uvAnimationTileX * uvAnimationTileY);
+			index = CalculateIndex (NeedFrame, 0.0f, FrameCnt, 0.0f, uvAnimationTileX * uvAnimationTileY);
 			Vector2 size = new Vector2 (1.0f / uvAnimationTileX, 1.0f / uvAnimationTileY);
 			float u = index % uvAnimationTileX;
 			float v = index / uvAnimationTileX;

@@ -1080,7 +1080,7 @@ public class BuyCtrl : MonoBehaviour
             }
             // Sorted by SaleType in ascending order. SendMakeOrder's WeeklyPass index refers to
             // this order.
-            s_WeeklyPassProductList.Sort((PassInfo a, PassInfo b) => { return (int)a.SaleType - (int)b.SaleType; });
+            s_WeeklyPassProductList.Sort((PassInfo a, PassInfo b) => { return a.SaleType - b.SaleType; });
 
             SetBaseUserInfo(userDataJS);
 

@@ -289,7 +289,7 @@ public class CandyShopFeverGame : FeverGameBase
 				for ( i = 0; i < winJarList.Count ; i++ )
 				{
 						
-					m_candyInfoList.Add( new FeverCandyInfo( (FeverJarGet)winJarTypeList[ i ], winJarValueList[ i ], (int)(winJarList [ i ] / 3) , (int)(winJarList[ i ] % 3) ) );
+					m_candyInfoList.Add( new FeverCandyInfo( (FeverJarGet)winJarTypeList[ i ], winJarValueList[ i ], (winJarList [ i ] / 3) , (winJarList[ i ] % 3) ) );
 				}
 			}
 
@@ -1084,7 +1084,7 @@ public class CandyShopFeverGame : FeverGameBase
 				
 				// The row and line given to FeverCandyInfo are the key index split into reel (/3)
 				// and row (%3).
-				m_candyInfoList.Add( new FeverCandyInfo( (FeverJarGet)winJarTypeList[ vi ], winJarValueList[ vi ], (int)(winJarList [ vi ] / 3) , (int)(winJarList[ vi ] % 3) ) );
+				m_candyInfoList.Add( new FeverCandyInfo( (FeverJarGet)winJarTypeList[ vi ], winJarValueList[ vi ], (winJarList [ vi ] / 3) , (winJarList[ vi ] % 3) ) );
 			}
 		}
 

@@ -108,7 +108,7 @@ public class CandyShopGameMain : MonoBehaviour
 	{
 		get
 		{
-			if(!_Instance) _Instance = (CandyShopGameMain)GameObject.Find("BonusGame").GetComponent<CandyShopGameMain>();
+			if(!_Instance) _Instance = GameObject.Find("BonusGame").GetComponent<CandyShopGameMain>();
 			return _Instance;
 		}
 	}
@@ -117,7 +117,7 @@ public class CandyShopGameMain : MonoBehaviour
 	{
 		Dictionary<int,object> Params = new Dictionary<int, object>();
 		
-		Params[(int)0] = (int)nIndex; 
+		Params[0] = nIndex; 
 		
 		HostSend((int)MessageDefine.MSG_CreateAndSelectSkillDone, Params);
 	}
@@ -125,7 +125,7 @@ public class CandyShopGameMain : MonoBehaviour
 	public void clientProtocol(int nPrtID, Dictionary<int,object> info)
 	{
 		// The selected jar index is at key 0.
-		int nIndex = (int)info[(int)0]; 
+		int nIndex = (int)info[0]; 
 
 		Dictionary<int,object> Params = new Dictionary<int, object>(); 
 		if(_nGameState==GameState.SELECT)
@@ -137,18 +137,18 @@ public class CandyShopGameMain : MonoBehaviour
 			int[]  nNumList = {4,5,6,7,8,10,12};
 
 			System.Collections.ArrayList scoreList = new System.Collections.ArrayList() ;
-			scoreList.Add((System.Int32)500);//1							
-			scoreList.Add((System.Int32)1000);//2							
-			scoreList.Add((System.Int32)2000);//3							
-			scoreList.Add((System.Int32)3000);//4							
-			scoreList.Add((System.Int32)700);//5							
-			scoreList.Add((System.Int32)800);//6								
-			scoreList.Add((System.Int32)1500);//7							
-			scoreList.Add((System.Int32)2000);//8							
-			scoreList.Add((System.Int32)3000);//9								
-			scoreList.Add((System.Int32)200);//10															
-			scoreList.Add((System.Int32)1300);//11																	
-			scoreList.Add((System.Int32)800);//12								
+			scoreList.Add(500);//1							
+			scoreList.Add(1000);//2							
+			scoreList.Add(2000);//3							
+			scoreList.Add(3000);//4							
+			scoreList.Add(700);//5							
+			scoreList.Add(800);//6								
+			scoreList.Add(1500);//7							
+			scoreList.Add(2000);//8							
+			scoreList.Add(3000);//9								
+			scoreList.Add(200);//10															
+			scoreList.Add(1300);//11																	
+			scoreList.Add(800);//12								
 
 			
 
@@ -173,19 +173,19 @@ public class CandyShopGameMain : MonoBehaviour
 			scoreList.CopyTo(0,arr,0,nNumList[nIndex]) ;  
 
 			//Send Info
-			Params[(int)0] = (int)nNumList[nIndex]; 
+			Params[0] = nNumList[nIndex]; 
 			// The whole shuffled list is sent so the other jars can reveal their counts.
-			Params[(int)1] = (int[])nNumList; 
-			Params[(int)2] = (int[])arr; 
+			Params[1] = nNumList; 
+			Params[2] = arr; 
 			ReceiveData((int)MessageDefine.MSG_ClientViewCommand_ReplayCreateSkill, Params); 
 		}
 		//點選罐子後會檢查是不是最後一顆 如果是 直接給server算過的總分
 		else if (_nGameState==GameState.PLAY && _candyGame.checkIsLastCandyForClient(nIndex) )
 		{				
 			// The total is the catcher's accumulated points, reported with no per-line bet so the result window keeps its own.
-			Params[(int)0] = (int)_TotalWin.Points;							
-			Params[(int)1] = null;							
-			Params[(int)2] = -1f; 
+			Params[0] = _TotalWin.Points;							
+			Params[1] = null;							
+			Params[2] = -1f; 
 			ReceiveData((int)MessageDefine.MSG_ClientViewCommand_ReplayUseSkill, Params);
 		}
 	}
@@ -270,8 +270,8 @@ public class CandyShopGameMain : MonoBehaviour
 				break;
 			
 			case MessageDefine.MSG_ClientViewCommand_ReplayCreateSkill:												
-				_candySelect.setCandyNumAndResult( (int) Params[(int)0],(int[])Params[(int)1] );						
-				_candyGame.setScoreInfo( (int[])Params[(int)2], 0 );						
+				_candySelect.setCandyNumAndResult( (int) Params[0],(int[])Params[1] );						
+				_candyGame.setScoreInfo( (int[])Params[2], 0 );						
 				break;						
 
 			//點選罐子後會檢查是不是最後一顆 如果是 直接給server算過的總分
@@ -279,7 +279,7 @@ public class CandyShopGameMain : MonoBehaviour
 				// The result window opens only when this total has arrived and RESULT has been
 				// reached, in either order.
 				_isSendLastTotalWin = true;
-				SetResult( (int)Params[(int)0], (float)Params[(int)2] );								
+				SetResult( (int)Params[0], (float)Params[2] );								
 				checkEndToShowResult();	
 				break;			
 		}
@@ -401,12 +401,12 @@ public class CandyShopGameMain : MonoBehaviour
 	
 	public static void Recovery(Dictionary<int,object> Params)
 	{
-		s_nTotalWin = (int)Params[(int)0];
+		s_nTotalWin = (int)Params[0];
 		Debug.LogError("recovery totalWin:" + s_nTotalWin);
 		
-		s_iCandyScoreArray = (int[])Params[(int)1];
-		s_iPlayerCatchCandyNum = (int)Params[(int)2];
-		s_iTotalCatchNum = (int)Params[(int)3];
+		s_iCandyScoreArray = (int[])Params[1];
+		s_iPlayerCatchCandyNum = (int)Params[2];
+		s_iTotalCatchNum = (int)Params[3];
 		
 		// -1 caught means no jar was picked yet, so recovery restarts from COMMENT.
 		if(s_iPlayerCatchCandyNum == -1)

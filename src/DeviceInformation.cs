@@ -147,7 +147,7 @@ public class DeviceInformation
 	}
 
 	private static int _getDeviceType(){
-		return (int)0;
+		return 0;
 	}
 
 	private static string _getDeviceEmail(){

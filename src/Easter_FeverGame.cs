@@ -545,7 +545,7 @@ public class Easter_FeverGame : FeverGameBase {
             case FeverState.WAIT_START_BTN_PRESS:
                 // Polled through zero-length delays until the player presses start or
                 // StartSpGameWaitTimeMax passes.
-                if (GetIsForceStartSpGame() || m_startBtnTimer.IsAbove((float)StartSpGameWaitTimeMax))
+                if (GetIsForceStartSpGame() || m_startBtnTimer.IsAbove(StartSpGameWaitTimeMax))
                 {
                     Delay(0, FeverState.END);
                     ShowStartSpGameBtn(false);

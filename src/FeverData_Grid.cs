@@ -146,7 +146,7 @@ public class FeverData_Grid
 
 		//獲得	邊線
 		int nGain_main = 0;
-		int [] iLineMain	= new int[(lWinLine as IList).Count];
+		int [] iLineMain	= new int[lWinLine.Count];
 		// Rows are indexed by line_id directly, so every line_id must be below LinesMax, and each
 		// line may hold at most 5 symbols.
 		int [,] iLineArray	= new int[GameData.Instance.sceneData.LinesMax, 5];

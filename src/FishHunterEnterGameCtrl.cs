@@ -266,7 +266,7 @@ public class FishHunterEnterGameCtrl : MonoBehaviour
             JPWinnerData _data   = _dataList[i];
 
             //=== create winnerBox ===
-            GameObject winnerBox = NGUITools.AddChild( m_WinnerListObj , m_WinnerBoxPrefab ) as GameObject;
+            GameObject winnerBox = NGUITools.AddChild( m_WinnerListObj , m_WinnerBoxPrefab );
 
             winnerBox.SetActive( true );
 
@@ -312,7 +312,7 @@ public class FishHunterEnterGameCtrl : MonoBehaviour
             BtnBoxCtrlData _data = _dataList[i];
 
             //=== create betBtnBox ===
-            GameObject betBtnBox   = NGUITools.AddChild( m_ButtonListObj , m_ButtonBoxPrefab ) as GameObject;
+            GameObject betBtnBox   = NGUITools.AddChild( m_ButtonListObj , m_ButtonBoxPrefab );
 
             BetBtnBoxCtrl btnCtrl  = betBtnBox.GetComponent<BetBtnBoxCtrl>();
 

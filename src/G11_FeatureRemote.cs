@@ -502,7 +502,7 @@ public class G11_FeatureRemote : FeatureRemote
 			// symbol.
 			if (number == 0)
 			{
-				m_MainGameHostPlus.FeatureGameChangeSymbolByIndex(i_col, i_row, (int)GameData.Instance.WildID);
+				m_MainGameHostPlus.FeatureGameChangeSymbolByIndex(i_col, i_row, GameData.Instance.WildID);
 				//Client
 				if (iSymbolIndex < m_FeatureSymolAry.Length)
 				{
@@ -520,7 +520,7 @@ public class G11_FeatureRemote : FeatureRemote
 				PlayFeatureSymbol(iSymbolIndex, number);
 				// The reel cell becomes wild underneath and its own sprite is hidden so only the
 				// overlay shows.
-				m_MainGameHostPlus.FeatureGameChangeSymbolByIndex(i_col, i_row, (int)GameData.Instance.WildID);
+				m_MainGameHostPlus.FeatureGameChangeSymbolByIndex(i_col, i_row, GameData.Instance.WildID);
 				m_IMainGameHost.HideSymbolByWheelIndex(i_col, i_row);
 			}
 		}	
@@ -619,7 +619,7 @@ public class G11_FeatureRemote : FeatureRemote
 			// m_iResultAry keeps the wilds for later rounds.
 			int index = i_col * 5 + i_row;
 			
-			iResultAry[index] = (int)GameData.Instance.WildID;
+			iResultAry[index] = GameData.Instance.WildID;
 		}
 		
 		return iResultAry;

@@ -529,7 +529,7 @@ public class G32_FeverGame : FeverGameBase
 		
 		for(int i = m_nLastSymbolIndexAry.Count; i < m_nFeverSymbolIndexAry.Count; i++) {
 			try {
-				int _nSymbolIndex = (int)m_nFeverSymbolIndexAry[i];
+				int _nSymbolIndex = m_nFeverSymbolIndexAry[i];
 				_FeverSymbolAry[_nSymbolIndex].GetComponent<G32_FeverSymbol>().SymbolType = m_nFeverSymbolTypeAry[i];
 				_FeverSymbolAry[_nSymbolIndex].SetActive(true);
 				
@@ -540,7 +540,7 @@ public class G32_FeverGame : FeverGameBase
 				}
 			}
 			catch(Exception ex) {
-				Debug.Log(ex.Message + "Fever wild index: " + (int)m_nFeverSymbolIndexAry[i], Debug.PrintLevel.all);
+				Debug.Log(ex.Message + "Fever wild index: " + m_nFeverSymbolIndexAry[i], Debug.PrintLevel.all);
 			}
 		}
 	}
@@ -566,7 +566,7 @@ public class G32_FeverGame : FeverGameBase
 		for(int i = 0; i < cons_nCheckIndexLength; i++) {
 			_nFireFrameID = nWheel * cons_nCheckIndexLength + i;
 			
-			int _nFrameType = (int)nLockAry[_nFireFrameID];
+			int _nFrameType = nLockAry[_nFireFrameID];
 			if(_nFrameType >= 0) {
 				_LockFrames[_nFireFrameID].SetActive(true);
 				_LockFrames[_nFireFrameID].GetComponent<G32_FireFrame>().SetFireFrame(_nFrameType);
@@ -689,7 +689,7 @@ public class G32_FeverGame : FeverGameBase
 		for (int i = 0; i < m_nFeverSymbolIndexAry.Count; i++)	//改變轉輪圖檔(閃電→成功出現的符號
 		{
 			try {
-				int _nSymbolIndex = (int)m_nFeverSymbolIndexAry[i];
+				int _nSymbolIndex = m_nFeverSymbolIndexAry[i];
 				
 				if(m_nLockWheelAry[_nSymbolIndex] == 1 || m_nLockWheelAry[_nSymbolIndex] == 10) {
 					int _nWheel = _nSymbolIndex / cons_nSymbolLength;

@@ -53,7 +53,7 @@ public class G47_SelectItemList : MonoBehaviour {
         {
             if (_recoveryData[i] >= 0)
             {
-                m_sAwardCountAry[(int)_recoveryData[i]] += 1;
+                m_sAwardCountAry[_recoveryData[i]] += 1;
                 m_SelectItemList[i].GetComponent<G47_EggCtrl>().ShowAwardNow(_recoveryData[i]);
                 m_SelectItemList[i].GetComponent<UIButtonEventSender>().enabled = false;
             }
@@ -83,7 +83,7 @@ public class G47_SelectItemList : MonoBehaviour {
         // only shown.
         if (!_AfterSelect)
         {
-            m_sAwardCountAry[(int)_PrefixID] += 1;
+            m_sAwardCountAry[_PrefixID] += 1;
         }
 
 

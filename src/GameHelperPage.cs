@@ -66,7 +66,7 @@ public class GameHelperPage : MonoBehaviour
             string _Text = string.Empty;
             if (_Box.OddIndex > -1)
             {
-                _Text = _SceneData.getNormalOddsLabelAndContent((int)_Box.OddIndex);
+                _Text = _SceneData.getNormalOddsLabelAndContent(_Box.OddIndex);
             }
             else
             {
@@ -92,7 +92,7 @@ public class GameHelperPage : MonoBehaviour
             string _Text = string.Empty;
             if (_Box.OddIndex > -1)
             {
-                _Text = _SceneData.getAllSameOddsContent((int)_Box.OddIndex);
+                _Text = _SceneData.getAllSameOddsContent(_Box.OddIndex);
             }
             else
             {

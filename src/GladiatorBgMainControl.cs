@@ -788,7 +788,7 @@ public class GladiatorBgMainControl : MonoBehaviour
 	{
 		Dictionary<int, object> ht       = new Dictionary<int, object>();	
 		Debug.Log("SendDataInit ", Debug.PrintLevel.all);
-		ht[0]		    = (int)(-1);
+		ht[0]		    = -1;
 		HostSend(1 , ht);	
 	}
 	
@@ -798,7 +798,7 @@ public class GladiatorBgMainControl : MonoBehaviour
 	public void SendData(int _select)
 	{
 		Dictionary<int, object> ht       = new Dictionary<int, object>();	
-		ht[0]		    = (int)_select;
+		ht[0]		    = _select;
 		HostSend(1 , ht);	
 		Debug.Log(" --- Send Data ---  :: " + _select, Debug.PrintLevel.all);
 	}	

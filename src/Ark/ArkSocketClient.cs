@@ -180,7 +180,7 @@ namespace Ark
 		private void _onConnectInfo(string arkType, ArkClient.ResultStatus status,JSON arkData,string sn,WWW www, JSON extraLocalData){
 			// Callbacks are dequeued in request order. This assumes the ark replies to "connect"
 			// requests come back in the order they were sent.
-			CallBackSocketConnectInfo callback = (CallBackSocketConnectInfo)m_cbQueueConnectInfo.Dequeue ();
+			CallBackSocketConnectInfo callback = m_cbQueueConnectInfo.Dequeue ();
 			try{
 				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null,0,null,null,0);
@@ -244,7 +244,7 @@ namespace Ark
 			}
 		}
 		private void _onTablesList(string arkType, ArkClient.ResultStatus status,JSON arkData,string sn,WWW www, JSON extraLocalData){
-			CallBackSocketTablesList callback = (CallBackSocketTablesList)m_cbQueueTablesList.Dequeue ();
+			CallBackSocketTablesList callback = m_cbQueueTablesList.Dequeue ();
 			try{
 				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null);
@@ -304,7 +304,7 @@ namespace Ark
 		private void _onTableInfo(string arkType, ArkClient.ResultStatus status,JSON arkData,string sn,WWW www, JSON extraLocalData){
 			// This uses its own queue, so "table" replies are matched in order apart from
 			// "connect" replies.
-			CallBackSocketConnectInfo callback = (CallBackSocketConnectInfo)m_cbQueueTableInfo.Dequeue ();
+			CallBackSocketConnectInfo callback = m_cbQueueTableInfo.Dequeue ();
 			try{
 				if (status != ArkClient.ResultStatus.Ok) {
 					callback(this,arkData,(int)status,null,0,null,null,0);

@@ -35,7 +35,7 @@ namespace EntityLibrary
         {
             get
             {
-                return (UInt32)((UInt32)m_PrimaryKey << 16) + m_SecondaryKey;
+                return ((UInt32)m_PrimaryKey << 16) + m_SecondaryKey;
             }
         }
     }
@@ -61,7 +61,7 @@ namespace EntityLibrary
         {
             get
             {
-                return (UInt32)((UInt32)m_PrimaryKey << 16) + ((UInt32)m_SecondaryKey << 8) + m_ThirdKey;
+                return ((UInt32)m_PrimaryKey << 16) + ((UInt32)m_SecondaryKey << 8) + m_ThirdKey;
             }
         }
     }

@@ -523,7 +523,7 @@ namespace dalverex.ark {
             switch (iDoWhat) {
                 case 0: {
                         if (strUserData != null && strUserData != string.Empty) {
-                            if (!this.ParseJSON(strUserData, out cUserJsonObj, (int)iDoWhat))
+                            if (!this.ParseJSON(strUserData, out cUserJsonObj, iDoWhat))
                                 return false;
                         }
                         cJsonObj.Add("action", "doAction");
