@@ -159,8 +159,7 @@ public class BarManager
     {
         if (m_TopBar != null)
         {
-            Collider col = m_TopBar.m_BuyCoinsOption.GetComponent<Collider>();
-            col.enabled = bEnable;
+            m_TopBar.m_BuyCoinsOption.GetComponent<Collider>().enabled = bEnable;
         }
     }
 

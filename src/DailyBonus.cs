@@ -33,8 +33,7 @@ public class DailyBonus : MonoBehaviour
             return;
         }
         IDictionary data = args.m_Data;
-        int iDay = Convert.ToInt32(data["day"]);
-        m_DayLabel.text = iDay.ToString();
+        m_DayLabel.text = Convert.ToInt32(data["day"]).ToString();
         m_CoinLabel.text = BaseFunc.RoundDownToPositiveIntStrWithComma(Convert.ToDouble(data["coin"]));
         PlayerData.Instance.m_dMoneyNum = Convert.ToDouble(data["balance"]);
         BarManager.Instance.UpdateMoneyNumbers(true);

@@ -20,8 +20,7 @@ public class FeatureRainbowSymbol : MonoBehaviour
         if (iRow >= 0 && iRow < m_RowAnims.Length)
         {
             m_RowAnims[iRow].SetActive(true);
-            UISpriteAnimationPlus anim = m_RowAnims[iRow].GetComponent<UISpriteAnimationPlus>();
-            anim.PlaySpriteAnim(true);
+            m_RowAnims[iRow].GetComponent<UISpriteAnimationPlus>().PlaySpriteAnim(true);
         }
         m_Timer.Reset();
         m_bPlaying = true;

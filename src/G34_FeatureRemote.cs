@@ -134,8 +134,7 @@ public class G34_FeatureRemote : FeatureRemote
                 {
                     foreach (int cell in m_HitCells)
                     {
-                        G34_FeatureSymbol sym = GetFeatureSymbol(cell / 5, cell % 5 - 1);
-                        sym.PlayKnifeFlyAnim();
+                        GetFeatureSymbol(cell / 5, cell % 5 - 1).PlayKnifeFlyAnim();
                     }
                     m_Knifes.PlayFlyAnim();
                     m_State = FeatureState.Fly;
@@ -159,8 +158,7 @@ public class G34_FeatureRemote : FeatureRemote
                 {
                     foreach (int cell in m_HitCells)
                     {
-                        G34_FeatureSymbol sym = GetFeatureSymbol(cell / 5, cell % 5 - 1);
-                        sym.EndFeatureSymbol();
+                        GetFeatureSymbol(cell / 5, cell % 5 - 1).EndFeatureSymbol();
                     }
                     HideFeatureObj();
                     m_HitCells.Clear();

@@ -51,8 +51,7 @@ public class GladiatorBgChoiceBtn : MonoBehaviour
     public void SpriteChangeGrayOrNormal(bool bGray)
     {
         m_BtnSprite.spriteName = bGray ? m_GraySprite : m_NormalSprite;
-        Collider col = GetComponent<Collider>();
-        col.enabled = !bGray && !m_bIsOpen;
+        GetComponent<Collider>().enabled = !bGray && !m_bIsOpen;
     }
 
     private void Open(Color color)
@@ -66,7 +65,6 @@ public class GladiatorBgChoiceBtn : MonoBehaviour
         m_ScoreLabel.gameObject.SetActive(m_iKind == 0);
         m_ScoreLabel.text = m_iScore.ToString();
         m_ScoreLabel.color = color;
-        Collider col = GetComponent<Collider>();
-        col.enabled = false;
+        GetComponent<Collider>().enabled = false;
     }
 }
