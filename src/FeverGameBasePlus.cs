@@ -22,8 +22,8 @@ public class FeverGameBasePlus : FeverGameBase
     /// <summary>
     /// The fever's paid lines and, by [line, reel], the row of each paid cell (-1 off the line).
     /// </summary>
-    protected int[] att;
-    protected int[,] atu;
+    protected int[] m_WinLineIDs;
+    protected int[,] m_WinLineCells;
 
     private int m_iWaitingPreWinWheel = -1;
 

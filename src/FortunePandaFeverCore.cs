@@ -1293,11 +1293,11 @@ public class FortunePandaFeverCore : FeverGameBasePlus
         // Slot 0 holds the line ids and slot 1 the per-line symbol positions, as GetBingoLineArray
         // returns them. The array is cleared and set to null afterwards, so each result is shown
         // only once.
-        att = m_WinLineAry[0] as int[];
-        atu = m_WinLineAry[1] as int[,];
+        m_WinLineIDs = m_WinLineAry[0] as int[];
+        m_WinLineCells = m_WinLineAry[1] as int[,];
 
         // Fifty is the line count passed to the base class.
-        ShowLine(50, att, atu);
+        ShowLine(50, m_WinLineIDs, m_WinLineCells);
         SetWinNum(m_fTotalWin, true);
 
         m_WinLineAry.Clear();

@@ -735,9 +735,9 @@ public class G38_Volcano_FeverGame: FeverGameBasePlus
 		Debug.Log("FeverShowLine");
 		// Entry 0 and entry 1 of the bingo line data are expected. The data is cleared after use,
 		// so each spin's lines are shown only once.
-		att=m_WinLineAry[0] as int[];
-		atu=m_WinLineAry[1] as int[,];
-		ShowLine(50, att,atu);
+		m_WinLineIDs=m_WinLineAry[0] as int[];
+		m_WinLineCells=m_WinLineAry[1] as int[,];
+		ShowLine(50, m_WinLineIDs,m_WinLineCells);
 		SetWinNum(m_TotalWin, true);
 		m_WinLineAry.Clear();
 	}
