@@ -56,7 +56,7 @@ public class DragonPlayCard : MonoBehaviour
 	/// </summary>
 	public void setCardValue(DragonGameSet.ItemCode code, int attValue)
 	{
-		m_kind.ChangeSprite(code == DragonGameSet.ItemCode.ATTACK ? attValue : code == DragonGameSet.ItemCode.ADD_HP ? 0 : 4);
+		m_kind.ChangeSprite(code == DragonGameSet.ItemCode.ATTACK ? attValue : code == DragonGameSet.ItemCode.ADD_HP ? (int)DragonGameSet.CardValue.ADD_HP : (int)DragonGameSet.CardValue.GET_MONEY);
 	}
 
 	public void setBackDrakEnable(bool isDrak)
