@@ -117,12 +117,12 @@ public class BarManager
         }
     }
 
-    public void SetTicketNum(double iTicket)
+    public void SetTicketNum(double dTicket)
     {
-        m_iShownTicket = (int)iTicket;
+        m_iShownTicket = (int)dTicket;
         if (m_TopBar != null)
         {
-            m_TopBar.m_TicketLabel.text = iTicket.ToString("N0");
+            m_TopBar.m_TicketLabel.text = dTicket.ToString("N0");
         }
     }
 
