@@ -281,7 +281,7 @@ namespace GameServer
         /// <summary>A player's coin balance as the stand-in keeps it (null for an unknown ark id).</summary>
         public double? BalanceOf(string arkId)
         {
-            lock (World.Sync) return World.Players.TryGetValue(arkId ?? string.Empty, out var p) ? p.Balance : (double?)null;
+            lock (World.Sync) return World.Players.TryGetValue(arkId ?? string.Empty, out var p) ? p.Balance : null;
         }
 
         /// <summary>How many of an item (bound or not) a player's fish-game backpack holds as the stand-in keeps it (0 for none).</summary>

@@ -53,9 +53,9 @@ public class JSONObject
         }
     }
 
-    public void AddField(string name, string value) { SetField(name, new JSONObject((object)value, true)); }
-    public void AddField(string name, int value) { SetField(name, new JSONObject((object)value, true)); }
-    public void AddField(string name, float value) { SetField(name, new JSONObject((object)value, true)); }
+    public void AddField(string name, string value) { SetField(name, new JSONObject(value, true)); }
+    public void AddField(string name, int value) { SetField(name, new JSONObject(value, true)); }
+    public void AddField(string name, float value) { SetField(name, new JSONObject(value, true)); }
     public void AddField(string name, JSONObject value) { SetField(name, value); }
 
     public void SetField(string name, JSONObject value)

@@ -403,7 +403,7 @@ namespace GameServer.Commands
 
         static JsonObject DecoHistory(Ctx c) => Reply.Ok(new JsonObject
         {
-            ["history_list"] = Js.List(c.P.DecoHistory.AsEnumerable().Reverse().Take(50).Select(x => (JsonNode)x.Clone())),
+            ["history_list"] = Js.List(c.P.DecoHistory.AsEnumerable().Reverse().Take(50).Select(x => x.Clone())),
             ["total_rec_deco"] = c.P.TotalRecDeco,
         });
 

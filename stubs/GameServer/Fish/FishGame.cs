@@ -722,7 +722,7 @@ namespace GameServer.Fish
             switch (cmd)
             {
                 case "get_jackpot_info": return new JsonObject { ["jp"] = (int)_jackpot, ["bet_gate"] = JackpotBetGate, ["vip_level"] = 0 };
-                case "get_jackpot_history": return new JsonObject { ["history"] = Js.List(_jackpotHistory.AsEnumerable().Reverse().Take(20).Select(x => (JsonNode)x.Clone())) };
+                case "get_jackpot_history": return new JsonObject { ["history"] = Js.List(_jackpotHistory.AsEnumerable().Reverse().Take(20).Select(x => x.Clone())) };
                 default: return Unknown("jackpot", cmd);
             }
         }

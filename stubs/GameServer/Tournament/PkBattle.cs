@@ -132,7 +132,7 @@ namespace GameServer.Tournament
         public static double? LineBet(Ctx c)
         {
             var side = Side(c, out var battle);
-            return side == null ? (double?)null : battle.Room.LineBet;
+            return side == null ? null : battle.Room.LineBet;
         }
 
         public static bool Charge(Ctx c, double bet)
