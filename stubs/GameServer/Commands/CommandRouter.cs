@@ -5,7 +5,7 @@ using System.Text.Json.Nodes;
 
 namespace GameServer.Commands
 {
-    /// <summary>Status ids the stand-in answers with (documented in /work/tools/server-notes.md).</summary>
+    /// <summary>Status ids the stand-in answers with.</summary>
     internal static class Status
     {
         public const int Ok = 0;

@@ -76,13 +76,13 @@ namespace GameServer.Slots
         /// </summary>
         public static readonly HashSet<int> BonusScenes = new HashSet<int> { 1, 2, 3, 4, 5, 6, 8, 9, 11, 13, 15, 16, 18, 19, 21, 25, 27, 30, 37 };
 
-        /// <summary>Titles with a fever game (jobs.md S6; G47's egg pick runs as its fever).</summary>
+        /// <summary>Titles with a fever game (G47's egg pick runs as its fever).</summary>
         public static readonly HashSet<int> FeverGames = new HashSet<int> { 10, 12, 18, 19, 21, 22, 24, 26, 27, 28, 30, 31, 32, 33, 34, 35, 38, GoldenHen.GameId };
 
-        /// <summary>Titles with free spins (jobs.md S5).</summary>
+        /// <summary>Titles with free spins.</summary>
         public static readonly HashSet<int> FreeGames = new HashSet<int> { 20, 21, 28, 32, 42 };
 
-        /// <summary>Titles with an in-reel feature (jobs.md S4).</summary>
+        /// <summary>Titles with an in-reel feature.</summary>
         public static readonly HashSet<int> FeatureGames = new HashSet<int> { 5, 8, 9, 11, 20, 21, 23, 31, 33, 34 };
 
         static readonly Dictionary<int, Layout> Layouts = new Dictionary<int, Layout>
