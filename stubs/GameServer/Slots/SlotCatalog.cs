@@ -38,7 +38,7 @@ namespace GameServer.Slots
             _ => new[] { 1, 2, 3 },
         };
 
-        public int Odds_(int symbol, int count)
+        public int OddsFor(int symbol, int count)
         {
             if (count < 1 || !Odds.TryGetValue(symbol, out var o) || count > o.Length) return 0;
             return o[count - 1];

@@ -72,7 +72,7 @@ namespace GameServer.Slots
                     int m = Run(set, i, 0, 1, n, rows, IsWild, Sym, out int sym);
                     if (m > 1)
                     {
-                        int odds = set.Odds_(sym, m);
+                        int odds = set.OddsFor(sym, m);
                         if (odds > 0)
                         {
                             rows[0] = set.Lines[i, 0];
@@ -89,7 +89,7 @@ namespace GameServer.Slots
                     int nb = Sym(i, cols - 1);
                     if (nb == set.BonusId || nb == set.ScatterId) continue;
                     int mb = Run(set, i, cols - 1, -1, nb, back, IsWild, Sym, out int symb);
-                    int oddsb = mb > 1 ? set.Odds_(symb, mb) : 0;
+                    int oddsb = mb > 1 ? set.OddsFor(symb, mb) : 0;
                     if (oddsb > 0 && mb < 5)
                     {
                         back[cols - 1] = set.Lines[i, cols - 1];

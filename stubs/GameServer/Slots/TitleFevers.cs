@@ -231,7 +231,7 @@ namespace GameServer.Slots
                 foreach (int w in reels)
                     for (int r = 1; r <= 3; r++) _change[w * per + r] = 1;
                 // the card pays on every line on the reels it covers, side by side or not
-                int odds = Set.Odds_(_symbol, reels.Count);
+                int odds = Set.OddsFor(_symbol, reels.Count);
                 if (odds > 0)
                     _secondLines = Enumerable.Range(0, Math.Min(Lines, Set.LinesMax)).Select(i => new LineWin
                     {
