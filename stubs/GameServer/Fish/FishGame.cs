@@ -80,7 +80,7 @@ namespace GameServer.Fish
         long Now => _clock.ElapsedMilliseconds / 1000;
         int Scene => (int)(Now / SceneSeconds % 4);
 
-        SeatState S(FishConnection c)
+        SeatState StateOf(FishConnection c)
         {
             if (!_seats.TryGetValue(c, out var s)) _seats[c] = s = new SeatState { BetMax = 3 };
             return s;
@@ -88,7 +88,7 @@ namespace GameServer.Fish
 
         partial void OnJoin(FishConnection c, int seat)
         {
-            var s = S(c);
+            var s = StateOf(c);
             s.Coin = c.Player.Balance;
             s.Gem = c.Player.Ticket;
             c.Player.MiniGames["fish_table"] = new JsonObject { ["table"] = Id, ["level_up_reward"] = 0 };
@@ -139,7 +139,7 @@ namespace GameServer.Fish
         /// there, once (told both, its client made two fish of one id).</summary>
         void Born(SeaFish f)
         {
-            foreach (var p in Players.Where(p => S(p).SeaTold).ToList()) p.Push("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
+            foreach (var p in Players.Where(p => StateOf(p).SeaTold).ToList()) p.Push("fish", "f1", new JsonObject { ["10"] = "12", ["12"] = FishJson(f) });
         }
 
         SeaFish Spawn(Random rng, long at, int type = -1)
@@ -169,17 +169,17 @@ namespace GameServer.Fish
         }
 
         /// <summary>A test's hook: every bullet the player paid for has had its hit answered (a landed bullet's hit is on its way).</summary>
-        public bool ShotsAnswered(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).All(x => S(x).Shots.Count == 0);
+        public bool ShotsAnswered(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).All(x => StateOf(x).Shots.Count == 0);
 
         /// <summary>A test's hook: the skill crabs the player caught whose coins wait for their skill's last answer.</summary>
-        public int CrabsPending(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).Sum(x => S(x).Crabs.Values.Sum(l => l.Count));
+        public int CrabsPending(string arkId) => Players.Where(x => x.Player?.ArkId == arkId).Sum(x => StateOf(x).Crabs.Values.Sum(l => l.Count));
 
         /// <summary>A test's hook: the player's next hit at a bet over the jackpot's gate wins the table's jackpot.</summary>
         public bool WinJackpotNext(string arkId)
         {
             var c = Players.FirstOrDefault(x => x.Player?.ArkId == arkId);
             if (c == null) return false;
-            S(c).JackpotNext = true;
+            StateOf(c).JackpotNext = true;
             return true;
         }
 
@@ -234,7 +234,7 @@ namespace GameServer.Fish
         JsonObject PlayerView(FishConnection c)
         {
             var p = c.Player;
-            var s = S(c);
+            var s = StateOf(c);
             return new JsonObject
             {
                 ["seat"] = SeatOf(c),
@@ -262,7 +262,7 @@ namespace GameServer.Fish
 
         JsonObject PlayerSys(FishConnection c, string cmd, JsonObject d)
         {
-            var s = S(c);
+            var s = StateOf(c);
             switch (cmd)
             {
                 case "init_player":
@@ -306,7 +306,7 @@ namespace GameServer.Fish
         /// <summary>A shot costs the seat's bet; the bullet id is kept until it hits (or misses).</summary>
         JsonObject Shoot(FishConnection c, string cmd, JsonObject d)
         {
-            var s = S(c);
+            var s = StateOf(c);
             double bet = Bets[s.BetIndex];
             string id = d.Str("1");
             if (string.IsNullOrEmpty(id)) return new JsonObject { ["status"] = 1, ["msg"] = "no bullet id" };
@@ -366,9 +366,9 @@ namespace GameServer.Fish
                 {
                     // a bullet's hit leaves the crab out of its payout, a skill's area pays it with the rest; a bomb crab is its
                     // bomb's either way (the bomb's range answer names it, or the client's bomb never goes off)
-                    string held = skill != "sk_bomb" && Now - S(c).GunAt < 60 ? S(c).Gun : null;
+                    string held = skill != "sk_bomb" && Now - StateOf(c).GunAt < 60 ? StateOf(c).Gun : null;
                     f.Held = held != null;
-                    if (area == null || skill == "sk_bomb") (S(c).Crabs.TryGetValue(held ?? skill, out var pending) ? pending : S(c).Crabs[held ?? skill] = new List<SeaFish>()).Add(f);
+                    if (area == null || skill == "sk_bomb") (StateOf(c).Crabs.TryGetValue(held ?? skill, out var pending) ? pending : StateOf(c).Crabs[held ?? skill] = new List<SeaFish>()).Add(f);
                     // the seat's one drill or electric gun runs on: a drill or laser crab caught while it is held, by its area or
                     // a bullet, starts no second one of either kind (the client drops one of its kind, whose start clears the
                     // running one's totals; one of the other kind took the cannon, and the held one's board stayed), a bullet's
@@ -376,7 +376,7 @@ namespace GameServer.Fish
                     if (skill == "sk_bomb" || held == null && area != "sk_drill" && area != "sk_electric")
                     {
                         Broadcast("skill", skill, new JsonObject { ["seat"] = SeatOf(c), ["crab"] = fid, ["time"] = 10 });
-                        if (skill != "sk_bomb") (S(c).Gun, S(c).GunAt) = (skill, Now);
+                        if (skill != "sk_bomb") (StateOf(c).Gun, StateOf(c).GunAt) = (skill, Now);
                     }
                 }
             }
@@ -394,7 +394,7 @@ namespace GameServer.Fish
         void Pay(FishConnection c, double win)
         {
             Charge(c, win);
-            S(c).Won += win;
+            StateOf(c).Won += win;
             var dayKey = (Player.Today, c.Player.ArkId);
             _world.FishDaily[dayKey] = _world.FishDaily.GetValueOrDefault(dayKey) + win;
             c.Player.TotalWin += win;
@@ -403,7 +403,7 @@ namespace GameServer.Fish
         /// <summary>Coins and gems moved by play at the table (the table is told of them as they happen).</summary>
         void Charge(FishConnection c, double coin, int gem = 0)
         {
-            var s = S(c);
+            var s = StateOf(c);
             c.Player.Balance += coin;
             c.Player.Ticket += gem;
             s.Coin += coin;
@@ -461,7 +461,7 @@ namespace GameServer.Fish
         /// the shark without its id): the seat keeps the shark it caught until that range comes (or uses one that came first).</summary>
         void FlashSharkCaught(FishConnection c, SeaFish shark, double bet)
         {
-            var s = S(c);
+            var s = StateOf(c);
             if (s.FlashRange != null && Now - s.FlashRangeAt <= 2)
             {
                 Lightning(c, shark, s.FlashRange.Where(_sea.ContainsKey).Select(id => _sea[id]), bet);
@@ -475,7 +475,7 @@ namespace GameServer.Fish
 
         JsonObject Weapon(FishConnection c, string cmd, JsonObject d)
         {
-            var s = S(c);
+            var s = StateOf(c);
             switch (cmd)
             {
                 case "w1":
@@ -516,7 +516,7 @@ namespace GameServer.Fish
             switch (cmd)
             {
                 case "f4":
-                    S(c).SeaTold = true;
+                    StateOf(c).SeaTold = true;
                     return new JsonObject { ["13"] = (int)Now, ["14"] = Scene, ["11"] = Js.List(_sea.Values.Select(f => (JsonNode)FishJson(f))) };
                 case "f5":
                     return new JsonObject { ["13"] = (int)Now, ["14"] = Scene };
@@ -537,7 +537,7 @@ namespace GameServer.Fish
         JsonObject Skill(FishConnection c, string cmd, JsonObject d)
         {
             var acc = Systems.FishSideSystems.Account(c.Player);
-            var s = S(c);
+            var s = StateOf(c);
             double bet = Bets[s.BetIndex];
             int seat = SeatOf(c);
             if (cmd == "sk_icons")
@@ -695,7 +695,7 @@ namespace GameServer.Fish
 
         void TryJackpot(FishConnection c, double bet)
         {
-            var s = S(c);
+            var s = StateOf(c);
             if (bet < JackpotBetGate || (!s.JackpotNext && _world.Rng.NextDouble() >= bet / 20000000.0)) return;
             s.JackpotNext = false;
             double win = Math.Round(_jackpot);
