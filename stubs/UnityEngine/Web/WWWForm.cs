@@ -48,16 +48,16 @@ namespace UnityEngine
                     return Encoding.UTF8.GetBytes(sb.ToString());
                 }
                 var ms = new MemoryStream();
-                void W(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
+                void WriteText(string s) { var b = Encoding.UTF8.GetBytes(s); ms.Write(b, 0, b.Length); }
                 foreach (var f in m_fields)
                 {
-                    W("--" + m_boundary + "\r\n");
-                    if (f.file == null) W("Content-Disposition: form-data; name=\"" + f.name + "\"\r\n\r\n");
-                    else W("Content-Disposition: form-data; name=\"" + f.name + "\"; filename=\"" + f.file + "\"\r\nContent-Type: " + f.mime + "\r\n\r\n");
+                    WriteText("--" + m_boundary + "\r\n");
+                    if (f.file == null) WriteText("Content-Disposition: form-data; name=\"" + f.name + "\"\r\n\r\n");
+                    else WriteText("Content-Disposition: form-data; name=\"" + f.name + "\"; filename=\"" + f.file + "\"\r\nContent-Type: " + f.mime + "\r\n\r\n");
                     ms.Write(f.data, 0, f.data.Length);
-                    W("\r\n");
+                    WriteText("\r\n");
                 }
-                W("--" + m_boundary + "--\r\n");
+                WriteText("--" + m_boundary + "--\r\n");
                 return ms.ToArray();
             }
         }
