@@ -336,7 +336,7 @@ namespace GameServer.Commands
             return Reply.Ok(new JsonObject { ["coupon_id"] = id, ["amount"] = coupon.Coin, ["balance"] = me.Balance });
         }
 
-        /// <summary>Shares a big win: every friend gets a coupon worth a share of the player's last win.</summary>
+        /// <summary>Shares a big win: every friend gets a coupon worth a share of the player's biggest single win.</summary>
         static JsonObject ShareCoupon(Ctx c)
         {
             var me = c.P;
@@ -409,7 +409,7 @@ namespace GameServer.Commands
 
         // ---------------------------------------------------------------- ranks
 
-        /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 gifts sent, 4 gifts received, 5 the range's contest points.</summary>
+        /// <summary>sort_by: 0 exp (level), 1 biggest single win, 2 total win, 3 decorations sent, 4 decorations received, 5 the range's contest points.</summary>
         static double Score(Player p, int sort, int range = 0) => sort switch
         {
             5 => p.ContestPoints.GetValueOrDefault(Contest.ContestBook.RangeSn(range)),
