@@ -105,13 +105,13 @@ public class HonorRollSizeCtrl : MonoBehaviour
         float scale = (float)(m_NowData.m_TitleBackgroundWidth - 20)/(float)obj[0].GetComponent<UIWidget>().width;
 
         obj[0].transform.localScale = new Vector3(scale, scale);
-        obj[0].transform.localPosition = new Vector3((int)m_NowData.m_TitleBackgroundWidth/2, obj[0].transform.localPosition.y);
+        obj[0].transform.localPosition = new Vector3(m_NowData.m_TitleBackgroundWidth/2, obj[0].transform.localPosition.y);
 
         for (int i = 1; i < obj.Count; i++)
         {
             obj[i].GetComponent<BoxCollider>().size = new Vector3(m_iWinnerBoxWidth, obj[i].GetComponent<BoxCollider>().size.y);
 
-            obj[i].GetComponent<BoxCollider>().center = new Vector3((int)m_iWinnerBoxWidth/2, 0f);
+            obj[i].GetComponent<BoxCollider>().center = new Vector3(m_iWinnerBoxWidth/2, 0f);
 
             obj[i].transform.localScale = m_NowData.m_WinnerBoxScale;
 

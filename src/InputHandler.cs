@@ -426,7 +426,7 @@ public class InputHandler : MonoBehaviour
         {
             if (userControlButtons[i].name == "SPIN")
             {
-                UIComboButton spinButton = userControlButtons[i] as UIComboButton;
+                UIComboButton spinButton = userControlButtons[i];
                 spinButton.gameObject.SetActive(active);
                 break;
             }
@@ -440,7 +440,7 @@ public class InputHandler : MonoBehaviour
         {
             if (userControlButtons[i].name == "SPIN")
             {
-                UIComboButton spinButton = userControlButtons[i] as UIComboButton;
+                UIComboButton spinButton = userControlButtons[i];
                 pos = spinButton.transform.position;
                 break;
             }
@@ -465,7 +465,7 @@ public class InputHandler : MonoBehaviour
         {
             if (userControlButtons[i].name == "SPIN")
             {
-                UIComboButton spinButton = userControlButtons[i] as UIComboButton;
+                UIComboButton spinButton = userControlButtons[i];
                 scl = spinButton.transform.lossyScale;
                 break;
             }

@@ -86,7 +86,7 @@ public class LevelUpMsg : MonoBehaviour {
 			// Special Bonus
 			m_SpecialBonusContent.SetKeepNum( vLvUpInfo.m_dSpeicalBonusAry[1] , 0 );
 
-			LogCtrl.Instance.SendEventToPartner(LogCtrl.PARTNER_EVENT_ID.AchievedLevel, "Level", (float)vLvUpInfo.m_iLVAry[1]);
+			LogCtrl.Instance.SendEventToPartner(LogCtrl.PARTNER_EVENT_ID.AchievedLevel, "Level", vLvUpInfo.m_iLVAry[1]);
 			
 			// update Cash limit to slot page
 			if( gameMager.Status == GameManager.State.MainGame )

@@ -64,10 +64,10 @@ public class LostPlayer : MonoBehaviour
 
 		yield return new WaitForSeconds( 0.2f );
 
-		UISprite p = _AirBallon.GetComponentInChildren<UISprite>() as UISprite;
+		UISprite p = _AirBallon.GetComponentInChildren<UISprite>();
 		p.enabled = true;
 
-		TweenPosition _twp = _AirBallon.GetComponent<TweenPosition>() as TweenPosition;
+		TweenPosition _twp = _AirBallon.GetComponent<TweenPosition>();
 		// The tween is switched off before changing its target so re-enabling restarts it toward
 		// the new point.
 		_twp.enabled = false;

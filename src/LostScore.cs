@@ -13,8 +13,8 @@ public class LostScore : MonoBehaviour {
 
 	void Awake()
 	{
-		_twa = GetComponent<TweenAlpha>() as TweenAlpha;
-		_twp = GetComponent<TweenPosition>() as TweenPosition;
+		_twa = GetComponent<TweenAlpha>();
+		_twp = GetComponent<TweenPosition>();
 		// The fade tween reports completion to the configured receiver and method, so that pair
 		// must be set in the inspector.
 		_twa.eventReceiver = _EventReceiver;

@@ -384,7 +384,7 @@ public class LowerPartController : MonoBehaviour
 	/// </summary>
 	public void AddResultBtnSendTarge(GameObject target, string eventFunc)
 	{
-		if ((int)BTN_ID.TOUR_RESULT < (int)m_ControlButton.Length)
+		if ((int)BTN_ID.TOUR_RESULT < m_ControlButton.Length)
 		{
 			// The result button needs a UIButtonMessage; pressing it calls eventFunc on target.
 			UIButtonMessage uiMessage = m_ControlButton[(int)BTN_ID.TOUR_RESULT].GetComponent<UIButtonMessage>();

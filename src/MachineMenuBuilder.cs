@@ -235,7 +235,7 @@ public class MachineMenuBuilder : MonoBehaviour {
 		isMenuBuilt = false;
 	
 		if (dragPageManager == null) {
-			dragPageManager = (UIDragPageManager)gameObject.GetComponent<UIDragPageManager>();
+			dragPageManager = gameObject.GetComponent<UIDragPageManager>();
 		}
 		
 		UIDragPage gameDragPage = gameDragPagePrefab.GetComponent<UIDragPage>();

@@ -137,7 +137,7 @@ public class MachineMenuBuilder_NoPage : MonoBehaviour
                 }
             }
         }
-        return (GameIconControl)null;            
+        return null;            
     }
 
     //DragPageManager BuildMachineMenu PageChangeIcon page, iconCtrl.Init(...)的Callback

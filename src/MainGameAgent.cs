@@ -38,20 +38,20 @@ public class MainGameAgent : MonoBehaviour
 			{
 				if(m_MainGameHost != null)
 				{
-					m_IMainGameHost = (IMainGameHost)m_MainGameHost;
+					m_IMainGameHost = m_MainGameHost;
 				}
 				else if(m_MainGameHostPlus != null)
 				{
-					m_IMainGameHost = (IMainGameHost)m_MainGameHostPlus;				
+					m_IMainGameHost = m_MainGameHostPlus;				
 				}
 			}
 			else if(GameData.Instance.moduleType == GameData.MainGameAgentType.Ver2)
 			{
-				m_IMainGameHost = (IMainGameHost)GetComponentInChildren<MainGameHostVer2>();
+				m_IMainGameHost = GetComponentInChildren<MainGameHostVer2>();
 			}
 			else if(GameData.Instance.moduleType == GameData.MainGameAgentType.MultiLine)
 			{
-				m_IMainGameHost = (IMainGameHost)GetComponentInChildren<MainGameHostPlus_Grid>();
+				m_IMainGameHost = GetComponentInChildren<MainGameHostPlus_Grid>();
 			}
 
 			if(m_IMainGameHost == null)

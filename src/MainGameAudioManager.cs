@@ -380,7 +380,7 @@ public class MainGameAudioManager : MonoBehaviour
         if (Coin_Count_Audio) {
             // Coin counting is usually looped while the number rolls up and unlooped so the last
             // pass can finish on its own.
-            Coin_Count_Audio.loop = (bool)bIsLoop;
+            Coin_Count_Audio.loop = bIsLoop;
         }
     }
 

@@ -283,7 +283,7 @@ public class MoGameCore : MonoBehaviour
 			// The exit act is used only on stage 0 when the last score ended the round (-1); every
 			// other case plays the change act.
 			bool bActExit = _nStage > 0 || GetMode(_nLastScore) != MoAnimation.AniMode.EXIT;
-			_Actor.Show((MoActor.ActType)(bActExit ? MoActor.ActType.CHANGE : MoActor.ActType.EXIT));
+			_Actor.Show(bActExit ? MoActor.ActType.CHANGE : MoActor.ActType.EXIT);
 			if(_nStage == 0)
 			{
 				if(GetMode(_nLastScore) == MoAnimation.AniMode.NORMAL)

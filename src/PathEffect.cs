@@ -174,7 +174,7 @@ public class PathEffect:MonoBehaviour {
 			{
 				if (obj is GameObject)
 				{
-					GameObject go = (GameObject)obj;
+					GameObject go = obj;
 					// The object is unparented before deferred destruction, so it leaves the
 					// hierarchy right away.
 					go.transform.parent = null;

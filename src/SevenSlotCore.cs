@@ -188,7 +188,7 @@ public class SevenSlotCore : MonoBehaviour
         if (TicketGameManager.Instance != null) {
             m_GemPartyHost = null;
         } else {
-            m_GemPartyHost = (GemPartyHost)MonoSingleton<GemPartyHost>.Instance;
+            m_GemPartyHost = MonoSingleton<GemPartyHost>.Instance;
         }
         m_BarMgr = BarManager.Instance;
         m_BarMgr.SetMoneyNumberCreaditSound(NumberAnimation.NumberAudioType.None);

@@ -112,7 +112,7 @@ public class SlotsRaceRankTable : MonoBehaviour {
 	}
 
 	void ChangeMinibarState(object o, System.EventArgs e) {
-		SlotsRaceMainCtrl.MiniBarStateArgs args = ((System.EventArgs)e as SlotsRaceMainCtrl.MiniBarStateArgs);
+		SlotsRaceMainCtrl.MiniBarStateArgs args = (e as SlotsRaceMainCtrl.MiniBarStateArgs);
 		if (args.m_uiState == SlotsRaceMainCtrl.TimeState.START_COUNT_DOWN) {
 			m_CountDownSound = false;
 		} else {

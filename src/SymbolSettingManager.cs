@@ -39,7 +39,7 @@ public class SymbolSettingManager : MonoBehaviour {
 				NGUISpriteChange[] subSpriteChanges = wheel.GetComponentsInChildren<NGUISpriteChange>();
 				for( int i = 0; i < subSpriteChanges.Length; ++i)
 				{					
-					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
 					sprite.atlas = selfSprite.atlas;
 					sprite.spriteName = selfSprite.spriteName;
 					sprite.depth = selfSprite.depth;
@@ -90,7 +90,7 @@ public class SymbolSettingManager : MonoBehaviour {
                 NGUISpriteChange[] subSpriteChanges = cover.GetComponentsInChildren<NGUISpriteChange>();
                 for (int i = 0; i < subSpriteChanges.Length; ++i)
                 {					
-                    UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+                    UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
                     sprite.atlas = selfSprite.atlas;
                     sprite.spriteName = selfSprite.spriteName;
                     sprite.depth = selfSprite.depth;

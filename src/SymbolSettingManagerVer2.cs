@@ -25,7 +25,7 @@ public class SymbolSettingManagerVer2 : SymbolSettingManager {
 				NGUISpriteChange[] subSpriteChanges = wheel.GetComponentsInChildren<NGUISpriteChange>();
 				for( int i = 0; i < subSpriteChanges.Length; ++i)
 				{					
-					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
 					sprite.atlas = selfSprite.atlas;
 					sprite.spriteName = selfSprite.spriteName;
 					sprite.depth = selfSprite.depth;
@@ -74,7 +74,7 @@ public class SymbolSettingManagerVer2 : SymbolSettingManager {
                 NGUISpriteChange[] subSpriteChanges = cover.GetComponentsInChildren<NGUISpriteChange>();
 				for( int i = 0; i < subSpriteChanges.Length; ++i)
 				{					
-					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
 					sprite.atlas = selfSprite.atlas;
 					sprite.spriteName = selfSprite.spriteName;
 					sprite.depth = selfSprite.depth;

@@ -26,7 +26,7 @@ public class SymbolSettingManager_Grid : SymbolSettingManager {
 				NGUISpriteChange[] subSpriteChanges = wheel.GetComponentsInChildren<NGUISpriteChange>();
 				for( int i = 0; i < subSpriteChanges.Length; ++i)
 				{					
-					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
 					sprite.atlas = selfSprite.atlas;
 					sprite.spriteName = selfSprite.spriteName;
 					sprite.depth = selfSprite.depth;
@@ -73,7 +73,7 @@ public class SymbolSettingManager_Grid : SymbolSettingManager {
 				NGUISpriteChange[] subSpriteChanges = wheel.GetComponentsInChildren<NGUISpriteChange>();
 				for( int i = 0; i < subSpriteChanges.Length; ++i)
 				{					
-					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+					UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
 					sprite.atlas = selfSprite.atlas;
 					sprite.spriteName = selfSprite.spriteName;
 					sprite.depth = selfSprite.depth;
@@ -115,7 +115,7 @@ public class SymbolSettingManager_Grid : SymbolSettingManager {
                 NGUISpriteChange[] subSpriteChanges = cover.GetComponentsInChildren<NGUISpriteChange>();
                 for (int i = 0; i < subSpriteChanges.Length; ++i)
                 {					
-                    UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>() as UISprite;
+                    UISprite sprite = subSpriteChanges[i].GetComponent<UISprite>();
                     sprite.atlas = selfSprite.atlas;
                     sprite.spriteName = selfSprite.spriteName;
                     sprite.depth = selfSprite.depth;
