@@ -72,7 +72,7 @@ namespace OceanTreasure
             m_Collider.enabled = true;
             m_IsReadyToExplode = false;
             BodySprite.transform.localRotation = Quaternion.identity;
-            m_SkillSys = ValriZo.GameClient.Instance.getSkillSystem() as SkillSystem;
+            m_SkillSys = ValriZo.GameClient.Instance.getSkillSystem();
             m_HitFishTime = 0;
 
             //Animator

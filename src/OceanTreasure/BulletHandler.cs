@@ -58,7 +58,7 @@ namespace OceanTreasure
 				GenericTable<GunTemplate> t = TableManager.GetGunTemplateTable();
 				foreach (GunTemplate v in t.Values)
 				{
-					if(iBulletType == (long)v.Level)
+					if(iBulletType == v.Level)
 						break;
 					index++;
 				}

@@ -87,7 +87,7 @@ namespace OceanTreasure
             InitTextContextList();
             InitFishOddsDataList();
             // Must come before InitFishOddsItem, which reads sprites from this bundle.
-            m_SpritesBundle = GetComponentInChildren<SpritesBundle>() as SpritesBundle;
+            m_SpritesBundle = GetComponentInChildren<SpritesBundle>();
 
             InitFishOddsItem();
         }

@@ -236,7 +236,7 @@ namespace OceanTreasure
                     pullbackposition = GetPullBackPositionIndex();
                     // The count marks the slot as taken so the next fish picks another slot.
                     m_PullBackFishPosList[pullbackposition]++;
-                    _pullbackpos = MainGameHandler.Instance.GetFishPullbackPos(arg.PlaySeat, (int)pullbackposition, isFlip);
+                    _pullbackpos = MainGameHandler.Instance.GetFishPullbackPos(arg.PlaySeat, pullbackposition, isFlip);
                 }
                 else
                 {
@@ -386,7 +386,7 @@ namespace OceanTreasure
                 {
                     pullbackposition = GetPullBackPositionIndex();
                     m_PullBackFishPosList[pullbackposition]++;
-                    _pullbackpos = MainGameHandler.Instance.GetFishPullbackPos(arg.PlaySeat, (int)pullbackposition, isFlip);
+                    _pullbackpos = MainGameHandler.Instance.GetFishPullbackPos(arg.PlaySeat, pullbackposition, isFlip);
                 }
                 else
                 {

@@ -429,7 +429,7 @@ namespace OceanTreasure {
                 Fish2D fishBySID = FishMaintainer.Instance.GetFishBySID(DeadList[i]);
                 if (fishBySID == null)
                 {
-                    DropItemManager.Instance.DropCoins(50, (double)(Bet * OddsList[i]), (int)this.SkillType, base.SeatID, new Vector3(1200f, 320f, 0f), -1, -1, 0, 0f);
+                    DropItemManager.Instance.DropCoins(50, Bet * OddsList[i], (int)this.SkillType, base.SeatID, new Vector3(1200f, 320f, 0f), -1, -1, 0, 0f);
                 }
                 else
                 {

@@ -538,7 +538,7 @@ namespace OceanTreasure
                 _Arg.PlaySeat = player;
                 _Arg.ShowUI = ShowAwardUI;
                 _Arg.creditType = creditType;
-                _Arg.FishCredits = (double)dieFishData.Wins;
+                _Arg.FishCredits = dieFishData.Wins;
                 Event_SingleFishAward(_Arg);
             }
         }

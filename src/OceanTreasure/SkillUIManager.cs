@@ -60,7 +60,7 @@ namespace OceanTreasure
             m_IsUnLockUI = false;
             // Icons are collected once from the children, so icons added later are never managed.
             m_Items = GetComponentsInChildren<SkillIcon>();
-            m_SkillSys = GameClient.Instance.getSkillSystem() as SkillSystem;
+            m_SkillSys = GameClient.Instance.getSkillSystem();
             SetListener();
         }
         
@@ -72,7 +72,7 @@ namespace OceanTreasure
             //Wait For System
             while (GameClient.Instance == null)
                 yield return new WaitForEndOfFrame();
-            m_SkillSys = GameClient.Instance.getSkillSystem() as SkillSystem;
+            m_SkillSys = GameClient.Instance.getSkillSystem();
             SetListener();
         }
 
@@ -232,8 +232,8 @@ namespace OceanTreasure
                     // decides whether it can be used.
                     if (Icon.IsQentityZero)
                     {
-                        GameSystem _GameSys = m_SkillSys.getGameSystem() as GameSystem;
-                        ValriZo.Player _MainPlayer = _GameSys.getMainPlayer() as ValriZo.Player;
+                        GameSystem _GameSys = m_SkillSys.getGameSystem();
+                        ValriZo.Player _MainPlayer = _GameSys.getMainPlayer();
 
                         if (!Icon.CheckDimond(_MainPlayer.gem))
                         {
