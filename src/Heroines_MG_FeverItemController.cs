@@ -51,8 +51,7 @@ public class Heroines_MG_FeverItemController : MonoBehaviour
 
     public void SetCollider(bool bEnable)
     {
-        Collider col = GetComponent<Collider>();
-        col.enabled = bEnable;
+        GetComponent<Collider>().enabled = bEnable;
     }
 
     public void SetBtnClickAnim(bool bPlay)

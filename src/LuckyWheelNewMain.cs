@@ -105,8 +105,7 @@ public class LuckyWheelNewMain : MonoBehaviour
     /// <summary>The wheel has entered: the window's waiting sign gives way and the wheel grows in.</summary>
     public void startScaleToShow()
     {
-        LuckyWheelMain Main = GetComponentInParent<LuckyWheelMain>();
-        Main.EndWait();
+        GetComponentInParent<LuckyWheelMain>().EndWait();
         LobbyHost.Instance.ShowLoadingCircle(false);
         gameObject.SetActive(true);
         transform.localScale = Vector3.one * 0.1f;

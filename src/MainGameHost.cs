@@ -366,14 +366,12 @@ public class MainGameHost : MonoBehaviour, IMainGameHost
 
     public virtual void ShowSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
     {
-        WheelNew wheel = GetWheel(iWheelIndex);
-        wheel.ShowSymbolForSingle(iSymbolIndex);
+        GetWheel(iWheelIndex).ShowSymbolForSingle(iSymbolIndex);
     }
 
     public virtual void HideSymbolByWheelIndex(int iWheelIndex, int iSymbolIndex)
     {
-        WheelNew wheel = GetWheel(iWheelIndex);
-        wheel.HideSymbolForSingle(iSymbolIndex);
+        GetWheel(iWheelIndex).HideSymbolForSingle(iSymbolIndex);
     }
 
     public virtual void OpenShareAwardPanel(NewAwardProcessData.ShareAwardArgs args)

@@ -23,8 +23,7 @@ public class MoTrigger : MonoBehaviour
 
     public void EnableTouch(bool b)
     {
-        Collider col = GetComponent<Collider>();
-        col.enabled = b;
+        GetComponent<Collider>().enabled = b;
     }
 
     void OnPress(bool isDown)

@@ -21,7 +21,6 @@ public class NGUISpriteChange : MonoBehaviour
         {
             return;
         }
-        UISprite sprite = GetComponent<UISprite>();
-        sprite.spriteName = m_sprites[index];
+        GetComponent<UISprite>().spriteName = m_sprites[index];
     }
 }

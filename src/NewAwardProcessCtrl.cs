@@ -52,8 +52,7 @@ public class NewAwardProcessCtrl : MonoBehaviour
 
     public bool IsMainGameIdle()
     {
-        IMainGameHost host = MainGameAgent.Instance.getMainGameHostInstance();
-        return host.IsReadyToSpin();
+        return MainGameAgent.Instance.getMainGameHostInstance().IsReadyToSpin();
     }
 
     public bool IsWinEffectPlaying()

@@ -27,9 +27,7 @@ public class PirateSword : MonoBehaviour
 
     public void Hide()
     {
-        UISprite sprite = GetComponent<UISprite>();
-        sprite.enabled = false;
-        UISpriteAnimationPlus anim = GetComponent<UISpriteAnimationPlus>();
-        anim.enabled = false;
+        GetComponent<UISprite>().enabled = false;
+        GetComponent<UISpriteAnimationPlus>().enabled = false;
     }
 }

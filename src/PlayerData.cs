@@ -317,8 +317,7 @@ public class PlayerData
     public void setCollectedGiftData(string sGiftUID)
     {
         GiftData gift = m_GiftList.Find(delegate(GiftData obj) { return obj.m_sGiftUID == sGiftUID; });
-        FriendData friend = getFriendData(gift.m_sFriendID);
-        friend.m_bCollectGiftStatus = false;
+        getFriendData(gift.m_sFriendID).m_bCollectGiftStatus = false;
         m_GiftList.Remove(gift);
     }
 

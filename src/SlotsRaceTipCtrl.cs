@@ -30,8 +30,7 @@ public class SlotsRaceTipCtrl : MonoBehaviour
 
     public void SetBoard(int Type, SlotsRaceData Data)
     {
-        SlotsRaceTipBoard _Board = GetBoard(Type);
-        _Board.Set(Data);
+        GetBoard(Type).Set(Data);
     }
 
     public void ShowBoard(int Type, SlotsRaceData Data, bool IsAnimation)
@@ -63,8 +62,7 @@ public class SlotsRaceTipCtrl : MonoBehaviour
 
     public bool CheckBoardIsShown(int Type)
     {
-        SlotsRaceTipBoard _Board = GetBoard(Type);
-        return _Board.IsShown;
+        return GetBoard(Type).IsShown;
     }
 
     /// <summary>

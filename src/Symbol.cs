@@ -139,8 +139,7 @@ public class Symbol : MonoBehaviour
     public void Hide()
     {
         StopAnim();
-        UISprite sprite = GetComponent<UISprite>();
-        sprite.enabled = false;
+        GetComponent<UISprite>().enabled = false;
     }
 
     public void SetActive(bool bActive)
