@@ -79,8 +79,7 @@ namespace OceanTreasure
 
         private void SetMousePos(Vector2 screenPos)
         {
-            Camera cam = Camera.main;
-            m_vMousePos = (Vector2)cam.ScreenToWorldPoint(screenPos);
+            m_vMousePos = (Vector2)Camera.main.ScreenToWorldPoint(screenPos);
         }
 
         private void Update()

@@ -55,14 +55,12 @@ namespace OceanTreasure
         /// <summary>Where the seat's cannon turns about.</summary>
         public Vector2 GetWeaponPos(int seat)
         {
-            UserInfoHandler info = GetUserInfoHandler(seat);
-            return info.m_WeaponUIManager.GetGunBasePos();
+            return GetUserInfoHandler(seat).m_WeaponUIManager.GetGunBasePos();
         }
 
         public Vector3 GetPlayerPos(int seat)
         {
-            UserInfoHandler info = GetUserInfoHandler(seat);
-            return info.GetPlayerPos();
+            return GetUserInfoHandler(seat).GetPlayerPos();
         }
 
         public Vector3 GetEffectPos(int seat)
@@ -74,16 +72,14 @@ namespace OceanTreasure
         /// <summary>Where the local player's index-th caught fish gathers (flipped when the view is turned).</summary>
         public Vector3 GetFishPullbackPos(int seat, int index, bool isFlip = false)
         {
-            UserInfoHandler info = GetUserInfoHandler(seat);
-            Vector3 pos = info.GetPullBackPos(index);
+            Vector3 pos = GetUserInfoHandler(seat).GetPullBackPos(index);
             return isFlip ? GetFlipPosWorld(pos) : pos;
         }
 
         /// <summary>Where another player's caught fish go.</summary>
         public Vector3 GetOtherPullBackPos(int seat)
         {
-            UserInfoHandler info = GetUserInfoHandler(seat);
-            return info.GetOtherPullBackPos();
+            return GetUserInfoHandler(seat).GetOtherPullBackPos();
         }
 
         /// <summary>A world position turned half round about the table's centre.</summary>

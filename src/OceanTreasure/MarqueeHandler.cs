@@ -11,8 +11,7 @@ namespace OceanTreasure
         {
             if (string.IsNullOrEmpty(msg))
                 return msg;
-            string result = s_ColorTag.Replace(msg, "<color=#$1>");
-            return result.Replace("[-]", "</color>");
+            return s_ColorTag.Replace(msg, "<color=#$1>").Replace("[-]", "</color>");
         }
     }
 }

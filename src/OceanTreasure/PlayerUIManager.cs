@@ -85,8 +85,7 @@ namespace OceanTreasure
 
         public void UpdateUIBet(int seat, int bet)
         {
-            PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            ctrl.SetBet(bet);
+            GetPlayerUICtrl(seat).SetBet(bet);
         }
 
         /// <summary>Moves the panel's balance by creditDiff.</summary>
@@ -104,8 +103,7 @@ namespace OceanTreasure
 
         public void SetUIPlayerMoney(int seat, double money, bool isScale = false)
         {
-            PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            ctrl.UpdateMoneyText(money, isScale);
+            GetPlayerUICtrl(seat).UpdateMoneyText(money, isScale);
         }
 
         public void UpdateUIPlayerGem(int seat, int gemDiff, bool isScale = true)
@@ -117,8 +115,7 @@ namespace OceanTreasure
 
         public void SetUIPlayerGem(int seat, int gem, bool isScale = false)
         {
-            PlayerUICtrl ctrl = GetPlayerUICtrl(seat);
-            ctrl.UpdateDiamonText(gem, isScale);
+            GetPlayerUICtrl(seat).UpdateDiamonText(gem, isScale);
         }
 
         /// <summary>Adds a held win to the seat's balance after delay seconds; one's own settles its entry in the credit list.</summary>
@@ -147,8 +144,7 @@ namespace OceanTreasure
         /// <summary>Turns the features of the local seat (bet change, items, upgrades) off or back on.</summary>
         public void BlockUserFeaturesFunc(bool active)
         {
-            PlayerUICtrl ctrl = GetPlayerUICtrl(m_MySeat);
-            ctrl.BlockUserFeaturesFunc(active);
+            GetPlayerUICtrl(m_MySeat).BlockUserFeaturesFunc(active);
         }
 
         public Sprite GetVIPSprite(int vipLv)
@@ -193,8 +189,7 @@ namespace OceanTreasure
         #region Player info card
         public Vector2 GetPlayerInfoSize()
         {
-            RectTransform rt = m_PlayerInfo.GetComponent<RectTransform>();
-            return rt.sizeDelta;
+            return m_PlayerInfo.GetComponent<RectTransform>().sizeDelta;
         }
 
         /// <summary>

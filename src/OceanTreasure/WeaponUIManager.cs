@@ -189,8 +189,7 @@ namespace OceanTreasure
 
         public GameObject GetBulletFirePos(int gunID)
         {
-            GameObject gun = GetGunObject(gunID);
-            GunManager gunManager = gun.GetComponent<GunManager>();
+            GunManager gunManager = GetGunObject(gunID).GetComponent<GunManager>();
             if (gunManager != null)
                 return gunManager.GetBulletFirePos();
             return m_WeaponParent;
