@@ -53,7 +53,7 @@ public static class MultLang
         MultLang.EnumLang eSelect = LoginData.Instance.GetSelectLangType();
         if (eSelect > EnumLang.none)
         {
-            return (LangType)(int)eSelect;
+            return (LangType)eSelect;
         }
         string sLang = DeviceInformation.Languages(false);
         for (int i = 0; i < con_sLangList.Length; i++)

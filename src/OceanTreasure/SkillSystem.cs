@@ -565,7 +565,7 @@ namespace OceanTreasure
             object _Result = Enum.Parse(typeof(ESkillType), _CheckStr, true);
             if (_Result != null)
             {
-                return (ESkillType)(int)_Result;
+                return (ESkillType)_Result;
             }
             return ESkillType.None;
         }
