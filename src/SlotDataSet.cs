@@ -92,7 +92,7 @@ public class SlotDataSet : MonoBehaviour
     void OnDestroy()
     {
         // Back to the default reels' module and five codes a reel for the next machine.
-        _gameData.moduleType = 0;
+        _gameData.moduleType = GameData.MainGameAgentType.Default;
         _gameData.SymbolAmount = 5;
     }
 
