@@ -1,6 +1,6 @@
 using UnityEngine;
 using Ark;
-using miniJSON;
+using MiniJSON;
 
 namespace BattleTournament
 {
