@@ -562,7 +562,7 @@ public static class FeverScenes
 
         var selecting = Part(go, "FeverUIWhileSelecting");
         var three = Part(selecting, "ScatterThreeChooseOne");
-        var boxes = (Component)AddC(Part(three, "ScatterBoxManager"), "AladdinScatterBoxManager");
+        var boxes = AddC(Part(three, "ScatterBoxManager"), "AladdinScatterBoxManager");
         Set(boxes, "m_FeverAudioManager", audio);
         var boxList = (List<GameObject>)Get(boxes, "m_ScatterObjectList");
         for (int i = 0; i < 15; i++)

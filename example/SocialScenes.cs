@@ -152,7 +152,7 @@ public static class SocialScenes
                 Set(ui, "m_StepTweenObjs", steps);
                 foreach (var field in new[] { "m_OriProductUIs", "m_NowProductUIs" })
                     Set(ui, field, new[] { Child(view, field + "Coin"), Child(view, field + "Gem"), Child(view, field + "Both") });
-                var coins = (Component)AddC(Child(view, "NowCoin"), "NumberAnimation");
+                var coins = AddC(Child(view, "NowCoin"), "NumberAnimation");
                 var coinArray = Array.CreateInstance(coins.GetType(), 1);
                 coinArray.SetValue(coins, 0);
                 Set(ui, "m_NowSaleCoinLabels", coinArray);
