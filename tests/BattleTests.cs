@@ -1,4 +1,4 @@
-// L15 PK battle tournament past its lobby: a room joined by taps (the ticket payment's round one), the battle's game, its
+// The PK battle tournament past its lobby: a room joined by taps (the ticket payment's round one), the battle's game, its
 // result and the battle history's state; the ticket store a room opens for a player without tickets. Each starts from
 // the lobby on the server stand-in, as the program gets there.
 using System.Linq;

@@ -1,4 +1,4 @@
-// S7 for the titles whose bonus cores read a protocol of their own (G01, G03, G09, G13, G15, G16, G18, G19, G21, G37),
+// The bonus games of the titles whose bonus cores read a protocol of their own (G01, G03, G09, G13, G15, G16, G18, G19, G21, G37),
 // as BonusTests plays the others: the machine entered by taps, the bonus forced (ForceNextSpin 3) and SPIN tapped; the
 // start page's OK, the picks or moves tapped and answered by the server, the result page showing the total times the
 // per-line bet, its OK tapped, and the main game back with the win on the balance.

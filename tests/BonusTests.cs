@@ -1,4 +1,4 @@
-// The bonus games in their own scenes (job S7), one test per title: the machine entered by taps, the bonus forced on the
+// The bonus games in their own scenes, one test per title: the machine entered by taps, the bonus forced on the
 // server stand-in (ForceNextSpin 3), SPIN tapped, the loading scene's ENTER_BONUS_GAME and the bonus scene's row; the
 // picks tapped and answered by the server's ENTER_NEXT_LEVEL, the total won shown as the server paid it, the result
 // tapped, and the main game back, ready to spin, with the win on the balance.

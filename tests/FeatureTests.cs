@@ -1,4 +1,4 @@
-// The slot titles' own rounds (jobs S4, S5, S8): each title's in-reel feature, free game and G47's rounds, entered as a
+// The slot titles' own rounds: each title's in-reel feature, free game and G47's rounds, entered as a
 // player does (the machine's icon, then SPIN) with the round's trigger forced on the server stand-in (ForceNextSpin:
 // 1 a feature, 2 free spins, 4 G47's egg pick), run to its win and back to the main game.
 using System;

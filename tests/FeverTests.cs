@@ -1,4 +1,4 @@
-// The slot titles' fever games (job S6), one test a title: the machine is entered from the lobby by its icon, the server
+// The slot titles' fever games, one test a title: the machine is entered from the lobby by its icon, the server
 // stand-in makes the next spin start the fever (ForceNextSpin 4), SPIN is tapped and frames are stepped (with the
 // title's own taps, where its fever waits for a pick) until the fever has run to its total win and the main game goes on.
 using System;

@@ -1,4 +1,4 @@
-// F1, the fish-hunting game: from the lobby into a table on the server stand-in, a shot, a caught fish and its pay, and
+// The fish-hunting game: from the lobby into a table on the server stand-in, a shot, a caught fish and its pay, and
 // the way out; the bets and fire, jackpots, another player at the table, skills, and the account systems (mail, backpack,
 // lottery); then the steering the sea's fish swim by.
 using System.Collections.Generic;

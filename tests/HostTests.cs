@@ -1,4 +1,4 @@
-// The main-game host's hand-offs (issue "the main-game host"): free spins counted and run from the server's game state
+// The main-game host's hand-offs: free spins counted and run from the server's game state
 // without a bet (a feature's hand-back is in FeatureTests, a resumed fever in FeverTests). The machine is entered from
 // the lobby by a tap and the round forced with the server stand-in's hook.
 using System;

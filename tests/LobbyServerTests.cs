@@ -1,5 +1,5 @@
-// The server's answers that the lobby's jobs show and that hang on the player's state or the clock: the flash sale's
-// countdown (L5), the contest's games left and places changed (L12).
+// The server's answers that the lobby's features show and that hang on the player's state or the clock: the flash sale's
+// countdown, the contest's games left and places changed.
 using System;
 using System.Linq;
 using System.Text.Json.Nodes;

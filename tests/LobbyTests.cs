@@ -1,7 +1,7 @@
-// The lobby and its features: L1 (browse the machines, pick one, load it; the VIP lobby), P3 content download, L3 jackpot
-// winners, L4 store tabs, L5 sales pop-ups, L6 rotary prize wheel, L12 rank contests, L13 slots race, L14 credit
-// tournament, L15 the PK lobby's button, L16 honor roll and rank awards, L17 special bonus and daily game, L18 daily
-// bonus, L19 lucky wheel, L20 VIP, L21 level up, L22 the week card's reward; then the rules they rest on. Each starts
+// The lobby and its features: the lobby (browse the machines, pick one, load it; the VIP lobby), content download, jackpot
+// winners, store tabs, sales pop-ups, rotary prize wheel, rank contests, slots race, credit
+// tournament, the PK lobby's button, honor roll and rank awards, special bonus and daily game, daily
+// bonus, lucky wheel, VIP, level up, the week card's reward; then the rules they rest on. Each starts
 // from the lobby on the server stand-in, as the program gets there (boot, login, lobby).
 using System.Collections.Generic;
 using System.Linq;
@@ -13,7 +13,7 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyTests
 {
-    // ------------------------------------------------------------------ L1 lobby
+    // ------------------------------------------------------------------ lobby
 
     [Fact]
     public void The_lobby_lists_the_servers_machines_and_a_tap_on_one_loads_its_game_through_the_loading_scene()
@@ -108,7 +108,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => games.Count > 0 && games.All(g => builder.GetGameIconControlAt(g.m_iGameID - 1) != null), 10f), "the VIP lobby lists no machines");
     }
 
-    // ------------------------------------------------------------------ P3 content download
+    // ------------------------------------------------------------------ content download
 
     [Fact]
     public void A_machine_whose_content_the_device_lacks_downloads_on_Yes_with_its_progress_and_then_opens()
@@ -164,7 +164,7 @@ public class LobbyTests
         Assert.False(dialog.activeSelf);
     }
 
-    // ------------------------------------------------------------------ L3 jackpots
+    // ------------------------------------------------------------------ jackpots
 
     [Fact]
     public void The_jackpot_panels_top_shows_the_servers_winners_list_and_hides_it_again()
@@ -181,7 +181,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => !jackpot.WinnerList.activeSelf, 5f), "the winners list stayed");
     }
 
-    // ------------------------------------------------------------------ L12 rank contests
+    // ------------------------------------------------------------------ rank contests
 
     [Fact]
     public void The_contest_rank_shows_the_players_place_from_the_servers_global_rank()
@@ -258,7 +258,7 @@ public class LobbyTests
         return contest;
     }
 
-    // ------------------------------------------------------------------ L15 PK battle tournament
+    // ------------------------------------------------------------------ PK battle tournament
 
     [Fact]
     public void The_battle_button_opens_the_PK_lobby_with_the_servers_rooms()
@@ -270,7 +270,7 @@ public class LobbyTests
         Assert.NotNull(BattleTournament.BattleTourLobby.Instance);
     }
 
-    // ------------------------------------------------------------------ L17 special bonus
+    // ------------------------------------------------------------------ special bonus
 
     [Fact]
     public void Four_special_bonuses_and_the_wait_for_the_fifth_star_open_the_daily_game_whose_spin_pays_its_prize()
@@ -307,7 +307,7 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
-    // ------------------------------------------------------------------ L18 daily bonus
+    // ------------------------------------------------------------------ daily bonus
 
     [Fact]
     public void The_daily_bonus_window_collects_todays_bonus_and_gives_the_lobby_back_when_closed()
@@ -328,7 +328,7 @@ public class LobbyTests
         Assert.False(LobbyHost.Instance.GetIsSomethingShowInFront());
     }
 
-    // ------------------------------------------------------------------ L19 lucky wheel
+    // ------------------------------------------------------------------ lucky wheel
 
     /// <summary>The lobby's lucky wheel button opens the wheel once the server has let the player in; the wheel.</summary>
     static LuckyWheelNewMain OpenLuckyWheel()
@@ -409,7 +409,7 @@ public class LobbyTests
         Assert.Equal(1, GameData.Instance.TCBetIndex);   // remembered for the next visit
     }
 
-    // ------------------------------------------------------------------ L21 level up
+    // ------------------------------------------------------------------ level up
 
     [Fact]
     public void A_spin_that_levels_up_shows_the_old_and_new_level_and_closing_it_shows_the_new_level()
@@ -442,7 +442,7 @@ public class LobbyTests
         Assert.Equal((float)(PlayerData.Instance.m_dExpNum / PlayerData.Instance.m_dExpMax), bar.m_ExpBar.value);
     }
 
-    // ------------------------------------------------------------------ L20 VIP
+    // ------------------------------------------------------------------ VIP
 
     [Fact]
     public void The_VIP_banner_opens_the_VIP_status_with_the_players_points_toward_the_next_level()
@@ -494,7 +494,7 @@ public class LobbyTests
         Assert.True(UICamera.Click(Object.FindObjectOfType<UIRadioTabGroup>().m_TabButtons[tab]));
     }
 
-    // ------------------------------------------------------------------ L4 store
+    // ------------------------------------------------------------------ store
 
     [Fact]
     public void The_stores_gem_tab_lists_the_gems_and_buys_them_paid()
@@ -535,7 +535,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VIPUpMsg>() == null, 5f), "the VIP-up message stayed open");
     }
 
-    // ------------------------------------------------------------------ L6 rotary prize wheel
+    // ------------------------------------------------------------------ rotary prize wheel
 
     /// <summary>A paid purchase whose result is closed: the prize wheel its commit offered opens; the wheel's view.</summary>
     internal static RotaryRightUICtrl PrizeWheelAfterAPurchase(GameServer.Server server)
@@ -568,7 +568,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => Object.FindObjectOfType<VpObtainedMsg>() != null, 10f), "the wheel's prize was not shown");
     }
 
-    // ------------------------------------------------------------------ L5 sales pop-ups
+    // ------------------------------------------------------------------ sales pop-ups
 
     /// <summary>Steps the lobby on, closing its pop-ups (news, adverts) with their OK button, until the condition holds.</summary>
     internal static bool PastPopups(System.Func<bool> done, float seconds)
@@ -585,7 +585,7 @@ public class LobbyTests
         }, seconds);
     }
 
-    // ------------------------------------------------------------------ L16 honor roll
+    // ------------------------------------------------------------------ honor roll
 
     [Fact]
     public void The_honor_roll_shows_the_servers_rankings_one_after_another()
@@ -632,7 +632,7 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
-    // ------------------------------------------------------------------ L22 missions and period rewards
+    // ------------------------------------------------------------------ missions and period rewards
 
     [Fact]
     public void A_week_card_bought_pays_its_daily_reward_at_the_next_login()
@@ -657,7 +657,7 @@ public class LobbyTests
         Assert.True(Host.RunUntil(() => PlayerData.Instance.m_dMoneyNum == server.BalanceOf(me), 5f));
     }
 
-    // ------------------------------------------------------------------ L13 slots race
+    // ------------------------------------------------------------------ slots race
 
     [Fact]
     public void When_the_slots_race_starts_its_board_shows_the_race_and_a_tap_on_one_of_its_machines_enters_it_whose_panel_follows_the_race_to_its_end()
@@ -760,7 +760,7 @@ public class LobbyTests
         finally { server.SetClockInHour(-1); }
     }
 
-    // ------------------------------------------------------------------ L14 credit tournament
+    // ------------------------------------------------------------------ credit tournament
 
     /// <summary>The lobby's tournament button opens the tournament lobby with its offer to enter; the offer.</summary>
     static TourEnterButtonHandler OpenTournamentOffer()

@@ -1,5 +1,5 @@
-// The lobby's jobs a new user meets on the way: L24 the tutorial (the lobby's part, then the main game's), L22 the missions
-// (KnockSys, reported through the device plug-in), L23 the treasure game. Each starts from the lobby on the server stand-in, as the program gets there, and goes on by the user's taps.
+// The lobby's features a new user meets on the way: the tutorial (the lobby's part, then the main game's), the missions
+// (KnockSys, reported through the device plug-in), the treasure game. Each starts from the lobby on the server stand-in, as the program gets there, and goes on by the user's taps.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Hosting;
@@ -8,7 +8,7 @@ using Xunit;
 [Collection("Engine")]
 public class LobbyTutorialTests
 {
-    // ------------------------------------------------------------------ L24 tutorial
+    // ------------------------------------------------------------------ tutorial
 
     static FlowObj Step(string panel)
     {
@@ -55,7 +55,7 @@ public class LobbyTutorialTests
         Assert.Equal(4, GameFixture.Commands().Count(c => c.Name == "GUIDE_NEXT_STEP" && c.Status == 0));
     }
 
-    // ------------------------------------------------------------------ L22 missions (KnockSys)
+    // ------------------------------------------------------------------ missions (KnockSys)
 
     static int Knocks(string code)
     {
@@ -75,7 +75,7 @@ public class LobbyTutorialTests
         Assert.Contains("\"GetSpecialBonus_InARow7Days\":7", LoginData.Instance.GetLocalFlag("GetSpecialBonus_InARow7Days"));
     }
 
-    // ------------------------------------------------------------------ L23 treasure game
+    // ------------------------------------------------------------------ treasure game
 
     [Fact]
     public void The_top_bars_chest_opens_the_treasure_game_whose_draw_pays_the_prizes_picked_and_sells_more_picks_for_gems_or_a_purchase()

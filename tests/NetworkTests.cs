@@ -1,5 +1,5 @@
-// The network layer and the boot path (issue 4): P1 boot and the update check, P2 login, P5 resume/reconnect and the
-// back key, P6 the country flag, P7 the sound switch, P8 telemetry, P9 system messages and the web window, T2 the
+// The network layer and the boot path: boot and the update check, login, resume/reconnect and the
+// back key, the country flag, the sound switch, telemetry, system messages and the web window, the
 // table-game lobby; and the rules these rest on, run through the game's own code on the server stand-in.
 using System;
 using System.Linq;
@@ -11,7 +11,7 @@ using Xunit;
 
 public class NetworkTests
 {
-    // ------------------------------------------------------------------ P1 boot
+    // ------------------------------------------------------------------ boot
 
     [Fact]
     public void Boot_fetches_the_config_files_logs_in_and_loads_the_lobby()
@@ -44,7 +44,7 @@ public class NetworkTests
         finally { Host.Version = version; }
     }
 
-    // ------------------------------------------------------------------ P2 login
+    // ------------------------------------------------------------------ login
 
     [Fact]
     public void A_guest_keeps_the_player_of_the_device_and_a_new_device_gets_another()
@@ -190,7 +190,7 @@ public class NetworkTests
         Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
     }
 
-    // ------------------------------------------------------------------ P5 resume and reconnect
+    // ------------------------------------------------------------------ resume and reconnect
 
     [Fact]
     public void Coming_back_after_ten_minutes_in_the_background_logs_in_again_and_reopens_the_lobby()
@@ -243,7 +243,7 @@ public class NetworkTests
         Assert.True(Host.QuitRequested, "the app did not end");
     }
 
-    // ------------------------------------------------------------------ P6 country flag
+    // ------------------------------------------------------------------ country flag
 
     [Fact]
     public void A_device_in_Japan_gets_the_flag_of_Japan()
@@ -264,7 +264,7 @@ public class NetworkTests
         }
     }
 
-    // ------------------------------------------------------------------ P7 audio
+    // ------------------------------------------------------------------ audio
 
     [Fact]
     public void The_settings_sound_switch_stops_the_lobby_music_and_starts_it_again()
@@ -296,7 +296,7 @@ public class NetworkTests
         Assert.False(MainGameAudioManager.Instance.LobbyBgAudio.isPlaying, "the music plays with the sound off");
     }
 
-    // ------------------------------------------------------------------ P8 telemetry and logs
+    // ------------------------------------------------------------------ telemetry and logs
 
     [Fact]
     public void The_last_session_is_reported_at_the_next_login()
@@ -309,7 +309,7 @@ public class NetworkTests
         Assert.Contains(("SEND_SESSION_LENGTH", 0), GameFixture.Commands());
     }
 
-    // ------------------------------------------------------------------ P9 system messages
+    // ------------------------------------------------------------------ system messages
 
     [Fact]
     public void A_new_player_sees_the_servers_news_in_the_lobby_and_closes_it()
@@ -346,7 +346,7 @@ public class NetworkTests
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebWindowMsg>() == null, 5f), "the web window stayed");
     }
 
-    // ------------------------------------------------------------------ rules the jobs rest on
+    // ------------------------------------------------------------------ rules these rest on
 
     [Fact]
     public void A_command_the_server_does_not_know_disconnects_with_its_code_is_reported_and_the_message_logs_in_again()
@@ -370,7 +370,7 @@ public class NetworkTests
         Assert.False(SceneManager.GetSceneByName("DisConnectScene").isLoaded);
     }
 
-    // ------------------------------------------------------------------ T2 table-game lobby (entered through the loading scene)
+    // ------------------------------------------------------------------ table-game lobby (entered through the loading scene)
 
     [Fact]
     public void The_table_game_lobby_loads_through_the_loading_scene_and_lists_the_servers_table_games_by_name()

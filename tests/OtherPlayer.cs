@@ -1,4 +1,4 @@
-// The other side of the social jobs: a second player on the server stand-in, played by the test over the server's own
+// The other side of the social features: a second player on the server stand-in, played by the test over the server's own
 // Ark protocol (the envelope the game's Ark client sends), as another device would.
 using System;
 using System.Net.Http;

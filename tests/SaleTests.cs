@@ -1,4 +1,4 @@
-// The sales pop-ups' paths the server offers from the player's state (L5): the prize wheel's resale, shown when the wheel
+// The sales pop-ups' paths the server offers from the player's state: the prize wheel's resale, shown when the wheel
 // is closed unbought, the special-sale gift that the lobby shows on entry after a VIP level-up, and the flash sale page:
 // its close button, the super deal that shows it again, and its product bought.
 using System.Linq;

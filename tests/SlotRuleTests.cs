@@ -1,4 +1,4 @@
-// The rules the slot jobs rest on: line evaluation (GameData.GetBingoLineData).
+// The rules the slot machines rest on: line evaluation (GameData.GetBingoLineData).
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;

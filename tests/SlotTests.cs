@@ -1,6 +1,6 @@
-// The slot machines' jobs: S1 a spin on each reel stack (Default, Ver2, grid), S2 auto play, S3 the pay table and
-// help (and the titles' own pay tables), L3 the grand jackpot hit in a slot; then the rules they rest on: reel stop
-// order and the spin's error path (line evaluation: SlotRuleTests). Each job test enters the machine as the program
+// The slot machines' features: a spin on each reel stack (Default, Ver2, grid), auto play, the pay table and
+// help (and the titles' own pay tables), the grand jackpot hit in a slot; then the rules they rest on: reel stop
+// order and the spin's error path (line evaluation: SlotRuleTests). Each feature test enters the machine as the program
 // does: lobby, a tap on the machine's icon (GameFixture.EnterMachine), the loading scene's START_GAME, the scene table's
 // row, the host's start; it then taps SPIN and steps frames against the server stand-in. A machine that opens at a
 // higher level than a new player's (the Ver2 G33 and grid G37) is entered after the server has raised the player to it.
@@ -214,7 +214,7 @@ public class SlotTests
         }
     }
 
-    /// <summary>L3 in the slots: a spin that hits the grand jackpot (forced on the server) ends on JackpotGrand's message,
+    /// <summary>The grand jackpot in the slots: a spin that hits the grand jackpot (forced on the server) ends on JackpotGrand's message,
     /// which counts up on its label the award the server paid; its collect button pays it, the balance is the
     /// server's, and the main game goes on.</summary>
     [Fact]

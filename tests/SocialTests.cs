@@ -1,5 +1,5 @@
-// The lobby's store and social jobs: L2 banners, L3 jackpots, L4 store, L7 carrier billing, L8 gifts, L9 friends and
-// invites, L10 chat, L11 coupons and link rewards; then the rules they rest on. Each starts from the lobby on the server
+// The lobby's store and social features: banners, jackpots, store, carrier billing, gifts, friends and
+// invites, chat, coupons and link rewards; then the rules they rest on. Each starts from the lobby on the server
 // stand-in, as the program gets there (boot, login, lobby). The billing stand-in answers every purchase unpaid: only
 // these tests' own SetNextPurchasePaid (the store) and MarkOrderPaid (the billing side of the server) pay one.
 using System.Linq;
@@ -36,7 +36,7 @@ public class SocialTests
         return other;
     }
 
-    // ------------------------------------------------------------------ L2 banners
+    // ------------------------------------------------------------------ banners
 
     [Fact]
     public void A_banner_tap_opens_the_page_it_links_to()
@@ -55,7 +55,7 @@ public class SocialTests
         Assert.Equal(VIPWindow.StatePanel.BuyCoin, VIPWindow.st_State);
     }
 
-    // ------------------------------------------------------------------ L3 jackpots
+    // ------------------------------------------------------------------ jackpots
 
     [Fact]
     public void The_lobby_jackpot_shows_the_servers_pool()
@@ -108,7 +108,7 @@ public class SocialTests
         }
     }
 
-    // ------------------------------------------------------------------ L4 store
+    // ------------------------------------------------------------------ store
 
     [Fact]
     public void A_store_purchase_gives_coins_only_once_it_is_paid()
@@ -183,7 +183,7 @@ public class SocialTests
         GameFixture.NoExceptionLogged();
     }
 
-    // ------------------------------------------------------------------ L7 carrier billing
+    // ------------------------------------------------------------------ carrier billing
 
     [Fact]
     public void The_carrier_top_up_goes_back_to_the_operator_list_only_from_an_operators_items()
@@ -208,7 +208,7 @@ public class SocialTests
         Assert.False(page.m_CreditPanel.activeSelf);
     }
 
-    // ------------------------------------------------------------------ L8 gifts
+    // ------------------------------------------------------------------ gifts
 
     [Fact]
     public void A_friends_gift_is_collected_into_the_balance()
@@ -286,7 +286,7 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectsOfType<GiftSendListItem>().Length == 0, 10f), "the friends sent to are still listed");
     }
 
-    // ------------------------------------------------------------------ L9 friends and invites
+    // ------------------------------------------------------------------ friends and invites
 
     /// <summary>The lobby's friend button opens the friend window, and the tab is tapped; the window.</summary>
     static LobbyFriendUIMgr OpenFriendWindowTab(string tab)
@@ -322,7 +322,7 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<LobbyFriendUIMgr>() == null, 5f), "the friend window stayed open");
     }
 
-    // ------------------------------------------------------------------ L10 chat
+    // ------------------------------------------------------------------ chat
 
     static ChatRoomWindow OpenChat(string with)
     {
@@ -379,7 +379,7 @@ public class SocialTests
         Assert.False(Shows(window, "still there?"));
     }
 
-    // ------------------------------------------------------------------ L11 coupons
+    // ------------------------------------------------------------------ coupons
 
     [Fact]
     public void A_coupon_a_friend_shared_is_collected_into_the_balance()

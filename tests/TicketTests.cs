@@ -1,6 +1,6 @@
-// The ticket games and the platform jobs of "tickets": T1 the ticket center and its games (dice board, god of wealth,
-// vampire tiles, scratch card, Mario, triple seven, double-up poker), P4 the main-game video, P6 settings and language,
-// P7 audio, D1 the debug components; then the rules and error paths they rest on. Each starts from the lobby on the
+// The ticket games and some platform features: the ticket center and its games (dice board, god of wealth,
+// vampire tiles, scratch card, Mario, triple seven, double-up poker), the main-game video, settings and language,
+// audio, the debug components; then the rules and error paths they rest on. Each starts from the lobby on the
 // server stand-in, as the program gets there (boot, login, lobby), and goes on as the program does: a button the scene
 // holds (the lobby's gem party, the center's menu paged to a game and its icon tapped), the loading scene, the scene
 // table's row.
@@ -105,7 +105,7 @@ public class TicketTests
         return jb;
     }
 
-    // ---------------------------------------------------------------- T1 the ticket center
+    // ---------------------------------------------------------------- the ticket center
 
     [Fact]
     public void TicketCenter_TheLobbysGemPartyButtonOpensTheCenterWithTheServersGames()
@@ -579,7 +579,7 @@ public class TicketTests
         finally { TicketGameBetData.Instance.m_iTicketSuperSevenBet = 0; }     // the next machine starts at a bet level 8 allows
     }
 
-    // ---------------------------------------------------------------- P4 the main-game video
+    // ---------------------------------------------------------------- the main-game video
 
     [Fact]
     public void MainGameVideo_DownloadsEachClipOnceAndPlaysTheOneAskedFor()
@@ -607,7 +607,7 @@ public class TicketTests
         Assert.Equal(Application.persistentDataPath + "/Video/Game47/intro.mp4", Host.MoviesPlayed.Last());
     }
 
-    // ---------------------------------------------------------------- P6 settings and language
+    // ---------------------------------------------------------------- settings and language
 
     [Fact]
     public void Settings_ChoosingALanguageSavesItAndReloadsTheLobby()
@@ -625,7 +625,7 @@ public class TicketTests
         Assert.Equal(MultLang.EnumLang.ja, LoginData.Instance.GetSelectLangType());
     }
 
-    // ---------------------------------------------------------------- P7 audio
+    // ---------------------------------------------------------------- audio
 
     [Fact]
     public void Audio_ATicketGamePlaysItsMusicSwitchesItByFadingAndKeepsSilentWhenSoundIsOff()
@@ -654,7 +654,7 @@ public class TicketTests
         }
     }
 
-    // ---------------------------------------------------------------- D1 debug components
+    // ---------------------------------------------------------------- debug components
 
     [Fact]
     public void HudFps_ShowsTheFrameRateWhereItIsPlaced()
