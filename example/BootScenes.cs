@@ -1,5 +1,5 @@
 // The boot and loading scenes as their scene files hold them (component classes by name, so the rows may name classes
-// whose files are not in the build yet). The boot scene: the config download and login (NetworkForLogin), the loading
+// whose files are not in the build). The boot scene: the config download and login (NetworkForLogin), the loading
 // bar that takes the player on to the lobby (LoadScenePass), the texts (LoadMultLangSetting), the Java bridge
 // (AndroidStub), and the network object that outlives every scene (NetworkObjectCS: DontDestroyOnLoad) with the
 // components the network layer reaches from any scene: the disconnect watch, the resend queue, the device-id keeper,

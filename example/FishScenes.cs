@@ -1,5 +1,5 @@
 // The fish game's scenes and prefabs as its scene files and bundles hold them (component classes by name, so the rows may
-// name classes whose files are not in the build yet): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
+// name classes whose files are not in the build): the entry scene FishHunter_Init (GameLogic_Lobby with the loading
 // page under it, so both outlive the scene change), the table scene FishHunter (the seats' layout, the sea, the input
 // field, the seat panels, the cannons and bullets, the weapon window, awards, the environment, messages, the exit and the main
 // camera), the scene Transition it leaves through, and the prefabs the table loads from the fish game's bundles: one per fish kind

@@ -1,6 +1,6 @@
 // The lobby scenes of the scene table ("Lobby" and "VIP_LOBBY", GameConfig's names): what their scene files hold, written
 // as a scene file names it (component classes and serialized field values by name), so the rows may name classes whose
-// files are not in the build yet. Each holds LobbyHost with the machine picker (MachineStartMenu) and the menu it lays out
+// files are not in the build. Each holds LobbyHost with the machine picker (MachineStartMenu) and the menu it lays out
 // (MachineMenuBuilder_NoPage: a scroll view of icon grids, one game icon prefab per machine), the top bar, and the
 // lobby's panels with the components LobbyHost reads from them, the honor roll, the flash sale and the company-account panel.
 using System;
@@ -30,7 +30,7 @@ public static class LobbyScenes
         {
             // The layer that system messages open on (SystemMessageControl looks it up by its tag).
             new GameObject("Message").tag = "Message";
-            // A lobby whose classes are not in the build yet is left as the placeholders made it.
+            // A lobby whose classes are not in the build is left as the placeholders made it.
             try { Build(s); }
             catch (Exception e) { Debug.LogError("[LobbyScenes] " + scene + ": " + e.Message); }
         };

@@ -1,5 +1,5 @@
 // The lobby's sound and settings as the lobby scene file and its prefabs hold them (component classes and serialized
-// field values by name, so the rows may name classes whose files are not in the build yet): the lobby's audio
+// field values by name, so the rows may name classes whose files are not in the build): the lobby's audio
 // (MainGameAudioManager, whose music source loops, started by the lobby as the sound switch allows; its clip is a
 // blank placeholder), the social starter with the settings button (UIButtonMessage → SocialUIStarter.StartToolUI),
 // and the settings panel prefab that the starter loads (ToolPanel_NEW: ToolPanelUI, with its language buttons, its

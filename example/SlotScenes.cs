@@ -68,7 +68,7 @@ public static class SlotScenes
         {
             // The layer that system messages open on (SystemMessageControl looks it up by its tag).
             new GameObject("Message").tag = "Message";
-            // A scene whose framework classes are not in the build yet is left as the placeholders made it.
+            // A scene whose framework classes are not in the build is left as the placeholders made it.
             try { Build(s, machineNO, stack, dataSet); }
             catch (Exception e) { Debug.LogError("[SlotScenes] " + scene + ": " + e.Message); }
         };

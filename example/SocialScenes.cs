@@ -1,5 +1,5 @@
 // The lobby's store, social and sales windows as the lobby scene file and its prefabs hold them (component classes and
-// serialized field values by name, so the rows may name classes whose files are not in the build yet): the store window
+// serialized field values by name, so the rows may name classes whose files are not in the build): the store window
 // under the top bar (TopBarControl.m_BuyCoinUI: PurchaseUICtrl with its coin, gem and weekly-pass pages and their
 // product rows, each row's buy button wired to ProductListItem.OnBuyBtnClicked), the lobby's banner carousel
 // (BannerIconCtrl), and the gift window that SocialUIStarter loads ("GiftUIBasic": LobbyGiftUIMgr with its collect

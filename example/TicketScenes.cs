@@ -1,5 +1,5 @@
 // The ticket center and the table-game lobby as their scene files and prefabs hold them (component classes and
-// serialized field values by name, so the rows may name classes whose files are not in the build yet): the lobby's
+// serialized field values by name, so the rows may name classes whose files are not in the build): the lobby's
 // gem-party entrance (GemPartyHost with its buttons), the ticket center lobby (TicketCenterLobby with the paged
 // menu TicketGameMenu, its icon and drag-page prefabs), the ticket games by the names the game loads them under
 // (TicketGameData: "JackBeanstalk" the dice board, "MonsterBar" the vampire tiles, "Olympus" the god-of-wealth
