@@ -176,9 +176,9 @@ public class FeatureTests
         display.OnJPStatusCallBack += (status, init) => pools = (double[])status.Clone();
         Host.Run(40f);   // the pools count up to what the server said, and are asked again
         Assert.NotNull(pools);
-        Assert.True(pools[0] >= 1000000 && pools[3] >= 10000);
+        Assert.True(pools[(int)G47_JackpotDisplayCtrl.JPAwardName.GRAND] >= 1000000 && pools[(int)G47_JackpotDisplayCtrl.JPAwardName.MINI] >= 10000);
         Assert.Equal(pools, display.m_JackpotPoolList.Select(pool => pool.m_HighestLabel.GetComponent<NumberCount>().currentNumber));
-        Assert.Equal(pools[0], UnityEngine.Object.FindObjectOfType<G47_InGameJpHandler>().m_GrandJpNumAnim.targetNumber);
+        Assert.Equal(pools[(int)G47_JackpotDisplayCtrl.JPAwardName.GRAND], UnityEngine.Object.FindObjectOfType<G47_InGameJpHandler>().m_GrandJpNumAnim.targetNumber);
         Assert.All(display.m_JackpotPoolList, pool => Assert.True(pool.m_Mask.activeSelf));
     }
 
