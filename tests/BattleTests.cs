@@ -17,7 +17,7 @@ public class BattleTests
     static BattleTourMsgTicketPay JoinTheFirstRoom()
     {
         Assert.True(UICamera.Click(LobbyHost.Instance.transform.Find("BattleButton").gameObject));
-        var rooms = (BattleTourRoomsCtrl)null;
+        BattleTourRoomsCtrl rooms = null;
         Assert.True(Host.RunUntil(() => BattleTourLobby.Instance != null && (rooms = BattleTourLobby.Instance.m_BattleTourRoomsCtrl).m_RoomItemObj[0].activeSelf
                                         && GameFixture.Answered("PK_GET_LOBBY_INFO", 0), 20f), GameFixture.LastLines(10));
         Assert.True(UICamera.Click(rooms.m_RoomItemObj[0].transform.Find("JoinButton").gameObject));
