@@ -563,7 +563,7 @@ public class FishGameTests
                 // The other player catches a big fish (odds 250, at its bet of 100): today's rank (the board's button) lists it
                 // among the first; its row opens its card.
                 other.Send("player", "update_bet", new System.Text.Json.Nodes.JsonObject { ["value"] = 3 });
-                server.ReleaseFish(other.Player.Id, 24);
+                server.ReleaseFish(other.Player.Id, (int)Fish2D.enumFishType.enumType_KingSpiderCrab);
                 other.Send("weapon", "w1", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["4"] = 0, ["5"] = 0 });
                 other.Send("weapon", "w2", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["7"] = new System.Text.Json.Nodes.JsonArray() });
                 GameObject.Find("RankButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new PointerEventData(EventSystem.current));
@@ -604,7 +604,7 @@ public class FishGameTests
             var board = rank.transform.Find("m_DailyRankWinAward");
             // A day of its own: the player's catch is its only one.
             server.SetClockInHour(DaysOn(1));
-            CatchReleased(server, 24);
+            CatchReleased(server, (int)Fish2D.enumFishType.enumType_KingSpiderCrab);
             Host.Run(1f);
             // The next day the table settles it: the prize board shows the prize the server settled, its button takes it.
             settled = null;
@@ -830,7 +830,7 @@ public class FishGameTests
             AtTheSocketsPace(() =>
             {
                 // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
-                foreach (var (type, skill) in new[] { (23, "Drill"), (21, "Bomb"), (22, "Electric") })
+                foreach (var (type, skill) in new[] { ((int)Fish2D.enumFishType.enumType_DrillCrab, "Drill"), ((int)Fish2D.enumFishType.enumType_BombCrab, "Bomb"), ((int)Fish2D.enumFishType.enumType_LaserCrab, "Electric") })
                 {
                     CatchReleased(server, type);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
@@ -853,7 +853,7 @@ public class FishGameTests
         {
             AtTheSocketsPace(() =>
             {
-                CatchReleased(server, 23);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_DrillCrab);
                 Assert.True(Host.RunUntil(() => RunningSkill("Drill") != null, 10f), "Drill did not start");
                 // Once the bullets fired at the drill crab have landed and the server has answered their hits (a landed bullet's hit
                 // is still on its way, and a released fish dies at the table's next hit), a laser crab (22) comes while the drill is
@@ -861,7 +861,7 @@ public class FishGameTests
                 // seat's coins and label stay with the server's. (A bullet bounces until it meets a fish, and the sea's fish swim on
                 // the wall clock, far slower than the game's frames: a bullet in an empty stretch of sea may fly a game minute.)
                 Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(PlayerData.Instance.m_sAutoID), 90f), "bullets fly on");
-                int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 22);
+                int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_LaserCrab);
                 Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "no laser crab");
                 Assert.True(Host.RunUntil(() =>
                 {
@@ -890,15 +890,15 @@ public class FishGameTests
                 // A laser crab (22) caught first, its gun (or the one of a crab of the sea caught on the way) fired by taps until
                 // none runs: the crab's look is loaded from then on (a released one is on the screen before a bullet's hit can
                 // name it) and the seat holds no gun.
-                CatchReleased(server, 22);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_LaserCrab);
                 AssertCoinsInStep(server);
-                CatchReleased(server, 23);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_DrillCrab);
                 // A laser crab comes at the drill crab's catch, while the drill is held, and the fire is held on it until a bullet
                 // catches it (one still flying, or one fired before the drill gun is in the cannon): no electric gun starts beside
                 // the drill, and once the drill, fired by a tap, has ended, the crab has left the sea (the drill's answer named it),
                 // no crab waits for its pay and the seat's coins and label are the server's.
                 string me = PlayerData.Instance.m_sAutoID;
-                int pending = server.FishCrabsPending(me), crab = server.ReleaseFish(me, 22);
+                int pending = server.FishCrabsPending(me), crab = server.ReleaseFish(me, (int)Fish2D.enumFishType.enumType_LaserCrab);
                 Fish2D fish = null;
                 Assert.True(Host.RunUntil(() => (fish = FishMaintainer.Instance.GetFishBySID(crab)) != null, 5f), "no laser crab");
                 Press(fish.transform.position);
@@ -929,7 +929,7 @@ public class FishGameTests
         {
             AtTheSocketsPace(() =>
             {
-                CatchReleased(server, 23);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_DrillCrab);
                 // Once the drill gun is in the cannon (its shoot button shows), a press on the sea turns it there and a tap on the
                 // shoot button fires the drill, which flies through the pressed spot (within a fish's body) as it leaves.
                 var shoot = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("SpecialWeaponShoot").gameObject;
@@ -957,7 +957,7 @@ public class FishGameTests
         {
             AtTheSocketsPace(() =>
             {
-                CatchReleased(server, 23);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_DrillCrab);
                 // A tap on the shoot button fires the drill; it goes off (its explosion shows), the explosion plays (a second) and
                 // the bullet is back in the bullets' pool: no drill bullet is left in the scene.
                 BulletDrill drill = null;
@@ -981,7 +981,7 @@ public class FishGameTests
             AtTheSocketsPace(() =>
             {
                 // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-                foreach (var (type, feature, skill) in new[] { (54, 0, "Flash"), (3, 1, "Wind"), (3, 2, "Flash") })
+                foreach (var (type, feature, skill) in new[] { ((int)Fish2D.enumFishType.enumType_FlashShark, (int)Fish2D.enumFishSubType.SpecialFish_None, "Flash"), ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind, "Wind"), ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Flash, "Flash") })
                 {
                     CatchReleased(server, type, feature);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
@@ -1004,8 +1004,8 @@ public class FishGameTests
             {
                 // Both released fish die at the one hit: the seat shows the wind's board and the flash's at once, each counts its
                 // own skill's kills and hides; the seat's label then reads the server's balance.
-                server.ReleaseFish(PlayerData.Instance.m_sAutoID, 3, 1);
-                CatchReleased(server, 3, 2);
+                server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Flash);
                 Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<PlayerDeclaredBoard>().Length >= 2, 10f), "not two boards");
                 var label = PlayerUIManager.Instance.GetPlayerUICtrl(GameClient.Instance.getGameSystem().getMainPlayerSeat()).transform.Find("m_MoneyText").GetComponent<UnityEngine.UI.Text>();
                 AssertTheLabelReadsTheServer(server, label, 5f);
@@ -1025,10 +1025,10 @@ public class FishGameTests
             // screen as well, not left swimming there, dead on the server and past every bullet.
             AtTheSocketsPace(() =>
             {
-                int wind = server.ReleaseFish(PlayerData.Instance.m_sAutoID, 3, 1);
+                int wind = server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind);
                 int id = server.ReleaseFish(PlayerData.Instance.m_sAutoID, (int)Fish2D.enumFishType.enumType_Nemo);
                 Assert.True(Host.RunUntil(() => FishMaintainer.Instance.GetFishBySID(id) != null, 10f), "the plain fish did not come");
-                CatchReleased(server, 3, 1, wind);
+                CatchReleased(server, (int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind, wind);
                 Assert.True(Host.RunUntil(() => !(FishMaintainer.Instance.GetFishBySID(id)?.IsAttackable() ?? false), 5f), "the plain fish swims on");
             });
             GameFixture.NoExceptionLogged();
@@ -1178,7 +1178,7 @@ public class FishGameTests
                     for (int tries = 0; tries < 3 && !ready; tries++)
                     {
                         // (A drill left 30 s in the cannon while the bullets flew on fires itself: it is let end and another crab caught.)
-                        CatchReleased(server, 23);
+                        CatchReleased(server, (int)Fish2D.enumFishType.enumType_DrillCrab);
                         Assert.True(Host.RunUntil(() => Object.FindObjectsOfType<BulletModel>().Length == 0 && server.FishShotsAnswered(me), 90f), "bullets fly on");
                         ready = Host.RunUntil(() => shoot.activeInHierarchy, 5f);
                         if (!ready) Assert.True(Host.RunUntil(() => RunningSkill("Drill") == null, 60f), "the drill that fired itself did not end");
@@ -1192,7 +1192,7 @@ public class FishGameTests
                     InputController.Instance.OnPointerUp(new PointerEventData(EventSystem.current) { button = PointerButton.Left });
                     Assert.True(Host.RunUntil(() => { TapSpecialShoot(); return Object.FindObjectOfType<BulletDrill>() != null; }, 5f), "the drill was not fired");
                     Assert.True(Host.RunUntil(() => !fish.IsAttackable(), 10f), "the drill did not catch the fish");
-                    server.ReleaseFish(other.Player.Id, 23);
+                    server.ReleaseFish(other.Player.Id, (int)Fish2D.enumFishType.enumType_DrillCrab);
                     other.Send("weapon", "w1", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["4"] = 0, ["5"] = 0 });
                     other.Send("weapon", "w2", new System.Text.Json.Nodes.JsonObject { ["1"] = "x_1", ["7"] = new System.Text.Json.Nodes.JsonArray() });
                     string drill = SkillSystem.GetObjectName("Drill", other.Seat);
