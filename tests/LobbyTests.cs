@@ -892,7 +892,7 @@ public class LobbyTests
             Assert.True(server.SetBalance(PlayerData.Instance.m_sAutoID, 100));   // short of the entry fee
             var offer = OpenTournamentOffer();
             Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
-            Assert.True(Host.RunUntil(() => GameFixture.Answered("TOURNAMENT_ENTER_GAME", 406), 10f), "the entry was not refused");
+            Assert.True(Host.RunUntil(() => GameFixture.Answered("TOURNAMENT_ENTER_GAME", (int)CodeStatus.E_TOURNAMENT_NOT_ENOUGH_ENTRY_FEE), 10f), "the entry was not refused");
             Host.Run(2f);
             var shown = Object.FindObjectsOfType<MsgButtonHandler>().Where(b => b.m_ContentText.text == MultLang.GetText(Txt.TOURNAMENT_ERROR_COIN_OR_GEM_NOT_ENOUGH)).ToArray();
             Assert.Single(shown);
