@@ -36,7 +36,7 @@ namespace UnityEngine.Hosting
         }
 
         // Adds root components by class name ("Namespace.Class"), looked up in the loaded assemblies and the game's
-        // Assembly-CSharp, so that a row may name a class whose file is not in the build yet.
+        // Assembly-CSharp, so that a row may name a class whose file is not in the build.
         public SceneDef Add(string name, params string[] rootClassNames)
         {
             var d = Add(name, new Type[0]);
