@@ -830,7 +830,9 @@ public class FishGameTests
             AtTheSocketsPace(() =>
             {
                 // Fish2D.enumFishType 23 drill crab, 21 bomb crab, 22 laser crab (the electric gun).
-                foreach (var (type, skill) in new[] { ((int)Fish2D.enumFishType.enumType_DrillCrab, "Drill"), ((int)Fish2D.enumFishType.enumType_BombCrab, "Bomb"), ((int)Fish2D.enumFishType.enumType_LaserCrab, "Electric") })
+                foreach (var (type, skill) in new[] {
+                    ((int)Fish2D.enumFishType.enumType_DrillCrab, "Drill"), ((int)Fish2D.enumFishType.enumType_BombCrab, "Bomb"),
+                    ((int)Fish2D.enumFishType.enumType_LaserCrab, "Electric") })
                 {
                     CatchReleased(server, type);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
@@ -981,7 +983,10 @@ public class FishGameTests
             AtTheSocketsPace(() =>
             {
                 // A small fish with the special feature 1 (wind) or 2 (flash), and the flash shark (54).
-                foreach (var (type, feature, skill) in new[] { ((int)Fish2D.enumFishType.enumType_FlashShark, (int)Fish2D.enumFishSubType.SpecialFish_None, "Flash"), ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind, "Wind"), ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Flash, "Flash") })
+                foreach (var (type, feature, skill) in new[] {
+                    ((int)Fish2D.enumFishType.enumType_FlashShark, (int)Fish2D.enumFishSubType.SpecialFish_None, "Flash"),
+                    ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Wind, "Wind"),
+                    ((int)Fish2D.enumFishType.enumType_PufferFish, (int)Fish2D.enumFishSubType.SpecialFish_Flash, "Flash") })
                 {
                     CatchReleased(server, type, feature);
                     Assert.True(Host.RunUntil(() => RunningSkill(skill) != null, 10f), skill + " did not start");
