@@ -27,7 +27,7 @@ public class JackpotWinnerItem : UICommonUserListItem
     #endregion
 
     #region Unity's Function
-    void Start()
+    void Awake()
     {
         _IsInited = false;
     }

@@ -94,6 +94,9 @@ public class SocialTests
         Assert.True(Host.RunUntil(() => (shown = jackpot.GetComponentsInChildren<JackpotWinnerItem>().Where(i => i.IsInited).ToArray()).Length >= 2, 10f), "the winners are not listed");
         Assert.Equal(new[] { "jp-winner-b", "jp-winner-a" }, shown.Take(2).Select(i => i.NameLabel.text));
         Assert.False(jackpot.transform.Find("m_NoWinnerLabel").gameObject.activeSelf);
+        // The rows stay filled once their first frame has run.
+        Host.Step(2);
+        Assert.All(shown, i => Assert.True(i.IsInited, i.NameLabel.text + " is no longer filled"));
         GameFixture.NoExceptionLogged();
 
         // A winner's head opens the profile of that player; its exit closes it, and the next head opens again.
