@@ -1414,7 +1414,9 @@ public class InputHandler : MonoBehaviour
         }
 
         //NOTE: user pass the props position defaule when spin for one spin.
-        gameData.resetPropsIndex();
+        // The delayed spin of ShowLinesAndSpin still needs the prop, and resets it itself.
+        if (!m_bIsMaxLinePress)
+            gameData.resetPropsIndex();
         Debug.Log("OnSpinButtonPress: PropsIndex:" + gameData.getPropsIndex());
     }
     #endregion

@@ -265,6 +265,28 @@ public class SlotTests
     }
 
     [Fact]
+    public void ControlBar_MaxLinesBelowMax_SpinsWithTheChosenProp()
+    {
+        GameFixture.EnterMachine(0);
+        GameData.Instance.sceneData.Lines = 1;
+        GameData.Instance.setPropsIndex(PropsInfo.PropsType.FreeSpinX1);   // as the props list sets it
+        var sent = new List<PropsInfo.PropsType>();
+        EventHandler listen = (s, e) => sent.Add(GameData.Instance.getPropsIndex());
+        NetworkConnt.Instance.SendSpinEvent += listen;
+        try
+        {
+            Assert.True(UICamera.Click(Button("MAX LINES")));
+            Assert.True(Host.RunUntil(() => sent.Count > 0, 5f), "no spin after MAX LINES");
+            Assert.Equal(PropsInfo.PropsType.FreeSpinX1, sent[0]);
+            Assert.Equal(PropsInfo.PropsType.Default, GameData.Instance.getPropsIndex());
+        }
+        finally
+        {
+            NetworkConnt.Instance.SendSpinEvent -= listen;
+        }
+    }
+
+    [Fact]
     public void ControlBar_BetPlusHeld_StepsTheBetOnItsOwn_ATapStepsOnce()
     {
         GameFixture.EnterMachine(32);   // opens at level 16: eight bets allowed
