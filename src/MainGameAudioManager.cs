@@ -970,9 +970,9 @@ public class MainGameAudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The priority here is the reverse of PlayGeneralWinSound: the award manager is stopped when
-	/// present, and Win_Line_Audio only when it is absent. The whole method is skipped while sound
-	/// is off or IsStopPlaySound is set.
+	/// Stops whichever of the two PlayGeneralWinSound used: the award manager when present, and
+	/// Win_Line_Audio when assigned. The whole method is skipped while sound is off or
+	/// IsStopPlaySound is set.
 	/// </summary>
 	public void StopGeneralWinSound()
 	{
@@ -984,7 +984,7 @@ public class MainGameAudioManager : MonoBehaviour
 			if (m_awardAudioManager) {
 				m_awardAudioManager.Stop();
 			}
-			else if(Win_Line_Audio){
+			if(Win_Line_Audio){
 				Win_Line_Audio.Stop();
 			}
 		}
