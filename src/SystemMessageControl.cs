@@ -216,7 +216,7 @@ public class SystemMessageControl {
   }
   
   public static void SystemUnexpectedMsgShow(GameObject pTarget) {
-    SystemMsgShow(pTarget, MsgKind.NON, MultLang.GetText(Txt.Content_UnexpectedMsg), PushBtnEventType.ReconnetAndBackToLobby, string.Empty, MultLang.GetText(Txt.Button_UnexpectedMsg), true, true);
+    SystemMsgShow(pTarget, MsgKind.StringMsg, MultLang.GetText(Txt.Content_UnexpectedMsg), PushBtnEventType.ReconnetAndBackToLobby, string.Empty, MultLang.GetText(Txt.Button_UnexpectedMsg), true, true);
   }
 
   public static void SystemNewsMsgShow(GameObject pTarget, NewsMsg newsData) {

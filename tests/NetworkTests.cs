@@ -327,6 +327,20 @@ public class NetworkTests
     }
 
     [Fact]
+    public void The_unexpected_error_message_shows_its_text_and_its_OK_logs_in_again()
+    {
+        GameFixture.Boot();
+        int logins = GameFixture.CommandCount("LOGIN");
+
+        SystemMessageControl.SystemUnexpectedMsgShow(LobbyHost.Instance.DisconnectPanel.gameObject);
+        var box = SystemMessageControl.MsgGameObject == null ? null : SystemMessageControl.MsgGameObject.GetComponent<MsgButtonHandler>();
+        Assert.True(box != null && box.m_ContentText.text == MultLang.GetText(Txt.Content_UnexpectedMsg), "no unexpected-error message");
+
+        Assert.True(UICamera.Click(box.m_OKButton));
+        Assert.True(Host.RunUntil(() => GameFixture.InLobby() && GameFixture.CommandCount("LOGIN") > logins, 60f), GameFixture.LastLines(10));
+    }
+
+    [Fact]
     public void The_event_banner_opens_the_servers_page_in_the_web_window_which_closes_with_the_page()
     {
         GameFixture.Boot();
