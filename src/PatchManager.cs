@@ -70,6 +70,7 @@ public class PatchManager
 		}
 		
 		if( PollingTime > 0 && ( Time.time - _fLastPolling ) > PollingTime ) {
+			_fLastPolling	= Time.time;
 			EnablePolling();
 		}
 		Polling();

@@ -164,6 +164,20 @@ public class LobbyTests
         Assert.False(dialog.activeSelf);
     }
 
+    [Fact]
+    public void Content_polling_asks_the_patch_server_once_per_polling_time()
+    {
+        GameFixture.Boot();
+        var resources = MonoSingleton<ResourceManager>.Instance;
+        resources.AssignGroup.Add(3);   // G03: its content comes from the patch server
+        resources.getFilePatchManager.PollingTime = 100;   // longer than one pass over the groups
+        int Checks() => GameFixture.Requests().Count(r => r.StartsWith("POST /patch/check"));
+        Assert.True(Host.RunUntil(() => Checks() > 0, 120f), "no poll");
+        int first = Checks();
+        Host.Run(150f);   // one polling time more, and half of one
+        Assert.True(Checks() - first <= 2, "the patch server was asked " + (Checks() - first) + " times more");
+    }
+
     // ------------------------------------------------------------------ jackpots
 
     [Fact]
