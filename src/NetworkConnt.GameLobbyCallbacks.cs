@@ -795,9 +795,12 @@ public partial class NetworkConnt
 		ReceiveCodeArgs   _codeArgs    = new ReceiveCodeArgs();
 		ReceiveDataArgs   _dataArgs    = new ReceiveDataArgs();
 		CmdStrToDicParser(cmdData, sSN, _codeArgs, _dataArgs);
-		// result is read without a null check; a reply with no data object makes the indexer
-		// throw.
+		// A reply with no data object (an error code) keeps the previous values too.
 		IDictionary result = _dataArgs.m_Data;
+		if (result == null)
+		{
+			return;
+		}
 		if (result ["sid"] != null) 
 		{
 			this.m_sSessionID = Convert.ToString (result ["sid"]);
