@@ -626,6 +626,7 @@ public class LogCtrl
 		if(cmdData == null)
 		{
 			Debug.Log ("QQ", Debug.PrintLevel.all);
+			return;
 		}
 
 		Debug.Log("BuyFailLogCallback: sArkType=" + sArkType + " arkStatus=" + status + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
@@ -669,6 +670,7 @@ public class LogCtrl
 		if(cmdData == null)
 		{
 			Debug.Log ("QQ", Debug.PrintLevel.all);
+			return;
 		}
 
 		Debug.Log("SessionLengthCallback: sArkType=" + sArkType + " arkStatus=" + status + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
@@ -684,6 +686,7 @@ public class LogCtrl
 			if(cmdData == null)
 			{
 				Debug.Log("QQ", Debug.PrintLevel.all);
+				return;
 			}
 
 		Debug.Log("LoginCallback: sArkType=" + sArkType + " arkStatus=" + status + " arkData=" + cmdData.serialized + " sn=" + sSN, Debug.PrintLevel.all);
