@@ -318,6 +318,7 @@ namespace Ark
 				}
 				retLog = new JSON();
 				retLog.serialized = logSerialized;
+				m_logLS.DeleteKey(index);
 			}
 			catch
 			{
