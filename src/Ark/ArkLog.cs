@@ -1108,19 +1108,19 @@ namespace Ark
 			public void ItemChange(int itemBackendId, ItemChangeType changeType, double changeNum, double resultBalance = 0.0f, int reason = 0, 
 				int consumeCoinCode = 0, double consumeCoinNum = 0.0f, int extendId = 0, string userMemo = "")
 			{
-                // The changeType argument is overwritten by the sign of changeNum, so Redeem is
-                // never recorded.
+                // A nonzero Redeem keeps the caller's changeType; any other change is recorded as
+                // Get or Consume by the sign of changeNum.
                 if (changeNum == 0)
                 {
                     ArkDebug.LogError("ArkLog.API.Inst.ItemChange invalid changeNum: " + changeNum.ToString() + ", changeNum is set to 0.001");
                     changeNum = 0.001;
                     changeType = ItemChangeType.Get;
                 } 
-                else if (changeNum > 0)
+                else if (changeNum > 0 && changeType != ItemChangeType.Redeem)
                 {
                     changeType = ItemChangeType.Get;
 				}
-				else
+				else if (changeType != ItemChangeType.Redeem)
 				{
                     changeType = ItemChangeType.Consume;
 				}
