@@ -665,7 +665,7 @@ public class SocialFriend : MonoBehaviour
 			userData.m_sEMail = json.ToString("email");
 			if(json.fields.ContainsKey("birthday"))
 			{
-				userData.m_DataBirthday = Convert.ToDateTime(json.ToString("birthday"));
+				userData.m_DataBirthday = Convert.ToDateTime(json.ToString("birthday"), System.Globalization.CultureInfo.InvariantCulture);
 			}
 			userData.m_iGender = ((json.ToString("gender") == "male" ) ? 1 : 2);
 			m_sFBNickName=  json.ToString("name");

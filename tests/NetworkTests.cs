@@ -75,6 +75,23 @@ public class NetworkTests
         Assert.Equal(dalverex.ark.SocialNetworks.FACEBOOK, LoginData.Instance.GetLastConnectType());
     }
 
+    [Fact]
+    public void The_settings_Facebook_login_on_a_day_first_device_takes_the_profiles_birthday()
+    {
+        GameFixture.Boot();
+        Facebook.Unity.FB.SetBirthday("07/25/1990");   // the Graph API's month-first form
+        int logins = GameFixture.CommandCount("LOGIN");
+        var culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-GB");   // dates read day first
+        try
+        {
+            Assert.True(UICamera.Click(OpenSettings().m_FacebookButton.gameObject));
+            Assert.True(Host.RunUntil(() => GameFixture.CommandCount("LOGIN") > logins && NetworkConnt.Instance.getIsCmdLoginEnd(), 30f), GameFixture.LastLines(10));
+        }
+        finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
+        Assert.Equal(new DateTime(1990, 7, 25), PlayerData.Instance.m_DataBirthday);
+    }
+
     /// <summary>The lobby's settings button opens the settings panel.</summary>
     static ToolPanelUI OpenSettings()
     {

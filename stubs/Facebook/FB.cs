@@ -5,8 +5,9 @@
 // and name are made once on this device (id and token random, name the device name) and kept
 // in PlayerPrefs under "FacebookStandIn.*", so every login answers with the same identity and
 // the game's Facebook login goes on to its server. Graph calls answer "me" with that id and name
-// and any other path with an empty "data" list; app requests answer with the recipients that
-// the caller sent; app links answer empty; app events are taken and dropped.
+// (and the birthday a test's SetBirthday gave the player) and any other path with an empty "data"
+// list; app requests answer with the recipients that the caller sent; app links answer empty; app
+// events are taken and dropped.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -56,6 +57,12 @@ namespace Facebook.Unity
             if (onInitComplete != null) onInitComplete();
         }
 
+        /// <summary>For tests only: the local player's birthday, in the Graph API's form MM/DD/YYYY, which "me" answers with.</summary>
+        public static void SetBirthday(string birthday)
+        {
+            PlayerPrefs.SetString("FacebookStandIn.Birthday", birthday);
+        }
+
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
             var token = new global::AccessToken(LocalPlayer("Token", () => Guid.NewGuid().ToString("N")), LocalPlayer("UserId", NewUserId));
@@ -72,7 +79,9 @@ namespace Facebook.Unity
         {
             if (query.Trim('/') == "me")
             {
-                Answer(callback, new Dictionary<string, object> { { "id", LocalPlayer("UserId", NewUserId) }, { "name", LocalPlayer("Name", () => SystemInfo.deviceName) } });
+                var me = new Dictionary<string, object> { { "id", LocalPlayer("UserId", NewUserId) }, { "name", LocalPlayer("Name", () => SystemInfo.deviceName) } };
+                if (PlayerPrefs.HasKey("FacebookStandIn.Birthday")) me["birthday"] = PlayerPrefs.GetString("FacebookStandIn.Birthday");
+                Answer(callback, me);
             }
             else
             {
