@@ -531,11 +531,12 @@ public class SocialFriend : MonoBehaviour
 			temp.serialized = result.RawResult;
 
 			Debug.Log("[FBLoginCallback] before IsNullOrEmpty  --> " + temp.ToString("user_id"), Debug.PrintLevel.all);
-			Debug.Log("[FBLoginCallback] [ FB.UserId] before IsNullOrEmpty --> " + AccessToken.CurrentAccessToken.UserId, Debug.PrintLevel.all);
+			Debug.Log("[FBLoginCallback] [ FB.UserId] before IsNullOrEmpty --> " + (AccessToken.CurrentAccessToken != null ? AccessToken.CurrentAccessToken.UserId : ""), Debug.PrintLevel.all);
             if (string.IsNullOrEmpty(result.Error) == false || string.IsNullOrEmpty(temp.ToString("user_id")))
             {
                 Debug.LogError("[ FBLoginCallback] result.Error: " + result.Error);
-                NetworkForDisconnect.DoReconnt(LoginType.Default);
+                resetFBValue();
+                m_bIsLoginFBFail = true;
                 return;
             }
 

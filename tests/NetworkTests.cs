@@ -92,6 +92,23 @@ public class NetworkTests
         Assert.Equal(new DateTime(1990, 7, 25), PlayerData.Instance.m_DataBirthday);
     }
 
+    [Fact]
+    public void A_Facebook_login_whose_dialog_the_player_closes_offers_the_login_choice_and_keeps_the_guest()
+    {
+        GameFixture.Boot();
+        string guest = PlayerData.Instance.m_sAutoID;
+        int logins = GameFixture.CommandCount("LOGIN");
+        Facebook.Unity.FB.LogOut();             // not signed in to Facebook on this device: the login opens its dialog,
+        Facebook.Unity.FB.CancelNextLogin();    // which the player closes
+
+        Assert.True(UICamera.Click(OpenSettings().m_FacebookButton.gameObject));
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login choice; " + GameFixture.LastLines(10));
+        Assert.Equal(logins, GameFixture.CommandCount("LOGIN"));
+        Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
+        Assert.False(PlayerData.Instance.m_bIsFBLogin);
+    }
+
     /// <summary>The lobby's settings button opens the settings panel.</summary>
     static ToolPanelUI OpenSettings()
     {

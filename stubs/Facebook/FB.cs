@@ -4,9 +4,10 @@
 // rebuilt. Init answers at once. A login signs in the local player: the user id, access token
 // and name are made once on this device (id and token random, name the device name) and kept
 // in PlayerPrefs under "FacebookStandIn.*", so every login answers with the same identity and
-// the game's Facebook login goes on to its server. Graph calls answer "me" with that id and name
-// (and the birthday a test's SetBirthday gave the player) and any other path with an empty "data"
-// list; app requests answer with the recipients that the caller sent; app links answer empty; app
+// the game's Facebook login goes on to its server; a test's CancelNextLogin makes the next login
+// answer as a dialog the player closed. Graph calls answer "me" with that id and name (and the
+// birthday a test's SetBirthday gave the player) and any other path with an empty "data" list;
+// app requests answer with the recipients that the caller sent; app links answer empty; app
 // events are taken and dropped.
 using System;
 using System.Collections.Generic;
@@ -57,6 +58,14 @@ namespace Facebook.Unity
             if (onInitComplete != null) onInitComplete();
         }
 
+        static bool cancelNextLogin;
+
+        /// <summary>For tests only: the player closes the next login dialog; the answer is "cancelled", with no token.</summary>
+        public static void CancelNextLogin()
+        {
+            cancelNextLogin = true;
+        }
+
         /// <summary>For tests only: the local player's birthday, in the Graph API's form MM/DD/YYYY, which "me" answers with.</summary>
         public static void SetBirthday(string birthday)
         {
@@ -65,6 +74,12 @@ namespace Facebook.Unity
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
         {
+            if (cancelNextLogin)
+            {
+                cancelNextLogin = false;
+                Answer(callback, new Dictionary<string, object> { { "cancelled", true } });
+                return;
+            }
             var token = new global::AccessToken(LocalPlayer("Token", () => Guid.NewGuid().ToString("N")), LocalPlayer("UserId", NewUserId));
             global::AccessToken.CurrentAccessToken = token;
             Answer(callback, new Dictionary<string, object> { { "user_id", token.UserId }, { "access_token", token.TokenString } });
