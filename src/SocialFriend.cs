@@ -1128,6 +1128,13 @@ public class SocialFriend : MonoBehaviour
 		yield return w;
 		Debug.Log("===WeChat=== Retrieve Token: " + (string.IsNullOrEmpty(w.text) ? "<empty>" : "<received>"), Debug.PrintLevel.all);
 		JSONObject resultData = new 	JSONObject(w.text);
+		if (!resultData.HasField("access_token"))
+		{
+			resetWECHATValue();
+			userData.ResetWECHATData();
+			m_bIsLoginWECHATFail = true;
+			yield break;
+		}
 		
 		m_sAccessToken = resultData.GetField ("access_token").str;
 		m_sRefreshToken = resultData.GetField ("refresh_token").str;

@@ -154,6 +154,22 @@ public class NetworkTests
     }
 
     [Fact]
+    public void A_WeChat_login_whose_token_the_service_refuses_offers_the_login_choice_and_keeps_the_guest()
+    {
+        GameFixture.Boot();
+        string guest = PlayerData.Instance.m_sAutoID;
+        int logins = GameFixture.CommandCount("LOGIN");
+        WeChatPlugin.RefuseNextToken();
+
+        Assert.True(UICamera.Click(OpenSettings().m_WeChatButton.gameObject));
+        GuestOrFacebookButtonHandler popup = null;
+        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login choice; " + GameFixture.LastLines(10));
+        Assert.Equal(logins, GameFixture.CommandCount("LOGIN"));
+        Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
+        Assert.False(PlayerData.Instance.m_bIsWeChatLogin);
+    }
+
+    [Fact]
     public void After_a_failed_login_a_new_company_account_registers_and_logs_in()
     {
         GameFixture.Boot();

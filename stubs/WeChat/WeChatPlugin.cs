@@ -4,7 +4,8 @@
 // device and kept in PlayerPrefs under "WeChatStandIn.*". Each request answers at once through
 // WechatRequestFinished with status 1 and the address of the service's answer, which the caller
 // fetches: a file written under the cache folder (the token request: access_token, refresh_token
-// and openid; the token check: errcode 0).
+// and openid, or the service's error when a test's RefuseNextToken refused it; the token check:
+// errcode 0).
 using System;
 using System.IO;
 using UnityEngine;
@@ -15,8 +16,22 @@ public class WeChatPlugin
     /// result is the reason.</summary>
     public static event Action<int, string> WechatRequestFinished;
 
+    static bool refuseNextToken;
+
+    /// <summary>For tests only: the service answers the next token request with an error and no token.</summary>
+    public static void RefuseNextToken()
+    {
+        refuseNextToken = true;
+    }
+
     public void GetToken(string appId, string appSecret, int timeoutMilliseconds)
     {
+        if (refuseNextToken)
+        {
+            refuseNextToken = false;
+            Finish(Answer("wechat_token.json", "{\"errcode\":40029,\"errmsg\":\"invalid code\"}"));
+            return;
+        }
         string answer = MiniJSON.Json.Serialize(new System.Collections.Generic.Dictionary<string, object>
         {
             { "access_token", LocalPlayer("Token") },
