@@ -806,8 +806,8 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         // earlier value untouched.
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND))
         {
-            // The cast to int[] throws if the server sends this key as any other type. The keys
-            // after it are cast to int in the same way.
+            // The cast to int[] throws if the server sends this key as any other type. The state,
+            // value and kind arrays after it are cast to int[] too, as Recovery reads them.
             Debug.LogWarning("--ItemKind--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]));
             m_iWheelPointsAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]);
         }
@@ -818,18 +818,18 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         }
 		if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
 		{
-			Debug.LogWarning("--ItemState--" + (int)_BonusData[(int)BonusDataKey.ITEM_STATE]);
-			m_iWheelPointerIndex = (int)_BonusData[(int)BonusDataKey.ITEM_STATE];
+			Debug.LogWarning("--ItemState--" + (int[])_BonusData[(int)BonusDataKey.ITEM_STATE]);
+			m_iWheelPointerIndex = (int[])_BonusData[(int)BonusDataKey.ITEM_STATE];
 		}
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE_ARRARY))
         {
-            Debug.LogWarning("--ItemValue array--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
-			m_iFreeTimesIndex = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
+            Debug.LogWarning("--ItemValue array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
+			m_iServerItemValueAry = (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND_ARRARY))
         {
-            Debug.LogWarning("--ItemKind array--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
-			m_iTotalWin = (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
+            Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
+			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
 
         // Receiving any init reply counts as connected. INIT then starts play through
@@ -854,18 +854,18 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
-            Debug.LogWarning("--ItemState--" + (int)_BonusData[(int)BonusDataKey.ITEM_STATE]);
-			m_iWheelPointerIndex = (int)_BonusData[(int)BonusDataKey.ITEM_STATE];
+            Debug.LogWarning("--ItemState--" + (int[])_BonusData[(int)BonusDataKey.ITEM_STATE]);
+			m_iWheelPointerIndex = (int[])_BonusData[(int)BonusDataKey.ITEM_STATE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE_ARRARY))
         {
-            Debug.LogWarning("--ItemValue array--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
-			m_iFreeTimesIndex = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
+            Debug.LogWarning("--ItemValue array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
+			m_iServerItemValueAry = (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND_ARRARY))
         {
-            Debug.LogWarning("--ItemKind array--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
-			m_iTotalWin = (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
+            Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
+			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
 				
         // This only marks the reply as ready. ChoiceAPICheck does the work on its next tick.
@@ -887,18 +887,18 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
-            Debug.LogWarning("--ItemState--" + (int)_BonusData[(int)BonusDataKey.ITEM_STATE]);
-			m_iWheelPointerIndex = (int)_BonusData[(int)BonusDataKey.ITEM_STATE];
+            Debug.LogWarning("--ItemState--" + (int[])_BonusData[(int)BonusDataKey.ITEM_STATE]);
+			m_iWheelPointerIndex = (int[])_BonusData[(int)BonusDataKey.ITEM_STATE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE_ARRARY))
         {
-            Debug.LogWarning("--ItemValue array--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
-			m_iFreeTimesIndex = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
+            Debug.LogWarning("--ItemValue array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
+			m_iServerItemValueAry = (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND_ARRARY))
         {
-            Debug.LogWarning("--ItemKind array--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
-			m_iTotalWin = (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
+            Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
+			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
     }
     //
@@ -917,18 +917,18 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
-            Debug.LogWarning("--ItemState--" + (int)_BonusData[(int)BonusDataKey.ITEM_STATE]);
-			m_iWheelPointerIndex = (int)_BonusData[(int)BonusDataKey.ITEM_STATE];
+            Debug.LogWarning("--ItemState--" + (int[])_BonusData[(int)BonusDataKey.ITEM_STATE]);
+			m_iWheelPointerIndex = (int[])_BonusData[(int)BonusDataKey.ITEM_STATE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE_ARRARY))
         {
-            Debug.LogWarning("--ItemValue array--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
-			m_iFreeTimesIndex = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
+            Debug.LogWarning("--ItemValue array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY]);
+			m_iServerItemValueAry = (int[])_BonusData[(int)BonusDataKey.ITEM_VALUE_ARRARY];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND_ARRARY))
         {
-            Debug.LogWarning("--ItemKind array--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
-			m_iTotalWin = (int)_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
+            Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
+			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
 
         if (_BonusData.ContainsKey((int)BonusDataKey.BONUS_STAGE))
@@ -1002,7 +1002,7 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
     //================
     private int[] m_iWheelPointsAry;//物品種類
     private int[] m_iFreeTimesAry;  //獎值陣列
-	private int m_iWheelPointerIndex;//物品顯示狀態 0 . 1 全部消除=0
+	private int[] m_iWheelPointerIndex;//物品顯示狀態 0 . 1 全部消除=0
 	private int m_iFreeTimesIndex;   //累計獎值
 	private int m_iTotalWin;							//
 	//
