@@ -806,15 +806,15 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         // earlier value untouched.
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND))
         {
-            // The cast to int[] throws if the server sends this key as any other type. The state,
-            // value and kind arrays after it are cast to int[] too, as Recovery reads them.
-            Debug.LogWarning("--ItemKind--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]));
-            m_iWheelPointsAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            // Kind and value are cast to int, and the state, value and kind arrays after them to
+            // int[], as a pick sends and Recovery reads them; any other type throws.
+            Debug.LogWarning("--ItemKind--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            m_iServerItemKind = (int)_BonusData[(int)BonusDataKey.ITEM_KIND];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE))
         {				
-            Debug.LogWarning("--ItemValue--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]));
-			m_iFreeTimesAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+            Debug.LogWarning("--ItemValue--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+			m_iServerItemValue = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE];
         }
 		if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
 		{
@@ -844,13 +844,13 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
 
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND))
         {
-            Debug.LogWarning("--ItemKind--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]));
-            m_iWheelPointsAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            Debug.LogWarning("--ItemKind--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            m_iServerItemKind = (int)_BonusData[(int)BonusDataKey.ITEM_KIND];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE))
         {
-            Debug.LogWarning("--ItemValue--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]));
-			m_iFreeTimesAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+            Debug.LogWarning("--ItemValue--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+			m_iServerItemValue = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
@@ -867,6 +867,14 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
             Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
 			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
+        if (_BonusData.ContainsKey((int)BonusDataKey.TOTAL_WIN))
+        {
+            m_iServerTotalWin = (int)_BonusData[(int)BonusDataKey.TOTAL_WIN];
+        }
+        if (_BonusData.ContainsKey((int)BonusDataKey.Can_Select))
+        {
+            m_iServerBtnClickableForNext = (int[])_BonusData[(int)BonusDataKey.Can_Select];
+        }
 				
         // This only marks the reply as ready. ChoiceAPICheck does the work on its next tick.
         m_isChoiceAPIGet = true;
@@ -877,13 +885,13 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         Debug.LogWarning(" **** Receive_Recovery_Data **** ");
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND))
         {
-            Debug.LogWarning("--ItemKind--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]));
-            m_iWheelPointsAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            Debug.LogWarning("--ItemKind--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            m_iServerItemKind = (int)_BonusData[(int)BonusDataKey.ITEM_KIND];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE))
         {
-            Debug.LogWarning("--ItemValue--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]));
-			m_iFreeTimesAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+            Debug.LogWarning("--ItemValue--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+			m_iServerItemValue = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
@@ -907,13 +915,13 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
         Debug.LogWarning(" === Resolve_Result_Data === ");
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_KIND))
         {
-            Debug.LogWarning("--ItemKind--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]));
-            m_iWheelPointsAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            Debug.LogWarning("--ItemKind--" + (int)_BonusData[(int)BonusDataKey.ITEM_KIND]);
+            m_iServerItemKind = (int)_BonusData[(int)BonusDataKey.ITEM_KIND];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_VALUE))
         {
-            Debug.LogWarning("--ItemValue--" + ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]));
-			m_iFreeTimesAry = ((int[])_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+            Debug.LogWarning("--ItemValue--" + (int)_BonusData[(int)BonusDataKey.ITEM_VALUE]);
+			m_iServerItemValue = (int)_BonusData[(int)BonusDataKey.ITEM_VALUE];
         }
         if (_BonusData.ContainsKey((int)BonusDataKey.ITEM_STATE))
         {
