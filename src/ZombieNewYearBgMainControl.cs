@@ -831,6 +831,14 @@ public class ZombieNewYearBgMainControl : MonoBehaviour
             Debug.LogWarning("--ItemKind array--" + (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY]);
 			m_iServerItemKindAry = (int[])_BonusData[(int)BonusDataKey.ITEM_KIND_ARRARY];
         }
+        if (_BonusData.ContainsKey((int)BonusDataKey.BONUS_STAGE))
+        {
+            m_iServerStage = (int)_BonusData[(int)BonusDataKey.BONUS_STAGE];
+        }
+        if (_BonusData.ContainsKey((int)BonusDataKey.Can_Select))
+        {
+            m_iServerBtnClickable = (int[])_BonusData[(int)BonusDataKey.Can_Select];
+        }
 
         // Receiving any init reply counts as connected. INIT then starts play through
         // GameStateCheck.
