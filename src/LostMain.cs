@@ -493,9 +493,14 @@ public class LostMain : MonoBehaviour {
 
         _FinalBonus.GetComponent<LostFinalBonus>().DisableTouch();
         GetLastTouch(nIndex);
-        // Chest picks always go through HostSend; the index is also stored so SetResult can mark
-        // the chosen chest.
-        HostSend(1, SetProtocol(nIndex));
+        // Online the pick goes through HostSend, and the index is also stored so SetResult can
+        // mark the chosen chest; offline the chest opens on its local bonus.
+        if (HostSend == null) {
+            _FinalBonus.GetComponent<LostFinalBonus>().SetTouchChest(nIndex);
+        }
+        else {
+            HostSend(1, SetProtocol(nIndex));
+        }
     }
 
     /// <summary>

@@ -182,6 +182,36 @@ public class BonusTests
     }
 
     /// <summary>
+    /// The board played with the server until the thief is caught (a round the thief escapes is played again), then a
+    /// chest picked with no host to send it to (offline): it opens on its local bonus and the result shows.
+    /// </summary>
+    [Fact]
+    public void Lost_AChestPickedOffline_OpensAndShowsTheResult()
+    {
+        Func<bool> chestOpen = () => UnityEngine.Object.FindObjectsOfType<LostChest>().Any(c => UICamera.CanReceive(c.gameObject));
+        for (int round = 0; round < 10 && !chestOpen(); round++)
+        {
+            EnterBonus(7);
+            Pick(() => UnityEngine.Object.FindObjectsOfType<LostMoveButton>().Select(b => b.gameObject),
+                () => chestOpen() || UnityEngine.Object.FindObjectOfType<LostPageComment>()?._BonusWin.text is string text && text != "", 1f);
+        }
+        Assert.True(chestOpen(), "the thief was not caught in ten rounds");
+        LostMain.HostProtocol host = LostMain.HostSend;
+        LostMain.HostSend = null;
+        try
+        {
+            Assert.True(UICamera.Click(UnityEngine.Object.FindObjectsOfType<LostChest>().First(c => UICamera.CanReceive(c.gameObject)).gameObject));
+            LostPageComment page = null;
+            Assert.True(Host.RunUntil(() => (page = UnityEngine.Object.FindObjectOfType<LostPageComment>()) != null && page._BonusWin.text != "", 60f), "no result after the chest; " + GameFixture.LastLines(10));
+            Assert.Equal("$" + LostMain.GetBonusWin().ToString("N0"), page._BonusWin.text);
+        }
+        finally
+        {
+            LostMain.HostSend = host;
+        }
+    }
+
+    /// <summary>
     /// A player who leaves the bonus midway comes back to it from the machine's icon (the start-game reply says the bonus
     /// waits): its scene starts again from the beginning, and so does the server's game, which pays what the result shows.
     /// </summary>
