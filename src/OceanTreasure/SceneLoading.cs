@@ -117,7 +117,7 @@ namespace OceanTreasure
 			if (GameLogic_Lobby.Instance.currentScene == GameLogic_Lobby.scene.InGame)
 			{
 				m_WaitingTime = 0;
-				isWaitingInGame = true;
+				isWaitingInGame = !Restriction;
 			}
 		}
 
