@@ -599,13 +599,15 @@ namespace OceanTreasure
             AudioManager.Instance.PlayOneShot("bankrupt");
         }
 
+        [SerializeField]
         GameObject m_ReviveCan;
+        [SerializeField]
         GameObject m_ReviveCannot;
         Text m_ReviveCoolDownText;
         int ReviveColddownSec = 0;
         public void SetBustStatus(bool canRevive)
         {
-            if (m_ReviveCan == null)
+            if (m_ReviveCoolDownText == null)
             {
                 // Expects children named "Text" and "coin". The button listener is added only on
                 // this first run, so it is never added twice.
