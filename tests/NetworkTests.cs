@@ -102,8 +102,7 @@ public class NetworkTests
         Facebook.Unity.FB.CancelNextLogin();    // which the player closes
 
         Assert.True(UICamera.Click(OpenSettings().m_FacebookButton.gameObject));
-        GuestOrFacebookButtonHandler popup = null;
-        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login choice; " + GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>() != null, 5f), "no login choice; " + GameFixture.LastLines(10));
         Assert.Equal(logins, GameFixture.CommandCount("LOGIN"));
         Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
         Assert.False(PlayerData.Instance.m_bIsFBLogin);
@@ -162,8 +161,7 @@ public class NetworkTests
         WeChatPlugin.RefuseNextToken();
 
         Assert.True(UICamera.Click(OpenSettings().m_WeChatButton.gameObject));
-        GuestOrFacebookButtonHandler popup = null;
-        Assert.True(Host.RunUntil(() => (popup = UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>()) != null, 5f), "no login choice; " + GameFixture.LastLines(10));
+        Assert.True(Host.RunUntil(() => UnityEngine.Object.FindObjectOfType<GuestOrFacebookButtonHandler>() != null, 5f), "no login choice; " + GameFixture.LastLines(10));
         Assert.Equal(logins, GameFixture.CommandCount("LOGIN"));
         Assert.Equal(guest, PlayerData.Instance.m_sAutoID);
         Assert.False(PlayerData.Instance.m_bIsWeChatLogin);
