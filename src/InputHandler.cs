@@ -404,8 +404,8 @@ public class InputHandler : MonoBehaviour
     {
         get
         {
-            // This reads index 8 with no length check, so it throws with fewer than 9 buttons.
-            return userControlButtons[8].isEnabled;
+            // With fewer than 9 buttons there is no stop button to enable.
+            return userControlButtons.Length >= 9 && userControlButtons[8].isEnabled;
         }
     }
     // Call to active the Stop button
