@@ -715,12 +715,12 @@ public class InputHandler : MonoBehaviour
             SpinCallBackEvent(this, null);
         }
         
-        // Stops any held button from repeating after the spin. lineDecButtonCheck is not cleared
-        // here.
+        // Stops any held button from repeating after the spin.
         if(awardDiaplayControl != null)
         {
             // Clear the flag so that each spin has only one add action.
             lineButtonCheck.isPressed = false;
+            lineDecButtonCheck.isPressed = false;
             betButtonCheck.isPressed = false;
             betDecButtonCheck.isPressed = false;
             m_bIsPressedAdd = false;

@@ -897,6 +897,35 @@ public class LobbyTests
     }
 
     [Fact]
+    public void A_swipe_while_the_tournament_bars_LINE_minus_is_held_spins_on_the_lines_shown()
+    {
+        var server = GameFixture.Boot();
+        server.SetClockInHour(10 * 60);
+        try
+        {
+            var offer = OpenTournamentOffer();
+            Assert.True(UICamera.Click(offer.transform.Find("EnterButton").gameObject));
+            IMainGameHost host = null;
+            Assert.True(Host.RunUntil(() => TourSceneManager.Instance != null && (host = MainGameAgent.Instance.getMainGameHostInstance()).IsReadyToSpin(), 60f));
+            GameObject lineDec = TourSceneManager.Instance.m_LowerPartController.m_ControlButton[6].gameObject;
+            GameObject slice = Object.FindObjectOfType<InputHandler>().m_SliceInputHandler.gameObject;
+            int lines = GameData.Instance.sceneData.Lines;
+            Assert.True(lines > 1);
+            Assert.True(UICamera.Hold(lineDec));
+            Assert.True(UICamera.Drag(slice, new Vector2(0, -1000)));   // a second finger swipes down: the spin
+            Host.Run(0.2f);
+            Assert.False(host.IsReadyToSpin());
+            Host.Run(2f);
+            UICamera.Release(lineDec);
+            Assert.True(Host.RunUntil(() => host.IsReadyToSpin(), 30f), "the tournament spin did not end");
+            Host.Run(2f);
+            Assert.Equal(lines, GameData.Instance.sceneData.Lines);
+            GameFixture.NoExceptionLogged();
+        }
+        finally { server.SetClockInHour(-1); }
+    }
+
+    [Fact]
     public void An_entry_the_coins_do_not_cover_is_refused_with_its_message_once_and_the_player_stays_in_the_tournament_lobby()
     {
         var server = GameFixture.Boot();
